@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+using ZalleVik;
+using GladiatorCommon;
+using GladiatorCommon.Packets;
+using GladiatorCommon.Network;
+
+/// <summary>
+/// Row data for one guild quest slot; progress is kept as text that is ready to display.
+/// </summary>
+public class GangQuestSlotData : UIItemData
+{
+    public uint questId;
+    public uint questStarLevel;
+    public string questName;
+    public string questDesc;
+    public string questProgress;
+    public uint questState;
+    public List<UIItemData> rewardList = new List<UIItemData>();
+}

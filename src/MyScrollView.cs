@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to UIScrollView.
+/// </summary>
+internal class MyScrollView : UIScrollView
+{
+}

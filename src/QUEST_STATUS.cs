@@ -1,0 +1,12 @@
+public enum QUEST_STATUS
+{
+    QMGR_QUEST_NOT_AVAILABLE,
+    QMGR_QUEST_AVAILABLELOW_LEVEL,
+    QMGR_QUEST_NOT_FINISHED,
+    QMGR_QUEST_AVAILABLE,
+    QMGR_QUEST_FINISHED,
+    /// <summary>
+    /// Equals 5, the number of real statuses, so it must stay last.
+    /// </summary>
+    QMGR_QUEST_STATUS_COUNT
+}

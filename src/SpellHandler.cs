@@ -1,0 +1,2185 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using Client.DataCenter;
+using ZalleVik;
+using UnityEngine;
+
+public class SpellHandler
+{
+	public const uint SPELL_EQUIP_COUNT = 16u;
+
+	public List<UIItemData> lstHatchPet = new List<UIItemData>();
+
+	public Dictionary<uint, string> m_PetSpellWashMap = new Dictionary<uint, string>();
+
+	private PlayerController _Controller;
+
+	private GameSession m_GameSession;
+
+	public uint PowerAddTmp;
+
+	public uint StrengthAddTmp;
+
+	public uint AgilityAddTmp;
+
+	public uint IntelligenceAddTmp;
+
+	public uint m_equipedMountId;
+
+	public List<uint> m_spellword = new List<uint>();
+
+	public PlayerController MyController
+	{
+		get
+		{
+			if (_Controller == null)
+			{
+				// The controller is found once and cached; MyHero must exist by the first access.
+				_Controller = m_GameSession.MyHero.Controller.GetComponent<PlayerController>();
+			}
+			return _Controller;
+		}
+	}
+
+	public SpellHandler(GameSession gameSession)
+	{
+		this.m_GameSession = gameSession;
+		InitHandler();
+	}
+
+	public void InitHandler()
+	{
+		m_GameSession._handles[727] += HandleSpellFightOffStart;
+		m_GameSession._handles[725] += HandleSpellAuraOffset;
+		m_GameSession._handles[726] += HandleSpellAuraOffsetEnd;
+		m_GameSession._handles[728] += HandleSpellFightOffEnd;
+		m_GameSession._handles[729] += HandleSpellSuckStart;
+		m_GameSession._handles[730] += HandleSpellSuckEnd;
+		m_GameSession._handles[731] += HandleSpellAuroState;
+		m_GameSession._handles[732] += HandleSpellAuroState;
+		m_GameSession._handles[735] += HandleSpellAuroState;
+		m_GameSession._handles[736] += HandleSpellAuroState;
+		m_GameSession._handles[733] += HandleSpellAuroState;
+		m_GameSession._handles[734] += HandleSpellAuroState;
+		m_GameSession._handles[700] += HandlePlayerLoadInit;
+		m_GameSession._handles[717] += HandleSpellCastFailed;
+		m_GameSession._handles[713] += HandleSpellInterrupt;
+		m_GameSession._handles[707] += HandleSpellStart;
+		m_GameSession._handles[708] += HandleSpellCharge;
+		m_GameSession._handles[709] += HandleSpellChant;
+		m_GameSession._handles[714] += HandleSpellDelayed;
+		m_GameSession._handles[719] += HandleSpellChannelStart;
+		m_GameSession._handles[720] += HandleSpellChannelUpdate;
+		m_GameSession._handles[718] += HandleSpellFinish;
+		m_GameSession._handles[710] += HandleSpellGo;
+		m_GameSession._handles[711] += HandleSpellGoMissile;
+		m_GameSession._handles[702] += HandleSpellCombo;
+		m_GameSession._handles[715] += HandleSpellCooldown;
+		m_GameSession._handles[723] += HandleSpellEat;
+		m_GameSession._handles[724] += HandleSpellEat;
+		m_GameSession._handles[716] += HandleSpellRemoveCooldown;
+		m_GameSession._handles[508] += HandleSpellDamageLog;
+		m_GameSession._handles[722] += HandleSpellOffsetNew;
+		m_GameSession._handles[512] += HandleSpellActive;
+		m_GameSession._handles[510] += HandleSpellForget;
+		m_GameSession._handles[516] += HandleSpellForgetAll;
+		m_GameSession._handles[522] += HandleSpellEquip;
+		m_GameSession._handles[523] += HandleSpellQueryWord;
+		m_GameSession._handles[737] += HandleSpellCatchMsg;
+		m_GameSession._handles[529] += HandleMountQueryResp;
+		m_GameSession._handles[530] += HandleMountMsgUpdate;
+		m_GameSession._handles[531] += HandleMountDelMount;
+		m_GameSession._handles[533] += HandleMountEquipResp;
+		m_GameSession._handles[537] += HandleMountUnLoadResp;
+		m_GameSession._handles[543] += HandleMountDelResp;
+		m_GameSession._handles[539] += HandleMountObtainResp;
+		m_GameSession._handles[541] += HandleMountTiliLowResp;
+		m_GameSession._handles[576] += HandleTutorialActive;
+		m_GameSession._handles[577] += HandleTutorialEnd;
+		m_GameSession._handles[501] += HandleAuraAdd;
+		m_GameSession._handles[502] += HandleAuraUpdate;
+		m_GameSession._handles[503] += HandleAuraUpdate2;
+		m_GameSession._handles[504] += HandleAuraRemove;
+		m_GameSession._handles[505] += HandleAuraRemoveOneEffect;
+		m_GameSession._handles[518] += HandleSpellQueryResp;
+		m_GameSession._handles[520] += HandleSpellEquipQueryResp;
+		m_GameSession._handles[575] += HandleEggIncubateResp;
+		m_GameSession._handles[535] += HandleMountFeedResp;
+		m_GameSession._handles[565] += HandleMountAddTalentResp;
+		m_GameSession._handles[561] += HandleMountSpellActiveResp;
+		m_GameSession._handles[547] += HandleMountAddExpResp;
+		m_GameSession._handles[563] += HandleUpgradeSpellResp;
+		m_GameSession._handles[557] += HandleSpellWashResp;
+		m_GameSession._handles[559] += HandleSpellWashSaveResp;
+		m_GameSession._handles[545] += HandleMountAddQualityResp;
+		m_GameSession._handles[550] += HandleMountDelAttrResp;
+		m_GameSession._handles[555] += HandleMountWashConfirmResp;
+		m_GameSession._handles[553] += HandleMountWashResp;
+		m_GameSession._handles[548] += HandleMountActiveAttriResp;
+		m_GameSession._handles[567] += HandleMountInviteResp;
+		m_GameSession._handles[2291] += HandleCameraShake;
+	}
+
+	public void SendDisMount(bool playSfx = true)
+	{
+		// Field 23 is the mounted flag checked here. The local state is cleared before the server
+		// is told.
+		if (Hero.MyHero.GetI32Value(23u) != 0)
+		{
+			if (playSfx)
+			{
+				EffectManager.Instance.PlayEffect(MyController, "sfx_58084_ride", Hero.MyHero.Controller.gameObject, false, false, null);
+			}
+			Hero.MyHero.SetI32Value(23u, 0);
+			Hero.MyHero.Controller.ResetMount();
+			NetPacket packet = NetPacket.CreateNetPacket(739);
+			m_GameSession.SendPacket(packet);
+		}
+	}
+
+	public void SendCastMount()
+	{
+		// Field 24 must be zero before a mount cast is sent.
+		if (Hero.MyHero.GetI32Value(24u) == 0)
+		{
+			EffectManager.Instance.PlayEffect(MyController, "sfx_58084_ride", Hero.MyHero.Controller.gameObject, false, false, null);
+			NetPacket packet = NetPacket.CreateNetPacket(738);
+			m_GameSession.SendPacket(packet);
+		}
+	}
+
+	public void SendSpellCast(uint spellID, ulong guid, float x, float y, float z)
+	{
+		SendSpellCast(spellID, guid, x, y, z, false, true);
+	}
+
+	public void SendSpellCast(uint spellID, ulong guid, float x, float y, float z, bool activeByPress)
+	{
+		SendSpellCast(spellID, guid, x, y, z, activeByPress, true);
+	}
+
+	public void SendSpellCast(uint spellID, ulong guid, float x, float y, float z, bool activeByPress, bool disMount)
+	{
+		SpellSync spellSync = null;
+		SpellPrototype value = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellID, out value))
+		{
+			return;
+		}
+		Spell_Cast value2 = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(value.castId, out value2))
+		{
+			return;
+		}
+		CastbarForm castBarForm = HintUILayer.Instance.GetCastbarForm();
+		if (castBarForm.TargetOpenType == CastbarForm.OpenType.Teleport_Hint_Type)
+		{
+			castBarForm.EndShowProgreesBar();
+		}
+		if (MyController != null)
+		{
+			// Spells without type bit 0x400 stop pathing and running before the cast. Spells with
+			// the bit leave movement running.
+			if ((value.spellType & 0x400) == 0)
+			{
+				MyController.m_MovementComponent.StopFindWay();
+				MyController.m_MovementComponent.SetMoveDis(Vector3.zero);
+				MyController.m_bIsRuning = false;
+			}
+			spellSync = MyController.m_SpellSync;
+		}
+		// Type bit 0x10 skips both the cooldown check and the local freeze, so such spells may be
+		// re-sent at once.
+		if ((value.spellType & 0x10) == 0)
+		{
+			CoolDown outValue;
+			CoolDownMgr.Instance.GetCoolDownSpell(spellID, out outValue);
+			if (outValue != null)
+			{
+				// A cast pressed by the player while on cooldown or frozen is stored as the
+				// prospect spell instead of being dropped.
+				if (activeByPress)
+				{
+					spellSync.SetProspect(spellID);
+				}
+				return;
+			}
+		}
+		if (spellSync.IsSpellFreezed((int)spellID))
+		{
+			if (activeByPress)
+			{
+				spellSync.SetProspect(spellID);
+			}
+			return;
+		}
+		HeroCreateInfo value3;
+		// The class default spell and spells with attribute 32768 may still be cast while the
+		// locatable flags or the stun, sleep or immobilize states block other spells.
+		if (HeroCreateInfo.mTemplateList.TryGetValue((uint)Hero.MyHero.Class, out value3) && (ulong)spellID != value3.defSpellId && !value.hasAttribute(32768u))
+		{
+			if (MyController._locatable.HasOneOfFlag(11u, 65602u))
+			{
+				return;
+			}
+			if (MyController.m_AnimationComponent.GetCurState() == STATE_ID.ACTION_STATE_STUN || MyController.m_AnimationComponent.GetCurState() == STATE_ID.ACTION_STATE_SLEEP || MyController.m_AnimationComponent.GetCurState() == STATE_ID.ACTION_STATE_IMMOBILIZE)
+			{
+				return;
+			}
+		}
+		if (MyController._locatable.HasOneOfFlag(11u, 131072u) && (value.spellType & 0x40u) > 0)
+		{
+			return;
+		}
+		MyController.SetIsCastSpell(true, spellID);
+		if ((value.spellType & 0x10) == 0)
+		{
+			// The local freeze lasts the cast table's goTime in milliseconds: 500 ms gives a 0.5 s
+			// freeze, which stops the same spell being re-sent before the server answers.
+			spellSync.AddSpellFreeze((int)spellID, (float)value2.goTime / 1000f);
+		}
+		// The facing update is sent before the cast packet so the server applies the cast with the
+		// current facing.
+		m_GameSession.m_MovementHandler.SendPlayerTurn();
+		NetPacket netPacket = NetPacket.CreateNetPacket(701);
+		netPacket.Write(spellID);
+		netPacket.Write(guid);
+		netPacket.Write(x);
+		netPacket.Write(y);
+		netPacket.Write(z);
+		// The trailing empty string is a protocol field that must still be written for the packet
+		// layout.
+		netPacket.Write(string.Empty);
+		m_GameSession.SendPacket(netPacket);
+		// The cast is sent first and the dismount only after it.
+		if (disMount)
+		{
+			SendDisMount();
+		}
+		if ((value.spellType & 1) == 0)
+		{
+			return;
+		}
+		// animIdGo is read as "anim-effectId&delayMs|..."; only the first '|' segment is used for
+		// a normal cast. For example "atk01-3005&200" plays atk01 and parses effect 3005 after 0.2
+		// s.
+		string[] array = value2.animIdGo.Split('|');
+		string[] array2 = array[0].Split('-');
+		if (array2.Length >= 2)
+		{
+			string[] array3 = array2[1].Split('&');
+			uint key = uint.Parse(array3[0]);
+			float num = 0f;
+			if (array3.Length > 1)
+			{
+				num = float.Parse(array3[1]);
+			}
+			Spell_Effect value4 = null;
+			if (Spell_Effect.mTemplateList.TryGetValue(key, out value4) && MyController != null)
+			{
+				if (num != 0f)
+				{
+					MyController.WaitParseEffect(num / 1000f, value4, guid, x, y, z);
+				}
+				else
+				{
+					MyController.ParseEffect(value4, guid, x, y, z);
+				}
+				// Effect type 1, subtype 40 starts the spell's own recovery cooldown on the client
+				// right away.
+				if (value4.effectType == 1 && value4.effectSubType == 40)
+				{
+					CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, value.Id, value.recoveryTime, value.recoveryTime, value.Id);
+				}
+			}
+		}
+		SpellEffectMgr.Instance.AddSpellEffect(spellID, MyController.MyGuid, array2[0], value2.sfxGo, 1);
+	}
+
+	public void SendSpellOffectNew(Vector3 targetPos, uint duration, Vector3 dir, float speed, bool back)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(722);
+		netPacket.Write(targetPos);
+		netPacket.Write(duration);
+		netPacket.Write(dir);
+		netPacket.Write(speed);
+		netPacket.Write(back);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendDownDBMount()
+	{
+		NetPacket packet = NetPacket.CreateNetPacket(570);
+		m_GameSession.SendPacket(packet);
+	}
+
+	public void SendSpellCancel()
+	{
+		NetPacket packet = NetPacket.CreateNetPacket(704);
+		m_GameSession.SendPacket(packet);
+	}
+
+	public void SendSpellPlayerCancel(uint spellId)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(705);
+		netPacket.Write(spellId);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void HandleError(uint errorCode)
+	{
+		switch (errorCode)
+		{
+		case 933u:
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000269u), true);
+			break;
+		case 934u:
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000270u), true);
+			break;
+		case 935u:
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000271u), true);
+			break;
+		}
+	}
+
+	public void SendSpellCombo(uint spellId, int comboIndex, ulong guid)
+	{
+		SpellPrototype value = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out value))
+		{
+			return;
+		}
+		Spell_Cast value2 = null;
+		if (Spell_Cast.mTemplateList.TryGetValue(value.castId, out value2))
+		{
+			m_GameSession.m_MovementHandler.SendPlayerTurn();
+			NetPacket netPacket = NetPacket.CreateNetPacket(702);
+			netPacket.Write(spellId);
+			netPacket.Write(comboIndex);
+			netPacket.Write(guid);
+			m_GameSession.SendPacket(netPacket);
+			if ((value.spellType & 1) != 0)
+			{
+				string[] array = value2.animIdGo.Split('|');
+				// The combo index picks the '|' segment of animIdGo. There is no bounds check
+				// here, unlike HandleSpellCombo, so an index past the segment count throws.
+				string[] array2 = array[comboIndex].Split('-');
+				if (array2.Length >= 2)
+				{
+					string[] array3 = array2[1].Split('&');
+					uint key = uint.Parse(array3[0]);
+					float num = 0f;
+					if (array3.Length > 1)
+					{
+						num = float.Parse(array3[1]);
+					}
+					Spell_Effect value3 = null;
+					if (Spell_Effect.mTemplateList.TryGetValue(key, out value3) && MyController != null)
+					{
+						if (num != 0f)
+						{
+							MyController.WaitParseEffect(num / 1000f, value3, guid, 0f, 0f, 0f);
+						}
+						else
+						{
+							MyController.ParseEffect(value3, guid, 0f, 0f, 0f);
+						}
+					}
+				}
+				SpellEffectMgr.Instance.AddSpellEffect(spellId, MyController.MyGuid, array2[0], value2.sfxGo, 7, comboIndex);
+			}
+		}
+	}
+
+	public void SendSpellEquipSave(uint type = 0u)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(521);
+		netPacket.Write(type);
+		// Always sends exactly 16 slots, matching SPELL_EQUIP_COUNT.
+		for (int i = 0; i < 16; i++)
+		{
+			SpellPrototype value = null;
+			// Rewrites slots before sending. If a spell's passive partner is also equipped, the
+			// slot becomes the expert variant. If the partner is missing, it reverts to the proto
+			// variant.
+			if (SpellPrototype.mTemplateList.TryGetValue((uint)Hero.MyHero.m_EquipSpells[i], out value))
+			{
+				if (value.passiveSpellId != 0 && value.expertSpellId != 0)
+				{
+					for (int j = 0; j < 16; j++)
+					{
+						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == value.passiveSpellId)
+						{
+							MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)value.expertSpellId;
+							break;
+						}
+					}
+				}
+				if (value.passiveSpellId != 0 && value.protoSpellId != 0)
+				{
+					bool flag = false;
+					for (int num = 0; num < 16; num++)
+					{
+						if (MyController.GetLocatable<Hero>().m_EquipSpells[num] == value.passiveSpellId)
+						{
+							flag = true;
+							break;
+						}
+					}
+					if (!flag)
+					{
+						MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)value.protoSpellId;
+					}
+				}
+			}
+		}
+		for (int k = 0; k < 16; k++)
+		{
+			netPacket.Write(MyController.GetLocatable<Hero>().m_EquipSpells[k]);
+		}
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendSpellLearnQuery()
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(517);
+		netPacket.Write(SystemInfo.deviceUniqueIdentifier);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendSpellEquipQuery()
+	{
+		NetPacket packet = NetPacket.CreateNetPacket(519);
+		m_GameSession.SendPacket(packet);
+	}
+
+	public void SendSpellChargeDown(uint spellID)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(703);
+		netPacket.Write(spellID);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendSpellActive(uint spellId)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(511);
+		netPacket.Write(spellId);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendGangSpellActive(uint spellId)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(1108);
+		netPacket.Write(spellId);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountQuery()
+	{
+		NetPacket packet = NetPacket.CreateNetPacket(528);
+		m_GameSession.SendPacket(packet);
+	}
+
+	public void SendMountEquip(uint mountId, uint nIndex = 0u)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(532);
+		netPacket.Write(mountId);
+		netPacket.Write(nIndex);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountFeed(uint id, int num)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(534);
+		netPacket.Write(id);
+		netPacket.Write(num);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountDel(uint id)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(542);
+		netPacket.Write(id);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountAddQuality(uint guid)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(544);
+		netPacket.Write(guid);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountAddExp(uint mountguid, uint[] slotid, uint[] guid)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(546);
+		// Room is reserved for the variable-length lists. Both lengths are written before either
+		// list.
+		netPacket.InitMemory(1024);
+		netPacket.Write(mountguid);
+		netPacket.Write((uint)slotid.Length);
+		netPacket.Write((uint)guid.Length);
+		for (int i = 0; i < slotid.Length; i++)
+		{
+			netPacket.Write(slotid[i]);
+		}
+		for (int j = 0; j < guid.Length; j++)
+		{
+			netPacket.Write(guid[j]);
+		}
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountAddTalent(uint id, uint autoBuy)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(564);
+		netPacket.Write(id);
+		netPacket.Write(autoBuy);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendEggIncubate(uint eggId, uint materialId, uint index, uint slotid)
+	{
+		// The wire order is egg, slot, material, index, which differs from the parameter order.
+		NetPacket netPacket = NetPacket.CreateNetPacket(572);
+		netPacket.Write(eggId);
+		netPacket.Write(slotid);
+		netPacket.Write(materialId);
+		netPacket.Write(index);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendEggIncubateMuti(uint count, uint autoBuy, uint[] slotid)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(574);
+		netPacket.InitMemory(1024);
+		netPacket.Write(count);
+		netPacket.Write(autoBuy);
+		// count is not checked against slotid's length; a shorter array throws.
+		for (int i = 0; i < count; i++)
+		{
+			netPacket.Write(slotid[i]);
+		}
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountSpellUpgrade(uint guid, uint spellId)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(562);
+		netPacket.Write(guid);
+		netPacket.Write(spellId);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountSpellWash(uint guid)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(556);
+		netPacket.Write(guid);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountSaveSpellWash(uint guid, string spell)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(558);
+		netPacket.Write(guid);
+		netPacket.Write(spell);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountWash(uint guid)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(552);
+		netPacket.Write(guid);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountDelAttr(uint guid, uint index)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(549);
+		netPacket.Write(guid);
+		netPacket.Write(index);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountLock(uint guid, bool block)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(551);
+		netPacket.Write(guid);
+		netPacket.Write(block);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountWashConfirm(uint guid)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(554);
+		netPacket.Write(guid);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountSpellActive(uint guid)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(560);
+		netPacket.Write(guid);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendMountUnload(uint mountId)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(536);
+		netPacket.Write(mountId);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendTutorialComplete(uint tutorialId)
+	{
+		NetPacket netPacket = NetPacket.CreateNetPacket(578);
+		netPacket.Write(tutorialId);
+		m_GameSession.SendPacket(netPacket);
+	}
+
+	public void SendTutorialCompleteAll()
+	{
+		NetPacket packet = NetPacket.CreateNetPacket(579);
+		m_GameSession.SendPacket(packet);
+	}
+
+	public void SendSpellResetAll()
+	{
+		NetPacket packet = NetPacket.CreateNetPacket(515);
+		m_GameSession.SendPacket(packet);
+	}
+
+	public void HandleSpellQueryResp(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		if (value == MyController.MyGuid)
+		{
+			Hero.MyHero.LoadSpellPacket(recvPacket);
+		}
+	}
+
+	public void HandleSpellEquipQueryResp(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		Hero.MyHero.LoadSpellEquipPacket(recvPacket);
+	}
+
+	public void HandleEggIncubateResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		lstHatchPet.Clear();
+		uint value2 = 0u;
+		// The list is rebuilt from this reply. Zero pets counts as failure and shows the money
+		// prompt.
+		for (int i = 0; i < value; i++)
+		{
+			recvPacket.Read(out value2);
+			UIGameItemData uIGameItemData = Item.CreateGameItemData(value2, 1u);
+			if (uIGameItemData != null)
+			{
+				lstHatchPet.Add(uIGameItemData);
+			}
+		}
+		if (value > 0)
+		{
+			MPEventManager.Instance.AddNewEvent(MPETypes.EGG_HALTH_SUC);
+			AudioController.Play("ui_31");
+		}
+		else
+		{
+			uint errorID = 2u;
+			HintUILayer.Instance.PopMsgBox(DataManager.GetMoneyPop(errorID), true);
+		}
+	}
+
+	public void HandleMountFeedResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000267u), true);
+			MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_FEED_SUC);
+		}
+	}
+
+	public void HandleMountAddTalentResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 1)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000265u), true);
+			MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_TANLENT_UPGRADE);
+			AudioController.Play("ui_32");
+		}
+		else if (value == 518)
+		{
+			uint errorID = 2u;
+			HintUILayer.Instance.PopMsgBox(DataManager.GetMoneyPop(errorID), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000266u), true);
+		}
+	}
+
+	public void HandleMountSpellActiveResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000263u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000264u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_SPELL_UPGRADE);
+	}
+
+	public void HandleMountAddExpResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000261u), true);
+		}
+		else if (value == 7)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97000155u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_PET_UPGRADE);
+	}
+
+	public void HandleUpgradeSpellResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000261u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_SPELL_UPGRADE);
+	}
+
+	public void HandleSpellWashResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			uint value2 = 0u;
+			recvPacket.Read(out value2);
+			string value3 = string.Empty;
+			recvPacket.Read(out value3);
+			// The new result is stored per pet guid and replaces any earlier one, until a save is
+			// sent.
+			m_PetSpellWashMap[value2] = value3;
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000261u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_SPELL_WASH, value);
+	}
+
+	public void HandleSpellWashSaveResp(NetPacket recvPacket)
+	{
+		HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000603u), true);
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_SPELL_WASH_SAVE);
+	}
+
+	public void HandleMountAddQualityResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000262u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_PET_UP_QUALITY);
+	}
+
+	public void HandleMountDelAttrResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000261u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_PET_WASH_UPGRADE);
+	}
+
+	public void HandleMountWashConfirmResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000261u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_PET_WASH_UPGRADE);
+	}
+
+	public void HandleMountWashResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000261u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_PET_WASH_UPGRADE);
+	}
+
+	public void HandleMountActiveAttriResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		// value indexes FIGHT_ATTRIBUTES directly; an id outside that table throws.
+		HintUILayer.Instance.PopMsgBox(string.Format(DataManager.GetStringLangById(520000259u), UnitDef.FIGHT_ATTRIBUTES[value]), true);
+	}
+
+	public void HandleCameraShake(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		uint value2 = 0u;
+		recvPacket.Read(out value2);
+	}
+
+	public void HandleMountInviteResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			string value2 = string.Empty;
+			recvPacket.Read(out value2);
+			HintUILayer.Instance.PopMsgBox(string.Format(DataManager.GetStringLangById(97100203u), value2), true);
+		}
+		else if (value == 4)
+		{
+			string value3 = string.Empty;
+			recvPacket.Read(out value3);
+			HintUILayer.Instance.PopMsgBox(string.Format(DataManager.GetStringLangById(97100202u), value3), true);
+		}
+		else if (value == 1)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000253u), true);
+		}
+		else if (value == 2)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000254u), true);
+		}
+		else if (value == 3)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000255u), true);
+		}
+		else if (value == 5)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000256u), true);
+		}
+		else if (value == 7)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000257u), true);
+		}
+		else if (value == 8)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000258u), true);
+		}
+		else if (value == 9)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97100501u), true);
+		}
+	}
+
+	public void HandleSpellAuroState(NetPacket recvPacket)
+	{
+		ushort opCode = recvPacket.OpCode;
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		uint value2 = 0u;
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		PlayerController playerController = null;
+		if (AppGame.Instance.GetGameObject(value) != null)
+		{
+			playerController = AppGame.Instance.GetGameObject(value).GetComponent<PlayerController>();
+		}
+		if (gameObject == null)
+		{
+			return;
+		}
+		switch ((GAME_OPCODE)opCode)
+		{
+		case GAME_OPCODE.SMSG_SPELL_STUN_START:
+			recvPacket.Read(out value2);
+			(gameObject as UnitController).m_AnimationComponent.BreakPrimAnm();
+			(gameObject as UnitController).m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_STUN, value2.ToString());
+			if ((bool)playerController)
+			{
+				GameSession.Instance.m_SpellHandler.SendDisMount();
+			}
+			break;
+		case GAME_OPCODE.SMSG_SPELL_STUN_END:
+			(gameObject as UnitController).m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+			break;
+		case GAME_OPCODE.SMSG_SPELL_SLEEP_START:
+			(gameObject as UnitController).m_AnimationComponent.BreakPrimAnm();
+			(gameObject as UnitController).m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_SLEEP);
+			if ((bool)playerController)
+			{
+				GameSession.Instance.m_SpellHandler.SendDisMount();
+			}
+			break;
+		case GAME_OPCODE.SMSG_SPELL_SLEEP_END:
+			(gameObject as UnitController).m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+			break;
+		case GAME_OPCODE.SMSG_SPELL_IMMOBILIZE_START:
+			(gameObject as UnitController).m_AnimationComponent.BreakPrimAnm();
+			(gameObject as UnitController).m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_SLEEP);
+			if ((bool)playerController)
+			{
+				GameSession.Instance.m_SpellHandler.SendDisMount();
+			}
+			break;
+		case GAME_OPCODE.SMSG_SPELL_IMMOBILIZE_END:
+			(gameObject as UnitController).m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+			break;
+		}
+	}
+
+	public void HandleSpellSuckStart(NetPacket recvPacket)
+	{
+		MoveInfo moveInfo = new MoveInfo();
+		moveInfo.PacketToStruct(recvPacket);
+		float value = 0f;
+		recvPacket.Read(out value);
+		float value2 = 0f;
+		recvPacket.Read(out value2);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(moveInfo.playerGuid);
+		if (!(gameObject == null))
+		{
+			UnitController unitController = gameObject as UnitController;
+			unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
+			if (!value2.Equals(0f) && moveInfo._movePath.Count > 0)
+			{
+				Vector3 vector = moveInfo._movePath[0];
+				List<Vector3> list = new List<Vector3>();
+				list.Add(vector);
+				unitController.MoveSuck(list, value2);
+			}
+		}
+	}
+
+	public void HandleSpellSuckEnd(NetPacket recvPacket)
+	{
+		MoveInfo moveInfo = new MoveInfo();
+		moveInfo.PacketToStruct(recvPacket);
+		PlayerController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<PlayerController>(moveInfo.playerGuid);
+		if (gameObjectComponent != null && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_STUN && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_SLEEP && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_IMMOBILIZE)
+		{
+			gameObjectComponent.m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+		}
+	}
+
+	public void HandleSpellAuraOffsetEnd(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		if (!(gameObject == null))
+		{
+			UnitController unitController = gameObject as UnitController;
+			if (!(unitController == null))
+			{
+				unitController.MoveAuraOffsetEnd();
+			}
+		}
+	}
+
+	public void HandleSpellAuraOffset(NetPacket recvPacket)
+	{
+		MoveInfo moveInfo = new MoveInfo();
+		moveInfo.PacketToStruct(recvPacket);
+		UnitController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<UnitController>(moveInfo.playerGuid);
+		if (gameObjectComponent == null || !gameObjectComponent.IsCastingSpell())
+		{
+			return;
+		}
+		// This handler is registered for 725, but the 726 branch below is reached only if the same
+		// method is also bound to 726.
+		if (recvPacket.OpCode == 725)
+		{
+			Vector3 value = default(Vector3);
+			recvPacket.Read(out value);
+			float value2 = 0f;
+			recvPacket.Read(out value2);
+			if (value2 > 0f)
+			{
+				gameObjectComponent.m_PathMoveComponent.IsMoveToTargetFinished = true;
+				if (moveInfo._movePath.Count > 0)
+				{
+					List<Vector3> list = new List<Vector3>();
+					Vector3 item = moveInfo._movePath[0];
+					list.Add(item);
+					gameObjectComponent.MoveAuraOffset(list, value2);
+				}
+			}
+		}
+		else if (recvPacket.OpCode == 726)
+		{
+			gameObjectComponent.m_PathMoveComponent.IsMoveToTargetFinished = true;
+		}
+	}
+
+	public void HandleSpellFightOffStart(NetPacket recvPacket)
+	{
+		MoveInfo moveInfo = new MoveInfo();
+		moveInfo.PacketToStruct(recvPacket);
+		Vector3 value = default(Vector3);
+		recvPacket.Read(out value.x);
+		recvPacket.Read(out value.y);
+		recvPacket.Read(out value.z);
+		float value2 = 0f;
+		recvPacket.Read(out value2);
+		int value3 = 0;
+		recvPacket.Read(out value3);
+		int value4 = 0;
+		recvPacket.Read(out value4);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(moveInfo.playerGuid);
+		if (!(gameObject == null))
+		{
+			UnitController unitController = gameObject as UnitController;
+			unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
+			if (moveInfo._movePath.Count > 0)
+			{
+				Vector3 item = moveInfo._movePath[0];
+				List<Vector3> list = new List<Vector3>();
+				list.Add(item);
+				unitController.MoveFightOff(list, value2, (float)value3 / 1000f, value4);
+			}
+		}
+	}
+
+	public void HandleSpellFightOffEnd(NetPacket recvPacket)
+	{
+		MoveInfo moveInfo = new MoveInfo();
+		moveInfo.PacketToStruct(recvPacket);
+	}
+
+	public void HandlePlayerLoadInit(NetPacket recvPacket)
+	{
+		byte value = 0;
+		recvPacket.Read(out value);
+		uint value2 = 0u;
+		for (int i = 0; i < value; i++)
+		{
+			recvPacket.Read(out value2);
+			Hero.MyHero.AddSpell(value2);
+		}
+		Hero.MyHero.LoadSpellProto(0u);
+	}
+
+	public void HandleSpellCastFailed(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		uint value2 = 0u;
+		uint value3 = 0u;
+		recvPacket.Read(out value);
+		recvPacket.Read(out value2);
+		recvPacket.Read(out value3);
+		// Error code 909 makes the client retry the same spell at once on its current target.
+		if (value3 == 909)
+		{
+			m_GameSession.m_SpellHandler.SendSpellCast(value2, MyController.GetTargetNew(), 0f, 0f, 0f);
+		}
+	}
+
+	public void HandleSpellInterrupt(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		uint value2 = 0u;
+		uint value3 = 0u;
+		recvPacket.Read(out value);
+		recvPacket.Read(out value2);
+		recvPacket.Read(out value3);
+		SpellPrototype value4 = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		{
+			return;
+		}
+		// Casts without type bit 1 had their effect started by the server path, so the interrupt
+		// removes it.
+		if ((value4.spellType & 1) == 0)
+		{
+			SpellEffectMgr.Instance.RemoveSpellEffectByObjectSpellId(value, value2);
+		}
+		if (value == MyController.MyGuid)
+		{
+			HintUILayer.Instance.GetCastbarForm().EndShowProgreesBar();
+			if (Hero.MyHero.Controller.m_AnimationComponent.GetCurState() == STATE_ID.ACTION_STATE_SPELL_CHANT)
+			{
+				Hero.MyHero.Controller.m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+			}
+		}
+	}
+
+	public void HandleSpellCharge(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		uint value2 = 0u;
+		string value3 = string.Empty;
+		uint value4 = 0u;
+		uint value5 = 0u;
+		recvPacket.Read(out value);
+		recvPacket.Read(out value2);
+		recvPacket.Read(out value3);
+		recvPacket.Read(out value4);
+		recvPacket.Read(out value5);
+		new SpellCastTarget().Init(recvPacket);
+	}
+
+	private void HandleSpellOffsetNew(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		Vector3 value2 = default(Vector3);
+		recvPacket.Read(out value2);
+		uint value3 = 0u;
+		recvPacket.Read(out value3);
+		Vector3 value4 = default(Vector3);
+		recvPacket.Read(out value4);
+		float value5 = 0f;
+		recvPacket.Read(out value5);
+		bool value6 = false;
+		recvPacket.Read(out value6);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		if (!(gameObject == null))
+		{
+			UnitController unitController = gameObject as UnitController;
+			if (!(unitController == null))
+			{
+				unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
+				List<Vector3> list = new List<Vector3>();
+				list.Add(value2);
+				unitController.MoveAuraOffset(list, value5, value6);
+			}
+		}
+	}
+
+	private void HandleSpellGo(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		uint value2 = 0u;
+		byte value3 = 0;
+		SpellCastTarget spellCastTarget = new SpellCastTarget();
+		recvPacket.Read(out value);
+		recvPacket.Read(out value2);
+		SpellPrototype value4 = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		{
+			return;
+		}
+		Spell_Cast value5 = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(value4.castId, out value5))
+		{
+			return;
+		}
+		spellCastTarget.Init(recvPacket);
+		recvPacket.Read(out value3);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		if (gameObject != null)
+		{
+			if ((value4.spellType & 0x80) == 0)
+			{
+				PlayerController playerController = gameObject as PlayerController;
+				if (playerController != null)
+				{
+					if (!(playerController != null) || (value4.spellType & 0x10) <= 0)
+					{
+						bool flag = false;
+						SpellPrototype value6 = null;
+						// If the unit is already in a spell whose type has bit 0x10 set, that cast
+						// is kept and not overwritten by this one.
+						if (playerController.m_nSpellId != 0 && SpellPrototype.mTemplateList.TryGetValue(playerController.m_nSpellId, out value6) && (value6.spellType & 0x10) > 0)
+						{
+							flag = true;
+						}
+						if (!flag)
+						{
+							playerController.SetIsCastSpell(true, value2);
+						}
+					}
+				}
+			}
+			// The local hero's own client-animated casts (bit 1 set, bit 0x80 clear, neither
+			// attribute present) are skipped because SendSpellCast already started their effect.
+			// Every other cast gets its effect here.
+			if (!(value == MyController.MyGuid && (value4.spellType & 1) > 0 && (value4.spellType & 0x80) == 0 && !value4.hasAttribute(131072u) && !value4.hasAttribute(262144u)))
+			{
+				string[] array = value5.animIdGo.Split('-');
+				SpellEffectMgr.Instance.AddSpellEffect(value2, value, array[0], value5.sfxGo, 1);
+			}
+		}
+		else
+		{
+			// When the caster is unknown, the target guids are still read so the stream stays
+			// aligned for the second list that follows. Both lists must be consumed in order.
+			for (int i = 0; i < value3; i++)
+			{
+				ulong num = 0uL;
+				recvPacket.Read(out num);
+			}
+		}
+		byte value7 = 0;
+		recvPacket.Read(out value7);
+		for (int j = 0; j < value7; j++)
+		{
+			recvPacket.Read(out ulong _);
+		}
+		if (Hero.MyHero.IsFollowLeader && value == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
+		{
+			Hero.MyHero.Controller.m_PlayerAIController.FollowLeaderAttack(gameObject.PositionReal, 3);
+		}
+	}
+
+	private void HandleSpellGoMissile(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		uint value2 = 0u;
+		uint value3 = 0u;
+		byte value4 = 0;
+		SpellCastTarget spellCastTarget = new SpellCastTarget();
+		recvPacket.Read(out value);
+		recvPacket.Read(out value2);
+		recvPacket.Read(out value3);
+		SpellPrototype value5 = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value5))
+		{
+			return;
+		}
+		Spell_Cast value6 = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(value5.castId, out value6))
+		{
+			return;
+		}
+		Spell_Effect value7 = null;
+		if (!Spell_Effect.mTemplateList.TryGetValue(value3, out value7))
+		{
+			return;
+		}
+		spellCastTarget.Init(recvPacket);
+		recvPacket.Read(out value4);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		if (gameObject != null)
+		{
+			if (value7.sfxMissile.Length > 0)
+			{
+				string[] array = value7.sfxMissile.Split('|');
+				// This default attach bone is used when sfxMissile has no "|bone" part; if the
+				// bone is not found, the missile starts from the caster's root position.
+				string text = "Bip001 R Hand";
+				if (array.Length >= 2)
+				{
+					text = array[1];
+				}
+				// One missile per target. With sfxMissileType 1, each missile after the first is
+				// delayed 0.1 s times its index: the third target (i = 2) starts at 0.2 s.
+				for (int i = 0; i < value4; i++)
+				{
+					ulong num = 0uL;
+					recvPacket.Read(out num);
+					Vector3 value8 = gameObject.transform.position;
+					GameObject gameObject2 = UnityHelper.FindContain(gameObject.gameObject, text);
+					if (gameObject2 != null)
+					{
+						value8 = gameObject2.transform.position;
+					}
+					float num2 = 0f;
+					if (i >= 1 && value7.sfxMissileType == 1)
+					{
+						num2 = (float)i * 0.1f;
+					}
+					SpellEffectMgr.Instance.AddMissileEffect(value, num, array[0], value7.sfxMissileHit, value7.sfxMissileSpeed, value8, (MissileEffect.MISSILE_TYPE)value7.sfxMissileType, num2);
+				}
+			}
+		}
+		else
+		{
+			// The missile target guids are drained even when the caster is missing, so the packet
+			// is read in full.
+			for (int j = 0; j < value4; j++)
+			{
+				ulong num3 = 0uL;
+				recvPacket.Read(out num3);
+			}
+		}
+	}
+
+	public void HandleSpellChant(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		uint value2 = 0u;
+		string value3 = string.Empty;
+		string value4 = string.Empty;
+		uint value5 = 0u;
+		int value6 = 0;
+		ulong value7 = 0uL;
+		recvPacket.Read(out value);
+		recvPacket.Read(out value2);
+		recvPacket.Read(out value3);
+		recvPacket.Read(out value4);
+		recvPacket.Read(out value5);
+		recvPacket.Read(out value6);
+		recvPacket.Read(out value7);
+		SpellPrototype value8 = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value8))
+		{
+			return;
+		}
+		Spell_Cast value9 = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(value8.castId, out value9))
+		{
+			return;
+		}
+		SpellEffectMgr.Instance.AddSpellEffect(value2, value, value9.animIdChant, value9.sfxChant, 3);
+		UnitController unitController = AppGame.Instance.GetGameObject(value) as UnitController;
+		// Only a positive chant time ends the chant animation and shows the cast bar.
+		if (unitController != null && value6 > 0 && unitController.m_AnimationComponent != null)
+		{
+			unitController.m_AnimationComponent.ChantEnd(value6);
+		}
+		if (value == MyController.MyGuid)
+		{
+			HintUILayer.Instance.GetCastbarForm().BeginShowProgressBar(value7, value6, value8.chantHint);
+		}
+	}
+
+	public void HandleSpellStart(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		uint value2 = 0u;
+		string value3 = string.Empty;
+		uint value4 = 0u;
+		recvPacket.Read(out value);
+		recvPacket.Read(out value2);
+		recvPacket.Read(out value3);
+		recvPacket.Read(out value4);
+		new SpellCastTarget().Init(recvPacket);
+	}
+
+	public void HandleSpellDelayed(NetPacket recvPacket)
+	{
+	}
+
+	public void HandleSpellChannelStart(NetPacket recvPacket)
+	{
+	}
+
+	public void HandleSpellChannelUpdate(NetPacket recvPacket)
+	{
+	}
+
+	public void HandleSpellFinish(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		bool value2 = false;
+		recvPacket.Read(out value2);
+		uint value3 = 0u;
+		recvPacket.Read(out value3);
+	}
+
+	private void HandleSpellCombo(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		uint value2 = 0u;
+		int value3 = 0;
+		recvPacket.Read(out value);
+		recvPacket.Read(out value2);
+		recvPacket.Read(out value3);
+		SpellPrototype value4 = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		{
+			return;
+		}
+		Spell_Cast value5 = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(value4.castId, out value5))
+		{
+			return;
+		}
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		if (gameObject != null)
+		{
+			if (value != MyController.MyGuid)
+			{
+				string[] array = value5.animIdGo.Split('|');
+				// The index is bounds-checked against the segment count, so a combo step the table
+				// does not list is skipped.
+				if (value3 < array.Length)
+				{
+					string[] array2 = array[value3].Split('-');
+					SpellEffectMgr.Instance.AddSpellEffect(value2, value, array2[0], value5.sfxGo, 7, value3);
+				}
+			}
+		}
+		if (Hero.MyHero.IsFollowLeader && value == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
+		{
+			Hero.MyHero.Controller.m_PlayerAIController.FollowLeaderAttack(gameObject.PositionReal, 1);
+		}
+	}
+
+	public void HandleSpellCooldown(NetPacket recvPacket)
+	{
+		uint SpellId;
+		uint value;
+		recvPacket.Read(out value);
+		uint Category;
+		uint num;
+		uint CoolDownTime;
+		// Kind 2 carries only a duration and is stored under id 0.
+		if (value == 2)
+		{
+			recvPacket.Read(out CoolDownTime);
+			CoolDownMgr.Instance.AddCoolDownEx(2u, 0u, 0u, CoolDownTime, CoolDownTime, 0u);
+			return;
+		}
+		uint num2;
+		if (value == 1)
+		{
+			recvPacket.Read(out Category);
+			recvPacket.Read(out num);
+			recvPacket.Read(out CoolDownTime);
+			recvPacket.Read(out SpellId);
+			recvPacket.Read(out num2);
+			// A nonzero final field replaces the spell id as the key, and the second flag argument
+			// changes from 0 to 1.
+			if (num2 == 0)
+			{
+				CoolDownMgr.Instance.AddCoolDownEx(1u, 0u, Category, CoolDownTime, num, SpellId);
+			}
+			else
+			{
+				CoolDownMgr.Instance.AddCoolDownEx(1u, 1u, Category, CoolDownTime, num, num2);
+			}
+		}
+		else
+		{
+			recvPacket.Read(out Category);
+			recvPacket.Read(out num);
+			recvPacket.Read(out CoolDownTime);
+			recvPacket.Read(out SpellId);
+			recvPacket.Read(out num2);
+			if (num2 == 0)
+			{
+				CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, Category, CoolDownTime, num, SpellId);
+				// When the spell triggering this cooldown is equipped, every other equipped spell
+				// gets a 1000 ms cooldown.
+				if (Hero.MyHero.m_EquipSpells.Exists((int p) => p == SpellId))
+				{
+					for (int i = 0; i < Hero.MyHero.m_EquipSpells.Count; i++)
+					{
+						uint num3 = (uint)Hero.MyHero.m_EquipSpells[i];
+						if (num3 != 0 && num3 != SpellId)
+						{
+							CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, num3, 1000u, 1000u, num3);
+						}
+					}
+				}
+			}
+			else
+			{
+				CoolDownMgr.Instance.AddCoolDownEx(0u, 1u, Category, CoolDownTime, num, num2);
+			}
+		}
+	}
+
+	public void HandleSpellEat(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+	}
+
+	public void HandleSpellRemoveCooldown(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		uint outValue = 0u;
+		recvPacket.Read(out outValue);
+		CoolDownMgr.Instance.RemoveSpellCoolDown(outValue);
+	}
+
+	private void HandleSpellDamageLog(NetPacket recvPacket)
+	{
+		CombatLog combatLog = new CombatLog();
+		uint value = 0u;
+		recvPacket.Read(out combatLog.m_attacker);
+		recvPacket.Read(out combatLog.m_defender);
+		recvPacket.Read(out value);
+		recvPacket.Read(out combatLog.m_attackResult);
+		recvPacket.Read(out combatLog.m_damage);
+		recvPacket.Read(out combatLog.m_finalHP);
+		recvPacket.Read(out combatLog.m_attackerMama);
+		bool flag = false;
+		// Map type 10, and the creature types below, force the extra flag passed to OnNetDamage
+		// and to the outline logic.
+		if (Hero.MyHero.mapInfo.maptype == 10)
+		{
+			flag = true;
+		}
+		LocatableController gameObject = AppGame.Instance.GetGameObject(combatLog.m_defender);
+		LocatableController gameObject2 = AppGame.Instance.GetGameObject(combatLog.m_attacker);
+		string hurtSfx = string.Empty;
+		SpellPrototype value2 = null;
+		if (SpellPrototype.mTemplateList.TryGetValue(value, out value2))
+		{
+			hurtSfx = value2.hurtSfx;
+		}
+		// Damage is shown only when both attacker and defender exist on this client.
+		if (!gameObject || !gameObject2)
+		{
+			return;
+		}
+		CreatureController creatureController = gameObject as CreatureController;
+		if (creatureController != null && (creatureController.m_Creature.m_CreatureProto.CreatureType == 5 || creatureController.m_Creature.m_CreatureProto.CreatureType == 11 || creatureController.m_Creature.m_CreatureProto.CreatureType == 12 || creatureController.m_Creature.m_CreatureProto.CreatureType == 13))
+		{
+			flag = true;
+		}
+		HealthComponent component = gameObject.GetComponent<HealthComponent>();
+		// A HealthComponent is added on demand, so any unit that takes damage ends up with one.
+		if (component == null)
+		{
+			component = gameObject.gameObject.AddComponent<HealthComponent>();
+		}
+		bool showFyEffects = true;
+		// Negative damage is what these branches treat as a hit. Only then do dismount, cast-bar
+		// cancel and auto-target run.
+		if (combatLog.m_damage < 0)
+		{
+			if (combatLog.m_defender == MyController.MyGuid && (bool)gameObject.GetComponent<PlayerController>())
+			{
+				PlayerController playerController = gameObject2 as PlayerController;
+				if (playerController != null)
+				{
+					GameSession.Instance.m_SpellHandler.SendDisMount();
+					CastbarForm castbarForm = HintUILayer.Instance.GetCastbarForm();
+					if (castbarForm.IsShow())
+					{
+						castbarForm.EndShowProgreesBar();
+						if (Hero.MyHero.Controller.GetComponent<AnimationComponent>().GetCurState() == STATE_ID.ACTION_STATE_SPELL_CHANT)
+						{
+							Hero.MyHero.Controller.GetComponent<AnimationComponent>().EnterState(STATE_ID.ACTION_STATE_IDLE);
+						}
+					}
+				}
+				if (gameObject.GetComponent<PlayerController>().m_AnimationComponent.GetCurAnim().Equals("spell_99999_go"))
+				{
+					// In spell_99999_go, spell ids 24, 25, 26 and 30 hide the hit effects; any
+					// other spell is cancelled both on the server and locally.
+					if (Hero.MyHero.Controller.m_nSpellId == 24 || Hero.MyHero.Controller.m_nSpellId == 25 || Hero.MyHero.Controller.m_nSpellId == 26 || Hero.MyHero.Controller.m_nSpellId == 30)
+					{
+						showFyEffects = false;
+					}
+					else
+					{
+						MyController.GetLocatable<Hero>().GameServerSession.m_SpellHandler.SendSpellCancel();
+						MyController.SetIsCastSpell(false, 0u);
+					}
+				}
+			}
+			// Auto-action picks its enemy from the first attacker that hits the hero or its
+			// current target, and only while no enemy is set yet.
+			if (Hero.MyHero.Controller != null && Hero.MyHero.Controller.m_PlayerAIController.MyAutoAction != null && Hero.MyHero.Controller.m_PlayerAIController.MyAutoAction.m_EnemyGuid == 0 && (combatLog.m_defender == MyController.MyGuid || combatLog.m_defender == Hero.MyHero.Controller.m_PlayerAIController.MyAutoAction.targetGuid))
+			{
+				Hero.MyHero.Controller.m_PlayerAIController.MyAutoAction.m_EnemyGuid = combatLog.m_attacker;
+			}
+		}
+		if (combatLog.m_defender == MyController.MyGuid && Hero.MyHero.mapInfo.maptype == 4 && combatLog.m_damage < 0)
+		{
+			PlayerController playerController2 = gameObject2 as PlayerController;
+			// In map type 4, hits against a player whose float field 34 is under 60 mark someone
+			// gray.
+			if ((bool)playerController2 && Hero.MyHero.GetF32Value(34u) < 60f)
+			{
+				MyController.AddGrayPlayer(playerController2);
+			}
+		}
+		if (combatLog.m_attacker == MyController.MyGuid && Hero.MyHero.mapInfo.maptype == 4 && combatLog.m_damage < 0)
+		{
+			PlayerController playerController3 = gameObject as PlayerController;
+			if ((bool)playerController3 && playerController3._locatable.GetF32Value(34u) < 60f)
+			{
+				MyController.AddGrayPlayer(MyController);
+			}
+		}
+		component.OnNetDamage(gameObject2, combatLog, hurtSfx, showFyEffects, flag);
+		if ((combatLog.m_defender == MyController.MyGuid || MyController.MyGuid == combatLog.m_attacker || flag) && creatureController != null)
+		{
+			creatureController.OutlineRed();
+			if (!creatureController.IsDead())
+			{
+				creatureController.ShowCreatureUnitName();
+			}
+			CreaturePrototype value3 = null;
+			CreaturePrototype.mTemplateDir.TryGetValue(creatureController.m_Creature.m_templateId, out value3);
+			if (value3 != null && value3.eggId != 0)
+			{
+				MyController.m_CheckCatchObject = gameObject.gameObject;
+			}
+		}
+		// In map type 3, the defender's field 5 is set to the final HP from the log and a change
+		// is broadcast, for hits the local hero deals.
+		if (Hero.MyHero.mapInfo.maptype == 3 && MyController.MyGuid == combatLog.m_attacker)
+		{
+			PlayerController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<PlayerController>(combatLog.m_defender);
+			if (gameObjectComponent != null)
+			{
+				gameObjectComponent.GetLocatable<Player>().SetI32Value(5u, combatLog.m_finalHP);
+				gameObjectComponent.GetLocatable<Player>().BoardCastAttrDataChanged(5u, false);
+			}
+		}
+	}
+
+	public void HandleSpellQueryWord(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		uint value2 = 0u;
+		recvPacket.Read(out value2);
+		m_spellword.Clear();
+		for (int i = 0; i < value2; i++)
+		{
+			uint value3 = 0u;
+			recvPacket.Read(out value3);
+			m_spellword.Add(value3);
+		}
+	}
+
+	public void HandleSpellCatchMsg(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			uint value2 = 0u;
+			recvPacket.Read(out value2);
+			MPEventManager.Instance.AddNewEvent(MPETypes.SKILL_UPGRADE);
+			SpellCatchSucForm spellCatchSucForm = MainUILayer.Instance.PushForm("SpellCatchSucWnd") as SpellCatchSucForm;
+			spellCatchSucForm.ShowItem(value2);
+			return;
+		}
+		switch (value)
+		{
+		case 1u:
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000249u), true);
+			break;
+		case 2u:
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000250u), true);
+			break;
+		case 3u:
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000251u), true);
+			break;
+		case 4u:
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000252u), true);
+			break;
+		}
+	}
+
+	public void HandleSpellEquip(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 1)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97100087u), true);
+		}
+		else if (value == 2)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97100088u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97100065u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.SKILL_EQUIPE);
+	}
+
+	public void HandleTutorialEnd(NetPacket recvPacket)
+	{
+		MyController.GetLocatable<Hero>().m_tutorialPrototype = null;
+		MyController.m_TutorialComponent.EndHint();
+	}
+
+	public void HandleTutorialActive(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		TutorialPrototype value2 = null;
+		if (TutorialPrototype.mTemplateList.TryGetValue(value, out value2) && !(Hero.MyHero.Controller == null))
+		{
+			Hero.MyHero.Controller.m_TutorialComponent.ActiveTutorial(value2);
+		}
+	}
+
+	public void HandleMountDelMount(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		// The removed guid is dropped from whichever list holds it.
+		if (m_GameSession.MyHero.m_lstMountStruct.ContainsKey(value))
+		{
+			m_GameSession.MyHero.m_lstMountStruct.Remove(value);
+		}
+		if (m_GameSession.MyHero.m_lstPetStruct.ContainsKey(value))
+		{
+			m_GameSession.MyHero.m_lstPetStruct.Remove(value);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_LIST_DELETE);
+	}
+
+	public void HandleMountMsgUpdate(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		if (value != Hero.MyHero.Guid)
+		{
+			return;
+		}
+		MountStruct mountStruct = new MountStruct();
+		recvPacket.Read(out mountStruct.m_nGuid);
+		recvPacket.Read(out mountStruct.m_nMountId);
+		recvPacket.Read(out mountStruct.m_bEquipped);
+		recvPacket.Read(out mountStruct.m_nTili);
+		recvPacket.Read(out mountStruct.m_nQuality);
+		recvPacket.Read(out mountStruct.m_nExp);
+		recvPacket.Read(out mountStruct.m_nLevel);
+		recvPacket.Read(out mountStruct.m_nSpeed);
+		recvPacket.Read(out mountStruct.m_nAddhp);
+		recvPacket.Read(out mountStruct.m_nTalent);
+		string value2 = string.Empty;
+		recvPacket.Read(out value2);
+		// Here the mount or pet kind comes from the spell string: an empty string marks a mount
+		// (1) and anything else a pet (0). The full query reply takes it from the ItemPet table
+		// instead.
+		mountStruct.isMount = (uint)(string.IsNullOrEmpty(value2) ? 1 : 0);
+		if (mountStruct.isMount == 0)
+		{
+			string[] array = value2.Split('|');
+			if (array != null)
+			{
+				// The array has one slot fewer than the split parts, so the text after the last
+				// '|' is never parsed; a list ending in '|' such as "11|22|" gives two spells. An
+				// empty string splits to one part and gives an empty array.
+				mountStruct.m_nPetSpells = new uint[array.Length - 1];
+				for (int i = 0; i < array.Length - 1; i++)
+				{
+					if (!string.IsNullOrEmpty(array[i]))
+					{
+						uint.TryParse(array[i], out mountStruct.m_nPetSpells[i]);
+					}
+				}
+			}
+		}
+		else if (string.IsNullOrEmpty(value2))
+		{
+			uint.TryParse(value2, out mountStruct.m_nPetSpell);
+		}
+		recvPacket.Read(out mountStruct.m_nLock);
+		recvPacket.Read(out mountStruct.isMainSpell);
+		for (int j = 0; j < 5; j++)
+		{
+			recvPacket.Read(out mountStruct.m_nAttId[j]);
+		}
+		for (int k = 0; k < 5; k++)
+		{
+			recvPacket.Read(out mountStruct.m_nAttValue[k]);
+		}
+		for (int l = 0; l < 5; l++)
+		{
+			recvPacket.Read(out mountStruct.m_nAttValueNext[l]);
+		}
+		for (int m = 0; m < 5; m++)
+		{
+			recvPacket.Read(out mountStruct.m_nAttValueMin[m]);
+		}
+		for (int n = 0; n < 5; n++)
+		{
+			recvPacket.Read(out mountStruct.m_nAttValueMax[n]);
+		}
+		for (int num = 0; num < 5; num++)
+		{
+			recvPacket.Read(out mountStruct.m_nAttWashValue[num]);
+		}
+		if (mountStruct.isMount == 0)
+		{
+			m_GameSession.MyHero.m_lstPetStruct[mountStruct.m_nGuid] = mountStruct;
+		}
+		else
+		{
+			m_GameSession.MyHero.m_lstMountStruct[mountStruct.m_nGuid] = mountStruct;
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_LIST_UPDATE);
+	}
+
+	/// <summary>
+	/// The two lists are cleared and rebuilt in full, and the equipped id is reset first. A reply
+	/// for another guid leaves the lists but still clears the equipped id.
+	/// </summary>
+	public void HandleMountQueryResp(NetPacket recvPacket)
+	{
+		m_equipedMountId = 0u;
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		if (value != Hero.MyHero.Guid)
+		{
+			return;
+		}
+		uint value2 = 0u;
+		recvPacket.Read(out value2);
+		Hero.MyHero.m_lstPetStruct.Clear();
+		Hero.MyHero.m_lstMountStruct.Clear();
+		for (int i = 0; i < value2; i++)
+		{
+			MountStruct mountStruct = new MountStruct();
+			recvPacket.Read(out mountStruct.m_nGuid);
+			recvPacket.Read(out mountStruct.m_nMountId);
+			ItemPet value3 = null;
+			// If the mount id is not in the ItemPet table, isMount keeps its default and the entry
+			// goes to whichever list that default selects.
+			if (ItemPet.mTemplateList.TryGetValue(mountStruct.m_nMountId, out value3))
+			{
+				mountStruct.isMount = value3.ismount;
+			}
+			recvPacket.Read(out mountStruct.m_bEquipped);
+			recvPacket.Read(out mountStruct.m_nTili);
+			recvPacket.Read(out mountStruct.m_nQuality);
+			recvPacket.Read(out mountStruct.m_nExp);
+			recvPacket.Read(out mountStruct.m_nLevel);
+			recvPacket.Read(out mountStruct.m_nSpeed);
+			recvPacket.Read(out mountStruct.m_nAddhp);
+			recvPacket.Read(out mountStruct.m_nTalent);
+			string value4 = string.Empty;
+			recvPacket.Read(out value4);
+			if (mountStruct.isMount == 0)
+			{
+				string[] array = value4.Split('|');
+				if (array != null)
+				{
+					// The array has one slot fewer than the split parts, so the text after the
+					// last '|' is never parsed; a list ending in '|' such as "11|22|" gives two
+					// spells.
+					mountStruct.m_nPetSpells = new uint[array.Length - 1];
+					for (int j = 0; j < array.Length - 1; j++)
+					{
+						if (!string.IsNullOrEmpty(array[j]))
+						{
+							uint.TryParse(array[j], out mountStruct.m_nPetSpells[j]);
+						}
+					}
+				}
+			}
+			else if (!string.IsNullOrEmpty(value4))
+			{
+				uint.TryParse(value4, out mountStruct.m_nPetSpell);
+			}
+			recvPacket.Read(out mountStruct.m_nLock);
+			recvPacket.Read(out mountStruct.isMainSpell);
+			for (int k = 0; k < 5; k++)
+			{
+				recvPacket.Read(out mountStruct.m_nAttId[k]);
+			}
+			for (int l = 0; l < 5; l++)
+			{
+				recvPacket.Read(out mountStruct.m_nAttValue[l]);
+			}
+			for (int m = 0; m < 5; m++)
+			{
+				recvPacket.Read(out mountStruct.m_nAttValueNext[m]);
+			}
+			for (int n = 0; n < 5; n++)
+			{
+				recvPacket.Read(out mountStruct.m_nAttValueMin[n]);
+			}
+			for (int num = 0; num < 5; num++)
+			{
+				recvPacket.Read(out mountStruct.m_nAttValueMax[num]);
+			}
+			for (int num2 = 0; num2 < 5; num2++)
+			{
+				recvPacket.Read(out mountStruct.m_nAttWashValue[num2]);
+			}
+			// If several entries are equipped, the last one read wins.
+			if (mountStruct.m_bEquipped)
+			{
+				m_equipedMountId = mountStruct.m_nMountId;
+			}
+			mountStruct.isUse = true;
+			mountStruct.bHave = true;
+			if (mountStruct.isMount == 0)
+			{
+				m_GameSession.MyHero.m_lstPetStruct[mountStruct.m_nGuid] = mountStruct;
+			}
+			else
+			{
+				m_GameSession.MyHero.m_lstMountStruct[mountStruct.m_nGuid] = mountStruct;
+			}
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_LIST_UPDATE);
+	}
+
+	public bool HaveMount(uint mountId)
+	{
+		foreach (KeyValuePair<uint, UIItemData> lstMountStruct in m_GameSession.MyHero.m_lstMountStruct)
+		{
+			if (((MountStruct)lstMountStruct.Value).m_nMountId == mountId)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public void HandleMountEquipResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 1)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000600u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000708u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_EQUIP_SUC);
+	}
+
+	public void HandleMountTiliLowResp(NetPacket recvPacket)
+	{
+		MessageManager.Instance.PopMsgBox(DataManager.GetStringLangById(520000248u), DataManager.GetCommandName(CommandName.eOK), null);
+	}
+
+	public void HandleMountObtainResp(NetPacket recvPacket)
+	{
+		ulong value = 0uL;
+		recvPacket.Read(out value);
+		uint value2 = 0u;
+		recvPacket.Read(out value2);
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_OBTAIN_NEW, value2);
+	}
+
+	public void HandleMountUnLoadResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000709u), true);
+		}
+		else
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000601u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_EQUIP_SUC);
+	}
+
+	public void HandleMountDelResp(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		if (value == 0)
+		{
+			MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_EQUIP_SUC);
+		}
+	}
+
+	public void HandleSpellActive(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		int value2 = 0;
+		recvPacket.Read(out value2);
+		MyController.GetLocatable<Hero>().LoadSpellProto(value);
+		MyController.GetLocatable<Hero>().AddSpell(value);
+		if (value2 == 937)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97100076u), true);
+			AudioController.Play("ui_36");
+		}
+		else if (value2 == 939)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000128u), true);
+		}
+		else if (value2 == 938)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000461u), true);
+		}
+		else if (value2 == 940)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000338u), true);
+		}
+		else if (value2 == 942)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000243u), true);
+		}
+		else if (value2 == 943)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000244u), true);
+		}
+		else if (value2 == 944)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000245u), true);
+		}
+		else if (value2 == 941)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000246u), true);
+		}
+		else if (value2 == 947)
+		{
+			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000247u), true);
+		}
+		MPEventManager.Instance.AddNewEvent(MPETypes.SKILL_EQUIPE);
+	}
+
+	public void HandleSpellForget(NetPacket recvPacket)
+	{
+		uint value = 0u;
+		recvPacket.Read(out value);
+		MyController.GetLocatable<Hero>().RemoveSpell(value);
+	}
+
+	public void HandleSpellForgetAll(NetPacket recvPacket)
+	{
+		MyController.GetLocatable<Hero>().RemoveSpellAll();
+		// After the server forgets all spells, the learned list is asked for again.
+		SendSpellLearnQuery();
+	}
+
+	public void HandleAuraUpdate(NetPacket recvPacket)
+	{
+		recvPacket.Read(out uint value);
+		recvPacket.Read(out uint value2);
+		if (MyController != null)
+		{
+			MyController.UpdateSpellAuraDuration(value, value2);
+		}
+	}
+
+	public void HandleAuraUpdate2(NetPacket recvPacket)
+	{
+		recvPacket.Read(out ulong value);
+		UnitController unitController = AppGame.Instance.GetGameObject(value) as UnitController;
+		if (unitController != null)
+		{
+			unitController.LoadAndUpdateAura(recvPacket);
+		}
+	}
+
+	public void HandleAuraAdd(NetPacket recvPacket)
+	{
+		recvPacket.Read(out ulong value);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		if (gameObject == null)
+		{
+			// The read position is rewound to the start because the coroutine reads the guid again
+			// before handing the packet to LoadSpellAuraPacket.
+			recvPacket.Content.Seek(0L, SeekOrigin.Begin);
+			AppGame.Instance.StartCoroutine(WaitingHandleAuraAdd(value, recvPacket));
+			return;
+		}
+		UnitController unitController = gameObject as UnitController;
+		if (unitController != null)
+		{
+			unitController.LoadSpellAuraPacket(recvPacket);
+		}
+	}
+
+	/// <summary>
+	/// Polls once a second for up to 10 tries (about 10 seconds) for the unit to appear, then reads
+	/// the packet either way. If the unit never shows up, the lookup returns null and the aura is
+	/// dropped.
+	/// </summary>
+	private IEnumerator WaitingHandleAuraAdd(ulong guid, NetPacket recvPacket)
+	{
+		int nCount = 10;
+		while (AppGame.Instance.GetGameObject(guid) == null && nCount > 0)
+		{
+			nCount--;
+			yield return new WaitForSeconds(1f);
+		}
+		// This guid is read again from the rewound packet, so it normally equals the guid that was
+		// polled for.
+		recvPacket.Read(out ulong guidTarget);
+		UnitController unitController = AppGame.Instance.GetGameObjectComponent<UnitController>(guidTarget);
+		if (unitController != null)
+		{
+			unitController.LoadSpellAuraPacket(recvPacket);
+		}
+	}
+
+	public void HandleAuraRemoveOneEffect(NetPacket recvPacket)
+	{
+		recvPacket.Read(out ulong _);
+		recvPacket.Read(out ulong value);
+		recvPacket.Read(out uint value2);
+		recvPacket.Read(out uint value3);
+		recvPacket.Read(out uint value4);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		if (!(gameObject == null))
+		{
+			SpellEffectMgr.Instance.RemoveAurasEffectOneEffect(value, value2, value3, value4);
+		}
+	}
+
+	public void HandleAuraRemove(NetPacket recvPacket)
+	{
+		recvPacket.Read(out ulong _);
+		recvPacket.Read(out ulong value);
+		recvPacket.Read(out uint value2);
+		recvPacket.Read(out uint value3);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		if (!(gameObject == null))
+		{
+			UnitController unitController = gameObject as UnitController;
+			if (unitController != null)
+			{
+				unitController.getBuffData().removeItem(value2);
+			}
+			SpellEffectMgr.Instance.RemoveAurasEffect(value, value2, value3);
+		}
+	}
+}

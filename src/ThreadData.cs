@@ -1,0 +1,12 @@
+using ZalleVik;
+using UnityEngine;
+using Excel;
+
+public class ThreadData : UIItemData
+{
+    /// <summary>
+    /// Line number, starting at 1, matching InstanceID.SID.
+    /// </summary>
+    public uint threadNum;
+    public int state;
+}

@@ -1,0 +1,16 @@
+using ZalleVik;
+
+public class UIStarActiveAttrItemData : UIItemData
+{
+	public Item item;
+
+	public Item.ItemActiveAttr itemActiveAttr;
+
+	/// <summary>
+	/// Compares this row's attribute with the other row's attribute. The argument must not be null.
+	/// </summary>
+	public bool isXD(UIStarActiveAttrItemData uIStarActiveAttrItemData)
+	{
+		return uIStarActiveAttrItemData.itemActiveAttr.isXD(this.itemActiveAttr);
+	}
+}
