@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Engine.Helper;
 
 // 表 AccServerRelation 对应数据结构
 public class AccServerRelation

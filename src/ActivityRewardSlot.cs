@@ -1,5 +1,4 @@
 using ZalleVik;
-using DashFire;
 using System;
 
 public class ActivityRewardSlot : UIItemSlot

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ZalleVik;
-using DashFire;
 
 public class ActivityRewardTips : Form
 {

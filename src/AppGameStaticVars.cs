@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using ZalleVik;
-using Idle;
 
 /// <summary>
 /// 常规游戏数据一些维护。

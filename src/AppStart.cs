@@ -1,5 +1,4 @@
 using UnityEngine;
-using Idle;
 
 
 public class AppStart : MonoBehaviour

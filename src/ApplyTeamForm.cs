@@ -1,5 +1,4 @@
 using System;
-using Pursuit.Events.Define;
 using ZalleVik;
 using UnityEngine;
 

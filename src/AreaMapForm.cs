@@ -1,11 +1,8 @@
-using ErrCode_Messages;
-using LogTree;
 using ZalleVik;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
-using Excel;
 
 /// <summary>
 /// Area map window: lists the current map's NPCs, monsters and lines, drives click-to-move, and

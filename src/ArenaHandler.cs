@@ -404,7 +404,7 @@ public class ArenaHandler{
 		// the loading form is not on top.
 		if(type != 10 && Hero.MyHero.mapInfo != null && !HintUILayer.Instance.IsTopmostFormInShowByType(FormType.FORM_TYPE_LOADING))
 		{
-			ZalleVik.ShowPKForm.SetEnemyData(false, "?????", 2);
+			ShowPKForm.SetEnemyData(false, "?????", 2);
 			ZalleVik.MainUILayer.Instance.ClearFormUntilMain();
 			ZalleVik.MainUILayer.Instance.PushForm("ShowPKForm");
 		}

@@ -1,4 +1,3 @@
-using Hero;
 using ZalleVik;
 using System;
 using System.Collections.Generic;

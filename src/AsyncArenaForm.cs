@@ -1,4 +1,4 @@
-using Hero;
+using static Hero;
 using System;
 using System.Collections.Generic;
 using ZalleVik;

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ZalleVik;
 using UnityEngine;
-using BenefitDef;
-using Table;
 
 public class BenefitLvPanel : DirtyNode
 {

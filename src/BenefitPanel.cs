@@ -1,8 +1,6 @@
 using System;
 using ZalleVik;
 using UnityEngine;
-using BenefitDef;
-using Table;
 
 
 public class BenefitPanel : MonoBehaviour

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SqlCipher4Unity3D;
 using System;
-using ZalleVik.Networking;
 using ZalleVik;
 /// <summary>
 /// Benefits panel hosting sign-in, seven-day, online, level and other tabs, with one red-dot sprite

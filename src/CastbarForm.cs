@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
-using ScriptRuntime;
-using RenneFen;
 using ZalleVik;
-using Games;
-using RenneFenNetwork;
 
 public class CastbarForm : Form
 {

@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ZalleVik;
-using ProtoBuf;
-using LuaInterface;
-using GameSession;
 
 
 /// <summary>

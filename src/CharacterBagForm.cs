@@ -1,8 +1,4 @@
-using Engine;
-using Engine.Utility;
-using Game;
 using ZalleVik;
-using ZalleVik.UserInterface;
 using System;
 using UnityEngine;
 

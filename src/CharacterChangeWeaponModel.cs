@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using DataCache;
 
 /// <summary>
 /// UI preview of the hero model that rebuilds gear and wings when the hero's attributes change.

@@ -2,9 +2,6 @@ using UnityEngine;
 using System;
 using ZalleVik;
 using System.Collections.Generic;
-using Common.ProtoData;
-using Common;
-using zlib;
 
 /// <summary>
 /// Main character screen: model, equipment grid, attributes, health, experience and title.

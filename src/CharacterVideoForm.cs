@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using RenneFen;
 
 public class CharacterVideoForm : Form
 {

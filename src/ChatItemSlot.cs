@@ -1,4 +1,3 @@
-using Proto;
 using UnityEngine;
 
 public class ChatItemSlot : ZalleVik.UIItemSlot

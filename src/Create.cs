@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Engine;
-using Engine.Helper;
-using Common;
 
 public class ItemCost 
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using Mecha;
 public enum RoomType
 {
     TEAM = 0,

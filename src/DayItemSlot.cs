@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using ZalleVik.UnityExtension;
 using System;
 
 public class DayItemSlot : UIItemSlot

@@ -7,7 +7,6 @@ using System;
 using System.Text;
 using System.Security.Cryptography;
 using ICSharpCode.SharpZipLib.Zip;
-using zlib;
 public enum DownLoadStep
 {
     DLS_None         = 0,

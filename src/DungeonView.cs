@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ZalleVik;
-using DataTable;
 
 /// <summary>
 /// Dungeon browser form. Shows one main dungeon at a time from MapLevel.mTemplateList and sends

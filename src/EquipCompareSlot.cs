@@ -1,4 +1,3 @@
-using DashFire;
 using ZalleVik;
 
 public class EquipCompareSlot : UIItemSlot

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ZalleVik;
-using Games.Item;
-using Games;
 
 public class EquipQualityWashForm : TableForm
 {

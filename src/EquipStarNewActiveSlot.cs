@@ -1,4 +1,3 @@
-using Cross;
 using ZalleVik;
 using System;
 using System.Collections;

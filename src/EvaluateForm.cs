@@ -1,5 +1,4 @@
 using ZalleVik;
-using SPacket;
 using System;
 using UnityEngine;
 

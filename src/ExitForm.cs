@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using Games;
 
 public class ExitForm : TableForm
 {

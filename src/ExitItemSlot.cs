@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using UnityUtilityForNGUI;
 
 /// <summary>
 /// item列表没有图表，就用索引替代

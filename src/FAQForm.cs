@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZalleVik;
 using System.Collections.Generic;
-using DynamicMonoHotUpdate;
 public class FAQForm : TableForm
 {
     public UIItemGrid GridAttr;

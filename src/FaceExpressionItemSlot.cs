@@ -1,4 +1,3 @@
-using Proto;
 using UnityEngine;
 
 public class FaceExpressionItemSlot : ZalleVik.UIItemSlot

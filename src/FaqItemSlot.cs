@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using UnityUtilityForNGUI;
 
 public class FaqItemSlot : UIItemSlot
 {

@@ -4,8 +4,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using Module.Log;
-using zlib;
 
 public class FashionComponet : MonoBehaviour {
 

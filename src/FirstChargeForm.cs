@@ -1,4 +1,4 @@
-using Hero;
+using static Hero;
 using ZalleVik;
 using System;
 using System.Collections.Generic;

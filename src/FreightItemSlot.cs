@@ -1,5 +1,5 @@
 using System;
-using Hero;
+using static Hero;
 using ZalleVik;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using ZalleVik;
 using System.Collections.Generic;
-using GameSystem;
 
 public class GameCalendarData : UIItemData
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol;
 using System.Runtime.InteropServices;
 
 public enum GANG_TITLE_TYPE

@@ -1,7 +1,4 @@
 using UnityEngine;
-using Protocol.Define;
-using Legend;
-using Protocol;
 
 
 #region LoginError

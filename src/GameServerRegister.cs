@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Engine.Helper;
 
 // 表GameServerRegister对应数据结构
 public class GameServerRegister

@@ -1,13 +1,8 @@
 using System.Collections.Generic;
 using System.IO;
-using Games.Item;
-using GF.Server;
 using SimpleJSON;
 using ZalleVik;
-using ZalleVik.DataContract;
-using ZalleVik.Entities;
 using UnityEngine;
-using GameCmd; //显示方式，属于GameCmd名空间
 
 //所有游戏设置、用户设置、系统设置存储在这里
 public class GameSetting

@@ -1,9 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GladiatorCommon;
-using GladiatorCommon.DataEntries;
-using GladiatorCommon.Network;
-using GladiatorCommon.Packets;
 using ZalleVik;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using GladiatorCommon;
 
 public class GangBuildGuardForm : TableForm
 {

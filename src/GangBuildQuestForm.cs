@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ZalleVik;
-using ZalleVik.Game.Data;
-using ClientNet;
 
 //帮派任务form
 public class GangBuildQuestForm : TableForm {

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using ProtoBuf;
-using SPacketId = GameSession.SPacketId;
 
 /// <summary>
 /// Cost slot for a guild upgrade. It shows either a gang currency amount or a gang-held item, as

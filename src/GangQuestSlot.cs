@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using DevelopCFoundation;
 
 public class GangQuestSlot : UIItemSlot
 {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ZalleVik;
-using GladiatorCommon;
-using GladiatorCommon.Packets;
-using GladiatorCommon.Network;
 
 /// <summary>
 /// Row data for one guild quest slot; progress is kept as text that is ready to display.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using DevelopCFoundation;
 
 /// <summary>
 /// Candidate row in the territory commander picker. It marks the member who is the current

@@ -1,37 +1,6 @@
 using UnityEngine;
 using ZalleVik;
 
-public class GangUpdateBuildData : UIItemData
-{
-    public uint buildType;
-
-    public uint currLevel;
-
-    public uint maxLevel;
-
-    public GangLevelConfig currBuild;
-
-    /// <summary>
-    /// The config is looked up by buildType and cached after the first successful lookup. If no
-    /// entry exists, currBuild stays null, and the icon and description are skipped.
-    /// </summary>
-    public void SetGangLevelConfig()
-    {
-        if (currBuild == null)
-        {
-            GangLevelConfig.mTemplateList.TryGetValue((uint)buildType, out currBuild);
-        }
-    }
-
-    /// <summary>
-    /// Used both for the list red dots and for the form-level red tip.
-    /// </summary>
-    public bool CanUpdate()
-    {
-        return currLevel < maxLevel;
-    }
-}
-
 public class GangUpdateBuildSlot : UIItemSlot {
 
     public UISprite icon;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GCGame;
-using GCGame.Table;
 using ZalleVik;
 /// <summary>
 /// Screen for upgrading the guard tower selected in GangBuildGuardForm.GuardId: the left side shows

@@ -2,14 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using ZalleVik;
-using ZalleVik.Entities;
-using GF.ModelEntity;
-using GF.Asset.Unity;
-using GF.Engine;
-using GF.Scene;
-using GF.MapGridSystem;
-using Games.GlobeDefine;
-using Games.MapScene;
 
 public class HeroGenerator : MonoBehaviour {
 

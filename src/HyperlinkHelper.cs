@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ZalleVik;
-using SPacketId = GameSession.SPacketId;
 
 /// <summary>
 /// 超链接点击响应

@@ -6,6 +6,8 @@ public class InquiryView : ZalleVik.TableForm
 {
     public delegate void QuestEndFun();
 
+    public const string VIEW_NAME = "InquiryView";
+
     public static InquiryView Instance;
     //回调函数
     public QuestEndFun m_callbk;

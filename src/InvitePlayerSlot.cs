@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ZalleVik;
-using GameSession;
 
 /// <summary>
 /// One row in the invite list; the shared selectType on InviteTeamForm decides whether the row data

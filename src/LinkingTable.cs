@@ -4,7 +4,6 @@ using System.IO;
 using System;
 using System.Runtime.InteropServices; 
 using UnityEngine;
-using zlib; 
 
 /// <summary>
 /// Singleton that loads asset bundles and keeps them in two caches: per-scene bundles in

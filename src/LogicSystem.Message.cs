@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using Module.Log;
-using Games.GlobeDefine;
-using GameMain.Entities;
 using ZalleVik;
 
 /// <summary>

@@ -3,7 +3,6 @@ using System.Collections;
 using ZalleVik;
 using System.Collections.Generic;
 using System;
-using SimpleJson;
 
 
 /// <summary>

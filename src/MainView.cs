@@ -4,7 +4,6 @@ using ZalleVik;
 using System;
 using System.Text;
 using System.Collections.Generic;
-using Phantom;
 using System.Linq;
 
 public class MainView : SpellContainerDirForm

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ZalleVik;
-using SPACE_NMSP;
 
 /// <summary>
 /// Client side of the mentor and apprentice protocol. Each Send method writes one request packet,

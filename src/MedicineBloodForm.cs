@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ZalleVik;
-using Module.Log;
 
 /// <summary>
 /// Screen for choosing the auto-use healing medicine, the blood tonic held in storage slot 7, and

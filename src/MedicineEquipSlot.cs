@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using Module.Log;
 
 /// <summary>
 /// Grid cell for one medicine (type 14) or blood tonic (type 11, subType 7). Other item types leave

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using ProtoBuf;
 
-using SPacketId = GameSession.SPacketId;
 
 /// <summary>
 /// One star attribute row. Its text colour depends on whether every equipment part has reached this

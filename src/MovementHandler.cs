@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SPACE_GAME;
-using SPACE_API;
-using SPACE_NMSP;
 using UnityEngine;
 
 /// <summary>

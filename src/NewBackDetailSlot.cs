@@ -1,9 +1,5 @@
 using System;
-using GameClient;
 using ProtoTable;
-using Protocol;
-using GAMECLIENT;
-using Module;
 
 /// <summary>
 /// List entry for one daily payout of an investment tier; shows its claim state and claims it

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Pursuit.Events.Define;
 using ZalleVik;
 using UnityEngine;
 

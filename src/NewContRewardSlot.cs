@@ -1,5 +1,3 @@
-using GCGame;
-using GCGame.Table;
 using ZalleVik;
 
 /// <summary>

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ZalleVik;
-using Module.Log;
 /// <summary>
 /// Tip row comparing the player's current value (addValue) with the recommended value (attribute)
 /// for one way to gain power.

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameClient;
 using ProtoTable;
-using Protocol;
-using GAMECLIENT;
-using Module;
 
 /// <summary>
 /// List entry for one investment tier: return rate, deposit, VIP requirement, and opens the payout

@@ -1,9 +1,6 @@
 using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;
 using UnityEngine;
-using SPACE_API;
-using SPACE_UTILS;
-using SPACE_NMSP;
 
 public class NoticeHandler
 {

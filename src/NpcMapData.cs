@@ -1,6 +1,5 @@
 using ZalleVik;
 using UnityEngine;
-using Excel;
 
 /// <summary>
 /// List row data; for tab rows, name is a label and iconName a sprite name.

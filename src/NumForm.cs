@@ -2,9 +2,7 @@ using System;
 
 using UnityEngine;
 
-using ProtoBuf;
 
-using SPacketId = GameSession.SPacketId;
 using ZalleVik;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using Module.Log;
 
 /// <summary>
 /// Combat-flag rule dialog: two flag toggles plus a PK value.

@@ -1,4 +1,3 @@
-using Network;
 using ZalleVik;
 using System;
 using System.Collections;

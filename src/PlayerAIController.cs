@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using ZalleVik;
-using GameClient;
 
 /// <summary>
 /// Per-frame driver of the hero's automatic play: runs the current AutoAction if one is set,

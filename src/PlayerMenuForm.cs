@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using ZalleVik;
-using GamePlay;
-using ClientServiceLib;
-using Games.GlobalDefine;
 
 
 /// <summary>

@@ -1,4 +1,3 @@
-using DataContract;
 using ZalleVik;
 using UnityEngine;
 using System.Collections.Generic;

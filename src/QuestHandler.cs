@@ -1,12 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using NetworkPackets;
-using WeldaNix;
 using System;
-using ClientDataModel;
 using ProtoTable;
-using PathSolution;
 using ZalleVik;
 
 public class QuestHandler

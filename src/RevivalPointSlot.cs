@@ -1,6 +1,5 @@
 using ZalleVik;
 using UnityEngine;
-using Module.Log;
 
 /// <summary>
 /// pointNum is 1-based; hasActive counts activations made, out of itemCount allowed.

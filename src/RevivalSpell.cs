@@ -1,6 +1,5 @@
 using ZalleVik;
 using UnityEngine;
-using Module.Log;
 
 /// <summary>
 /// Data item for one revival skill reward.

@@ -1,6 +1,5 @@
 using ZalleVik;
 using UnityEngine;
-using Module.Log;
 
 /// <summary>
 /// Reward cell for one revival skill. It hides itself when the skill id has no prototype.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using SqlCipher4Unity3D;
 
 public class SevenDaySlot : UIItemSlot
 {

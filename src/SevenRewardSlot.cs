@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using ZalleVik;
-using SqlCipher4Unity3D;
 
 /// <summary>
 /// Row for one seven-day achievement, showing its reward, progress and claim button state.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Engine.Helper;
 using ZalleVik;
 
 // 表ShopBindDiamond对应数据结构

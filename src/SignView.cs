@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ZalleVik;
-using Hero;
+using static Hero;
 
 
 //签到内容显示界面

@@ -1,4 +1,3 @@
-using DataContract;
 using UnityEngine;
 using ZalleVik;
 /// <summary>

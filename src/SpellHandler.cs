@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using Client.DataCenter;
 using ZalleVik;
 using UnityEngine;
 

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using ZalleVik;
-using Engine;
-using Engine.Utility;
-using Engine.Helper;
 
 public class Spell_Effect
 {

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Engine;
-using Engine.Helper;
-using Common;
 using ZalleVik;
 
 // 表 Spell_Cast 对应数据结构

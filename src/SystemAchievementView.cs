@@ -1,8 +1,6 @@
 using System;
 using ZalleVik;
 using UnityEngine;
-using Module.ZLib.Public.Log;
-using ZhuXian;
 public class SystemAchievementView:TableForm
 {
     public static SystemAchievementView Instance;

@@ -1,4 +1,3 @@
-using Phantom;
 using UnityEngine;
 using ZalleVik;
 

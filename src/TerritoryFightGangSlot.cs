@@ -1,7 +1,5 @@
 using UnityEngine;
 using ZalleVik;
-using GCGame.Table;
-using GCGame;
 
 /// <summary>
 /// Row for one guild registered for a territory battle.

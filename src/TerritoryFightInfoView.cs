@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GCGame;
 using ZalleVik;
-using GCGame.Table;
 /// <summary>
 /// List of this territory battle's match-ups, sorted by time slot and then by territory.
 /// </summary>

@@ -2,12 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class TerritoryTaxData : ZalleVik.UIItemData
-{
-	public uint money;
-	public uint money1;
-}
-
 public class TerritoryTaxForm : ZalleVik.TableForm
 {
 	public static TerritoryTaxForm Instance; 

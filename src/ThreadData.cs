@@ -1,6 +1,5 @@
 using ZalleVik;
 using UnityEngine;
-using Excel;
 
 public class ThreadData : UIItemData
 {

@@ -1,4 +1,3 @@
-using SqlCipher4Unity3D;
 
 /// <summary>
 /// Data for a seven-day tab: its day id and display name.

@@ -1,14 +1,5 @@
 using UnityEngine;
 
-class TowerData : ZalleVik.UIItemData
-{
-    public bool bMine;
-    public bool bmyTeam;
-    public bool bIsLeader;
-    public CreatureController creatureController;
-    public PlayerController playerController;
-}
-
 /// <summary>
 /// One marker on the battle map for a tower, vehicle, crystal or player. In command mode it pulses
 /// when it can take the current order, and clicking it sends the order.

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using ZalleVik;
 using UnityEngine;
-using StructCommon;
-using Debuger = DebugerMono.Debuger;
 
 /// <summary>
 /// Drives one tutorial step at a time: finds the target widget from the step's command, overlays a

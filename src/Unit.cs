@@ -1,5 +1,4 @@
 using System;
-using GameDefine;
 
 public class Unit : Locatable
 {       

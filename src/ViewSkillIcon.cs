@@ -1,5 +1,4 @@
 using ZalleVik;
-using ZalleVik.GamePlay;
 using UnityEngine;
 
 

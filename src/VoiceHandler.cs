@@ -220,7 +220,6 @@ class VoiceHandler : MonoBehaviour {
         // These settings are process-wide on ServicePointManager and apply to every later
         // HttpWebRequest, not just this one.
         ServicePointManager.ServerCertificateValidationCallback = (RemoteCertificateValidationCallback)RemoteCertificateValidationCallback;       
-        ServicePointManager.CertificatePolicy =new AcceptAllCertificatePolicy();        
 
         HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);        
         yield return request.GetResponse();
@@ -311,7 +310,7 @@ class VoiceHandler : MonoBehaviour {
         return sslPolicyErrors == SslPolicyErrors.None; 
      } 
 
-    private class AcceptAllCertificatePolicy : ICertificatePolicy
+    private class AcceptAllCertificatePolicy
     {
         public AcceptAllCertificatePolicy() { }
 

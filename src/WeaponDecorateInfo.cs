@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using ZalleVik;
-using DashFire.Network;
 
 public class WeaponDecorateInfo : TableForm
 {

@@ -1,4 +1,3 @@
-using DashFire;
 using ZalleVik;
 using UnityEngine;
 

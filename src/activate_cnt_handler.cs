@@ -659,32 +659,6 @@ public enum CurrencyType
 public enum Custom_Creature_Property : int {
     QuestState = 16,    //怪物自定义任务状态属性
 }
-public enum DownLoadErrorType {
-	DLET_None,
-	DLET_MD5CheckError,
-	DLET_WWWDownError
-}
-public enum DownLoadState {
-	DLS_S_None = 0, 		//缺省
-	DLS_S_Check,
-	DLS_S_Pop,
-	DLS_S_Pop_Wait,
-	DLS_S_Doing,
-	DLS_S_Finished,
-}
-public enum DownLoadStep
-{
-    DLS_None,
-    DLS_NewVersion,
-    DLS_Initialize,
-    DLS_EnterDown,
-    DLS_Silence,
-    DLS_Finished,
-    /// <summary>
-    /// DLS_Count (6) counts the steps above it.
-    /// </summary>
-    DLS_Count,
-}
 public enum ECrossResult
 {
     /// <summary>
@@ -705,22 +679,6 @@ public enum ESortType
     maxkillPlayrenum = 1,   //击杀玩家数
     deadnum = 2,            //死亡数
     killArrowNum = 3,       //终结数
-}
-internal enum E_GACHA_STATE {
-	/// <summary>
-	/// States follow one draw in order: waiting for the server, speeding up, slowing down, then
-	/// showing the result. NONE (0) is idle.
-	/// </summary>
-	E_STATE_NONE = 0,
-	E_STATE_WAIT_RESULT,
-	E_STATE_ROLLING_SPEEDUP,
-	E_STATE_ROLLING_SPEEDDOWN,
-	E_STATE_WAIT_SHOW_RESULT,
-	E_STATE_SHOW_RESULT
-}
-internal enum E_GACHA_TYPE {
-	E_GACHA_ONE = 0,
-	E_GACHA_TEN,
 }
 internal enum EffectTargetType : int{
         EFF_TARGET_DEFAULT = 0,
@@ -835,11 +793,4 @@ public struct ForceSource
     public float Strength;//强度
     public float Degree;//角度
     public Vector3 Radius;//半径
-}
-public enum Friend_LeftType : int
-{
-    MyFriend = 0,
-    OtherGroup = 1,
-    Black = 2,
-    CreateBtn = 3,
 }

@@ -3,7 +3,6 @@
 using UnityEngine;
 
 using System;
-using UnityFx;
 using ZalleVik;
 
 namespace ZalleVik

@@ -2,11 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.IO;
-using EUnitFigureForm = ZalleVik.Entities.UnitFigureForm;
-using ZalleVik.Entities;
-using ZalleVik.Protocal.ClientGSP;
-using ZalleVik.Pool.Model;
-using ZalleVik.Utils;
 
 
 namespace ZalleVik{

@@ -1,0 +1,4 @@
+// The player's arena state kept by ServerDataCache.
+public class ArenaInfo
+{
+}

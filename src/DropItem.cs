@@ -1,0 +1,4 @@
+public class DropItem : Locatable
+{
+    public DropItem() : base(ObjectDef.OBJECT_TYPE.TYPE_ITEM_AGENT) { }
+}

@@ -1,0 +1,32 @@
+using ZalleVik;
+
+// One daily activity of the player: its table settings and the progress the server reports.
+public class GameGuiderData : UIItemData
+{
+    public uint id;
+    public uint ggtype;
+    public uint levelminlimit;
+    public uint condition1;
+    public uint vitalitypoint;
+    public string des3;
+    public uint iconid;
+    public uint iconQuality;
+    public uint isgang;
+    public string awardtype;
+    public uint headflag;
+    public uint isTeam;
+    public uint awardCondtion;
+    public uint rewardBoxId;
+    public uint isNote;
+    public uint configId;
+    public uint mapType;
+    public uint getId;
+    public Struct_ModuleConfig struct_ModuleConfig;
+
+    // Progress.
+    public bool isfinish;
+    public uint iProgress;
+    public uint iPoint;
+    public bool isHasGetBox;
+    public bool isOpen;
+}

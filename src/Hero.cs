@@ -1,0 +1,4 @@
+public partial class Hero : Player
+{
+    public static Hero MyHero;
+}

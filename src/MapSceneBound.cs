@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using CSVHelper;
+
+public class MapSceneBound
+{
+    public uint id;
+    public float minX;
+    public float minY;
+    public float minZ;
+    public float maxX;
+    public float maxY;
+    public float maxZ;
+
+    public static Dictionary<uint, MapSceneBound> mTemplateList = new Dictionary<uint, MapSceneBound>();
+
+    public static void CreateFromCsvRow(CsvRow csvRow)
+    {
+        string[] rowData = csvRow.ToArray();
+        if (rowData.Length == 0)
+        {
+            return;
+        }
+
+        MapSceneBound temp = new MapSceneBound();
+        int colIdx = 0;
+        uint.TryParse(rowData[colIdx++], out temp.id);
+        float.TryParse(rowData[colIdx++], out temp.minX);
+        float.TryParse(rowData[colIdx++], out temp.minY);
+        float.TryParse(rowData[colIdx++], out temp.minZ);
+        float.TryParse(rowData[colIdx++], out temp.maxX);
+        float.TryParse(rowData[colIdx++], out temp.maxY);
+        float.TryParse(rowData[colIdx++], out temp.maxZ);
+        mTemplateList[temp.id] = temp;
+    }
+
+    public static string GetTableName()
+    {
+        return "map_scene_bound";
+    }
+}

@@ -1,0 +1,5 @@
+// Simple instance ids.
+public enum SimpleInstanceData
+{
+    SIMPLE_INSTANCE_OUTCITY = 1,
+}

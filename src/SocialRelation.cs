@@ -1,0 +1,6 @@
+// Relations of a social list entry.
+public enum SocialRelation
+{
+    FRIEND = 0,
+    BLACK = 1,
+}

@@ -1,0 +1,6 @@
+// Sub types of a team map.
+public enum SubMap
+{
+    SINGLE = 0,
+    TEAM = 1,
+}

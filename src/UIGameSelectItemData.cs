@@ -1,0 +1,5 @@
+using ZalleVik;
+
+public class UIGameSelectItemData : UIGameItemData
+{
+}

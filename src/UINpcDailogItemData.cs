@@ -1,0 +1,6 @@
+using ZalleVik;
+
+public class UINpcDailogItemData : UIItemData
+{
+    public NpcPrototype.NPCFlags flags;
+}

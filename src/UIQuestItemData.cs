@@ -1,0 +1,7 @@
+using ZalleVik;
+
+public class UIQuestItemData : UIItemData
+{
+    public uint questId;
+    public QuestStatusAddType questStatusAndType;
+}

@@ -1,0 +1,6 @@
+namespace ZalleVik
+{
+    public class UIItemData
+    {
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for NGUI: UITexture, a widget showing a whole texture. It keeps the texture and material it is given; until
+// it is given one, its texture is a blank placeholder of its size (the art is not here). Nothing is drawn.
+using UnityEngine;
+
+public class UITexture : UIBasicSprite
+{
+    [SerializeField] Texture mTexture;
+    [SerializeField] Material mMaterial;
+
+    public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+    public Material material { get { return mMaterial; } set { mMaterial = value; } }
+
+    protected virtual void Awake()
+    {
+        if (mTexture == null) mTexture = new Texture2D(mWidth, mHeight);
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine: the AnisotropicFiltering enum.
+namespace UnityEngine
+{
+    public enum AnisotropicFiltering
+    {
+        Disable = 0,
+        Enable = 1,
+        ForceEnable = 2
+    }
+}

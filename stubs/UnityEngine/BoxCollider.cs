@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: BoxCollider, keeps center and size.
+namespace UnityEngine
+{
+    public class BoxCollider : Collider
+    {
+        public Vector3 center { get; set; }
+        public Vector3 size { get; set; } = Vector3.one;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine: the DepthTextureMode enum.
+namespace UnityEngine
+{
+    public enum DepthTextureMode
+    {
+        None = 0,
+        Depth = 1,
+        DepthNormals = 2
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine: the KeyCode enum.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the Unity engine: the LightShadows enum.
+namespace UnityEngine
+{
+    public enum LightShadows
+    {
+        None = 0,
+        Hard = 1,
+        Soft = 2
+    }
+}

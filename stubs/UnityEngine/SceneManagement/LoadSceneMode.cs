@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: LoadSceneMode.
+namespace UnityEngine.SceneManagement
+{
+    public enum LoadSceneMode
+    {
+        Single = 0,
+        Additive = 1
+    }
+}
