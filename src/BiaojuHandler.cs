@@ -443,7 +443,7 @@ public class BiaojuHandler
             // The current instance guid is reused because the server does not send an exact
             // zone-change message for this teleport.
             instance_id.instanceGUID = Hero.MyHero.InstanceID.instanceGUID; //服务端不会发确切的SMSG_CHANGE_INSTANCE_ZONE
-            instance_id.SID = (uint)SimpleInstanceData.SIMPLE_INSTANCE_OUTCITY;//hardcode to OUTSIDE_CITY
+            instance_id.SID = (ushort)SimpleInstanceData.SIMPLE_INSTANCE_OUTCITY;//hardcode to OUTSIDE_CITY
 
             CastbarForm castbarForm = HintUILayer.Instance.GetCastbarForm();
 

@@ -152,7 +152,7 @@ public class EquipQualityWashForm : TableForm
         // Set before the early returns; any locked attribute whose material is short clears it
         // below.
         m_bLockneedFull = true;
-        Games.Item.ItemEquip equip = _selectItem.GetEquip();
+        ItemEquip equip = _selectItem.GetEquip();
         if(equip ==null)
         {
             return;
@@ -213,7 +213,7 @@ public class EquipQualityWashForm : TableForm
 
         foreach(KeyValuePair<uint,uint> kv in dic)
         {
-            UIGameItemData uiData = Games.Item.Item.CreateGameItemData(kv.Key, kv.Value);
+            UIGameItemData uiData = Item.CreateGameItemData(kv.Key, kv.Value);
             uiData.bConsume = true;
             listData.Add(uiData);
 
@@ -226,7 +226,7 @@ public class EquipQualityWashForm : TableForm
 
         if (equip.qualityattwashconsumeid != 0)
         {
-            UIGameItemData uiData = Games.Item.Item.CreateGameItemData(equip.qualityattwashconsumeid, equip.qualityattwashconsumenum * m_coefficient);
+            UIGameItemData uiData = Item.CreateGameItemData(equip.qualityattwashconsumeid, equip.qualityattwashconsumenum * m_coefficient);
             uiData.bConsume = true;
             listData.Add(uiData);
         }
@@ -248,7 +248,7 @@ public class EquipQualityWashForm : TableForm
         {
             return;
         }
-        Games.Item.ItemEquip equip = _selectItem.GetEquip();
+        ItemEquip equip = _selectItem.GetEquip();
         if (equip == null)
         {
             return;
@@ -288,7 +288,7 @@ public class EquipQualityWashForm : TableForm
                 AttributeInfo info;
                 if (AttributeInfo.mTemplateList.TryGetValue(slots[i].data.attid, out info))
                 {
-                    UIGameItemData uiData = Games.Item.Item.CreateGameItemData(info.itemWashCostId, m_cousumenum);
+                    UIGameItemData uiData = Item.CreateGameItemData(info.itemWashCostId, m_cousumenum);
                     uiData.bConsume = true;
                     if (uiData.number > Hero.MyHero.GetItemStorage().GetItemCount(info.itemWashCostId, false))
                     {

@@ -3,12 +3,12 @@ using CSVHelper;
 
 public class EquipStrengthenActivate
 {
-    public uint level;
+    public int level;
     public uint[] attid = new uint[4];
     public uint[] attvalue = new uint[4];
     public uint[] ratio = new uint[5];
 
-    public static Dictionary<uint, EquipStrengthenActivate> mTemplateList = new Dictionary<uint, EquipStrengthenActivate>();
+    public static Dictionary<int, EquipStrengthenActivate> mTemplateList = new Dictionary<int, EquipStrengthenActivate>();
 
     public static void CreateFromCsvRow(CsvRow csvRow)
     {
@@ -20,7 +20,7 @@ public class EquipStrengthenActivate
 
         EquipStrengthenActivate temp = new EquipStrengthenActivate();
         int colIdx = 0;
-        uint.TryParse(rowData[colIdx++], out temp.level);
+        int.TryParse(rowData[colIdx++], out temp.level);
         for (int i = 0; i < temp.attid.Length; ++i)
         {
             uint.TryParse(rowData[colIdx++], out temp.attid[i]);

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using ProtoTable;
 
 public class GameItemSlot : ZalleVik.UIItemSlot
 {

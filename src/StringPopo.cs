@@ -3,14 +3,14 @@ using CSVHelper;
 
 public class StringPopo
 {
-    public uint id;
+    public int id;
     public string chat1;
     public string chat2;
     public string chat3;
     public string chat4;
     public string chat5;
 
-    public static Dictionary<uint, StringPopo> mTemplateList = new Dictionary<uint, StringPopo>();
+    public static Dictionary<int, StringPopo> mTemplateList = new Dictionary<int, StringPopo>();
 
     public static void CreateFromCsvRow(CsvRow csvRow)
     {
@@ -22,7 +22,7 @@ public class StringPopo
 
         StringPopo temp = new StringPopo();
         int colIdx = 0;
-        uint.TryParse(rowData[colIdx++], out temp.id);
+        int.TryParse(rowData[colIdx++], out temp.id);
         temp.chat1 = rowData[colIdx++];
         temp.chat2 = rowData[colIdx++];
         temp.chat3 = rowData[colIdx++];

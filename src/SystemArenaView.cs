@@ -33,16 +33,16 @@ public class SystemArenaView : TableForm
 
         List<UIItemData> lastData = new List<UIItemData>();
         Struct_ModuleConfig moduleConfig;
-        if (Struct_ModuleConfig.mTemplateList.TryGetValue((uint)Struct_ModuleConfig.EModule.Arena, out moduleConfig))
+        if (Struct_ModuleConfig.mTemplateList.TryGetValue((int)Struct_ModuleConfig.EModule.Arena, out moduleConfig))
         {
             lastData.Add(moduleConfig);
         }
-        if (Struct_ModuleConfig.mTemplateList.TryGetValue((uint)Struct_ModuleConfig.EModule.Smash, out moduleConfig))
+        if (Struct_ModuleConfig.mTemplateList.TryGetValue((int)Struct_ModuleConfig.EModule.Smash, out moduleConfig))
         {
             lastData.Add(moduleConfig);
         }
 
-        if (Struct_ModuleConfig.mTemplateList.TryGetValue((uint)Struct_ModuleConfig.EModule.Atom, out moduleConfig))
+        if (Struct_ModuleConfig.mTemplateList.TryGetValue((int)Struct_ModuleConfig.EModule.Atom, out moduleConfig))
         {
             lastData.Add(moduleConfig);
         }

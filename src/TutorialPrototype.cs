@@ -14,6 +14,8 @@ public class TutorialPrototype
     public uint showSfx;
     public uint free;
     public uint delay;
+    public int triggertype;
+    public string sound;
 
     public static Dictionary<uint, TutorialPrototype> mTemplateList = new Dictionary<uint, TutorialPrototype>();
 
@@ -37,6 +39,8 @@ public class TutorialPrototype
         uint.TryParse(rowData[colIdx++], out temp.showSfx);
         uint.TryParse(rowData[colIdx++], out temp.free);
         uint.TryParse(rowData[colIdx++], out temp.delay);
+        int.TryParse(rowData[colIdx++], out temp.triggertype);
+        temp.sound = rowData[colIdx++];
         mTemplateList[temp.id] = temp;
     }
 

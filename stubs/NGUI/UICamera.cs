@@ -1,6 +1,7 @@
 // Stand-in for NGUI: UICamera, which turns touches into messages sent to the object under the touch. Nothing is drawn
 // or hit-tested here: the start and the tests name the object and call Click, Press, Submit or DragDrop, which send
-// the same messages (OnPress, OnClick, OnDragStart, OnDrag, OnDragEnd, OnDrop) to it.
+// the same messages (OnPress, OnClick, OnDragStart, OnDrag, OnDragEnd, OnDrop) to it. An inactive object, or one whose
+// collider is disabled, cannot be touched.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -23,6 +24,13 @@ public class UICamera : MonoBehaviour
         if (go != null && go.activeInHierarchy) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
     }
 
+    public static bool CanTouch(GameObject go)
+    {
+        if (go == null || !go.activeInHierarchy) return false;
+        Collider collider = go.GetComponent<Collider>();
+        return collider == null || collider.enabled;
+    }
+
     static MouseOrTouch StartTouch(GameObject go)
     {
         MouseOrTouch touch = new MouseOrTouch();
@@ -38,7 +46,7 @@ public class UICamera : MonoBehaviour
 
     public static bool Press(GameObject go, bool isPressed)
     {
-        if (go == null || !go.activeInHierarchy) return false;
+        if (!CanTouch(go)) return false;
         StartTouch(go);
         Notify(go, "OnPress", isPressed);
         currentTouch = null;
@@ -52,7 +60,7 @@ public class UICamera : MonoBehaviour
 
     public static bool Click(GameObject go, Vector3 worldPos)
     {
-        if (go == null || !go.activeInHierarchy) return false;
+        if (!CanTouch(go)) return false;
         StartTouch(go);
         lastHit.point = worldPos;
         Notify(go, "OnPress", true);
@@ -64,7 +72,7 @@ public class UICamera : MonoBehaviour
 
     public static bool Submit(GameObject go)
     {
-        UIInput input = go != null && go.activeInHierarchy ? go.GetComponentInChildren<UIInput>() : null;
+        UIInput input = CanTouch(go) ? go.GetComponentInChildren<UIInput>() : null;
         if (input == null) return false;
         input.Submit();
         return true;
@@ -72,7 +80,7 @@ public class UICamera : MonoBehaviour
 
     public static bool DragDrop(GameObject go, GameObject surface)
     {
-        if (go == null || !go.activeInHierarchy) return false;
+        if (!CanTouch(go)) return false;
         MouseOrTouch touch = StartTouch(go);
         touch.dragged = go;
         Notify(go, "OnPress", true);

@@ -83,11 +83,6 @@ namespace UnityEngine
 
         internal static void AddObject(GameObject go) { s_Objects.Add(go); }
 
-        internal static void MoveToEnd(GameObject go)
-        {
-            if (s_Objects.Remove(go)) s_Objects.Add(go);
-        }
-
         internal static IEnumerable<GameObject> SceneObjects() { return s_Objects.ToArray(); }
 
         internal static void AddBehaviour(MonoBehaviour mb) { s_Behaviours.Add(mb); }

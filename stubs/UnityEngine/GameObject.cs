@@ -56,8 +56,6 @@ namespace UnityEngine
             }
         }
 
-        [Obsolete("use activeSelf or SetActive")]
-
         public void SetActive(bool value)
         {
             if (m_Destroyed || m_ActiveSelf == value) return;
@@ -221,7 +219,7 @@ namespace UnityEngine
             return result;
         }
 
-        bool Deliver(string methodName, object value, bool hasValue)
+        bool Deliver(string methodName, object value)
         {
             bool received = false;
             foreach (Component c in m_Components.ToArray())
@@ -245,13 +243,12 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (m_Destroyed) return;
-            Missing(methodName, options, this, Deliver(methodName, value, true));
+            Missing(methodName, options, this, Deliver(methodName, value));
         }
 
         public static GameObject Find(string name)

@@ -83,7 +83,6 @@ namespace UnityEngine
             if (ReferenceEquals(parent, null)) return;
             t.m_Parent = parent;
             parent.m_Children.Add(t);
-            EngineLoop.MoveToEnd(t.gameObject);
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)

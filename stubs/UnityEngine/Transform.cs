@@ -118,7 +118,6 @@ namespace UnityEngine
             if (!ReferenceEquals(m_Parent, null)) m_Parent.m_Children.Remove(this);
             m_Parent = parent;
             if (!ReferenceEquals(parent, null)) parent.m_Children.Add(this);
-            EngineLoop.MoveToEnd(go);
             if (worldPositionStays)
             {
                 position = worldPos;
