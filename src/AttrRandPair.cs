@@ -6,8 +6,8 @@ public class AttrRandPair : UIItemData
 {
     public uint id;
     public int curVal;
-    public int addValue;
-    public uint diffValue;
+    public uint addValue;
+    public int diffValue;
     public uint attribute;
     public uint typeNum;
     public uint typeNum2;
@@ -26,9 +26,9 @@ public class AttrRandPair : UIItemData
     public uint[] itemNum = new uint[6];
     public uint[] itemQuality = new uint[6];
 
-    // Attribute ids of the chariot attribute list.
+    // Attribute ids run from 0 to NUM - 1, one for each value of stUnitAttribute.AttValues.
     public enum ID
     {
-        NUM = 6,
+        NUM = 15,
     }
 }

@@ -22,6 +22,8 @@ public class GameGuiderData : UIItemData
     public uint mapType;
     public uint getId;
     public Struct_ModuleConfig struct_ModuleConfig;
+    // Seconds until a timed activity opens; -1000000 until first counted.
+    public float beginTime = -1000000;
 
     // Progress.
     public bool isfinish;

@@ -277,7 +277,7 @@ public class GuardUpdateForm : TableForm
                 {
                     // The shown increase is next minus current; e.g. 120 now and 150 next gives
                     // +30.
-                    data.addValue = (int)nextArr.AttValues[i] - (int)currArr.AttValues[i];
+                    data.addValue = (uint)((int)nextArr.AttValues[i] - (int)currArr.AttValues[i]);
                 }
                 datas.Add(data);
             }
@@ -291,7 +291,7 @@ public class GuardUpdateForm : TableForm
                 data.curVal = (int)currGangInfo.param[0];
                 if (nextGangInfo != null)
                 {
-                    data.addValue = (int)nextGangInfo.param[0] - (int)currGangInfo.param[0];
+                    data.addValue = (uint)((int)nextGangInfo.param[0] - (int)currGangInfo.param[0]);
                 }
                 datas.Add(data);
             }

@@ -6,7 +6,7 @@ public class ItemGem
     public uint itemId;
     public uint attrid;
     public uint attrivalue;
-    public uint calType;
+    public int calType;
     public uint equippart;
 
     public static Dictionary<uint, ItemGem> mTemplateList = new Dictionary<uint, ItemGem>();
@@ -24,7 +24,7 @@ public class ItemGem
         uint.TryParse(rowData[colIdx++], out temp.itemId);
         uint.TryParse(rowData[colIdx++], out temp.attrid);
         uint.TryParse(rowData[colIdx++], out temp.attrivalue);
-        uint.TryParse(rowData[colIdx++], out temp.calType);
+        int.TryParse(rowData[colIdx++], out temp.calType);
         uint.TryParse(rowData[colIdx++], out temp.equippart);
         mTemplateList[temp.itemId] = temp;
     }

@@ -3,5 +3,5 @@ public class QuestData
 {
     public string quest;
     public string[] repy = new string[4];
-    public int repyId;
+    public byte repyId;
 }

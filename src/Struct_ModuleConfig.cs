@@ -67,7 +67,7 @@ public class Struct_ModuleConfig : UIItemData
         foreach (string part in column.Split('|'))
         {
             float value;
-            if (float.TryParse(part, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
+            if (float.TryParse(part, out value))
             {
                 times.Add(value);
             }

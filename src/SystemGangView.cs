@@ -179,7 +179,7 @@ public class SystemGangView : TableForm
     public static bool HaveActiveRedTipInGang()
     {
         // The red tip is shown only when the apply-guild feature is open and requests are pending.
-        if (!UnityHelper.CheckCanEnter((uint)HelpDef.HELP_TYPE.APPLY_GANG, false))
+        if (!UnityHelper.CheckCanEnter((int)HelpDef.HELP_TYPE.APPLY_GANG, false))
             return false;
         return GangHallView.HaveApplyPlayer();
     }

@@ -4,7 +4,6 @@ namespace UnityEngine
     public enum AnisotropicFiltering
     {
         Disable = 0,
-        Enable = 1,
-        ForceEnable = 2
+        Enable = 1
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Application. dataPath is a folder of the run: run/Data under the current
 // directory, or the folder named by the environment variable UNITY_DATA_PATH; a setter overrides both.
+// The machine counts as on a local network (the game server is reached on this machine).
 using System;
 using System.IO;
 using UnityEngine.SceneManagement;
@@ -29,6 +30,7 @@ namespace UnityEngine
         public static bool isPlaying { get { return true; } }
         public static string identifier { get; set; } = "";
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.Normal;
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
         public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
 
         public static void LoadLevel(int index) { SceneManager.Queue(SceneManager.ByIndex(index)); }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public enum DepthTextureMode
     {
-        None = 0,
-        Depth = 1,
-        DepthNormals = 2
+        None = 0
     }
 }

@@ -51,7 +51,7 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { m_Values[name] = value; }
         public Color GetColor(string name) { return Get<Color>(name); }
         public void SetTexture(string name, Texture value) { m_Values[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name); }
+        Texture GetTexture(string name) { return Get<Texture>(name); }
         public void SetFloat(string name, float value) { m_Values[name] = value; }
         public void SetTextureOffset(string name, Vector2 value) { m_Values[name + "_ST.offset"] = value; }
     }

@@ -62,7 +62,7 @@ namespace UnityEngine
                     }
                     if (found != null) break;
                 }
-                s_Types[name] = found;
+                if (found != null) s_Types[name] = found;
                 return found;
             }
         }

@@ -12,7 +12,7 @@ namespace UnityEngine
             m_Direction = direction.normalized;
         }
 
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+        internal Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
+        internal Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: RenderTexture, a blank placeholder that keeps its size and format.
+// Stand-in for the Unity engine: RenderTexture, a blank placeholder that keeps its size.
 namespace UnityEngine
 {
     public class RenderTexture : Texture
@@ -9,12 +9,8 @@ namespace UnityEngine
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-            this.format = format;
         }
 
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
         public bool isPowerOfTwo { get; set; }
 
         public void MarkRestoreExpected() { }

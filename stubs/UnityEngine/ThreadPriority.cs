@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public enum ThreadPriority
     {
-        Low = 0,
-        BelowNormal = 1,
         Normal = 2,
         High = 4
     }

@@ -1,6 +1,6 @@
 namespace BakedFile.Protocol
 {
-    // The hero's base attributes, numbered as the attribute ids of UnitDef.FIGHT_ATTRIBUTES.
+    // The hero's base attributes, by the attribute id that a change of them reports.
     public enum HeroAttr
     {
         HA_STR = 0,

@@ -11,7 +11,6 @@ namespace UnityEngine.AI
             hit = new NavMeshHit();
             hit.position = sourcePosition;
             hit.normal = Vector3.up;
-            hit.hit = true;
             return true;
         }
 

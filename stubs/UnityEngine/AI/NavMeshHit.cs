@@ -6,6 +6,5 @@ namespace UnityEngine.AI
         public Vector3 position { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public bool hit { get; set; }
     }
 }

@@ -1,0 +1,4 @@
+public enum ACT_PRIZE_STATE
+{
+    ACT_PRIZE_STATE_CANGET = 0,
+}

@@ -1,0 +1,4 @@
+public enum AppearPartType
+{
+    PART_WING = 0,
+}

@@ -1,0 +1,5 @@
+// Arena constants.
+public static class Arena
+{
+    public const int WIN_ASYNC_ARENA_SCORE = 10;
+}

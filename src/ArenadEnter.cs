@@ -1,0 +1,4 @@
+public enum ArenadEnter
+{
+    PVP_RANDOM = 0,
+}

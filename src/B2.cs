@@ -1,0 +1,13 @@
+// Map type and sub type of the evil-pretend PK map (see MapType, MapSubType).
+public static class B2
+{
+    public enum EMapType
+    {
+        NpcFuncMap = 11,
+    }
+
+    public enum EMapSubType
+    {
+        EvilPretendPKMap = 1,
+    }
+}

@@ -1,0 +1,4 @@
+public enum BLESSSTATE
+{
+    BLESSSTATE_STATE_GETTED = 0,
+}

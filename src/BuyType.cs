@@ -1,0 +1,4 @@
+public enum BuyType
+{
+    BUY_DIAMONDITEM = 0,
+}

@@ -1,0 +1,4 @@
+public enum ChariotState
+{
+    CHARIOT_STATE_RUN = 0,
+}

@@ -1,0 +1,7 @@
+public enum EModuleId
+{
+    Spell = 0,
+    Belief = 1,
+    Contribution = 2,
+    Wing = 3,
+}

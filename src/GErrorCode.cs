@@ -1,0 +1,5 @@
+public enum GErrorCode
+{
+    CommonSuccess = 0,
+    CommonError = 1,
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using CSVHelper;
+using ZalleVik;
+
+public class GlobalVar : UIItemData
+{
+    public uint id;
+
+    public static Dictionary<uint, GlobalVar> mTemplateList = new Dictionary<uint, GlobalVar>();
+
+    public static void CreateFromCsvRow(CsvRow csvRow)
+    {
+        string[] rowData = csvRow.ToArray();
+        if (rowData.Length == 0)
+        {
+            return;
+        }
+
+        GlobalVar temp = new GlobalVar();
+        int colIdx = 0;
+        uint.TryParse(rowData[colIdx++], out temp.id);
+        mTemplateList[temp.id] = temp;
+    }
+
+    public static string GetTableName()
+    {
+        return "global_var";
+    }
+}

@@ -1,0 +1,4 @@
+public enum HeroDef
+{
+    HERO_SEX_MODEL_COUNT = 0,
+}

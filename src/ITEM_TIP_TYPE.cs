@@ -1,0 +1,4 @@
+public enum ITEM_TIP_TYPE
+{
+    ITIP_YUANBAO = 0,
+}

@@ -1,0 +1,4 @@
+public enum ItemTriggerType
+{
+    ITEM_TRIGGER_SHOW_TIPS = 0,
+}

@@ -1,0 +1,5 @@
+// Languages as DataManager.eLang holds them.
+public static class Language
+{
+    public const DataManager.ELang ZH = DataManager.ELang.eLangZH;
+}

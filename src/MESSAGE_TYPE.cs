@@ -1,0 +1,4 @@
+public enum MESSAGE_TYPE
+{
+    MESSAGE_TYPE_VIPTIMES = 0,
+}

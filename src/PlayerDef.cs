@@ -1,0 +1,5 @@
+// Player constants.
+public static class PlayerDef
+{
+    public const uint MAX_PLAYER_LEVEL = 100;
+}

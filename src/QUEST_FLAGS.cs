@@ -1,0 +1,4 @@
+public enum QUEST_FLAGS
+{
+    QUEST_FLAG_UPDATE_RECORD = 0,
+}

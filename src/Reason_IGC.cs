@@ -1,0 +1,4 @@
+public enum Reason_IGC
+{
+    GangBuild_QuestRefresh = 0,
+}

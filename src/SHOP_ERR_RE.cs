@@ -1,0 +1,5 @@
+public enum SHOP_ERR_RE
+{
+    ERR_TOO_LATE = 0,
+    ERR_SUCCEED = 1,
+}

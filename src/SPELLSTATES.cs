@@ -1,0 +1,4 @@
+public enum SPELLSTATES
+{
+    SPELL_NONE = 0,
+}

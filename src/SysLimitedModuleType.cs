@@ -1,0 +1,5 @@
+public enum SysLimitedModuleType
+{
+    EVIL_DISGUISE = 0,
+    HELP_TIMES = 1,
+}

@@ -1,0 +1,5 @@
+public enum TriggerPlayerEventType
+{
+    TPET_DIALOG = 0,
+    TPET_ELEMENT = 1,
+}
