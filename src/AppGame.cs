@@ -82,7 +82,7 @@ public class AppGame : MonoBehaviour
     public bool IsSupportOpenglES3 = true;
     public int channelType = 0;
     public string m_PhoneInfo = string.Empty;
-    public long GlobalServerTimeZone = 28800;
+    public long GlobalServerTimeZone = (long)System.TimeZoneInfo.Local.BaseUtcOffset.TotalSeconds;
 
     public UPDATEPLACE m_UpdatePlace = UPDATEPLACE.UP_LOGIN;
     public CLIENTRESTYPE m_DownType = CLIENTRESTYPE.NONE;
@@ -105,18 +105,17 @@ public class AppGame : MonoBehaviour
         _SfxRoot = new GameObject("_SfxRoot");
         DontDestroyOnLoad(_SfxRoot);
 
-        if (AppStart.Instance != null)
-        {
-            m_ClientResType = AppStart.Instance.m_BuildInResType;
-            m_DownType = m_ClientResType;
-        }
-
         m_LastRealTime = Time.realtimeSinceStartup;
         CreateUI();
     }
 
     void Start()
     {
+        if (AppStart.Instance != null)
+        {
+            m_ClientResType = AppStart.Instance.m_BuildInResType;
+            m_DownType = m_ClientResType;
+        }
         StartCoroutine(StartGame());
     }
 
@@ -149,18 +148,22 @@ public class AppGame : MonoBehaviour
             return;
         }
 
+        int guiLayer = LayerMask.NameToLayer("GUILayer");
         GameObject root = new GameObject("UIRoot");
+        root.layer = guiLayer;
         root.AddComponent<UIRoot>();
         DontDestroyOnLoad(root);
 
         if (GameObject.Find("UICamera") == null)
         {
             GameObject cameraObj = new GameObject("UICamera");
+            cameraObj.layer = guiLayer;
             cameraObj.transform.parent = root.transform;
             cameraObj.AddComponent<Camera>();
         }
 
         GameObject formManager = new GameObject("FormManager");
+        formManager.layer = guiLayer;
         formManager.transform.parent = root.transform;
         formManager.AddComponent<FormManager>();
     }
@@ -176,7 +179,8 @@ public class AppGame : MonoBehaviour
         }
         else
         {
-            MainUILayer.Instance.SwitchForm(FormRegister.mapFormNameType[FormType.FORM_TYPE_RES_UPDATE]);
+            MainUILayer.Instance.ClearAllForms();
+            MainUILayer.Instance.PushForm(FormType.FORM_TYPE_RES_UPDATE);
         }
     }
 
@@ -194,7 +198,7 @@ public class AppGame : MonoBehaviour
     public void EnterLoginScene()
     {
         ApplyServerAddress();
-        DeleteAllGameObject();
+        DeleteAllGameObject(false);
         WaitingUILayer.Instance.ClearAllForms();
         Hero.MyHero.mapInfo = null;
         Hero.MyHero.mapSceneName = LoginSceneName;
@@ -419,10 +423,15 @@ public class AppGame : MonoBehaviour
 
     public void DeleteAllGameObject()
     {
+        DeleteAllGameObject(true);
+    }
+
+    private void DeleteAllGameObject(bool keepHero)
+    {
         List<ulong> keys = new List<ulong>(m_Dir.Keys);
         for (int i = 0; i < keys.Count; i++)
         {
-            if (Hero.MyHero != null && keys[i] == Hero.MyHero.Guid)
+            if (keepHero && Hero.MyHero != null && keys[i] == Hero.MyHero.Guid)
             {
                 continue;
             }

@@ -217,10 +217,10 @@ public class BiaoJuView : Form
     {
         // When fewer than 2 are held, the buy form opens for the shortfall instead of sending the
         // request.
-        if (Hero.MyHero.GetMoney((uint)CurrencyType.eYuanBao) < 2)
+        if (Hero.MyHero.GetMoney((uint)CurrencyType.eBindGold) < 2)
         {
             var buyForm = (BuyForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY);
-            buyForm.Show(3, 8, (uint)(2 - Hero.MyHero.GetMoney((uint)CurrencyType.eYuanBao)));
+            buyForm.Show(3, 8, (uint)(2 - Hero.MyHero.GetMoney((uint)CurrencyType.eBindGold)));
             return;
         }
         Hero.MyHero.GameServerSession.m_BiaoJuHandler.SendCreateBiaoJu(isUseGodItem.value);

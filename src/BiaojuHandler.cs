@@ -227,7 +227,7 @@ public class BiaojuHandler
         args.Type = MPETypes.UPDATE_BIAOJU_STATUS;
 
         // Every state other than eOnOtherState counts as escorting.
-        if (Hero.MyHero.m_biaojuMan.m_biaoJuState == (uint)BiaoJuState.eOnOtherState)
+        if (Hero.MyHero.m_biaojuMan.m_biaoJuState == (uint)BiaoJuState.E_BIAOJU_FREE)
         {
             Hero.MyHero.m_biaojuMan.YunBiaoIng = false;
         }

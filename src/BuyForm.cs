@@ -9,6 +9,12 @@ using System.Collections.Generic;
 /// </summary>
 public class BuyForm : TableForm
 {
+    // Show's shop types; 8 is the exchange for a missing amount, as EquipSoulForm opens it.
+    public enum TYPES
+    {
+        Wash = 8,
+    }
+
     #region 属性
     //----------
     public BuyForm mInstance;
@@ -230,7 +236,7 @@ public class BuyForm : TableForm
 
             if (m_shopType == 6)
             {
-                if (SelectGoodsItem.currency == (uint)CurrencyType.kCurrencyType_GoldTicket)
+                if (SelectGoodsItem.currency == (uint)CurrencyType.eGold)
                 {
                     if (Hero.MyHero.GetMoney((uint)SelectGoodsItem.currency) < consumeMoney)
                     {
@@ -239,7 +245,7 @@ public class BuyForm : TableForm
                         return;
                     }
                 }
-                else if (SelectGoodsItem.currency == (uint)CurrencyType.kCurrencyType_Bull || SelectGoodsItem.currency == (uint)CurrencyType.kCurrencyType_Contribution)
+                else if (SelectGoodsItem.currency == (uint)CurrencyType.kCurrencyType_Bull || SelectGoodsItem.currency == (uint)CurrencyType.eGangContribute)
                 {
                     if (Hero.MyHero.GetMoney((uint)SelectGoodsItem.currency) < consumeMoney)
                     {

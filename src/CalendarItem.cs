@@ -1,3 +1,4 @@
+using ZalleVik;
 using UnityEngine;
 
 public class CalendarItem:UIItemSlot

@@ -655,7 +655,7 @@ public class CameraController : CameraBaseController
 		}
 		
 		//暂无效果
-		if (m_Camera_type == CameraCtrlType.Camera_Null) 
+		if (m_Camera_type == CameraCtrlType.Camera_None) 
 		{
 			return;
 		}

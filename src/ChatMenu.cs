@@ -4,6 +4,7 @@ using ZalleVik;
 
 public class ChatMenu
 {
+	public const int NPC_LINE_NUM = 4;
 	public uint id;
 	public string strNpc1;
 	public string strPlayer1;

@@ -1636,7 +1636,7 @@ public class DataManager
 
         foreach (var it in GangLevelConfig.mTemplateList)
         {
-            if (it.Value.type == (uint)GangLevelConfig.GANG_LEVEL_EFFECT_TYPE.EFFECT_MAIN && it.Value.extparam != "0" && !string.IsNullOrEmpty(it.Value.extparam))
+            if (it.Value.type == (uint)GangLevelConfig.BUILD_TYPE.BUILD_MAIN && it.Value.extparam != "0" && !string.IsNullOrEmpty(it.Value.extparam))
             {
                 // extparam has the form "type:maxlevel,type:maxlevel". A "0" or empty value is
                 // skipped. A malformed pair throws from int.Parse.

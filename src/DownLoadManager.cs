@@ -631,7 +631,7 @@ public class DownLoadManager : MonoBehaviour {
         Hero.MyHero.GameServerSession.StopSession();
 
         AppGame.Instance.m_UpdatePlace = AppGame.UPDATEPLACE.UP_ROLE_SELECT;
-        AppGame.Instance.m_DownType = AppGame.CLIENTRESTYPE.ALL;
+        AppGame.Instance.m_DownType = CLIENTRESTYPE.ALL;
 
         ZalleVik.MainUILayer.Instance.PopForm();
         ZalleVik.MainUILayer.Instance.PushForm(ZalleVik.FormType.FORM_TYPE_RES_UPDATE);

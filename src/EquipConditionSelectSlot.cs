@@ -19,8 +19,8 @@ public class EquipConditionSelectSlot : UIItemSlot {
         base.OnReset();
         data = GetItemData<EquipConditionData>();
         if (data!=null) {
-            if (data.conditionType == (uint)GoldShopBuyView.EquipConditionType.HERO_LEVEL) {
-                if (data._id == (uint)GoldShopBuyView.LevelStageEnum.INTERVAL) {
+            if (data.conditionType == (uint)GoldShopBuyView.EquipConditionType.ECT_LEVEL) {
+                if (data._id == (uint)GoldShopBuyView.HeroLevelStage.HLS_ALL) {
                     name.text = DataManager.GetStringLangById(510000161);
                 } else {
                     // heroLevelStage is indexed by the raw _id, so every level id other than
@@ -28,7 +28,7 @@ public class EquipConditionSelectSlot : UIItemSlot {
                     name.text = GoldShopBuyView.Instance.heroLevelStage[data._id];
                 }
                 
-            } else if (data.conditionType == (uint)GoldShopBuyView.EquipConditionType.EQUIP_PART) {
+            } else if (data.conditionType == (uint)GoldShopBuyView.EquipConditionType.ECT_PART) {
                 
                 // Each condition type has its own "all" value, so the check has to compare against
                 // that type's enum. A conditionType outside the three branches leaves the label
@@ -38,7 +38,7 @@ public class EquipConditionSelectSlot : UIItemSlot {
                 }else {
                     name.text = DataManager.GetEquipPartName((ItemEquip.EQUIP_PART)data._id);
                 }
-            } else if (data.conditionType == (uint)GoldShopBuyView.EquipConditionType.EQUIP_QUALITY) {
+            } else if (data.conditionType == (uint)GoldShopBuyView.EquipConditionType.ECT_QUALITY) {
                 
                 if (data._id == (uint)GoldShopBuyView.EquipConditionQuality.ALL) {
                     name.text = DataManager.GetStringLangById(510000161);

@@ -18,9 +18,9 @@ public class EquipConditionSlot : UIItemSlot {
         // nIndex doubles as the EquipConditionType. If the view has no choice stored for that
         // type, the title and name labels are both left as they were.
         if (GoldShopBuyView.Instance.equipSelectConditionDic.TryGetValue((GoldShopBuyView.EquipConditionType)nIndex , out conditionId)) {
-            if (nIndex == (uint)GoldShopBuyView.EquipConditionType.HERO_LEVEL) {
+            if (nIndex == (uint)GoldShopBuyView.EquipConditionType.ECT_LEVEL) {
                 title.text = DataManager.GetStringLangById(520000511);
-                if (conditionId == (uint)GoldShopBuyView.LevelStageEnum.INTERVAL) {
+                if (conditionId == (uint)GoldShopBuyView.HeroLevelStage.HLS_ALL) {
                     name.text = DataManager.GetStringLangById(510000161);
                 }else {
                     // heroLevelStage is indexed by the stored condition id, so ids other than
@@ -28,7 +28,7 @@ public class EquipConditionSlot : UIItemSlot {
                     name.text = GoldShopBuyView.Instance.heroLevelStage[conditionId];
                 }
                 
-            } else if (nIndex == (uint)GoldShopBuyView.EquipConditionType.EQUIP_PART) {
+            } else if (nIndex == (uint)GoldShopBuyView.EquipConditionType.ECT_PART) {
                 title.text = DataManager.GetStringLangById(520000513);
                 
                 if (conditionId == (uint)GoldShopBuyView.EquipConditionPart.ALL) {
@@ -36,7 +36,7 @@ public class EquipConditionSlot : UIItemSlot {
                 }else {
                     name.text = DataManager.GetEquipPartName((ItemEquip.EQUIP_PART)conditionId);
                 }
-            } else if (nIndex == (uint)GoldShopBuyView.EquipConditionType.EQUIP_QUALITY) {
+            } else if (nIndex == (uint)GoldShopBuyView.EquipConditionType.ECT_QUALITY) {
                 title.text = DataManager.GetStringLangById(520000514);
                 
                 if (conditionId == (uint)GoldShopBuyView.EquipConditionQuality.ALL) {

@@ -259,7 +259,7 @@ public class EquipQualityWashForm : TableForm
         if (Hero.MyHero.GetMoney(MONEY_TYPE.MT_SILVER) < equip.qualityattwashconsumemoney * m_cousumenum)
         {
             uint num = (uint)(equip.qualityattwashconsumemoney - Hero.MyHero.GetMoney(MONEY_TYPE.MT_SILVER));
-            BuyForm form = ((ZalleVik.BuyForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY));
+            BuyForm form = ((BuyForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY));
             form.Show((uint)CurrencyType.eSilver, (int)SHOP_TYPE.SHOP_GAMEMALL, num); 
             return;
         }

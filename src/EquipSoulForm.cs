@@ -286,7 +286,7 @@ public class EquipSoulForm : TableForm
         {
             HintUILayer.Instance.PopMsgBox(string.Format(DataManager.GetStringLangById(510000731), DataManager.GetCurrencyTypeName((CurrencyType)itemSoul.costmoneytype)));
 			// Bound cash cannot be bought, so only the message is shown.
-			if (itemSoul.costmoneytype == (uint)CurrencyType.BindCash)
+			if (itemSoul.costmoneytype == (uint)CurrencyType.eBindGold)
 				return;
             //金錢不足彈出購買框
             var BuyForm = MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY) as BuyForm;
@@ -339,7 +339,7 @@ public class EquipSoulForm : TableForm
         if ((long)itemWashConsume.costmoneycount > Hero.MyHero.GetMoney(itemWashConsume.costmoneytype))
         {
             HintUILayer.Instance.PopMsgBox(string.Format(DataManager.GetStringLangById(510000731), DataManager.GetCurrencyTypeName((CurrencyType)itemWashConsume.costmoneytype)));
-			if (itemWashConsume.costmoneytype == (uint)CurrencyType.BindCash)
+			if (itemWashConsume.costmoneytype == (uint)CurrencyType.eBindGold)
 				return;
             //金錢不足彈出購買框
             var BuyForm = MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY) as BuyForm;

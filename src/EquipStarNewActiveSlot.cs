@@ -217,14 +217,14 @@ public class EquipStarNewActiveSlot : UIItemSlot
 			this.isClick = true;
 			// The star number counts from 1 at TYPE_STAR_1. It may be at most one above the
 			// current level, so STAR_3 needs a current level of 2 or more.
-			if (this.data.item.m_currStarActiveLevel + 1u < (byte)(this.data.itemActiveAttr.sourceType - Item.SOURCE_TYPE.TYPE_STAR_1 + 1u))
+			if (this.data.item.m_currStarActiveLevel + 1u < (byte)(this.data.itemActiveAttr.sourceType - Item.SOURCE_TYPE.TYPE_STAR + 1u))
 			{
 				string message = DataManager.GetStringLangById(520000598u);
 				HintUILayer.Instance.PopMsgBox(message, true);
 			}
 			else
 			{
-				Hero.MyHero.GameServerSession.m_ItemHandler.SendStarActiveEquip(this.data.item.GetSlot(), (byte)(this.data.itemActiveAttr.sourceType - Item.SOURCE_TYPE.TYPE_STAR_1 + 1u));
+				Hero.MyHero.GameServerSession.m_ItemHandler.SendStarActiveEquip(this.data.item.GetSlot(), (byte)(this.data.itemActiveAttr.sourceType - Item.SOURCE_TYPE.TYPE_STAR + 1u));
 			}
 		}
 	}
@@ -234,7 +234,7 @@ public class EquipStarNewActiveSlot : UIItemSlot
 		if (this.data != null)
 		{
 			this.isClick = true;
-			Hero.MyHero.GameServerSession.m_ItemHandler.SendStarActiveWash(this.data.item.GetSlot(), (byte)(this.data.itemActiveAttr.sourceType - Item.SOURCE_TYPE.TYPE_STAR_1 + 1u));
+			Hero.MyHero.GameServerSession.m_ItemHandler.SendStarActiveWash(this.data.item.GetSlot(), (byte)(this.data.itemActiveAttr.sourceType - Item.SOURCE_TYPE.TYPE_STAR + 1u));
 		}
 	}
 

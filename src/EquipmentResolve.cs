@@ -112,7 +112,7 @@ public class EquipmentResolve : TableForm
         RefreshGetItem();
         List<UIItemData> p_SelectItems = new List<UIItemData>();
         // Only bag slots are scanned, so worn equipment is never offered for dismantling.
-        for (uint i = (uint)Item.ITEM_PART.ITEM_PART_BAG_BEGIN; i < (uint)Item.ITEM_PART.ITEM_PART_BAG_BEGIN + Hero.MyHero.GetItemStorage().GetBagCapacity(); i++)
+        for (uint i = ItemDef.BAG_SLOT_START; i < ItemDef.BAG_SLOT_START + Hero.MyHero.GetItemStorage().GetBagCapacity(); i++)
         {
             Item itemData = Hero.MyHero.GetItemStorage().GetItem(i);
             if (itemData != null && itemData.CanEquip() && itemData.GetQuality() >= (uint)ItemPrototype.ITEM_QUALITY.IQ_PURPLE)

@@ -113,7 +113,7 @@ public class ExpExchangeForm :TableForm
 
     void RefreshNeedItems()
     {
-        uint expNum = (uint)Hero.MyHero.GetMoney(CurrencyType.currency_experience);
+        uint expNum = (uint)Hero.MyHero.GetMoney(CurrencyType.eExp);
         string expColor = expNum < goodsItem.sellprice ? "FF0000FF" : "00FF00FF";
         // Values of 10000 or more are shown in units of ten thousand with integer division, e.g.
         // 25300 becomes 2.
@@ -141,7 +141,7 @@ public class ExpExchangeForm :TableForm
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510000496), true);
             return;
         }
-        if (Hero.MyHero.GetMoney(CurrencyType.currency_experience) < goodsItem.sellprice)
+        if (Hero.MyHero.GetMoney(CurrencyType.eExp) < goodsItem.sellprice)
         {
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510000496), true);
             return;

@@ -11,7 +11,7 @@ internal enum GAME_OPCODE {
     /// </summary>
     MSG_NULL_ACTION,
     /// <summary>
-    /// The codes in this opening block run from 1 up to 38 (SMSG_DYNAMIC_MODULE), leaving 39 to 99
+    /// The codes in this opening block run from 1 up to 39 (MSG_PING_SERVER), leaving 40 to 99
     /// unused before the character range.
     /// </summary>
     CMSG_ECHO,
@@ -52,6 +52,7 @@ internal enum GAME_OPCODE {
     CMSG_ACCOUNT_DELETE,
     SMSG_ACCOUNT_DELETE_RESP,
     SMSG_DYNAMIC_MODULE,
+    MSG_PING_SERVER,
     /// <summary>
     /// This explicit value starts a new range. CMSG_CHARACTER_CREATE is therefore 101, and later
     /// members keep counting from here. The marker itself is also a valid value, so it must not be
@@ -233,7 +234,7 @@ internal enum GAME_OPCODE {
     SMSG_SHOP_DIAMOND_SELL_RESP,
     SMSG_SHOP_DIAMOND_UPDATE_SELL_ITEM,
     /// <summary>
-    /// This range runs from 350 to 374 (SMSG_POP_HINT), which leaves room for 25 more members
+    /// This range runs from 350 to 375 (CMSG_COMBAT_DATA), which leaves room for 24 more members
     /// before 400.
     /// </summary>
     CMSG_ATTACK_START = 350,
@@ -261,8 +262,9 @@ internal enum GAME_OPCODE {
     SMSG_POP_HINT_INSTANCE,
     SMSG_UPDATE_TOWER_DEFENCE_COUNT,
     SMSG_POP_HINT,
+    CMSG_COMBAT_DATA,
     /// <summary>
-    /// The quest block has 69 members, from 400 to 468 (SMSG_START_COMMAND), with 31 spare codes
+    /// The quest block has 71 members, from 400 to 470 (CMSG_QUEST_READ_SYNC), with 29 spare codes
     /// before 500.
     /// </summary>
     CMSG_QUEST_QUEST_STATUS = 400,
@@ -334,9 +336,11 @@ internal enum GAME_OPCODE {
     CMSG_GET_CHARIOT_INFO,
     SMSG_GET_CHARIOT_INFO_RESP,
     SMSG_START_COMMAND,
+    CMSG_QUEST_SP_EXECUTE,
+    CMSG_QUEST_READ_SYNC,
     /// <summary>
-    /// The aura, spell, mount, tutorial and player-state block has 104 members, from 500 to 603
-    /// (CMSG_PLAYER_SHARE_TITLE). Growing it by more than 46 members would collide with the
+    /// The aura, spell, mount, tutorial and player-state block has 105 members, from 500 to 604
+    /// (CMSG_PLAYER_SYNCED). Growing it by more than 45 members would collide with the
     /// movement range at 650.
     /// </summary>
     CMSG_AURA_CANCEL = 500,
@@ -443,6 +447,7 @@ internal enum GAME_OPCODE {
     CMSG_PLAYER_VIEW_OTHER_INFO,
     SMSG_PLAYER_VIEW_OTHER_INFO_RESP,
     CMSG_PLAYER_SHARE_TITLE,
+    CMSG_PLAYER_SYNCED,
     /// <summary>
     /// The movement block runs from 650 to 671 (SMSG_HINT_RESP).
     /// </summary>
@@ -537,7 +542,7 @@ internal enum GAME_OPCODE {
     CMSG_SOCIAL_SERACH_PLAYER,
     SMSG_SOCIAL_SERACH_PLAYER,
     /// <summary>
-    /// The master, chat, loot and gossip block runs from 800 to 843 (CMSG_GOSSIP_END).
+    /// The master, chat, loot and gossip block runs from 800 to 844 (MSG_SEND_ORIGINAL_DAILAGUE).
     /// </summary>
     CMSG_MASTER_SERVER_STATE = 800,
     SMSG_MASTER_SERVER_STATE_RESP,
@@ -583,6 +588,7 @@ internal enum GAME_OPCODE {
     CMSG_GOSSIP_HELLO,
     SMSG_GOSSIP,
     CMSG_GOSSIP_END,
+    MSG_SEND_ORIGINAL_DAILAGUE,
     /// <summary>
     /// This block runs from 900 to 917 (SMSG_UPDATE_STATUE_OBJECT), leaving 32 codes before 950.
     /// </summary>
@@ -1210,7 +1216,7 @@ internal enum GAME_OPCODE {
     CMSG_BTCOMMDER_CLOSE_TEAM,
     CMSG_BTCOMMDER_UPDATE_RESOURCE,
     /// <summary>
-    /// This block runs from 2450 to 2463 (SMSG_PLAYER_GET_NEW_ITEM).
+    /// This block runs from 2450 to 2465 (MSG_PLAYER_GETTOWERENTER).
     /// </summary>
     CMSG_DEMON_HONOR_LEVELUP = 2450,
     SMSG_DEMON_HONOR_LEVELUP_RESP,
@@ -1226,6 +1232,8 @@ internal enum GAME_OPCODE {
     SMSG_ENTER_MULTIPLE_TOWER_RESP,
     CMSG_TELEPOT_TO_MAP,
     SMSG_PLAYER_GET_NEW_ITEM,
+    CMSG_TOWER_ENTER_OK,
+    MSG_PLAYER_GETTOWERENTER,
     /// <summary>
     /// This block runs from 2500 to 2509 (SMSG_SHOP_EXP_CHANGE_FIVE_TIMES_REFRESH).
     /// </summary>

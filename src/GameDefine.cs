@@ -26,6 +26,7 @@ public enum GANG_TITLE_AUTHORITY
                                 GANG_TITLE_AUTHORITY_TYPE.TAT_LEVELUP | GANG_TITLE_AUTHORITY_TYPE.TAT_ACTIVITY |
                                 GANG_TITLE_AUTHORITY_TYPE.TAT_GANGBAG),
     TA_MEMBER=                  (int)GANG_TITLE_AUTHORITY_TYPE.TAT_CHAT,
+    AUTHO_DINE=                 (int)GANG_TITLE_AUTHORITY_TYPE.TAT_ACTIVITY,
 }
 
 /// <summary>

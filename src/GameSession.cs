@@ -208,40 +208,40 @@ public class GameSession : NetSession
     /// </summary>
     public void InitPacketHandlerTable()
     {
-        _handles[(int)GAME_OPCODE.MSG_PONG] = HandlePong;
-        _handles[(int)GAME_OPCODE.SMSG_KICKED_RESPONSE] = HandleKicked;
+        _handles[(int)GAME_OPCODE.SMSG_PONG] = HandlePong;
+        _handles[(int)GAME_OPCODE.SMSG_KICK] = HandleKicked;
 
-        _handles[(int)GAME_OPCODE.MSG_HELLO_CLIENT] = HandleHelloClient;
+        _handles[(int)GAME_OPCODE.SMSG_HELLO_CLIENT] = HandleHelloClient;
 
-        _handles[(int)GAME_OPCODE.SMSG_LOGIN_GS_RESPONSE] = HandleLoginGSResp;
-        _handles[(int)GAME_OPCODE.SMSG_LOGOUT_GS_RESPONSE] = HandleLogoutGSResp;
+        _handles[(int)GAME_OPCODE.SMSG_ACCOUNT_LOGIN_GS_RESP] = HandleLoginGSResp;
+        _handles[(int)GAME_OPCODE.SMSG_ACCOUNT_LOGOUT_GS_RESP] = HandleLogoutGSResp;
 
 
-        _handles[(int)GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESPONSE] = HandleCharacterLoginResp;
-        _handles[(int)GAME_OPCODE.SMSG_CHARACTER_LOGIN_LOAD_DB_OVER_HEAD] = HandleCharacterLoginDbOverHead;
-        _handles[(int)GAME_OPCODE.SMSG_CHARACTER_LOGIN_LOAD_DB] = HandleCharaterLoadDb;
+        _handles[(int)GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP] = HandleCharacterLoginResp;
+        _handles[(int)GAME_OPCODE.SMSG_CHARACTER_LOADDB_OVERHEAD] = HandleCharacterLoginDbOverHead;
+        _handles[(int)GAME_OPCODE.SMSG_CHARACTER_LOADDB] = HandleCharaterLoadDb;
 
         _handles[(int)GAME_OPCODE.SMSG_MAP_PONG] = HandleMapPong;
 
 
 
-        _handles[(int)GAME_OPCODE.SMSG_OBJECT_CREATE] = HandleObjectCreate;
-        _handles[(int)GAME_OPCODE.SMSG_OBJECT_CREATEALL] = HandleObjectCreateAll;
+        _handles[(int)GAME_OPCODE.SMSG_CREATE_OBJECT] = HandleObjectCreate;
+        _handles[(int)GAME_OPCODE.SMSG_CREATE_OBJECT_ALL] = HandleObjectCreateAll;
 
 
-        _handles[(int)GAME_OPCODE.SMSG_OBJECT_REMOVE] = HandleObjectRemove;
-        _handles[(int)GAME_OPCODE.SMSG_OBJECT_UPDATE_STATUE] = HandleUpdateStatue;
-        _handles[(int)GAME_OPCODE.SMSG_OBJECT_DISAPPEAR] = HandleObjectDisappear;
+        _handles[(int)GAME_OPCODE.SMSG_REMOVE_OBJECT] = HandleObjectRemove;
+        _handles[(int)GAME_OPCODE.SMSG_UPDATE_STATUE_OBJECT] = HandleUpdateStatue;
+        _handles[(int)GAME_OPCODE.SMSG_DIS_OBJECT] = HandleObjectDisappear;
 
-        _handles[(int)GAME_OPCODE.SMSG_GET_EXP] = HandleGetExp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_GET_EXP] = HandleGetExp;
 
-        _handles[(int)GAME_OPCODE.SMSG_RESPAWN_PLAYER] = HandlePlayerRevive;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_REVIVE] = HandlePlayerRevive;
 
         _handles[(int)GAME_OPCODE.SMSG_UNIT_DEAD] = HandleUnitDead;
 
         _handles[(int)GAME_OPCODE.SMSG_KILL_MSG] = HandleKillMsg;
-        _handles[(int)GAME_OPCODE.SMSG_KILL_REDUCE_MONEY] = HandleKillReduceMoney;
-        _handles[(int)GAME_OPCODE.SMSG_DEAD_STATE] = HandleUnitStandState;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_DEAD_REDUCE_MONEY] = HandleKillReduceMoney;
+        _handles[(int)GAME_OPCODE.SMSG_STAND_STATE] = HandleUnitStandState;
 
         _handles[(int)GAME_OPCODE.SMSG_ATTACK_START] = HandleObjectCombat;
         _handles[(int)GAME_OPCODE.SMSG_ATTACK_STOP] = HandleObjectCombat;
@@ -255,155 +255,155 @@ public class GameSession : NetSession
         // Uses += on a delegate slot, so a second call to InitPacketHandlerTable on the same table
         // adds the handler again and it runs twice per packet.
         _handles[(int)GAME_OPCODE.SMSG_LOC_TELEPORT] += HandleLocTeleport;
-        _handles[(int)GAME_OPCODE.SMSG_TELEPORT_RESPONSE] = HandleTeleportResponse;
-        _handles[(int)GAME_OPCODE.SMSG_REQUESTS_RESPONSE] = HandleBubblingBoxRequest;
+        _handles[(int)GAME_OPCODE.SMSG_TELEPORT_REQUEST_RESP] = HandleTeleportResponse;
+        _handles[(int)GAME_OPCODE.SMGS_BUBBLINGBOX_REQUEST] = HandleBubblingBoxRequest;
 
-        _handles[(int)GAME_OPCODE.SMSG_OBJECT_STATUS] = HandleUpdateObjectStatus;
-        _handles[(int)GAME_OPCODE.SMSG_SO_STATE_M2C] = HandleSOUpdateState;
+        _handles[(int)GAME_OPCODE.SMSG_UPDATE_OBJECT_STATUS] = HandleUpdateObjectStatus;
+        _handles[(int)GAME_OPCODE.SMSG_STATICOBJECT_UPDATESTATE] = HandleSOUpdateState;
 
-        _handles[(int)GAME_OPCODE.SMSG_UPDATE_OBJECT_VALUE] = HandleObjectValueUpdate;
-        _handles[(int)GAME_OPCODE.SMSG_UPDATE_OBJECTSELF_VALUE] = HandleObjectSelfValueUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_VALUE_UPDATE] = HandleObjectValueUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE] = HandleObjectSelfValueUpdate;
 
-        _handles[(int)GAME_OPCODE.SMSG_GET_MONEY] = HandlePlayerGetMoney;
-        _handles[(int)GAME_OPCODE.SMSG_GET_ITEM] = HandlePlayerGetItem;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_GET_MONEY] = HandlePlayerGetMoney;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_GET_ITEM] = HandlePlayerGetItem;
         _handles[(int)GAME_OPCODE.SMSG_ACTIVE_UPDATE] = HandleActiveUpdate;
 
-        _handles[(int)GAME_OPCODE.SMSG_BEGIN_MINE] = HandlePlayerMine;
-        _handles[(int)GAME_OPCODE.SMSG_MINE_OK] = HandlePlayerMine;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_MINE] = HandlePlayerMine;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_MINE_FINISHED] = HandlePlayerMine;
 
-        _handles[(int)GAME_OPCODE.SMSG_POP_HINT_NEXT_TIME] = HandlePopHintNextTime;
-        _handles[(int)GAME_OPCODE.SMSG_POP_CREATURE_HINT] = HandlePopHint;
-        _handles[(int)GAME_OPCODE.SMSG_TOWER_DEFENCE_COUNT] = HandleTowerDefenceCount;
+        _handles[(int)GAME_OPCODE.SMSG_POP_HINT_INSTANCE] = HandlePopHintNextTime;
+        _handles[(int)GAME_OPCODE.SMSG_POP_HINT] = HandlePopHint;
+        _handles[(int)GAME_OPCODE.SMSG_UPDATE_TOWER_DEFENCE_COUNT] = HandleTowerDefenceCount;
 
         _handles[(int)GAME_OPCODE.SMSG_BUG_FEEDBACK_RESP] = HandleBugFeedback;
-        _handles[(int)GAME_OPCODE.SMSG_GOSSIP_HELLO] = HandleGossip;
-        _handles[(int)GAME_OPCODE.SMSG_MOD_CARD_TIME] = HandlePlayerModCardTime;
+        _handles[(int)GAME_OPCODE.SMSG_GOSSIP] = HandleGossip;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_MOD_VIP_CARD_FREE_TIME] = HandlePlayerModCardTime;
         
-        _handles[(int)GAME_OPCODE.SMSG_REWARD_SELECT_RESP] = HandleRewardBoxSelectResp;
-        _handles[(int)GAME_OPCODE.SMSG_BABEL_FININSH_UPDATE] = HandleBabelFinishUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_REWARD_SELECT_BOX_RESP] = HandleRewardBoxSelectResp;
+        _handles[(int)GAME_OPCODE.SMSG_BABEL_FINISH_UPDATE] = HandleBabelFinishUpdate;
 
         // Also uses +=, so re-initialising the table doubles this handler.
         _handles[(int)GAME_OPCODE.SMSG_NPC_TALK] += HandleNpcTalk;
-        _handles[(int)GAME_OPCODE.SMSG_FINISH_INSTANCE_RESPONSE] = HandleFinishInstance;
-        _handles[(int)GAME_OPCODE.SMSG_FINISH_INSTANCE_UPDATEOBJVALUE] = HandlePlayerFinishInstanceUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_FINISH_INSTANCE] = HandleFinishInstance;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_FINISH_UPDATE] = HandlePlayerFinishInstanceUpdate;
         _handles[(int)GAME_OPCODE.SMSG_INSTANCE_NO_ENEMY] = HandleInstanceNoEnemy;
-        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_FINSH_FLOOR] = HandleInstanceFinshFloor;
-        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_START_FLOOR] = HandleInstanceStartFloor;
-        _handles[(int)GAME_OPCODE.SMSG_EPIC_FAIL] = HandleFailInEpic;
-        _handles[(int)GAME_OPCODE.SMSG_ADD_HP_RESPONSE] = HandleAddHpResp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_FINISH_FLOOR] = HandleInstanceFinshFloor;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_START_FLOOR] = HandleInstanceStartFloor;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_DIE_IN_EPIC] = HandleFailInEpic;
+        _handles[(int)GAME_OPCODE.SMSG_MOD_HP_RESP] = HandleAddHpResp;
 
-        _handles[(int)GAME_OPCODE.SMSG_LOOT_TOCLIENT] = HandleLootToCient;
+        _handles[(int)GAME_OPCODE.SMSG_LOOT_CLIENT_MSG] = HandleLootToCient;
 
         _handles[(int)GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP] = HandleGetRankinglistResp;
 
-        _handles[(int)GAME_OPCODE.SMSG_PLAYER_TITLE_UPDATE] = HandlePlayerTitleUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_TITLE_RESP] = HandlePlayerTitleUpdate;
         _handles[(int)GAME_OPCODE.SMSG_MEDICINE_SETTING_RESP] = HandleMedicineSettingResp;
-        _handles[(int)GAME_OPCODE.SMSG_OTHERPLAYERTITLE_UPDATE] = HandleOtherPlayerTitleUpdate;
-        _handles[(int)GAME_OPCODE.SMSG_OTHERPLAYER_TEAM_UPDATE] = HandleOtherPlayerHasTeamUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_CHANGE_TITLE_BROADCAST] = HandleOtherPlayerTitleUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_TEAM_STATE_HAS_TEAM] = HandleOtherPlayerHasTeamUpdate;
         _handles[(int)GAME_OPCODE.SMSG_PLAYER_ADD_TITLE] = HandlePlayerAddTitle;
 
-        _handles[(int)GAME_OPCODE.SMSG_VIEW_OTHER_INFO_RESULT] = HandlePlayerViewOtherInfoResp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_VIEW_OTHER_INFO_RESP] = HandlePlayerViewOtherInfoResp;
 
-        _handles[(int)GAME_OPCODE.SMSG_ERROR] = HandleError;
-        _handles[(int)GAME_OPCODE.SMSG_ERRORWITHPOP] = HandleErrorWithPop;
+        _handles[(int)GAME_OPCODE.SMSG_GERROR] = HandleError;
+        _handles[(int)GAME_OPCODE.SMSG_GERROR_WITH_POP] = HandleErrorWithPop;
         _handles[(int)GAME_OPCODE.SMSG_OBJECT_UPDATE_STATE] = HandleObjectUpdateState;
 
-        _handles[(int)GAME_OPCODE.SMSG_WILLSHUTDOWN_INSTANCE] = HandleWillShutDownInstance;
-        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_START_TIME] = HandleInstanceStartTime;
+        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_WILL_SHUTDOWN] = HandleWillShutDownInstance;
+        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_TIME_START] = HandleInstanceStartTime;
         _handles[(int)GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP] = HandleActivityGetListResp;
-        _handles[(int)GAME_OPCODE.SMSG_GET_ACTIVITY_PRIZE] = HandleGetActivityPrize;
-        _handles[(int)GAME_OPCODE.SMSG_CHECK_ACTIVITY_OPENED_RESP] = HandleCheckActivityOpenedResp;
+        _handles[(int)GAME_OPCODE.SMSG_ACTIVITY_GET_PRIZE_RESP] = HandleGetActivityPrize;
+        _handles[(int)GAME_OPCODE.SMSG_ACTIVITY_CHECK_ACTIVITY_OPENED_RESP] = HandleCheckActivityOpenedResp;
 
-        _handles[(int)GAME_OPCODE.SMSG_UPDATA_EXCHANGE_ITEMLISTNUM_RESP] = HandleTreasureChangeResp;
+        _handles[(int)GAME_OPCODE.SMSG_TREASURE_CHANGE_RESP] = HandleTreasureChangeResp;
 
         // Also uses +=, so re-initialising the table doubles this handler.
         _handles[(int)GAME_OPCODE.SMSG_GET_PATH_RESP] += HandleGetPathResp;
 
         //服务器在线人数
-        _handles[(int)GAME_OPCODE.SMSG_MAP_ALL_PLAYER] = HandleMapAllPlayer;
-        _handles[(int)GAME_OPCODE.SMSG_MAP_ADD_PLAYER] = HandleMapAddPlayer;
-        _handles[(int)GAME_OPCODE.SMSG_MAP_DEL_PLAYER] = HandleMapDelPlayer;
+        _handles[(int)GAME_OPCODE.SMSG_MAP_PLAYER_ALL] = HandleMapAllPlayer;
+        _handles[(int)GAME_OPCODE.SMSG_MAP_PLAYER_ADD] = HandleMapAddPlayer;
+        _handles[(int)GAME_OPCODE.SMSG_MAP_PLAYER_DEL] = HandleMapDelPlayer;
 
         _handles[(int)GAME_OPCODE.SMSG_PRE_CREATE_BOSS] = HandlePreCreateBoss;
 
-        _handles[(int)GAME_OPCODE.SMSG_CHECK_CHEAT_BACK] = HandleCheckCheat;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_CHECK_CHEADT] = HandleCheckCheat;
 
         _handles[(int)GAME_OPCODE.SMSG_BLESS_RESP] = HandleBlessResp;
         _handles[(int)GAME_OPCODE.SMSG_BLESS_REWARD] = HandleBlessReward;
         _handles[(int)GAME_OPCODE.SMSG_BLESS_SELF_HISTORY_RESP] = HandleBlessSelfHistoryResp;
-        _handles[(int)GAME_OPCODE.SMSG_BLESS_REWARD_RESP] = HandleBlessRewardResp;
+        _handles[(int)GAME_OPCODE.SMSG_BLESS_REWARD_GET_RESP] = HandleBlessRewardResp;
         _handles[(int)GAME_OPCODE.SMSG_BLESS_HISTORY_RESP] = HandleBlessHistoryResp;
         _handles[(int)GAME_OPCODE.SMSG_BLESS_INFO_RESP] = HandleBlessInfoResp;
 
         _handles[(int)GAME_OPCODE.SMSG_EPIC_DATA_REFRESH] = HandleEpicDataRefresh;
-        _handles[(int)GAME_OPCODE.SMSG_EPIC_INFO_RESP] = HandleEpicInfoResp;
-        _handles[(int)GAME_OPCODE.SMSG_ENTER_EPIC_RESP] = HandleEnterEpicResp;
-        _handles[(int)GAME_OPCODE.SMSG_ENTER_METE_RESP] = HandleEnterMeteResp;
-        _handles[(int)GAME_OPCODE.SMSG_GET_BELIEFTRIAL_REWARD] = HandleGetBeliefTrialReward;
-        _handles[(int)GAME_OPCODE.SMSG_INS_REWARDGET_RESP] = HandleInsRewardGetResp;
-        _handles[(int)GAME_OPCODE.SMSG_CAPREWARD_GET_RESP] = HandleCapRewardGetResp;
-        _handles[(int)GAME_OPCODE.SMSG_EXP_MYSTORY] = HandleEXPMystory;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_EPIC_INFO_RESP] = HandleEpicInfoResp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_EPIC_RESP] = HandleEnterEpicResp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_METE_RESP] = HandleEnterMeteResp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_METE_GET_REWARD_RESP] = HandleGetBeliefTrialReward;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_EPIC_SUBCHAPTER_REWARD_RESP] = HandleInsRewardGetResp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_EPIC_CHAPTER_REWARD_RESP] = HandleCapRewardGetResp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_EXP_INS_RESP] = HandleEXPMystory;
 
-        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_SECREWARD_RESP] = HandleInstanceSecRewResp; // 取得大裂隙宝箱
-        _handles[(int)GAME_OPCODE.SMSG_UPDATA_EXCHANGE_ITEMLIST_RESP] = HandleTreasureGetListResp;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_RIFT_REWARD_RESP] = HandleInstanceSecRewResp; // 取得大裂隙宝箱
+        _handles[(int)GAME_OPCODE.SMSG_TREASURE_GET_ITEMS_RESP] = HandleTreasureGetListResp;
 
-        _handles[(int)GAME_OPCODE.SMSG_CHECK_BUY_TIME_RESP] = HandlePlayerCheckBuyTimeResp;
-        _handles[(int)GAME_OPCODE.SMSG_CAN_USE_VIP_TIMES_RESP] = HandleCanUseVipTimesResp;
-        _handles[(int)GAME_OPCODE.SMSG_QUICK_BUY_CHECK_RESP] = HandleQuickBuyCheckResp;
+        _handles[(int)GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP] = HandlePlayerCheckBuyTimeResp;
+        _handles[(int)GAME_OPCODE.SMSG_PALYER_CAN_USE_VIP_TIMES_RESP] = HandleCanUseVipTimesResp;
+        _handles[(int)GAME_OPCODE.SMSG_QUICK_BUY_ITEM_MONEY_CHECK_RESP] = HandleQuickBuyCheckResp;
         
         _handles[(int)GAME_OPCODE.SMSG_HINT_RESP] = HandleHintResp;
 
         // 获取战力排行
         _handles[(int)GAME_OPCODE.SMSG_GET_RANK_RESP] = HandleGetRank;
         
-        _handles[(int)GAME_OPCODE.SMSG_CREATURE_BOSS_WILD] = HandleCreatureBossWild;
-        _handles[(int)GAME_OPCODE.SMSG_DAILY_REFRESH] = HandleRefreshDaily;
+        _handles[(int)GAME_OPCODE.SMSG_BOSS_WILD] = HandleCreatureBossWild;
+        _handles[(int)GAME_OPCODE.SMSG_REFRESH_DAILY] = HandleRefreshDaily;
         _handles[(int)GAME_OPCODE.SMSG_RANK_FINISH] = HandleRankFinish;
-        _handles[(int)GAME_OPCODE.SMSG_DEMON_HONOR_SET_LV_RESP] = Handle_Demon_HonorLv_Resp;
+        _handles[(int)GAME_OPCODE.SMSG_DEMON_HONOR_LEVELUP_RESP] = Handle_Demon_HonorLv_Resp;
 
         
         _handles[(int)GAME_OPCODE.SMSG_PLAYER_EFFECT] = HandlePlayerEffect;
-        _handles[(int)GAME_OPCODE.SMSG_QUEST_CINEMATIC_START] = HandlePlayerCinematic;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_CINEMATIC] = HandlePlayerCinematic;
         _handles[(int)GAME_OPCODE.SMSG_START_SLOW_MOTION] = HandleStartSlowMotion;
 
         _handles[(int)GAME_OPCODE.SMSG_QUEST_ENTER_GHOST] = HandleQuestEnterGhost;
-        _handles[(int)GAME_OPCODE.SMSG_QUEST_LEAVE_GHOST] = HandleQuestLeaveGhost;
-        _handles[(int)GAME_OPCODE.SMSG_FINISHED_LEAVE_GHOST] = HandleFinishedLeaveGhost;
+        _handles[(int)GAME_OPCODE.SMSG_QUEST_LEAVEL_GHOST] = HandleQuestLeaveGhost;
+        _handles[(int)GAME_OPCODE.SMSG_QUEST_FINISH_GHOST] = HandleFinishedLeaveGhost;
         _handles[(int)GAME_OPCODE.SMSG_CREATURE_SCRIPT_START] = HandleCreatureScriptStart;
         _handles[(int)GAME_OPCODE.SMSG_RUN_SCRIPT] = HandleRunScript;
-        _handles[(int)GAME_OPCODE.SMSG_SWITCH_OPEN] = HandleSwitchOpen;
-        _handles[(int)GAME_OPCODE.SMSG_BUYTIMES_RESP]= HandleBuyTimesResp;
-        _handles[(int)GAME_OPCODE.SMSG_INS_ENTERTIMESUPDATE] = HandleInsEnterTimesUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_SWITCH_OPNE] = HandleSwitchOpen;
+        _handles[(int)GAME_OPCODE.SMSG_BUY_VIP_TIMES_RESP]= HandleBuyTimesResp;
+        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_ENTER_INFO] = HandleInsEnterTimesUpdate;
 
-        _handles[(int)GAME_OPCODE.SMSG_SERVER_INSTANCE_MSG] = HandleInstanceMessage;
+        _handles[(int)GAME_OPCODE.SMSG_SHOW_MESSAGE] = HandleInstanceMessage;
         //军团副本通关排名
-        _handles[(int)GAME_OPCODE.SMSG_INSTANCE_GANG_CLEARRANK] = HandleGangBossClearRank;
+        _handles[(int)GAME_OPCODE.SMSG_GANG_BOSS_DEFATED] = HandleGangBossClearRank;
 
         // 领取公会金币
-        _handles[(int)GAME_OPCODE.SMSG_GANGMANOR_RECVGOLD_RESP] = HandleGetGangGlod;
+        _handles[(int)GAME_OPCODE.SMSG_GANG_GET_GOLD_RESP] = HandleGetGangGlod;
 
         //兑换返回
-        _handles[(int)GAME_OPCODE.SMSG_GET_EXCHANGESCORE_RESP] = HandleGetExchangScoreSubResp;
+        _handles[(int)GAME_OPCODE.SMSG_ACTIVITY_EXCHANGE_SCORE_SUBMMIT_RESP] = HandleGetExchangScoreSubResp;
 
         // 诛邪塔
-        _handles[(int)GAME_OPCODE.SMSG_ENTER_TOWER_RESP] = HandleEnterTower;
-        _handles[(int)GAME_OPCODE.SMSG_TEAM_ENTER_MUL_TOWER_RESP] = HandleTeamEnterMulTower;
+        _handles[(int)GAME_OPCODE.SMSG_ENTER_MULTIPLE_TOWER_RESP] = HandleEnterTower;
+        _handles[(int)GAME_OPCODE.SMSG_TEAM_CAN_ENTER_MUL_TOWER] = HandleTeamEnterMulTower;
 
-        _handles[(int)GAME_OPCODE.SMSG_CLIENT_AGAIN_ITEM] = HandleGetNewItem;
+        _handles[(int)GAME_OPCODE.SMSG_PLAYER_GET_NEW_ITEM] = HandleGetNewItem;
 
-        _handles[(int)GAME_OPCODE.SMSG_ACHIEVEMENT_ONE_UPDATA] = HandleAchievementOneUpdate;
-        _handles[(int)GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RET] = HandleAchievementFinishedResp;
-        _handles[(int)GAME_OPCODE.SMSG_ACHIEVEMENT_REWARD_RET] = HandleAchievementRewardResp;
-        _handles[(int)GAME_OPCODE.SMSG_PLAYER_EXP_UPGRADE_LEVEL_RESP] = HandlePlayerExpUpgradeLevelResp;
+        _handles[(int)GAME_OPCODE.SMSG_ACHIEVEMENT_ONE_UPDATE] = HandleAchievementOneUpdate;
+        _handles[(int)GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP] = HandleAchievementFinishedResp;
+        _handles[(int)GAME_OPCODE.SMSG_ACHIEVEMENT_REWARD_RESP] = HandleAchievementRewardResp;
+        _handles[(int)GAME_OPCODE.SMSG_EXP_UPGRADE_LEVEL_RESP] = HandlePlayerExpUpgradeLevelResp;
         _handles[(int)GAME_OPCODE.SMSG_MAP_QUEST_TARGET] = HandleMapQuestTarget;
 
-        _handles[(int)GAME_OPCODE.SMSG_WORLD_BOSS_RESP] = HandleWorldBossResp;
+        _handles[(int)GAME_OPCODE.SMSG_GET_WORLD_BOSS_INFO_RESP] = HandleWorldBossResp;
 
-        _handles[(int)GAME_OPCODE.SMSG_CHECK_SECRETTIMES_RESP] = HandleSecretTimesResp;
-        _handles[(int)GAME_OPCODE.SMSG_DAILAY_MAX_TIMES_RESP] = HandleDailayMaxTimesResp; 
+        _handles[(int)GAME_OPCODE.SMSG_NOTIFY_SECRET_REWARD_TIMES] = HandleSecretTimesResp;
+        _handles[(int)GAME_OPCODE.SMSG_GET_DAILY_MAX_NUM] = HandleDailayMaxTimesResp; 
 
-        _handles[(int)GAME_OPCODE.SMSG_CHANGE_NAME_RESP] = HandleChangeNameResp;
-        _handles[(int)GAME_OPCODE.SMSG_CHANGE_NAME_RESULT] = HandleChangeNameResult;
+        _handles[(int)GAME_OPCODE.SMSG_CHARACTER_RENAME_RESPON] = HandleChangeNameResp;
+        _handles[(int)GAME_OPCODE.SMSG_CHARACTER_RENAME_RESULT] = HandleChangeNameResult;
     }
 
     /// <summary>
@@ -432,7 +432,7 @@ public class GameSession : NetSession
 
     public void SendGetGangGlod()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_GANGMANOR_RECVGOLD);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GANG_GET_GOLD);
         SendPacket(packet);
     }
 
@@ -750,13 +750,13 @@ public class GameSession : NetSession
         // takes the current id and then increments it; the byte wraps 255 -> 0.
         if (packet.OpCode != (ushort)GAME_OPCODE.MSG_PING_SERVER &&
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_PLAYER_SYNCED &&
-            packet.OpCode != (ushort)GAME_OPCODE.CMSG_LOGIN_GS &&
+            packet.OpCode != (ushort)GAME_OPCODE.CMSG_ACCOUNT_LOGIN_GS &&
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_QUEST_SP_EXECUTE &&
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_QUEST_READ_SYNC &&
-            packet.OpCode != (ushort)GAME_OPCODE.MSG_PING &&
+            packet.OpCode != (ushort)GAME_OPCODE.CMSG_PING &&
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_MAP_PING &&
-            packet.OpCode != (ushort)GAME_OPCODE.MSG_HELLO_SERVER && 
-            packet.OpCode != (ushort)GAME_OPCODE.MSG_CREATURE_SCRIPT_START &&
+            packet.OpCode != (ushort)GAME_OPCODE.CMSG_HELLO_SERVER && 
+            packet.OpCode != (ushort)GAME_OPCODE.SMSG_CREATURE_SCRIPT_START &&
             packet.OpCode != (ushort)GAME_OPCODE.MSG_SEND_ORIGINAL_DAILAGUE&&
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_COMBAT_DATA)
         {
@@ -779,7 +779,7 @@ public class GameSession : NetSession
 
     /// <summary>
     /// Both pings go straight to the socket, bypassing SendPacket, so they skip the connection
-    /// check, the sequence id and the statistics. MSG_PING_SERVER carries Time.time, while MSG_PING
+    /// check, the sequence id and the statistics. MSG_PING_SERVER carries Time.time, while CMSG_PING
     /// carries realtimeSinceStartup, which HandlePong compares against.
     /// </summary>
     public override void UpdateHeartPing()
@@ -794,7 +794,7 @@ public class GameSession : NetSession
     public void SendPing()
     {
         float time = Time.realtimeSinceStartup;
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_PING);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PING);
         pack.InitMemory(256);
         pack.Write(time);
         GetClientSocket().SendPacket(pack);
@@ -1037,7 +1037,7 @@ public class GameSession : NetSession
 
     public void SendHelloServer()
     {
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_HELLO_SERVER);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_HELLO_SERVER);
         SendPacket(pack);
     }
 
@@ -1134,7 +1134,7 @@ public class GameSession : NetSession
         UpdateHeartPing();          // TimeSynch with server
         SendHelloServer();
         loginMessage = string.Empty; 
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_LOGIN_GS);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ACCOUNT_LOGIN_GS);
         CG_LoginGS tversion = new CG_LoginGS();
         tversion.username = MyHero.username;
         tversion.password = MyHero.password;
@@ -1150,7 +1150,7 @@ public class GameSession : NetSession
     }
     public void SendLogoutGS()
     {
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_LOGOUT_GS);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ACCOUNT_LOGOUT_GS);
         SendPacket(pack);
     }
     public void HandleAccountRegisterRsp(NetPacket recvPacket)
@@ -1269,7 +1269,7 @@ public class GameSession : NetSession
 
     public void SendTeleport(ulong teleporter)
     {
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TELEPORT_CLIENT);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TELEPORT_REQUEST);
         pack.Write(teleporter);
         SendPacket(pack);
     }
@@ -1283,13 +1283,13 @@ public class GameSession : NetSession
 
     public void SendTeleportGuaJi()
     {
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TELEPORT_GUAJI);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TELEPORT_GUAJI_REQUEST);
         SendPacket(pack);
     }
 
     public void SendTeleportGuaJiTeam()
     {
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TELEPORT_GUAJI_TEAM);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_LEAD_TEAM_GUAJI);
         SendPacket(pack);
     }
 
@@ -1479,7 +1479,7 @@ public class GameSession : NetSession
 
     public void SendChangeTarget(ulong targetGuid)
     {
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ATTACK_CHANGE_TARGET);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CHANGE_TARGET);
         pack.InitMemory(256);
         pack.Write(targetGuid);
         SendPacket(pack);
@@ -1701,7 +1701,7 @@ public class GameSession : NetSession
 
     public void SendMine(ulong objTargetGuid, bool bBegin)
     {
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_CS_MINE);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_MINE);
         pack.Write(objTargetGuid);
         pack.Write(bBegin);
         SendPacket(pack);
@@ -1775,14 +1775,14 @@ public class GameSession : NetSession
 
         switch (result)
         {
-            case (uint)GAME_OPCODE.SMSG_BEGIN_MINE:
+            case (uint)GAME_OPCODE.SMSG_PLAYER_MINE:
                 {
                     Hero.MyHero.GameServerSession.m_SpellHandler.SendSpellCast(7, (targetGuid), 0, 0, 0, true);
                     HintUILayer.Instance.GetCastbarForm().ShowMineCast(true, targetGuid);
                     mpc.IsLock = true;
                 }
                 break;
-            case (uint)GAME_OPCODE.SMSG_MINE_OK:
+            case (uint)GAME_OPCODE.SMSG_PLAYER_MINE_FINISHED:
                 mpc.IsLock = false;
                 // Mine type 9 is deactivated rather than set to the finished state.
                 if (mpc.GetLocatable<Mine>().mineProtoType.mineType == 9)
@@ -1838,14 +1838,14 @@ public class GameSession : NetSession
 
     public void SendGossipHello(ulong objGUID)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_GOSSIP_HELLO);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GOSSIP_HELLO);
         packet.InitMemory(256);
         packet.Write(objGUID);
         SendPacket(packet);
     }
 
     /// <summary>
-    /// The packet is ignored when the menu id is not a known quest. The chat type is NCT_QUEST, or
+    /// The packet is ignored when the menu id is not a known quest. The chat type is NPC_CHAT_LITTLE, or
     /// the value after it when the quest needs an NPC click.
     /// </summary>
     public void HandleGossip(NetPacket recvPacket)
@@ -1864,12 +1864,12 @@ public class GameSession : NetSession
         }
 
         NpcChatForm chatform = MainUILayer.Instance.PushForm("NpcChatForm") as NpcChatForm;
-        chatform.SetData((NpcChatForm.NPC_CHAT_TYPE)((uint)NpcChatForm.NPC_CHAT_TYPE.NCT_QUEST + (qp.needClickNpc == 0 ? 0u : 1u)), (uint)text_id, ObjectDef.GET_LOW_GUID(npcGUID), (uint)chatMenuId, SendGossipEnd, true);
+        chatform.SetData((NpcChatForm.NPC_CHAT_TYPE)((uint)NpcChatForm.NPC_CHAT_TYPE.NPC_CHAT_LITTLE + (qp.needClickNpc == 0 ? 0u : 1u)), (uint)text_id, ObjectDef.GET_LOW_GUID(npcGUID), (uint)chatMenuId, SendGossipEnd, true);
     }
 
     public void SendGossipEnd(ulong objGUID, uint questid, uint chatMenuId)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_GOSSIP_END);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GOSSIP_END);
         packet.InitMemory(256);
         packet.Write(objGUID);
         packet.Write(questid);
@@ -1879,7 +1879,7 @@ public class GameSession : NetSession
 
     public void SendRuneRevive(uint revivetype)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_RUNE_REVIVE);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_RUNE_PLAYER_REVIVE);
         packet.InitMemory(256);
         packet.Write(revivetype);
         SendPacket(packet);
@@ -1887,7 +1887,7 @@ public class GameSession : NetSession
 
     public void SendQuickBuyCheck(uint moduleId)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_QUICK_BUY_CHECK_REQUEST);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_QUICK_BUY_ITEM_MONEY_CHECK);
         packet.InitMemory(256);
         packet.Write(moduleId);
         SendPacket(packet);
@@ -2271,7 +2271,7 @@ public class GameSession : NetSession
 
     public void SendInstanceRewardSelectBox(uint selectindex, uint selecttimes)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_INSTANCE_REWARD_SELECT);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_INSTANCE_REWARD_SELECT_BOX);
         packet.InitMemory(256);
         packet.Write(selectindex);
         packet.Write(selecttimes);
@@ -2549,26 +2549,26 @@ public class GameSession : NetSession
 
     public void SendSurrenderAsyncArena()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ARENA_PLAYER_SURRENDER);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SURRENDER_ASYNC_ARENA);
         SendPacket(packet);
     }
 
     public void SendLeaveInstance()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_FINISH_INSTANCE_LEAVE);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_LEAVE_INSTANCE_REQUEST);
         SendPacket(packet);
     }
 
     public void SendChangePKMode(int mode)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SET_PKINFO);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CHANGE_PKMODE);
         packet.Write(mode);
         SendPacket(packet);
     }
 
     public void SendPkFlag(bool teamFlag, bool gangFlag, uint level)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_RED_PK_SET);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CHANGE_PK_FLAG);
         packet.Write(teamFlag);
         packet.Write(gangFlag);
         packet.Write(level);
@@ -2606,7 +2606,7 @@ public class GameSession : NetSession
 
     public void SendSetTitle(ulong playerId, uint titleId)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_PLAYER_SETTITLE);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_TITLE);
         packet.InitMemory(256);
         packet.Write(titleId);
         SendPacket(packet);
@@ -2690,7 +2690,7 @@ public class GameSession : NetSession
 
     public void SendViewOtherInfo(ulong otherguid)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_VIEW_OTHERPLAYERINFO);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_VIEW_OTHER_INFO);
         packet.InitMemory(256);
         packet.Write(otherguid);
         SendPacket(packet);
@@ -2798,21 +2798,21 @@ public class GameSession : NetSession
     #region TreasureInfo
     public void SendTreasureGetList()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_UPDATA_EXCHANGE_ITEMLIST);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TREASURE_GET_ITEMS);
         packet.InitMemory(256);
         SendPacket(packet);
     }
 
     public void SendeExistTreasure()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_ALLEXCHANGE_ITEMLIST);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TREASURE_EXIST);
         packet.InitMemory(256);
         SendPacket(packet);
     }
 
     public void SendTreasureChange(uint treasureId, uint num)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_UPDATA_EXCHANGEITEMS);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TREASURE_CHANGE);
         packet.InitMemory(256);
         packet.Write(treasureId);
         packet.Write(num);
@@ -2825,7 +2825,7 @@ public class GameSession : NetSession
     public bool isEnterTower = false;
     public void SendEnterTowerReq(uint mapid)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ENTER_TOWER_REQ);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ENTER_MULTIPLE_TOWER);
         packet.InitMemory(256);
         packet.Write(mapid);
         SendPacket(packet);
@@ -2916,7 +2916,7 @@ public class GameSession : NetSession
 
     public void SendActivityGetList()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_ACTIVITY_LIST);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ACTIVITY_GET_LIST);
         packet.InitMemory(256);
         uint level = 0;
         byte title = 0;
@@ -2939,7 +2939,7 @@ public class GameSession : NetSession
 
     public void SendActivityExchangeScore(uint itemid, uint count)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_EXCHANGESCORE);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ACTIVITY_EXCHANGE_SCORE_SUBMMIT);
         packet.InitMemory(256);
         packet.Write(itemid);
         packet.Write(count);
@@ -3113,7 +3113,7 @@ public class GameSession : NetSession
 
     public void SendGetActivityPrize(uint actId, uint prizeId)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_ACTIVITY_PRIZE);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ACTIVITY_GET_PRIZE);
         uint level = 0;
         byte title = 0;
         if (Hero.MyHero.m_gang != null)
@@ -3508,7 +3508,7 @@ public class GameSession : NetSession
     public bool isSuccessEpicInstance = false;
     public void SendMeteInstanceEnter(uint id, uint mapId)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ENTER_METE_REQ);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_METE_ENTER);
         packet.Write(id);
         packet.Write(mapId);
         SendPacket(packet);
@@ -3516,14 +3516,14 @@ public class GameSession : NetSession
 
     public void SendEpicInstanceEnter(uint mapId)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_ENTER_EPIC_REQ);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_EPIC_ENTER);
         packet.Write(mapId);
         SendPacket(packet);
     }
 
     public void SendGetBeliefTrialReward(uint id)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_BELIEFTRIAL_REWARD);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_METE_GET_REWARD);
         packet.Write(id);
         SendPacket(packet);
     }
@@ -3677,12 +3677,12 @@ public class GameSession : NetSession
      
     public void SendCheckSecretTimes()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_CHECK_SECRETTIMES);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CHECK_SECRET_REWART_TIMES);
         SendPacket(packet);
     }
     public void SendDailayMaxTimes()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_GET_DAILAYMAXTIMES);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_DAILY_MAX_NUM);
         SendPacket(packet);
     }
     void HandleDailayMaxTimesResp(NetPacket recvPacket)
@@ -3704,7 +3704,7 @@ public class GameSession : NetSession
     }
     public void SendBuyInstanceTimes(VipService.VIPSERVICETYPE type)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_BUY_INSTANCE_TIMES);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CHECK_VIP_BUY_TIMES);
         packet.InitMemory(256);
         packet.Write((uint)type);
         SendPacket(packet);
@@ -3840,7 +3840,7 @@ public class GameSession : NetSession
 
     public void SendBuyTime(uint type)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_BUY_TIME);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_BUY_VIP_TIMES);
         packet.Write(type);
         SendPacket(packet);
     }
@@ -3872,7 +3872,7 @@ public class GameSession : NetSession
     #region 王城祈福
     public void SendBless(byte blessType, uint code)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_BLESS_REQ);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_BLESS);
         packet.Write(blessType);
         packet.Write(code);
         SendPacket(packet);
@@ -3964,7 +3964,7 @@ public class GameSession : NetSession
 
     public void SendBlessSelfHistory()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_BLESS_SELF_HISTORY);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_BLESS_SELF_HISTORY);
         SendPacket(packet);
     }
     public List<UIItemData> blessHistorys = new List<UIItemData>();
@@ -4014,7 +4014,7 @@ public class GameSession : NetSession
 
     public void SendBlessRewardGet(uint id)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_BLESS_REWARD_REQ);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_BLESS_REWARD_GET);
         packet.Write(id);
         SendPacket(packet);
     }
@@ -4054,7 +4054,7 @@ public class GameSession : NetSession
 
     public void SendBlessHistory()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_BLESS_HISTORY);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_BLESS_HISTORY);
         SendPacket(packet);
     }
     void HandleBlessHistoryResp(NetPacket packet)
@@ -4089,7 +4089,7 @@ public class GameSession : NetSession
     //请求全服祈福信息
     public void SendBlessInfo()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_BLESS_INFO_REQ);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_BLESS_INFO);
         SendPacket(packet);
     }
 
@@ -4115,7 +4115,7 @@ public class GameSession : NetSession
 
     public void SendEpicInfo()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.MSG_EPIC_INFO_REQ);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_GET_EPIC_INFO);
         SendPacket(packet);
     }
 
@@ -4140,7 +4140,7 @@ public class GameSession : NetSession
 
     public void SendGetInstanceSecReward(bool iskey, bool isItem)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_INSTANCE_SECREWARD);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_GET_RIFT_REWARD);
 
         packet.Write(iskey);
         packet.Write(isItem);
@@ -4179,7 +4179,7 @@ public class GameSession : NetSession
 
     public void SendInstanceReward()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_EPIC_INSREWARD_INFO);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_GET_EPIC_SUBCHAPTER_REWARD);
         SendPacket(packet);
     }
     void HandleInsRewardGetResp(NetPacket packet)
@@ -4199,7 +4199,7 @@ public class GameSession : NetSession
 
     public void SendCapterReward(uint capter)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_EPIC_CAPREWARD_INFO);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_GET_EPIC_CHAPTER_REWARD);
         packet.Write(capter);
         SendPacket(packet);
     }
@@ -4225,7 +4225,7 @@ public class GameSession : NetSession
     #region 60 get all send packet
     public void SendEexcuteQuest(uint questid)
     {
-        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_QUEST_CP_EXECUTE);
+        NetPacket pack = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_QUEST_EXECUTE);
         pack.Write(questid);
         SendPacket(pack);
     }
@@ -4235,7 +4235,7 @@ public class GameSession : NetSession
     #region EXP Myster
     public void SendEXPMystory()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_EXP_MYSTORY);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_GET_EXP_INS_INFO);
         SendPacket(packet);
     }
 
@@ -4312,7 +4312,7 @@ public class GameSession : NetSession
     /// 
     public void SendCanUseVipTimes(uint vipType, uint potionId)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CAN_USE_VIP_TIMES);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_CAN_USE_VIP_TIMES);
         packet.Write(vipType);
         packet.Write(potionId);
         SendPacket(packet);
@@ -4591,7 +4591,7 @@ public class GameSession : NetSession
             return;
         }
 
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_QUEST_ENTER_GHOST);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TEAM_QUEST_ENTER_GHOST);
         packet.Write(MyHero.m_QuestLogs[(int)QUEST_STATUS.QUEST_STATUS_GIVENUP].GetQuestId());
         SendPacket(packet);
         return;
@@ -4699,7 +4699,7 @@ public class GameSession : NetSession
  
     public void SendQuestTeamLeaveGhost()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_QUEST_LEAVE_GHOST);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TEAM_QUEST_LEAVE_GHOST);
         SendPacket(packet);
         return;
     }
@@ -4961,7 +4961,7 @@ public class GameSession : NetSession
     #region 玩家升级相关
     public void SendPlayerExpUpgradeLevel()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_PLAYER_EXP_UPGRADE_LEVEL);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_EXP_UPGRADE_LEVEL);
         SendPacket(packet);
     }
 
@@ -4986,7 +4986,7 @@ public class GameSession : NetSession
 
     public void SendCinematicEnd(uint cinematicId)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CINEMATIC_END);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_PLAYER_CINEMATIC_END);
         packet.Write(cinematicId);
         SendPacket(packet);
     }
@@ -5025,7 +5025,7 @@ public class GameSession : NetSession
 
     public void SendWorldBoss()
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_WORLD_BOSS_REQ);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_WORLD_BOSS_INFO);
         SendPacket(packet);
     }
 
@@ -5058,7 +5058,7 @@ public class GameSession : NetSession
     #region 修改名字的协议
     public void SendChangeName(string reName)
     {
-        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CHANGE_NAME);
+        NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CHARACTER_RENAME);
         packet.Write(reName);
         SendPacket(packet);
     }

@@ -223,7 +223,7 @@ public class GameTipItem : Form
     public static uint[][] GetItemStarAttrs(Item it)
     {
         uint[][] itStarAttr = new uint[][] { new uint[15], new uint[15] };
-        for (int i = (int)Item.SOURCE_TYPE.TYPE_STAR_ATT1; i <= (int)Item.SOURCE_TYPE.TYPE_STAR_ATT3; ++i)
+        for (int i = (int)Item.SOURCE_TYPE.TYPE_STAR; i <= (int)Item.SOURCE_TYPE.TYPE_STAR_END; ++i)
         {
             Item.ItemActiveAttr _ItemActiveAttr;
             if (it.m_ItemActiveAttr.TryGetValue((Item.SOURCE_TYPE)i, out _ItemActiveAttr)
@@ -1186,7 +1186,7 @@ public class GameTipItem : Form
                 // Slots 1..TYPE_STAR_ATT3 are cast to SOURCE_TYPE, so star sources must equal
                 // 1..3. Previews list every slot that IsEquipStarActiveSlot allows, without
                 // values.
-                for (int i = 1; i <= (int)Item.SOURCE_TYPE.TYPE_STAR_ATT3; ++i)
+                for (int i = 1; i <= (int)Item.SOURCE_TYPE.TYPE_STAR_END; ++i)
                 {
                     if (Item.IsEquipStarActiveSlot((uint)i))
                     {
@@ -1199,7 +1199,7 @@ public class GameTipItem : Form
         }
         else
         {
-            for (int i = 1; i <= (int)Item.SOURCE_TYPE.TYPE_STAR_ATT3; ++i)
+            for (int i = 1; i <= (int)Item.SOURCE_TYPE.TYPE_STAR_END; ++i)
             {
                 Item.ItemActiveAttr _ItemActiveAttr = null;
                 if (m_Item.m_ItemActiveAttr.TryGetValue((Item.SOURCE_TYPE)i, out _ItemActiveAttr))

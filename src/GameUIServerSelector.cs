@@ -390,7 +390,7 @@ public class GameUIServerSelector : Form
                 // In a login-type session, the server identity is stored and a new connection is
                 // opened. In a game-type session, the character list is requested over the
                 // existing connection instead.
-                if (Hero.MyHero.GameServerSession.m_overHeadType == GameSession.ServerOverHeadType.Login_Type)
+                if (Hero.MyHero.GameServerSession.m_overHeadType == GameSession.ServerOverHeadType.None_Type)
                 {
                     Debuger.Log("connect gameserver:" + m_CurSelectServer.gsLogicId + ":" + m_CurSelectServer.gsListenPort);
                     Hero.MyHero.GameServerSession.GsLoginId = (int)m_CurSelectServer.gsLogicId;

@@ -145,7 +145,7 @@ public class GangBuildChariotForm : TableForm
     protected override void OnOpen()
     {
 		// The level must be read before InitData, which looks up the config for that level.
-		lv = Hero.MyHero.m_gang.m_gangBuild.buildlevel [(int)GangLevelConfig.BUILD_TYPE.BUILD_CHARIOT];
+		lv = Hero.MyHero.m_gang.m_gangBuild.buildlevel [(int)GangLevelConfig.BUILD_TYPE.BUILD_ARMOURY];
 
         GameSession.Instance.m_CharacterHandler.SendMsgCode(466);
         InitData();
@@ -206,7 +206,7 @@ public class GangBuildChariotForm : TableForm
 
     public void InitData()
     {
-		config = GangLevelConfig.GetGangLvConfig ((uint)GangLevelConfig.BUILD_TYPE.BUILD_CHARIOT, lv);
+		config = GangLevelConfig.GetGangLvConfig ((uint)GangLevelConfig.BUILD_TYPE.BUILD_ARMOURY, lv);
         // In the config's params, index 3 is the creature whose stats are shown, index 2 is the
         // speed and index 1 is the fight number.
         if (config != null && CreaturePrototype.mTemplateDir.ContainsKey(config.param[3]))

@@ -86,9 +86,9 @@ public class GangBuildQuestForm : TableForm {
 
 		currHighLevel.text = string.Format(DataManager.GetStringLangById((uint)FontType.GANG_BUILD_QUEST_LEVEL) , Hero.MyHero.m_gang.m_gangBuild.buildlevelConfig[(uint)GangLevelConfig.BUILD_TYPE.BUILD_QUEST].param[0]);
 		currFinishNum.text = string.Format(DataManager.GetStringLangById((uint)FontType.GANG_BUILD_QUEST_FINISH_NEED), GangHandler.gangQuestCount - Hero.MyHero.gangQuestFinishedCount, Hero.MyHero.m_gang.m_gangBuild.buildlevelConfig[(uint)GangLevelConfig.BUILD_TYPE.BUILD_QUEST].param[2]);
-		currAddState.text = string.Format(DataManager.GetStringLangById((uint)FontType.GANG_BUILD_QUEST_ADD), Hero.MyHero.m_gang.m_gangBuild.buildlevelConfig[(uint)GangLevelConfig.BUILD_TYPE.BUILD_QUEST].param[(int)GangLevelConfig.BUILD_QUEST_TYPE.STAR_TIME_PARAM]);
+		currAddState.text = string.Format(DataManager.GetStringLangById((uint)FontType.GANG_BUILD_QUEST_ADD), Hero.MyHero.m_gang.m_gangBuild.buildlevelConfig[(uint)GangLevelConfig.BUILD_TYPE.BUILD_QUEST].param[(int)GangLevelConfig.BUILD_QUEST_PARAM.BUILD_QUEST_ADD_EXT]);
 
-		refreshNeedMoney.text = gangLevelConfig.param [(int)GangLevelConfig.BUILD_QUEST_TYPE.REFRESH_NEED_MONEY].ToString ();
+		refreshNeedMoney.text = gangLevelConfig.param [(int)GangLevelConfig.BUILD_QUEST_PARAM.BUILD_QUEST_REFRESH_MONEY].ToString ();
 
 		// Until the list arrives, only the building details are filled in. The GANG_QUEST_LIST
 		// event then marks the form dirty to rebuild it.
@@ -97,7 +97,7 @@ public class GangBuildQuestForm : TableForm {
 
 
 		// Building bonus as a multiplier. For example, param 20 gives 1.2.
-		float scale = (float)Hero.MyHero.m_gang.m_gangBuild.buildlevelConfig [(uint)GangLevelConfig.BUILD_TYPE.BUILD_QUEST].param [(int)GangLevelConfig.BUILD_QUEST_TYPE.STAR_TIME_PARAM] / 100 + 1;
+		float scale = (float)Hero.MyHero.m_gang.m_gangBuild.buildlevelConfig [(uint)GangLevelConfig.BUILD_TYPE.BUILD_QUEST].param [(int)GangLevelConfig.BUILD_QUEST_PARAM.BUILD_QUEST_ADD_EXT] / 100 + 1;
 
 		List<UIItemData> questList = new List<UIItemData> ();
 		for (int i = 0; i<Hero.MyHero.gangQuestList.Count; i++) {	
@@ -180,11 +180,11 @@ public class GangBuildQuestForm : TableForm {
 			StartCoroutine(WaitOneSecond());
 		}
 
-		if (Hero.MyHero.GetMoney (MoneyType.Diamond)<gangLevelConfig.param [(int)GangLevelConfig.BUILD_QUEST_TYPE.REFRESH_NEED_MONEY]) {
+		if (Hero.MyHero.GetMoney (MoneyType.Diamond)<gangLevelConfig.param [(int)GangLevelConfig.BUILD_QUEST_PARAM.BUILD_QUEST_REFRESH_MONEY]) {
 			
 			HintUILayer.Instance.PopMsgBox (DataManager.GetStringLangById ((uint)FontType.GETMONEY_NOT_ENOUGH), true);
 			BuyForm buyForm = (BuyForm)MainUILayer.Instance.PushForm ("BuyWnd");
-			buyForm.Show (MoneyType.Diamond, (int)Reason_IGC.GangBuild_QuestRefresh, gangLevelConfig.param [(int)GangLevelConfig.BUILD_QUEST_TYPE.REFRESH_NEED_MONEY]);
+			buyForm.Show (MoneyType.Diamond, (int)Reason_IGC.GangBuild_QuestRefresh, gangLevelConfig.param [(int)GangLevelConfig.BUILD_QUEST_PARAM.BUILD_QUEST_REFRESH_MONEY]);
 			return;
 		}
 		for (int i = 0; i<gangQuestGrid.DataProvider.Count; i++) {

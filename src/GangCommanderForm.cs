@@ -445,7 +445,7 @@ public class GangCommanderForm : TableForm
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98313002u), true);
             return;
         }
-        NetPacket netPacket = NetPacket.CreateNetPacket(0);
+        NetPacket netPacket = NetPacket.CreateNetPacket((ushort)0);
         // The message id written depends on the map type. Other maps send 0.
         if (Hero.MyHero.mapInfo.maptype == 10)
         {

@@ -122,6 +122,8 @@ public class GangLevelConfig : UIItemData
         BUILD_ARROW8,
         BUILD_ARMOURY,      //军械库
         BUILD_COUNT,      //公会建筑数量
+        GUILD_BUILD_MAN,
+        GUILD_BUILD_AUTHORITY,
     }
 
     /// <summary>

@@ -11,6 +11,13 @@ public class GiftDef
 		EGMT_RECV_GIFT_CLIENT = 4,
 	}
 
+	public enum eSendGiftRetCode
+	{
+		RET_SUCCESS = 0,
+		RET_NUM_NOT_ENOUGH,
+		RET_OFFLINE,
+	}
+
 	public enum GIFT_TYPE
 	{
 		EGT_CHARM =0,//魅力礼物

@@ -69,7 +69,7 @@ public class GiftHandler
             recvPacket.Read(out nGiftType);
 
             string sendstr = string.Format(DataManager.GetStringLangById(400000472), guidFrom, nGiftType);
-            Hero.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage((int)ChatDef.eNetChatType.SYSTEM, string.Empty, Hero.MyHero.Guid, sendstr, 0, 0, null);
+            Hero.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage((int)ChatDef.MessageType.tServer, string.Empty, Hero.MyHero.Guid, sendstr, 0, 0, null);
 
             // Types of 99 and above open the flower form; 999 and above pass true to Play, so 99
             // gives false and 999 gives true.
@@ -93,7 +93,7 @@ public class GiftHandler
             case (int)GiftDef.eSendGiftRetCode.RET_SUCCESS:
                 {
                     HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000473), true);
-                    Hero.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage((int)ChatDef.eNetChatType.SYSTEM, string.Empty, Hero.MyHero.Guid, DataManager.GetStringLangById(400000473), 0, 0, null);
+                    Hero.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage((int)ChatDef.MessageType.tServer, string.Empty, Hero.MyHero.Guid, DataManager.GetStringLangById(400000473), 0, 0, null);
                 }
                 break;
             case (int)GiftDef.eSendGiftRetCode.RET_NUM_NOT_ENOUGH:

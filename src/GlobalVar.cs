@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using CSVHelper;
 using ZalleVik;
 
+// Global setting row: a value keyed by its id.
 public class GlobalVar : UIItemData
 {
     public uint id;
+    public uint value;
 
     public static Dictionary<uint, GlobalVar> mTemplateList = new Dictionary<uint, GlobalVar>();
 
@@ -19,6 +21,7 @@ public class GlobalVar : UIItemData
         GlobalVar temp = new GlobalVar();
         int colIdx = 0;
         uint.TryParse(rowData[colIdx++], out temp.id);
+        uint.TryParse(rowData[colIdx++], out temp.value);
         mTemplateList[temp.id] = temp;
     }
 

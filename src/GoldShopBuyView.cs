@@ -23,6 +23,17 @@ public class GoldShopBuyView : ZalleVik.TableForm
         HLS_COUNT,
     }
 
+    // The "all" choices that the condition defaults hold.
+    public enum EquipConditionPart : int
+    {
+        ALL = 100,
+    }
+
+    public enum EquipConditionQuality : int
+    {
+        ALL = 8,
+    }
+
     // 左部
     public ZalleVik.UIItemGrid itemTypeGrid = null;
 

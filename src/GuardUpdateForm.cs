@@ -306,7 +306,7 @@ public class GuardUpdateForm : TableForm
         }
         // Towers are laid out consecutively from BT_RANGE_TOWER_1, so this offset times three
         // gives the tower's first index in arrowEquip.
-        uint arrowPos = (uint)GangBuildGuardForm.GuardId - (uint)GangLevelConfig.BUILD_TYPE.BT_RANGE_TOWER_1;
+        uint arrowPos = (uint)GangBuildGuardForm.GuardId - (uint)GangLevelConfig.BUILD_TYPE.BUILD_ARROW1;
         List<UIItemData> datas = new List<UIItemData>();
         // Every tower has three slots; slot i is unlocked only when param[0] is greater than i.
         for (long i = 0; i < 3; i++)
@@ -349,7 +349,7 @@ public class GuardUpdateForm : TableForm
                     continue;
                 }
                 Spell_Learn temp;
-                if (Spell_Learn.mTemplateList.TryGetValue(data.id, out temp) && temp.spellLearnType == (uint)Spell_Learn.SpellLearnType.SPELL_LEARN_BYMONEY)
+                if (Spell_Learn.mTemplateList.TryGetValue(data.id, out temp) && temp.spellLearnType == (uint)Spell_Learn.SPELL_LEARN_TYPE.eArrowSpell)
                 {
                     groupIds.Add(temp.spellGroup);
                     GuardSpellData d1 = new GuardSpellData();
@@ -360,7 +360,7 @@ public class GuardUpdateForm : TableForm
             }
             foreach (KeyValuePair<uint, Spell_Learn> pair in Spell_Learn.mTemplateList)
             {
-                if (pair.Value.spellLearnType == (uint)Spell_Learn.SpellLearnType.SPELL_LEARN_BYMONEY)
+                if (pair.Value.spellLearnType == (uint)Spell_Learn.SPELL_LEARN_TYPE.eArrowSpell)
                 {
                     if (groupIds.Contains(pair.Value.spellGroup))
                     {

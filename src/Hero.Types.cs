@@ -6,11 +6,13 @@ public partial class Hero
     public const int GG_TYPE_COUNT = 1;
 
     // Indexes into selfValueMaskObject that the hero reads for itself.
+    public const uint MONEY_FIELD_BASE = 200;
+
     public enum SelfField
     {
         ADVENTURE_CAPTER = 1,
-        VITALITY = 14,
-        CULTIVATE = 15,
+        VITALITY = 120,
+        PK_FLAG = 121,
     }
 
     public class benefitinfo : UIItemData
@@ -31,9 +33,9 @@ public partial class Hero
             get { return Id; }
         }
 
-        public uint boxId
+        public int boxId
         {
-            get { return itemboxid; }
+            get { return (int)itemboxid; }
         }
     }
 

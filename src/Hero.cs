@@ -10,7 +10,7 @@ public partial class Hero : Player
     public const uint PREBUY_PET_SLOT = 9999;
     public const uint SOUL_TYPE_COUNT = 8;
     public const int MAX_QUEST_LOG = 224;
-    public const int MAX_EQUIP_SPELL = 6;
+    public const int MAX_EQUIP_SPELL = 16;
     public const uint MAX_APPLY_GANG = 5;
     public const uint APPLY_GANG_KEEP_TIME = 24 * 60 * 60;
 
@@ -71,7 +71,7 @@ public partial class Hero : Player
     public string username = string.Empty;
     public string password = string.Empty;
     public uint accountId;
-    public ulong selectGUID;
+    public uint selectGUID;
     public bool m_isChangeRole;
     public bool m_isChangeSever;
     public bool m_bCross;
@@ -80,7 +80,7 @@ public partial class Hero : Player
 
     public BitMaskObject selfValueMaskObject = new BitMaskObject();
 
-    public MapInfo mapInfo;
+    private MapInfo m_mapInfo;
     public MapInfo oldMapInfo;
     public string mapName = string.Empty;
     public string mapSceneName = string.Empty;
@@ -105,14 +105,14 @@ public partial class Hero : Player
     public Team m_Team;
     public bool IsFollowLeader;
     public bool isTeamGuid;
-    public Social m_Social = new Social();
+    public Social m_Social = new Social_Game();
     public BiaoJuMan m_biaojuMan = new BiaoJuMan();
     public CharacterStar m_CharacterStar = new CharacterStar();
     public CharacterStore m_store = new CharacterStore();
     public ArenaInfo m_Arena = new ArenaInfo();
     public AsyncSmash m_AsyncSmash;
     public List<UIItemData> _asyncRandListCache;
-    public int asyncRank;
+    public uint asyncRank;
     public int smashRank;
     public uint asyncWinCount;
     public TutorialPrototype m_tutorialPrototype;
@@ -130,7 +130,7 @@ public partial class Hero : Player
     public uint CurShield;
     public uint[] WingFeatherCount = new uint[7];
 
-    public int[] m_EquipSpells = new int[MAX_EQUIP_SPELL];
+    public List<int> m_EquipSpells = new List<int>(new int[MAX_EQUIP_SPELL]);
     public List<UIItemData> m_professionSpell = new List<UIItemData>();
     public List<UIItemData> m_TalentSpell = new List<UIItemData>();
     public List<UIItemData> m_TalentFinalSpell = new List<UIItemData>();
@@ -193,6 +193,24 @@ public partial class Hero : Player
         for (int i = 0; i < m_CharacterStar.perStarLevel.Length; ++i)
         {
             m_CharacterStar.perStarLevel[i] = new List<int>();
+        }
+    }
+
+    // Entering a map also fixes its scene and its bounds (MapSceneBound).
+    public MapInfo mapInfo
+    {
+        get { return m_mapInfo; }
+        set
+        {
+            m_mapInfo = value;
+            if (value != null)
+            {
+                mapSceneName = value.name;
+                if (!MapSceneBound.mTemplateList.TryGetValue(value.sceneId, out m_SceneBound))
+                {
+                    MapSceneBound.mTemplateList.TryGetValue(value.id, out m_SceneBound);
+                }
+            }
         }
     }
 
@@ -268,9 +286,16 @@ public partial class Hero : Player
         return Level;
     }
 
+    // Silver, gold and bound gold sit at 16, 17 and 18 of the hero's own values (AttributeId);
+    // the other currencies (CurrencyType) follow from MONEY_FIELD_BASE.
     public int GetMoney(uint moneyType)
     {
-        return selfValueMaskObject.GetI32Value((uint)AttributeId.MONEY - 1 + moneyType);
+        return selfValueMaskObject.GetI32Value(GetMoneyField(moneyType));
+    }
+
+    public static uint GetMoneyField(uint moneyType)
+    {
+        return moneyType <= 3 ? (uint)AttributeId.MONEY - 1 + moneyType : MONEY_FIELD_BASE + moneyType;
     }
 
     public int GetMoney<T>(T moneyType) where T : struct, Enum
@@ -290,7 +315,7 @@ public partial class Hero : Player
 
     public int GetCreateDay()
     {
-        uint createTime = GetU32Value(EPlayerFields.PLAYER_FIELD_CREATE_TIME);
+        uint createTime = selfValueMaskObject.GetU32Value(EPlayerFields.PLAYER_FIELD_CREATE_TIME);
         if (createTime == 0 || GameServerTime < createTime)
         {
             return 1;
@@ -302,7 +327,7 @@ public partial class Hero : Player
 
     public bool HasFightFlag(int flag)
     {
-        return (GetI32Value(EPlayerFields.PLAYER_FIELD_PKMODE) & (1 << flag)) != 0;
+        return (selfValueMaskObject.GetU32Value((uint)SelfField.PK_FLAG) & (1u << flag)) != 0;
     }
 
     public bool IsInOtherGang
@@ -338,22 +363,26 @@ public partial class Hero : Player
         return WingId;
     }
 
-    // The cultivate field packs the realm above the level, ten levels a realm. A base of 0 asks
-    // for the level of the current realm.
-    public uint GetNowCultivateLevel(uint oldLevel)
+    // The realm (PlayerCultivateRealm) that holds a cultivate level; 0 stands for the hero's own.
+    public uint GetNowCultivateLevel(uint cultivateLevel)
     {
-        uint value = selfValueMaskObject.GetU32Value((uint)SelfField.CULTIVATE);
-        if (oldLevel != 0 && value < oldLevel)
+        if (cultivateLevel == 0)
         {
-            return oldLevel;
+            cultivateLevel = (uint)selfValueMaskObject.GetI32Value((uint)ATTRIBUTE.ATTRIBUTE_TOP_CLASS);
         }
-        return value;
+        foreach (PlayerCultivateRealm realm in PlayerCultivateRealm.mTemplateList.Values)
+        {
+            if (cultivateLevel >= realm.begincultivateid && cultivateLevel <= realm.endcultivateid)
+            {
+                return realm.id;
+            }
+        }
+        return 0;
     }
 
-    public uint GetNowCultivateRealmAndLevel(uint beliefLevel)
+    public uint GetNowCultivateRealmAndLevel(uint cultivateLevel)
     {
-        uint value = selfValueMaskObject.GetU32Value((uint)SelfField.CULTIVATE);
-        return beliefLevel > value ? beliefLevel : value;
+        return GetNowCultivateLevel(cultivateLevel);
     }
 
     public bool CanEquipWing(uint partType)
@@ -373,7 +402,7 @@ public partial class Hero : Player
             return false;
         }
         TimeAndMax times;
-        if (m_MapInstanceTime.TryGetValue((int)mapId, out times) && times._max != 0 && times._time >= times._max)
+        if (m_MapInstanceTime.TryGetValue((int)mapId, out times) && times._maxTime != 0 && times._time >= times._maxTime)
         {
             return false;
         }
@@ -383,6 +412,11 @@ public partial class Hero : Player
     public bool HaveTitle(uint titleId)
     {
         return m_titles.Contains(titleId);
+    }
+
+    public bool HaveTitle(TitleItem title)
+    {
+        return title != null && HaveTitle(title.id);
     }
 
     public void AddTitle(uint titleId)
@@ -627,7 +661,7 @@ public partial class Hero : Player
         m_gangApplyList.Clear();
         gangQuestList.Clear();
         m_Team = null;
-        m_Social = new Social();
+        m_Social = new Social_Game();
         m_biaojuMan = new BiaoJuMan();
         m_CharacterStar = new CharacterStar();
         for (int i = 0; i < m_CharacterStar.perStarLevel.Length; ++i)
@@ -642,7 +676,10 @@ public partial class Hero : Player
         m_spells.Clear();
         m_titles.Clear();
         _achievements.Clear();
-        Array.Clear(m_EquipSpells, 0, m_EquipSpells.Length);
+        for (int i = 0; i < m_EquipSpells.Count; ++i)
+        {
+            m_EquipSpells[i] = 0;
+        }
         Array.Clear(achievementAttr, 0, achievementAttr.Length);
         Array.Clear(achievementFlag, 0, achievementFlag.Length);
         m_lstMountStruct.Clear();

@@ -111,13 +111,13 @@ public class HintUILayer : UILayerStack
     }
     
     // 弹出只有一个的提示框
-    public void PopMsgBox(string text, bool isPop = true)
+    public void PopMsgBox(string text, bool yesOrNo = true)
     {
         if(string.IsNullOrEmpty(text)) {
             return;
         }
 
-        if (isPop)  
+        if (yesOrNo)  
         {
             if (null == m_BubblingBoxOnlyOne)
             {

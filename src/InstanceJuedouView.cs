@@ -45,7 +45,7 @@ public class InstanceJuedouView : Form
             {
                 // Re-queues for the arena only if feature 14 is open and the hero is not already
                 // in an arena queue. The hero leaves the instance in either case.
-                if (Hero.MyHero.m_Arena.arenaType == ArenaType.eArenaTypeNone)
+                if (Hero.MyHero.m_Arena.arenaType == ArenaType.eArenaCount)
                 {
                     Hero.MyHero.GameServerSession.m_ArenaHandler.SendJoinArena(0, ArenaType.eArenaTypeBegin, true);
                 }

@@ -144,6 +144,8 @@ public class Item : UIItemData
         TYPE_BADGE_END = 32,
         TYPE_QUALITY_ATT = 33,   //属性
         TYPE_QUALITY_ATT_END = 38,
+        TYPE_QUALITY_ATT_TUZHI_EX3 = 41,
+        TYPE_LV_QUALITY_ATT_EXT8 = 49,
     }
 
     public Item()

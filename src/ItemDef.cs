@@ -40,6 +40,35 @@ public class ItemDef
 
     public static uint SIZE_ITEM_NAME_COLOR = 7;
 
+    public const uint EQUIP_SLOT_START = (uint)ItemSolt.SlotEquipmentBegin;
+    public const uint BAG_SLOT_START = (uint)ItemSolt.SubSlotBagBegin;
+    public const uint BAG_SLOT_END = (uint)ItemSolt.SubSlotBagEnd;
+    public const uint BANK_SLOT_START = (uint)ItemSolt.SubSlotBankBegin;
+    public const uint BANK_SLOT_END = (uint)ItemSolt.SubSlotBankEnd;
+    public const uint ALL_SLOT_SIZE = (uint)ItemSolt.SlotCount;
+    public const uint INVALID_SLOT_ID = (uint)ItemSolt.SlotInvalid;
+    // No item slot holds it, so no item counts as being in the gold bag.
+    public const uint ITEMBAG_GOLD_SLOT = (uint)ItemSolt.SlotEnd;
+
+    public const uint ES_NECKLACE = (uint)ItemSolt.SlotEquipmentNeckLace;
+    public const uint ES_HAT = (uint)ItemSolt.SlotEquipmentHat;
+    public const uint ES_WEAPON = (uint)ItemSolt.SlotEquipmentWeapon;
+    public const uint ES_CLOTHES = (uint)ItemSolt.SlotEquipmentClothes;
+    public const uint ES_RING = (uint)ItemSolt.SlotEquipmentRing;
+    public const uint ES_SHOES = (uint)ItemSolt.SlotEquipmentShoes;
+    public const uint ES_TALISMAN = (uint)ItemSolt.SlotTalisman;
+    public const uint ES_SUPPLY = (uint)ItemSolt.SlotEquipmentSupply;
+    public const uint ES_FAHSION = (uint)ItemSolt.SlotEquipmentFashion;
+    public const uint ES_MOUNT = (uint)ItemSolt.SlotEquipmentMount;
+    public const uint ES_TALENT = (uint)ItemSolt.SlotEquipmentTalent;
+    public const uint ES_HAIR = (uint)ItemSolt.SlotEquipmentHair;
+    public const uint ES_BODY = (uint)ItemSolt.SlotEquipmentBody;
+    public const uint ES_WING = (uint)ItemSolt.SlotEquipmentWing;
+    public const uint ES_FAHSION_WEAPON = (uint)ItemSolt.SlotEquipmentFashionWeapon;
+    public const uint ES_BADGE1 = (uint)ItemSolt.SlotEquipmentBadge1;
+    public const uint ES_BADGE2 = (uint)ItemSolt.SlotEquipmentBadge2;
+    public const uint ES_BADGE3 = (uint)ItemSolt.SlotEquipmentBadge3;
+
     /// <summary>
     /// Indexed by item quality, with SIZE_ITEM_NAME_COLOR entries; it must stay in step with
     /// ColorArrayItemNameStr.
@@ -320,4 +349,68 @@ public class ItemDef
         eStorageBag = 1 << 0,
         eStorageBank = 1 << 1
     };
+    public enum EquipSlotType
+    {
+        EST_WING = (int)ItemSolt.SlotEquipmentWing,
+    }
+    public enum ITEM_EQUIP_SLOT
+    {
+        FASHION = (int)ItemSolt.SlotEquipmentFashion,
+        WING = (int)ItemSolt.SlotEquipmentWing,
+    }
+    public enum PlayerBagPackType
+    {
+        AT_BE_BANKPACKAGE = (int)ItemSolt.SubSlotBankBegin,
+    }
+    // Item type numbers that BagForm, Item and GameTipItem test as literals: 11 equipment,
+    // 14 drugs, 18 mounts, 25 scrolls, 27 item boxes.
+    public enum Type
+    {
+        I_TYPE_EQUIP = 11,
+        I_TYPE_CONSUME = 14,
+        I_TYPE_MOUNT = 18,
+        I_TYPE_LIFE_SKILL_SCROLL = 33,
+        I_TYPE_ALCHEMY_SKILL_SCROLL,
+    }
+    public enum ITEM_TYPE
+    {
+        EQUIP = (int)Type.I_TYPE_EQUIP,
+        SCROLL = 25,
+        ITEM_BOX = 27,
+        ENCHANT,
+        INSTANCE_UPDATE,
+        PET,
+    }
+    // Equipment subtypes: 7 is the drug slot item, 10 the wing.
+    public enum EquipType
+    {
+        I_EQUIP_TYPE_WEAPON = 1,
+        I_EQUIP_TYPE_SHOES = 6,
+        I_EQUIP_TYPE_TALISMAN = 8,
+        I_EQUIP_TYPE_WING = 10,
+        I_EQUIP_TYPE_FASHIONWEAPON,
+        I_EQUIP_TYPE_MOUNT,
+    }
+    public enum ITEM_SUBTYPE
+    {
+        WING = (int)EquipType.I_EQUIP_TYPE_WING,
+        FASHION = 13,
+        BADGE_ATT,
+        BADGE_CRI,
+        BADGE_FIRE,
+        INSTANCE_UPDATE_EXRES,
+        REST_RECOVERY,
+        MOUNTS_CARD,
+        PET_VALUE_COALESCE_EGG,
+        PET_VALUE_COALESCE_PET,
+    }
+    public enum ConsumeType
+    {
+        I_CONSUME_TYPE_HPMEDICINE = 1,
+    }
+    // Box type 1 hands out class-specific items, as DataManager reads it.
+    public enum ITEM_BOX_TYPE
+    {
+        VARIABLE_OCCUPATION = 1,
+    }
 }

@@ -11,6 +11,9 @@ using System.Linq;
 /// </summary>
 public class ItemStorage
 {
+    public const uint ITEM_BAG_SLOT = ItemDef.BAG_SLOT_START;
+    public const uint ITEMBAG_NULLSLOT = ItemDef.INVALID_SLOT_ID;
+
     public ItemStorage(Hero pOwner)
     {
         m_pOwner = pOwner;

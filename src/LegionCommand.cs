@@ -1,4 +1,4 @@
-// LegionCommand: opcodes of the league handler, and the two league results it reads. One handler table (GameSession._handles) takes them all: a member that names a GAME_OPCODE message has its number.
+// LegionCommand: opcodes of the league handler, and the two league results it reads (LeagueError.LeagueSucess, 0, and LeagueGangNotInMatch, 2). One handler table (GameSession._handles) takes them all: a member that names a GAME_OPCODE message has its number.
 public enum LegionCommand : ushort
 {
     LEAGUE_BATTLE_INFO_SIMPLE_RESP = (ushort)GAME_OPCODE.SMSG_GANG_BATTLE_INFO_SIMPLE_RESP,
@@ -15,8 +15,8 @@ public enum LegionCommand : ushort
     LEAGUE_INFO_REQ = (ushort)GAME_OPCODE.CMSG_LEAGUE_INFO,
     LEAGUE_RECORD_REQ = (ushort)GAME_OPCODE.CMSG_LEAGUE_MATCH_RECORD,
     LEAGUE_PLAYER_LEAGUE_RECORD_REQ = (ushort)GAME_OPCODE.CMSG_LEAGUE_PLAYER_RECORD,
-    LEAGUE_OPERATE_SUCCESS = (ushort)LeagueError.LeagueSucess,
-    LEAGUE_NOT_ENROLL = (ushort)LeagueError.LeagueGangNotInMatch,
+    LEAGUE_OPERATE_SUCCESS = 0,
+    LEAGUE_NOT_ENROLL = 2,
     LEAGUE_ENTER_MATCH_REQ = (ushort)GAME_OPCODE.CMSG_LEAGUE_ENTER,
     LEAGUE_GIVE_CRYSTAL_REQ = (ushort)GAME_OPCODE.CMSG_LEAGUE_UPLOAD_CRYSTAL,
 }

@@ -114,7 +114,7 @@ public class LegionFightInfoForm
 			round.text	= string.Format(DataManager.GetStringLangById(510001524),
 				Hero.MyHero.GameServerSession.m_leagueHandler.leagueInfo._roundId + 1);
 			System.DateTime date	= UnityHelper.ConvertIntDatetime(Hero.MyHero.GameServerSession.m_leagueHandler.leagueInfo._startTime);
-			time.text	= string.Format(DataManager.GetStringLangById(510001525), DataManager.GetWeekStr(date.DayOfWeek), date.Hour, date.Minute);
+			time.text	= string.Format(DataManager.GetStringLangById(510001525), DataManager.GetWeekStr((WeekName)date.DayOfWeek), date.Hour, date.Minute);
 			// Before the start time the screen shows the commander choice. After it, entry counts
 			// against the 25-per-side cap are shown.
 			bool isStart = Hero.MyHero.GameServerSession.m_leagueHandler.leagueInfo._startTime <= Hero.MyHero.GameServerTime;

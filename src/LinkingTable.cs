@@ -206,7 +206,7 @@ public class ResourceManager : MonoBehaviour {
 		// Highest loading-screen index for each language. Languages not listed get 0.
 		if(DataManager.eLang == DataManager.ELang.eLangKO)return 13;
 		if(DataManager.eLang == DataManager.ELang.eLangZH_T)return 8;
-		if(DataManager.eLang == DataManager.ELang.eLangZH_S)return 7;
+		if(DataManager.eLang == DataManager.ELang.eLangZH)return 7;
 		if(DataManager.eLang == DataManager.ELang.eLangTH)return 1;
         if (DataManager.eLang == DataManager.ELang.eLangNA) return 7;
         return 0;
@@ -216,7 +216,7 @@ public class ResourceManager : MonoBehaviour {
 	
 		if(DataManager.eLang == DataManager.ELang.eLangKO)return 10;
 		if(DataManager.eLang == DataManager.ELang.eLangZH_T)return 8;
-		if(DataManager.eLang == DataManager.ELang.eLangZH_S)return 7;
+		if(DataManager.eLang == DataManager.ELang.eLangZH)return 7;
 		if(DataManager.eLang == DataManager.ELang.eLangTH)return 1;
 		return 0;
 	}

@@ -19,6 +19,10 @@ public class MailDef
         MAIL_TYPE_SYSTEM = 3,      // For new system only 新建的系统邮件类型
         MAIL_TYPE_SERVER_MESSAGE = 4, // 叛逃市场发送的消息
         MAIL_TYPE_AUCTIONHOUSE_USE_MESSAGEID = 5,//发送的文本使用字段拍卖行数据库ID，客户端自行处理
+        MAIL_TYPE_SYS_DELUPDATE,
+        MAIL_TYPE_SYS_EXC,
+        MAIL_TYPE_SYS_REWARD,
+        MAIL_TYPE_GANG,
         MAIL_TYPE_COUNT,
     };
 

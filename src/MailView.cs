@@ -326,7 +326,7 @@ public class MailView : TableForm
         var.receiver = lblSendToUser.text;
         var.body = lblMailContent.text;
 
-        var.type = (int)MailDef.MailType.MAIL_TYPE_NORMAL;
+        var.type = (int)MailDef.MAIL_TYPE.MAIL_TYPE_NORMAL;
 
         UIGameItemData gameItemData = null;
         int i = 0;
@@ -341,7 +341,7 @@ public class MailView : TableForm
                 // Only the low part of the item GUID is sent.
                 var.attach[i] = ObjectDef.GET_LOW_GUID((ulong)gameItemData.GUID);
                 var.attach_slot[i] = (int)gameItemData.slotid;
-                var.attach_type[i] = (int)MailDef.AttachType.ATTACH_TYPE_ITEM;
+                var.attach_type[i] = (int)MailDef.MAIL_ATTACH_TYPE.MAT_REAL_ITEM;
                 var.attach_num[i] = (int)gameItemData.number;
                 i++;
             }
@@ -358,7 +358,7 @@ public class MailView : TableForm
 
     void OnClickReply()
     {
-        if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MailType.MAIL_TYPE_NORMAL)
+        if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MAIL_TYPE.MAIL_TYPE_NORMAL)
         {
             OnClickSendMailMenu();
             if (selectMail != null)
@@ -476,7 +476,7 @@ public class MailView : TableForm
     {
         // System mail types store subject and body as JSON that BuildStringFromJson turns into
         // text; other mail shows the raw body. The subject goes through JSON in both branches.
-        if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MailType.MAIL_TYPE_SYS_DELUPDATE || Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MailType.MAIL_TYPE_SYS_EXC || Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MailType.MAIL_TYPE_SYS_REWARD)
+        if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MAIL_TYPE.MAIL_TYPE_SYS_DELUPDATE || Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MAIL_TYPE.MAIL_TYPE_SYS_EXC || Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MAIL_TYPE.MAIL_TYPE_SYS_REWARD)
         {
             lblGetMailContent.text = DataManager.BuildStringFromJson(Hero.MyHero.GameServerSession.m_MailHandler.mContent.body);
             lblGetMailSubject.text = string.Format(DataManager.GetStringLangById(510000974), DataManager.BuildStringFromJson(Hero.MyHero.GameServerSession.m_MailHandler.mContent.subject));
@@ -489,16 +489,16 @@ public class MailView : TableForm
         // Fallback sender name, kept when a normal mail's id is not found in maillist.
         lblSenderName.text = "unknown";
         lblSenderName.color = Color.green;
-        if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MailType.MAIL_TYPE_SYS_DELUPDATE)
+        if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MAIL_TYPE.MAIL_TYPE_SYS_DELUPDATE)
         {
             lblSenderName.text = DataManager.GetStringLangById(510000976);
         }
-        else if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MailType.MAIL_TYPE_GANG)
+        else if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MAIL_TYPE.MAIL_TYPE_GANG)
         {
             lblSenderName.text = DataManager.GetStringLangById(510000977);
         }
-        else if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MailType.MAIL_TYPE_SYS_EXC ||
-            Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MailType.MAIL_TYPE_SYS_REWARD)
+        else if (Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MAIL_TYPE.MAIL_TYPE_SYS_EXC ||
+            Hero.MyHero.GameServerSession.m_MailHandler.mContent.type == (int)MailDef.MAIL_TYPE.MAIL_TYPE_SYS_REWARD)
         {
             lblSenderName.text = DataManager.GetStringLangById(510000978);
         }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using CSVHelper;
 using ZalleVik;
 
+// Table row keyed by its id; the code reads no other column.
 public class MapAreaName : UIItemData
 {
     public uint id;

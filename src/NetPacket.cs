@@ -18,7 +18,7 @@ public class NetPacket
 		InitMemory ();
 	}
     
-    public static NetPacket CreateNetPacket(ushort opCode)
+    public static NetPacket CreateNetPacket(ushort opCode = 0)
     {
         NetPacket netPacket = null;
         if(cacheNetPacket.Count > 0)
@@ -38,6 +38,16 @@ public class NetPacket
         }
 
         return netPacket;
+    }
+
+    public static NetPacket CreateNetPacket(uint opCode)
+    {
+        return CreateNetPacket((ushort)opCode);
+    }
+
+    internal static NetPacket CreateNetPacket(GAME_OPCODE opCode)
+    {
+        return CreateNetPacket((ushort)opCode);
     }
 
     public static void FreeNetPacket(NetPacket pck)
@@ -232,7 +242,7 @@ public class NetPacket
 
     public void Read(out NetPacket value)
     {	
-		value = NetPacket.CreateNetPacket (0);
+		value = NetPacket.CreateNetPacket ((ushort)0);
 		UInt16 contentlen;
 		UInt16 opCode;
 		Read (out contentlen);

@@ -31,7 +31,7 @@ public class NoticeHandler
         else if ((noticeRT._type & SystemNotice.SYSTEM_NOTICE_TYPE_CHAT_NOTICE) != 0)
         {
             // Chat notices appear in the system public channel under a localized sender name.
-            GameSession.Instance.m_ChatSocialHandler.ShowChatMessage((int)ChatDef.MessageType.tSystemPublic, DataManager.GetStringLangById(510000170), 0, noticeRT._content, 0, 0);
+            GameSession.Instance.m_ChatSocialHandler.ShowChatMessage((int)ChatDef.MessageType.tServerNotice, DataManager.GetStringLangById(510000170), 0, noticeRT._content, 0, 0);
         }
         else if ((noticeRT._type & SystemNotice.SYSTEM_NOTICE_TYPE_POPUI_NOTICE) != 0)
             {

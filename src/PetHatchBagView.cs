@@ -522,7 +522,7 @@ public class PetHatchBagView : TableForm
         {
             GameTipItem itemTip = MainUILayer.Instance.PushForm("GameTips") as GameTipItem;
             UIGameItemData itemData = Item.CreateGameItemData(m_HeChengItemId, 1);
-            itemTip.SetItem(itemData.pItem, GameTipItem.ActionFlag.AF_SHOW_GMD_ITEM_ONLY, true);
+            itemTip.SetItem(itemData.pItem, (byte)GameTipItem.eShowButtonMode.eNone, true);
         }
         else
         {

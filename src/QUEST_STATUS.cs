@@ -5,8 +5,9 @@ public enum QUEST_STATUS
     QMGR_QUEST_NOT_FINISHED,
     QMGR_QUEST_AVAILABLE,
     QMGR_QUEST_FINISHED,
+    QUEST_STATUS_GIVENUP,
     /// <summary>
-    /// Equals 5, the number of real statuses, so it must stay last.
+    /// Equals 6, the number of statuses, so it must stay last.
     /// </summary>
     QMGR_QUEST_STATUS_COUNT
 }

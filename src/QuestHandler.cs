@@ -318,7 +318,7 @@ public class QuestHandler
 
         NpcChatForm npcChatForm = MainUILayer.Instance.PushForm("NpcChatForm") as NpcChatForm;
         // needClickNpc == 0 selects the small chat form, and any other value selects the big one.
-        npcChatForm.SetData((isShowLittleForm ? NpcChatForm.NPC_CHAT_TYPE.LITTLE_CHAT : NpcChatForm.NPC_CHAT_TYPE.BIG_CHAT),
+        npcChatForm.SetData((isShowLittleForm ? NpcChatForm.NPC_CHAT_TYPE.NPC_CHAT_LITTLE : NpcChatForm.NPC_CHAT_TYPE.NPC_CHAT_DAILOG),
             chatId, npcId, questid, callback, bsound);
     }
 
@@ -985,7 +985,7 @@ public class QuestHandler
             RealmPrototype.mTemplateList.TryGetValue(Hero.MyHero.m_RealmId, out realmPrototype);
             if (realmPrototype != null)
             {
-                HintUILayer.Instance.ShowRealmCompleteForm(realmPrototype);
+                HintUILayer.Instance.ShowRealmCompleteForm(realmPrototype, true);
             }
         }
     }

@@ -2,9 +2,12 @@ using System.Collections.Generic;
 using CSVHelper;
 using ZalleVik;
 
+// Name part row for random character names: its kind and text (RandomNameString replaces the text per language).
 public class RandomName : UIItemData
 {
     public uint id;
+    public uint type;
+    public string text;
 
     public static Dictionary<uint, RandomName> mTemplateList = new Dictionary<uint, RandomName>();
 
@@ -19,6 +22,8 @@ public class RandomName : UIItemData
         RandomName temp = new RandomName();
         int colIdx = 0;
         uint.TryParse(rowData[colIdx++], out temp.id);
+        uint.TryParse(rowData[colIdx++], out temp.type);
+        temp.text = rowData[colIdx++];
         mTemplateList[temp.id] = temp;
     }
 

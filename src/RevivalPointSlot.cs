@@ -41,7 +41,7 @@ public class RevivalPointSlot : UIItemSlot
             return;
         }
 
-        ZalleVik.UIGameItemData item = Item.CreateGameItemData(rp.itemId, 1);
+        UIGameItemData item = Item.CreateGameItemData(rp.itemId, 1);
         if (item == null)
         {
             return;

@@ -59,9 +59,9 @@ public class ServerLoginForm : Form
 				// error, currentServer stays null and the selector opens below.
 				for (int i = 0; i < ServerDataCache.Instance._serverListConfig._recommand.Count; i++)
 				{
-					if (ServerDataCache.Instance._serverListConfig._recommand[i].gsStatus != (int)GameServerRegister.ServerStatusType.SRV_ST_ERROR)
+					if (((ServerItem)ServerDataCache.Instance._serverListConfig._recommand[i]).gsStatus != (int)GameServerRegister.ServerStatusType.eServerStat_Mainten)
 					{
-						Hero.MyHero.GlobalServerSession.currentServer = ServerDataCache.Instance._serverListConfig._recommand[i];
+						Hero.MyHero.GlobalServerSession.currentServer = (ServerItem)ServerDataCache.Instance._serverListConfig._recommand[i];
 						loginServerName.text = Hero.MyHero.GlobalServerSession.currentServer.gsName;
 						break;
 					}
@@ -118,7 +118,7 @@ public class ServerLoginForm : Form
     //进入游戏
     public void EnterServer()
     {
-        if (Hero.MyHero.GlobalServerSession.currentServer != null && Hero.MyHero.GlobalServerSession.currentServer.gsStatus != (int)GameServerRegister.ServerStatusType.SRV_ST_ERROR)
+        if (Hero.MyHero.GlobalServerSession.currentServer != null && Hero.MyHero.GlobalServerSession.currentServer.gsStatus != (int)GameServerRegister.ServerStatusType.eServerStat_Mainten)
         {
             Hero.MyHero.GameServerSession.GsLoginId = (int)Hero.MyHero.GlobalServerSession.currentServer.gsLogicId;
             Hero.MyHero.GameServerSession.GsPhyId = (int)Hero.MyHero.GlobalServerSession.currentServer.gsPhyId;
@@ -126,11 +126,11 @@ public class ServerLoginForm : Form
             Hero.MyHero.GameServerSession.OpenSession(Hero.MyHero.GlobalServerSession.currentServer.gsIp, Hero.MyHero.GlobalServerSession.currentServer.gsListenPort);          
         }
    
-        else if (ServerDataCache.Instance._serverListConfig.loginServerItem.Count > 0 && ServerDataCache.Instance._serverListConfig.loginServerItem[0].gsStatus != (int)GameServerRegister.ServerStatusType.SRV_ST_ERROR)
+        else if (ServerDataCache.Instance._serverListConfig.loginServerItem.Count > 0 && ServerDataCache.Instance._serverListConfig.loginServerItem[0].gsStatus != (int)GameServerRegister.ServerStatusType.eServerStat_Mainten)
         {
             // Login_Type opens a new game session. Game_Type is already connected, so only the
             // character list is requested.
-            if (Hero.MyHero.GameServerSession.m_overHeadType == GameSession.ServerOverHeadType.Login_Type)
+            if (Hero.MyHero.GameServerSession.m_overHeadType == GameSession.ServerOverHeadType.None_Type)
             {
                 Hero.MyHero.GameServerSession.GsLoginId = (int)ServerDataCache.Instance._serverListConfig.loginServerItem[0].gsLogicId;
                 Hero.MyHero.GameServerSession.GsPhyId = (int)ServerDataCache.Instance._serverListConfig.loginServerItem[0].gsPhyId;

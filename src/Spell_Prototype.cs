@@ -132,6 +132,15 @@ public class SpellString
 // 表Spell_Prototype对应数据结构
 public class SpellPrototype
 {
+    // Spell_Learn.spellLearnType values: talent skills are the passive ones, aoyi skills the
+    // broken-through passives (SpellView shows them that way).
+    public static class LearnType
+    {
+        public const uint None = (uint)Spell_Learn.SPELL_LEARN_TYPE.eNormalSpell;
+        public const uint PassivityAndPlayer = (uint)Spell_Learn.SPELL_LEARN_TYPE.eTalentSpell;
+        public const uint PassivityBroken = (uint)Spell_Learn.SPELL_LEARN_TYPE.eAoyiSpell;
+    }
+
     public const uint MAX_EFFECT_IN_SPELL = 20;     // 一个技能包含的最大效果数
 
     public const uint SPELL_GROUP_SIZE = 32;         //技能组大小 --由于使用了ulong，目前只支持96

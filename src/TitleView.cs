@@ -37,6 +37,12 @@ public class TitleView : TableForm
         }
     }
 
+    protected override void OnOpen()
+    {
+        Instance = this;
+        base.OnOpen();
+    }
+
     protected override void OnReset()
     {
         base.OnReset();

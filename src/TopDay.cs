@@ -1,3 +1,4 @@
+using ZalleVik;
 
 /// <summary>
 /// Data for a seven-day tab: its day id and display name.

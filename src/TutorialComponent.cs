@@ -108,7 +108,7 @@ public class TutorialComponent: MonoBehaviour
     {
         switch (e.e)
         {
-            case TouchInput.MouseEvent.MouseDown:
+            case TouchInput.MouseEvent.M_DOWN:
                 MouseDown(e);
                 break;
         }

@@ -12,9 +12,9 @@ public static class UnitDef
     public static string[][] GANG_UPDATE_PARAM_NAME = NewRows(1, 2, 5, 2, 1, 4, 2, 1, 1, 1, 1, 1, 1, 1, 1, 3);
     public static string[] GANG_BUILD_NAME = new string[(int)GangLevelConfig.BUILD_TYPE.BUILD_COUNT];
 
-    // Rounds take the string ids 98335101 to 98335115; qualities 1 to 7; the three PK modes; eight auction item types.
+    // Rounds take the string ids 98335101 to 98335115; one name per item quality 1 to 8 (ItemPrototype.ITEM_QUALITY); the three PK modes; eight auction item types.
     public static string[] LeagueRoundStr = new string[15];
-    public static string[] qualityName = new string[7];
+    public static string[] qualityName = new string[8];
     public static string[] GameMode = new string[3];
     public static string[] Auction_Item_Type_Name = new string[8];
     // One name per LeagueGrade, S to G.

@@ -1,13 +1,14 @@
-// Week days as bit positions of a module's week mask (bit i is day i, Monday first); Everyday is the mask with all seven bits.
+// Week days as System.DayOfWeek numbers them (Sunday 0), which are also the bit positions of a module's week mask;
+// eAll follows them and Everyday is the mask with all seven bits.
 public enum WeekName
 {
-    eMonday = 0,
-    eTuesday = 1,
-    eWednesday = 2,
-    eThursday = 3,
-    eFriday = 4,
-    eStaturday = 5,
-    eSunday = 6,
+    eSunday = (int)System.DayOfWeek.Sunday,
+    eMonday = (int)System.DayOfWeek.Monday,
+    eTuesday = (int)System.DayOfWeek.Tuesday,
+    eWednesday = (int)System.DayOfWeek.Wednesday,
+    eThursday = (int)System.DayOfWeek.Thursday,
+    eFriday = (int)System.DayOfWeek.Friday,
+    eStaturday = (int)System.DayOfWeek.Saturday,
     eAll = 7,
     Everyday = 0x7F,
 }

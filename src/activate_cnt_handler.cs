@@ -85,11 +85,30 @@ public enum ACTIVITY_SUB_TYPE : int {
 }
 public enum ACTIVITY_TYPE : int {
     /// <summary>
-    /// Activity types start at 101, so 0 is not a valid type.
+    /// Activity types start at 101, so 0 is not a valid type. The show types after them are
+    /// compared with Activity.mShowType % 100; GameSession files 16 as the recharge ranking and 15
+    /// as the consume ranking, the two that ActivityPrizeItemSlot reads from rank lists 12 and 13.
     /// </summary>
     ACTIVITY_TYPE_NORMAL=101,
     ACTIVITY_TYPE_EXCHANGE=102,
     ACTIVITY_TYPE_BUY=103,
+    ACTIVITY_CONSUME = 1,
+    ACTIVITY_CONSUMEEVDAY,
+    ACTIVITY_ACCUMULATE_LOAD_COUNT,
+    ACTIVITY_CONTINUE_LOAD_COUNT,
+    ACTIVITY_RECHARGE_DAILY,
+    ACTIVITY_RECHARGE_ACTIVITY,
+    ACTIVITY_RECHARGE_ONE,
+    ACTIVITY_FUND,
+    ACTIVITY_GACHA,
+    ACTIVITY_EXCHANGE_NEW,
+    ACTIVITY_MULEXCHANGE,
+    ACTIVITY_INTEGRAL,
+    ACTIVITY_INTEGRAL_RANK,
+    ACTIVITY_INTEGRAL_SERVER,
+    ACTIVITY_RANDOM_RECHARGE,
+    ACTIVITY_RANDOM_CONSUME,
+    ACTIVITY_UPGRADE_REWARD,
 }
 public enum ACTIVTIY_STATE :int{
     /// <summary>
@@ -551,6 +570,7 @@ public enum CommandName
     /// eCount is 8, the number of commands above it.
     /// </summary>
     eCount,
+    eBackTown = -1,
 }
 /// <summary>
 /// 公共枚举定义文件， 避免A的文件中包含了B的枚举定义， 而引起交叉引用
@@ -650,11 +670,15 @@ public enum CurrencyType
     eMasterShiDe,       //13-师德值
     eGangGold,          //14-绑定铜钱
     ePKvalue,           //15-pk值
+    eDiamondItem,
+    eExploit,
+    kCurrencyType_Bull,
+    kCurrencyType_VNcoin,
     /// <summary>
-    /// Every value up to here is fixed and matched by the server; eCurrencyNum (16) counts the
+    /// Every value up to here is fixed and matched by the server; eCurrencyNum (20) counts the
     /// entries above it, so new currencies go directly above it.
     /// </summary>
-    eCurrencyNum,       //16-货币种类的总数
+    eCurrencyNum,       //20-货币种类的总数
 }
 public enum Custom_Creature_Property : int {
     QuestState = 16,    //怪物自定义任务状态属性

@@ -16,7 +16,7 @@ namespace ZalleVik
         /// With isRightNow the refresh happens at once; otherwise it waits for the next Update,
         /// which only runs while the node is active.
         /// </summary>
-        public virtual void Dirty(bool isRightNow)
+        public virtual void Dirty(bool isRightNow = false)
         {
             mDirty = true;
             if (isRightNow)

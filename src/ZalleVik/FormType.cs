@@ -335,6 +335,9 @@ namespace ZalleVik
 		/// This last member evaluates to 317. Append new members after it so that existing numbers
 		/// stay fixed.
 		/// </summary>
-		FORM_TYPE_CHANGE_NAME
+		FORM_TYPE_CHANGE_NAME,
+		FORM_TYPE_INTEGRAL_SHOP,
+		FORM_TYPE_ARENA_SHOP,
+		FORM_TYPE_BAG_SHOP,
 	}
 }

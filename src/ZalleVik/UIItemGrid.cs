@@ -172,6 +172,12 @@ namespace ZalleVik
             return mSlots[index];
         }
 
+        public Transform GetChild(int index)
+        {
+            UIItemSlot slot = GetSlot(index);
+            return slot != null ? slot.transform : null;
+        }
+
         public void OnClickSlot(UIItemSlot slot)
         {
             if (canSelectMultiple)

@@ -10,6 +10,7 @@ namespace ZalleVik
 
         protected UIItemData mItemData;
         protected UIItemGrid mGrid;
+        private bool m_IsSelected = false;
 
         public UIItemGrid Grid
         {
@@ -25,7 +26,14 @@ namespace ZalleVik
 
         protected virtual void Awake()
         {
-            UnSelected();
+            if (mSelectSprite != null)
+            {
+                mSelectSprite.alpha = 0f;
+            }
+            if (mSelectSfx != null)
+            {
+                mSelectSfx.SetActive(false);
+            }
         }
 
         public T GetItemData<T>() where T : class
@@ -54,8 +62,15 @@ namespace ZalleVik
             }
         }
 
+        public bool IsSelected
+        {
+            get { return m_IsSelected; }
+            set { SetSelected(value); }
+        }
+
         public void SetSelected(bool isSelected)
         {
+            m_IsSelected = isSelected;
             if (isSelected)
             {
                 OnSelected();

@@ -58,6 +58,10 @@ namespace ZalleVik
                 f.transform.parent = transform;
                 f.transform.localScale = Vector3.one;
             }
+            if (f.Depth != 0)
+            {
+                f.SetDepth(0, m_Layer * 1000);
+            }
             f.SetDepth(StackComLayer.Count + 1, m_Layer * 1000);
             StackComLayer.Push(f);
             f.Open();

@@ -7,11 +7,13 @@ namespace UnityEngine
         Vector3[] m_Normals = new Vector3[0];
         Vector2[] m_Uv = new Vector2[0];
         int[] m_Triangles = new int[0];
+        Color32[] m_Colors32 = new Color32[0];
 
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = (Vector3[])value.Clone(); } }
         public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = (Vector3[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = (Vector2[])value.Clone(); } }
         public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = (int[])value.Clone(); } }
+        public Color32[] colors32 { get { return (Color32[])m_Colors32.Clone(); } set { m_Colors32 = (Color32[])value.Clone(); } }
         public Bounds bounds { get; set; }
 
         public void RecalculateBounds()

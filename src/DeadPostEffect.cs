@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DeadPostEffect : MonoBehaviour
+{
+    public void BeginEffect()
+    {
+        enabled = true;
+    }
+}

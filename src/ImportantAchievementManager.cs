@@ -1,0 +1,8 @@
+public class ImportantAchievementManager
+{
+    public enum ImportantTitleType
+    {
+        None,
+        Challenger,
+    }
+}

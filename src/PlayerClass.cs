@@ -1,0 +1,36 @@
+// Class bits: four base classes, each with three advanced classes in the next bits up
+// (DataManager.GetBaseClassId). The PC_ names group each family for Player.GetSex.
+public enum PlayerClass
+{
+    CLASS_ZHANSHI = 0x0001,
+    CLASS_LIEREN = 0x0002,
+    CLASS_QIANGJIANSHI = CLASS_LIEREN,
+    CLASS_CIKE = 0x0004,
+    CLASS_FASHI = 0x0008,
+    CLASS_AZHANSHI = 0x0010,
+    CLASS_MZHANSHI = 0x0020,
+    CLASS_DZHANSHI = 0x0040,
+    CLASS_ALIEREN = 0x0080,
+    CLASS_MLIEREN = 0x0100,
+    CLASS_DLIEREN = 0x0200,
+    CLASS_ACIKE = 0x0400,
+    CLASS_MCIKE = 0x0800,
+    CLASS_DCIKE = 0x1000,
+    CLASS_AFASHI = 0x2000,
+    CLASS_MFASHI = 0x4000,
+    CLASS_DFASHI = 0x8000,
+    CLASS_ALL = 0xFFFF,
+
+    PC_FX = CLASS_ZHANSHI,
+    PC_MY = CLASS_AZHANSHI,
+    PC_XD = CLASS_MZHANSHI,
+    PC_BD = CLASS_DZHANSHI,
+    PC_SL = CLASS_FASHI,
+    PC_YH = CLASS_AFASHI,
+    PC_XY = CLASS_MFASHI,
+    PC_JZ = CLASS_DFASHI,
+    PC_LH = CLASS_LIEREN,
+    PC_DX = CLASS_ALIEREN,
+    PC_WE = CLASS_MLIEREN,
+    PC_YT = CLASS_DLIEREN,
+}

@@ -1,0 +1,5 @@
+public enum PlayerMoveState
+{
+    MOVE_FREE = 0,
+    MOVE_FOLLOW,
+}

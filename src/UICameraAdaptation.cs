@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UICameraAdaptation : MonoBehaviour
+{
+    public bool m_IsEnable = true;
+
+    public void EnableCameraAdaptation(bool enableCamera)
+    {
+        m_IsEnable = enableCamera;
+    }
+}

@@ -1,0 +1,314 @@
+// Stand-in for the game server: the game session of src/GameSession.cs and src/CharacterHandler.cs. It answers
+// the pings and the hello, the game-server login, the character list, character creation and character
+// selection, which enters the start map with the player's hero. Opcode numbers are the client's own
+// (src/GAME_OPCODE.cs, src/Command.cs), compiled in by link.
+using System;
+using System.Collections.Generic;
+
+public class GameService : Service
+{
+    // The map a character enters: an id of the client's map_info table.
+    public const ushort START_MAP = 1;
+
+    // src/GameDefineProtocolMsg.cs, LoginError: LOGIN_SUCCESS, LOGIN_ERROR_CHARACTER_NOT_EXSIT, LOGIN_ERROR.
+    private const uint LOGIN_SUCCESS = 100;
+    private const uint LOGIN_ERROR_CHARACTER_NOT_EXSIT = 109;
+    private const uint LOGIN_ERROR = 113;
+    // src/activate_cnt_handler.cs, CharacterError (GameProtoMsg.CREATE_RESULT_*): CharCreateSuccess, CharNameAlreadyExist.
+    private const uint CHAR_CREATE_SUCCESS = 300;
+    private const uint CHAR_NAME_ALREADY_EXIST = 304;
+
+    private static readonly Dictionary<ushort, string> s_names = OpcodeNames();
+
+    // GameSession.SendPacket sends these without NetPacket.Verify.
+    private static readonly ushort[] s_plain = new ushort[]
+    {
+        (ushort)GAME_OPCODE.MSG_PING_SERVER,
+        (ushort)GAME_OPCODE.CMSG_PLAYER_SYNCED,
+        (ushort)GAME_OPCODE.CMSG_ACCOUNT_LOGIN_GS,
+        (ushort)GAME_OPCODE.CMSG_QUEST_SP_EXECUTE,
+        (ushort)GAME_OPCODE.CMSG_QUEST_READ_SYNC,
+        (ushort)GAME_OPCODE.CMSG_PING,
+        (ushort)GAME_OPCODE.CMSG_MAP_PING,
+        (ushort)GAME_OPCODE.CMSG_HELLO_SERVER,
+        (ushort)GAME_OPCODE.SMSG_CREATURE_SCRIPT_START,
+        (ushort)GAME_OPCODE.MSG_SEND_ORIGINAL_DAILAGUE,
+        (ushort)GAME_OPCODE.CMSG_COMBAT_DATA,
+    };
+
+    private Store.Account m_account;
+
+    public GameService(Store store) : base(store)
+    {
+    }
+
+    public override string Kind
+    {
+        get { return "game"; }
+    }
+
+    private static Dictionary<ushort, string> OpcodeNames()
+    {
+        Dictionary<ushort, string> names = new Dictionary<ushort, string>();
+        foreach (string name in Enum.GetNames(typeof(GAME_OPCODE)))
+        {
+            ushort op = (ushort)(GAME_OPCODE)Enum.Parse(typeof(GAME_OPCODE), name);
+            string known;
+            names[op] = names.TryGetValue(op, out known) ? known + "/" + name : name;
+        }
+        foreach (Command op in Enum.GetValues(typeof(Command)))
+        {
+            if (!names.ContainsKey((ushort)op))
+                names[(ushort)op] = op.ToString();
+        }
+        return names;
+    }
+
+    public override string Name(ushort opcode)
+    {
+        string name;
+        return s_names.TryGetValue(opcode, out name) ? name : "?";
+    }
+
+    private static Packet Make(GAME_OPCODE opcode)
+    {
+        return new Packet((ushort)opcode);
+    }
+
+    private static Packet Make(Command opcode)
+    {
+        return new Packet((ushort)opcode);
+    }
+
+    private static bool Is(Packet packet, GAME_OPCODE opcode)
+    {
+        return packet.Opcode == (ushort)opcode;
+    }
+
+    private static bool Is(Packet packet, Command opcode)
+    {
+        return packet.Opcode == (ushort)opcode;
+    }
+
+    // Undoes NetPacket.Verify(index): the body and the index byte were xor-ed with the two bytes of
+    // (opcode ^ length ^ 51635) and rotated left by 3 bits; 4 check bytes follow.
+    protected override Packet Decode(Packet packet)
+    {
+        if (Array.IndexOf(s_plain, packet.Opcode) >= 0)
+            return packet;
+        byte[] raw = packet.Body;
+        if (raw.Length < 5)
+        {
+            packet.Note = "(too short for a verified packet) ";
+            return packet;
+        }
+        int length = raw.Length - 4;
+        int check = 0;
+        for (int i = 0; i < length; i++)
+        {
+            if (raw[i] % 2 == 1)
+                check ^= raw[i];
+            else
+                check += raw[i];
+        }
+        byte[] sum = BitConverter.GetBytes(check + 438);
+        bool ok = raw[length] == sum[0] && raw[length + 1] == sum[3] && raw[length + 2] == sum[1] && raw[length + 3] == sum[2];
+
+        ushort key = (ushort)(packet.Opcode ^ (ushort)length ^ 51635);
+        byte[] plain = new byte[length];
+        for (int i = 0; i < length; i++)
+        {
+            byte b = (byte)((raw[i] >> 3) | (raw[i] << 5));
+            plain[i] = (byte)(b ^ (byte)key ^ (byte)(key >> 8));
+        }
+        byte[] body = new byte[length - 1];
+        Buffer.BlockCopy(plain, 0, body, 0, body.Length);
+        Packet decoded = new Packet(packet.Opcode, body);
+        decoded.Note = "seq=" + plain[length - 1] + (ok ? " " : " (check bytes do not match) ");
+        return decoded;
+    }
+
+    protected override bool Handle(Connection connection, Packet packet)
+    {
+        if (Is(packet, GAME_OPCODE.CMSG_PING))
+        {
+            connection.Send(Make(GAME_OPCODE.SMSG_PONG).PutF32("time", packet.F32("time")));
+        }
+        else if (Is(packet, GAME_OPCODE.MSG_PING_SERVER))
+        {
+            connection.Send(Make(GAME_OPCODE.SMSG_MAP_PONG).PutF32("time", packet.F32("time")));
+        }
+        else if (Is(packet, GAME_OPCODE.CMSG_HELLO_SERVER))
+        {
+            connection.Send(Make(GAME_OPCODE.SMSG_HELLO_CLIENT)
+                .PutStr("outerIp", connection.Remote.Address.ToString())
+                .PutU32("outerPort", (uint)connection.Remote.Port)
+                .PutU32("serverTime", (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+                .PutI32("timeZone", (int)TimeZoneInfo.Local.GetUtcOffset(DateTime.Now).TotalSeconds));
+        }
+        else if (Is(packet, GAME_OPCODE.CMSG_ACCOUNT_LOGIN_GS))
+        {
+            LoginGS(connection, packet);
+        }
+        else if (Is(packet, Command.CS_CHARACTER_LISTREQ_ID))
+        {
+            if (LoggedIn(packet))
+                connection.Send(CharacterList());
+        }
+        else if (Is(packet, Command.CS_CHARACTER_CREATEREQ_ID))
+        {
+            CreateCharacter(connection, packet);
+        }
+        else if (Is(packet, Command.CS_COMMON_SELECT_CHARACTER_ID))
+        {
+            SelectCharacter(connection, packet);
+        }
+        else if (Is(packet, Command.CS_COMMON_LOADING_FINISHED_ID))
+        {
+            packet.Field("map", "loaded");
+        }
+        else
+        {
+            return false;
+        }
+        return true;
+    }
+
+    private bool LoggedIn(Packet packet)
+    {
+        if (m_account == null)
+            packet.Field("unanswered", "no game-server login on this connection");
+        return m_account != null;
+    }
+
+    // CG_LoginGS (src/CG_LoginGS.cs), then the forceLogin flag when the client sets it. An account of the
+    // global login is found by its id, or else by its name; the password must match.
+    private void LoginGS(Connection connection, Packet packet)
+    {
+        string username = packet.Str("username");
+        string password = packet.Str("password");
+        uint accountId = packet.U32("accountID");
+        packet.I32("gsLoginId");
+        packet.Bool("isReconnection");
+        packet.I32("dllVersion");
+        if (!packet.AtEnd)
+            packet.Bool("forceLogin");
+
+        Store.Account account = accountId != 0 ? m_store.Find(accountId) : m_store.Find(username);
+        bool ok = account != null && account.Password == password;
+        m_account = ok ? account : null;
+        Packet resp = Make(GAME_OPCODE.SMSG_ACCOUNT_LOGIN_GS_RESP).PutU32("code", ok ? LOGIN_SUCCESS : LOGIN_ERROR).PutBool("accIsGm", false);
+        if (ok)
+            resp.PutBool("autoLogin", false);
+        connection.Send(resp);
+    }
+
+    // GC_CharacterItem (src/GC_CharacterItem.cs) for each character of the account.
+    private Packet CharacterList()
+    {
+        List<Store.Character> characters = m_store.CharactersOf(m_account);
+        Packet list = Make(Command.SC_CHARACTER_LISTRESP_ID).PutU32("count", (uint)characters.Count);
+        foreach (Store.Character c in characters)
+            list.PutU64("guid", c.Guid).PutStr("name", c.Name).PutU32("cls", c.Cls).PutU32("level", c.Level);
+        return list;
+    }
+
+    // CharacterHandler.SendCreateCharacter: name, class, race, channel.
+    private void CreateCharacter(Connection connection, Packet packet)
+    {
+        string name = packet.Str("name");
+        byte cls = packet.U8("cls");
+        packet.U32("race");
+        packet.I32("channel");
+        if (!LoggedIn(packet))
+            return;
+        Store.Character character = m_store.Create(m_account, name, cls);
+        Packet resp = Make(Command.SC_CHARACTER_CREATERESP_ID);
+        if (character == null)
+            resp.PutU32("result", CHAR_NAME_ALREADY_EXIST);
+        else
+            resp.PutU32("result", CHAR_CREATE_SUCCESS).PutU32("index", ObjectDef.GET_LOW_GUID(character.Guid));
+        connection.Send(resp);
+    }
+
+    // CharacterHandler.SendSelectCharacter: guid, reconnection flag, channel, four device strings, client
+    // version. The answer is one multi-pack: the login result with the guid (the client takes it as its
+    // hero's), the start of the map (the instance guid: server id, map id, instance id), and the hero's
+    // object, which the client spawns as its own.
+    private void SelectCharacter(Connection connection, Packet packet)
+    {
+        ulong guid = packet.U64("guid");
+        packet.Bool("isReconnection");
+        packet.I32("channel");
+        for (int i = 0; i < 4; i++)
+            packet.Str("device" + i);
+        packet.Str("version");
+        if (!LoggedIn(packet))
+            return;
+        Store.Character character = m_store.CharactersOf(m_account).Find(c => c.Guid == guid);
+        if (character == null)
+        {
+            connection.Send(Make(GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP).PutU32("result", LOGIN_ERROR_CHARACTER_NOT_EXSIT));
+            return;
+        }
+        ushort sid = 1;
+        uint uid = 1;
+        Packet enter = Make(Command.SC_SEER_ENTERMAP_BEGIN_ID).PutU64("instanceGUID", sid | ((ulong)START_MAP << 16) | ((ulong)uid << 32));
+        enter.Field("sid", sid);
+        enter.Field("mapId", START_MAP);
+        enter.Field("uid", uid);
+        connection.Send(
+            Make(GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP).PutU32("result", LOGIN_SUCCESS).PutU64("guid", character.Guid),
+            enter,
+            HeroCreate(character));
+    }
+
+    // GameSession.HandleObjectCreate -> Player.ReadFromCreatePacket: the guid; Locatable: position,
+    // orientation, creator guid, value block; Unit: dead and combat flags, faction, visible and invisible
+    // aura counts; Player: name, title, stand state, current title, gang id, gang name, gang icon, global
+    // gang id (server, gang), team flag, route flag.
+    private static Packet HeroCreate(Store.Character character)
+    {
+        Packet create = Make(GAME_OPCODE.SMSG_CREATE_OBJECT).PutU64("guid", character.Guid);
+        create.PutF32(null, 0f).PutF32(null, 0f).PutF32(null, 0f).PutF32(null, 0f);
+        create.Field("position", "(0,0,0)");
+        create.PutU64("creator", 0);
+
+        SortedDictionary<uint, object> values = new SortedDictionary<uint, object>();
+        values[(uint)HeroField.eAttrField_PLAYER_CLASS] = character.Cls;
+        values[(uint)ObjectDef.UnitField.OBJ_INT_LEVEL] = character.Level;
+        values[(uint)ObjectDef.UnitField.OBJ_UINT_CURRENT_HP] = 100u;
+        values[(uint)ObjectDef.UnitField.OBJ_UINT_MAX_HP] = 100u;
+        values[(uint)ObjectDef.UnitField.OBJ_UINT_F_SPEED] = 6f;
+        PutValues(create, values);
+
+        create.PutBool("dead", false).PutBool("inCombat", false).PutI32("faction", 0).PutU32("auras", 0).PutU32("hiddenAuras", 0);
+        create.PutStr("name", character.Name).PutStr("title", string.Empty).PutU32("standState", 0).PutU32("currTitle", 0);
+        create.PutU32("gangId", 0).PutStr("gangName", string.Empty).PutU8("gangIcon", 0).PutU32("gangGsId", 0).PutU32("globalGangId", 0);
+        create.PutBool("inTeam", false).PutBool("route", false);
+        return create;
+    }
+
+    // BitMaskObject.LoadUpdateValueFromPacket: the field count, a mask of that many bits (low bit first), then
+    // the 32-bit value of each set bit in ascending order; a float field holds the bits of the float.
+    private static void PutValues(Packet packet, SortedDictionary<uint, object> values)
+    {
+        uint count = 0;
+        foreach (uint index in values.Keys)
+            count = Math.Max(count, index + 1);
+        byte[] mask = new byte[(count + 7) / 8];
+        foreach (uint index in values.Keys)
+            mask[index >> 3] |= (byte)(1 << (int)(index & 7));
+        packet.PutU16(null, (ushort)count).PutBytes(mask);
+        List<string> text = new List<string>();
+        foreach (KeyValuePair<uint, object> pair in values)
+        {
+            if (pair.Value is float)
+                packet.PutF32(null, (float)pair.Value);
+            else
+                packet.PutU32(null, (uint)pair.Value);
+            text.Add(pair.Key + ":" + pair.Value);
+        }
+        packet.Field("values", "{" + string.Join(",", text.ToArray()) + "}");
+    }
+}
