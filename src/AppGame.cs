@@ -53,9 +53,9 @@ public class AppGame : MonoBehaviour
     public Dictionary<ulong, LocatableController> m_DropDir = new Dictionary<ulong, LocatableController>();
     public Dictionary<uint, LocatableController> m_GMapDir = new Dictionary<uint, LocatableController>();
 
-    public Dictionary<ushort, int> m_byteDirRead = new Dictionary<ushort, int>();
+    public Dictionary<ushort, long> m_byteDirRead = new Dictionary<ushort, long>();
     public Dictionary<ushort, int> m_byteDirReadNum = new Dictionary<ushort, int>();
-    public Dictionary<ushort, int> m_byteDirWrite = new Dictionary<ushort, int>();
+    public Dictionary<ushort, long> m_byteDirWrite = new Dictionary<ushort, long>();
 
     public CoroutineMutex _coroutineMutex = new CoroutineMutex();
     public UnityPlugin_Android_NA m_UnityPlugin = new UnityPlugin_Android_NA();
@@ -106,7 +106,6 @@ public class AppGame : MonoBehaviour
         DontDestroyOnLoad(_SfxRoot);
 
         m_LastRealTime = Time.realtimeSinceStartup;
-        CreateUI();
     }
 
     void Start()
@@ -139,33 +138,6 @@ public class AppGame : MonoBehaviour
         }
         MPEventManager.Instance.Update();
         ScrollingNewsMgr.Instance.Update();
-    }
-
-    private void CreateUI()
-    {
-        if (FormManager.Instance != null)
-        {
-            return;
-        }
-
-        int guiLayer = LayerMask.NameToLayer("GUILayer");
-        GameObject root = new GameObject("UIRoot");
-        root.layer = guiLayer;
-        root.AddComponent<UIRoot>();
-        DontDestroyOnLoad(root);
-
-        if (GameObject.Find("UICamera") == null)
-        {
-            GameObject cameraObj = new GameObject("UICamera");
-            cameraObj.layer = guiLayer;
-            cameraObj.transform.parent = root.transform;
-            cameraObj.AddComponent<Camera>();
-        }
-
-        GameObject formManager = new GameObject("FormManager");
-        formManager.layer = guiLayer;
-        formManager.transform.parent = root.transform;
-        formManager.AddComponent<FormManager>();
     }
 
     public void ResInit()

@@ -31,7 +31,7 @@ public class BitMask
     {
         for (uint i = 0; i < this.m_charCount; i++)
         {
-            pack.Read<byte>(out this.m_bitMask[i]);
+            pack.Read(out this.m_bitMask[i]);
         }
     }
 
@@ -39,7 +39,7 @@ public class BitMask
     {
         for (uint i = 0; i < this.m_charCount; i++)
         {
-            pack.Write<byte>(this.m_bitMask[i]);
+            pack.Write(this.m_bitMask[i]);
         }
     }
 

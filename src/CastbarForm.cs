@@ -373,7 +373,7 @@ public class CastbarForm : Form
 
         // Plays the chant animation only while the unit's auto-spell field is 0; otherwise the
         // hero goes idle.
-        if (Hero.MyHero.Controller.GetLocatable<Unit>().GetI32Value((int)Unit.EUnitFields.UNIT_FIELD_AUTO_SPELL) == 0)
+        if (Hero.MyHero.Controller.GetLocatable<Unit>().GetI32Value((int)EUnitFields.UNIT_FIELD_AUTO_SPELL) == 0)
         {
             Hero.MyHero.Controller.GetComponent<AnimationComponent>().EnterState(STATE_ID.ACTION_STATE_SPELL_CHANT, "99999");
             Hero.MyHero.Controller.GetComponent<AnimationComponent>().ChantEnd(chantTime);
@@ -412,7 +412,7 @@ public class CastbarForm : Form
         }
     }
 
-    public void EndShowProgreesBar(bool isFinished)
+    public void EndShowProgreesBar(bool isFinished = false)
     {
         if (TargetOpenType == OpenType.Open_None)
         {

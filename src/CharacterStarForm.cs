@@ -387,7 +387,7 @@ public class CharacterStarForm : TableForm
         }
 
         uint cost = isLevelup ? _selectCurrCharacterPerLevelSot.currecntStar.costmoneycount : _selectCurrCharacterPerLevelSot.currecntStar.washmoney;
-        if ((ulong)cost > Hero.MyHero.GetMoney(_selectCurrCharacterPerLevelSot.currecntStar.costmoneytype))
+        if ((long)cost > Hero.MyHero.GetMoney(_selectCurrCharacterPerLevelSot.currecntStar.costmoneytype))
         {
             // Currency type 2 shows a plain message. Any other currency opens the buy form for
             // only the shortfall. For example, a cost of 500 with 320 owned asks to buy 180.

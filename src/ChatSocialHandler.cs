@@ -71,11 +71,6 @@ public class ChatSocialHandler
         MPEventManager.Instance.AddNewEvent(MPETypes.ADD_NEW_WHISPER, (ulong)messageType);
     }
 
-    public void ShowChatMessage(int messageType, string fromName, ulong fromGuid, string message, ulong toGuid, int viplevel, GlobalGangId gangId, int cls, int level)
-    {
-        ShowChatMessage(messageType, fromName, fromGuid, message, toGuid, viplevel, gangId, (uint)cls, (uint)level);
-    }
-
     // Channel, sender name and guid, text, receiver guid, then the sender's vip, class and level.
     private void HandleChatMessage(NetPacket packet)
     {

@@ -1979,6 +1979,59 @@ public class DataManager
     }
 
 
+    // A map object id (NPC, spawn point, teleporter or trigger) holds its map id above the low 10 bits.
+    public static bool GetGMapPosition(uint gmapId, ref Vector3 position, ref float orientation, ref ObjectDef.OBJECT_TYPE objType)
+    {
+        NpcPrototype npc = null;
+        if (NpcPrototype.mTemplateList.TryGetValue(gmapId, out npc))
+        {
+            position = new Vector3(npc.x, npc.y, npc.z);
+            objType = ObjectDef.OBJECT_TYPE.TYPE_NPC;
+            return true;
+        }
+        SpawnPointPrototype spawn = null;
+        if (SpawnPointPrototype.mTemplateList.TryGetValue(gmapId, out spawn))
+        {
+            position = new Vector3(spawn.x, spawn.y, spawn.z);
+            orientation = spawn.o;
+            objType = spawn.spawnType == (byte)SpawnPointPrototype.SPAWN_TYPE.SPWAN_MINE ? ObjectDef.OBJECT_TYPE.TYPE_MINE : ObjectDef.OBJECT_TYPE.TYPE_CREATURE;
+            return true;
+        }
+        TeleportPrototype teleport = null;
+        if (TeleportPrototype.mTemplateList.TryGetValue(gmapId, out teleport))
+        {
+            position = new Vector3(teleport.x, teleport.y, teleport.z);
+            objType = ObjectDef.OBJECT_TYPE.TYPE_TELEPORTOBJECT;
+            return true;
+        }
+        AreaTriggerObjectPrototype trigger = null;
+        if (AreaTriggerObjectPrototype.mTemplateList.TryGetValue(gmapId, out trigger))
+        {
+            position = new Vector3(trigger.x, trigger.y, trigger.z);
+            objType = ObjectDef.OBJECT_TYPE.TYPE_OBJECT;
+            return true;
+        }
+        return false;
+    }
+
+    // The egg creature of the highest level not above the given one; mapId stays 0 when there is none.
+    public void GetEggSpawnPoint(uint level, out Vector3 position, out ushort mapId)
+    {
+        position = Vector3.zero;
+        mapId = 0;
+        int bestLevel = -1;
+        foreach (var it in m_EggCreatureSpawnPoint)
+        {
+            if (it.Value.Level > level || it.Value.Level <= bestLevel)
+            {
+                continue;
+            }
+            bestLevel = it.Value.Level;
+            position = new Vector3(it.Key.x, it.Key.y, it.Key.z);
+            mapId = (ushort)(it.Key.id >> 10);
+        }
+    }
+
     public static int GetNpcIdByFunction(NpcPrototype.NPCFlags npcFlag)
     {
         foreach (var it in NpcPrototype.mTemplateList)

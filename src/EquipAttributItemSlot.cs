@@ -182,8 +182,8 @@ public class EquipAttributItemSlot : UIItemSlot
                     lblAddValue.text = string.Format("{0}%", (float)data.curVal / (float)100);
                 }
  
-                Item.ItemActiveAttr templete = null;
-                if (Item.ItemActiveAttr.mTemplateList.TryGetValue(data.id, out templete))
+                ItemActiveAttr templete = null;
+                if (ItemActiveAttr.mTemplateList.TryGetValue(data.id, out templete))
                 {
                     lblName.color = DataManager.GetRateColor((uint)data.diffValue);
                 }

@@ -110,7 +110,7 @@ public class EvilPretendForm : TableForm
     {
         CancelInvoke("SetTime");
         int num = 0;
-        System.DateTime nowDateTime = Hero.MyHero.GameServerTime.ConvertIntDatetime();
+        System.DateTime nowDateTime = UnityHelper.ConvertIntDatetime(Hero.MyHero.GameServerTime);
         for (int i = 0; i < moduleConfig.startOpenTime.Count; i++)
         {
             // A window where either end is 0 or less is unused and skipped.

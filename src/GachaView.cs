@@ -638,14 +638,14 @@ public class GachaView : TableForm
                 {
                     BuyForm form = (BuyForm)
                         MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY);
-                    form.Show((uint)ItemDefine.E_SubCoin.E_SC_BLUE, (uint)ToolTipFrom.TOOL_TIP_GACHA, money);
+                    form.Show((uint)ItemDefine.E_SubCoin.E_SC_BLUE, (byte)ToolTipFrom.TOOL_TIP_GACHA, money);
                 }
                 break;
             case (uint)ItemDefine.E_SubCoin.E_SC_BIND:   //!< 绑钻
                 {
                     BuyForm form = (BuyForm)
                         MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY);
-                    form.Show((uint)ItemDefine.E_SubCoin.E_SC_BIND, (uint)ToolTipFrom.TOOL_TIP_GACHA, money);
+                    form.Show((uint)ItemDefine.E_SubCoin.E_SC_BIND, (byte)ToolTipFrom.TOOL_TIP_GACHA, money);
                 }
                 break;
 

@@ -3602,7 +3602,7 @@ public class GameSession : NetSession
                     else
                     {
                         BuyForm window = (BuyForm)MainUILayer.Instance.PushForm("BuyWnd");
-                        window.Show(moneytype, (uint)SHOP_TYPE.SHOP_TYPE_DROPMALL, num);
+                        window.Show(moneytype, (byte)SHOP_TYPE.SHOP_TYPE_DROPMALL, num);
                     }
                     break;
                 }
@@ -4622,7 +4622,7 @@ public class GameSession : NetSession
             }
         }
         MapCellManager.Instance.ShowLayer(LayerMask.NameToLayer("NpcLayer"), false);
-        switch (MyHero.ghostMapGUID.GHOSTTYPE)
+        switch ((uint)MyHero.ghostMapGUID.GHOSTTYPE)
         {
             case (uint)GhostMapType.GHOST_1V1:
                 {

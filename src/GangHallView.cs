@@ -436,7 +436,7 @@ public class GangHallView : TableForm
 		makeFriendLab.text = DataManager.GetStringLangById(510001376);
 		// The friend button reads as remove when the selected player is already a friend,
 		// otherwise as add.
-		foreach (var _ela in Hero.MyHero.m_Social._FriendList)
+		foreach (SocialItemData _ela in Hero.MyHero.m_Social._FriendList)
 		{
 			if (_ela.m_socialGuid == mySelectPlayerInfo.playerId)
 			{
@@ -603,7 +603,7 @@ public class GangHallView : TableForm
 		}
 		GBMenu.SetActive(false);
 		// Sends a removal if the member is already a friend, otherwise a friend request.
-		foreach (var _ela in Hero.MyHero.m_Social._FriendList)
+		foreach (SocialItemData _ela in Hero.MyHero.m_Social._FriendList)
 		{
 			if (_ela.m_socialGuid == mySelectPlayerInfo.playerId)
 			{

@@ -1343,7 +1343,7 @@ public class GangHandler
             return false;
         }
         // The authority flags are a bitmask: any shared bit grants the check.
-        if ((Hero.MyHero.m_gang.GetMySelfAutho() & auth) != 0)
+        if ((Hero.MyHero.m_gang.GetMySelfAutho() & (GANG_TITLE_AUTHORITY)auth) != 0)
         {
             return true;
         }

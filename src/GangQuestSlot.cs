@@ -95,13 +95,13 @@ public class GangQuestSlot : UIItemSlot
                 }
                 // The form closes before the request is sent; the reply is not awaited here.
                 Form.SafeClose(FormType.FORM_TYPE_GANG_QUEST);
-                Hero.MyHero.GameServerSession.m_QuestHandler.AcceptQuest(DataManager.GetNpcGangBuildBySubType(4, 0), gangQuestData.questId, true);
+                Hero.MyHero.GameServerSession.m_QuestHandler.AcceptQuest((ulong)DataManager.GetNpcGangBuildBySubType(4, 0), gangQuestData.questId, true);
             }
             else if (gangQuestData.questState == 1 &&
                 Hero.MyHero.m_QuestLogs[106].CanBeFinished)
             {
                 Form.SafeClose(FormType.FORM_TYPE_GANG_QUEST);
-                Hero.MyHero.GameServerSession.m_QuestHandler.FinishedQuest(DataManager.GetNpcGangBuildBySubType(4, 0), gangQuestData.questId, false);
+                Hero.MyHero.GameServerSession.m_QuestHandler.FinishedQuest((ulong)DataManager.GetNpcGangBuildBySubType(4, 0), gangQuestData.questId, false);
             }
         }
     }

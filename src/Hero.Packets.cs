@@ -57,9 +57,23 @@ public partial class Hero
         MPEventManager.Instance.AddNewEvent(MPETypes.UPDATA_INSTANCE_NUM);
     }
 
+    // The revivals used today, then the revival points (number, activations made and allowed,
+    // the item an activation costs).
     public void LoadMetePacket(NetPacket packet)
     {
         packet.Read(out currRevivalNum);
+        m_revivalPoints.Clear();
+        byte count;
+        packet.Read(out count);
+        for (int i = 0; i < count; ++i)
+        {
+            RevivalPoint point = new RevivalPoint();
+            packet.Read(out point.pointNum);
+            packet.Read(out point.hasActive);
+            packet.Read(out point.itemId);
+            packet.Read(out point.itemCount);
+            m_revivalPoints.Add(point);
+        }
     }
 
     public void LoadPlayerVipPacket(NetPacket packet)

@@ -95,6 +95,7 @@ public partial class Hero : Player
     public string killerName = string.Empty;
     public float deadCooldown;
     public uint currRevivalNum;
+    public List<UIItemData> m_revivalPoints = new List<UIItemData>();
 
     public Gang m_gang;
     public Dictionary<uint, uint> m_gangApplyList = new Dictionary<uint, uint>();

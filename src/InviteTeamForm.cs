@@ -65,7 +65,7 @@ public class InviteTeamForm : TableForm
             NewInvitePlayerView.Instance.sv.SetDragAmount(0, 0, false);
         }
 
-        MPEventManager.Instance.AddNewEvent(MPETypes.INVITE_TYPE_UPDATE, null);
+        MPEventManager.Instance.AddNewEvent(MPETypes.INVITE_TYPE_UPDATE);
     }
 
     /// <summary>
@@ -80,7 +80,7 @@ public class InviteTeamForm : TableForm
             NewInvitePlayerView.Instance.sv.SetDragAmount(0, 0, false);
         }
 
-        MPEventManager.Instance.AddNewEvent(MPETypes.INVITE_TYPE_UPDATE, null);
+        MPEventManager.Instance.AddNewEvent(MPETypes.INVITE_TYPE_UPDATE);
     }
 
     /// <summary>
@@ -95,7 +95,7 @@ public class InviteTeamForm : TableForm
             NewInvitePlayerView.Instance.sv.SetDragAmount(0, 0, false);
         }
 
-        MPEventManager.Instance.AddNewEvent(MPETypes.INVITE_TYPE_UPDATE, null);
+        MPEventManager.Instance.AddNewEvent(MPETypes.INVITE_TYPE_UPDATE);
     }
 
     protected override void OnMPEventHandler(MPEventArgs args)

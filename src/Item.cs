@@ -1441,7 +1441,7 @@ public class Item : UIItemData
     #endregion
 
     #region
-    public static UIGameItemData CreateGameItemData(uint protoid, uint num)
+    public static UIGameItemData CreateGameItemData(uint protoid, uint num = 1)
     {
         UIGameItemData newitem = new UIGameItemData();
         newitem.pItem = new Item();

@@ -753,7 +753,7 @@ public class ItemStorage
         }
         return totalCount;
     }
-    public uint GetItemCount(uint itemid, bool bIncludeBank)
+    public uint GetItemCount(uint itemid, bool bIncludeBank = false)
     {
         uint totalcount = 0;
         for (uint i = ItemDef.EQUIP_SLOT_START; i < ItemDef.BAG_SLOT_START; i++)

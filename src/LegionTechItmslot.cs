@@ -56,7 +56,7 @@ public class LegionTechItmslot : UIItemSlot
             if (m_sl.nextid != 0 && Spell_Learn.mTemplateList.TryGetValue(m_sl.nextid, out m_slNext))
             {
             }
-            icon.spriteName = DataManager.GetIconPath(m_sl.iconId);
+            icon.spriteName = DataManager.GetIconPath(m_sl.iconId, icon);
             if (iconLok != null)
             {
                 iconLok.gameObject.SetActive(attr.id == 0);

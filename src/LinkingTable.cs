@@ -167,7 +167,7 @@ public class ResourceManager : MonoBehaviour {
     /// <param name="unloadAllLoadedObjects">If set to true, all objects, which are loaded from this AssetBundle will be unloaded. Otherwise only the AssetBundle's internal reference to the data is removed. This won't have any side-effects on objects already loaded from this AssetBundle. In other words, you may load a Texture, unload the bundle and still enjoy using the texture. However you will no longer be able to load it from the bundle.
     /// 如果为真，这个AssetBundle加载的所有对象都将被卸载。否则只有AssetBundle的内部对数据的引用被删除。这不会对已加载的AssetBundle中的对象有任何副作用。换句话说，你可以加载一个纹理，卸载包，并仍然享受使用纹理。然而你将无法再从包加载。
     /// </param>
-    public void UnLoadObjectBundle(string prefabPath, bool unloadAllLoadedObjects)
+    public void UnLoadObjectBundle(string prefabPath, bool unloadAllLoadedObjects = true)
     {
         AssetBundle loadedBundle = GetLoadedBundle(prefabPath);
 
@@ -434,7 +434,7 @@ public class ResourceManager : MonoBehaviour {
     /// holds it. Every exit after the lock is taken must unlock, and every exit after the increment
     /// must decrement.
     /// </summary>
-    public IEnumerator LoadAsset(string prefabPath, string fileName, LoadFinishedProcessor _customParams)
+    public IEnumerator LoadAsset(string prefabPath, string fileName = null, LoadFinishedProcessor _customParams = null)
     {
         if (string.IsNullOrEmpty(prefabPath))
             yield break;

@@ -356,6 +356,7 @@ public class MPEventArgs
 {
     public MPETypes Type = MPETypes.MPE_NONE;
     public ulong UID = 0;
+    public List<object> Params = new List<object>();
 
 }
 /// <summary>

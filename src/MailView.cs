@@ -1031,7 +1031,7 @@ public class MailView : TableForm
                 {
                     ChatMsgItem wChatOffline = ChatCache.CreateChatMsgItem((int)ChatDef.MessageType.tWhisper,
                         selectData.m_strName, ObjectDef.MAKE_GUID((ulong)ObjectDef.GUID_HIGH.HUMAN, selectData.m_socialGuid),
-                        selectData.m_chatOfflines[i], Hero.MyHero.Guid, (int)selectData.m_vip, wTmpGangId, (int)selectData.m_class,(int)selectData.m_level);
+                        selectData.m_chatOfflines[i], Hero.MyHero.Guid, (int)selectData.m_vip, wTmpGangId, (uint)selectData.m_class,(uint)selectData.m_level);
                     wChatOffline.m_hasRed = true;
                     ServerDataCache.Instance._chatCache.AddChatCache(wChatOffline);
                 }

@@ -5,6 +5,7 @@ public class MinePrototype
 {
     public uint id;
     public uint nameId;
+    public uint mineType;
 
     public static Dictionary<uint, MinePrototype> mTemplateList = new Dictionary<uint, MinePrototype>();
 
@@ -20,6 +21,7 @@ public class MinePrototype
         int colIdx = 0;
         uint.TryParse(rowData[colIdx++], out temp.id);
         uint.TryParse(rowData[colIdx++], out temp.nameId);
+        uint.TryParse(rowData[colIdx++], out temp.mineType);
         mTemplateList[temp.id] = temp;
     }
 

@@ -17,6 +17,9 @@ public class NpcPrototype
     public float y;
     public float z;
     public string sound;
+    public uint Chat_menu;
+    public string funGuide;
+    public uint npcColor;
 
     public static Dictionary<uint, NpcPrototype> mTemplateList = new Dictionary<uint, NpcPrototype>();
 
@@ -44,6 +47,9 @@ public class NpcPrototype
         float.TryParse(rowData[colIdx++], out temp.y);
         float.TryParse(rowData[colIdx++], out temp.z);
         temp.sound = rowData[colIdx++];
+        uint.TryParse(rowData[colIdx++], out temp.Chat_menu);
+        temp.funGuide = rowData[colIdx++];
+        uint.TryParse(rowData[colIdx++], out temp.npcColor);
         mTemplateList[temp.id] = temp;
     }
 

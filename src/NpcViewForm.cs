@@ -135,7 +135,7 @@ public class NpcViewForm : SP.Form
 			for (int i = 0; tempStr != null && i < tempStr.Length; i++)
 			{
 				// Non-numeric entries and unknown guide ids are skipped silently.
-				if (!tempStr[i].IsNumberic())
+				if (!UnityHelper.IsNumberic(tempStr[i]))
 				{
 					continue;
 				}

@@ -291,7 +291,7 @@ public class SpellCell : DirtyNode
 			SpellId = item.m_pProto.spellId;
 
 			AudioController.Play("ui_41");
-			Hero.MyHero.GameServerSession.m_SpellHandler.SendSpellCast(SpellId);
+			Hero.MyHero.GameServerSession.m_SpellHandler.SendSpellCast(SpellId, 0, 0, 0, 0);
 
 		}
 	}

@@ -816,7 +816,7 @@ public class SpellView : TableForm
             m_go.SetActive(true);
             m_FashionComponet.SetBody((uint)Hero.MyHero.GetI32Value((UInt32)(ATTRIBUTE.ATTRIBUTE_TOP_CLASS)));
             m_FashionComponet.SetHair((uint)Hero.MyHero.GetI32Value((UInt32)(ATTRIBUTE.ATTRIBUTE_IMAGETYPE)));
-            m_FashionComponet.SetWeapon((uint)Hero.MyHero.GetI32Value((uint)ATTRIBUTE.ATTRIBUTE_IMAGETYPE_SHOW_WEAPON));
+            m_FashionComponet.SetWeapon((uint)Hero.MyHero.GetI32Value((uint)ATTRIBUTE.ATTRIBUTE_IMAGETYPE_SHOW_WEAPON), FashionComponet.weaponpoint);
             m_FashionComponet.SetWeaponEffect((uint)Hero.MyHero.GetI32Value((uint)ATTRIBUTE.ATTRIBUTE_IMAGETYPE_SHOW_EQUIT_WEAPON));
             m_FashionComponet.SetWing((uint)Hero.MyHero.GetI32Value((uint)ATTRIBUTE.ATTRIBUTE_IMAGETYPE_SHOW_WING2), (uint)Hero.MyHero.GetI32Value((uint)ATTRIBUTE.ATTRIBUTE_IMAGETYPE_SHOW_WING1));
 

@@ -159,7 +159,7 @@ public class TeamLeaderTipForm : ZalleVik.Form
 
     public void SignLeader(MessageBox messageBox)
     {
-        Hero.MyHero.GameServerSession.m_TeamHandler.SendAssignLeader((long)curMemberData.guid);
+        Hero.MyHero.GameServerSession.m_TeamHandler.SendAssignLeader((ulong)curMemberData.guid);
     }
 
     //申请队长
@@ -186,7 +186,7 @@ public class TeamLeaderTipForm : ZalleVik.Form
 
     public void KickMemeber(MessageBox messageBox)
     {
-        Hero.MyHero.GameServerSession.m_TeamHandler.SendRemoveMember((long)curMemberData.guid);
+        Hero.MyHero.GameServerSession.m_TeamHandler.SendRemoveMember((ulong)curMemberData.guid);
     }
 
     //取消跟随

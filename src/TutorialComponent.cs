@@ -917,7 +917,7 @@ public class TutorialComponent: MonoBehaviour
                 // must parse as a number.
                 if (gameItemSlotArrary[i].enabled &&
                     gameItemSlotArrary[i].GetItemData<Item>() != null
-                    && gameItemSlotArrary[i].GetItemData<Item>().GetEntryId() == int.Parse(tutorialPrototype.excommand))
+                    && gameItemSlotArrary[i].GetItemData<Item>().GetEntryId() == ulong.Parse(tutorialPrototype.excommand))
                 {
                     GameObject go = gameItemSlotArrary[i].gameObject;
                     if (go != null)

@@ -86,7 +86,7 @@ public class UnityHelper
         return go;
 	}
 
-    public static GameObject Find(GameObject root, string name, string filt)
+    public static GameObject Find(GameObject root, string name, string filt = null)
     {
         GameObject go = null;
         if (root == null)

@@ -17,7 +17,7 @@ public class WeekItemSlot : UIItemSlot
         base.OnReset();
 
         attrData = GetItemData<GameCalendarData>();
-        lblweek.text = DataManager.GetWeekNum(attrData.week);
+        lblweek.text = DataManager.GetWeekNum((int)attrData.week);
         gridGame.DataProvider = attrData.lst;
 
         // 今日任务背景

@@ -2,5 +2,6 @@ namespace ZalleVik
 {
     public class UIItemData
     {
+        public ulong guid;
     }
 }

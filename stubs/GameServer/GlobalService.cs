@@ -1,27 +1,26 @@
-// Stand-in for the global login server: the global session of src/GlobalSession.cs. It answers the ping,
-// account registration, account login and the server list, whose one server is this program's game
-// session on 127.0.0.1.
+// Stand-in for the global login server: the global session of src/GlobalSession.cs. It answers account
+// registration, account login (with the recommended list that opens the server pick) and the pages of the
+// server list, whose one server is this program's game session on 127.0.0.1.
 using System;
 using System.Collections.Generic;
 
 public class GlobalService : Service
 {
     // src/GameDefineProtocolMsg.cs, GLOBAL_OPCODE (the file does not compile alone: it uses UnityEngine).
-    private const ushort CL_PING = 3;
-    private const ushort CL_PONG = 4;
     private const ushort CL_ACCOUNT_LOGIN = 7;
     private const ushort LC_ACCOUNT_LOGIN_RESP = 8;
     private const ushort CL_ACCOUNT_REGISTER = 11;
     private const ushort LC_ACCOUNT_REGISTER_RESP = 12;
     private const ushort CL_GET_SERVER_LIST = 13;
     private const ushort LC_GET_SERVER_LIST_RESP = 14;
+    private const ushort LC_SEND_RECOMMAND_LIST = 21;
 
     private static readonly Dictionary<ushort, string> s_names = new Dictionary<ushort, string>
     {
-        { CL_PING, "CL_PING" }, { CL_PONG, "CL_PONG" },
         { CL_ACCOUNT_LOGIN, "CL_ACCOUNT_LOGIN" }, { LC_ACCOUNT_LOGIN_RESP, "LC_ACCOUNT_LOGIN_RESP" },
         { CL_ACCOUNT_REGISTER, "CL_ACCOUNT_REGISTER" }, { LC_ACCOUNT_REGISTER_RESP, "LC_ACCOUNT_REGISTER_RESP" },
         { CL_GET_SERVER_LIST, "CL_GET_SERVER_LIST" }, { LC_GET_SERVER_LIST_RESP, "LC_GET_SERVER_LIST_RESP" },
+        { LC_SEND_RECOMMAND_LIST, "LC_SEND_RECOMMAND_LIST" },
     };
 
     // src/CharacterInfo.cs: GL_AccountLogin_Resp.ReturnCode (Success, User_Not_Exit, Password_Error) and
@@ -33,6 +32,7 @@ public class GlobalService : Service
     private const int REGISTER_ACCOUNT_EXIT = 1;
     // src/GameServerRegister.cs, ServerStatusType.eServerStat_Normal.
     private const uint SERVER_STATUS_NORMAL = 1;
+    private const uint SERVER_COUNT = 1;
 
     private readonly ushort m_gamePort;
     private Store.Account m_account;
@@ -57,9 +57,6 @@ public class GlobalService : Service
     {
         switch (packet.Opcode)
         {
-            case CL_PING:
-                connection.Send(new Packet(CL_PONG).PutF32("time", packet.F32("time")));
-                return true;
             case CL_ACCOUNT_REGISTER:
                 Register(connection, packet);
                 return true;
@@ -73,8 +70,8 @@ public class GlobalService : Service
         return false;
     }
 
-    // GlobalSession.SendRegisterAccount: name, password, account type, channel. The answer is read by
-    // AccountRegisterResp.PacketToStruct: the code, then the account id.
+    // GlobalSession.SendRegisterAccount: name, password, account type, channel. The answer is
+    // AccountRegisterResp: the code, then the account id.
     private void Register(Connection connection, Packet packet)
     {
         string name = packet.Str("username");
@@ -82,44 +79,62 @@ public class GlobalService : Service
         packet.U32("accountType");
         packet.I32("channel");
         Store.Account account = m_store.Register(name, password);
+        if (account != null)
+            m_account = account;
         connection.Send(new Packet(LC_ACCOUNT_REGISTER_RESP)
             .PutI32("code", account != null ? REGISTER_SUCCESS : REGISTER_ACCOUNT_EXIT)
             .PutU32("accountID", account != null ? account.Id : 0));
     }
 
-    // The answer is GL_AccountLogin_Resp.PacketToStruct: the code, and on success the account id, the
-    // gem count and the character count.
+    // GlobalSession.SendAccountLogin: name, password, dll version. The answer is GL_AccountLogin_Resp: the
+    // code, and on success the account id, the gem count and the character count; a login also gets the
+    // recommended list: the server time, the server count, the recommended servers and the servers
+    // played on last, each list a byte count and ServerItems. An account that has not played yet gets
+    // one empty entry (logic id 0) as its last server, which makes ServerLoginForm take the recommended one.
     private void Login(Connection connection, Packet packet)
     {
         string name = packet.Str("username");
         string password = packet.Str("password");
+        packet.I32("dllVersion");
         Store.Account account = m_store.Find(name);
         uint code = account == null ? LOGIN_USER_NOT_EXIT : account.Password != password ? LOGIN_PASSWORD_ERROR : LOGIN_SUCCESS;
-        m_account = code == LOGIN_SUCCESS ? account : null;
         Packet resp = new Packet(LC_ACCOUNT_LOGIN_RESP).PutU32("respCode", code);
-        if (code == LOGIN_SUCCESS)
-            resp.PutU32("accountID", account.Id).PutI32("momey", 0).PutI32("characterNum", m_store.CharactersOf(account).Count);
-        connection.Send(resp);
+        if (code != LOGIN_SUCCESS)
+        {
+            connection.Send(resp);
+            return;
+        }
+        m_account = account;
+        int characters = m_store.CharactersOf(account).Count;
+        connection.Send(resp.PutU32("accountID", account.Id).PutI32("momey", 0).PutI32("characterNum", characters));
+
+        Packet recommand = new Packet(LC_SEND_RECOMMAND_LIST)
+            .PutU32("time", (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+            .PutU32("total", SERVER_COUNT)
+            .PutU8("recommanded", 1);
+        PutServer(recommand);
+        recommand.PutU8("last", 1);
+        if (characters > 0)
+            PutServer(recommand);
+        else
+            recommand.PutU32("gsLogicId", 0);
+        connection.Send(recommand);
     }
 
-    // The list from the first index asked for: the total, the count, then ServerItem.PacketToStruct for
-    // each. There is one server, this program's game session.
+    // GlobalSession.SendGetServerLst: the index of the page's first server, the page size. The answer: that
+    // index, the server count, then a byte count and the ServerItems of the page.
     private void ServerList(Connection connection, Packet packet)
     {
         int start = packet.I32("start");
-        Packet resp = new Packet(LC_GET_SERVER_LIST_RESP).PutU32("total", 1);
-        if (start > 0)
-        {
-            resp.PutU32("count", 0);
-        }
-        else
-        {
-            resp.PutU32("count", 1);
+        int pageSize = packet.I32("pageSize");
+        byte count = (byte)(start == 0 && pageSize > 0 ? SERVER_COUNT : 0);
+        Packet resp = new Packet(LC_GET_SERVER_LIST_RESP).PutU32("start", (uint)start).PutU32("total", SERVER_COUNT).PutU8("count", count);
+        if (count > 0)
             PutServer(resp);
-        }
         connection.Send(resp);
     }
 
+    // ServerItem.PacketToStruct.
     private void PutServer(Packet resp)
     {
         int characters = m_account != null ? m_store.CharactersOf(m_account).Count : 0;

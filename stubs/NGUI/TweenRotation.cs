@@ -15,9 +15,14 @@ public class TweenRotation : UITweener
 
     public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
     {
+        return Begin(go, duration, rot.eulerAngles);
+    }
+
+    public static TweenRotation Begin(GameObject go, float duration, Vector3 euler)
+    {
         TweenRotation comp = UITweener.Begin<TweenRotation>(go, duration);
         comp.from = comp.value.eulerAngles;
-        comp.to = rot.eulerAngles;
+        comp.to = euler;
         if (duration <= 0f)
         {
             comp.Sample(1f, true);

@@ -5,6 +5,7 @@ public class TweenScale : UITweener
 {
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
+    public bool updateTable;
 
     public Vector3 value { get { return transform.localScale; } set { transform.localScale = value; } }
 
@@ -23,6 +24,13 @@ public class TweenScale : UITweener
             comp.Sample(1f, true);
             comp.enabled = false;
         }
+        return comp;
+    }
+
+    public static TweenScale Begin(GameObject go, float duration, Vector3 scale, bool updateTable)
+    {
+        TweenScale comp = Begin(go, duration, scale);
+        comp.updateTable = updateTable;
         return comp;
     }
 }

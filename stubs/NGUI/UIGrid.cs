@@ -12,6 +12,7 @@ public class UIGrid : MonoBehaviour
     public float cellHeight = 200f;
     public bool hideInactive = true;
     public bool repositionNow;
+    public System.Comparison<Transform> onCustomSort;
 
     protected virtual void Start() { Reposition(); }
 
@@ -30,6 +31,7 @@ public class UIGrid : MonoBehaviour
             Transform child = transform.GetChild(i);
             if (!hideInactive || child.gameObject.activeSelf) children.Add(child);
         }
+        if (onCustomSort != null) children.Sort(onCustomSort);
         for (int i = 0; i < children.Count; i++)
         {
             int line = maxPerLine > 0 ? i / maxPerLine : 0;
