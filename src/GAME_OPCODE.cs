@@ -1235,7 +1235,7 @@ internal enum GAME_OPCODE {
     CMSG_TOWER_ENTER_OK,
     MSG_PLAYER_GETTOWERENTER,
     /// <summary>
-    /// This block runs from 2500 to 2509 (SMSG_SHOP_EXP_CHANGE_FIVE_TIMES_REFRESH).
+    /// This block runs from 2500 to 2511 (SMSG_ADVENTURE_CAPTER_REWARD_RESP).
     /// </summary>
     CMSG_ACHIEVEMENT_FINISHED = 2500,
     SMSG_ACHIEVEMENT_FINISHED_RESP,
@@ -1247,6 +1247,8 @@ internal enum GAME_OPCODE {
     SMSG_TEAM_CAN_ENTER_MUL_TOWER,
     SMSG_TEAM_POOL_NEED_UPDATE,
     SMSG_SHOP_EXP_CHANGE_FIVE_TIMES_REFRESH,
+    CMSG_ADVENTURE_CAPTER_REWARD,
+    SMSG_ADVENTURE_CAPTER_REWARD_RESP,
     /// <summary>
     /// This block has 29 members, from 2550 to 2578 (SMSG_GET_DAILY_MAX_NUM). New codes appended
     /// here stay unique as long as they remain below 3000.

@@ -100,15 +100,19 @@ public class ItemPrototype : UIItemData
         e_PageOther = 3,
     }
 
+    // The item type numbers the code tests: 11 equipment (EquipSoulUnLockForm), 13 materials (gems 13/3,
+    // blueprints 13/4, gang donations), 19 fashion (between 18 and 21 in Item.GetItemType), 30 the pocket
+    // studio with the egg and soul subtypes 99 and 100 (PetHatchBagView). The code gives no number for
+    // the other three, so they keep their own.
     public enum _CLASS
     {
-        C_EQUIP = 1,
-        C_FASHION = 2,
-        C_MATERIAL = 3,
+        C_EQUIP = 11,
+        C_FASHION = 19,
+        C_MATERIAL = 13,
         C_CALLGEM = 4,
         C_MAKEMATERIAL = 5,
         C_SPECIALMAKEMATERIAL = 6,
-        C_POCKETSTUDIO = 7,
+        C_POCKETSTUDIO = 30,
     }
 
     public enum _SUB_CLASS

@@ -248,7 +248,7 @@ public class MovementComponent : MonoBehaviour
         
     }
     //目的是对玩家点地操作做一些特殊要求  其他比如血瓶巡路时 用原来的寻路
-    public bool AutoFindWay(Vector3 dest, float remainDistance, OnFinishedMove finshedMoveCallBack, bool showNavIcon = true)
+    public bool AutoFindWay(Vector3 dest, float remainDistance, OnFinishedMove finshedMoveCallBack = null, bool showNavIcon = true)
     {
         // Click movement is refused with a message when the safe-area attribute equals 2.
         if (Hero.MyHero.GetI32Value((uint)HeroField.eAttrField_IsSafeArea) == 2)
@@ -386,7 +386,7 @@ public class MovementComponent : MonoBehaviour
     /// This only acts while in nav mode, so a second call or a call during direct control does
     /// nothing and the callback fires at most once.
     /// </summary>
-    public void StopFindWay(bool isFinished)
+    public void StopFindWay(bool isFinished = false)
     {
         if (m_eMoveMethod == MOVE_MEHTOD.CHAR_NAV)
         {

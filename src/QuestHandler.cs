@@ -1279,7 +1279,7 @@ public class QuestHandler
                 {
                     Hero.MyHero.GameServerSession.SendQuestTeamLeaveGhost();
                 },
-                delegate(MessageBox box)
+                (Response)delegate(MessageBox box)
                 {
                     Hero.MyHero.AutoWayToNpc((uint)DataManager.GetNpcIdByFunction(NpcPrototype.NPCFlags.UNIT_NPC_FLAG_ONE_DRAGON));
                 });
