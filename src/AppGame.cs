@@ -142,6 +142,7 @@ public class AppGame : MonoBehaviour
 
     public void ResInit()
     {
+        ApplyServerAddress();
         ResUpdateManager.Instance.Init();
         DownLoadManager.Instance.DoVersionCheck();
         m_UpdatePlace = UPDATEPLACE.UP_LOGIN;

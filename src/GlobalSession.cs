@@ -84,10 +84,19 @@ public class GlobalSession : NetSession
         SendOrQueue(packet);
     }
 
+    // Where the resources are served and their version, for the resource update.
+    public void SendResServer()
+    {
+        SendOrQueue(NetPacket.CreateNetPacket((ushort)GLOBAL_OPCODE.CL_RES_SERVER));
+    }
+
     public override void HandlePacket(NetPacket packet)
     {
         switch ((GLOBAL_OPCODE)packet.OpCode)
         {
+            case GLOBAL_OPCODE.LC_RES_SERVER_RESP:
+                HandleResServerResp(packet);
+                break;
             case GLOBAL_OPCODE.LC_ACCOUNT_LOGIN_RESP:
                 HandleAccountLoginResp(packet);
                 break;
@@ -101,6 +110,17 @@ public class GlobalSession : NetSession
                 HandleRecommandList(packet);
                 break;
         }
+    }
+
+    // The resources are downloaded from the server's address; the download step runs when the server's
+    // resource version is above the local one.
+    private void HandleResServerResp(NetPacket packet)
+    {
+        ServerRes res = ResUpdateManager.Instance.m_ServerRes;
+        res.InitFromPack(packet);
+        DownLoadManager.SERVER_RES_URL = res.serverResAddress;
+        DownLoadManager.Instance.SetClientVersion(DownLoadStep.DLS_EnterDown, ResUpdateManager.Instance.m_LocalRes.resVersionNum);
+        DownLoadManager.Instance.SetServerVersion(DownLoadStep.DLS_EnterDown, res.resVersionNum);
     }
 
     private void HandleAccountLoginResp(NetPacket packet)
@@ -122,6 +142,10 @@ public class GlobalSession : NetSession
         if (registerResp.RespCode == AccountRegisterResp.ReturnCode.Success)
         {
             m_hero.accountId = registerResp.AccountID;
+            if (SignInView.instance != null)
+            {
+                SignInView.instance.SendMessage("OnRegisterSuccessfully");
+            }
         }
         else
         {

@@ -1,8 +1,10 @@
 // Stand-in for the global login server: the global session of src/GlobalSession.cs. It answers account
-// registration, account login (with the recommended list that opens the server pick) and the pages of the
-// server list, whose one server is this program's game session on 127.0.0.1.
+// registration, account login (with the recommended list that opens the server pick), the pages of the
+// server list, whose one server is this program's game session on 127.0.0.1, and the resource server: a
+// file:// URL of the folder res/ that this program ships.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 public class GlobalService : Service
 {
@@ -13,6 +15,8 @@ public class GlobalService : Service
     private const ushort LC_ACCOUNT_REGISTER_RESP = 12;
     private const ushort CL_GET_SERVER_LIST = 13;
     private const ushort LC_GET_SERVER_LIST_RESP = 14;
+    private const ushort CL_RES_SERVER = 17;
+    private const ushort LC_RES_SERVER_RESP = 18;
     private const ushort LC_SEND_RECOMMAND_LIST = 21;
 
     private static readonly Dictionary<ushort, string> s_names = new Dictionary<ushort, string>
@@ -21,6 +25,7 @@ public class GlobalService : Service
         { CL_ACCOUNT_REGISTER, "CL_ACCOUNT_REGISTER" }, { LC_ACCOUNT_REGISTER_RESP, "LC_ACCOUNT_REGISTER_RESP" },
         { CL_GET_SERVER_LIST, "CL_GET_SERVER_LIST" }, { LC_GET_SERVER_LIST_RESP, "LC_GET_SERVER_LIST_RESP" },
         { LC_SEND_RECOMMAND_LIST, "LC_SEND_RECOMMAND_LIST" },
+        { CL_RES_SERVER, "CL_RES_SERVER" }, { LC_RES_SERVER_RESP, "LC_RES_SERVER_RESP" },
     };
 
     // src/CharacterInfo.cs: GL_AccountLogin_Resp.ReturnCode (Success, User_Not_Exit, Password_Error) and
@@ -33,6 +38,9 @@ public class GlobalService : Service
     // src/GameServerRegister.cs, ServerStatusType.eServerStat_Normal.
     private const uint SERVER_STATUS_NORMAL = 1;
     private const uint SERVER_COUNT = 1;
+    // The version of the resources in res/ (their list is res/PC/version.txt): a client whose resource
+    // version is lower compares its files with that list.
+    private const int RES_VERSION = 1;
 
     private readonly ushort m_gamePort;
     private Store.Account m_account;
@@ -65,6 +73,9 @@ public class GlobalService : Service
                 return true;
             case CL_GET_SERVER_LIST:
                 ServerList(connection, packet);
+                return true;
+            case CL_RES_SERVER:
+                ResServer(connection);
                 return true;
         }
         return false;
@@ -132,6 +143,15 @@ public class GlobalService : Service
         if (count > 0)
             PutServer(resp);
         connection.Send(resp);
+    }
+
+    // GlobalSession.SendResServer, no fields. The answer is ServerRes.InitFromPack: the resource version,
+    // the address (the client adds its platform's folder, PC/ here), the dll version and the dll name.
+    private void ResServer(Connection connection)
+    {
+        string address = "file://" + Path.Combine(AppContext.BaseDirectory, "res").Replace('\\', '/') + "/";
+        connection.Send(new Packet(LC_RES_SERVER_RESP).PutI32("resVersionNum", RES_VERSION).PutStr("serverResAddress", address)
+            .PutI32("dllVersionNum", 0).PutStr("dllName", string.Empty));
     }
 
     // ServerItem.PacketToStruct.

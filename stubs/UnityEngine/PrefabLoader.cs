@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: how Resources.Load builds a prefab. The prefab file names the component
-// classes of the root object, one a line (blank lines and lines starting with # are skipped). The result is
+// classes of the root object, one a line (blank lines and lines starting with # are skipped); a line
+// "child/path: Class Class" puts components on the child object at that path under the root (made when
+// missing), and a path that starts with '-' leaves that child inactive, as a template in a prefab is. The result is
 // an inactive template, no Awake run, as a prefab asset is. Its serialized fields get what the editor would
 // have given them: strings "", arrays and lists empty, [Serializable] classes an instance, and each
 // Component or GameObject field (not hidden from the inspector) a child object named after the field that
@@ -19,19 +21,60 @@ namespace UnityEngine
         internal static GameObject Load(string name, string[] lines)
         {
             GameObject root = new GameObject(name, true);
+            List<string> children = new List<string>();
             foreach (string raw in lines)
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                Type type = FindType(line);
-                if (type == null)
+                if (line.IndexOf(':') > 0)
                 {
-                    Debug.LogWarning("The referenced script '" + line + "' on prefab '" + name + "' is missing!");
+                    children.Add(line);
                     continue;
                 }
-                if (root.GetComponent(type) == null) Fill(Add(root, type), root, 0);
+                AddScript(root, line, name, 0);
+            }
+            foreach (string line in children)
+            {
+                int colon = line.IndexOf(':');
+                string path = line.Substring(0, colon).Trim();
+                bool inactive = path.StartsWith("-");
+                GameObject child = Child(root, inactive ? path.Substring(1) : path);
+                foreach (string script in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    AddScript(child, script, name, 1);
+                }
+                if (inactive) child.SetActive(false);
             }
             return root;
+        }
+
+        static void AddScript(GameObject go, string script, string prefab, int depth)
+        {
+            Type type = FindType(script);
+            if (type == null)
+            {
+                Debug.LogWarning("The referenced script '" + script + "' on prefab '" + prefab + "' is missing!");
+                return;
+            }
+            if (go.GetComponent(type) == null) Fill(Add(go, type), go, depth);
+        }
+
+        static GameObject Child(GameObject root, string path)
+        {
+            GameObject go = root;
+            foreach (string part in path.Split('/'))
+            {
+                Transform found = go.transform.Find(part);
+                if (found == null)
+                {
+                    GameObject child = new GameObject(part, true);
+                    child.transform.m_Parent = go.transform;
+                    go.transform.m_Children.Add(child.transform);
+                    found = child.transform;
+                }
+                go = found.gameObject;
+            }
+            return go;
         }
 
         internal static Type FindType(string name)

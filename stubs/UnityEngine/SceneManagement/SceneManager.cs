@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: SceneManager. Scenes are not written: loading one unloads the objects of
-// the current scene (all but those kept by DontDestroyOnLoad), makes the named scene active and raises
-// sceneLoaded. The start may name the build's scenes in SceneNames (index = build index) and set the first
-// scene with SetActiveScene.
+// the current scene (all but those kept by DontDestroyOnLoad), makes the named scene active with what a new
+// empty scene holds (its main camera) and raises sceneLoaded. The start may name the build's scenes in
+// SceneNames (index = build index) and set the first scene with SetActiveScene.
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -80,8 +80,23 @@ namespace UnityEngine.SceneManagement
                 if (!go.m_DontDestroyOnLoad) EngineLoop.DestroyNow(go);
             }
             s_Active = scene;
+            // Scenes are not written: a loaded scene holds what a new, empty scene holds, its main camera.
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
             UnityAction<Scene, LoadSceneMode> handler = sceneLoaded;
-            if (handler != null) handler(scene, LoadSceneMode.Single);
+            if (handler == null) return;
+            foreach (UnityAction<Scene, LoadSceneMode> one in handler.GetInvocationList())
+            {
+                try
+                {
+                    one(scene, LoadSceneMode.Single);
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
         }
     }
 }
