@@ -187,7 +187,14 @@ namespace UnityEngine
                 return map.TryGetValue(o, out mapped) ? mapped : o;
             }
             Type t = value.GetType();
-            if (t.IsPrimitive || t.IsEnum || value is string || t.IsValueType) return value;
+            if (t.IsPrimitive || t.IsEnum || value is string) return value;
+            if (t.IsValueType)
+            {
+                if (depth >= MaxDepth || !IsMarked(t)) return value;
+                object boxed = Activator.CreateInstance(t);
+                CopyFields(value, boxed, map, depth + 1);
+                return boxed;
+            }
             if (t.IsArray)
             {
                 Array src = (Array)value;

@@ -1,11 +1,12 @@
 // Stand-in for the Unity engine: how Resources.Load builds a prefab. The prefab file names the component
 // classes of the root object, one a line (blank lines and lines starting with # are skipped); a line
 // "child/path: Class Class" puts components on the child object at that path under the root (made when
-// missing), and a path that starts with '-' leaves that child inactive, as a template in a prefab is. The result is
-// an inactive template, no Awake run, as a prefab asset is. Its serialized fields get what the editor would
-// have given them: strings "", arrays and lists empty, [Serializable] classes an instance, and each
-// Component or GameObject field (not hidden from the inspector) a child object named after the field that
-// carries that component, wired the same way down to MaxDepth levels.
+// missing), and a path that starts with '-' leaves that child inactive, as a template in a prefab is.
+// The result is an inactive template, no Awake run, as a prefab asset is. Its serialized fields get what
+// the editor would have given them: strings "", arrays and lists empty (an array the code sizes itself
+// gets a child an element), [Serializable] classes and structs their fields, and each Component or
+// GameObject field (not hidden from the inspector) a child object named after the field that carries
+// that component, wired the same way down to MaxDepth levels.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -123,6 +124,28 @@ namespace UnityEngine
             return go.CreateComponent(type);
         }
 
+        // An array the code sizes itself gets one child an element, named after the field and the index.
+        static void FillArray(Array array, string name, GameObject owner, int depth)
+        {
+            Type et = array.GetType().GetElementType();
+            if (et != typeof(GameObject) && (!typeof(Component).IsAssignableFrom(et) || et.IsAbstract)) return;
+            for (int i = 0; i < array.Length; i++)
+            {
+                if ((Object)array.GetValue(i)) continue;
+                GameObject child = new GameObject(name + i, true);
+                child.transform.m_Parent = owner.transform;
+                owner.transform.m_Children.Add(child.transform);
+                if (et == typeof(GameObject))
+                {
+                    array.SetValue(child, i);
+                    continue;
+                }
+                Component c = Add(child, et);
+                array.SetValue(c, i);
+                Fill(c, child, depth + 1);
+            }
+        }
+
         static void Fill(object target, GameObject owner, int depth)
         {
             if (!(target is MonoBehaviour) && target is Component) return;
@@ -137,6 +160,7 @@ namespace UnityEngine
                 else if (ft.IsArray)
                 {
                     if (value == null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (depth < MaxDepth && !f.IsDefined(typeof(HideInInspector), true)) FillArray((Array)value, f.Name, owner, depth);
                 }
                 else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                 {
@@ -157,6 +181,11 @@ namespace UnityEngine
                     Component c = Add(child, ft);
                     f.SetValue(target, c);
                     Fill(c, child, depth + 1);
+                }
+                else if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && depth < MaxDepth && ft.IsDefined(typeof(SerializableAttribute), false))
+                {
+                    Fill(value, owner, depth + 1);
+                    f.SetValue(target, value);
                 }
                 else if (!ft.IsValueType && value == null && depth < MaxDepth && ft.IsDefined(typeof(SerializableAttribute), false))
                 {
