@@ -3949,6 +3949,7 @@ public class DataManager
         formTypeToServer.Add((uint)FormType.FORM_TYPE_INTEGRAL_SHOP, 0);
         formTypeToServer.Add((uint)FormType.FORM_TYPE_ARENA_SHOP, 1);
         formTypeToServer.Add((uint)FormType.FORM_TYPE_BAG_SHOP, 2);
+        formTypeToServer.Add((uint)FormType.FORM_TYPE_SHOP, 3);
         formTypeToServer.Add((uint)FormType.FORM_TYPE_GANG_SHOP, 4);
     }
 

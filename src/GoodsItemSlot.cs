@@ -37,4 +37,15 @@ public class GoodsItemSlot : UIItemSlot
             lblNum.text = goodsItem.itemNum > 1 ? goodsItem.itemNum.ToString() : string.Empty;
         }
     }
+
+    // In the mall's grids, which have no select handler of their own, a good opens the buy form.
+    public override void OnClickItem()
+    {
+        base.OnClickItem();
+        if (goodsItem != null && Grid != null && Grid._OnSelect == null && Grid._OnSelectChange == null)
+        {
+            BuyForm form = (BuyForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY);
+            form.Show(goodsItem.itemid);
+        }
+    }
 }

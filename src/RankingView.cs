@@ -113,7 +113,7 @@ public class RankingView : TableForm
 	//点击战力排行 切换到对应的表
 	public void OnClickFightRank()
 	{
-		FightingView fv = SetNextTable("FightinglView2") as FightingView;
+		FightingView fv = SetNextTable("FightinglView2", true) as FightingView;
 		if (fv != null)
 		{
 			fv.RefreshData(RANKINGLISTTYPE.RANKINGLISTTYPE_FIGHTING);
@@ -124,7 +124,7 @@ public class RankingView : TableForm
     //点击江山排行，切换到对应的排行表
     void OnClickGangRank()
     {
-		FightingView fv = SetNextTable("FightinglView3") as FightingView;
+		FightingView fv = SetNextTable("FightinglView3", true) as FightingView;
         if (fv != null)
         {
             fv.RefreshData(RANKINGLISTTYPE.RANKINGLISTTYPE_JIANGSHAN_BANGHUI);

@@ -65,18 +65,20 @@ public class ShopItem : UIItemData
 
     public enum ShopType
     {
+        // The numbers the callers send: ShopBlackView's refresh 1 (mystery), GangBuildShopForm 4,
+        // ShopGemView 6/13/14, ShopPvpView 12/9/10, BuyForm's 6, 7, 9 and 13.
         e_shop_none = 0,
-        e_shop_normal = 1,
+        e_shop_mystery = 1,
         e_shop_black = 2,
-        e_shop_mystery = 3,
-        e_shop_demon = 4,
-        e_shop_silver = 5,
-        e_shop_bind = 6,
+        e_shop_expexchange = 3,
+        e_shop_gang = 4,
+        e_shop_exp_change = 5,
+        e_shop_normal = 6,
         e_shop_vip = 7,
-        e_shop_gang = 8,
-        e_shop_arena = 9,
+        e_shop_demon = 9,
         e_shop_shisheng = 10,
-        e_shop_expexchange = 11,
-        e_shop_exp_change = 12,
+        e_shop_arena = 12,
+        e_shop_bind = 13,
+        e_shop_silver = 14,
     }
 }

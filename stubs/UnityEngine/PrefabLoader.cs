@@ -6,7 +6,12 @@
 // the editor would have given them: strings "", arrays and lists empty (an array the code sizes itself
 // gets a child an element), [Serializable] classes and structs their fields, and each Component or
 // GameObject field (not hidden from the inspector) a child object named after the field that carries
-// that component, wired the same way down to MaxDepth levels.
+// that component, wired the same way down to MaxDepth levels. A line "child/path/field[N]: Class" sizes the
+// array field of that name on the child's components to N, as the inspector does, each element a child
+// "fieldI" wired like a field and carrying the classes named, if any. A line "child/path/field[N].member: v0 v1"
+// gives a list or array of structs N elements and sets that member of each (a TableForm's tabs). A line
+// "child/path/field = new/path" moves the object that the field holds to that path (or sets a string,
+// number or enum field to that value).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,7 +32,7 @@ namespace UnityEngine
             {
                 string line = raw.Trim();
                 if (line.Length == 0 || line.StartsWith("#")) continue;
-                if (line.IndexOf(':') > 0)
+                if (line.IndexOf(':') > 0 || line.IndexOf('=') > 0)
                 {
                     children.Add(line);
                     continue;
@@ -36,8 +41,23 @@ namespace UnityEngine
             }
             foreach (string line in children)
             {
+                if (line.IndexOf('=') > 0 && line.IndexOf(':') < 0)
+                {
+                    Move(root, line, name);
+                    continue;
+                }
                 int colon = line.IndexOf(':');
                 string path = line.Substring(0, colon).Trim();
+                if (path.Contains("]."))
+                {
+                    SetElements(root, path, line.Substring(colon + 1), name);
+                    continue;
+                }
+                if (path.EndsWith("]"))
+                {
+                    SizeArray(root, path, line.Substring(colon + 1), name);
+                    continue;
+                }
                 bool inactive = path.StartsWith("-");
                 GameObject child = Child(root, inactive ? path.Substring(1) : path);
                 foreach (string script in line.Substring(colon + 1).Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
@@ -58,6 +78,108 @@ namespace UnityEngine
                 return;
             }
             if (go.GetComponent(type) == null) Fill(Add(go, type), go, depth);
+        }
+
+        static void SizeArray(GameObject root, string path, string scripts, string prefab)
+        {
+            int open = path.LastIndexOf('[');
+            int slash = path.LastIndexOf('/', open);
+            string field = path.Substring(slash + 1, open - slash - 1);
+            int size = int.Parse(path.Substring(open + 1, path.Length - open - 2));
+            GameObject owner = slash < 0 ? root : Child(root, path.Substring(0, slash));
+            foreach (Component c in owner.m_Components.ToArray())
+            {
+                MonoBehaviour mb = c as MonoBehaviour;
+                if (mb == null) continue;
+                FieldInfo f = Array.Find(ObjectCloner.SerializedFields(mb.GetType()), x => x.Name == field && x.FieldType.IsArray);
+                if (f == null) continue;
+                Array array = Array.CreateInstance(f.FieldType.GetElementType(), size);
+                f.SetValue(mb, array);
+                FillArray(array, field, owner, 1);
+                for (int i = 0; i < size; i++)
+                {
+                    foreach (string script in scripts.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        AddScript(owner.transform.Find(field + i).gameObject, script, prefab, 1);
+                    }
+                }
+                return;
+            }
+            Debug.LogWarning("No array '" + field + "' at '" + path + "' on prefab '" + prefab + "'");
+        }
+
+        // "child/field[N].member: v0 v1 ...": the list or array field gets N elements (kept when it has them),
+        // each wired like a field under a child "fieldI", and element i's member is set to vi.
+        static void SetElements(GameObject root, string path, string values, string prefab)
+        {
+            int dot = path.LastIndexOf("].");
+            string member = path.Substring(dot + 2);
+            int open = path.LastIndexOf('[', dot);
+            int slash = path.LastIndexOf('/', open);
+            string field = path.Substring(slash + 1, open - slash - 1);
+            int size = int.Parse(path.Substring(open + 1, dot - open - 1));
+            string[] parts = values.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            GameObject owner = slash < 0 ? root : Child(root, path.Substring(0, slash));
+            foreach (Component c in owner.m_Components.ToArray())
+            {
+                FieldInfo f = c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == field) : null;
+                if (f == null) continue;
+                Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                IList list = (IList)f.GetValue(c);
+                if (list == null || list.Count != size)
+                {
+                    list = f.FieldType.IsArray ? (IList)Array.CreateInstance(et, size) : (IList)Activator.CreateInstance(f.FieldType);
+                    for (int i = 0; i < size; i++)
+                    {
+                        object element = et.IsValueType ? Activator.CreateInstance(et) : null;
+                        GameObject holder = Child(owner, field + i);
+                        if (element != null) Fill(element, holder, 1);
+                        if (f.FieldType.IsArray) list[i] = element; else list.Add(element);
+                    }
+                    f.SetValue(c, list);
+                }
+                FieldInfo m = et.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                for (int i = 0; i < size && i < parts.Length; i++)
+                {
+                    object element = list[i];
+                    m.SetValue(element, m.FieldType == typeof(string) ? parts[i] : m.FieldType.IsEnum ? Enum.Parse(m.FieldType, parts[i]) : Convert.ChangeType(parts[i], m.FieldType));
+                    list[i] = element;
+                }
+                return;
+            }
+            Debug.LogWarning("No list '" + field + "' at '" + path + "' on prefab '" + prefab + "'");
+        }
+
+        // "child/path/field = new/path": the object that the field holds moves to that path under the root (its
+        // parents made when missing), as a prefab nests an object deeper than the component that refers to it;
+        // a string, number or enum field gets the value written.
+        static void Move(GameObject root, string line, string prefab)
+        {
+            int eq = line.IndexOf('=');
+            string left = line.Substring(0, eq).Trim(), to = line.Substring(eq + 1).Trim();
+            int slash = left.LastIndexOf('/');
+            GameObject owner = slash < 0 ? root : Child(root, left.Substring(0, slash));
+            string field = left.Substring(slash + 1);
+            foreach (Component c in owner.m_Components.ToArray())
+            {
+                FieldInfo f = c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == field) : null;
+                if (f != null && (f.FieldType == typeof(string) || f.FieldType.IsPrimitive || f.FieldType.IsEnum))
+                {
+                    f.SetValue(c, f.FieldType == typeof(string) ? to : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, to) : Convert.ChangeType(to, f.FieldType));
+                    return;
+                }
+                object value = f != null ? f.GetValue(c) : null;
+                GameObject go = value is GameObject ? (GameObject)value : value is Component ? ((Component)value).gameObject : null;
+                if (go == null) continue;
+                int cut = to.LastIndexOf('/');
+                Transform parent = cut < 0 ? root.transform : Child(root, to.Substring(0, cut)).transform;
+                go.transform.m_Parent.m_Children.Remove(go.transform);
+                go.transform.m_Parent = parent;
+                parent.m_Children.Add(go.transform);
+                go.name = to.Substring(cut + 1);
+                return;
+            }
+            Debug.LogWarning("No field '" + field + "' at '" + left + "' on prefab '" + prefab + "'");
         }
 
         static GameObject Child(GameObject root, string path)
