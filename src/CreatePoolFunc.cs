@@ -21,7 +21,13 @@ public class CreatePoolFunc
 
     public static BubblingBoxOnlyOne CreateBubblingBoxOne()
     {
-        return CreateHint<BubblingBoxOnlyOne>("BubblingBoxOnlyOne");
+        // Nothing else opens the single hint: it stays open on the hint layer and shows each message.
+        BubblingBoxOnlyOne box = CreateHint<BubblingBoxOnlyOne>("BubblingBoxOnlyOne");
+        if (box != null)
+        {
+            box.Open();
+        }
+        return box;
     }
 
     public static HeadTip CreateHeadTip()

@@ -1520,6 +1520,7 @@ public class DataManager
     {
         string dirName = ResourcePath.CSVDir + "csv";
         ResourceManager.Instance.UnLoadObjectBundle(dirName, true);
+        Hero.MyHero.ResetCharacterStar();
 
 
         // Gives each map that owns a teleporter a dense row/column index. Maps that are only a

@@ -763,7 +763,7 @@ public class GameItemSlotTip : GameItemSlot
     private void OnClickAddSell()
     {
         SetLeftItem();
-        if (BagForm.Instance.sell_rightList.Contains(this.Item))
+        if (this.Item.GetOverlap() <= 1 && BagForm.Instance.sell_rightList.Contains(this.Item))
         {
             BagForm.Instance.sell_rightList.Remove(this.Item);
         }

@@ -2290,7 +2290,6 @@ public class GameSession : NetSession
     }
     public void SendGetRankingList(int style)
     {
-System.IO.File.AppendAllText("/tmp/c49-stack.txt", style+"\n"+System.Environment.StackTrace+"\n\n");
         NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GET_RANKINGLIST);
         packet.InitMemory(256);
         packet.Write(style);

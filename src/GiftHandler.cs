@@ -85,9 +85,8 @@ public class GiftHandler
     public void HandleSendGiftRsponse(NetPacket recvPacket)
     {
         int result = 2000;
+        recvPacket.Read(out result);
 
-        // The switch runs on the local value 2000, not on anything read from the packet, so which
-        // message shows depends on how 2000 matches the return codes.
         switch (result)
         {
             case (int)GiftDef.eSendGiftRetCode.RET_SUCCESS:

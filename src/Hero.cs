@@ -65,7 +65,7 @@ public partial class Hero : Player
     private uint m_globalServerTime;
     private float m_globalServerTimeAt;
     private ItemStorage m_itemStorage;
-    private GachaConfigData m_gachaConfigData = new GachaConfigData();
+    private GachaConfigData m_gachaConfigData;
     private MoveToAction m_moveToAction = new MoveToAction();
 
     public string username = string.Empty;
@@ -191,9 +191,17 @@ public partial class Hero : Player
         m_itemStorage = new ItemStorage(this);
         m_gameSession = new GameSession(this);
         m_globalSession = new GlobalSession(this);
+        ResetCharacterStar();
+    }
+
+    // Each part starts at star 0; its template (id = star) is looked up once the tables are loaded.
+    public void ResetCharacterStar()
+    {
+        m_CharacterStar = new CharacterStar();
         for (int i = 0; i < m_CharacterStar.perStarLevel.Length; ++i)
         {
             m_CharacterStar.perStarLevel[i] = new List<int>();
+            CharacterStarEquip.mTemplateList.TryGetValue(0, out m_CharacterStar.pStarEquip[i]);
         }
     }
 
@@ -664,11 +672,7 @@ public partial class Hero : Player
         m_Team = null;
         m_Social = new Social_Game();
         m_biaojuMan = new BiaoJuMan();
-        m_CharacterStar = new CharacterStar();
-        for (int i = 0; i < m_CharacterStar.perStarLevel.Length; ++i)
-        {
-            m_CharacterStar.perStarLevel[i] = new List<int>();
-        }
+        ResetCharacterStar();
         m_store = new CharacterStore();
         m_Arena = new ArenaInfo();
         m_AsyncSmash = null;

@@ -95,7 +95,7 @@ public class NetPacket
 
     public bool CanRead()
     {
-        return memoryStream.CanRead;
+        return memoryStream.Position < memoryStream.Length;
     }
 
     public void Verify(byte index)

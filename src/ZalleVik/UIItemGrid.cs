@@ -48,6 +48,8 @@ namespace ZalleVik
             if (ItemPrefab != null && ItemPrefab.transform.parent == transform)
             {
                 ItemPrefab.SetActive(false);
+                // The template is no row: callers index the grid's child slots by row.
+                ItemPrefab.transform.parent = transform.parent;
             }
         }
 

@@ -1,5 +1,6 @@
 // Stand-in for NGUI: UITexture, a widget showing a whole texture. It keeps the texture and material it is given; until
-// it is given one, its texture is a blank placeholder of its size (the art is not here). Nothing is drawn.
+// it is given one, its texture is a blank placeholder of its size (the art is not here), a render texture as the
+// model views (FormManager.DrawModel) are given in the editor. Nothing is drawn.
 using UnityEngine;
 
 public class UITexture : UIBasicSprite
@@ -12,6 +13,6 @@ public class UITexture : UIBasicSprite
 
     protected virtual void Awake()
     {
-        if (mTexture == null) mTexture = new Texture2D(mWidth, mHeight);
+        if (mTexture == null) mTexture = new RenderTexture(mWidth, mHeight, 24);
     }
 }

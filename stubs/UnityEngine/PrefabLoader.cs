@@ -152,7 +152,7 @@ namespace UnityEngine
 
         // "child/path/field = new/path": the object that the field holds moves to that path under the root (its
         // parents made when missing), as a prefab nests an object deeper than the component that refers to it;
-        // a string, number or enum field gets the value written.
+        // a string, number or enum field gets the value written; "= null" leaves an object field unset (its child goes).
         static void Move(GameObject root, string line, string prefab)
         {
             int eq = line.IndexOf('=');
@@ -169,6 +169,14 @@ namespace UnityEngine
                     return;
                 }
                 object value = f != null ? f.GetValue(c) : null;
+                if (to == "null" && value is Object)
+                {
+                    f.SetValue(c, null);
+                    Transform t = value is Component ? ((Component)value).transform : ((GameObject)value).transform;
+                    t.m_Parent.m_Children.Remove(t);
+                    t.m_Parent = null;
+                    return;
+                }
                 GameObject go = value is GameObject ? (GameObject)value : value is Component ? ((Component)value).gameObject : null;
                 if (go == null) continue;
                 int cut = to.LastIndexOf('/');
