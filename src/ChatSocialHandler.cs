@@ -131,7 +131,6 @@ public class ChatSocialHandler
         item.m_level = level;
         item.m_vip = vip;
         item.m_isOnline = true;
-        item.m_hasChatOffline = true;
         m_hero.m_Social.AddSocialItem(item);
         MPEventManager.Instance.AddNewEvent(MPETypes.SOCIAL_REFRESH_RECENTCONTACT);
     }
@@ -170,7 +169,11 @@ public class ChatSocialHandler
         if (item != null)
         {
             item.m_hasChatOffline = false;
-            item.m_chatOfflines.Clear();
+            // FriendSlot.SetHasRead drops the list before it sends this.
+            if (item.m_chatOfflines != null)
+            {
+                item.m_chatOfflines.Clear();
+            }
         }
     }
 

@@ -3952,6 +3952,7 @@ public class DataManager
         formTypeToServer.Add((uint)FormType.FORM_TYPE_BAG_SHOP, 2);
         formTypeToServer.Add((uint)FormType.FORM_TYPE_SHOP, 3);
         formTypeToServer.Add((uint)FormType.FORM_TYPE_GANG_SHOP, 4);
+        formTypeToServer.Add((uint)FormType.FORM_TYPE_FIGHT_AREA, 5);
     }
 
     public void InitSpawnPointPrototypes()

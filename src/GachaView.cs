@@ -554,7 +554,7 @@ public class GachaView : TableForm
 
             switch (curState)
             {
-                case E_GACHA_STATE.E_STATE_ROLLING_SPEEDUP:
+                case E_GACHA_STATE.E_STATE_WAIT_RESULT:
                     if (mResultData.Count > 0)
                     {
                         // Slowing starts when the pointer is five slots short of the server's
@@ -570,7 +570,7 @@ public class GachaView : TableForm
                         }
                     }
                     break;
-                case E_GACHA_STATE.E_STATE_ROLLING_SPEEDDOWN:
+                case E_GACHA_STATE.E_STATE_ROLLING_SPEEDUP:
                     if (curSpeedTime < RUN_MIN_CHANGE_TIME)
                     {
                         curSpeedTime = RUN_MIN_CHANGE_TIME;
@@ -578,7 +578,7 @@ public class GachaView : TableForm
                         curState = E_GACHA_STATE.E_STATE_WAIT_RESULT;
                     }
                     break;
-                case E_GACHA_STATE.E_STATE_WAIT_RESULT:
+                case E_GACHA_STATE.E_STATE_ROLLING_SPEEDDOWN:
                     if (curSpeedTime > RUN_MIN_CHANGE_TIME)
                     {
                         if (mIndex == Math.Max(mResultData[0].itemIdx, 0))
@@ -731,7 +731,7 @@ public class GachaView : TableForm
         changeSpeedTime = (RUN_MIN_CHANGE_TIME - RUN_MAX_CHANGE_TIME) / RUN_CHANGE_SPEED_SLOT;
         addupTime = 0.0f;
 
-        // Results are cleared before rolling starts, so the speed-up state keeps spinning until
+        // Results are cleared before rolling starts, so the wheel keeps spinning until
         // SetGachaResult stores a fresh server list.
         mResultData.Clear();
         curState = E_GACHA_STATE.E_STATE_ROLLING_SPEEDUP;

@@ -281,6 +281,21 @@ public partial class Hero
                 m_spells.Remove(replaced[i]);
             }
             m_spells[learnId] = true;
+            // A new rank of a listed skill takes the place of the old one, so the slots showing it follow.
+            foreach (List<UIItemData> list in new List<UIItemData>[] { m_professionSpell, m_TalentSpell, m_TalentFinalSpell, m_gangSpell })
+            {
+                foreach (UIItemData data in list)
+                {
+                    AttrRandPair shown = (AttrRandPair)data;
+                    Spell_Learn old;
+                    if (Spell_Learn.mTemplateList.TryGetValue(shown.id, out old) && old.spellGroup == learned.spellGroup)
+                    {
+                        shown.id = learnId;
+                        shown.level = learned.spellLevel;
+                        return;
+                    }
+                }
+            }
         }
 
         m_professionSpell.Clear();

@@ -39,8 +39,7 @@ public class NewActivityForm : TableForm
 
     public UIScrollView sv;
     /// <summary>
-    /// Holds the smallest show type among visible activities. It starts at 10000 and only ever
-    /// decreases, including across repeated opens of this form.
+    /// Holds the smallest show type among visible activities, found again on every open.
     /// </summary>
     private uint m_minId = 10000;
     ////弹出界面类型
@@ -66,6 +65,7 @@ public class NewActivityForm : TableForm
         // Scroll back to the start before rows are shown or hidden, so the list does not open at a
         // stale offset.
         sv.ResetPosition();
+        m_minId = 10000;
         ShowActivityName();
         ShowActivityNameRedPoint();
         // Rows are named after their activity's show type (see SetlblName), so this finds the row

@@ -12,16 +12,6 @@ public class NewQuestionForm : TableForm
         return true;
     }
 
-    void OnClickAnswer()
-    {
-        MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_ANSWER);
-    }
-
-    void OnClickFillPicture()
-    {
-        MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_FillPICTURE);
-    }
-
     void OnClickClose()
     {
         SafeClose();

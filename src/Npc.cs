@@ -16,6 +16,10 @@ public class Npc : Creature
         {
             NpcPrototype.mTemplateList.TryGetValue(GuidLow, out m_NpcPrototype);
         }
+        if (m_NpcPrototype != null && string.IsNullOrEmpty(m_Name))
+        {
+            m_Name = DataManager.GetNpcName(m_NpcPrototype.id);
+        }
     }
 
     public QuestStatusAddType GetGiverQuestStatus()

@@ -70,7 +70,8 @@ public class ShopItem : UIItemData
         e_shop_none = 0,
         e_shop_mystery = 1,
         e_shop_black = 2,
-        e_shop_expexchange = 3,
+        // The exp exchange form asks under this name for the list that comes back as e_shop_exp_change.
+        e_shop_expexchange = 5,
         e_shop_gang = 4,
         e_shop_exp_change = 5,
         e_shop_normal = 6,

@@ -11,7 +11,7 @@
 // "fieldI" wired like a field and carrying the classes named, if any. A line "child/path/field[N].member: v0 v1"
 // gives a list or array of structs N elements and sets that member of each (a TableForm's tabs). A line
 // "child/path/field = new/path" moves the object that the field holds to that path (or sets a string,
-// number or enum field to that value).
+// number or enum field to that value); "child/path/field = none" leaves the field unassigned.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -163,6 +163,11 @@ namespace UnityEngine
             foreach (Component c in owner.m_Components.ToArray())
             {
                 FieldInfo f = c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == field) : null;
+                if (f != null && to == "none" && !f.FieldType.IsValueType)
+                {
+                    f.SetValue(c, null);
+                    return;
+                }
                 if (f != null && (f.FieldType == typeof(string) || f.FieldType.IsPrimitive || f.FieldType.IsEnum))
                 {
                     f.SetValue(c, f.FieldType == typeof(string) ? to : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, to) : Convert.ChangeType(to, f.FieldType));
@@ -300,6 +305,8 @@ namespace UnityEngine
                 {
                     if ((Object)value || depth >= MaxDepth || f.IsDefined(typeof(HideInInspector), true)) continue;
                     if (ft != typeof(GameObject) && ft.IsAbstract) continue;
+                    // A field of the component's own kind is a reference to it, which no child stands for.
+                    if (ft.IsAssignableFrom(target.GetType())) continue;
                     GameObject child = new GameObject(f.Name, true);
                     child.transform.m_Parent = owner.transform;
                     owner.transform.m_Children.Add(child.transform);

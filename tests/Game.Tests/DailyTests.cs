@@ -1,0 +1,26 @@
+using Xunit;
+
+// Job 51: the daily activity view of the main menu.
+public class DailyTests
+{
+    [Fact]
+    public void TheDailyMenuShowsTheActivityPointsAndAsksForTheDailyCounts()
+    {
+        Client.EnterWorld();
+        int sent = Jobs.Sent("CMSG_GET_DAILY_MAX_NUM");
+        Client.Click("MainView/m_menu/OnClickDaily");
+        Client.Wait("DailyActiveQuestView");
+        Assert.Equal(sent + 1, Jobs.Sent("CMSG_GET_DAILY_MAX_NUM"));
+        Assert.Contains("DailyActiveQuestView/m_lbl_vibranay: 0", Client.Screen());
+        NetPacket counts = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_DAILY_MAX_NUM);
+        counts.Write((uint)1);
+        foreach (uint v in new uint[] { 4, 1, 3 })
+        {
+            counts.Write(v);
+        }
+        Client.Receive(counts);
+        Assert.Equal(3u, Hero.MyHero.m_gg_dataCount[0].maxTimes);
+        Client.Click("DailyActiveQuestView/OnClickClose");
+        Assert.False(Client.IsOpen("DailyActiveQuestView"));
+    }
+}

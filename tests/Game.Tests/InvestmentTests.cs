@@ -1,0 +1,170 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+using ZalleVik;
+
+// Helpers of the tests of jobs 49-58.
+static class Jobs
+{
+    // What the screen shows, with the hint bubble's text (HintUILayer.PopMsgBox), which is then cleared.
+    public static string Shown()
+    {
+        string text = Client.Screen();
+        foreach (BubblingBoxOnlyOne tip in HintUILayer.Instance.GetComponentsInChildren<BubblingBoxOnlyOne>(true))
+        {
+            text += "tip: " + tip.tipsLabel.text + "\n";
+            tip.tipsLabel.text = string.Empty;
+        }
+        return text;
+    }
+
+    // How many times the client sent that packet, with a body that starts with these values.
+    public static int Sent(string name, params uint[] body)
+    {
+        string hex = string.Empty;
+        foreach (uint v in body)
+        {
+            hex += BitConverter.ToString(BitConverter.GetBytes(v)).Replace("-", "").ToLowerInvariant();
+        }
+        return Regex.Matches(Client.ServerLog, Regex.Escape(name) + @"\(\d+\) seq=\d+ not handled, \d+ bytes: " + hex).Count;
+    }
+
+    // The activity list as the server sends it, one activity of this show type running from a minute ago for
+    // a day; then the main menu's activity button.
+    public static void OpenActivity(ACTIVITY_TYPE type)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP);
+        p.Write((uint)1);
+        foreach (uint v in new uint[] { 7, 0, (uint)type, 0 })
+        {
+            p.Write(v);
+        }
+        foreach (string s in new[] { type.ToString(), "", "", "" })
+        {
+            p.Write(s);
+        }
+        p.Write((uint)0);
+        p.Write((uint)0);
+        ulong now = Hero.MyHero.GameServerTime;
+        p.Write(now - 60);
+        p.Write(now + 86400);
+        p.Write(now + 86400);
+        p.Write((uint)0);
+        p.Write((uint)0);
+        p.Write(false);
+        p.Write((uint)0);
+        Client.Receive(p);
+        Client.Click("MainView/m_menu/OnClickActivity");
+        Client.Frames(3);
+    }
+
+    public static void CloseAll()
+    {
+        if (Client.IsOpen("MessageBox"))
+        {
+            Client.Click("MessageBox/ButtonPanel/btn_cancel");
+        }
+        while (MainUILayer.Instance.StackComLayer.Peek().GetFormType() != FormType.FORM_TYPE_MAINVIEW)
+        {
+            MainUILayer.Instance.PopForm();
+        }
+        Client.Frames(1);
+    }
+}
+
+// Job 49: the investment fund tab of the activity form, its plans and their paybacks.
+public class InvestmentTests
+{
+    // No own investments; plan 3 (deposit, vip limit, start offset); paybacks 31 (day 1) and 32 (day 3).
+    static void Config(uint deposit, uint vip, int start, params uint[] own)
+    {
+        uint now = Hero.MyHero.GameServerTime;
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_INVEST_CONFIG_RESP);
+        p.Write(own.Length > 0 ? 1 : 0);
+        if (own.Length > 0)
+        {
+            p.Write((uint)3);
+            p.Write(now - own[0] * 86400);
+            p.Write((uint)(own.Length - 1));
+            for (int i = 1; i < own.Length; i++)
+            {
+                p.Write(own[i]);
+            }
+        }
+        p.Write((uint)1);
+        foreach (uint v in new uint[] { 3, (uint)(now + start), now + 86400, 0, vip, 3, deposit, 800, 0 })
+        {
+            p.Write(v);
+        }
+        p.Write((uint)2);
+        foreach (uint v in new uint[] { 31, 3, 1, 3, 50, 32, 3, 3, 3, 60 })
+        {
+            p.Write(v);
+        }
+        Client.Receive(p);
+    }
+
+    static void OpenPlan(uint deposit, uint vip = 0, int start = -60, params uint[] own)
+    {
+        Client.EnterWorld();
+        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
+        Client.Click("NewActivityForm/OnClickInvestBack");
+        Client.Wait("NewInvestBackView");
+        Assert.True(Jobs.Sent("CMSG_PLAYER_GET_INVEST_CONFIG") > 0);
+        Config(deposit, vip, start, own);
+        Client.Click("NewActivityForm/NewInvestBackView/investBackGrid/0");
+        Client.Wait("NewBackDetailForm");
+    }
+
+    [Fact]
+    public void APlayerBuysAPlanAfterConfirming()
+    {
+        OpenPlan(0);
+        Assert.Contains("Day 3", Client.Screen());
+        int sent = Jobs.Sent("CMSG_PLAYER_INVEST", 3);
+        Client.Click("NewBackDetailForm/OnClickInvest");
+        Client.Wait("MessageBox");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        Assert.Equal(sent + 1, Jobs.Sent("CMSG_PLAYER_INVEST", 3));
+        NetPacket ok = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_INVEST_RESP);
+        ok.Write((uint)TradingDef.RESULT_SUCCESS);
+        Client.Receive(ok);
+        Assert.Contains("Investment made.", Jobs.Shown());
+        Jobs.CloseAll();
+    }
+
+    [Theory]
+    [InlineData(100u, 0u, -60, "Not enough diamonds.")]
+    [InlineData(0u, 5u, -60, "Needs VIP 5.")]
+    [InlineData(0u, 0u, 600, "Not started yet.")]
+    public void APlanThatCannotBeBoughtSaysWhyAndSendsNothing(uint deposit, uint vip, int start, string why)
+    {
+        OpenPlan(deposit, vip, start);
+        int sent = Jobs.Sent("CMSG_PLAYER_INVEST");
+        Client.Click("NewBackDetailForm/OnClickInvest");
+        Assert.Contains(why, Jobs.Shown());
+        Assert.Equal(sent, Jobs.Sent("CMSG_PLAYER_INVEST"));
+        Jobs.CloseAll();
+    }
+
+    [Fact]
+    public void PaybacksAreClaimableFromTheirDayAndOnlyOnce()
+    {
+        // Invested a day ago (so day 2), payback 31 already taken.
+        OpenPlan(0, 0, -60, 1, 31);
+        Assert.False(Hero.MyHero.GameServerSession.m_InvestmentHandler.isRed);
+        int sent = Jobs.Sent("CMSG_PLAYER_GET_INVEST_BACK");
+        string screen = Client.Screen();
+        Assert.Contains("Claimed", screen);
+        Assert.Contains("1 more days", screen);
+        Client.Click("NewBackDetailForm/backDetailGrid/1");
+        Assert.Equal(sent, Jobs.Sent("CMSG_PLAYER_GET_INVEST_BACK"));
+        Jobs.CloseAll();
+        // Three days on, payback 32 is due: the fund gets its red dot and the claim goes out.
+        OpenPlan(0, 0, -60, 3, 31);
+        Assert.True(Hero.MyHero.GameServerSession.m_InvestmentHandler.isRed);
+        Client.Click("NewBackDetailForm/backDetailGrid/1");
+        Assert.Equal(1, Jobs.Sent("CMSG_PLAYER_GET_INVEST_BACK", 32));
+        Jobs.CloseAll();
+    }
+}

@@ -1,0 +1,67 @@
+using Xunit;
+using ZalleVik;
+
+// Job 54: the ranking view, opened from the main menu, filled from the rank-list packet.
+public class RankingTests
+{
+    static NetPacket RankList(int type, params object[] rows)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
+        p.Write(type);
+        p.Write((uint)0);
+        p.Write(0);
+        p.Write(rows.Length / 2);
+        for (int i = 0; i < rows.Length; i += 2)
+        {
+            // rank, guid, class, level, power, 0, 0; name, gang
+            foreach (uint v in new uint[] { (uint)(i / 2 + 1), 100u + (uint)i, 1, 30, (uint)rows[i + 1], 0, 0 })
+            {
+                p.Write(v);
+            }
+            p.Write((string)rows[i]);
+            p.Write("Gang");
+        }
+        return p;
+    }
+
+    static void Close()
+    {
+        if (Client.IsOpen("RankingView"))
+        {
+            Client.Click("RankingView/OnClickClose");
+        }
+    }
+
+    [Fact]
+    public void TheRankingMenuShowsThePowerListWithThePlayersOwnRank()
+    {
+        string me = Client.EnterWorld();
+        int sent = Jobs.Sent("CMSG_GET_RANKINGLIST", 1);
+        Client.Click("MainView/m_menu/OnClickRanking");
+        Client.Frames(3);
+        Assert.Equal(sent + 1, Jobs.Sent("CMSG_GET_RANKINGLIST", 1));
+        Client.Receive(RankList(1, "Alice", 5000u, "Bob", 4900u, "Carol", 4800u, me, 4200u));
+        string screen = Client.Screen();
+        Assert.Contains("Alice", screen);
+        Assert.Contains("4200", screen);
+        Assert.Contains("My rank: 4", screen);
+        Close();
+    }
+
+    [Fact]
+    public void RankingIsLockedBelowTheModuleLevel()
+    {
+        Client.EnterWorld();
+        Struct_ModuleConfig.mTemplateList[114].minLv = 99;
+        try
+        {
+            Client.Click("MainView/m_menu/OnClickRanking");
+            Assert.False(Client.IsOpen("RankingView"));
+            Assert.Contains("Opens at level 99", Jobs.Shown());
+        }
+        finally
+        {
+            Struct_ModuleConfig.mTemplateList[114].minLv = 1;
+        }
+    }
+}

@@ -1,0 +1,71 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using Xunit;
+
+// N6: the resource check and download that the start runs before the login panel, against the
+// folder the server stand-in names (stubs/GameServer/res/).
+public class ResourceDownloadTests
+{
+    static string Md5(byte[] data)
+    {
+        return BitConverter.ToString(MD5.Create().ComputeHash(data)).Replace("-", "").ToLowerInvariant();
+    }
+
+    [Fact]
+    public void TheStartDownloadsTheServersNewerFilesAndRecordsThemLocally()
+    {
+        Client.Boot();
+        string local = DownLoadManager.LOCAL_RES_PATH;
+        Assert.Equal("16cdfc8dbc175c2aa293e19f8cf8d7f9", Md5(File.ReadAllBytes(Path.Combine(local, "readme.txt"))));
+        Assert.Contains("readme.txt,16cdfc8dbc175c2aa293e19f8cf8d7f9,63,", File.ReadAllText(Path.Combine(local, "version.txt")));
+    }
+
+    // CompareVersion: a file whose md5 matches the local list stays, a changed one of the entry
+    // step is downloaded at once, one of the silent step waits for the background download.
+    [Fact]
+    public void ChangedFilesAreSplitIntoTheEntryAndTheSilentDownload()
+    {
+        Client.Boot();
+        DownLoadManager down = DownLoadManager.Instance;
+        string server = Path.Combine(Path.GetTempPath(), "res-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(server);
+        byte[] news = Encoding.ASCII.GetBytes("today's news");
+        File.WriteAllBytes(Path.Combine(server, "news.txt"), news);
+        File.WriteAllText(Path.Combine(server, "version.txt"),
+            "readme.txt,16cdfc8dbc175c2aa293e19f8cf8d7f9,63\n" +
+            "news.txt," + Md5(news) + "," + news.Length + ",3,1\n" +
+            "later.txt,00000000000000000000000000000000,5,4,1\n" +
+            "not a file line\n");
+        string url = DownLoadManager.SERVER_RES_URL;
+        int client = down.GetClientVersion(DownLoadStep.DLS_EnterDown);
+        int serverVersion = down.GetServerVersion(DownLoadStep.DLS_EnterDown);
+        try
+        {
+            DownLoadManager.SERVER_RES_URL = new Uri(server).AbsoluteUri + "/";
+            down.SetClientVersion(DownLoadStep.DLS_EnterDown, 1);
+            down.SetServerVersion(DownLoadStep.DLS_EnterDown, 2);
+            down.DoStep(DownLoadStep.DLS_EnterDown);
+            Assert.True(Client.RunUntil(() => down.IsState(DownLoadState.DLS_S_Pop), 10), "no download was offered");
+            Assert.Equal((float)news.Length, down.m_fTotalSizeCount);
+            Assert.True(down.HasNeedDownLoadFile(DownLoadStep.DLS_Silence));
+            down.DoStepBeginFinished();
+            Assert.True(Client.RunUntil(() => down.IsState(DownLoadState.DLS_S_Finished), 10), "the download did not finish");
+            Assert.Equal(news, File.ReadAllBytes(Path.Combine(DownLoadManager.LOCAL_RES_PATH, "news.txt")));
+            Assert.Contains("news.txt," + Md5(news), File.ReadAllText(Path.Combine(DownLoadManager.LOCAL_RES_PATH, "version.txt")));
+            Assert.False(File.Exists(Path.Combine(DownLoadManager.LOCAL_RES_PATH, "later.txt")));
+        }
+        finally
+        {
+            // The same list as the local one: nothing is left to download.
+            File.WriteAllText(Path.Combine(server, "version.txt"), "readme.txt,16cdfc8dbc175c2aa293e19f8cf8d7f9,63\n");
+            down.DoStep(DownLoadStep.DLS_EnterDown);
+            Client.RunUntil(() => down.IsState(DownLoadState.DLS_S_Finished), 10);
+            DownLoadManager.SERVER_RES_URL = url;
+            down.SetClientVersion(DownLoadStep.DLS_EnterDown, client);
+            down.SetServerVersion(DownLoadStep.DLS_EnterDown, serverVersion);
+        }
+        Assert.False(down.HasNeedDownLoadFile(DownLoadStep.DLS_Silence));
+    }
+}

@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using Xunit;
+using ZalleVik;
+
+// Job 58: loot news and the reward-box answers.
+public class RewardTests
+{
+    [Fact]
+    public void ALootNewsGoesToTheChatWithTheItemAndCount()
+    {
+        Client.EnterWorld();
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_LOOT_CLIENT_MSG);
+        p.Write((uint)0);
+        p.Write("Alice");
+        p.Write((ulong)77);
+        p.Write((uint)942001);
+        p.Write((uint)2);
+        p.Write((uint)5);
+        p.Write((uint)TYPEID.TYPEID_NPC);
+        p.Write((int)eChatType.ChatType_Server);
+        Client.Receive(p);
+        List<UIItemData> chat = ServerDataCache.Instance._chatCache.GetCacheItemList((int)eChatType.ChatType_Server);
+        string said = ((ChatMsgItem)chat[chat.Count - 1]).strMessage;
+        Assert.StartsWith("Alice took 2 x ", said);
+        Assert.Contains("Healing Draught", said);
+    }
+
+    [Theory]
+    [InlineData(518u, "The box was already opened.")]
+    [InlineData(502u, "No more boxes to open.")]
+    [InlineData(1u, "The box could not be opened.")]
+    public void AFailedBoxPickSaysWhy(uint ret, string why)
+    {
+        Client.EnterWorld();
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_INSTANCE_REWARD_SELECT_BOX_RESP);
+        p.Write(ret);
+        p.Write((uint)0);
+        p.Write((uint)3);
+        Client.Receive(p);
+        Assert.Contains(why, Jobs.Shown());
+    }
+}
