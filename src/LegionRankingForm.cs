@@ -72,7 +72,7 @@ public class LegionRankingForm : TableForm
         }
 
         // A missing or empty tier clears the grid rather than leaving the previous tier's list.
-        if (Hero.MyHero.GameServerSession.m_leagueHandler.rankList[(uint)groupLevel] == null 
+        if (!Hero.MyHero.GameServerSession.m_leagueHandler.rankList.ContainsKey((uint)groupLevel) 
             || Hero.MyHero.GameServerSession.m_leagueHandler.rankList[(uint)groupLevel].Count == 0)
         {
             groupRankingGrid.DataProvider = null;

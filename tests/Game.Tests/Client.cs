@@ -19,7 +19,7 @@ public static class Client
     static int s_Accounts;
     static Process s_Server;
 
-    public static string ServerLog { get { return s_ServerLog.ToString(); } }
+    public static string ServerLog { get { lock (s_ServerLog) return s_ServerLog.ToString(); } }
     static readonly System.Text.StringBuilder s_ServerLog = new System.Text.StringBuilder();
 
     // Up to the login panel, once.

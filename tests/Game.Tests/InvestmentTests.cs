@@ -21,6 +21,10 @@ static class Jobs
     // How many times the client sent that packet, with a body that starts with these values.
     public static int Sent(string name, params uint[] body)
     {
+        // The stand-in logs packets in order: once a ping sent now is logged, so is all before it.
+        int pings = Regex.Matches(Client.ServerLog, @"CMSG_PING\(").Count;
+        Hero.MyHero.GameServerSession.SendPing();
+        Assert.True(Client.RunUntil(() => Regex.Matches(Client.ServerLog, @"CMSG_PING\(").Count > pings, 10));
         string hex = string.Empty;
         foreach (uint v in body)
         {

@@ -1,0 +1,283 @@
+using Xunit;
+using ZalleVik;
+
+// What the item jobs share: the hero's items as the server sends them, and closing what a test opened.
+static class Items
+{
+    public const uint Sword = 9610001, Potion = 9620001, Elixir = 9620002;
+
+    // SMSG_ITEM_ARRANGE: the bag and bank sizes, then each item (ItemStorage.LoadItems); equipment
+    // carries its block with the strengthen level (Item.LoadItemPacket).
+    public static void Bag(params uint[] guidIdSlotCount)
+    {
+        BagOf(40, guidIdSlotCount);
+    }
+
+    public static void BagOf(uint capacity, params uint[] guidIdSlotCount)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEMS_ARRANGE);
+        p.Write(capacity);
+        p.Write(0u);
+        p.Write(guidIdSlotCount.Length / 4);
+        for (int i = 0; i < guidIdSlotCount.Length; i += 4)
+        {
+            Write(p, guidIdSlotCount[i], guidIdSlotCount[i + 1], guidIdSlotCount[i + 2], guidIdSlotCount[i + 3], 0);
+        }
+        Client.Receive(p);
+        Client.Frames(2);
+    }
+
+    public static void Write(NetPacket p, ulong guid, uint id, uint slot, uint count, uint strengthen)
+    {
+        p.Write(guid);
+        p.Write(id);
+        p.Write(slot);
+        p.Write(count);
+        p.Write(0u);
+        p.Write(0u);
+        p.Write(0u);
+        p.Write(ItemPrototype.GetEntry(id).quality);
+        p.Write(0u);
+        p.Write(0u);
+        if (ItemPrototype.GetEntry(id).type != 11)
+        {
+            return;
+        }
+        p.Write(2u);
+        p.Write(0u);
+        p.Write(strengthen);
+        p.Write(0u);
+        p.Write(0u);
+        p.Write(0u);
+        p.Write((byte)0);
+        for (int i = 0; i < 12; i++)
+        {
+            p.Write(0u);
+        }
+        p.Write((byte)0);
+        p.Write((byte)0);
+        p.Write(0u);
+        p.Write((byte)0);
+        if (strengthen != 0)
+        {
+            p.Write(0u);
+            p.Write(0u);
+        }
+    }
+
+    // In the world, with the map loaded (the loading form closes after the main view opens).
+    public static void World()
+    {
+        Client.EnterWorld();
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 20), Client.Screen());
+    }
+
+    // One of the hero's currencies (CurrencyType), as SMSG_SELF_VALUE_UPDATE sets the field that holds it:
+    // the field count, a bit mask with that field's bit, then its value.
+    public static void Money(uint type, uint value)
+    {
+        uint field = Hero.GetMoneyField(type);
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
+        p.Write((ushort)(field + 1));
+        for (uint i = 0; i <= field / 8; i++)
+        {
+            p.Write((byte)(i == field / 8 ? 1 << (int)(field % 8) : 0));
+        }
+        p.Write(value);
+        Client.Receive(p);
+    }
+
+    public static void Silver(uint silver)
+    {
+        Money(1, silver);
+    }
+
+    public static void CloseAll()
+    {
+        while (MainUILayer.Instance.TopForm() != null && MainUILayer.Instance.TopForm().GetFormType() != FormType.FORM_TYPE_MAINVIEW)
+        {
+            MainUILayer.Instance.PopForm();
+        }
+        Client.Frames(1);
+    }
+
+    // The last packet of that opcode the server stand-in got (its log line comes asynchronously).
+    public static string Sent(string opcode)
+    {
+        Client.RunUntil(() => Log().Contains("<- game " + opcode), 3);
+        string log = Log();
+        int at = log.LastIndexOf("<- game " + opcode);
+        return at < 0 ? string.Empty : log.Substring(at, log.IndexOf('\n', at) - at);
+    }
+
+    // How many packets of that opcode the server stand-in has got, once what was sent has arrived.
+    public static int Count(string opcode)
+    {
+        Client.RunUntil(() => false, 0.3f);
+        return Log().Split("<- game " + opcode + "(").Length - 1;
+    }
+
+    // Client.ServerLog reads the log while the server's output thread may be appending to it.
+    static string Log()
+    {
+        while (true)
+        {
+            try
+            {
+                return Client.ServerLog;
+            }
+            catch (System.ArgumentOutOfRangeException)
+            {
+            }
+        }
+    }
+}
+
+// Job 6: the bag, opened from the main view; its items arrive as item packets.
+public class BagTests
+{
+    const string Slots = "NewInventoryView/goBagView/m_bagSlotGrid/";
+
+    static void OpenBag()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickBagView");
+        Items.Bag(901, Items.Sword, 20, 1, 902, Items.Potion, 21, 5, 903, Items.Elixir, 22, 1);
+    }
+
+    [Fact]
+    public void TheBagShowsTheServersItemsAndAsksToSortThem()
+    {
+        OpenBag();
+        string screen = Client.Screen();
+        Assert.Contains("NewInventoryView/lbl_bag_capacity: Bag 3/40", screen);
+        Assert.Contains(Slots + "0/m_lblName: Iron Sword", screen);
+        Assert.Contains(Slots + "1/m_lblName: Red Potion", screen);
+        Assert.Contains(Slots + "1/m_lblNumber: 5", screen);
+        Client.Click("NewInventoryView/OnClickArrange");
+        Client.Frames(2);
+        Assert.Contains("CMSG_ITEM_ARRANGE", Items.Sent("CMSG_ITEM_ARRANGE"));
+        Items.CloseAll();
+    }
+
+    [Fact]
+    public void UsingAnItemEquipsUsesOrRefusesByItsKind()
+    {
+        OpenBag();
+        try
+        {
+            // Gear goes to the slot of its part: the weapon part is slot 2.
+            Client.Click(Slots + "0");
+            Client.Click("GameTips/OnClickUse");
+            Client.Frames(2);
+            Assert.Contains("14000000" + "8503000000000000" + "01" + "02000000", Items.Sent("CMSG_ITEM_EQUIP"));
+            NetPacket swap = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_SWAP_ITEM_SLOT);
+            swap.Write(901UL);
+            swap.Write(20u);
+            swap.Write(0UL);
+            swap.Write(2u);
+            Client.Receive(swap);
+            Client.Frames(2);
+            Assert.Contains("NewInventoryView/m_equipSlotGrid/2/m_lblName: Iron Sword", Client.Screen());
+            Assert.Contains("Bag 2/40", Client.Screen());
+
+            // An item above the hero's level is refused with a message.
+            Client.Click(Slots + "1");
+            Assert.Contains("GameTips/lvlItemName: Elixir of Might", Client.Screen());
+            Client.Click("GameTips/OnClickUse");
+            Assert.Contains("Your level is too low to use this.", Client.Screen());
+            Assert.Equal(0, Items.Count("CMSG_ITEM_USE"));
+            Client.Click("GameTips/OnClickClose");
+
+            // A stack is used in a count the player picks, kept within the stack.
+            Client.Click(Slots + "0");
+            Client.Click("GameTips/OnClickUse");
+            Client.Type("BatchUseForm/input", "9");
+            Client.Click("BatchUseForm/InputNumChange");
+            Assert.Contains("input BatchUseForm/input: \"5\"", Client.Screen());
+            Client.Click("BatchUseForm/OnClickReduceNum");
+            Client.Click("BatchUseForm/OnClickConfirm");
+            Assert.Contains("1500000086030000000000000400000000", Items.Sent("CMSG_ITEM_USE").Replace(" ", ""));
+            Assert.False(Client.IsOpen("GameTips"));
+        }
+        finally
+        {
+            Items.CloseAll();
+        }
+    }
+
+    [Fact]
+    public void SellingPartOfAStackSendsThatCountAndKeepsTheRest()
+    {
+        OpenBag();
+        try
+        {
+            Client.Click("NewInventoryView/OnClickEnterSellView");
+            Client.Click("NewInventoryView/goSellView/sell_rightGrid/1/OnClickAddSell");
+            Client.Type("SplitNumForm/input", "3");
+            Client.Click("SplitNumForm/InputNumChange");
+            Client.Click("SplitNumForm/OnClickConfirm");
+            string screen = Client.Screen();
+            Assert.Contains("goSellView/sell_centerGrid/0/m_lblNumber: 3", screen);
+            Assert.Contains("goSellView/sell_rightGrid/1/m_lblName: Red Potion", screen);
+            Assert.Contains("goSellView/sell_rightGrid/1/m_lblNumber: 2", screen);
+            Client.Click("NewInventoryView/OnClickConfirmSell");
+            Assert.EndsWith("01" + "15000000" + "03000000", Items.Sent("CMSG_SELL_MUL_ITEM"));
+        }
+        finally
+        {
+            Client.Click("NewInventoryView/OnClickCloseSellView");
+            Items.CloseAll();
+        }
+    }
+
+    [Fact]
+    public void AFullBagOrAnItemErrorIsToldToThePlayer()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickBagView");
+        Items.BagOf(2, 902, Items.Potion, 20, 1, 903, Items.Elixir, 21, 1);
+        try
+        {
+            int sent = Items.Count("CMSG_ITEM_USE");
+            Client.Click(Slots + "0");
+            Client.Click("GameTips/OnClickUse");
+            Assert.Contains("The bag is full.", Client.Screen());
+            Assert.Equal(sent, Items.Count("CMSG_ITEM_USE"));
+
+            NetPacket error = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_RESP);
+            error.Write(521u);
+            error.Write(Items.Potion);
+            error.Write(0u);
+            Client.Receive(error);
+            Assert.Contains("The item cannot be used here.", Client.Screen());
+        }
+        finally
+        {
+            Items.CloseAll();
+        }
+    }
+
+    [Fact]
+    public void AMoveFromASlotTheItemHasLeftIsIgnored()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickBagView");
+        Items.Bag(902, Items.Potion, 21, 5);
+        ItemStorage bag = Hero.MyHero.GetItemStorage();
+        NetPacket stale = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_CHANGE_SLOT);
+        stale.Write(902UL);
+        stale.Write(20u);
+        stale.Write(25u);
+        Client.Receive(stale);
+        Assert.Equal(902UL, bag.GetItem(21).GetGuid());
+        NetPacket move = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_CHANGE_SLOT);
+        move.Write(902UL);
+        move.Write(21u);
+        move.Write(25u);
+        Client.Receive(move);
+        Assert.Null(bag.GetItem(21));
+        Assert.Equal(25u, bag.GetItem(25).GetSlot());
+        Items.CloseAll();
+    }
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+using Xunit;
+using ZalleVik;
+
+// Job 7: the character panel, opened from the hero's head on the main view.
+public class CharacterPanelTests
+{
+    [Fact]
+    public void ThePanelShowsTheHeroAndFollowsItsExperienceAndLevel()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickHead");
+        try
+        {
+            string screen = Client.Screen();
+            Assert.Contains("CharacterForm/lbl_character_name: " + Hero.MyHero.Name, screen);
+            Assert.Contains("CharacterForm/lbl_hp: 100 / 100", screen);
+
+            // SMSG_SELF_VALUE_UPDATE: 16 fields, the mask bits of 14 and 15, then their values.
+            NetPacket values = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
+            values.Write((ushort)16);
+            values.Write((byte)0);
+            values.Write((byte)0xC0);
+            values.Write(30u);
+            values.Write(100u);
+            Client.Receive(values);
+            Client.Frames(1);
+            Assert.Contains("CharacterForm/lbl_exp: 30 / 100", Client.Screen());
+
+            // SMSG_PLAYER_GET_EXP: a gain that reaches the next level pops the level-up box.
+            NetPacket exp = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_EXP);
+            exp.Write(Hero.MyHero.Guid);
+            exp.Write(80);
+            exp.Write(0);
+            exp.Write(true);
+            exp.Write(2u);
+            Client.Receive(exp);
+            Client.Frames(1);
+            screen = Client.Screen();
+            Assert.Contains("LevelUpForm/num: 2", screen);
+            Assert.Contains("LevelUpForm/labelname: " + Hero.MyHero.Name, screen);
+            Assert.Equal(2, Hero.MyHero.Level);
+        }
+        finally
+        {
+            Hero.MyHero.SetI32Value(UNIT_FIELDS.UNIT_FIELD_LEVEL, 1);
+            Items.CloseAll();
+        }
+    }
+
+    [Fact]
+    public void APkModeIsSentOnceAndShownOnTheMainView()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickHead");
+        Client.Click("CharacterBagForm/OnClickPKMode");
+        GameObject pk = Client.Form<Form>("CharacterPKForm").gameObject;
+        try
+        {
+            int sent = Items.Count("CMSG_CHANGE_PKMODE");
+            pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle4"), SendMessageOptions.RequireReceiver);
+            pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle4"), SendMessageOptions.RequireReceiver);
+            Assert.Equal(sent + 1, Items.Count("CMSG_CHANGE_PKMODE"));
+            Assert.EndsWith("01000000", Items.Sent("CMSG_CHANGE_PKMODE"));
+            Assert.Contains("MainView/lblGameMode: Justice", Client.Screen());
+        }
+        finally
+        {
+            pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle0"), SendMessageOptions.RequireReceiver);
+            Items.CloseAll();
+        }
+    }
+}

@@ -1,0 +1,94 @@
+using Xunit;
+using ZalleVik;
+
+// Job 11: wings (from the main view) and the class change of the bloodline tab in the character panel.
+public class ClassChangeTests
+{
+    [Fact]
+    public void TheWingFormShowsTheServersWingAndAsksToUpgradeIt()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickWing");
+        try
+        {
+            Assert.Contains("CMSG_WING_QUERY", Items.Sent("CMSG_WING_QUERY"));
+            NetPacket wing = NetPacket.CreateNetPacket((ushort)Command.SC_PLAYER_WING_QUERY_ID);
+            wing.Write(Hero.MyHero.Guid);
+            wing.Write(3u);
+            wing.Write(1u);
+            wing.Write(100u);
+            wing.Write(40u);
+            for (int i = 0; i < 7; i++)
+            {
+                wing.Write(0u);
+            }
+            Client.Receive(wing);
+            Client.Frames(1);
+            Assert.Contains("WingForm/lblWingLevel: 3", Client.Screen());
+            Assert.Contains("WingForm/lblShield: 40/100", Client.Screen());
+
+            Client.Click("WingForm/OnClickUpdate");
+            Assert.Contains("CMSG_WING_UPGRADE", Items.Sent("CMSG_WING_UPGRADE"));
+            NetPacket refused = NetPacket.CreateNetPacket((ushort)Command.SC_PLAYER_WING_UPDATE_ID);
+            refused.Write(4);
+            Client.Receive(refused);
+            Assert.Contains("Not enough feathers.", Client.Screen());
+        }
+        finally
+        {
+            Hero.MyHero.WingId = 0;
+            Items.CloseAll();
+        }
+    }
+
+    static void Level(uint level)
+    {
+        NetPacket exp = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_EXP);
+        exp.Write(Hero.MyHero.Guid);
+        exp.Write(0);
+        exp.Write(0);
+        exp.Write(false);
+        exp.Write(level);
+        Client.Receive(exp);
+    }
+
+    [Fact]
+    public void AClassChangeWaitsForLevelThirtyThenSendsThePickedClass()
+    {
+        Items.World();
+        // The class quest (condition 30) in the hero's first quest slot.
+        NetPacket quest = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_ACCEPT_RESPONSE);
+        quest.Write(9801u);
+        quest.Write(0u);
+        quest.Write(0u);
+        quest.Write((byte)0);
+        quest.Write(0u);
+        quest.Write(0u);
+        Client.Receive(quest);
+        Client.Click("MainView/OnClickHead");
+        Client.Click("CharacterBagForm/OnClickBelieve");
+        try
+        {
+            Client.Click("ChangeClassForm/classGrid/1");
+            Assert.Contains("ChangeClassForm/calssName: Guardian", Client.Screen());
+            int sent = Items.Count("CMSG_CHANGE_CLASS");
+            Client.Click("ChangeClassForm/OnClickOk");
+            Assert.Contains("Reach level 30 and take the class quest first.", Client.Screen());
+            Assert.Equal(sent, Items.Count("CMSG_CHANGE_CLASS"));
+
+            Level(30);
+            Client.Click("ChangeClassForm/OnClickOk");
+            Assert.EndsWith("20000000", Items.Sent("CMSG_CHANGE_CLASS"));
+            NetPacket changed = NetPacket.CreateNetPacket((ushort)Command.SC_CHARACTER_CAHNGE_CLASS_RESP_ID);
+            changed.Write(true);
+            Client.Receive(changed);
+            Assert.Contains("Your class has changed.", Client.Screen());
+        }
+        finally
+        {
+            Level(1);
+            Hero.MyHero.RemoveQuestLog(0, false);
+            Items.CloseAll();
+        }
+    }
+}

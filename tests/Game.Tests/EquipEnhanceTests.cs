@@ -1,0 +1,60 @@
+using Xunit;
+using ZalleVik;
+
+// Job 8: strengthening worn gear, from the main view's equipment button.
+public class EquipEnhanceTests
+{
+    const uint Stone = 9630001;
+
+    [Fact]
+    public void StrengtheningCostsWhatTheTableSaysAndShowsTheNewLevel()
+    {
+        Items.World();
+        Items.Silver(0);
+        Items.Bag(901, Items.Sword, 2, 1, 904, Stone, 20, 2);
+        Client.Click("MainView/OnClickEquip");
+        try
+        {
+            string screen = Client.Screen();
+            Assert.Contains("EquipStrengthForm/lblEquipName: Iron Sword", screen);
+            Assert.Contains("EquipStrengthForm/lblStrenthLv: +0", screen);
+            Assert.Contains("EquipStrengthForm/needItemGrid/0/m_lblNumber: 2/2", screen);
+            Assert.Contains("EquipStrengthForm/needItemGrid/1/m_lblNumber: 0/500", screen);
+
+            // Short of silver: the exchange for the shortfall opens and nothing is sent.
+            Client.Click("EquipStrengthForm/OnClickStrength");
+            Assert.Contains("input BuyWnd/BuyNUM: \"1\"", Client.Screen());
+            Assert.Equal(0, Items.Count("CMSG_ITEM_STRENGHEN_EQUIP"));
+            MainUILayer.Instance.PopForm();
+
+            Items.Silver(1000);
+            Client.Click("EquipStrengthForm/OnClickStrength");
+            Assert.EndsWith("02000000" + "00000000", Items.Sent("CMSG_ITEM_STRENGHEN_EQUIP"));
+
+            NetPacket done = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_EQUIP_STRENGTHEN);
+            done.Write(500u);
+            done.Write((byte)1);
+            done.Write((byte)0);
+            Client.Receive(done);
+            NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
+            item.Write(2u);
+            Items.Write(item, 901, Items.Sword, 2, 1, 1);
+            Client.Receive(item);
+            Client.Frames(2);
+            screen = Client.Screen();
+            Assert.Contains("Strengthened to +1.", screen);
+            Assert.Contains("EquipStrengthForm/lblStrenthLv: +1", screen);
+            Assert.Contains("EquipStrengthForm/needItemGrid/0/m_lblNumber: 2/3", screen);
+            Assert.Contains("EquipStrengthForm/needItemGrid/1/m_lblNumber: 1000/800", screen);
+
+            NetPacket refused = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_EQUIP_STRENGTHEN);
+            refused.Write(503u);
+            Client.Receive(refused);
+            Assert.Contains("The gear cannot be strengthened further.", Client.Screen());
+        }
+        finally
+        {
+            Items.CloseAll();
+        }
+    }
+}
