@@ -10,5 +10,6 @@ public class AdventureCapterData : UIItemData
     public uint boxId;
     public string descStr;
     public bool isQuestRewardNotGet;
-    public int m_CamputeState;
+    // 0 not claimable yet, 1 claimable, 2 claimed.
+    public int m_CamputeState = 1;
 }

@@ -29,18 +29,16 @@ public class AdventureCapterSlot : UIItemSlot
         RefreshState();
     }
 
-    // State 2 is a claimed chapter; chapters past the reached one stay locked.
+    // Chapters past the reached one stay locked; only a claimable one (state 1) can be claimed.
     void RefreshState()
     {
-        bool locked = m_data.capterNum > m_data.currCapter;
-        bool got = m_data.m_CamputeState == 2;
-        gbLock.SetActive(locked);
-        gbRewardGot.SetActive(got);
+        gbLock.SetActive(m_data.capterNum > m_data.currCapter);
+        gbRewardGot.SetActive(m_data.m_CamputeState == 2);
         if (gbRedPoint != null)
         {
             gbRedPoint.SetActive(m_data.isQuestRewardNotGet);
         }
-        UnityHelper.SetBtn(btnGetReward, !locked && !got, string.Empty);
+        UnityHelper.SetBtn(btnGetReward, m_data.m_CamputeState == 1, string.Empty);
     }
 
     // With toggle the slot flips its own state; otherwise it is set to open.

@@ -1,8 +1,8 @@
 public enum FeatureID
 {
-    AdventureLog = 0,
-    Title = 1,
+    AdventureLog = 42,
+    Title = 145,
     PetMake = 2,
-    CharacterStar = 3,
+    CharacterStar = 117,
     QuestIndex = 4,
 }

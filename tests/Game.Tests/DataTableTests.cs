@@ -15,7 +15,7 @@ public class DataTableTests
         Assert.Same(MapInfo.mTemplateList[1], Hero.MyHero.mapInfo);
         Assert.Equal("Please enter an account name.", DataManager.GetStringLangById(40000013));
         Assert.Equal("Wolf", DataManager.GetCreatureName(UnitRuntimeTests.Wolf));
-        Assert.Equal(string.Empty, DataManager.GetStringLangById(1));
+        Assert.Equal(string.Empty, DataManager.GetStringLangById(999999999));
     }
 
     [Fact]

@@ -1,0 +1,104 @@
+using System;
+using Xunit;
+
+// Job 27: the async (ranked) arena, opened from the main menu.
+public class ArenaTests : IDisposable
+{
+    public ArenaTests()
+    {
+        Client.EnterWorld();
+        Client.Click("MainView/m_menu/OnClickAsyncArena");
+        Client.Wait("AsyncArenaForm");
+        PvpNet.Receive(GAME_OPCODE.SMSG_INSTANCE_ENTER_INFO, (ushort)1, 0u, 2u, 5u);
+        PvpNet.Receive(Protocol._MSG_KJ_GET_ASYNCARENAINFO_RESP, 120u, 1u, 5u, 2u, 3u, 0u, 0u, 0u, 0u, 0u, (byte)0);
+    }
+
+    public void Dispose() { PvpNet.Close(); }
+
+    // Cat (guid 501) not fought yet, Dog (guid 502) fought and beaten; the wins of the day follow.
+    static void Opponents(uint wins)
+    {
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_ASYNC_RAND_RESP, 500u, (byte)2, 4u, 501u, 1u, 20u, 0u, 800u, 0u, "Cat", "",
+            9u, 502u, 2u, 25u, 0u, 900u, 1u, "Dog", "", (byte)2, (byte)2, wins);
+    }
+
+    [Fact]
+    public void TheArenaListsRandomOpponentsAndChallengesOneNotFoughtYet()
+    {
+        Assert.Contains("CMSG_ASYNC_ARENA_RAND", Client.ServerLog);
+        Assert.Contains("CMSG_GET_ASYNC_INFO", Client.ServerLog);
+        Opponents(1);
+        string screen = Client.Screen();
+        Assert.Contains("AsyncArenaForm/score: 120", screen);
+        Assert.Contains("AsyncArenaForm/remainTimes: Attempts: 2/5", screen);
+        Assert.Contains("refreshFightList/0/lblName: Cat", screen);
+        Assert.Contains("refreshFightList/1/lblIsFight: Won", screen);
+        Assert.Contains("AsyncArenaForm/refreshTip: Wins today: 1/3", screen);
+
+        int sent = PvpNet.Count("CMSG_ASYNC_ARENA_CHALL");
+        Client.Click("AsyncArenaForm/refreshFightList/0/OnClickFight");
+        PvpNet.Sent("CMSG_ASYNC_ARENA_CHALL", sent);
+        Assert.EndsWith("f5010000", PvpNet.Last("CMSG_ASYNC_ARENA_CHALL"));
+    }
+
+    [Fact]
+    public void AFoughtOpponentOrAnEmptyAttemptCountStopsTheChallenge()
+    {
+        Opponents(1);
+        int sent = PvpNet.Count("CMSG_ASYNC_ARENA_CHALL");
+        Client.Click("AsyncArenaForm/refreshFightList/1/OnClickFight");
+        Assert.Contains("You have already fought this player.", Client.Screen());
+        PvpNet.Receive(GAME_OPCODE.SMSG_INSTANCE_ENTER_INFO, (ushort)1, 0u, 0u, 5u);
+        Client.Click("AsyncArenaForm/refreshFightList/0/OnClickFight");
+        Assert.Contains("No attempts left today.", Client.Screen());
+        Assert.Equal(sent, PvpNet.Count("CMSG_ASYNC_ARENA_CHALL"));
+    }
+
+    [Fact]
+    public void TheDailyRewardNeedsThreeWins()
+    {
+        Opponents(2);
+        int sent = PvpNet.Count("CMSG_ASYNC_ARENA_REWARD");
+        Client.Click("AsyncArenaForm/OnClickReward");
+        Assert.Contains("Win three fights to claim the reward.", Client.Screen());
+        Assert.Equal(sent, PvpNet.Count("CMSG_ASYNC_ARENA_REWARD"));
+        Opponents(3);
+        Client.Click("AsyncArenaForm/OnClickReward");
+        PvpNet.Sent("CMSG_ASYNC_ARENA_REWARD", sent);
+    }
+
+    [Fact]
+    public void APaidRefreshAsksFirstOnlyWhileAnOpponentIsLeft()
+    {
+        Opponents(1);
+        Client.Click("AsyncArenaForm/OnClickRefreshRankList");
+        Client.Wait("MessageBox");
+        Assert.Contains("Refresh the opponents for 10000 silver?", Client.Screen());
+        PvpNet.Close();
+        Client.Click("MainView/m_menu/OnClickAsyncArena");
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_ASYNC_RAND_RESP, 500u, (byte)1, 4u, 501u, 1u, 20u, 0u, 800u, 0u, "Cat", "", (byte)1, (byte)0, 1u);
+        int sent = PvpNet.Count("CMSG_ASYNC_ARENA_RAND");
+        Client.Click("AsyncArenaForm/OnClickRefreshRankList");
+        PvpNet.Sent("CMSG_ASYNC_ARENA_RAND", sent);
+        Assert.False(Client.IsOpen("MessageBox"));
+        Assert.EndsWith("01", PvpNet.Last("CMSG_ASYNC_ARENA_RAND"));
+    }
+
+    [Fact]
+    public void AChallengeResultMarksTheOpponentAndCountsTheScoreGainOrEndsTheStreak()
+    {
+        Opponents(1);
+        ArenaHandler arena = Hero.MyHero.GameServerSession.m_ArenaHandler;
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_ASYNC_RESULT_NTF, 0u, "Cat", 1u, 0u, 150u, 4u, (byte)0, 300u, 9u, 7u);
+        Assert.Equal(30u, arena.thisScore);
+        Assert.Equal(5u, Hero.MyHero.m_AsyncSmash.wincount);
+        Assert.Equal(3u, Hero.MyHero.m_AsyncSmash.contiwincount);
+        FightRandItem cat = (FightRandItem)Hero.MyHero._asyncRandListCache[0];
+        Assert.True(cat.isFight && cat.isWin);
+
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_ASYNC_RESULT_NTF, 1u, "Dog", 2u, 4u, 140u, 5u, 300u, 7u, 9u);
+        Assert.Equal(0u, Hero.MyHero.m_AsyncSmash.contiwincount);
+        Assert.Equal(140u, Hero.MyHero.m_AsyncSmash.asyncscore);
+        Assert.False(((FightRandItem)Hero.MyHero._asyncRandListCache[1]).isWin);
+    }
+}

@@ -1,0 +1,45 @@
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+// Job 31: the client's side of the cross-server war, the login handed over by the game server
+// and the battle result; the cross server itself is the game-server stand-in's port.
+public class CrossWarTests : IDisposable
+{
+    public CrossWarTests() { Client.EnterWorld(); }
+
+    public void Dispose()
+    {
+        Hero.MyHero.DisConnectCrossServer();
+        PvpNet.Close();
+    }
+
+    [Fact]
+    public void TheHandedOverAddressAndTokenOpenACrossLogin()
+    {
+        string port = Regex.Match(Client.ServerLog, @"game session on 127\.0\.0\.1:(\d+)").Groups[1].Value;
+        int connections = PvpNet.Count("++ game connection"), logins = PvpNet.Count("CMSG_CROSS_LOGIN");
+        PvpNet.Receive(OpCode.CROSS_REQUEST_SERVER_RESP, "127.0.0.1", uint.Parse(port), "tok");
+        PvpNet.Sent("CMSG_CROSS_LOGIN", logins);
+        Assert.Equal(connections + 1, PvpNet.Count("++ game connection"));
+        Assert.EndsWith("746f6b", PvpNet.Last("CMSG_CROSS_LOGIN"));
+        Assert.True(Hero.MyHero.m_bCross);
+    }
+
+    [Fact]
+    public void TheBattleResultSplitsPlayersByCampPutsTopKillersFirstAndMarksLeaders()
+    {
+        Func<ulong, int, uint, string, object[]> row = (guid, kills, camp, name) => new object[] { guid, kills, 0, 1, 0, camp, 1u, name, 0u, 0u, 30u };
+        PvpNet.Receive(OpCode.CROSS_BATTLE_INFO_RESP, (byte)ECrossResult.DefWin, 4u, 21u, 31u,
+            row(20, 1, 1, "Ann"), row(21, 6, 1, "Bob"), row(31, 2, 2, "Cy"), row(40, 9, 3, "Odd"), 0u);
+        Client.Wait("CrossWarResultView");
+        CrossHandler cross = Hero.MyHero.GameServerSession.m_crossHandler;
+        Assert.Equal(new[] { "Bob", "Ann" }, cross.m_lstResultBlue.ConvertAll(r => ((CrossResult)r).name));
+        Assert.True(((CrossResult)cross.m_lstResultBlue[0]).isleader && ((CrossResult)cross.m_lstResultRed[0]).isleader);
+        CrossWarResultView view = Client.Form<CrossWarResultView>("CrossWarResultView");
+        Assert.Equal("2", view.lblNum[0].text);
+        Assert.Equal("1", view.lblNum[1].text);
+        Assert.True(view.gbResult.activeSelf);
+        Assert.Equal("lbl_fail_4", view.iconResult.spriteName);
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using Xunit;
+using ZalleVik;
+
+// Job 36: the guild boss altar (GangBuildBossForm, opened by the altar's NPC): the difficulty the
+// officers pick and its cost in guild gold.
+public class GuildBossTests : IDisposable
+{
+    public GuildBossTests() { Client.EnterWorld(); }
+
+    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); SubMenu.isOpenGangMatch = false; }
+
+    static void OpenAltar(byte title)
+    {
+        PvpNet.JoinGuild(3, title);
+        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_INSTANCE);
+        Client.Wait("GangBuildBossForm");
+        Client.Frames(2);
+    }
+
+    [Fact]
+    public void TheMasterPicksAHarderBossAfterSeeingItsCost()
+    {
+        OpenAltar(1);
+        Assert.Contains("bossDiffGrid/1/difficult: Difficulty 2", Client.Screen());
+        Client.Click("GangBuildBossForm/bossDiffGrid/1");
+        Assert.Contains("GangBuildBossForm/needMoneyNum: 300/200", Client.Screen());
+        Client.Click("GangBuildBossForm/OnClickChangeDiff");
+        GangBuildBossForm altar = Client.Form<GangBuildBossForm>("GangBuildBossForm");
+        Assert.True(altar.changeDiffObj.activeSelf);
+        Assert.Contains("GangBuildBossForm/changeDiffNeed: 300/200", Client.Screen());
+        Assert.Contains("The guild has the gold for this difficulty.", Client.Screen());
+        int picks = PvpNet.Count("CMSG_GANG_BOSS_CHOOSE_DIFF");
+        Client.Click("GangBuildBossForm/OnClickConfirmChange");
+        PvpNet.Sent("CMSG_GANG_BOSS_CHOOSE_DIFF", picks);
+        Assert.EndsWith("02000000", PvpNet.Last("CMSG_GANG_BOSS_CHOOSE_DIFF"));
+        Assert.False(altar.changeDiffObj.activeSelf);
+    }
+
+    [Fact]
+    public void OnlyOfficersChooseAndTheyAreToldWhenTheGuildLacksTheGold()
+    {
+        OpenAltar(3);
+        Client.Click("GangBuildBossForm/bossDiffGrid/1");
+        Client.Click("GangBuildBossForm/OnClickChangeDiff");
+        Assert.Contains("Only the guild master or deputy can choose the boss difficulty.", Client.Screen());
+        Assert.False(Client.Form<GangBuildBossForm>("GangBuildBossForm").changeDiffObj.activeSelf);
+        PvpNet.Close();
+
+        OpenAltar(2);
+        Client.Click("GangBuildBossForm/bossDiffGrid/2");
+        Client.Click("GangBuildBossForm/OnClickChangeDiff");
+        Assert.Contains("GangBuildBossForm/changeDiffNeed: 300/400", Client.Screen());
+        Assert.Contains("The guild lacks the gold for this difficulty.", Client.Screen());
+    }
+
+    [Fact]
+    public void OnceTheServerOpensTheBossTheDifficultyIsLocked()
+    {
+        OpenAltar(1);
+        object[] open = PvpNet.Gang(7, "Wolves", 3, "Ann", 2);
+        open[18] = 1u;
+        PvpNet.Receive(MSG_ID.MSG_GANG_INFO, 1, open, 1, PvpNet.Member(PvpNet.Me, "Me", 1));
+        Client.Wait("MessageBox");
+        Assert.Contains("The guild boss has appeared. Enter now?", Client.Screen());
+        Client.Click("MessageBox/ButtonPanel/btn_cancel");
+        Client.Click("GangBuildBossForm/bossDiffGrid/1");
+        Client.Click("GangBuildBossForm/OnClickChangeDiff");
+        Assert.Contains("The guild boss is under way.", Client.Screen());
+        Assert.False(Client.Form<GangBuildBossForm>("GangBuildBossForm").changeDiffObj.activeSelf);
+    }
+}

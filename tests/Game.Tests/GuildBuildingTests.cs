@@ -1,0 +1,73 @@
+using System;
+using Xunit;
+
+// Job 33: the guild buildings, opened from the guild panel: the main hall and the other buildings.
+public class GuildBuildingTests : IDisposable
+{
+    public GuildBuildingTests() { Client.EnterWorld(); }
+
+    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+
+    static void OpenBuildings()
+    {
+        Client.Click("MainView/OnClickSocial");
+        Client.Wait("GangForm");
+        Client.Click("GangForm/OnClickGangBuild");
+        Client.Wait("MainBuildForm");
+        Client.Frames(2);
+    }
+
+    [Fact]
+    public void TheMasterUpgradesTheMainHallToItsNextLevel()
+    {
+        PvpNet.JoinGuild(3, 1);
+        OpenBuildings();
+        string screen = Client.Screen();
+        Assert.Contains("MainBuildForm/nameAndLevel: Main Hall Lv.3", screen);
+        Assert.Contains("MainBuildForm/needLevel: Other buildings need a total level of 10.", screen);
+        int ups = PvpNet.Count("CMSG_GANG_BUILD_LEVELUP");
+        Client.Click("MainBuildForm/OnClickUpdate");
+        PvpNet.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
+        Assert.EndsWith("070000000004000000", PvpNet.Last("CMSG_GANG_BUILD_LEVELUP"));
+        PvpNet.Receive(MSG_ID.MSG_GANG_BUILD_LEVLE_UP_RESP, (byte)0);
+        Assert.Contains("The building has been upgraded.", Client.Screen());
+    }
+
+    [Theory]
+    [InlineData(3, 3u, 5000u, 1, "Only the guild master or deputy can upgrade the main hall.")]
+    [InlineData(3, 1u, 5000u, 0, "Raise the other buildings first.")]
+    [InlineData(3, 2u, 2000u, 1, "Not enough ")]
+    [InlineData(5, 1u, 9000u, 1, "The main hall is at its highest level.")]
+    public void TheMainHallUpgradeIsRefusedWithTheFirstUnmetCondition(uint level, uint title, uint money, int others, string message)
+    {
+        PvpNet.JoinGuild(level, (byte)title, money, (ushort)others);
+        OpenBuildings();
+        int ups = PvpNet.Count("CMSG_GANG_BUILD_LEVELUP");
+        Client.Click("MainBuildForm/OnClickUpdate");
+        Assert.Contains(message, Client.Screen());
+        Assert.Equal(ups, PvpNet.Count("CMSG_GANG_BUILD_LEVELUP"));
+    }
+
+    [Fact]
+    public void NoOtherBuildingGoesPastTheLevelTheMainHallAllows()
+    {
+        PvpNet.JoinGuild(1, 1);
+        OpenBuildings();
+        Client.Click("GangBuildMainForm/OnClickOtherBuild");
+        Client.Wait("OtherBuildForm");
+        Assert.Contains("buildGrid/0/nameLevel: Banquet Hall Lv.1/1", Client.Screen());
+        int ups = PvpNet.Count("CMSG_GANG_BUILD_LEVELUP");
+        Client.Click("OtherBuildForm/OnClickUpdate");
+        Assert.Contains("Upgrade the main hall first.", Client.Screen());
+        PvpNet.Close();
+
+        PvpNet.JoinGuild(3, 1);
+        OpenBuildings();
+        Client.Click("GangBuildMainForm/OnClickOtherBuild");
+        Client.Wait("OtherBuildForm");
+        Assert.Contains("buildGrid/0/nameLevel: Banquet Hall Lv.1/3", Client.Screen());
+        Client.Click("OtherBuildForm/OnClickUpdate");
+        PvpNet.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
+        Assert.EndsWith("070000000102000000", PvpNet.Last("CMSG_GANG_BUILD_LEVELUP"));
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using Xunit;
+using ZalleVik;
+
+// Job 35: the guild shop (GangBuildShopForm, opened by the shop building's NPC), paid in the
+// member's guild contribution, with per-member buy limits.
+public class GuildShopTests : IDisposable
+{
+    public GuildShopTests()
+    {
+        Client.EnterWorld();
+        PvpNet.JoinGuild(3, 3);
+        int lists = PvpNet.Count("CMSG_PLAYER_GET_SHOP");
+        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_SHOP);
+        Client.Wait("GangBuildShopForm");
+        PvpNet.Sent("CMSG_PLAYER_GET_SHOP", lists);
+        // Two goods, restocking in 3725 s; the hero has bought 2 of the first one's 5.
+        PvpNet.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, 4u, 2u, 94401u, 94402u, 3725ul, 1u, 94401u, 2u);
+    }
+
+    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+
+    [Fact]
+    public void AMemberBuysGoodsWithinItsLimitForContribution()
+    {
+        Assert.EndsWith("0400000000", PvpNet.Last("CMSG_PLAYER_GET_SHOP"));
+        Assert.Contains("CMSG_PLAYER_GANG_SHOP_OPEN", Client.ServerLog);
+        string screen = Client.Screen();
+        Assert.Contains("GangBuildShopForm/sellItemLimit: 3/5 left", screen);
+        Assert.Contains("GangBuildShopForm/lblTime: 01:02:0", screen);
+        Client.Click("GangBuildShopForm/OnClickAdd");
+        Client.Click("GangBuildShopForm/OnClickAdd");
+        Client.Click("GangBuildShopForm/OnClickAdd");
+        Assert.Equal("3", Client.Form<GangBuildShopForm>("GangBuildShopForm").selItemNum.value);
+        Assert.Contains("GangBuildShopForm/selItemPrice: 90", Client.Screen());
+
+        Client.Click("GangBuildShopForm/OnClickBuy");
+        Client.Wait("MessageBox");
+        int buys = PvpNet.Count("CMSG_BUY_ITEM");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        PvpNet.Sent("CMSG_BUY_ITEM", buys);
+        Assert.EndsWith("c170010003000000", PvpNet.Last("CMSG_BUY_ITEM"));
+    }
+
+    [Fact]
+    public void TypedAmountsAreCutToTheLimitAndCostsAboveTheContributionAreRefused()
+    {
+        GangBuildShopForm shop = Client.Form<GangBuildShopForm>("GangBuildShopForm");
+        shop.selItemNum.value = "9";
+        Client.Click("GangBuildShopForm/OnInputValueChange");
+        Assert.Equal("3", shop.selItemNum.value);
+
+        Client.Click("GangBuildShopForm/ShopGrid/1");
+        shop.selItemNum.value = "2";
+        int buys = PvpNet.Count("CMSG_BUY_ITEM");
+        Client.Click("GangBuildShopForm/OnClickBuy");
+        Assert.Contains("Not enough guild contribution.", Client.Screen());
+        Assert.False(Client.IsOpen("MessageBox"));
+        Assert.Equal(buys, PvpNet.Count("CMSG_BUY_ITEM"));
+    }
+}
+
+// Job 35: the guild quest board (GangBuildQuestForm, opened by the quest hall's NPC).
+public class GuildQuestTests : IDisposable
+{
+    public GuildQuestTests() { Client.EnterWorld(); PvpNet.JoinGuild(3, 3); }
+
+    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+
+    // Quest 1004 at four stars, not taken, with finished quests and the day's quota.
+    static void Board(byte finished, uint quota)
+    {
+        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_QUEST);
+        Client.Wait("GangBuildQuestForm");
+        PvpNet.Receive(MSG_ID.MSG_GET_GANG_QUEST_RESP, (byte)1, 1004u | 4u << 20, finished, 0u, quota);
+    }
+
+    [Fact]
+    public void AMemberTakesAQuestFromTheBoard()
+    {
+        Board(1, 5);
+        Assert.Contains("gangQuestGrid/0/questName: Guild Patrol", Client.Screen());
+        Assert.Contains("gangQuestGrid/0/BtnLbl: Accept", Client.Screen());
+        int takes = PvpNet.Count("CMSG_QUEST_ACCEPT");
+        Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
+        PvpNet.Sent("CMSG_QUEST_ACCEPT", takes);
+        Assert.False(Client.IsOpen("GangBuildQuestForm"));
+    }
+
+    [Fact]
+    public void TheDaysQuotaStopsAnotherQuestAndAFourStarQuestIsNotRefreshedAwayUnasked()
+    {
+        Board(5, 5);
+        int takes = PvpNet.Count("CMSG_QUEST_ACCEPT"), refreshes = PvpNet.Count("CMSG_QUEST_REFRESH_GANG");
+        Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
+        Assert.Contains("No more guild quests today.", Client.Screen());
+        Assert.Equal(takes, PvpNet.Count("CMSG_QUEST_ACCEPT"));
+        Client.Click("GangBuildQuestForm/OnClickRefresh");
+        Client.Wait("MessageBox");
+        Assert.Equal(refreshes, PvpNet.Count("CMSG_QUEST_REFRESH_GANG"));
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        PvpNet.Sent("CMSG_QUEST_REFRESH_GANG", refreshes);
+    }
+}

@@ -1,0 +1,201 @@
+using System;
+using System.Linq;
+using Xunit;
+using ZalleVik;
+
+// What the PvP and guild tests share: server packets built from their fields (nested arrays are
+// spliced in), what the client sent, message boxes and closing what a test opened.
+static class PvpNet
+{
+    public static NetPacket Packet(Enum opcode, params object[] fields)
+    {
+        NetPacket p = NetPacket.CreateNetPacket(Convert.ToUInt16(opcode));
+        Write(p, fields);
+        return p;
+    }
+
+    static void Write(NetPacket p, object[] fields)
+    {
+        foreach (object f in fields)
+        {
+            if (f is object[]) Write(p, (object[])f);
+            else if (f is uint) p.Write((uint)f);
+            else if (f is int) p.Write((int)f);
+            else if (f is ulong) p.Write((ulong)f);
+            else if (f is byte) p.Write((byte)f);
+            else if (f is ushort) p.Write((ushort)f);
+            else if (f is bool) p.Write((bool)f);
+            else if (f is float) p.Write((float)f);
+            else if (f is string) p.Write((string)f);
+            else throw new ArgumentException(f.GetType().Name);
+        }
+    }
+
+    public static void Receive(Enum opcode, params object[] fields)
+    {
+        Client.Receive(Packet(opcode, fields));
+        Client.Frames(2);
+    }
+
+    // One of the hero's own values as the server updates it (money, counters).
+    public static void SelfValue(uint index, uint value)
+    {
+        object[] mask = new object[index / 8 + 1];
+        for (int i = 0; i < mask.Length; i++) mask[i] = (byte)(i == index / 8 ? 1 << (int)(index % 8) : 0);
+        Receive(GAME_OPCODE.SMSG_SELF_VALUE_UPDATE, (ushort)(index + 1), mask, value);
+    }
+
+    public static int Count(string text) { return Client.ServerLog.Split('\n').Count(l => l.Contains(text)); }
+
+    // The last line the server stand-in logged holding text.
+    public static string Last(string text) { return Client.ServerLog.Split('\n').Last(l => l.Contains(text)).Trim(); }
+
+    // Runs until the server stand-in has logged one more line holding text than before it.
+    public static void Sent(string text, int before)
+    {
+        Assert.True(Client.RunUntil(() => Count(text) > before, 10), "not sent: " + text + "\n" + Client.ServerLog);
+    }
+
+    public static void Close()
+    {
+        while (Client.IsOpen("MessageBox")) Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        MainUILayer.Instance.ClearFormUntilMain();
+        Client.Frames(2);
+    }
+
+    // One guild as Gang.ReadGangInfo reads it, with the spells block.
+    public static object[] Gang(uint id, string name, uint level, string master, uint members, uint money = 5000)
+    {
+        return new object[] { false, id, name, 1u, level, money, 300u, master, "Fight on", members, 12000u, 40u, 0, "", "", 50u, "",
+            "", 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0, 0u, 0u };
+    }
+
+    // One member as Gang.ReadGangMember reads it (online, so without the last-online time).
+    public static object[] Member(uint id, string name, byte title)
+    {
+        return new object[] { id, name, title, 100u, 0u, true, 30u, 1u, 900u };
+    }
+
+    public static uint Me { get { return ObjectDef.GET_LOW_GUID(Hero.MyHero.Guid); } }
+
+    // The hero joins guild 7 at the level and title given, or leaves whatever guild it is in.
+    public static void JoinGuild(uint level, byte title, uint money = 5000, ushort others = 1)
+    {
+        Receive(MSG_ID.MSG_GANG_INFO, 1, Gang(7, "Wolves", level, "Ann", 2, money), 2, Member(Me, Hero.MyHero.Name, title), Member(99, "Ann", 1));
+        object[] build = new object[16];
+        for (int i = 0; i < build.Length; i++) build[i] = (ushort)(i == 0 ? level : others);
+        Receive(MSG_ID.MSG_GANG_BUILD_INFO, build, (byte)0);
+        Receive(MSG_ID.MSG_GANG_UPDATE_PLAYER_GANG, Hero.MyHero.Guid, 7u, "Wolves");
+    }
+
+    public static void LeaveGuild()
+    {
+        Receive(MSG_ID.MSG_GANG_UPDATEOADDMEMABER, 0, 7u, Me);
+        Receive(MSG_ID.MSG_GANG_UPDATE_PLAYER_GANG, Hero.MyHero.Guid, 0u, "");
+    }
+}
+
+public class GuildTests : IDisposable
+{
+    public GuildTests() { Client.EnterWorld(); PvpNet.LeaveGuild(); Hero.MyHero.m_gangApplyList.Clear(); }
+
+    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+
+    static void OpenGuildList(params object[] guilds)
+    {
+        Client.Click("MainView/OnClickSocial");
+        Client.Wait("GangJoinForm");
+        int asked = PvpNet.Count("CMSG_GANG_REQUEST_LIST");
+        Client.Click("GangJoinForm/OnClickRefresh");
+        PvpNet.Sent("CMSG_GANG_REQUEST_LIST", asked);
+        PvpNet.Receive(MSG_ID.MSG_GANG_BASEINFO_RESP, (uint)eGangListFilter.eTypeApply, (byte)guilds.Length, guilds);
+    }
+
+    [Fact]
+    public void AGuildlessHeroPicksAGuildFromTheListAndAppliesToJoinIt()
+    {
+        OpenGuildList(PvpNet.Gang(7, "Wolves", 3, "Ann", 10), PvpNet.Gang(8, "Bears", 5, "Bob", 20));
+        string screen = Client.Screen();
+        Assert.Contains("GangGrid/0/lbl_name: Bears", screen);
+        Assert.Contains("GangGrid/1/lbl_num: 10/50", screen);
+        Assert.Contains("GangJoinForm/lbl_LV: Lv.5", screen);
+
+        int applied = PvpNet.Count("CMSG_GANG_ADD_REQUEST");
+        Client.Click("GangJoinForm/OnClickJoinGang");
+        PvpNet.Sent("CMSG_GANG_ADD_REQUEST", applied);
+        Assert.EndsWith("08000000", PvpNet.Last("CMSG_GANG_ADD_REQUEST"));
+        PvpNet.Receive(MSG_ID.MSG_GANG_ADDREQUEST_RESP, (uint)ErrorCode.ERR_SUCCESS, 8u);
+        Assert.True(Client.Screen().Contains("Your application has been sent."), Client.Screen());
+        Assert.True(Hero.MyHero.HasApplyGangId(8));
+    }
+
+    [Fact]
+    public void TheGuildListPutsGuildsWithRoomBeforeFullOnesAndSkipsEmptyOnes()
+    {
+        object[] full = PvpNet.Gang(1, "Full", 9, "Al", 50), empty = PvpNet.Gang(3, "Ghost", 9, "Cy", 0);
+        OpenGuildList(full, PvpNet.Gang(2, "Open", 2, "Bo", 10), empty, PvpNet.Gang(4, "Roomy", 2, "Di", 5));
+        string screen = Client.Screen();
+        Assert.Contains("GangGrid/0/lbl_name: Open", screen);
+        Assert.Contains("GangGrid/1/lbl_name: Roomy", screen);
+        Assert.Contains("GangGrid/2/lbl_name: Full", screen);
+        Assert.DoesNotContain("Ghost", screen);
+    }
+
+    [Fact]
+    public void ASixthApplicationIsRefusedWhileFiveArePending()
+    {
+        for (uint id = 1; id <= 5; id++) PvpNet.Receive(MSG_ID.MSG_GANG_ADDREQUEST_RESP, (uint)ErrorCode.ERR_SUCCESS, id);
+        OpenGuildList(PvpNet.Gang(8, "Bears", 5, "Bob", 20));
+        int applied = PvpNet.Count("CMSG_GANG_ADD_REQUEST");
+        Client.Click("GangJoinForm/OnClickJoinGang");
+        Client.Frames(3);
+        Assert.Contains("You can apply to at most 5 guilds at a time.", Client.Screen());
+        Assert.Equal(applied, PvpNet.Count("CMSG_GANG_ADD_REQUEST"));
+    }
+
+    [Fact]
+    public void ARefusedApplicationSaysHowLongToWait()
+    {
+        PvpNet.Receive(MSG_ID.MSG_GANG_ADDREQUEST_RESP, (uint)ErrorCode.ERR_GANG_REQ_TIME_ERR, 3u * 3600 + 25 * 60);
+        Assert.Contains("You can apply again in 3 h 25 min.", Client.Screen());
+    }
+
+    [Fact]
+    public void AMemberSeesItsGuildAndItsHallCountsMembersAgainstTheLevelLimit()
+    {
+        PvpNet.JoinGuild(3, 3);
+        Client.Click("MainView/OnClickSocial");
+        Client.Wait("GangForm");
+        Client.Frames(3);
+        string screen = Client.Screen();
+        Assert.Contains("GangForm/lblGangName: Wolves", screen);
+        Assert.Contains("GangForm/lblValue1: Ann", screen);
+        Assert.False(Client.Form<GangForm>("GangForm").btnEdit.activeSelf);
+
+        Client.Click("SystemGangView/OnClickGangMemberView");
+        Client.Wait("GangMemberForm");
+        Client.Frames(3);
+        screen = Client.Screen();
+        Assert.Contains("GangMemberForm/gangMemberNum: 2/50", screen);
+        Assert.Contains("GangMemberForm/lblMaxNum: 2/2/50", screen);
+        Assert.Contains("lblName: Ann", screen);
+    }
+
+    [Fact]
+    public void LeavingTheGuildSendsItsIdAndTakesTheGuildViewBackToTheList()
+    {
+        PvpNet.JoinGuild(2, 3);
+        Client.Click("MainView/OnClickSocial");
+        Client.Click("SystemGangView/OnClickGangMemberView");
+        Client.Wait("GangMemberForm");
+        Client.Click("GangMemberForm/OnClickExit");
+        Client.Wait("MessageBox");
+        int quits = PvpNet.Count("CMSG_GANG_QUIT");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        PvpNet.Sent("CMSG_GANG_QUIT", quits);
+        PvpNet.Receive(MSG_ID.MSG_GANG_QUIT_RESP, (uint)ErrorCode.ERR_SUCCESS);
+        Assert.Null(Hero.MyHero.m_gang);
+        Client.Wait("GangJoinForm");
+        Assert.False(Client.IsOpen("GangForm"));
+    }
+}

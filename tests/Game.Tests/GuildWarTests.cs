@@ -1,0 +1,127 @@
+using System;
+using Xunit;
+
+// Job 37: guild war declarations from the guild panel and the territory (manor) fights.
+public class GuildWarTests : IDisposable
+{
+    public GuildWarTests() { Client.EnterWorld(); }
+
+    public void Dispose() { PvpNet.Close(); Manors(); PvpNet.LeaveGuild(); }
+
+    static void OpenWars(byte title, uint money)
+    {
+        PvpNet.JoinGuild(3, title, money);
+        int lists = PvpNet.Count("CMSG_GANG_REQUEST_LIST");
+        Client.Click("MainView/OnClickSocial");
+        Client.Click("SystemGangView/OnClickGangFightDeclareView");
+        Client.Wait("GangFightDeclareForm");
+        PvpNet.Sent("CMSG_GANG_REQUEST_LIST", lists);
+        Assert.EndsWith("04000000", PvpNet.Last("CMSG_GANG_REQUEST_LIST"));
+    }
+
+    static void ListRivals()
+    {
+        int lists = PvpNet.Count("CMSG_GANG_REQUEST_LIST");
+        Client.Click("GangFightDeclareForm/OnClickGauntletApplyList");
+        PvpNet.Sent("CMSG_GANG_REQUEST_LIST", lists);
+        Assert.EndsWith("01000000", PvpNet.Last("CMSG_GANG_REQUEST_LIST"));
+        PvpNet.Receive(MSG_ID.MSG_GANG_BASEINFO_RESP, (uint)eGangListFilter.eTypeNoInGauntletAndGauntleted, (byte)1, PvpNet.Gang(8, "Bears", 2, "Bob", 20));
+    }
+
+    [Fact]
+    public void TheMasterDeclaresWarOnAGuildFromTheRivalList()
+    {
+        OpenWars(1, 20000);
+        ListRivals();
+        Assert.Contains("applyInfoGrid/0/name: Bears", Client.Screen());
+        Client.Click("GangFightDeclareForm/applyInfoGrid/0/OnClickFightDeclare");
+        Client.Wait("MessageBox");
+        Assert.Contains("Declare war on Bears?", Client.Screen());
+        int wars = PvpNet.Count("CMSG_GANG_WRITE_GAUNTLET");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        PvpNet.Sent("CMSG_GANG_WRITE_GAUNTLET", wars);
+        Assert.EndsWith("08000000", PvpNet.Last("CMSG_GANG_WRITE_GAUNTLET"));
+
+        PvpNet.Receive(MSG_ID.MSG_GANG_WRITE_GAUNTLET_RESP, (uint)ErrorCode.ERR_SUCCESS, 8u);
+        Assert.Contains("War has been declared.", Client.Screen());
+        Assert.DoesNotContain("applyInfoGrid/0/name: Bears", Client.Screen());
+        Assert.True(Client.Form<GangFightDeclareForm>("GangFightDeclareForm").noApplyInfo.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(3, 20000u, "Only the guild master or deputy can declare war.")]
+    [InlineData(2, 9000u, "The guild needs 10000 funds to declare war.")]
+    public void AWarIsDeclaredOnlyByOfficersOfAGuildWithTheFunds(int title, uint money, string message)
+    {
+        OpenWars((byte)title, money);
+        ListRivals();
+        Client.Click("GangFightDeclareForm/applyInfoGrid/0/OnClickFightDeclare");
+        int wars = PvpNet.Count("CMSG_GANG_WRITE_GAUNTLET");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        Assert.Contains(message, Client.Screen());
+        Assert.Equal(wars, PvpNet.Count("CMSG_GANG_WRITE_GAUNTLET"));
+    }
+
+    [Fact]
+    public void TheWarListPutsGuildsAtWarWithOursFirst()
+    {
+        OpenWars(1, 20000);
+        object[] rival = PvpNet.Gang(9, "Owls", 2, "Cy", 10);
+        rival[14] = "7:100:";
+        PvpNet.Receive(MSG_ID.MSG_GANG_BASEINFO_RESP, (uint)eGangListFilter.eTypeGauntAll, (byte)2, PvpNet.Gang(8, "Bears", 5, "Bob", 20), rival);
+        string screen = Client.Screen();
+        Assert.Contains("DeclareInfoGrid/0/name: Owls", screen);
+        Assert.Contains("DeclareInfoGrid/1/name: Bears", screen);
+        Assert.Equal("zd_camp_2", Client.Form<GangFightDeclareForm>("GangFightDeclareForm").DeclareInfoGrid.transform.Find("0/flagObj").GetComponent<UISprite>().spriteName);
+    }
+
+    // A guild's bid for manor 0 as ManorBid.PacketTo reads it, on server 1.
+    static object[] Bid(uint gangId, string name)
+    {
+        return new object[] { 0u, 1u, gangId, 0u, name, 3u, 10u, 500u, 0u, 0u, 1u };
+    }
+
+    // The manor reply: nothing owned, no bids, no prize, then the battles (manor id, its battle).
+    static void Manors(params object[] battles)
+    {
+        object[] none = { 0u, "", 0u, 0u };
+        object[] list = new object[battles.Length / 4 * 2];
+        for (int i = 0; i < battles.Length; i += 4)
+        {
+            object[] b = (object[])battles[i + 1], a = (object[])battles[i + 2];
+            list[i / 2] = battles[i];
+            list[i / 2 + 1] = new object[] { battles[i], b, a, 1u, battles[i + 3], 0u, 0u, 0u, none, none, none, 0u, 0u };
+        }
+        PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 0u, 0u, 0u, 0u, 0u, (uint)(battles.Length / 4), list);
+    }
+
+    [Fact]
+    public void OutsideTheSignUpTheTerritoryViewListsTheWeeksBattlesBySlotThenTerritory()
+    {
+        int asks = PvpNet.Count("CMSG_MANOR_GANG");
+        Client.Click("MainView/m_menu/OnClickTerritoryCombat");
+        PvpNet.Sent("CMSG_MANOR_GANG", asks);
+        Manors(5u, Bid(1, "Kings"), Bid(2, "Owls"), 2u, 4u, Bid(3, "Elks"), Bid(4, "Bats"), 1u, 3u, Bid(5, "Cats"), Bid(6, "Dogs"), 1u);
+        Client.Wait("TerritoryFightInfoView");
+        Client.Frames(2);
+        string screen = Client.Screen();
+        Assert.Contains("FightGangGrid/0/attackGangName: Dogs", screen);
+        Assert.Contains("FightGangGrid/1/attackGangName: Bats", screen);
+        Assert.Contains("FightGangGrid/2/attackGangName: Owls", screen);
+    }
+
+    [Fact]
+    public void AMemberCannotLeaveWhileItsGuildHasAnUndecidedManorBattle()
+    {
+        PvpNet.JoinGuild(3, 3);
+        Manors(5u, Bid(7, "Wolves"), Bid(2, "Owls"), 1u);
+        Client.Click("MainView/OnClickSocial");
+        Client.Click("SystemGangView/OnClickGangMemberView");
+        Client.Wait("GangMemberForm");
+        int quits = PvpNet.Count("CMSG_GANG_QUIT");
+        Client.Click("GangMemberForm/OnClickExit");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        Assert.Contains("Your guild has a territory battle to fight.", Client.Screen());
+        Assert.Equal(quits, PvpNet.Count("CMSG_GANG_QUIT"));
+    }
+}

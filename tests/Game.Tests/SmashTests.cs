@@ -1,0 +1,68 @@
+using System;
+using Xunit;
+
+// Job 28: the free-for-all (smash) sign-up from the main view, its queue and its ranking.
+public class SmashTests : IDisposable
+{
+    public SmashTests()
+    {
+        Client.EnterWorld();
+        Client.Click("MainView/OnClickSmash");
+        Client.Wait("BigSmashView");
+    }
+
+    public void Dispose()
+    {
+        Hero.MyHero.GameServerSession.m_ArenaHandler.m_smashSigh = SmashSign.eNone;
+        PvpNet.Close();
+    }
+
+    [Fact]
+    public void SigningUpQueuesAndTheCallInLetsTheHeroEnter()
+    {
+        Assert.Contains("BigSmashView/btnName: Sign up", Client.Screen());
+        int joins = PvpNet.Count("CMSG_ARENA_JOIN_QUEUE");
+        Client.Click("BigSmashView/OnClickSign");
+        PvpNet.Sent("CMSG_ARENA_JOIN_QUEUE", joins);
+        Assert.EndsWith("0900", PvpNet.Last("CMSG_ARENA_JOIN_QUEUE"));
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_JOIN_QUEUE_RESP, (byte)9, 0u);
+        Assert.Contains("You are in the queue.", Client.Screen());
+        Assert.Contains("BigSmashView/btnName: Leave the queue", Client.Screen());
+
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_READY);
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("btnName: Enter(9)"), 5), Client.Screen());
+        int ready = PvpNet.Count("CMSG_ARENA_SMASH_READY_RESP");
+        Client.Click("BigSmashView/OnClickSign");
+        PvpNet.Sent("CMSG_ARENA_SMASH_READY_RESP", ready);
+    }
+
+    [Fact]
+    public void ClosingWhileQueuedAsksAndLeavesTheQueue()
+    {
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_JOIN_QUEUE_RESP, (byte)9, 0u);
+        Client.Click("BigSmashView/OnClickClose");
+        Client.Wait("MessageBox");
+        int quits = PvpNet.Count("CMSG_ARENA_QUIT_QUEUE");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        PvpNet.Sent("CMSG_ARENA_QUIT_QUEUE", quits);
+        Assert.False(Client.IsOpen("BigSmashView"));
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_QUIT_QUEUE_RESP, (byte)9, 0u, 0u, "");
+        Assert.Equal(SmashSign.eNone, Hero.MyHero.GameServerSession.m_ArenaHandler.m_smashSigh);
+    }
+
+    [Fact]
+    public void KillsMoveScoresBetweenPlayersAndTheFinalRankingFollowsThem()
+    {
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_INFOS_NTF, 3u, 11u, "Ann", 5u, 12u, "Bob", 20u, 13u, "Cid", 8u);
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_KILL_NTF, 11u, "Ann", 10u, 12u);
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_KILL_NTF, 14u, "Dan", 9u, 13u);
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_OVER_NTF);
+        Client.Wait("BigSmashRankingView");
+        string screen = Client.Screen();
+        Assert.Contains("gridrank/0/name: Ann", screen);
+        Assert.Contains("gridrank/0/score: 15", screen);
+        Assert.Contains("gridrank/1/score: 10", screen);
+        Assert.Contains("gridrank/2/name: Dan", screen);
+        Assert.Contains("gridrank/3/score: 0", screen);
+    }
+}
