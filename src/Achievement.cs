@@ -49,6 +49,20 @@ public class Achievement : UIItemData
 
     // Filled by the achievement form from the player's progress.
     public AchievementData _data;
-    public AchievementProto _proto;
     public AchievementData.FinishedState state;
+
+    // The condition this achievement counts; the tip reads it before the form has run.
+    private AchievementProto m_proto;
+    public AchievementProto _proto
+    {
+        get
+        {
+            if (m_proto == null)
+            {
+                AchievementProto.mTemplateList.TryGetValue(conditionid, out m_proto);
+            }
+            return m_proto;
+        }
+        set { m_proto = value; }
+    }
 }

@@ -1,0 +1,149 @@
+using Xunit;
+using ZalleVik;
+
+// Job 12: the mount view, opened from the main view: the server's mount list, riding and training.
+public class MountTests
+{
+    // One mount record as HandleMountQueryResp and HandleMountMsgUpdate read it, after the owner.
+    static void WriteMount(NetPacket p, uint guid, uint mountId, bool equipped, uint talent)
+    {
+        p.Write(guid);
+        p.Write(mountId);
+        p.Write(equipped);
+        for (int i = 0; i < 6; i++)
+        {
+            p.Write(0u);
+        }
+        p.Write(talent);
+        p.Write(string.Empty);
+        for (int i = 0; i < 32; i++)
+        {
+            p.Write(0u);
+        }
+    }
+
+    internal static void GiveSteed(bool equipped)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
+        p.Write(Hero.MyHero.Guid);
+        p.Write(1u);
+        WriteMount(p, 501, 9700001, equipped, 1);
+        Client.Receive(p);
+    }
+
+    static NetPacket Result(GAME_OPCODE opcode, uint result)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)opcode);
+        p.Write(result);
+        return p;
+    }
+
+    // Presses a button of the mount page: the page method its UIButtonMessage names.
+    static void Press(string button)
+    {
+        MountInfo page = Client.Form<MountInfo>("UIMountInfo");
+        Client.Click("UIMountInfo/" + page.transform.Find("buttons/" + button).GetComponent<UIButtonMessage>().functionName);
+    }
+
+    static MountInfo OpenSteed(bool equipped)
+    {
+        Client.EnterWorld();
+        GiveSteed(equipped);
+        Client.Click("MainView/OnClickMount");
+        Client.Wait("UIMountInfo");
+        Client.Click("UIMountInfo/gridMount/1");
+        Assert.Contains("UIMountInfo/lblMountName: Storm Steed", Client.Screen());
+        return Client.Form<MountInfo>("UIMountInfo");
+    }
+
+    [Fact]
+    public void TheOwnedSteedIsRiddenFromTheMountView()
+    {
+        OpenSteed(false);
+        try
+        {
+            string screen = Client.Screen();
+            Assert.Contains("UIMountInfo/lblMountEqupName: Resting", screen);
+            Assert.Contains("A grey steed that outruns the wind.", screen);
+            Assert.Contains("buttons/btn2/Label: Ride", screen);
+            Press("btn2");
+            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_MOUNT_EQUIP"), 10), Client.ServerLog);
+
+            ChatTests.Hint(true);
+            Client.Receive(Result(GAME_OPCODE.SMSG_MOUNT_EQUIP_RESP, 1));
+            Assert.Equal("You mount up.", ChatTests.Hint());
+            NetPacket update = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE);
+            update.Write(Hero.MyHero.Guid);
+            WriteMount(update, 501, 9700001, true, 1);
+            Client.Receive(update);
+            Client.Frames(3);
+            screen = Client.Screen();
+            Assert.Contains("UIMountInfo/lblMountEqupName: Riding", screen);
+            Assert.Contains("buttons/btn2/Label: Dismount", screen);
+            Press("btn2");
+            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_MOUNT_UNLOAD"), 10), Client.ServerLog);
+        }
+        finally
+        {
+            Client.Click("MountView/OnClickClose");
+        }
+        Assert.False(Client.IsOpen("MountView"));
+    }
+
+    [Fact]
+    public void ALockedMountOffersHatchingAndTheTopTalentOnlyRiding()
+    {
+        Client.EnterWorld();
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
+        p.Write(Hero.MyHero.Guid);
+        p.Write(1u);
+        WriteMount(p, 501, 9700001, false, 4);
+        Client.Receive(p);
+        Client.Click("MainView/OnClickMount");
+        Client.Wait("UIMountInfo");
+        try
+        {
+            Client.Click("UIMountInfo/gridMount/0");
+            Assert.Contains("UIMountInfo/lblMountName: Ash Mare", Client.Screen());
+            Assert.Contains("buttons/btn1/Label: Hatch", Client.Screen());
+            Assert.DoesNotContain("buttons/btn2/Label", Client.Screen());
+            Client.Click("UIMountInfo/gridMount/1");
+            Assert.Contains("This mount has reached its top talent.", Client.Screen());
+            Assert.Contains("buttons/btn1/Label: Ride", Client.Screen());
+            Assert.DoesNotContain("buttons/btn2/Label", Client.Screen());
+        }
+        finally
+        {
+            Client.Click("MountView/OnClickClose");
+        }
+    }
+
+    [Fact]
+    public void TalentTrainingAnswersAndAnotherPlayersMountUpdateIsIgnored()
+    {
+        OpenSteed(false);
+        try
+        {
+            NetPacket other = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE);
+            other.Write(Hero.MyHero.Guid + 1);
+            WriteMount(other, 777, 9700002, true, 1);
+            Client.Receive(other);
+            Assert.False(Hero.MyHero.m_lstMountStruct.ContainsKey(777));
+
+            ChatTests.Hint(true);
+            Client.Receive(Result(GAME_OPCODE.SMSG_MOUNT_ADD_TALENT_RESP, 1));
+            Assert.Equal("The talent has risen.", ChatTests.Hint(true));
+            Client.Receive(Result(GAME_OPCODE.SMSG_MOUNT_ADD_TALENT_RESP, 3));
+            Assert.Equal("The talent did not rise.", ChatTests.Hint(true));
+
+            NetPacket gone = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_DEL_MOUNT_RESP);
+            gone.Write(501u);
+            Client.Receive(gone);
+            Assert.Empty(Hero.MyHero.m_lstMountStruct);
+        }
+        finally
+        {
+            Client.Click("MountView/OnClickClose");
+        }
+    }
+}

@@ -1,0 +1,115 @@
+using Xunit;
+using ZalleVik;
+
+// Job 15: talking to an NPC in the world: its dialog with its function buttons, the server's
+// gossip chat and the NPC's speech bubble.
+public class NpcTests
+{
+    internal static readonly ulong Elder = ObjectDef.MAKE_GUID(0x4002, 1025);
+
+    // The elder (npc_prototype 1025) stands next to the hero, as the server's create packet puts him.
+    internal static void SpawnElder()
+    {
+        Client.EnterWorld();
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+        p.Write(Elder);
+        p.Write(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1));
+        p.Write(0f);
+        p.Write((ulong)0);
+        p.Write((ushort)0);
+        p.Write(false);
+        p.Write(false);
+        p.Write(0);
+        p.Write((uint)0);
+        p.Write((uint)0);
+        p.Write((uint)1025);
+        p.Write(0);
+        p.Write((uint)0);
+        Client.Receive(p);
+        Assert.Equal("Elder Rowan", AppGame.Instance.GetGameObject(Elder).GetLocatable<Npc>().Name);
+    }
+
+    internal static NetPacket QuestList(uint questId, QUEST_STATUS status)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_LIST_RESPONSE);
+        p.Write(Elder);
+        p.Write(0);
+        p.Write((byte)(questId == 0 ? 0 : 1));
+        if (questId != 0)
+        {
+            p.Write((uint)status);
+            p.Write(questId);
+        }
+        return p;
+    }
+
+    static NetPacket Gossip(uint textId, uint questId)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GOSSIP);
+        p.Write((uint)1025);
+        p.Write((int)textId);
+        p.Write((int)questId);
+        return p;
+    }
+
+    [Fact]
+    public void ClickingTheElderAsksForHisQuestsAndShowsHisDialogWithItsButtons()
+    {
+        SpawnElder();
+        Client.Receive(QuestTests.Accept(1001, 0));
+        Client.Click(Elder.ToString());
+        Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_QUEST_GET_QUESTS"), 10), Client.ServerLog);
+        Client.Receive(QuestList(1001, QUEST_STATUS.QMGR_QUEST_NOT_FINISHED));
+        Client.Wait("NpcView");
+        string screen = Client.Screen();
+        Assert.Contains("Elder Rowan>>", screen);
+        Assert.Contains("The wolves grow bolder every night.", screen);
+        Assert.Contains("NpcView/grideBtn/0/lbl_name: Farewell", screen);
+        Client.Click("NpcView/grideBtn/0");
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("NpcView"), 5), Client.Screen());
+        QuestTests.Drop(1001);
+    }
+
+    [Fact]
+    public void TheServersGossipPlaysLineByLineAndEndsWithGossipEnd()
+    {
+        SpawnElder();
+        Client.Receive(Gossip(5002, 1002));
+        Client.Wait("NpcChatForm");
+        Assert.Contains("NpcChatForm/leftName1: Elder Rowan", Client.Screen());
+        Assert.Contains("You drove off the wolves. The village owes you.", Client.Screen());
+        Client.Click("NpcChatForm/OnClickNext");
+        Assert.Contains("NpcChatForm/rightName1: " + Hero.MyHero.Name, Client.Screen());
+        Assert.Contains("I only did what was needed.", Client.Screen());
+        Client.Click("NpcChatForm/OnClickNext");
+        Assert.Contains("Then hear what I ask of you next.", Client.Screen());
+        Client.Click("NpcChatForm/OnClickNext");
+        Assert.False(Client.IsOpen("NpcChatForm"));
+        Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_GOSSIP_END"), 10), Client.ServerLog);
+    }
+
+    [Fact]
+    public void GossipForAnUnknownQuestAndAnEmptyQuestListOpenNothing()
+    {
+        SpawnElder();
+        Client.Receive(Gossip(5002, 4242));
+        ChatTests.Hint(true);
+        Client.Receive(QuestList(0, QUEST_STATUS.QMGR_QUEST_NOT_AVAILABLE));
+        Assert.Equal("There is nothing to do here for now.", ChatTests.Hint());
+        Assert.False(Client.IsOpen("NpcChatForm"));
+        Assert.False(Client.IsOpen("NpcView"));
+    }
+
+    [Fact]
+    public void TheElderSaysALineOverHisHeadAndItFades()
+    {
+        SpawnElder();
+        NetPacket talk = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_NPC_TALK);
+        talk.Write(Elder);
+        talk.Write((uint)0);
+        talk.Write("Mind the wolves!");
+        Client.Receive(talk);
+        Assert.Contains("NPCBubblingBox/tipsLabel: Mind the wolves!", Client.Screen());
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("NPCBubblingBox"), 15), Client.Screen());
+    }
+}

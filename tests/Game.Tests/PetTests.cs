@@ -1,0 +1,109 @@
+using Xunit;
+using ZalleVik;
+
+// Job 13: pets, opened from the character panel: the fighting list, a pet's page, sending it to
+// fight, the level that opens pets, and capturing one.
+public class PetTests
+{
+    // The server's mount and pet list (SMSG_MOUNT_QUERY_RESP) with the Ember Fox (item_pet 9700101).
+    static void GiveFox(bool equipped)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
+        p.Write(Hero.MyHero.Guid);
+        p.Write(1u);
+        p.Write(601u);
+        p.Write(9700101u);
+        p.Write(equipped);
+        for (int i = 0; i < 7; i++)
+        {
+            p.Write(i == 6 ? 1u : 0u);
+        }
+        p.Write(string.Empty);
+        for (int i = 0; i < 32; i++)
+        {
+            p.Write(0u);
+        }
+        Client.Receive(p);
+    }
+
+    static void OpenPets(int level)
+    {
+        Client.EnterWorld();
+        ChatTests.SetLevel(level);
+        Client.Click("MainView/OnClickHead");
+        Client.Wait("CharacterForm");
+        ChatTests.Hint(true);
+        Client.Click("CharacterForm/OnClickAnimal");
+    }
+
+    static void CloseAll()
+    {
+        MainUILayer.Instance.ClearFormUntilMain();
+        ChatTests.SetLevel(1);
+    }
+
+    [Fact]
+    public void APetIsPickedFromTheCharacterPanelAndSentToFight()
+    {
+        Client.EnterWorld();
+        GiveFox(false);
+        OpenPets(10);
+        try
+        {
+            Client.Wait("PetFightView");
+            PetFightView fight = Client.Form<PetFightView>("PetFightView");
+            Assert.Single(fight.gridPet.DataProvider);
+            Assert.Empty(fight.lstEquip);
+            Client.Click("AnimalViewForm/OnClickAnimalView");
+            Client.Wait("AnimalView");
+            Assert.Contains("AnimalView/petName: Ember Fox", Client.Screen());
+            Client.Click("AnimalView/OnClickFight");
+            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_MOUNT_EQUIP(532) seq=") && Client.ServerLog.Contains("5902000000000000"), 10), Client.ServerLog);
+            Client.Click("AnimalViewForm/OnClickPetFight");
+            GiveFox(true);
+            Client.Frames(2);
+            Assert.Empty(fight.gridPet.DataProvider);
+            Assert.Equal(601u, fight.lstEquip[0].m_nGuid);
+        }
+        finally
+        {
+            CloseAll();
+        }
+    }
+
+    [Fact]
+    public void PetsStayClosedBelowTheirLevel()
+    {
+        OpenPets(1);
+        try
+        {
+            Assert.Equal("Opens at level 10.", ChatTests.Hint());
+            Assert.False(Client.IsOpen("AnimalViewForm"));
+        }
+        finally
+        {
+            CloseAll();
+        }
+    }
+
+    [Fact]
+    public void ACaptureShowsTheCaughtPetOrWhyItFailed()
+    {
+        Client.EnterWorld();
+        NetPacket caught = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SPELL_CAST_MSG);
+        caught.Write(0u);
+        caught.Write(9700101u);
+        Client.Receive(caught);
+        Client.Wait("SpellCatchSucWnd");
+        Assert.Contains("SpellCatchSucWnd/lblName: Ember Fox", Client.Screen());
+        Client.Click("SpellCatchSucWnd/OnClickClose");
+        Assert.False(Client.IsOpen("SpellCatchSucWnd"));
+
+        ChatTests.Hint(true);
+        NetPacket lost = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SPELL_CAST_MSG);
+        lost.Write(2u);
+        Client.Receive(lost);
+        Assert.Equal("The pet broke free.", ChatTests.Hint());
+        Assert.False(Client.IsOpen("SpellCatchSucWnd"));
+    }
+}

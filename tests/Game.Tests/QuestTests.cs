@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using Xunit;
+using ZalleVik;
+
+// Job 14: the quest log, filled by the server's quest packets and shown in the quest view.
+public class QuestTests
+{
+    // A quest record as QuestLog.Init reads it.
+    internal static NetPacket Accept(uint questId, uint slot, uint timeLeft = 0, uint creature = 0, bool gang = false)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_ACCEPT_RESPONSE);
+        p.Write(questId);
+        p.Write(slot);
+        p.Write(timeLeft);
+        p.Write((byte)0);
+        p.Write((uint)0);
+        p.Write(creature);
+        if (gang)
+        {
+            p.Write((uint)12);
+            p.Write((uint)3);
+        }
+        return p;
+    }
+
+    internal static void Drop(uint questId)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_DESTROY_RESPONSE);
+        p.Write(questId);
+        Client.Receive(p);
+        Assert.Null(Hero.MyHero.GetQuestLogById(questId));
+    }
+
+    static List<UIItemData> Chapters()
+    {
+        return Client.Form<QuestView>("QuestView").m_questAllGrid.DataProvider;
+    }
+
+    [Fact]
+    public void AnAcceptedQuestShowsInTheLogUntilItIsHandedIn()
+    {
+        Client.EnterWorld();
+        Client.Receive(Accept(1001, 0));
+        Assert.Equal("Wolves at the Gate", Hero.MyHero.m_QuestLogs[0].QuestName);
+        Client.Click("MainView/OnClickShowQuestLog");
+        Client.Wait("QuestView");
+        try
+        {
+            QuestChapterItemData chapter = (QuestChapterItemData)Assert.Single(Chapters());
+            Assert.Equal(QUEST_TYPE.QUEST_TYPE_MAIN, chapter.questType);
+            Assert.Same(Hero.MyHero.m_QuestLogs[0], Assert.Single(chapter.m_questAllList));
+            Assert.False(SystemQuestView.Instance.hasAcceptQuestBtnPoint.activeSelf);
+
+            NetPacket done = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_UPDATE_CAN_BE_FINISH_RESPONSE);
+            done.Write((uint)1001);
+            Client.Receive(done);
+            Client.Frames(2);
+            Assert.True(Hero.MyHero.m_QuestLogs[0].CanBeFinished);
+            Assert.True(SystemQuestView.Instance.hasAcceptQuestBtnPoint.activeSelf);
+
+            NetPacket complete = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_COMPLETE_RESPONSE);
+            complete.Write((uint)1001);
+            complete.Write(true);
+            complete.Write(100f);
+            Client.Receive(complete);
+            Client.Frames(2);
+            Assert.Null(Hero.MyHero.m_QuestLogs[0]);
+            Assert.Empty(Chapters());
+            Assert.False(SystemQuestView.Instance.hasAcceptQuestBtnPoint.activeSelf);
+            Assert.Contains("CMSG_QUEST_UPDATE_QUEST_STATUS", Client.ServerLog);
+        }
+        finally
+        {
+            Client.Click("SystemQuestView/OnClickClose");
+        }
+        Assert.False(Client.IsOpen("SystemQuestView"));
+    }
+
+    [Fact]
+    public void AnUnknownQuestIsNotLoggedAndAnOfflineCompletionOfItIsIgnored()
+    {
+        Client.EnterWorld();
+        Client.Receive(Accept(9999, 5));
+        Assert.Null(Hero.MyHero.m_QuestLogs[5]);
+        NetPacket complete = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_COMPLETE_RESPONSE);
+        complete.Write((uint)9999);
+        complete.Write(false);
+        complete.Write(0f);
+        Client.Receive(complete);
+        Assert.Null(Hero.MyHero.GetQuestLogById(9999));
+    }
+
+    [Fact]
+    public void AGuildQuestReadsItsGuildAndStarsAndADefendQuestWithoutItsGuardHasFailed()
+    {
+        Client.EnterWorld();
+        Client.Receive(Accept(1004, 106, 0, 0, true));
+        QuestLog gang = Hero.MyHero.m_QuestLogs[106];
+        Assert.Equal(12u, gang.m_gangId);
+        Assert.Equal(3u, gang.m_star);
+        Client.Receive(Accept(1003, 7, 300, 0));
+        Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
+        Client.Receive(Accept(1003, 7, 300, 55));
+        Assert.False(Hero.MyHero.m_QuestLogs[7].Fialed);
+        Client.Receive(Accept(1003, 7, 0, 55));
+        Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
+        Drop(1003);
+        Drop(1004);
+    }
+}
