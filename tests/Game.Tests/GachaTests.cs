@@ -1,0 +1,190 @@
+using System.Collections.Generic;
+using Xunit;
+using ZalleVik;
+
+// Job 50: the gacha tab of the activity form: its wheel, draws and draw-count prizes.
+public class GachaTests
+{
+    static GachaHandler Gacha { get { return Hero.MyHero.GameServerSession.m_GachaHandler; } }
+
+    // start offset, one-draw price, free draws used, draws made, prizes taken ("1|")
+    static void WriteConfig(NetPacket p, int start, uint price, uint freeUsed, uint times, string taken)
+    {
+        uint now = Hero.MyHero.GameServerTime;
+        foreach (uint v in new uint[] { (uint)(now + start), now + 86400, price, 2, price * 9, 2, 30, freeUsed, times, 0 })
+        {
+            p.Write(v);
+        }
+        p.Write(taken);
+        p.Write((uint)0);
+        for (uint i = 0; i < 14; i++)
+        {
+            p.Write(1000 + i);
+            p.Write((uint)1);
+        }
+    }
+
+    static void Items(int start = -60, uint price = 10, uint freeUsed = 0, uint times = 0, string taken = "")
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_GET_ITEMS_RESP);
+        foreach (uint v in new uint[] { 1, 50, 100, 0, 2 })
+        {
+            p.Write(v);
+        }
+        for (uint id = 1; id <= 2; id++)
+        {
+            p.Write(id);
+            p.Write(id * 10);
+            p.Write((uint)0);
+            for (int i = 0; i < 12; i++)
+            {
+                p.Write((uint)0);
+            }
+        }
+        WriteConfig(p, start, price, freeUsed, times, taken);
+        Client.Receive(p);
+    }
+
+    static void OpenWheel()
+    {
+        Client.EnterWorld();
+        // A bag of 30 empty slots.
+        NetPacket bag = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_ITEM_ARRANGE);
+        bag.Write((uint)30);
+        bag.Write((uint)0);
+        bag.Write(0);
+        Client.Receive(bag);
+        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_GACHA);
+        Client.Click("NewActivityForm/OnClickGacha");
+        Client.Wait("GachaView");
+        Assert.True(Jobs.Sent("CMSG_GACHA_GET_ITEMS") > 0, Client.Screen());
+    }
+
+    [Fact]
+    public void AFreeDrawAsksTheServerAndAFailedDrawStopsTheWheel()
+    {
+        OpenWheel();
+        Items();
+        Assert.Contains("30/100", Client.Screen());
+        Assert.Contains("Free draw", Client.Screen());
+        int sent = Jobs.Sent("CMSG_GACHA", 0);
+        Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
+        Assert.Equal(sent + 1, Jobs.Sent("CMSG_GACHA", 0));
+        GachaView view = Client.Form<GachaView>("GachaView");
+        Assert.True(view.bjObj.activeSelf);
+        // The answer: no crystal (3), no results, the config as it was.
+        NetPacket r = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_RESULT);
+        foreach (int v in new[] { 3, 0, 0, 0 })
+        {
+            r.Write(v);
+        }
+        WriteConfig(r, -60, 10, 0, 0, "");
+        Client.Receive(r);
+        Assert.False(view.bjObj.activeSelf);
+        Assert.Contains("No crystals.", Jobs.Shown());
+        // The wheel stands again: a second click draws again.
+        Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
+        Assert.Equal(sent + 2, Jobs.Sent("CMSG_GACHA", 0));
+        Client.Receive(r);
+        Jobs.Shown();
+        Jobs.CloseAll();
+    }
+
+    [Fact]
+    public void AReopenedActivityFormOpensTheTabOfTheActivityListedNow()
+    {
+        Client.EnterWorld();
+        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
+        Jobs.CloseAll();
+        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_GACHA);
+        Assert.True(Client.IsOpen("GachaView"), Client.Screen());
+        Jobs.CloseAll();
+    }
+
+    [Fact]
+    public void AWonDrawStopsTheWheelOnTheServersSlot()
+    {
+        OpenWheel();
+        Items();
+        Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
+        GachaView view = Client.Form<GachaView>("GachaView");
+        // Won: luck +5 at stage 0, one result on slot 3.
+        NetPacket r = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_RESULT);
+        foreach (int v in new[] { 0, 5, 0, 1, 3, 0 })
+        {
+            r.Write(v);
+        }
+        WriteConfig(r, -60, 10, 1, 1, "");
+        Client.Receive(r);
+        Assert.True(Client.RunUntil(() => view.mGachaResultObj.activeSelf, 30), Client.Screen());
+        Assert.Equal(3u, view.mIndex);
+        Assert.Contains("Luck +5", Client.Screen());
+        Jobs.CloseAll();
+    }
+
+    [Theory]
+    [InlineData(600, 0u, "OnClickGachaOne", "Not started yet.")]
+    [InlineData(-60, 1u, "OnClickGachaTen", "Not enough Diamonds.")]
+    public void ADrawThatCannotBeMadeSaysWhyAndSendsNothing(int start, uint freeUsed, string click, string why)
+    {
+        OpenWheel();
+        Items(start, 10, freeUsed);
+        int sent = Jobs.Sent("CMSG_GACHA");
+        Client.Click("NewActivityForm/GachaView/" + click);
+        Assert.Contains(why, Jobs.Shown());
+        Assert.Equal(sent, Jobs.Sent("CMSG_GACHA"));
+        if (Client.IsOpen("MessageBox"))
+        {
+            Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        }
+        Jobs.CloseAll();
+    }
+
+    [Fact]
+    public void ADrawCountPrizeIsRedUntilClaimed()
+    {
+        OpenWheel();
+        Items(-60, 10, 1, 10, "");
+        Assert.True(Gacha.isRed);
+        Client.Click("NewActivityForm/GachaView/mTimePrizeGrid/0/OnClickGetPrize");
+        Assert.True(Jobs.Sent("CMSG_GACHA_TIMES_PRIZE", 1) > 0);
+        NetPacket got = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_TIMES_PRIZE_RESP);
+        got.Write((uint)1);
+        got.Write((uint)ERR_CODE.ERR_UI_OP_SUCCEED);
+        Client.Receive(got);
+        Assert.False(Gacha.isRed);
+        Assert.Contains((byte)1, Hero.MyHero.GetGachaConfigData().m_prizeHasGets);
+        // A prize already taken ("1|") is not red again; a failed claim says why.
+        Items(-60, 10, 1, 10, "1|");
+        Assert.False(Gacha.isRed);
+        NetPacket failed = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_TIMES_PRIZE_RESP);
+        failed.Write((uint)2);
+        failed.Write((uint)ERR_CODE.ERR_VIP_NOT_ENOUGH);
+        Client.Receive(failed);
+        Assert.Contains("VIP level too low.", Jobs.Shown());
+        Jobs.CloseAll();
+    }
+
+    [Fact]
+    public void TheBossDrawLogKeepsTheLastTen()
+    {
+        Client.EnterWorld();
+        List<UIItemData> log = Gacha.m_gachaRecordList;
+        NetPacket all = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_BOOS_GACHA_OPEN_RESP);
+        all.Write((uint)60);
+        all.Write((byte)10);
+        for (uint i = 0; i < 10; i++)
+        {
+            all.Write("p" + i);
+            all.Write(i);
+        }
+        Client.Receive(all);
+        NetPacket one = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_BOSS_GACHA_LOG);
+        one.Write("new");
+        one.Write((uint)99);
+        Client.Receive(one);
+        Assert.Equal(10, log.Count);
+        Assert.Equal("p1", ((GachaRecord)log[0]).name);
+        Assert.Equal("new", ((GachaRecord)log[9]).name);
+    }
+}

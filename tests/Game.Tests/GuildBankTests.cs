@@ -1,0 +1,55 @@
+using System;
+using Xunit;
+using ZalleVik;
+
+// Job 34: donations at the guild's banquet hall (GangBuildDineForm, opened by the hall's NPC).
+public class GuildBankTests : IDisposable
+{
+    public GuildBankTests()
+    {
+        Client.EnterWorld();
+        PvpNet.JoinGuild(3, 3);
+        PvpNet.SelfValue(16, 5000);
+        PvpNet.SelfValue(11, 0);
+        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_CONTRIBUTE);
+        Client.Wait("GangBuildDineForm");
+        PvpNet.Receive(MSG_ID.MSG_GANG_REQUEST_DONATE_RESP, 18u, 12u);
+    }
+
+    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+
+    [Fact]
+    public void AMemberDonatesSilverToTheGuild()
+    {
+        Assert.Contains("MSG_GANG_MEMBER_DONATE_MSG", Client.ServerLog);
+        string screen = Client.Screen();
+        Assert.Contains("gangContributeGrid/0/needMoney: 1000 silver", screen);
+        Assert.Contains("gangContributeGrid/0/remainTimes: 1/1 left", screen);
+        int gifts = PvpNet.Count("CMSG_GANG_DONATE_MONEY");
+        Client.Click("GangBuildDineForm/OnClickAdd");
+        PvpNet.Sent("CMSG_GANG_DONATE_MONEY", gifts);
+        Assert.EndsWith("01000000", PvpNet.Last("CMSG_GANG_DONATE_MONEY"));
+        int asks = PvpNet.Count("MSG_GANG_MEMBER_DONATE_MSG");
+        PvpNet.Receive(MSG_ID.MSG_GANG_DONATEMONEY_RESP, 0u);
+        Assert.Contains("Thank you for your donation.", Client.Screen());
+        PvpNet.Sent("MSG_GANG_MEMBER_DONATE_MSG", asks);
+    }
+
+    [Fact]
+    public void ADonationPastTheHallsDailyCapOrBeyondTheHerosMoneyIsNotSent()
+    {
+        int gifts = PvpNet.Count("CMSG_GANG_DONATE_MONEY");
+        PvpNet.SelfValue(11, 1);
+        Client.Click("GangBuildDineForm/OnClickAdd");
+        Assert.Contains("No more of the silver offering today.", Client.Screen());
+
+        Client.Click("GangBuildDineForm/gangContributeGrid/1");
+        Client.Click("GangBuildDineForm/OnClickAdd");
+        Assert.Contains("Not enough Diamonds.", Client.Screen());
+        Assert.False(Client.IsOpen("BuyWnd"));
+        Client.Click("GangBuildDineForm/gangContributeGrid/2");
+        Client.Click("GangBuildDineForm/OnClickAdd");
+        Client.Wait("BuyWnd");
+        Assert.Equal(gifts, PvpNet.Count("CMSG_GANG_DONATE_MONEY"));
+    }
+}
