@@ -409,7 +409,7 @@ public class GoldShopBuyView : ZalleVik.TableForm
         {
             searchObj.SetActive(false);
             ItemOperationObj.SetActive(true);
-            itemGrid.gameObject.SetActive(false);
+            itemGrid.gameObject.SetActive(true);
             pageObj.SetActive(false);
             focusBtnObj.SetActive(false);
             buyBtnObj.SetActive(false);

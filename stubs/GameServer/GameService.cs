@@ -4,6 +4,7 @@
 // (src/GAME_OPCODE.cs, src/Command.cs), compiled in by link.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 public class GameService : Service
 {
@@ -18,7 +19,14 @@ public class GameService : Service
     private const uint CHAR_CREATE_SUCCESS = 300;
     private const uint CHAR_NAME_ALREADY_EXIST = 304;
 
+    // src/Hero.Types.cs, Hero.SelfField.ADVENTURE_CAPTER: the hero's own value of the adventure book's chapters.
+    private const uint ADVENTURE_CAPTER = 1;
+
     private static readonly Dictionary<ushort, string> s_names = OpcodeNames();
+
+    // The body, hair and weapon a new character of each class wears: the client's own table
+    // (src/Resources/CSV/hero_create_info.txt, read as src/HeroCreateInfo.cs reads it), copied beside this program.
+    private static readonly Dictionary<uint, uint[]> s_looks = ReadLooks();
 
     // GameSession.SendPacket sends these without NetPacket.Verify.
     private static readonly ushort[] s_plain = new ushort[]
@@ -45,6 +53,24 @@ public class GameService : Service
     public override string Kind
     {
         get { return "game"; }
+    }
+
+    // HeroCreateInfo's columns: class, name id, name, description id, three ratings, body, hair, weapon, ...
+    private static Dictionary<uint, uint[]> ReadLooks()
+    {
+        Dictionary<uint, uint[]> looks = new Dictionary<uint, uint[]>();
+        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "hero_create_info.txt")))
+        {
+            string[] row = line.Split('#');
+            uint cls;
+            if (row.Length < 10 || !uint.TryParse(row[0], out cls))
+                continue;
+            uint[] look = new uint[3];
+            for (int i = 0; i < 3; i++)
+                uint.TryParse(row[7 + i], out look[i]);
+            looks[cls] = look;
+        }
+        return looks;
     }
 
     private static Dictionary<ushort, string> OpcodeNames()
@@ -233,8 +259,9 @@ public class GameService : Service
 
     // CharacterHandler.SendSelectCharacter: guid, reconnection flag, channel, four device strings, client
     // version. The answer is one multi-pack: the login result with the guid (the client takes it as its
-    // hero's), the start of the map (the instance guid: server id, map id, instance id), and the hero's
-    // object, which the client spawns as its own.
+    // hero's), the start of the map (the instance guid: server id, map id, instance id), the hero's
+    // object, which the client spawns as its own, and the hero's own values: a new character has reached the
+    // adventure book's first chapter.
     private void SelectCharacter(Connection connection, Packet packet)
     {
         ulong guid = packet.U64("guid");
@@ -260,13 +287,14 @@ public class GameService : Service
         connection.Send(
             Make(GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP).PutU32("result", LOGIN_SUCCESS).PutU64("guid", character.Guid),
             enter,
-            HeroCreate(character));
+            HeroCreate(character),
+            SelfValues(ADVENTURE_CAPTER, 1u));
     }
 
     // GameSession.HandleObjectCreate -> Player.ReadFromCreatePacket: the guid; Locatable: position,
     // orientation, creator guid, value block; Unit: dead and combat flags, faction, visible and invisible
     // aura counts; Player: name, title, stand state, current title, gang id, gang name, gang icon, global
-    // gang id (server, gang), team flag, route flag.
+    // gang id (server, gang), team flag, route flag. The values hold the class and the looks of that class.
     private static Packet HeroCreate(Store.Character character)
     {
         Packet create = Make(GAME_OPCODE.SMSG_CREATE_OBJECT).PutU64("guid", character.Guid);
@@ -276,6 +304,13 @@ public class GameService : Service
 
         SortedDictionary<uint, object> values = new SortedDictionary<uint, object>();
         values[(uint)HeroField.eAttrField_PLAYER_CLASS] = character.Cls;
+        uint[] look;
+        if (s_looks.TryGetValue(character.Cls, out look))
+        {
+            values[(uint)UNIT_FIELDS.INT_BODY_ID] = look[0];
+            values[(uint)UNIT_FIELDS.INT_HAIR_ID] = look[1];
+            values[(uint)UNIT_FIELDS.INT_WEAPON_ID] = look[2];
+        }
         values[(uint)ObjectDef.UnitField.OBJ_INT_LEVEL] = character.Level;
         values[(uint)ObjectDef.UnitField.OBJ_UINT_CURRENT_HP] = 100u;
         values[(uint)ObjectDef.UnitField.OBJ_UINT_MAX_HP] = 100u;
@@ -287,6 +322,16 @@ public class GameService : Service
         create.PutU32("gangId", 0).PutStr("gangName", string.Empty).PutU8("gangIcon", 0).PutU32("gangGsId", 0).PutU32("globalGangId", 0);
         create.PutBool("inTeam", false).PutBool("route", false);
         return create;
+    }
+
+    // GameSession.HandleObjectSelfValueUpdate: the hero's own value block.
+    private static Packet SelfValues(uint index, uint value)
+    {
+        SortedDictionary<uint, object> values = new SortedDictionary<uint, object>();
+        values[index] = value;
+        Packet self = Make(GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
+        PutValues(self, values);
+        return self;
     }
 
     // BitMaskObject.LoadUpdateValueFromPacket: the field count, a mask of that many bits (low bit first), then

@@ -1,20 +1,61 @@
-// Stand-in for the Unity engine: AssetBundle. Bundles are built by the editor and are not here: a bundle
-// read from bytes holds no assets, so every load answers null or nothing.
+// Stand-in for the Unity engine: AssetBundle. Bundles are built by the editor and are not here. In their place
+// a bundle file is a blank placeholder written as a prefab text (PrefabLoader's format): its one GameObject,
+// the model without its art, carrying the child objects the code looks up by name (bones, mount points). The
+// bundle hands that object out, an inactive prefab asset, for whatever asset name it is asked (one object a
+// name); it has no main asset and lists none. An empty file (a scene's bundle) holds nothing and loads as null.
+using System.Collections.Generic;
+using System.Text;
+
 namespace UnityEngine
 {
     public sealed class AssetBundle : Object
     {
+        readonly string[] m_Lines;
+        readonly Dictionary<string, GameObject> m_Assets = new Dictionary<string, GameObject>();
+
+        internal AssetBundle(byte[] binary)
+        {
+            m_Lines = Encoding.UTF8.GetString(binary).Split('\n');
+        }
+
+        internal static AssetBundle FromBytes(byte[] binary)
+        {
+            return binary != null && binary.Length > 0 ? new AssetBundle(binary) : null;
+        }
+
         public Object mainAsset { get { return null; } }
 
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
         {
-            return new AssetBundleCreateRequest(binary != null && binary.Length > 0 ? new AssetBundle() : null);
+            return new AssetBundleCreateRequest(FromBytes(binary));
         }
 
-        public Object LoadAsset(string name) { return null; }
-        public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest(new Object[0]); }
+        public Object LoadAsset(string name)
+        {
+            if (m_Destroyed || string.IsNullOrEmpty(name)) return null;
+            GameObject asset;
+            if (!m_Assets.TryGetValue(name, out asset))
+            {
+                asset = PrefabLoader.Load(name, m_Lines);
+                m_Assets[name] = asset;
+            }
+            return asset;
+        }
+
+        public AssetBundleRequest LoadAssetAsync(string name)
+        {
+            Object asset = LoadAsset(name);
+            return new AssetBundleRequest(asset != null ? new Object[] { asset } : new Object[0]);
+        }
+
         public AssetBundleRequest LoadAllAssetsAsync<T>() { return new AssetBundleRequest(new Object[0]); }
 
-        public void Unload(bool unloadAllLoadedObjects) { m_Destroyed = true; }
+        public void Unload(bool unloadAllLoadedObjects)
+        {
+            m_Destroyed = true;
+            if (!unloadAllLoadedObjects) return;
+            foreach (GameObject asset in m_Assets.Values) asset.m_Destroyed = true;
+            m_Assets.Clear();
+        }
     }
 }

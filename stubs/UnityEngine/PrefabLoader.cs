@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: how Resources.Load builds a prefab. The prefab file names the component
+// Stand-in for the Unity engine: how Resources.Load and AssetBundle build a prefab. The prefab file names the component
 // classes of the root object, one a line (blank lines and lines starting with # are skipped); a line
 // "child/path: Class Class" puts components on the child object at that path under the root (made when
 // missing), and a path that starts with '-' leaves that child inactive, as a template in a prefab is.

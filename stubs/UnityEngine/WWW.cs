@@ -91,7 +91,7 @@ namespace UnityEngine
 
         public AssetBundle assetBundle
         {
-            get { return m_Done && m_Error == null && bytes.Length > 0 ? new AssetBundle() : null; }
+            get { return m_Done && m_Error == null ? AssetBundle.FromBytes(bytes) : null; }
         }
 
         public void Dispose()

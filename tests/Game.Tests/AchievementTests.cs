@@ -7,7 +7,7 @@ public class AchievementTests
     // The hero's adventure value: the chapter reached, and a bit (2 << (chapter - 1)) per claimed chapter.
     static void Adventure(uint reached, uint claimed)
     {
-        PvpNet.SelfValue((uint)Hero.SelfField.ADVENTURE_CAPTER, reached | claimed << 16);
+        Client.SelfValue((uint)Hero.SelfField.ADVENTURE_CAPTER, reached | claimed << 16);
     }
 
     static AdventureCapterSlot Chapter(int index)
@@ -22,7 +22,7 @@ public class AchievementTests
 
     static void Update(uint condition, uint num, uint achievement)
     {
-        JobC.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_ONE_UPDATE, condition, num, achievement);
+        Packets.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_ONE_UPDATE, condition, num, achievement);
     }
 
     [Fact]
@@ -36,17 +36,17 @@ public class AchievementTests
         Assert.True(Claimable(1));
         Assert.True(Chapter(2).gbLock.activeSelf);
         Assert.False(Claimable(2));
-        int sent = Jobs.Sent("CMSG_ADVENTURE_CAPTER_REWARD", 2);
+        int sent = Client.Count("CMSG_ADVENTURE_CAPTER_REWARD(", "bytes: " + Packets.Hex(2));
         Client.Click("SystemAchievementView/AdventureBook/capterGrid/1/OnClickGetReward");
-        Assert.Equal(sent + 1, Jobs.Sent("CMSG_ADVENTURE_CAPTER_REWARD", 2));
+        Assert.Equal(sent + 1, Client.Count("CMSG_ADVENTURE_CAPTER_REWARD(", "bytes: " + Packets.Hex(2)));
         Assert.False(Chapter(2).gbLock.activeSelf);
         // Claimed, with 100 silver; then the hero's value marks chapter 2 claimed.
-        JobC.Receive(GAME_OPCODE.SMSG_ADVENTURE_CAPTER_REWARD_RESP, 2u, 0u, (byte)1, (byte)0, 1u, 100u);
+        Packets.Receive(GAME_OPCODE.SMSG_ADVENTURE_CAPTER_REWARD_RESP, 2u, 0u, (byte)1, (byte)0, 1u, 100u);
         Adventure(2, 2 << 1);
         Assert.True(Chapter(1).gbRewardGot.activeSelf);
         Assert.False(Claimable(1));
         Assert.True(Claimable(0));
-        Jobs.CloseAll();
+        Client.CloseAll();
     }
 
     [Theory]
@@ -77,45 +77,45 @@ public class AchievementTests
         Client.Click("CharacterBagForm/OnClickAchivement");
         Client.Wait("NewAchievementView");
         Client.Click("NewAchievementView/mainClassGrid/2");
-        int sent = Jobs.Sent("CMSG_ACHIEVEMENT_FINISHED");
+        int sent = Client.Count("CMSG_ACHIEVEMENT_FINISHED(");
         Client.Click("NewAchievementView/achievementGrid/0");
-        Assert.Equal(sent, Jobs.Sent("CMSG_ACHIEVEMENT_FINISHED"));
+        Assert.Equal(sent, Client.Count("CMSG_ACHIEVEMENT_FINISHED("));
         Client.Click("NewAchievementView/mainClassGrid/1");
         Assert.Contains("Claim", Client.Screen());
         Client.Click("NewAchievementView/achievementGrid/0");
-        Assert.Equal(sent + 1, Jobs.Sent("CMSG_ACHIEVEMENT_FINISHED", 101));
+        Assert.Equal(sent + 1, Client.Count("CMSG_ACHIEVEMENT_FINISHED(", "bytes: " + Packets.Hex(101)));
         uint score = Hero.MyHero.achievementScore;
-        JobC.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, true, 101u, 102u);
+        Packets.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, true, 101u, 102u);
         Assert.Equal(score + 10, Hero.MyHero.achievementScore);
-        Assert.Contains("Achievement score +10.", Jobs.Shown());
+        Assert.Contains("Achievement score +10.", Client.Shown());
         Assert.Contains("Reach level 10.", Client.Screen());
-        JobC.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, false);
-        Assert.Contains("The reward could not be claimed.", Jobs.Shown());
-        Jobs.CloseAll();
+        Packets.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, false);
+        Assert.Contains("The reward could not be claimed.", Client.Shown());
+        Client.CloseAll();
     }
 
     [Fact]
     public void OnlyAnOwnedTitleIsWornAndALostOneIsTakenOff()
     {
         Client.EnterWorld();
-        JobC.Receive(GAME_OPCODE.SMSG_PLAYER_ADD_TITLE, 2u, 0u, 0u, 1);
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_ADD_TITLE, 2u, 0u, 0u, 1);
         Client.Click("MainView/OnClickHead");
         Client.Click("CharacterForm/OnClickShowTitle");
         Client.Wait("NewDesignationView");
-        int sent = Jobs.Sent("CMSG_PLAYER_TITLE");
+        int sent = Client.Count("CMSG_PLAYER_TITLE(");
         Client.Click("NewDesignationView/titleGrid/0");
         Client.Click("NewDesignationView/OnClickSetTitle");
-        Assert.Equal(sent, Jobs.Sent("CMSG_PLAYER_TITLE"));
+        Assert.Equal(sent, Client.Count("CMSG_PLAYER_TITLE("));
         Client.Click("NewDesignationView/titleGrid/1");
         Assert.Contains("Arena Star", Client.Screen());
         Client.Click("NewDesignationView/OnClickSetTitle");
-        Assert.Equal(sent + 1, Jobs.Sent("CMSG_PLAYER_TITLE", 2));
-        JobC.Receive(GAME_OPCODE.SMSG_PLAYER_TITLE_RESP, 2u, 0, (byte)0);
+        Assert.Equal(sent + 1, Client.Count("CMSG_PLAYER_TITLE(", "bytes: " + Packets.Hex(2)));
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_TITLE_RESP, 2u, 0, (byte)0);
         Assert.Equal(2u, Hero.MyHero.m_currtitle);
-        JobC.Receive(GAME_OPCODE.SMSG_PLAYER_ADD_TITLE, 2u, 0u, 0u, 0);
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_ADD_TITLE, 2u, 0u, 0u, 0);
         Assert.False(Hero.MyHero.HaveTitle(2));
         Assert.Equal(0u, Hero.MyHero.m_currtitle);
-        Jobs.CloseAll();
+        Client.CloseAll();
     }
 
     [Fact]
@@ -123,20 +123,20 @@ public class AchievementTests
     {
         Client.EnterWorld();
         Adventure(1, 0);
-        PvpNet.SelfValue(21, 1);
-        PvpNet.SelfValue(Hero.GetMoneyField(11), 50);
+        Client.SelfValue(21, 1);
+        Client.SelfValue(Hero.GetMoneyField(11), 50);
         Client.Click("MainView/OnClickAchievement");
         Client.Click("SystemAchievementView/OnClickDesignation");
         Client.Wait("DesignationForm");
         Assert.Contains("50/100", Client.Screen());
-        int sent = Jobs.Sent("CMSG_DEMON_HONOR_LEVELUP");
+        int sent = Client.Count("CMSG_DEMON_HONOR_LEVELUP(");
         Client.Click("SystemAchievementView/DesignationForm/titleGrid/1/OnClickUpLv");
-        Assert.Contains("Not enough demon score.", Jobs.Shown());
-        Assert.Equal(sent, Jobs.Sent("CMSG_DEMON_HONOR_LEVELUP"));
-        PvpNet.SelfValue(Hero.GetMoneyField(11), 150);
+        Assert.Contains("Not enough demon score.", Client.Shown());
+        Assert.Equal(sent, Client.Count("CMSG_DEMON_HONOR_LEVELUP("));
+        Client.SelfValue(Hero.GetMoneyField(11), 150);
         Assert.True(DesignationForm.CanUPTitle());
         Client.Click("SystemAchievementView/DesignationForm/titleGrid/1/OnClickUpLv");
-        Assert.Equal(sent + 1, Jobs.Sent("CMSG_DEMON_HONOR_LEVELUP"));
-        Jobs.CloseAll();
+        Assert.Equal(sent + 1, Client.Count("CMSG_DEMON_HONOR_LEVELUP("));
+        Client.CloseAll();
     }
 }

@@ -13,7 +13,7 @@ public class ArenaTests : IDisposable
         PvpNet.Receive(Protocol._MSG_KJ_GET_ASYNCARENAINFO_RESP, 120u, 1u, 5u, 2u, 3u, 0u, 0u, 0u, 0u, 0u, (byte)0);
     }
 
-    public void Dispose() { PvpNet.Close(); }
+    public void Dispose() { Client.CloseAll(); }
 
     // Cat (guid 501) not fought yet, Dog (guid 502) fought and beaten; the wins of the day follow.
     static void Opponents(uint wins)
@@ -35,36 +35,36 @@ public class ArenaTests : IDisposable
         Assert.Contains("refreshFightList/1/lblIsFight: Won", screen);
         Assert.Contains("AsyncArenaForm/refreshTip: Wins today: 1/3", screen);
 
-        int sent = PvpNet.Count("CMSG_ASYNC_ARENA_CHALL");
+        int sent = Client.Count("CMSG_ASYNC_ARENA_CHALL");
         Client.Click("AsyncArenaForm/refreshFightList/0/OnClickFight");
-        PvpNet.Sent("CMSG_ASYNC_ARENA_CHALL", sent);
-        Assert.EndsWith("f5010000", PvpNet.Last("CMSG_ASYNC_ARENA_CHALL"));
+        Client.Sent("CMSG_ASYNC_ARENA_CHALL", sent);
+        Assert.EndsWith("f5010000", Client.Last("CMSG_ASYNC_ARENA_CHALL"));
     }
 
     [Fact]
     public void AFoughtOpponentOrAnEmptyAttemptCountStopsTheChallenge()
     {
         Opponents(1);
-        int sent = PvpNet.Count("CMSG_ASYNC_ARENA_CHALL");
+        int sent = Client.Count("CMSG_ASYNC_ARENA_CHALL");
         Client.Click("AsyncArenaForm/refreshFightList/1/OnClickFight");
         Assert.Contains("You have already fought this player.", Client.Screen());
         PvpNet.Receive(GAME_OPCODE.SMSG_INSTANCE_ENTER_INFO, (ushort)1, 0u, 0u, 5u);
         Client.Click("AsyncArenaForm/refreshFightList/0/OnClickFight");
         Assert.Contains("No attempts left today.", Client.Screen());
-        Assert.Equal(sent, PvpNet.Count("CMSG_ASYNC_ARENA_CHALL"));
+        Assert.Equal(sent, Client.Count("CMSG_ASYNC_ARENA_CHALL"));
     }
 
     [Fact]
     public void TheDailyRewardNeedsThreeWins()
     {
         Opponents(2);
-        int sent = PvpNet.Count("CMSG_ASYNC_ARENA_REWARD");
+        int sent = Client.Count("CMSG_ASYNC_ARENA_REWARD");
         Client.Click("AsyncArenaForm/OnClickReward");
         Assert.Contains("Win three fights to claim the reward.", Client.Screen());
-        Assert.Equal(sent, PvpNet.Count("CMSG_ASYNC_ARENA_REWARD"));
+        Assert.Equal(sent, Client.Count("CMSG_ASYNC_ARENA_REWARD"));
         Opponents(3);
         Client.Click("AsyncArenaForm/OnClickReward");
-        PvpNet.Sent("CMSG_ASYNC_ARENA_REWARD", sent);
+        Client.Sent("CMSG_ASYNC_ARENA_REWARD", sent);
     }
 
     [Fact]
@@ -74,14 +74,14 @@ public class ArenaTests : IDisposable
         Client.Click("AsyncArenaForm/OnClickRefreshRankList");
         Client.Wait("MessageBox");
         Assert.Contains("Refresh the opponents for 10000 silver?", Client.Screen());
-        PvpNet.Close();
+        Client.CloseAll();
         Client.Click("MainView/m_menu/OnClickAsyncArena");
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_ASYNC_RAND_RESP, 500u, (byte)1, 4u, 501u, 1u, 20u, 0u, 800u, 0u, "Cat", "", (byte)1, (byte)0, 1u);
-        int sent = PvpNet.Count("CMSG_ASYNC_ARENA_RAND");
+        int sent = Client.Count("CMSG_ASYNC_ARENA_RAND");
         Client.Click("AsyncArenaForm/OnClickRefreshRankList");
-        PvpNet.Sent("CMSG_ASYNC_ARENA_RAND", sent);
+        Client.Sent("CMSG_ASYNC_ARENA_RAND", sent);
         Assert.False(Client.IsOpen("MessageBox"));
-        Assert.EndsWith("01", PvpNet.Last("CMSG_ASYNC_ARENA_RAND"));
+        Assert.EndsWith("01", Client.Last("CMSG_ASYNC_ARENA_RAND"));
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// What the item jobs share: the hero's items as the server sends them, and closing what a test opened.
+// What the item jobs share: the hero's items as the server sends them.
 static class Items
 {
     public const uint Sword = 9610001, Potion = 9620001, Elixir = 9620002;
@@ -71,66 +71,6 @@ static class Items
         Client.EnterWorld();
         Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 20), Client.Screen());
     }
-
-    // One of the hero's currencies (CurrencyType), as SMSG_SELF_VALUE_UPDATE sets the field that holds it:
-    // the field count, a bit mask with that field's bit, then its value.
-    public static void Money(uint type, uint value)
-    {
-        uint field = Hero.GetMoneyField(type);
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
-        p.Write((ushort)(field + 1));
-        for (uint i = 0; i <= field / 8; i++)
-        {
-            p.Write((byte)(i == field / 8 ? 1 << (int)(field % 8) : 0));
-        }
-        p.Write(value);
-        Client.Receive(p);
-    }
-
-    public static void Silver(uint silver)
-    {
-        Money(1, silver);
-    }
-
-    public static void CloseAll()
-    {
-        while (MainUILayer.Instance.TopForm() != null && MainUILayer.Instance.TopForm().GetFormType() != FormType.FORM_TYPE_MAINVIEW)
-        {
-            MainUILayer.Instance.PopForm();
-        }
-        Client.Frames(1);
-    }
-
-    // The last packet of that opcode the server stand-in got (its log line comes asynchronously).
-    public static string Sent(string opcode)
-    {
-        Client.RunUntil(() => Log().Contains("<- game " + opcode), 3);
-        string log = Log();
-        int at = log.LastIndexOf("<- game " + opcode);
-        return at < 0 ? string.Empty : log.Substring(at, log.IndexOf('\n', at) - at);
-    }
-
-    // How many packets of that opcode the server stand-in has got, once what was sent has arrived.
-    public static int Count(string opcode)
-    {
-        Client.RunUntil(() => false, 0.3f);
-        return Log().Split("<- game " + opcode + "(").Length - 1;
-    }
-
-    // Client.ServerLog reads the log while the server's output thread may be appending to it.
-    static string Log()
-    {
-        while (true)
-        {
-            try
-            {
-                return Client.ServerLog;
-            }
-            catch (System.ArgumentOutOfRangeException)
-            {
-            }
-        }
-    }
 }
 
 // Job 6: the bag, opened from the main view; its items arrive as item packets.
@@ -156,8 +96,8 @@ public class BagTests
         Assert.Contains(Slots + "1/m_lblNumber: 5", screen);
         Client.Click("NewInventoryView/OnClickArrange");
         Client.Frames(2);
-        Assert.Contains("CMSG_ITEM_ARRANGE", Items.Sent("CMSG_ITEM_ARRANGE"));
-        Items.CloseAll();
+        Assert.Contains("CMSG_ITEM_ARRANGE", Client.Last("CMSG_ITEM_ARRANGE("));
+        Client.CloseAll();
     }
 
     [Fact]
@@ -170,7 +110,7 @@ public class BagTests
             Client.Click(Slots + "0");
             Client.Click("GameTips/OnClickUse");
             Client.Frames(2);
-            Assert.Contains("14000000" + "8503000000000000" + "01" + "02000000", Items.Sent("CMSG_ITEM_EQUIP"));
+            Assert.Contains("14000000" + "8503000000000000" + "01" + "02000000", Client.Last("CMSG_ITEM_EQUIP("));
             NetPacket swap = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_SWAP_ITEM_SLOT);
             swap.Write(901UL);
             swap.Write(20u);
@@ -184,9 +124,10 @@ public class BagTests
             // An item above the hero's level is refused with a message.
             Client.Click(Slots + "1");
             Assert.Contains("GameTips/lvlItemName: Elixir of Might", Client.Screen());
+            int used = Client.Count("CMSG_ITEM_USE(");
             Client.Click("GameTips/OnClickUse");
             Assert.Contains("Your level is too low to use this.", Client.Screen());
-            Assert.Equal(0, Items.Count("CMSG_ITEM_USE"));
+            Assert.Equal(used, Client.Count("CMSG_ITEM_USE("));
             Client.Click("GameTips/OnClickClose");
 
             // A stack is used in a count the player picks, kept within the stack.
@@ -197,12 +138,12 @@ public class BagTests
             Assert.Contains("input BatchUseForm/input: \"5\"", Client.Screen());
             Client.Click("BatchUseForm/OnClickReduceNum");
             Client.Click("BatchUseForm/OnClickConfirm");
-            Assert.Contains("1500000086030000000000000400000000", Items.Sent("CMSG_ITEM_USE").Replace(" ", ""));
+            Assert.Contains("1500000086030000000000000400000000", Client.Last("CMSG_ITEM_USE(").Replace(" ", ""));
             Assert.False(Client.IsOpen("GameTips"));
         }
         finally
         {
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 
@@ -222,12 +163,12 @@ public class BagTests
             Assert.Contains("goSellView/sell_rightGrid/1/m_lblName: Red Potion", screen);
             Assert.Contains("goSellView/sell_rightGrid/1/m_lblNumber: 2", screen);
             Client.Click("NewInventoryView/OnClickConfirmSell");
-            Assert.EndsWith("01" + "15000000" + "03000000", Items.Sent("CMSG_SELL_MUL_ITEM"));
+            Assert.EndsWith("01" + "15000000" + "03000000", Client.Last("CMSG_SELL_MUL_ITEM("));
         }
         finally
         {
             Client.Click("NewInventoryView/OnClickCloseSellView");
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 
@@ -239,11 +180,11 @@ public class BagTests
         Items.BagOf(2, 902, Items.Potion, 20, 1, 903, Items.Elixir, 21, 1);
         try
         {
-            int sent = Items.Count("CMSG_ITEM_USE");
+            int sent = Client.Count("CMSG_ITEM_USE(");
             Client.Click(Slots + "0");
             Client.Click("GameTips/OnClickUse");
             Assert.Contains("The bag is full.", Client.Screen());
-            Assert.Equal(sent, Items.Count("CMSG_ITEM_USE"));
+            Assert.Equal(sent, Client.Count("CMSG_ITEM_USE("));
 
             NetPacket error = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_RESP);
             error.Write(521u);
@@ -254,7 +195,7 @@ public class BagTests
         }
         finally
         {
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 
@@ -278,6 +219,6 @@ public class BagTests
         Client.Receive(move);
         Assert.Null(bag.GetItem(21));
         Assert.Equal(25u, bag.GetItem(25).GetSlot());
-        Items.CloseAll();
+        Client.CloseAll();
     }
 }

@@ -6,7 +6,7 @@ public class BloodBattleTests : IDisposable
 {
     public BloodBattleTests() { Client.EnterWorld(); }
 
-    public void Dispose() { PvpNet.Close(); }
+    public void Dispose() { Client.CloseAll(); }
 
     [Fact]
     public void TheLootRollShowsTheDropsTakesTheHerosRollAndNamesTheWinners()
@@ -16,10 +16,10 @@ public class BloodBattleTests : IDisposable
         Assert.Contains("rollGrid/0/lblname: Healing Draught (Lv.1)", Client.Screen());
         Assert.True(Client.Form<BloodResultView>("BloodResultView").rollGrid.transform.Find("0/btnGroup").gameObject.activeSelf);
 
-        int rolls = PvpNet.Count("CMSG_RAID_ROLL_OP");
+        int rolls = Client.Count("CMSG_RAID_ROLL_OP");
         Client.Click("BloodResultView/rollGrid/0/OnClickRoll");
-        PvpNet.Sent("CMSG_RAID_ROLL_OP", rolls);
-        Assert.EndsWith("b15f0e0001000000", PvpNet.Last("CMSG_RAID_ROLL_OP"));
+        Client.Sent("CMSG_RAID_ROLL_OP", rolls);
+        Assert.EndsWith("b15f0e0001000000", Client.Last("CMSG_RAID_ROLL_OP"));
         PvpNet.Receive(OpCode.SMSG_RAID_ROLL_OP_RESP, Hero.MyHero.Guid, 942001u, PvpNet.Me, 1u, 57u, 80u);
         Assert.Contains("rollGrid/0/lblPoint: 57", Client.Screen());
         Assert.Contains("rollGrid/0/lbl_maxPoint: Highest roll: 80", Client.Screen());

@@ -44,7 +44,7 @@ public class CharacterPanelTests
         finally
         {
             Hero.MyHero.SetI32Value(UNIT_FIELDS.UNIT_FIELD_LEVEL, 1);
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 
@@ -57,17 +57,17 @@ public class CharacterPanelTests
         GameObject pk = Client.Form<Form>("CharacterPKForm").gameObject;
         try
         {
-            int sent = Items.Count("CMSG_CHANGE_PKMODE");
+            int sent = Client.Count("CMSG_CHANGE_PKMODE(");
             pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle4"), SendMessageOptions.RequireReceiver);
             pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle4"), SendMessageOptions.RequireReceiver);
-            Assert.Equal(sent + 1, Items.Count("CMSG_CHANGE_PKMODE"));
-            Assert.EndsWith("01000000", Items.Sent("CMSG_CHANGE_PKMODE"));
+            Assert.Equal(sent + 1, Client.Count("CMSG_CHANGE_PKMODE("));
+            Assert.EndsWith("01000000", Client.Last("CMSG_CHANGE_PKMODE("));
             Assert.Contains("MainView/lblGameMode: Justice", Client.Screen());
         }
         finally
         {
             pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle0"), SendMessageOptions.RequireReceiver);
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 }

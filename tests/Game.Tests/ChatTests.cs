@@ -20,47 +20,16 @@ public class ChatTests
         return p;
     }
 
-    // The hero's level, as the server's value update sets it (unit field 42).
+    // Kept for the tests of job 45 until they use Client.Level.
     internal static void SetLevel(int level)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_VALUE_UPDATE);
-        p.Write(Hero.MyHero.Guid);
-        p.Write((ushort)43);
-        foreach (byte b in new byte[] { 0, 0, 0, 0, 0, 4 })
-        {
-            p.Write(b);
-        }
-        p.Write((uint)level);
-        Client.Receive(p);
-        Assert.Equal(level, Hero.MyHero.Level);
-    }
-
-    // How the server stand-in prints a string it does not decode: its bytes in hex.
-    internal static string Hex(string text)
-    {
-        return BitConverter.ToString(Encoding.UTF8.GetBytes(text)).Replace("-", "").ToLowerInvariant();
-    }
-
-    // The text of the hint bubble (HintUILayer.PopMsgBox), cleared when asked.
-    internal static string Hint(bool clear = false)
-    {
-        BubblingBoxOnlyOne[] boxes = HintUILayer.Instance.GetComponentsInChildren<BubblingBoxOnlyOne>(true);
-        if (boxes.Length == 0)
-        {
-            return string.Empty;
-        }
-        string text = boxes[0].tipsLabel.text;
-        if (clear)
-        {
-            boxes[0].tipsLabel.text = string.Empty;
-        }
-        return text;
+        Client.Level(level);
     }
 
     static ChatForm OpenChat(int level)
     {
         Client.EnterWorld();
-        SetLevel(level);
+        Client.Level(level);
         Client.Click("MainView/ChatMini/OnClickChat");
         Client.Wait("ChatForm");
         return Client.Form<ChatForm>("ChatForm");
@@ -81,7 +50,7 @@ public class ChatTests
             Assert.Contains("World chat opens at level 21.", Client.Screen());
             Client.Click("ChatForm/OnClickTeam");
             Send("hello team");
-            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_CHAT_MESSAGE") && Client.ServerLog.Contains(Hex("hello team")), 10), Client.ServerLog);
+            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_CHAT_MESSAGE") && Client.ServerLog.Contains(Packets.Hex("hello team")), 10), Client.ServerLog);
             Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", 77, "hi there"));
             Client.Frames(4);
             string screen = Client.Screen();
@@ -108,16 +77,16 @@ public class ChatTests
             Send("play ui_45 1");
             Send("first world line");
             Send("second world line");
-            Assert.Equal("World chat allows one line every 10 seconds.", Hint(true));
-            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains(Hex("first world line")), 10));
-            Client.Frames(10);
-            Assert.DoesNotContain(Hex("second world line"), Client.ServerLog);
-            Assert.DoesNotContain(Hex("play ui_45 1"), Client.ServerLog);
+            Assert.Equal("World chat allows one line every 10 seconds.", Client.Hint(true));
+            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains(Packets.Hex("first world line")), 10));
+            Client.Flush();
+            Assert.DoesNotContain(Packets.Hex("second world line"), Client.ServerLog);
+            Assert.DoesNotContain(Packets.Hex("play ui_45 1"), Client.ServerLog);
         }
         finally
         {
             Client.Click("ChatForm/OnClickClose");
-            SetLevel(1);
+            Client.Level(1);
         }
     }
 
@@ -133,16 +102,9 @@ public class ChatTests
                 Send("spam spam");
             }
             Send("something else");
-            Assert.StartsWith("You sent the same line too often. Wait", Hint(true));
-            Client.Frames(10);
-            string sent = Client.ServerLog;
-            int count = 0;
-            for (int at = sent.IndexOf(Hex("spam spam")); at >= 0; at = sent.IndexOf(Hex("spam spam"), at + 1))
-            {
-                count++;
-            }
-            Assert.Equal(5, count);
-            Assert.DoesNotContain(Hex("something else"), sent);
+            Assert.StartsWith("You sent the same line too often. Wait", Client.Hint(true));
+            Assert.Equal(5, Client.Count(Packets.Hex("spam spam")));
+            Assert.DoesNotContain(Packets.Hex("something else"), Client.ServerLog);
         }
         finally
         {

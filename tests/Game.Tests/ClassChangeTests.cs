@@ -11,7 +11,7 @@ public class ClassChangeTests
         Client.Click("MainView/OnClickWing");
         try
         {
-            Assert.Contains("CMSG_WING_QUERY", Items.Sent("CMSG_WING_QUERY"));
+            Assert.Contains("CMSG_WING_QUERY", Client.Last("CMSG_WING_QUERY("));
             NetPacket wing = NetPacket.CreateNetPacket((ushort)Command.SC_PLAYER_WING_QUERY_ID);
             wing.Write(Hero.MyHero.Guid);
             wing.Write(3u);
@@ -28,7 +28,7 @@ public class ClassChangeTests
             Assert.Contains("WingForm/lblShield: 40/100", Client.Screen());
 
             Client.Click("WingForm/OnClickUpdate");
-            Assert.Contains("CMSG_WING_UPGRADE", Items.Sent("CMSG_WING_UPGRADE"));
+            Assert.Contains("CMSG_WING_UPGRADE", Client.Last("CMSG_WING_UPGRADE("));
             NetPacket refused = NetPacket.CreateNetPacket((ushort)Command.SC_PLAYER_WING_UPDATE_ID);
             refused.Write(4);
             Client.Receive(refused);
@@ -37,7 +37,7 @@ public class ClassChangeTests
         finally
         {
             Hero.MyHero.WingId = 0;
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 
@@ -71,14 +71,14 @@ public class ClassChangeTests
         {
             Client.Click("ChangeClassForm/classGrid/1");
             Assert.Contains("ChangeClassForm/calssName: Guardian", Client.Screen());
-            int sent = Items.Count("CMSG_CHANGE_CLASS");
+            int sent = Client.Count("CMSG_CHANGE_CLASS(");
             Client.Click("ChangeClassForm/OnClickOk");
             Assert.Contains("Reach level 30 and take the class quest first.", Client.Screen());
-            Assert.Equal(sent, Items.Count("CMSG_CHANGE_CLASS"));
+            Assert.Equal(sent, Client.Count("CMSG_CHANGE_CLASS("));
 
             Level(30);
             Client.Click("ChangeClassForm/OnClickOk");
-            Assert.EndsWith("20000000", Items.Sent("CMSG_CHANGE_CLASS"));
+            Assert.EndsWith("20000000", Client.Last("CMSG_CHANGE_CLASS("));
             NetPacket changed = NetPacket.CreateNetPacket((ushort)Command.SC_CHARACTER_CAHNGE_CLASS_RESP_ID);
             changed.Write(true);
             Client.Receive(changed);
@@ -88,7 +88,7 @@ public class ClassChangeTests
         {
             Level(1);
             Hero.MyHero.RemoveQuestLog(0, false);
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -132,6 +133,141 @@ public static class Client
     public static string Screen()
     {
         return Program.ScreenText();
+    }
+
+    // Each text is on the screen.
+    public static void Shows(params string[] texts)
+    {
+        string screen = Screen();
+        foreach (string text in texts)
+        {
+            Assert.True(screen.Contains(text), "not shown: " + text + "\n" + screen);
+        }
+    }
+
+    // The hint bubble's text (HintUILayer.PopMsgBox), cleared when asked.
+    public static string Hint(bool clear = false)
+    {
+        BubblingBoxOnlyOne[] boxes = HintUILayer.Instance.GetComponentsInChildren<BubblingBoxOnlyOne>(true);
+        if (boxes.Length == 0)
+        {
+            return string.Empty;
+        }
+        string text = boxes[0].tipsLabel.text;
+        if (clear)
+        {
+            boxes[0].tipsLabel.text = string.Empty;
+        }
+        return text;
+    }
+
+    // The screen and the hint bubble's text, which is then cleared.
+    public static string Shown()
+    {
+        return Screen() + "tip: " + Hint(true) + "\n";
+    }
+
+    // What Shown() gives; then the open message box, if any, is confirmed.
+    public static string Message()
+    {
+        string text = Shown();
+        if (IsOpen("MessageBox"))
+        {
+            Click("MessageBox/ButtonPanel/btn_confirm");
+        }
+        return text;
+    }
+
+    // Closes every form over the main view, message boxes too (without running their buttons).
+    public static void CloseAll()
+    {
+        MainUILayer.Instance.ClearFormUntilMain();
+        Frames(2);
+    }
+
+    // The hero stops walking: an auto-walk to an NPC or a place ends where the hero is.
+    public static void Stand()
+    {
+        Hero.MyHero.CleanAutoWayInfo();
+        Hero.MyHero.Controller.m_MovementComponent.StopFindWay();
+    }
+
+    // One of the hero's own values (money, counters) as the server's self-value update sets it: the
+    // field count, a bit mask with that field's bit, then its value.
+    public static void SelfValue(uint field, uint value)
+    {
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
+        p.Write((ushort)(field + 1));
+        for (uint i = 0; i <= field / 8; i++)
+        {
+            p.Write((byte)(i == field / 8 ? 1 << (int)(field % 8) : 0));
+        }
+        p.Write(value);
+        Receive(p);
+    }
+
+    public static void Money(CurrencyType type, uint value)
+    {
+        SelfValue(Hero.GetMoneyField((uint)type), value);
+    }
+
+    // The hero's level, as the server's value update sets it (unit field 42).
+    public static void Level(int level)
+    {
+        Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)43, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)4, (uint)level));
+        Assert.Equal(level, Hero.MyHero.Level);
+    }
+
+    // Once this returns, all the client has sent is in ServerLog: the stand-in logs packets in the
+    // order they come, so once two pings sent now are logged (a heartbeat's may be on its way), so is
+    // everything sent before them.
+    public static void Flush()
+    {
+        int pings = Lines("<- game CMSG_PING(");
+        Hero.MyHero.GameServerSession.SendPing();
+        Hero.MyHero.GameServerSession.SendPing();
+        Assert.True(RunUntil(() => Lines("<- game CMSG_PING(") >= pings + 2, 10), "the server stand-in did not log the pings");
+    }
+
+    // How many lines of the server's log hold all the texts, once what was sent has arrived.
+    public static int Count(params string[] texts)
+    {
+        Flush();
+        return Lines(texts);
+    }
+
+    // Runs until the server's log has more lines holding the text than before.
+    public static void Sent(string text, int before)
+    {
+        Assert.True(RunUntil(() => Lines(text) > before, 10), "not sent: " + text + "\n" + ServerLog);
+    }
+
+    // The last line of the server's log holding the text (empty if none), once what was sent has arrived.
+    public static string Last(string text)
+    {
+        Flush();
+        return (ServerLog.Split('\n').LastOrDefault(l => l.Contains(text)) ?? string.Empty).Trim();
+    }
+
+    // A place in the server's log, once what was sent has arrived.
+    public static int Mark()
+    {
+        Flush();
+        return ServerLog.Length;
+    }
+
+    // The lines the server got since the mark with that opcode number, waiting a little for the first.
+    public static string Since(int mark, int opcode)
+    {
+        string tag = "(" + opcode + ") ";
+        RunUntil(() => ServerLog.Substring(mark).Contains(tag), 5);
+        Flush();
+        return string.Concat(ServerLog.Substring(mark).Split('\n').Where(l => l.Contains(tag)).Select(l => l + "\n"));
+    }
+
+    static int Lines(params string[] texts)
+    {
+        return ServerLog.Split('\n').Count(l => texts.All(l.Contains));
     }
 
     // Hands a packet to the game session as the socket does when one arrives, and runs a frame.

@@ -5,15 +5,15 @@ public class CommanderTests : IDisposable
 {
     public CommanderTests() { Client.EnterWorld(); }
 
-    public void Dispose() { JobC.CloseAll(); }
+    public void Dispose() { Client.CloseAll(); }
 
     static GangCommanderForm Open(uint players, uint crystals, uint bossPoints)
     {
-        int infos = JobC.Count("CMSG_BTCOMMDER_INFO(");
+        int infos = Client.Count("CMSG_BTCOMMDER_INFO(");
         Client.Click("MainView/OnClickCommander");
         Client.Wait("GangCommanderView");
-        JobC.Sent("CMSG_BTCOMMDER_INFO(", infos);
-        JobC.Receive(OpCode.SMSG_COMMANDER_INFO, 0, players, crystals, bossPoints, 0u);
+        Client.Sent("CMSG_BTCOMMDER_INFO(", infos);
+        Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, players, crystals, bossPoints, 0u);
         return Client.Form<GangCommanderForm>("GangCommanderView");
     }
 
@@ -23,27 +23,27 @@ public class CommanderTests : IDisposable
         Open(3, 0, 2);
         Assert.Contains("teamNum: 3/20", Client.Screen());
         Assert.Contains("coreNum: 1/2", Client.Screen());
-        int heals = JobC.Count("CMSG_BTCOMMDER_ADDHP");
+        int heals = Client.Count("CMSG_BTCOMMDER_ADDHP");
         Client.Click("GangCommanderView/OnClickAddHp");
-        Assert.Contains("tip: Not enough crystals to heal.", JobC.Message());
-        JobC.Receive(OpCode.SMSG_COMMANDER_UPDATE_RESOURCE, 2u, 4u);
+        Assert.Contains("tip: Not enough crystals to heal.", Client.Message());
+        Packets.Receive(OpCode.SMSG_COMMANDER_UPDATE_RESOURCE, 2u, 4u);
         Assert.Contains("crystalNum: 1/4", Client.Screen());
         Client.Click("GangCommanderView/OnClickAddHp");
-        JobC.Sent("CMSG_BTCOMMDER_ADDHP", heals);
+        Client.Sent("CMSG_BTCOMMDER_ADDHP", heals);
     }
 
     [Fact]
     public void ARequestForPlayersWaitsAMinuteAndNeedsRoom()
     {
         Open(20, 1, 1);
-        int orders = JobC.Count("CMSG_BTCOMMDER_ORDER");
+        int orders = Client.Count("CMSG_BTCOMMDER_ORDER");
         Client.Click("GangCommanderView/OnClickRequest");
-        Assert.Contains("tip: The battle already has 20 players.", JobC.Message());
-        JobC.Receive(OpCode.SMSG_COMMANDER_INFO, 0, 19u, 1u, 1u, 0u);
+        Assert.Contains("tip: The battle already has 20 players.", Client.Message());
+        Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, 19u, 1u, 1u, 0u);
         Client.Click("GangCommanderView/OnClickRequest");
-        JobC.Sent("CMSG_BTCOMMDER_ORDER", orders);
+        Client.Sent("CMSG_BTCOMMDER_ORDER", orders);
         Client.Click("GangCommanderView/OnClickRequest");
-        Assert.Contains("tip: Wait a minute before the next request.", JobC.Message());
-        Assert.Equal(orders + 1, JobC.Count("CMSG_BTCOMMDER_ORDER"));
+        Assert.Contains("tip: Wait a minute before the next request.", Client.Message());
+        Assert.Equal(orders + 1, Client.Count("CMSG_BTCOMMDER_ORDER"));
     }
 }

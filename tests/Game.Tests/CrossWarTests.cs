@@ -11,18 +11,18 @@ public class CrossWarTests : IDisposable
     public void Dispose()
     {
         Hero.MyHero.DisConnectCrossServer();
-        PvpNet.Close();
+        Client.CloseAll();
     }
 
     [Fact]
     public void TheHandedOverAddressAndTokenOpenACrossLogin()
     {
         string port = Regex.Match(Client.ServerLog, @"game session on 127\.0\.0\.1:(\d+)").Groups[1].Value;
-        int connections = PvpNet.Count("++ game connection"), logins = PvpNet.Count("CMSG_CROSS_LOGIN");
+        int connections = Client.Count("++ game connection"), logins = Client.Count("CMSG_CROSS_LOGIN");
         PvpNet.Receive(OpCode.CROSS_REQUEST_SERVER_RESP, "127.0.0.1", uint.Parse(port), "tok");
-        PvpNet.Sent("CMSG_CROSS_LOGIN", logins);
-        Assert.Equal(connections + 1, PvpNet.Count("++ game connection"));
-        Assert.EndsWith("746f6b", PvpNet.Last("CMSG_CROSS_LOGIN"));
+        Client.Sent("CMSG_CROSS_LOGIN", logins);
+        Assert.Equal(connections + 1, Client.Count("++ game connection"));
+        Assert.EndsWith("746f6b", Client.Last("CMSG_CROSS_LOGIN"));
         Assert.True(Hero.MyHero.m_bCross);
     }
 

@@ -7,10 +7,10 @@ public class DailyTests
     public void TheDailyMenuShowsTheActivityPointsAndAsksForTheDailyCounts()
     {
         Client.EnterWorld();
-        int sent = Jobs.Sent("CMSG_GET_DAILY_MAX_NUM");
+        int sent = Client.Count("CMSG_GET_DAILY_MAX_NUM(");
         Client.Click("MainView/m_menu/OnClickDaily");
         Client.Wait("DailyActiveQuestView");
-        Assert.Equal(sent + 1, Jobs.Sent("CMSG_GET_DAILY_MAX_NUM"));
+        Assert.Equal(sent + 1, Client.Count("CMSG_GET_DAILY_MAX_NUM("));
         Assert.Contains("DailyActiveQuestView/m_lbl_vibranay: 0", Client.Screen());
         NetPacket counts = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_DAILY_MAX_NUM);
         counts.Write((uint)1);

@@ -26,6 +26,7 @@ public class EffectsTests
         CameraController camera = Camera.main.GetComponent<CameraController>();
         Assert.NotNull(camera);
         Transform hero = Hero.MyHero.Controller.transform;
+        Client.Stand();
         Client.Frames(2);
         Vector3 before = Camera.main.transform.position;
         hero.position += new Vector3(3, 0, 0);

@@ -10,7 +10,7 @@ public class EquipEnhanceTests
     public void StrengtheningCostsWhatTheTableSaysAndShowsTheNewLevel()
     {
         Items.World();
-        Items.Silver(0);
+        Client.Money(CurrencyType.eSilver, 0);
         Items.Bag(901, Items.Sword, 2, 1, 904, Stone, 20, 2);
         Client.Click("MainView/OnClickEquip");
         try
@@ -21,15 +21,16 @@ public class EquipEnhanceTests
             Assert.Contains("EquipStrengthForm/needItemGrid/0/m_lblNumber: 2/2", screen);
             Assert.Contains("EquipStrengthForm/needItemGrid/1/m_lblNumber: 0/500", screen);
 
-            // Short of silver: the exchange for the shortfall opens and nothing is sent.
+            // Short of silver: the exchange for the shortfall (500, in bundles of 30) opens and nothing is sent.
+            int sent = Client.Count("CMSG_ITEM_STRENGHEN_EQUIP(");
             Client.Click("EquipStrengthForm/OnClickStrength");
-            Assert.Contains("input BuyWnd/BuyNUM: \"1\"", Client.Screen());
-            Assert.Equal(0, Items.Count("CMSG_ITEM_STRENGHEN_EQUIP"));
+            Assert.Contains("input BuyWnd/BuyNUM: \"17\"", Client.Screen());
+            Assert.Equal(sent, Client.Count("CMSG_ITEM_STRENGHEN_EQUIP("));
             MainUILayer.Instance.PopForm();
 
-            Items.Silver(1000);
+            Client.Money(CurrencyType.eSilver, 1000);
             Client.Click("EquipStrengthForm/OnClickStrength");
-            Assert.EndsWith("02000000" + "00000000", Items.Sent("CMSG_ITEM_STRENGHEN_EQUIP"));
+            Assert.EndsWith("02000000" + "00000000", Client.Last("CMSG_ITEM_STRENGHEN_EQUIP("));
 
             NetPacket done = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_EQUIP_STRENGTHEN);
             done.Write(500u);
@@ -54,7 +55,7 @@ public class EquipEnhanceTests
         }
         finally
         {
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 }

@@ -10,7 +10,7 @@ public class EquipForgeTests
     public void ForgingFromABlueprintSendsItAndShowsWhatWasMade()
     {
         Items.World();
-        Items.Silver(1000);
+        Client.Money(CurrencyType.eSilver, 1000);
         Items.Bag(904, Stone, 20, 5);
         Client.Click("MainView/OnClickEquip");
         Client.Click("SystemEquipView/OnClickEquipMake");
@@ -23,11 +23,11 @@ public class EquipForgeTests
             Assert.Contains("EquipMakeForm/needMoney: 200", screen);
 
             // A second click within the second is dropped.
-            int sent = Items.Count("CMSG_ITEM_MAKE");
+            int sent = Client.Count("CMSG_ITEM_MAKE(");
             Client.Click("EquipMakeForm/OnClickMakeEquip");
             Client.Click("EquipMakeForm/OnClickMakeEquip");
-            Assert.Equal(sent + 1, Items.Count("CMSG_ITEM_MAKE"));
-            Assert.EndsWith("41189300" + "00" + "00", Items.Sent("CMSG_ITEM_MAKE"));
+            Assert.Equal(sent + 1, Client.Count("CMSG_ITEM_MAKE("));
+            Assert.EndsWith("41189300" + "00" + "00", Client.Last("CMSG_ITEM_MAKE("));
 
             Items.Bag(904, Stone, 20, 2, 905, Items.Sword, 21, 1);
             NetPacket made = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_EQUIP_MAKE);
@@ -44,7 +44,7 @@ public class EquipForgeTests
         }
         finally
         {
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 
@@ -65,7 +65,7 @@ public class EquipForgeTests
             Assert.Contains("EquipmentResolve/getItemNum0: 4-8", screen);
             Assert.Contains("EquipmentResolve/getItemNum1: 200-600", screen);
             Client.Click("EquipmentResolve/OnClickResolve");
-            Assert.EndsWith("02000000" + "14000000" + "15000000", Items.Sent("CMSG_ITEM_SPLIT"));
+            Assert.EndsWith("02000000" + "14000000" + "15000000", Client.Last("CMSG_ITEM_SPLIT("));
 
             NetPacket done = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEMSPLIT_RESP);
             done.Write(true);
@@ -76,7 +76,7 @@ public class EquipForgeTests
         }
         finally
         {
-            Items.CloseAll();
+            Client.CloseAll();
         }
     }
 }

@@ -5,11 +5,11 @@ public class EscortTests : IDisposable
 {
     public EscortTests() { Client.EnterWorld(); }
 
-    public void Dispose() { JobC.CloseAll(); }
+    public void Dispose() { Client.CloseAll(); }
 
     static void Status(int state, int seconds)
     {
-        JobC.Receive(OpCode.SMSG_UPDATE_BIAOJUSTATUS, 0u, state, 0, seconds, (byte)0);
+        Packets.Receive(OpCode.SMSG_UPDATE_BIAOJUSTATUS, 0u, state, 0, seconds, (byte)0);
     }
 
     [Fact]
@@ -28,6 +28,6 @@ public class EscortTests : IDisposable
         Status(0, 0);
         Client.Click("MainView/OnClickYunBiaoInfo");
         Assert.False(Client.IsOpen("BiaoJuTips"));
-        Assert.Contains("tip: You are not escorting a cart.", JobC.Message());
+        Assert.Contains("tip: You are not escorting a cart.", Client.Message());
     }
 }

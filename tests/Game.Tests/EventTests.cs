@@ -5,16 +5,16 @@ public class EventTests : IDisposable
 {
     public EventTests() { Client.EnterWorld(); }
 
-    public void Dispose() { JobC.CloseAll(); }
+    public void Dispose() { Client.CloseAll(); }
 
     static void Activities(params string[] names)
     {
-        NetPacket p = JobC.Packet((ushort)GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP, (uint)names.Length);
+        NetPacket p = Packets.Make((ushort)GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP, (uint)names.Length);
         for (int i = 0; i < names.Length; i++)
         {
             foreach (object f in new object[] { (uint)(i + 1), 1u, 3u, 0u, names[i], "Top up to win", "", "", 0u, 0u, 0UL, ulong.MaxValue, ulong.MaxValue, 0u, 0u, false, 0u })
             {
-                JobC.Write(p, f);
+                Packets.Write(p, f);
             }
         }
         Client.Receive(p);
@@ -35,6 +35,6 @@ public class EventTests : IDisposable
         Activities();
         Client.Click("MainView/m_menu/OnClickActivity");
         Assert.False(Client.IsOpen("NewActivityForm"));
-        Assert.Contains("tip: Not started yet.", JobC.Message());
+        Assert.Contains("tip: Not started yet.", Client.Message());
     }
 }

@@ -6,30 +6,30 @@ public class FieldPkTests : IDisposable
 {
     public FieldPkTests() { Client.EnterWorld(); }
 
-    public void Dispose() { PvpNet.Close(); }
+    public void Dispose() { Client.CloseAll(); }
 
     [Fact]
     public void TheHeroSwitchesItsPkModeFromTheMainViewAndSetsItsFlags()
     {
-        int modes = PvpNet.Count("CMSG_CHANGE_PKMODE");
+        int modes = Client.Count("CMSG_CHANGE_PKMODE");
         Client.Click("MainView/OnClickGameModel");
         Client.Click("MainView/OnClickGM3");
-        PvpNet.Sent("CMSG_CHANGE_PKMODE", modes);
-        Assert.EndsWith("02000000", PvpNet.Last("CMSG_CHANGE_PKMODE"));
+        Client.Sent("CMSG_CHANGE_PKMODE", modes);
+        Assert.EndsWith("02000000", Client.Last("CMSG_CHANGE_PKMODE"));
         Assert.Contains("MainView/lblGameMode: Villain", Client.Screen());
         Client.Click("MainView/OnClickGM1");
         Assert.Contains("MainView/lblGameMode: Peace", Client.Screen());
 
         Client.Click("MainView/OnClickGM4");
         Client.Wait("PkRuleView");
-        int flags = PvpNet.Count("CMSG_CHANGE_PK_FLAG");
+        int flags = Client.Count("CMSG_CHANGE_PK_FLAG");
         Client.Type("PkRuleView/input", "90");
         Client.Click("PkRuleView/OnClickEnter");
         Assert.Contains("The PK value must be from 20 to 80.", Client.Screen());
         Client.Type("PkRuleView/input", "50");
         Client.Click("PkRuleView/OnClickEnter");
-        PvpNet.Sent("CMSG_CHANGE_PK_FLAG", flags);
-        Assert.EndsWith("32000000", PvpNet.Last("CMSG_CHANGE_PK_FLAG"));
+        Client.Sent("CMSG_CHANGE_PK_FLAG", flags);
+        Assert.EndsWith("32000000", Client.Last("CMSG_CHANGE_PK_FLAG"));
         Assert.False(Client.IsOpen("PkRuleView"));
     }
 
@@ -51,9 +51,9 @@ public class FieldPkTests : IDisposable
         Client.Click("FightAreaView/OnClickJoinFight");
         Client.Wait("MessageBox");
         Assert.Contains("Join the fight area queue?", Client.Screen());
-        int joins = PvpNet.Count("CMSG_ARENA_JOIN_QUEUE");
+        int joins = Client.Count("CMSG_ARENA_JOIN_QUEUE");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        PvpNet.Sent("CMSG_ARENA_JOIN_QUEUE", joins);
-        Assert.EndsWith("0000", PvpNet.Last("CMSG_ARENA_JOIN_QUEUE"));
+        Client.Sent("CMSG_ARENA_JOIN_QUEUE", joins);
+        Assert.EndsWith("0000", Client.Last("CMSG_ARENA_JOIN_QUEUE"));
     }
 }

@@ -45,6 +45,19 @@ public class GachaTests
         Client.Receive(p);
     }
 
+    // A draw's answer: its error, luck, stage and results, then the config with the free draws used
+    // and the draws made. A new packet each time: the session frees a packet once it is handled.
+    static NetPacket Result(uint freeUsed, uint times, params int[] head)
+    {
+        NetPacket r = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_RESULT);
+        foreach (int v in head)
+        {
+            r.Write(v);
+        }
+        WriteConfig(r, -60, 10, freeUsed, times, "");
+        return r;
+    }
+
     static void OpenWheel()
     {
         Client.EnterWorld();
@@ -57,7 +70,7 @@ public class GachaTests
         Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_GACHA);
         Client.Click("NewActivityForm/OnClickGacha");
         Client.Wait("GachaView");
-        Assert.True(Jobs.Sent("CMSG_GACHA_GET_ITEMS") > 0, Client.Screen());
+        Assert.True(Client.Count("CMSG_GACHA_GET_ITEMS(") > 0, Client.Screen());
     }
 
     [Fact]
@@ -67,27 +80,21 @@ public class GachaTests
         Items();
         Assert.Contains("30/100", Client.Screen());
         Assert.Contains("Free draw", Client.Screen());
-        int sent = Jobs.Sent("CMSG_GACHA", 0);
+        int sent = Client.Count("CMSG_GACHA(", "bytes: " + Packets.Hex(0));
         Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
-        Assert.Equal(sent + 1, Jobs.Sent("CMSG_GACHA", 0));
+        Assert.Equal(sent + 1, Client.Count("CMSG_GACHA(", "bytes: " + Packets.Hex(0)));
         GachaView view = Client.Form<GachaView>("GachaView");
         Assert.True(view.bjObj.activeSelf);
         // The answer: no crystal (3), no results, the config as it was.
-        NetPacket r = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_RESULT);
-        foreach (int v in new[] { 3, 0, 0, 0 })
-        {
-            r.Write(v);
-        }
-        WriteConfig(r, -60, 10, 0, 0, "");
-        Client.Receive(r);
+        Client.Receive(Result(0, 0, 3, 0, 0, 0));
         Assert.False(view.bjObj.activeSelf);
-        Assert.Contains("No crystals.", Jobs.Shown());
+        Assert.Contains("No crystals.", Client.Shown());
         // The wheel stands again: a second click draws again.
         Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
-        Assert.Equal(sent + 2, Jobs.Sent("CMSG_GACHA", 0));
-        Client.Receive(r);
-        Jobs.Shown();
-        Jobs.CloseAll();
+        Assert.Equal(sent + 2, Client.Count("CMSG_GACHA(", "bytes: " + Packets.Hex(0)));
+        Client.Receive(Result(0, 0, 3, 0, 0, 0));
+        Client.Shown();
+        Client.CloseAll();
     }
 
     [Fact]
@@ -95,10 +102,10 @@ public class GachaTests
     {
         Client.EnterWorld();
         Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
-        Jobs.CloseAll();
+        Client.CloseAll();
         Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_GACHA);
         Assert.True(Client.IsOpen("GachaView"), Client.Screen());
-        Jobs.CloseAll();
+        Client.CloseAll();
     }
 
     [Fact]
@@ -109,17 +116,11 @@ public class GachaTests
         Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
         GachaView view = Client.Form<GachaView>("GachaView");
         // Won: luck +5 at stage 0, one result on slot 3.
-        NetPacket r = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_RESULT);
-        foreach (int v in new[] { 0, 5, 0, 1, 3, 0 })
-        {
-            r.Write(v);
-        }
-        WriteConfig(r, -60, 10, 1, 1, "");
-        Client.Receive(r);
+        Client.Receive(Result(1, 1, 0, 5, 0, 1, 3, 0));
         Assert.True(Client.RunUntil(() => view.mGachaResultObj.activeSelf, 30), Client.Screen());
         Assert.Equal(3u, view.mIndex);
         Assert.Contains("Luck +5", Client.Screen());
-        Jobs.CloseAll();
+        Client.CloseAll();
     }
 
     [Theory]
@@ -128,16 +129,17 @@ public class GachaTests
     public void ADrawThatCannotBeMadeSaysWhyAndSendsNothing(int start, uint freeUsed, string click, string why)
     {
         OpenWheel();
+        Client.Money(CurrencyType.eGold, 0);
         Items(start, 10, freeUsed);
-        int sent = Jobs.Sent("CMSG_GACHA");
+        int sent = Client.Count("CMSG_GACHA(");
         Client.Click("NewActivityForm/GachaView/" + click);
-        Assert.Contains(why, Jobs.Shown());
-        Assert.Equal(sent, Jobs.Sent("CMSG_GACHA"));
+        Assert.Contains(why, Client.Shown());
+        Assert.Equal(sent, Client.Count("CMSG_GACHA("));
         if (Client.IsOpen("MessageBox"))
         {
             Client.Click("MessageBox/ButtonPanel/btn_confirm");
         }
-        Jobs.CloseAll();
+        Client.CloseAll();
     }
 
     [Fact]
@@ -147,7 +149,7 @@ public class GachaTests
         Items(-60, 10, 1, 10, "");
         Assert.True(Gacha.isRed);
         Client.Click("NewActivityForm/GachaView/mTimePrizeGrid/0/OnClickGetPrize");
-        Assert.True(Jobs.Sent("CMSG_GACHA_TIMES_PRIZE", 1) > 0);
+        Assert.True(Client.Count("CMSG_GACHA_TIMES_PRIZE(", "bytes: " + Packets.Hex(1)) > 0);
         NetPacket got = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_TIMES_PRIZE_RESP);
         got.Write((uint)1);
         got.Write((uint)ERR_CODE.ERR_UI_OP_SUCCEED);
@@ -161,8 +163,8 @@ public class GachaTests
         failed.Write((uint)2);
         failed.Write((uint)ERR_CODE.ERR_VIP_NOT_ENOUGH);
         Client.Receive(failed);
-        Assert.Contains("VIP level too low.", Jobs.Shown());
-        Jobs.CloseAll();
+        Assert.Contains("VIP level too low.", Client.Shown());
+        Client.CloseAll();
     }
 
     [Fact]

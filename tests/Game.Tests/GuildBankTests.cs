@@ -9,14 +9,15 @@ public class GuildBankTests : IDisposable
     {
         Client.EnterWorld();
         PvpNet.JoinGuild(3, 3);
-        PvpNet.SelfValue(16, 5000);
-        PvpNet.SelfValue(11, 0);
+        Client.SelfValue(16, 5000);
+        Client.SelfValue(11, 0);
+        Client.Money(CurrencyType.eGold, 0);
         MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_CONTRIBUTE);
         Client.Wait("GangBuildDineForm");
         PvpNet.Receive(MSG_ID.MSG_GANG_REQUEST_DONATE_RESP, 18u, 12u);
     }
 
-    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
 
     [Fact]
     public void AMemberDonatesSilverToTheGuild()
@@ -25,21 +26,21 @@ public class GuildBankTests : IDisposable
         string screen = Client.Screen();
         Assert.Contains("gangContributeGrid/0/needMoney: 1000 silver", screen);
         Assert.Contains("gangContributeGrid/0/remainTimes: 1/1 left", screen);
-        int gifts = PvpNet.Count("CMSG_GANG_DONATE_MONEY");
+        int gifts = Client.Count("CMSG_GANG_DONATE_MONEY");
         Client.Click("GangBuildDineForm/OnClickAdd");
-        PvpNet.Sent("CMSG_GANG_DONATE_MONEY", gifts);
-        Assert.EndsWith("01000000", PvpNet.Last("CMSG_GANG_DONATE_MONEY"));
-        int asks = PvpNet.Count("MSG_GANG_MEMBER_DONATE_MSG");
+        Client.Sent("CMSG_GANG_DONATE_MONEY", gifts);
+        Assert.EndsWith("01000000", Client.Last("CMSG_GANG_DONATE_MONEY"));
+        int asks = Client.Count("MSG_GANG_MEMBER_DONATE_MSG");
         PvpNet.Receive(MSG_ID.MSG_GANG_DONATEMONEY_RESP, 0u);
         Assert.Contains("Thank you for your donation.", Client.Screen());
-        PvpNet.Sent("MSG_GANG_MEMBER_DONATE_MSG", asks);
+        Client.Sent("MSG_GANG_MEMBER_DONATE_MSG", asks);
     }
 
     [Fact]
     public void ADonationPastTheHallsDailyCapOrBeyondTheHerosMoneyIsNotSent()
     {
-        int gifts = PvpNet.Count("CMSG_GANG_DONATE_MONEY");
-        PvpNet.SelfValue(11, 1);
+        int gifts = Client.Count("CMSG_GANG_DONATE_MONEY");
+        Client.SelfValue(11, 1);
         Client.Click("GangBuildDineForm/OnClickAdd");
         Assert.Contains("No more of the silver offering today.", Client.Screen());
 
@@ -50,6 +51,6 @@ public class GuildBankTests : IDisposable
         Client.Click("GangBuildDineForm/gangContributeGrid/2");
         Client.Click("GangBuildDineForm/OnClickAdd");
         Client.Wait("BuyWnd");
-        Assert.Equal(gifts, PvpNet.Count("CMSG_GANG_DONATE_MONEY"));
+        Assert.Equal(gifts, Client.Count("CMSG_GANG_DONATE_MONEY"));
     }
 }

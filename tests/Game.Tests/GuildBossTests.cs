@@ -8,7 +8,7 @@ public class GuildBossTests : IDisposable
 {
     public GuildBossTests() { Client.EnterWorld(); }
 
-    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); SubMenu.isOpenGangMatch = false; }
+    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); SubMenu.isOpenGangMatch = false; }
 
     static void OpenAltar(byte title)
     {
@@ -30,10 +30,10 @@ public class GuildBossTests : IDisposable
         Assert.True(altar.changeDiffObj.activeSelf);
         Assert.Contains("GangBuildBossForm/changeDiffNeed: 300/200", Client.Screen());
         Assert.Contains("The guild has the gold for this difficulty.", Client.Screen());
-        int picks = PvpNet.Count("CMSG_GANG_BOSS_CHOOSE_DIFF");
+        int picks = Client.Count("CMSG_GANG_BOSS_CHOOSE_DIFF");
         Client.Click("GangBuildBossForm/OnClickConfirmChange");
-        PvpNet.Sent("CMSG_GANG_BOSS_CHOOSE_DIFF", picks);
-        Assert.EndsWith("02000000", PvpNet.Last("CMSG_GANG_BOSS_CHOOSE_DIFF"));
+        Client.Sent("CMSG_GANG_BOSS_CHOOSE_DIFF", picks);
+        Assert.EndsWith("02000000", Client.Last("CMSG_GANG_BOSS_CHOOSE_DIFF"));
         Assert.False(altar.changeDiffObj.activeSelf);
     }
 
@@ -45,7 +45,7 @@ public class GuildBossTests : IDisposable
         Client.Click("GangBuildBossForm/OnClickChangeDiff");
         Assert.Contains("Only the guild master or deputy can choose the boss difficulty.", Client.Screen());
         Assert.False(Client.Form<GangBuildBossForm>("GangBuildBossForm").changeDiffObj.activeSelf);
-        PvpNet.Close();
+        Client.CloseAll();
 
         OpenAltar(2);
         Client.Click("GangBuildBossForm/bossDiffGrid/2");

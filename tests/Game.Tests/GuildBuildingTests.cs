@@ -6,7 +6,7 @@ public class GuildBuildingTests : IDisposable
 {
     public GuildBuildingTests() { Client.EnterWorld(); }
 
-    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
 
     static void OpenBuildings()
     {
@@ -25,10 +25,10 @@ public class GuildBuildingTests : IDisposable
         string screen = Client.Screen();
         Assert.Contains("MainBuildForm/nameAndLevel: Main Hall Lv.3", screen);
         Assert.Contains("MainBuildForm/needLevel: Other buildings need a total level of 10.", screen);
-        int ups = PvpNet.Count("CMSG_GANG_BUILD_LEVELUP");
+        int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("MainBuildForm/OnClickUpdate");
-        PvpNet.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
-        Assert.EndsWith("070000000004000000", PvpNet.Last("CMSG_GANG_BUILD_LEVELUP"));
+        Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
+        Assert.EndsWith("070000000004000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
         PvpNet.Receive(MSG_ID.MSG_GANG_BUILD_LEVLE_UP_RESP, (byte)0);
         Assert.Contains("The building has been upgraded.", Client.Screen());
     }
@@ -42,10 +42,10 @@ public class GuildBuildingTests : IDisposable
     {
         PvpNet.JoinGuild(level, (byte)title, money, (ushort)others);
         OpenBuildings();
-        int ups = PvpNet.Count("CMSG_GANG_BUILD_LEVELUP");
+        int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("MainBuildForm/OnClickUpdate");
         Assert.Contains(message, Client.Screen());
-        Assert.Equal(ups, PvpNet.Count("CMSG_GANG_BUILD_LEVELUP"));
+        Assert.Equal(ups, Client.Count("CMSG_GANG_BUILD_LEVELUP"));
     }
 
     [Fact]
@@ -56,10 +56,10 @@ public class GuildBuildingTests : IDisposable
         Client.Click("GangBuildMainForm/OnClickOtherBuild");
         Client.Wait("OtherBuildForm");
         Assert.Contains("buildGrid/0/nameLevel: Banquet Hall Lv.1/1", Client.Screen());
-        int ups = PvpNet.Count("CMSG_GANG_BUILD_LEVELUP");
+        int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Assert.Contains("Upgrade the main hall first.", Client.Screen());
-        PvpNet.Close();
+        Client.CloseAll();
 
         PvpNet.JoinGuild(3, 1);
         OpenBuildings();
@@ -67,7 +67,7 @@ public class GuildBuildingTests : IDisposable
         Client.Wait("OtherBuildForm");
         Assert.Contains("buildGrid/0/nameLevel: Banquet Hall Lv.1/3", Client.Screen());
         Client.Click("OtherBuildForm/OnClickUpdate");
-        PvpNet.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
-        Assert.EndsWith("070000000102000000", PvpNet.Last("CMSG_GANG_BUILD_LEVELUP"));
+        Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
+        Assert.EndsWith("070000000102000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
     }
 }

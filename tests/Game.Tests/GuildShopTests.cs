@@ -10,20 +10,20 @@ public class GuildShopTests : IDisposable
     {
         Client.EnterWorld();
         PvpNet.JoinGuild(3, 3);
-        int lists = PvpNet.Count("CMSG_PLAYER_GET_SHOP");
+        int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
         MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_SHOP);
         Client.Wait("GangBuildShopForm");
-        PvpNet.Sent("CMSG_PLAYER_GET_SHOP", lists);
+        Client.Sent("CMSG_PLAYER_GET_SHOP", lists);
         // Two goods, restocking in 3725 s; the hero has bought 2 of the first one's 5.
         PvpNet.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, 4u, 2u, 94401u, 94402u, 3725ul, 1u, 94401u, 2u);
     }
 
-    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
 
     [Fact]
     public void AMemberBuysGoodsWithinItsLimitForContribution()
     {
-        Assert.EndsWith("0400000000", PvpNet.Last("CMSG_PLAYER_GET_SHOP"));
+        Assert.EndsWith("0400000000", Client.Last("CMSG_PLAYER_GET_SHOP"));
         Assert.Contains("CMSG_PLAYER_GANG_SHOP_OPEN", Client.ServerLog);
         string screen = Client.Screen();
         Assert.Contains("GangBuildShopForm/sellItemLimit: 3/5 left", screen);
@@ -36,10 +36,10 @@ public class GuildShopTests : IDisposable
 
         Client.Click("GangBuildShopForm/OnClickBuy");
         Client.Wait("MessageBox");
-        int buys = PvpNet.Count("CMSG_BUY_ITEM");
+        int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        PvpNet.Sent("CMSG_BUY_ITEM", buys);
-        Assert.EndsWith("c170010003000000", PvpNet.Last("CMSG_BUY_ITEM"));
+        Client.Sent("CMSG_BUY_ITEM", buys);
+        Assert.EndsWith("c170010003000000", Client.Last("CMSG_BUY_ITEM"));
     }
 
     [Fact]
@@ -52,11 +52,11 @@ public class GuildShopTests : IDisposable
 
         Client.Click("GangBuildShopForm/ShopGrid/1");
         shop.selItemNum.value = "2";
-        int buys = PvpNet.Count("CMSG_BUY_ITEM");
+        int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("GangBuildShopForm/OnClickBuy");
         Assert.Contains("Not enough guild contribution.", Client.Screen());
         Assert.False(Client.IsOpen("MessageBox"));
-        Assert.Equal(buys, PvpNet.Count("CMSG_BUY_ITEM"));
+        Assert.Equal(buys, Client.Count("CMSG_BUY_ITEM"));
     }
 }
 
@@ -65,7 +65,7 @@ public class GuildQuestTests : IDisposable
 {
     public GuildQuestTests() { Client.EnterWorld(); PvpNet.JoinGuild(3, 3); }
 
-    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
 
     // Quest 1004 at four stars, not taken, with finished quests and the day's quota.
     static void Board(byte finished, uint quota)
@@ -81,9 +81,9 @@ public class GuildQuestTests : IDisposable
         Board(1, 5);
         Assert.Contains("gangQuestGrid/0/questName: Guild Patrol", Client.Screen());
         Assert.Contains("gangQuestGrid/0/BtnLbl: Accept", Client.Screen());
-        int takes = PvpNet.Count("CMSG_QUEST_ACCEPT");
+        int takes = Client.Count("CMSG_QUEST_ACCEPT");
         Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
-        PvpNet.Sent("CMSG_QUEST_ACCEPT", takes);
+        Client.Sent("CMSG_QUEST_ACCEPT", takes);
         Assert.False(Client.IsOpen("GangBuildQuestForm"));
     }
 
@@ -91,14 +91,14 @@ public class GuildQuestTests : IDisposable
     public void TheDaysQuotaStopsAnotherQuestAndAFourStarQuestIsNotRefreshedAwayUnasked()
     {
         Board(5, 5);
-        int takes = PvpNet.Count("CMSG_QUEST_ACCEPT"), refreshes = PvpNet.Count("CMSG_QUEST_REFRESH_GANG");
+        int takes = Client.Count("CMSG_QUEST_ACCEPT"), refreshes = Client.Count("CMSG_QUEST_REFRESH_GANG");
         Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
         Assert.Contains("No more guild quests today.", Client.Screen());
-        Assert.Equal(takes, PvpNet.Count("CMSG_QUEST_ACCEPT"));
+        Assert.Equal(takes, Client.Count("CMSG_QUEST_ACCEPT"));
         Client.Click("GangBuildQuestForm/OnClickRefresh");
         Client.Wait("MessageBox");
-        Assert.Equal(refreshes, PvpNet.Count("CMSG_QUEST_REFRESH_GANG"));
+        Assert.Equal(refreshes, Client.Count("CMSG_QUEST_REFRESH_GANG"));
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        PvpNet.Sent("CMSG_QUEST_REFRESH_GANG", refreshes);
+        Client.Sent("CMSG_QUEST_REFRESH_GANG", refreshes);
     }
 }

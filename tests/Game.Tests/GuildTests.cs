@@ -3,63 +3,13 @@ using System.Linq;
 using Xunit;
 using ZalleVik;
 
-// What the PvP and guild tests share: server packets built from their fields (nested arrays are
-// spliced in), what the client sent, message boxes and closing what a test opened.
+// What the PvP and guild tests share: server packets followed by two frames for the forms to settle,
+// and the hero's guild.
 static class PvpNet
 {
-    public static NetPacket Packet(Enum opcode, params object[] fields)
-    {
-        NetPacket p = NetPacket.CreateNetPacket(Convert.ToUInt16(opcode));
-        Write(p, fields);
-        return p;
-    }
-
-    static void Write(NetPacket p, object[] fields)
-    {
-        foreach (object f in fields)
-        {
-            if (f is object[]) Write(p, (object[])f);
-            else if (f is uint) p.Write((uint)f);
-            else if (f is int) p.Write((int)f);
-            else if (f is ulong) p.Write((ulong)f);
-            else if (f is byte) p.Write((byte)f);
-            else if (f is ushort) p.Write((ushort)f);
-            else if (f is bool) p.Write((bool)f);
-            else if (f is float) p.Write((float)f);
-            else if (f is string) p.Write((string)f);
-            else throw new ArgumentException(f.GetType().Name);
-        }
-    }
-
     public static void Receive(Enum opcode, params object[] fields)
     {
-        Client.Receive(Packet(opcode, fields));
-        Client.Frames(2);
-    }
-
-    // One of the hero's own values as the server updates it (money, counters).
-    public static void SelfValue(uint index, uint value)
-    {
-        object[] mask = new object[index / 8 + 1];
-        for (int i = 0; i < mask.Length; i++) mask[i] = (byte)(i == index / 8 ? 1 << (int)(index % 8) : 0);
-        Receive(GAME_OPCODE.SMSG_SELF_VALUE_UPDATE, (ushort)(index + 1), mask, value);
-    }
-
-    public static int Count(string text) { return Client.ServerLog.Split('\n').Count(l => l.Contains(text)); }
-
-    // The last line the server stand-in logged holding text.
-    public static string Last(string text) { return Client.ServerLog.Split('\n').Last(l => l.Contains(text)).Trim(); }
-
-    // Runs until the server stand-in has logged one more line holding text than before it.
-    public static void Sent(string text, int before)
-    {
-        Assert.True(Client.RunUntil(() => Count(text) > before, 10), "not sent: " + text + "\n" + Client.ServerLog);
-    }
-
-    public static void Close()
-    {
-        while (Client.IsOpen("MessageBox")) Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        MainUILayer.Instance.ClearFormUntilMain();
+        Packets.Receive(opcode, fields);
         Client.Frames(2);
     }
 
@@ -99,15 +49,15 @@ public class GuildTests : IDisposable
 {
     public GuildTests() { Client.EnterWorld(); PvpNet.LeaveGuild(); Hero.MyHero.m_gangApplyList.Clear(); }
 
-    public void Dispose() { PvpNet.Close(); PvpNet.LeaveGuild(); }
+    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
 
     static void OpenGuildList(params object[] guilds)
     {
         Client.Click("MainView/OnClickSocial");
         Client.Wait("GangJoinForm");
-        int asked = PvpNet.Count("CMSG_GANG_REQUEST_LIST");
+        int asked = Client.Count("CMSG_GANG_REQUEST_LIST");
         Client.Click("GangJoinForm/OnClickRefresh");
-        PvpNet.Sent("CMSG_GANG_REQUEST_LIST", asked);
+        Client.Sent("CMSG_GANG_REQUEST_LIST", asked);
         PvpNet.Receive(MSG_ID.MSG_GANG_BASEINFO_RESP, (uint)eGangListFilter.eTypeApply, (byte)guilds.Length, guilds);
     }
 
@@ -120,10 +70,10 @@ public class GuildTests : IDisposable
         Assert.Contains("GangGrid/1/lbl_num: 10/50", screen);
         Assert.Contains("GangJoinForm/lbl_LV: Lv.5", screen);
 
-        int applied = PvpNet.Count("CMSG_GANG_ADD_REQUEST");
+        int applied = Client.Count("CMSG_GANG_ADD_REQUEST");
         Client.Click("GangJoinForm/OnClickJoinGang");
-        PvpNet.Sent("CMSG_GANG_ADD_REQUEST", applied);
-        Assert.EndsWith("08000000", PvpNet.Last("CMSG_GANG_ADD_REQUEST"));
+        Client.Sent("CMSG_GANG_ADD_REQUEST", applied);
+        Assert.EndsWith("08000000", Client.Last("CMSG_GANG_ADD_REQUEST"));
         PvpNet.Receive(MSG_ID.MSG_GANG_ADDREQUEST_RESP, (uint)ErrorCode.ERR_SUCCESS, 8u);
         Assert.True(Client.Screen().Contains("Your application has been sent."), Client.Screen());
         Assert.True(Hero.MyHero.HasApplyGangId(8));
@@ -146,11 +96,11 @@ public class GuildTests : IDisposable
     {
         for (uint id = 1; id <= 5; id++) PvpNet.Receive(MSG_ID.MSG_GANG_ADDREQUEST_RESP, (uint)ErrorCode.ERR_SUCCESS, id);
         OpenGuildList(PvpNet.Gang(8, "Bears", 5, "Bob", 20));
-        int applied = PvpNet.Count("CMSG_GANG_ADD_REQUEST");
+        int applied = Client.Count("CMSG_GANG_ADD_REQUEST");
         Client.Click("GangJoinForm/OnClickJoinGang");
         Client.Frames(3);
         Assert.Contains("You can apply to at most 5 guilds at a time.", Client.Screen());
-        Assert.Equal(applied, PvpNet.Count("CMSG_GANG_ADD_REQUEST"));
+        Assert.Equal(applied, Client.Count("CMSG_GANG_ADD_REQUEST"));
     }
 
     [Fact]
@@ -190,9 +140,9 @@ public class GuildTests : IDisposable
         Client.Wait("GangMemberForm");
         Client.Click("GangMemberForm/OnClickExit");
         Client.Wait("MessageBox");
-        int quits = PvpNet.Count("CMSG_GANG_QUIT");
+        int quits = Client.Count("CMSG_GANG_QUIT");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        PvpNet.Sent("CMSG_GANG_QUIT", quits);
+        Client.Sent("CMSG_GANG_QUIT", quits);
         PvpNet.Receive(MSG_ID.MSG_GANG_QUIT_RESP, (uint)ErrorCode.ERR_SUCCESS);
         Assert.Null(Hero.MyHero.m_gang);
         Client.Wait("GangJoinForm");

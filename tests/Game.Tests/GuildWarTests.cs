@@ -6,25 +6,25 @@ public class GuildWarTests : IDisposable
 {
     public GuildWarTests() { Client.EnterWorld(); }
 
-    public void Dispose() { PvpNet.Close(); Manors(); PvpNet.LeaveGuild(); }
+    public void Dispose() { Client.CloseAll(); Manors(); PvpNet.LeaveGuild(); }
 
     static void OpenWars(byte title, uint money)
     {
         PvpNet.JoinGuild(3, title, money);
-        int lists = PvpNet.Count("CMSG_GANG_REQUEST_LIST");
+        int lists = Client.Count("CMSG_GANG_REQUEST_LIST");
         Client.Click("MainView/OnClickSocial");
         Client.Click("SystemGangView/OnClickGangFightDeclareView");
         Client.Wait("GangFightDeclareForm");
-        PvpNet.Sent("CMSG_GANG_REQUEST_LIST", lists);
-        Assert.EndsWith("04000000", PvpNet.Last("CMSG_GANG_REQUEST_LIST"));
+        Client.Sent("CMSG_GANG_REQUEST_LIST", lists);
+        Assert.EndsWith("04000000", Client.Last("CMSG_GANG_REQUEST_LIST"));
     }
 
     static void ListRivals()
     {
-        int lists = PvpNet.Count("CMSG_GANG_REQUEST_LIST");
+        int lists = Client.Count("CMSG_GANG_REQUEST_LIST");
         Client.Click("GangFightDeclareForm/OnClickGauntletApplyList");
-        PvpNet.Sent("CMSG_GANG_REQUEST_LIST", lists);
-        Assert.EndsWith("01000000", PvpNet.Last("CMSG_GANG_REQUEST_LIST"));
+        Client.Sent("CMSG_GANG_REQUEST_LIST", lists);
+        Assert.EndsWith("01000000", Client.Last("CMSG_GANG_REQUEST_LIST"));
         PvpNet.Receive(MSG_ID.MSG_GANG_BASEINFO_RESP, (uint)eGangListFilter.eTypeNoInGauntletAndGauntleted, (byte)1, PvpNet.Gang(8, "Bears", 2, "Bob", 20));
     }
 
@@ -37,10 +37,10 @@ public class GuildWarTests : IDisposable
         Client.Click("GangFightDeclareForm/applyInfoGrid/0/OnClickFightDeclare");
         Client.Wait("MessageBox");
         Assert.Contains("Declare war on Bears?", Client.Screen());
-        int wars = PvpNet.Count("CMSG_GANG_WRITE_GAUNTLET");
+        int wars = Client.Count("CMSG_GANG_WRITE_GAUNTLET");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        PvpNet.Sent("CMSG_GANG_WRITE_GAUNTLET", wars);
-        Assert.EndsWith("08000000", PvpNet.Last("CMSG_GANG_WRITE_GAUNTLET"));
+        Client.Sent("CMSG_GANG_WRITE_GAUNTLET", wars);
+        Assert.EndsWith("08000000", Client.Last("CMSG_GANG_WRITE_GAUNTLET"));
 
         PvpNet.Receive(MSG_ID.MSG_GANG_WRITE_GAUNTLET_RESP, (uint)ErrorCode.ERR_SUCCESS, 8u);
         Assert.Contains("War has been declared.", Client.Screen());
@@ -56,10 +56,10 @@ public class GuildWarTests : IDisposable
         OpenWars((byte)title, money);
         ListRivals();
         Client.Click("GangFightDeclareForm/applyInfoGrid/0/OnClickFightDeclare");
-        int wars = PvpNet.Count("CMSG_GANG_WRITE_GAUNTLET");
+        int wars = Client.Count("CMSG_GANG_WRITE_GAUNTLET");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains(message, Client.Screen());
-        Assert.Equal(wars, PvpNet.Count("CMSG_GANG_WRITE_GAUNTLET"));
+        Assert.Equal(wars, Client.Count("CMSG_GANG_WRITE_GAUNTLET"));
     }
 
     [Fact]
@@ -98,9 +98,9 @@ public class GuildWarTests : IDisposable
     [Fact]
     public void OutsideTheSignUpTheTerritoryViewListsTheWeeksBattlesBySlotThenTerritory()
     {
-        int asks = PvpNet.Count("CMSG_MANOR_GANG");
+        int asks = Client.Count("CMSG_MANOR_GANG");
         Client.Click("MainView/m_menu/OnClickTerritoryCombat");
-        PvpNet.Sent("CMSG_MANOR_GANG", asks);
+        Client.Sent("CMSG_MANOR_GANG", asks);
         Manors(5u, Bid(1, "Kings"), Bid(2, "Owls"), 2u, 4u, Bid(3, "Elks"), Bid(4, "Bats"), 1u, 3u, Bid(5, "Cats"), Bid(6, "Dogs"), 1u);
         Client.Wait("TerritoryFightInfoView");
         Client.Frames(2);
@@ -118,10 +118,10 @@ public class GuildWarTests : IDisposable
         Client.Click("MainView/OnClickSocial");
         Client.Click("SystemGangView/OnClickGangMemberView");
         Client.Wait("GangMemberForm");
-        int quits = PvpNet.Count("CMSG_GANG_QUIT");
+        int quits = Client.Count("CMSG_GANG_QUIT");
         Client.Click("GangMemberForm/OnClickExit");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains("Your guild has a territory battle to fight.", Client.Screen());
-        Assert.Equal(quits, PvpNet.Count("CMSG_GANG_QUIT"));
+        Assert.Equal(quits, Client.Count("CMSG_GANG_QUIT"));
     }
 }

@@ -6,33 +6,6 @@ using ZalleVik;
 // Helpers of the tests of jobs 49-58.
 static class Jobs
 {
-    // What the screen shows, with the hint bubble's text (HintUILayer.PopMsgBox), which is then cleared.
-    public static string Shown()
-    {
-        string text = Client.Screen();
-        foreach (BubblingBoxOnlyOne tip in HintUILayer.Instance.GetComponentsInChildren<BubblingBoxOnlyOne>(true))
-        {
-            text += "tip: " + tip.tipsLabel.text + "\n";
-            tip.tipsLabel.text = string.Empty;
-        }
-        return text;
-    }
-
-    // How many times the client sent that packet, with a body that starts with these values.
-    public static int Sent(string name, params uint[] body)
-    {
-        // The stand-in logs packets in order: once a ping sent now is logged, so is all before it.
-        int pings = Regex.Matches(Client.ServerLog, @"CMSG_PING\(").Count;
-        Hero.MyHero.GameServerSession.SendPing();
-        Assert.True(Client.RunUntil(() => Regex.Matches(Client.ServerLog, @"CMSG_PING\(").Count > pings, 10));
-        string hex = string.Empty;
-        foreach (uint v in body)
-        {
-            hex += BitConverter.ToString(BitConverter.GetBytes(v)).Replace("-", "").ToLowerInvariant();
-        }
-        return Regex.Matches(Client.ServerLog, Regex.Escape(name) + @"\(\d+\) seq=\d+ not handled, \d+ bytes: " + hex).Count;
-    }
-
     // The activity list as the server sends it, one activity of this show type running from a minute ago for
     // a day; then the main menu's activity button.
     public static void OpenActivity(ACTIVITY_TYPE type)
@@ -60,19 +33,6 @@ static class Jobs
         Client.Receive(p);
         Client.Click("MainView/m_menu/OnClickActivity");
         Client.Frames(3);
-    }
-
-    public static void CloseAll()
-    {
-        if (Client.IsOpen("MessageBox"))
-        {
-            Client.Click("MessageBox/ButtonPanel/btn_cancel");
-        }
-        while (MainUILayer.Instance.StackComLayer.Peek().GetFormType() != FormType.FORM_TYPE_MAINVIEW)
-        {
-            MainUILayer.Instance.PopForm();
-        }
-        Client.Frames(1);
     }
 }
 
@@ -114,7 +74,7 @@ public class InvestmentTests
         Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
         Client.Click("NewActivityForm/OnClickInvestBack");
         Client.Wait("NewInvestBackView");
-        Assert.True(Jobs.Sent("CMSG_PLAYER_GET_INVEST_CONFIG") > 0);
+        Assert.True(Client.Count("CMSG_PLAYER_GET_INVEST_CONFIG(") > 0);
         Config(deposit, vip, start, own);
         Client.Click("NewActivityForm/NewInvestBackView/investBackGrid/0");
         Client.Wait("NewBackDetailForm");
@@ -125,16 +85,16 @@ public class InvestmentTests
     {
         OpenPlan(0);
         Assert.Contains("Day 3", Client.Screen());
-        int sent = Jobs.Sent("CMSG_PLAYER_INVEST", 3);
+        int sent = Client.Count("CMSG_PLAYER_INVEST(", "bytes: " + Packets.Hex(3));
         Client.Click("NewBackDetailForm/OnClickInvest");
         Client.Wait("MessageBox");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        Assert.Equal(sent + 1, Jobs.Sent("CMSG_PLAYER_INVEST", 3));
+        Assert.Equal(sent + 1, Client.Count("CMSG_PLAYER_INVEST(", "bytes: " + Packets.Hex(3)));
         NetPacket ok = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_INVEST_RESP);
         ok.Write((uint)TradingDef.RESULT_SUCCESS);
         Client.Receive(ok);
-        Assert.Contains("Investment made.", Jobs.Shown());
-        Jobs.CloseAll();
+        Assert.Contains("Investment made.", Client.Shown());
+        Client.CloseAll();
     }
 
     [Theory]
@@ -144,11 +104,11 @@ public class InvestmentTests
     public void APlanThatCannotBeBoughtSaysWhyAndSendsNothing(uint deposit, uint vip, int start, string why)
     {
         OpenPlan(deposit, vip, start);
-        int sent = Jobs.Sent("CMSG_PLAYER_INVEST");
+        int sent = Client.Count("CMSG_PLAYER_INVEST(");
         Client.Click("NewBackDetailForm/OnClickInvest");
-        Assert.Contains(why, Jobs.Shown());
-        Assert.Equal(sent, Jobs.Sent("CMSG_PLAYER_INVEST"));
-        Jobs.CloseAll();
+        Assert.Contains(why, Client.Shown());
+        Assert.Equal(sent, Client.Count("CMSG_PLAYER_INVEST("));
+        Client.CloseAll();
     }
 
     [Fact]
@@ -157,18 +117,18 @@ public class InvestmentTests
         // Invested a day ago (so day 2), payback 31 already taken.
         OpenPlan(0, 0, -60, 1, 31);
         Assert.False(Hero.MyHero.GameServerSession.m_InvestmentHandler.isRed);
-        int sent = Jobs.Sent("CMSG_PLAYER_GET_INVEST_BACK");
+        int sent = Client.Count("CMSG_PLAYER_GET_INVEST_BACK(");
         string screen = Client.Screen();
         Assert.Contains("Claimed", screen);
         Assert.Contains("1 more days", screen);
         Client.Click("NewBackDetailForm/backDetailGrid/1");
-        Assert.Equal(sent, Jobs.Sent("CMSG_PLAYER_GET_INVEST_BACK"));
-        Jobs.CloseAll();
+        Assert.Equal(sent, Client.Count("CMSG_PLAYER_GET_INVEST_BACK("));
+        Client.CloseAll();
         // Three days on, payback 32 is due: the fund gets its red dot and the claim goes out.
         OpenPlan(0, 0, -60, 3, 31);
         Assert.True(Hero.MyHero.GameServerSession.m_InvestmentHandler.isRed);
         Client.Click("NewBackDetailForm/backDetailGrid/1");
-        Assert.Equal(1, Jobs.Sent("CMSG_PLAYER_GET_INVEST_BACK", 32));
-        Jobs.CloseAll();
+        Assert.Equal(1, Client.Count("CMSG_PLAYER_GET_INVEST_BACK(", "bytes: " + Packets.Hex(32)));
+        Client.CloseAll();
     }
 }

@@ -69,9 +69,9 @@ public class MountTests
             Press("btn2");
             Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_MOUNT_EQUIP"), 10), Client.ServerLog);
 
-            ChatTests.Hint(true);
+            Client.Hint(true);
             Client.Receive(Result(GAME_OPCODE.SMSG_MOUNT_EQUIP_RESP, 1));
-            Assert.Equal("You mount up.", ChatTests.Hint());
+            Assert.Equal("You mount up.", Client.Hint());
             NetPacket update = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE);
             update.Write(Hero.MyHero.Guid);
             WriteMount(update, 501, 9700001, true, 1);
@@ -130,11 +130,11 @@ public class MountTests
             Client.Receive(other);
             Assert.False(Hero.MyHero.m_lstMountStruct.ContainsKey(777));
 
-            ChatTests.Hint(true);
+            Client.Hint(true);
             Client.Receive(Result(GAME_OPCODE.SMSG_MOUNT_ADD_TALENT_RESP, 1));
-            Assert.Equal("The talent has risen.", ChatTests.Hint(true));
+            Assert.Equal("The talent has risen.", Client.Hint(true));
             Client.Receive(Result(GAME_OPCODE.SMSG_MOUNT_ADD_TALENT_RESP, 3));
-            Assert.Equal("The talent did not rise.", ChatTests.Hint(true));
+            Assert.Equal("The talent did not rise.", Client.Hint(true));
 
             NetPacket gone = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_DEL_MOUNT_RESP);
             gone.Write(501u);

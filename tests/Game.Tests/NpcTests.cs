@@ -1,11 +1,18 @@
+using System;
 using Xunit;
 using ZalleVik;
 
 // Job 15: talking to an NPC in the world: its dialog with its function buttons, the server's
 // gossip chat and the NPC's speech bubble.
-public class NpcTests
+public class NpcTests : IDisposable
 {
     internal static readonly ulong Elder = ObjectDef.MAKE_GUID(0x4002, 1025);
+
+    // The elder leaves the world again: other forms walk every creature in it.
+    public void Dispose()
+    {
+        if (AppGame.Instance.GetGameObject(Elder) != null) UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(Elder));
+    }
 
     // The elder (npc_prototype 1025) stands next to the hero, as the server's create packet puts him.
     internal static void SpawnElder()
@@ -93,9 +100,9 @@ public class NpcTests
     {
         SpawnElder();
         Client.Receive(Gossip(5002, 4242));
-        ChatTests.Hint(true);
+        Client.Hint(true);
         Client.Receive(QuestList(0, QUEST_STATUS.QMGR_QUEST_NOT_AVAILABLE));
-        Assert.Equal("There is nothing to do here for now.", ChatTests.Hint());
+        Assert.Equal("There is nothing to do here for now.", Client.Hint());
         Assert.False(Client.IsOpen("NpcChatForm"));
         Assert.False(Client.IsOpen("NpcView"));
     }

@@ -29,17 +29,17 @@ public class PetTests
     static void OpenPets(int level)
     {
         Client.EnterWorld();
-        ChatTests.SetLevel(level);
+        Client.Level(level);
         Client.Click("MainView/OnClickHead");
         Client.Wait("CharacterForm");
-        ChatTests.Hint(true);
+        Client.Hint(true);
         Client.Click("CharacterForm/OnClickAnimal");
     }
 
     static void CloseAll()
     {
-        MainUILayer.Instance.ClearFormUntilMain();
-        ChatTests.SetLevel(1);
+        Client.CloseAll();
+        Client.Level(1);
     }
 
     [Fact]
@@ -77,7 +77,7 @@ public class PetTests
         OpenPets(1);
         try
         {
-            Assert.Equal("Opens at level 10.", ChatTests.Hint());
+            Assert.Equal("Opens at level 10.", Client.Hint());
             Assert.False(Client.IsOpen("AnimalViewForm"));
         }
         finally
@@ -99,11 +99,11 @@ public class PetTests
         Client.Click("SpellCatchSucWnd/OnClickClose");
         Assert.False(Client.IsOpen("SpellCatchSucWnd"));
 
-        ChatTests.Hint(true);
+        Client.Hint(true);
         NetPacket lost = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SPELL_CAST_MSG);
         lost.Write(2u);
         Client.Receive(lost);
-        Assert.Equal("The pet broke free.", ChatTests.Hint());
+        Assert.Equal("The pet broke free.", Client.Hint());
         Assert.False(Client.IsOpen("SpellCatchSucWnd"));
     }
 }

@@ -72,6 +72,7 @@ public class QuestTests
         finally
         {
             Client.Click("SystemQuestView/OnClickClose");
+            Client.Stand();
         }
         Assert.False(Client.IsOpen("SystemQuestView"));
     }
@@ -106,5 +107,22 @@ public class QuestTests
         Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
         Drop(1003);
         Drop(1004);
+    }
+
+    // Quest 1002 has an accept talk: the elder's list offers it, the talk opens once the hero's
+    // model (body, hair, weapon on its mount point) has loaded, and the accept is sent when it ends.
+    [Fact]
+    public void AQuestWithAnAcceptTalkIsAcceptedWhenTheTalkWithTheElderEnds()
+    {
+        NpcTests.SpawnElder();
+        int accepts = Client.Count("CMSG_QUEST_ACCEPT");
+        Client.Receive(NpcTests.QuestList(1002, QUEST_STATUS.QMGR_QUEST_AVAILABLE));
+        Client.Wait("NpcChatForm");
+        Assert.Equal(1, UnityHelper.FindContain(Hero.MyHero.Controller.gameObject, FashionComponet.weaponpoint).transform.childCount);
+        Assert.Contains("You drove off the wolves. The village owes you.", Client.Screen());
+        Assert.Equal(accepts, Client.Count("CMSG_QUEST_ACCEPT"));
+        for (int i = 0; i < 3; i++) Client.Click("NpcChatForm/OnClickNext");
+        Assert.False(Client.IsOpen("NpcChatForm"));
+        Client.Sent("CMSG_QUEST_ACCEPT", accepts);
     }
 }

@@ -36,10 +36,10 @@ public class RankingTests
     public void TheRankingMenuShowsThePowerListWithThePlayersOwnRank()
     {
         string me = Client.EnterWorld();
-        int sent = Jobs.Sent("CMSG_GET_RANKINGLIST", 1);
+        int sent = Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(1));
         Client.Click("MainView/m_menu/OnClickRanking");
         Client.Frames(3);
-        Assert.Equal(sent + 1, Jobs.Sent("CMSG_GET_RANKINGLIST", 1));
+        Assert.Equal(sent + 1, Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(1)));
         Client.Receive(RankList(1, "Alice", 5000u, "Bob", 4900u, "Carol", 4800u, me, 4200u));
         string screen = Client.Screen();
         Assert.Contains("Alice", screen);
@@ -57,7 +57,7 @@ public class RankingTests
         {
             Client.Click("MainView/m_menu/OnClickRanking");
             Assert.False(Client.IsOpen("RankingView"));
-            Assert.Contains("Opens at level 99", Jobs.Shown());
+            Assert.Contains("Opens at level 99", Client.Shown());
         }
         finally
         {

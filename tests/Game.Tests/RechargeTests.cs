@@ -6,36 +6,36 @@ public class RechargeTests : IDisposable
 {
     public RechargeTests() { Client.EnterWorld(); }
 
-    public void Dispose() { JobC.CloseAll(); }
+    public void Dispose() { Client.CloseAll(); }
 
     [Fact]
     public void TheFirstChargeLeadsToAnOrderThatTheUnpaidStoreLeavesWithoutGold()
     {
-        JobC.Money(CurrencyType.eGold, 0);
-        int infos = JobC.Count("CMSG_FIRSTPAY_NAMELIST_GET");
+        Client.Money(CurrencyType.eGold, 0);
+        int infos = Client.Count("CMSG_FIRSTPAY_NAMELIST_GET");
         Client.Click("MainView/m_menu/OnClickFirstPay");
         Client.Wait("FirstChargeForm");
-        JobC.Sent("CMSG_FIRSTPAY_NAMELIST_GET", infos);
-        JobC.Receive(OpCode.SMSG_GET_FIRST_PAY_INFO, 12, 1, "Alice");
+        Client.Sent("CMSG_FIRSTPAY_NAMELIST_GET", infos);
+        Packets.Receive(OpCode.SMSG_GET_FIRST_PAY_INFO, 12, 1, "Alice");
         Assert.Contains("12 players have claimed this gift.", Client.Screen());
         Assert.Contains("playerName: Alice", Client.Screen());
 
-        int lists = JobC.Count("CMSG_ORDER_SHOP_GET_LIST");
+        int lists = Client.Count("CMSG_ORDER_SHOP_GET_LIST");
         Client.Click("FirstChargeForm/OnClickGetReward");
         Client.Wait("NewPayForm");
         Client.Frames(2);
-        JobC.Sent("CMSG_ORDER_SHOP_GET_LIST", lists);
-        Client.Receive(JobC.Packet(HandleID.eHandlePlayerShopGetListResp, 2u, 7u, 60u, 0u, 1u, "android", 8u, 30u, 0u, 2u, "ios"));
+        Client.Sent("CMSG_ORDER_SHOP_GET_LIST", lists);
+        Client.Receive(Packets.Make(HandleID.eHandlePlayerShopGetListResp, 2u, 7u, 60u, 0u, 1u, "android", 8u, 30u, 0u, 2u, "ios"));
         Client.Frames(2);
         Assert.Contains("lblPrice: 60", Client.Screen());
         Assert.DoesNotContain("lblPrice: 30", Client.Screen());
 
-        int orders = JobC.Count("CMSG_ORDER_SHOP_CREATE_ORDER");
+        int orders = Client.Count("CMSG_ORDER_SHOP_CREATE_ORDER");
         Client.Click("NewPayForm/ChildContainer/PayShopView/ShopGrid/0");
         Client.Click("NewPayForm/ChildContainer/PayShopView/OnClickBuyConfirm");
-        JobC.Sent("CMSG_ORDER_SHOP_CREATE_ORDER", orders);
-        Assert.Contains(JobC.Hex(7), Client.ServerLog);
-        Client.Receive(JobC.Packet(HandleID.eHandlePlayerCreateOrder_R, 1u, (ushort)1, 7u, "order-7", 2));
+        Client.Sent("CMSG_ORDER_SHOP_CREATE_ORDER", orders);
+        Assert.Contains(Packets.Hex(7), Client.ServerLog);
+        Client.Receive(Packets.Make(HandleID.eHandlePlayerCreateOrder_R, 1u, (ushort)1, 7u, "order-7", 2));
         Client.Frames(10);
         Assert.Equal(0, Hero.MyHero.GetMoney(CurrencyType.eGold));
         Assert.True(Client.IsOpen("NewPayForm"));
@@ -47,13 +47,13 @@ public class RechargeTests : IDisposable
         NewPayForm pay = (NewPayForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_PAY);
         pay.OnClickPayTog();
         Client.Frames(2);
-        int orders = JobC.Count("CMSG_ORDER_SHOP_CREATE_ORDER");
+        int orders = Client.Count("CMSG_ORDER_SHOP_CREATE_ORDER");
         Client.Type("NewPayForm/ChildContainer/PayShopView/BuyNUM", "5");
         Client.Click("NewPayForm/ChildContainer/PayShopView/OnClickBuyConfirm");
-        Assert.Contains("tip: Top up at least 6.", JobC.Message());
+        Assert.Contains("tip: Top up at least 6.", Client.Message());
         Client.Frames(5);
-        Assert.Equal(orders, JobC.Count("CMSG_ORDER_SHOP_CREATE_ORDER"));
-        Client.Receive(JobC.Packet(HandleID.eHandlePlayerCreateOrder_R, 1u, (ushort)1, 7u, "order-8", (int)SHOP_ERR_RE.ERR_TOO_LATE));
-        Assert.Contains("tip: The order has expired.", JobC.Message());
+        Assert.Equal(orders, Client.Count("CMSG_ORDER_SHOP_CREATE_ORDER"));
+        Client.Receive(Packets.Make(HandleID.eHandlePlayerCreateOrder_R, 1u, (ushort)1, 7u, "order-8", (int)SHOP_ERR_RE.ERR_TOO_LATE));
+        Assert.Contains("tip: The order has expired.", Client.Message());
     }
 }

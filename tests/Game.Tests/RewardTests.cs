@@ -37,6 +37,6 @@ public class RewardTests
         p.Write((uint)0);
         p.Write((uint)3);
         Client.Receive(p);
-        Assert.Contains(why, Jobs.Shown());
+        Assert.Contains(why, Client.Shown());
     }
 }

@@ -14,26 +14,26 @@ public class SmashTests : IDisposable
     public void Dispose()
     {
         Hero.MyHero.GameServerSession.m_ArenaHandler.m_smashSigh = SmashSign.eNone;
-        PvpNet.Close();
+        Client.CloseAll();
     }
 
     [Fact]
     public void SigningUpQueuesAndTheCallInLetsTheHeroEnter()
     {
         Assert.Contains("BigSmashView/btnName: Sign up", Client.Screen());
-        int joins = PvpNet.Count("CMSG_ARENA_JOIN_QUEUE");
+        int joins = Client.Count("CMSG_ARENA_JOIN_QUEUE");
         Client.Click("BigSmashView/OnClickSign");
-        PvpNet.Sent("CMSG_ARENA_JOIN_QUEUE", joins);
-        Assert.EndsWith("0900", PvpNet.Last("CMSG_ARENA_JOIN_QUEUE"));
+        Client.Sent("CMSG_ARENA_JOIN_QUEUE", joins);
+        Assert.EndsWith("0900", Client.Last("CMSG_ARENA_JOIN_QUEUE"));
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_JOIN_QUEUE_RESP, (byte)9, 0u);
         Assert.Contains("You are in the queue.", Client.Screen());
         Assert.Contains("BigSmashView/btnName: Leave the queue", Client.Screen());
 
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_READY);
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("btnName: Enter(9)"), 5), Client.Screen());
-        int ready = PvpNet.Count("CMSG_ARENA_SMASH_READY_RESP");
+        int ready = Client.Count("CMSG_ARENA_SMASH_READY_RESP");
         Client.Click("BigSmashView/OnClickSign");
-        PvpNet.Sent("CMSG_ARENA_SMASH_READY_RESP", ready);
+        Client.Sent("CMSG_ARENA_SMASH_READY_RESP", ready);
     }
 
     [Fact]
@@ -42,9 +42,9 @@ public class SmashTests : IDisposable
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_JOIN_QUEUE_RESP, (byte)9, 0u);
         Client.Click("BigSmashView/OnClickClose");
         Client.Wait("MessageBox");
-        int quits = PvpNet.Count("CMSG_ARENA_QUIT_QUEUE");
+        int quits = Client.Count("CMSG_ARENA_QUIT_QUEUE");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        PvpNet.Sent("CMSG_ARENA_QUIT_QUEUE", quits);
+        Client.Sent("CMSG_ARENA_QUIT_QUEUE", quits);
         Assert.False(Client.IsOpen("BigSmashView"));
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_QUIT_QUEUE_RESP, (byte)9, 0u, 0u, "");
         Assert.Equal(SmashSign.eNone, Hero.MyHero.GameServerSession.m_ArenaHandler.m_smashSigh);

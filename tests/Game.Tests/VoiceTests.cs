@@ -42,9 +42,9 @@ public class VoiceTests
     public void TheHerosOwnInviteOnlyShowsAHintButStillSetsTheChannel()
     {
         Client.EnterWorld();
-        ChatTests.Hint(true);
+        Client.Hint(true);
         Client.Receive(Invite(Hero.MyHero.Guid, Hero.MyHero.Name, "room-own"));
-        Assert.Equal("The invitation was sent.", ChatTests.Hint());
+        Assert.Equal("The invitation was sent.", Client.Hint());
         Assert.False(Client.IsOpen("MessageBox"));
         Assert.Equal("room-own", VoiceHandler.Instance.VoiceChannel);
         VoiceHandler.Instance.VoiceChannel = string.Empty;

@@ -1,0 +1,92 @@
+using Xunit;
+using ZalleVik;
+
+// Job 21: the master tab of the social form.
+public class MasterTests
+{
+    static void OpenMaster()
+    {
+        Client.EnterWorld();
+        MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_SOCIAL);
+        Client.Click("SocialForm/OnClickMaster");
+    }
+
+    // The hero's own master info: a master who may take apprentices, with one apprentice's task step.
+    static void SelfInfo(bool canAccept, uint apprentice, byte step)
+    {
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_INFO_RESP, 0u, canAccept, apprentice, step, 0u, (byte)0, 0u, (byte)0, 0u, 0u, 0u, 0u);
+    }
+
+    static object[] Apprentice(ulong guid, string name, byte level, bool online)
+    {
+        return new object[] { guid, name, level, 40u, online, 1u, 0u, 0u, 0u, 0u, 0u };
+    }
+
+    [Fact]
+    public void AMasterSeesTheApprenticesAndDismissesOne()
+    {
+        int mark = Client.Mark();
+        OpenMaster();
+        Assert.NotEmpty(Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_MYAPPRENTICE_INFO));
+        Assert.NotEmpty(Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_INFO));
+        SelfInfo(true, 801, 12);
+        object[] head = { "Learn well", (byte)0, (byte)1, (byte)2, (byte)0, 5u, 6u, 1u, 0u, 2u, 0u, 1 };
+        object[] kid = Apprentice(801, "Kid", 30, true);
+        object[] all = new object[head.Length + kid.Length];
+        head.CopyTo(all, 0);
+        kid.CopyTo(all, head.Length);
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_MYAPPRENTICE_INFO_RESP, all);
+        string screen = Client.Screen();
+        Assert.Contains("MyStudentView/gridstudent/0/lblname: Kid", screen);
+        Assert.Contains("MyStudentView/lblstudentlv: Lv 30", screen);
+        Assert.Contains("MyStudentView/lblstudentinfoValue4: Online", screen);
+        Assert.Contains("MyStudentView/lblstudentinfoValue5: 12/30", screen);
+
+        Client.Click("MyStudentView/OnClickTeminate");
+        Assert.Contains("Dismiss this apprentice?", Client.Screen());
+        mark = Client.Mark();
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        Assert.Contains("bytes: 2103000000000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_TERMIATE_APPRENTICE));
+        Client.Click("SocialForm/OnClickClose");
+    }
+
+    [Fact]
+    public void TheMyMasterTabShowsTheMasterTheServerNames()
+    {
+        OpenMaster();
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_MYMASTER_INFO_RESP, 1u, 901u, "Sage", 1u, 2, 3, 77u, "Be kind", (byte)60, 5000u, 0u, 0u, 0u, 0u, 0u);
+        string screen = Client.Screen();
+        Assert.Contains("MyMasterForm/lblName: Sage", screen);
+        Assert.Contains("MyMasterForm/lblLevel: Lv 60", screen);
+        Assert.Contains("MyMasterForm/lblFriendScore: 77", screen);
+        Assert.Contains("MyMasterForm/lblDes: Be kind", screen);
+        Client.Click("SocialForm/OnClickClose");
+    }
+
+    [Fact]
+    public void DismissingWithNoApprenticePickedAsksForOne()
+    {
+        OpenMaster();
+        SelfInfo(true, 0, 0);
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_MYAPPRENTICE_INFO_RESP, "", (byte)0, (byte)0, (byte)0, (byte)0, 0u, 0u, 0u, 0u, 0u, 0u, 0);
+        Client.Click("MyStudentView/OnClickTeminate");
+        Assert.Contains("Pick an apprentice first.", Client.Screen());
+        Assert.False(Client.IsOpen("MessageBox"));
+        Client.Click("SocialForm/OnClickClose");
+    }
+
+    [Fact]
+    public void AnAcceptedApplicationAsksForTheListsAgainAndACooldownSaysHowLongItLasts()
+    {
+        Client.EnterWorld();
+        int mark = Client.Mark();
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_APPLY_RESP, 0u);
+        Assert.Contains("Your application has been sent.", Client.Screen());
+        Assert.NotEmpty(Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_MYAPPRENTICE_INFO));
+        Assert.NotEmpty(Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_INFO));
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_APPLY_RESP, 1u);
+        Assert.Contains("You may not apply yet.", Client.Screen());
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_BAISHI_RESP, 12u, Hero.MyHero.GameServerTime - 43200 + 5010);
+        Assert.Contains("You can take a master again in 1 h 23 min.", Client.Screen());
+    }
+}
