@@ -13,8 +13,6 @@ public class MyMasterForm : TableForm
     public UILabel lblFriendScore;
     public UILabel lblDes;
 
-    static List<QuestData> m_lstQ = new List<QuestData>();
-
     protected override void OnReset()
     {
         base.OnReset();
@@ -46,50 +44,23 @@ public class MyMasterForm : TableForm
         }
     }
 
-    // The same four questions a master answers on applying, so the server can match the answers.
-    static void InitQuestData()
-    {
-        m_lstQ.Clear();
-        QuestData d1 = new QuestData();
-        d1.quest = DataManager.GetStringLangById(98308069);
-        d1.repy[0] = DataManager.GetStringLangById(98308070);
-        d1.repy[1] = DataManager.GetStringLangById(98308071);
-        m_lstQ.Add(d1);
-        d1 = new QuestData();
-        d1.quest = DataManager.GetStringLangById(98308072);
-        d1.repy[0] = DataManager.GetStringLangById(98308073);
-        d1.repy[1] = DataManager.GetStringLangById(98308074);
-        d1.repy[2] = DataManager.GetStringLangById(98308075);
-        m_lstQ.Add(d1);
-        d1 = new QuestData();
-        d1.quest = DataManager.GetStringLangById(98308076);
-        d1.repy[0] = DataManager.GetStringLangById(98308077);
-        d1.repy[1] = DataManager.GetStringLangById(98308078);
-        d1.repy[2] = DataManager.GetStringLangById(98308079);
-        m_lstQ.Add(d1);
-        d1 = new QuestData();
-        d1.quest = DataManager.GetStringLangById(98308080);
-        d1.repy[0] = DataManager.GetStringLangById(98308070);
-        d1.repy[1] = DataManager.GetStringLangById(98308071);
-        d1.repy[2] = DataManager.GetStringLangById(98308081);
-        m_lstQ.Add(d1);
-    }
-
     public static void OnClickMasterlst()
     {
         if (GameSession.Instance.m_masterHandler.MyMaterInfo.state != 0)
         {
             return;
         }
-        InitQuestData();
+        // The same four questions a master answers on applying, so the server can match the answers.
+        MyStudentView.InitQuestData();
         InquiryView ui = MainUILayer.Instance.PushForm(InquiryView.VIEW_NAME) as InquiryView;
-        ui.SetData(m_lstQ, QuestEnd);
+        ui.SetData(MyStudentView.m_lstQ, QuestEnd);
     }
 
     static void QuestEnd()
     {
-        GameSession.Instance.m_masterHandler.SendGetMasterLst(m_lstQ[0].repyId, m_lstQ[1].repyId,
-            m_lstQ[2].repyId, m_lstQ[3].repyId);
+        List<QuestData> answers = MyStudentView.m_lstQ;
+        GameSession.Instance.m_masterHandler.SendGetMasterLst(answers[0].repyId, answers[1].repyId,
+            answers[2].repyId, answers[3].repyId);
     }
 
     void OnClickFindMaster()

@@ -49,7 +49,7 @@ public class MyStudentView : TableForm
     /// the others three. Answer indices recorded later are looked up in these repy arrays, so their
     /// order must match.
     /// </summary>
-    static void InitQuestData()
+    internal static void InitQuestData()
     {
         m_lstQ.Clear();
         QuestData d1 = new QuestData();
