@@ -74,6 +74,9 @@ public static class Client
         Wait("RoleSelector");
         Click("RoleSelector/OnClickEnter");
         Wait("MainView");
+        // The map's load ends (LoadComplete.LoadSceneFinished: the loading form closes and the map's
+        // requests go out) after the main view opens; the tests count requests from then on.
+        Assert.True(RunUntil(() => !IsOpen("LoadingForm"), 30), "the map did not finish loading:\n" + Screen());
         return name;
     }
 
