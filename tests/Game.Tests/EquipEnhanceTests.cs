@@ -43,7 +43,7 @@ public class EquipEnhanceTests
             Client.Receive(item);
             Client.Frames(2);
             screen = Client.Screen();
-            Assert.Contains("Strengthened to +1.", screen);
+            Assert.Contains("Strengthening finished.", screen);
             Assert.Contains("EquipStrengthForm/lblStrenthLv: +1", screen);
             Assert.Contains("EquipStrengthForm/needItemGrid/0/m_lblNumber: 2/3", screen);
             Assert.Contains("EquipStrengthForm/needItemGrid/1/m_lblNumber: 1000/800", screen);

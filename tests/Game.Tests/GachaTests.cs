@@ -88,7 +88,7 @@ public class GachaTests
         // The answer: no crystal (3), no results, the config as it was.
         Client.Receive(Result(0, 0, 3, 0, 0, 0));
         Assert.False(view.bjObj.activeSelf);
-        Assert.Contains("No crystals.", Client.Shown());
+        Assert.Contains("The conditions are not met yet.", Client.Shown());
         // The wheel stands again: a second click draws again.
         Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
         Assert.Equal(sent + 2, Client.Count("CMSG_GACHA(", "bytes: " + Packets.Hex(0)));
