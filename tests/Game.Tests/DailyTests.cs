@@ -23,4 +23,19 @@ public class DailyTests
         Client.Click("DailyActiveQuestView/OnClickClose");
         Assert.False(Client.IsOpen("DailyActiveQuestView"));
     }
+
+    [Fact]
+    public void TheCalendarListsTheWeekFromMondayAndClosesBackToTheDailyMenu()
+    {
+        Client.EnterWorld();
+        Client.Click("MainView/m_menu/OnClickDaily");
+        Client.Wait("DailyActiveQuestView");
+        Client.Click("DailyActiveQuestView/OnClickGameCalendar");
+        Client.Wait("GameCalendarView");
+        Client.Shows("gridWeekGame/0/lblweek: Monday", "gridWeekGame/6/lblweek: Sunday");
+        Client.Click("GameCalendarView/OnClickClose");
+        Assert.False(Client.IsOpen("GameCalendarView"));
+        Assert.True(Client.IsOpen("DailyActiveQuestView"));
+        Client.CloseAll();
+    }
 }

@@ -34,6 +34,21 @@ static class Jobs
         Client.Click("MainView/m_menu/OnClickActivity");
         Client.Frames(3);
     }
+
+    // One activity of the server's list (GameSession.HandleActivityGetListResp) of this show type,
+    // running from a minute ago for a day, personal with the value 30 of the top-up limit 100, and one
+    // prize in this state for reaching 10: a box of 500 diamonds and 3 of item 942001.
+    public static object[] Activity(uint id, uint showType, string name, uint prizeState)
+    {
+        ulong now = Hero.MyHero.GameServerTime;
+        object[] box = { 9u, 0u, 0u, 500u, 0u, 0u, 2u, 0u, 0u, 942001u, 0u, 0u, 0u, 0u, 3u, 0u, 0u, 0u, 0u };
+        return new object[] { id, 0u, showType, 0u, name, name + " for all", "", "Top up", 0u, 0u, now - 60, now + 86400, now + 86400, 100u, 0u, true, 30u, 0u, 1u, id, "Reach 10", 30u, 10u, prizeState, 9u, box };
+    }
+
+    public static void Activities(params object[][] activities)
+    {
+        Packets.Receive(GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP, (uint)activities.Length, activities);
+    }
 }
 
 // Job 49: the investment fund tab of the activity form, its plans and their paybacks.

@@ -25,6 +25,22 @@ public class RewardTests
         Assert.Contains("Healing Draught", said);
     }
 
+    [Fact]
+    public void TheLevelRaceAndTheExpDetailShowWhatTheServerSent()
+    {
+        Client.EnterWorld();
+        Jobs.Activities(Jobs.Activity(2, 17, "Level Race", 1));
+        Client.Click("MainView/m_menu/OnClickUpgradeAward");
+        Client.Wait("UpgradeAwardForm");
+        Client.Shows("lblcontent: Level Race for all", "gridReward/0/rankDes: Reach 10", "gridReward/0/lblpro: 10/10");
+        Client.CloseAll();
+        Client.SelfValue(4, 5400000);
+        Client.Click("MainView/OnClickGbGuaji");
+        Client.Wait("ExpDetailForm");
+        Assert.Contains("showTime: Online time:      01:30:00", Client.Screen());
+        Client.CloseAll();
+    }
+
     [Theory]
     [InlineData(518u, "The box was already opened.")]
     [InlineData(502u, "No more boxes to open.")]

@@ -28,6 +28,29 @@ public class WelfareTests : IDisposable
     }
 
     [Fact]
+    public void TheWelfareFormOpensOnTheSignDaysAndItsEventTabClaimsTheServersEvent()
+    {
+        Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 34u, 0u, (ushort)0);
+        Jobs.Activities(Jobs.Activity(1, 20, "Harvest Gift", 2));
+        Client.Click("MainView/m_menu/OnClickBenefit");
+        Client.Wait("SignBenefit");
+        Assert.Contains("lblSignDay: Signed in on 4 days of this month.", Client.Screen());
+        Client.Click("BenefitView/OnClickLvBenefit");
+        Client.Wait("LevelBenifitView");
+        Client.Shows("activityGrid/0/m_lbl_activityname: Harvest Gift", "lblDes: Harvest Gift for all", "prizeGrid/0/rankDes: Reach 10", "m_prize_item_grid/0/m_lblName: Diamonds");
+        Client.CloseAll();
+        int asks = Client.Count("CMSG_ACTIVITY_GET_LIST");
+        Client.Click("MainView/OnClickXianShiActivity");
+        Client.Wait("LevelBenifitView");
+        Client.Sent("CMSG_ACTIVITY_GET_LIST", asks);
+        Assert.Contains("lblDes: Harvest Gift for all", Client.Screen());
+        int claims = Client.Count("CMSG_ACTIVITY_GET_PRIZE");
+        Client.Click("LevelBenifitView/prizeGrid/0/OnClickGet");
+        Client.Sent("CMSG_ACTIVITY_GET_PRIZE", claims);
+        Assert.False(Client.IsOpen("LevelBenifitView"));
+    }
+
+    [Fact]
     public void ASignInCountsTheDaysOnlyWhenTheServerTakesIt()
     {
         Packets.Receive(OpCode.SS_SIGNIN_INFO, true, 4u);
