@@ -1,4 +1,4 @@
 public enum ACT_PRIZE_STATE
 {
-    ACT_PRIZE_STATE_CANGET = 0,
+    ACT_PRIZE_STATE_CANGET = 2,
 }

@@ -1,5 +1,5 @@
 public enum RECEIVE_STATE_EVERYDAY
 {
-    RSC_HASGOT = 0,
-    RSC_CANGET = 1,
+    RSC_CANGET = 2,
+    RSC_HASGOT = 3,
 }

@@ -24,7 +24,8 @@ public class GachaTests
         }
     }
 
-    static void Items(int start = -60, uint price = 10, uint freeUsed = 0, uint times = 0, string taken = "")
+    // The wheel's items and two draw-count prizes (after 10 and 20 draws), of 5 of the item given, if any.
+    static void Items(int start = -60, uint price = 10, uint freeUsed = 0, uint times = 0, string taken = "", uint prize = 0)
     {
         NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_GET_ITEMS_RESP);
         foreach (uint v in new uint[] { 1, 50, 100, 0, 2 })
@@ -36,7 +37,9 @@ public class GachaTests
             p.Write(id);
             p.Write(id * 10);
             p.Write((uint)0);
-            for (int i = 0; i < 12; i++)
+            p.Write(prize);
+            p.Write(prize == 0 ? 0u : 5u);
+            for (int i = 0; i < 10; i++)
             {
                 p.Write((uint)0);
             }
@@ -164,6 +167,21 @@ public class GachaTests
         failed.Write((uint)ERR_CODE.ERR_VIP_NOT_ENOUGH);
         Client.Receive(failed);
         Assert.Contains("VIP level too low.", Client.Shown());
+        Client.CloseAll();
+    }
+
+    [Fact]
+    public void ADrawCountPrizeNotReachedYetShowsWhatItGives()
+    {
+        OpenWheel();
+        Items(prize: 942001);
+        int claims = Client.Count("CMSG_GACHA_TIMES_PRIZE(");
+        Client.Click("NewActivityForm/GachaView/mTimePrizeGrid/0/OnClickGetPrize");
+        Client.Wait("ActivityRewardTips");
+        Client.Shows("itemBoxGrid/0/nameLabel0: Healing Draught", "itemBoxGrid/0/numLabel0: x5");
+        Assert.Equal(claims, Client.Count("CMSG_GACHA_TIMES_PRIZE("));
+        Client.Click("ActivityRewardTips/OnClickClose");
+        Assert.False(Client.IsOpen("ActivityRewardTips"));
         Client.CloseAll();
     }
 

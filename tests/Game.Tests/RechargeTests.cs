@@ -56,4 +56,17 @@ public class RechargeTests : IDisposable
         Client.Receive(Packets.Make(HandleID.eHandlePlayerCreateOrder_R, 1u, (ushort)1, 7u, "order-8", (int)SHOP_ERR_RE.ERR_TOO_LATE));
         Assert.Contains("tip: The order has expired.", Client.Message());
     }
+
+    [Fact]
+    public void TheOneTimeTopUpTabShowsWhatIsLeftAndClaimsItsPrize()
+    {
+        Jobs.Activities(Jobs.Activity(5, 7, "First Top-up", 2));
+        Client.Click("MainView/m_menu/OnClickActivity");
+        Client.Wait("RechargeOneView");
+        Client.Shows("RechargeOneView/lblTime: 70 of 100 left to top up", "RechargeOneView/m_get_button/Label: Claim");
+        int claims = Client.Count("CMSG_ACTIVITY_GET_PRIZE");
+        Client.Click("NewActivityForm/RechargeOneView/OnClickGo");
+        Client.Sent("CMSG_ACTIVITY_GET_PRIZE", claims);
+        Assert.Contains(Packets.Hex(5, 5), Client.Last("CMSG_ACTIVITY_GET_PRIZE"));
+    }
 }
