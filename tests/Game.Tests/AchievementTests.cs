@@ -139,4 +139,17 @@ public class AchievementTests
         Assert.Equal(sent + 1, Client.Count("CMSG_DEMON_HONOR_LEVELUP("));
         Client.CloseAll();
     }
+
+    [Fact]
+    public void TheDemonScoreTipNamesItsCurrency()
+    {
+        Client.EnterWorld();
+        Client.Click("MainView/OnClickAchievement");
+        Client.Click("SystemAchievementView/OnClickDesignation");
+        Client.Wait("DesignationForm");
+        Client.Click("SystemAchievementView/DesignationForm/titleGrid/1/OnClickMoneyDes");
+        Client.Wait("MoneyTips");
+        Assert.Contains("MoneyTips/name: demon score", Client.Screen());
+        Client.CloseAll();
+    }
 }

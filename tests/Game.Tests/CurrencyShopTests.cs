@@ -59,4 +59,17 @@ public class CurrencyShopTests : IDisposable
         Client.Sent("CMSG_BUY_ITEM", buys);
         Assert.Contains(Packets.Hex(94301, 1), Client.ServerLog);
     }
+
+    [Fact]
+    public void TheTradeWindowOpensOnTheDiamondShopsListEachTime()
+    {
+        for (int i = 0; i < 2; i++)
+        {
+            int asks = Client.Count("CMSG_VENDER_SHOP_GET_LIST_DIAMOND");
+            Client.Click("MainView/m_menu/OnClickTrade");
+            Client.Wait("DiamondShopView");
+            Client.Sent("CMSG_VENDER_SHOP_GET_LIST_DIAMOND", asks);
+            Client.CloseAll();
+        }
+    }
 }

@@ -64,4 +64,26 @@ public class RankingTests
             Struct_ModuleConfig.mTemplateList[114].minLv = 1;
         }
     }
+
+    [Fact]
+    public void TheElderShowsThePointRaceWithItsPrizesAndThePlayersPlace()
+    {
+        string me = Client.EnterWorld();
+        Jobs.Activities(Jobs.Activity(6, 12, "Point Race", 1));
+        NpcTests.SpawnElder();
+        Client.Receive(QuestTests.Accept(1001, 0));
+        Client.Click(NpcTests.Elder.ToString());
+        Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_QUEST_GET_QUESTS"), 10), Client.ServerLog);
+        Client.Receive(NpcTests.QuestList(1001, QUEST_STATUS.QMGR_QUEST_NOT_FINISHED));
+        Client.Wait("NpcView");
+        int asks = Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(14));
+        Client.Click("NpcView/OnClickShowGame");
+        Client.Wait("IntegralActivityMainView");
+        Client.Sent("bytes: " + Packets.Hex(14), asks);
+        Client.Receive(RankList(14, "Ann", 900u, me, 500u));
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("rankGrid/1/lblname: " + me), 10), Client.Screen());
+        Client.Shows("lblSelfInfo1: You are ranked 2.", "lblDes: Point Race for all", "rewardGrid/0/rankDes: Reach 10");
+        Client.CloseAll();
+        QuestTests.Drop(1001);
+    }
 }

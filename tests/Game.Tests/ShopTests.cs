@@ -74,4 +74,36 @@ public class ShopTests : IDisposable
         Packets.Receive(Opcodes.SMSG_BUY_RESP, 1413u);
         Assert.Contains("tip: The exchange shop has too few left.", Client.Message());
     }
+
+    [Fact]
+    public void TheVipTabShowsTheVipGoodsAndThePvpTabOpensBesideIt()
+    {
+        Client.Click("MainView/OnClickMall");
+        Client.Wait("ShopView");
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_vip, 1u, 94202u, 0u, 0u);
+        Client.Click("ShopView/OnClickVIPShop");
+        Client.Wait("ShopVipView");
+        Assert.Contains("ShopVipView/ShopGrid/0/lblName: Jade Charm", Client.Screen());
+        Client.Click("ShopView/OnClickPvpShop");
+        Client.Wait("ShopPvpView");
+        Assert.False(Client.IsOpen("ShopVipView"));
+    }
+
+    [Fact]
+    public void ARiftRestockAsksOnceEnteredAndItsDoNotAskAgainBoxBuysAndIsKept()
+    {
+        object[] check = { true, 1u, 3u, (uint)SHOP_TYPE.SHOP_TYPE_RIFT, 50u, (uint)CurrencyType.eGold, 942001u };
+        Packets.Receive(GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP, check);
+        Assert.False(Client.IsOpen("MessageBoxHaveToggle"));
+        Packets.Receive(GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP, check);
+        Client.Wait("MessageBoxHaveToggle");
+        Client.Shows("Description: Restock the rift shop for 50 gold? 2 of 3 restocks left today.", "togLab: Do not ask again today");
+        Client.Click("MessageBoxHaveToggle/toggles/tog");
+        Client.Click("MessageBoxHaveToggle/ToggleValueChange");
+        int buys = Client.Count("CMSG_BUY_VIP_TIMES");
+        Client.Click("MessageBoxHaveToggle/ButtonPanel/btn_confirm");
+        Client.Sent("CMSG_BUY_VIP_TIMES", buys);
+        Assert.Contains(Packets.Hex((uint)SHOP_TYPE.SHOP_TYPE_RIFT), Client.Last("CMSG_BUY_VIP_TIMES"));
+        Assert.Contains(Hero.MyHero.Name, GameSetting.Instance.heroNamesSecret);
+    }
 }
