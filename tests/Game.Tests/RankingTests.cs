@@ -82,7 +82,7 @@ public class RankingTests
         Client.Sent("bytes: " + Packets.Hex(14), asks);
         Client.Receive(RankList(14, "Ann", 900u, me, 500u));
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("rankGrid/1/lblname: " + me), 10), Client.Screen());
-        Client.Shows("lblSelfInfo1: You are ranked 2.", "lblDes: Point Race for all", "rewardGrid/0/rankDes: Reach 10");
+        Client.Shows("lblSelfInfo1: My rank: 2", "lblDes: Point Race for all", "rewardGrid/0/rankDes: Reach 10");
         Client.CloseAll();
         QuestTests.Drop(1001);
     }

@@ -63,7 +63,7 @@ public class RechargeTests : IDisposable
         Jobs.Activities(Jobs.Activity(5, 7, "First Top-up", 2));
         Client.Click("MainView/m_menu/OnClickActivity");
         Client.Wait("RechargeOneView");
-        Client.Shows("RechargeOneView/lblTime: 70 of 100 left to top up", "RechargeOneView/m_get_button/Label: Claim");
+        Client.Shows("RechargeOneView/lblTime: Left: 70/100", "RechargeOneView/m_get_button/Label: Claim");
         int claims = Client.Count("CMSG_ACTIVITY_GET_PRIZE");
         Client.Click("NewActivityForm/RechargeOneView/OnClickGo");
         Client.Sent("CMSG_ACTIVITY_GET_PRIZE", claims);

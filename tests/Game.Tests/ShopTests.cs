@@ -97,7 +97,7 @@ public class ShopTests : IDisposable
         Assert.False(Client.IsOpen("MessageBoxHaveToggle"));
         Packets.Receive(GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP, check);
         Client.Wait("MessageBoxHaveToggle");
-        Client.Shows("Description: Restock the rift shop for 50 gold? 2 of 3 restocks left today.", "togLab: Do not ask again today");
+        Client.Shows("Description: Spend 50 gold to buy one more rift entry? Buys left: 2/3", "togLab: Don't ask again today");
         Client.Click("MessageBoxHaveToggle/toggles/tog");
         Client.Click("MessageBoxHaveToggle/ToggleValueChange");
         int buys = Client.Count("CMSG_BUY_VIP_TIMES");

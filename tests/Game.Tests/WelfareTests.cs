@@ -34,7 +34,7 @@ public class WelfareTests : IDisposable
         Jobs.Activities(Jobs.Activity(1, 20, "Harvest Gift", 2));
         Client.Click("MainView/m_menu/OnClickBenefit");
         Client.Wait("SignBenefit");
-        Assert.Contains("lblSignDay: Signed in on 4 days of this month.", Client.Screen());
+        Assert.Contains("lblSignDay: Days signed in: 4", Client.Screen());
         Client.Click("BenefitView/OnClickLvBenefit");
         Client.Wait("LevelBenifitView");
         Client.Shows("activityGrid/0/m_lbl_activityname: Harvest Gift", "lblDes: Harvest Gift for all", "prizeGrid/0/rankDes: Reach 10", "m_prize_item_grid/0/m_lblName: Diamonds");
