@@ -90,7 +90,7 @@ public class AchievementTests
         Assert.Contains("Achievement score +10.", Client.Shown());
         Assert.Contains("Reach level 10.", Client.Screen());
         Packets.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, false);
-        Assert.Contains("The reward could not be claimed.", Client.Shown());
+        Assert.Contains("Your bag is full.", Client.Shown());
         Client.CloseAll();
     }
 

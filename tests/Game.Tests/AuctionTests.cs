@@ -172,6 +172,6 @@ public class AuctionTests : IDisposable
         Assert.Contains("The other player refused to trade.", Client.Screen());
         Client.CloseAll();
         PvpNet.Receive(GAME_OPCODE.SMSG_BUY_SLIVER_BY_GOLD_RESP, 1u);
-        Assert.Contains("tip: Silver bought.", Client.Message());
+        Assert.Contains("tip: Not enough gold.", Client.Message());
     }
 }

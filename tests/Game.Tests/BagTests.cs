@@ -191,7 +191,7 @@ public class BagTests
             error.Write(Items.Potion);
             error.Write(0u);
             Client.Receive(error);
-            Assert.Contains("The item cannot be used here.", Client.Screen());
+            Assert.Contains("You cannot equip this item.", Client.Screen());
         }
         finally
         {

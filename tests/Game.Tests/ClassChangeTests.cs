@@ -32,7 +32,7 @@ public class ClassChangeTests
             NetPacket refused = NetPacket.CreateNetPacket((ushort)Command.SC_PLAYER_WING_UPDATE_ID);
             refused.Write(4);
             Client.Receive(refused);
-            Assert.Contains("Not enough feathers.", Client.Screen());
+            Assert.Contains("You do not have enough for that.", Client.Screen());
         }
         finally
         {

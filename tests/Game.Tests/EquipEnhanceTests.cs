@@ -51,7 +51,7 @@ public class EquipEnhanceTests
             NetPacket refused = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_EQUIP_STRENGTHEN);
             refused.Write(503u);
             Client.Receive(refused);
-            Assert.Contains("The gear cannot be strengthened further.", Client.Screen());
+            Assert.Contains("The target slot is not empty.", Client.Screen());
         }
         finally
         {

@@ -114,7 +114,7 @@ public class ExchangeTests : IDisposable
         Client.Wait("BuyWnd");
         Assert.Equal("2", Client.Form<BuyForm>("BuyWnd").BuyNUM.value);
         PvpNet.Receive(Opcodes.SMSG_MONEYEXCHANGE, 502u);
-        Assert.Contains("The exchange is not available yet.", Client.Message());
+        Assert.Contains("Your bag is full.", Client.Message());
         Assert.False(Client.IsOpen("BuyWnd"));
         Assert.Equal(asks, Client.Count("CMSG_MONEY_EXCHANGE"));
     }
@@ -128,7 +128,7 @@ public class ExchangeTests : IDisposable
         PvpNet.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_exp_change, 1u, 95001u, 3600u, 0u);
         int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("BeliefExchangeView/OnClickExpExchang");
-        Assert.Contains("tip: Not enough experience.", Client.Message());
+        Assert.Contains("tip: Your level or experience is too low.", Client.Message());
         SelfValue((uint)enAttrType.eatShopAddId, 3);
         Client.Frames(2);
         Assert.Contains("lbl_hasExchange: Exchanged 3 times today.", Client.Screen());

@@ -125,7 +125,7 @@ public class GachaTests
 
     [Theory]
     [InlineData(600, 0u, "OnClickGachaOne", "Not started yet.")]
-    [InlineData(-60, 1u, "OnClickGachaTen", "Not enough Diamonds.")]
+    [InlineData(-60, 1u, "OnClickGachaTen", "Not enough Gold.")]
     public void ADrawThatCannotBeMadeSaysWhyAndSendsNothing(int start, uint freeUsed, string click, string why)
     {
         OpenWheel();

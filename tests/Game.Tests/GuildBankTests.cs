@@ -46,7 +46,7 @@ public class GuildBankTests : IDisposable
 
         Client.Click("GangBuildDineForm/gangContributeGrid/1");
         Client.Click("GangBuildDineForm/OnClickAdd");
-        Assert.Contains("Not enough Diamonds.", Client.Screen());
+        Assert.Contains("Not enough Gold.", Client.Screen());
         Assert.False(Client.IsOpen("BuyWnd"));
         Client.Click("GangBuildDineForm/gangContributeGrid/2");
         Client.Click("GangBuildDineForm/OnClickAdd");

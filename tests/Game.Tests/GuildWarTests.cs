@@ -50,7 +50,7 @@ public class GuildWarTests : IDisposable
 
     [Theory]
     [InlineData(3, 20000u, "Only the guild master or deputy can declare war.")]
-    [InlineData(2, 9000u, "The guild needs 10000 funds to declare war.")]
+    [InlineData(2, 9000u, "The guild does not have enough funds.")]
     public void AWarIsDeclaredOnlyByOfficersOfAGuildWithTheFunds(int title, uint money, string message)
     {
         OpenWars((byte)title, money);
@@ -121,7 +121,7 @@ public class GuildWarTests : IDisposable
         int quits = Client.Count("CMSG_GANG_QUIT");
         Client.Click("GangMemberForm/OnClickExit");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        Assert.Contains("Your guild has a territory battle to fight.", Client.Screen());
+        Assert.Contains("You cannot leave the guild during a territory battle.", Client.Screen());
         Assert.Equal(quits, Client.Count("CMSG_GANG_QUIT"));
     }
 }

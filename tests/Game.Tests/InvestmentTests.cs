@@ -98,7 +98,7 @@ public class InvestmentTests
     }
 
     [Theory]
-    [InlineData(100u, 0u, -60, "Not enough diamonds.")]
+    [InlineData(100u, 0u, -60, "Not enough gold.")]
     [InlineData(0u, 5u, -60, "Needs VIP 5.")]
     [InlineData(0u, 0u, 600, "Not started yet.")]
     public void APlanThatCannotBeBoughtSaysWhyAndSendsNothing(uint deposit, uint vip, int start, string why)

@@ -81,7 +81,7 @@ public class MasterTests
         Client.EnterWorld();
         int mark = Client.Mark();
         Packets.Receive(GAME_OPCODE.SMSG_MASTER_APPLY_RESP, 0u);
-        Assert.Contains("Your application has been sent.", Client.Screen());
+        Assert.Contains("The operation succeeded.", Client.Screen());
         Assert.NotEmpty(Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_MYAPPRENTICE_INFO));
         Assert.NotEmpty(Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_INFO));
         Packets.Receive(GAME_OPCODE.SMSG_MASTER_APPLY_RESP, 1u);

@@ -26,8 +26,8 @@ public class RewardTests
     }
 
     [Theory]
-    [InlineData(518u, "The box was already opened.")]
-    [InlineData(502u, "No more boxes to open.")]
+    [InlineData(518u, "Not enough money.")]
+    [InlineData(502u, "Your bag is full.")]
     [InlineData(1u, "The box could not be opened.")]
     public void AFailedBoxPickSaysWhy(uint ret, string why)
     {

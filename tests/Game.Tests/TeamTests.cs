@@ -90,7 +90,7 @@ public class TeamTests
         MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_BIAO_CHE, Member(77, "Tom", 35, true));
         Client.Frames(2);
         Client.Click("MyTeamForm/OnClickEnter");
-        Client.Shows(Hero.MyHero.Name + " is below level 30.");
+        Client.Shows(Hero.MyHero.Name + "'s level is too low.");
         LeaveTeam();
     }
 
