@@ -37,7 +37,7 @@ public class WelfareTests : IDisposable
         Assert.Contains("lblSignDay: Days signed in: 4", Client.Screen());
         Client.Click("BenefitView/OnClickLvBenefit");
         Client.Wait("LevelBenifitView");
-        Client.Shows("activityGrid/0/m_lbl_activityname: Harvest Gift", "lblDes: Harvest Gift for all", "prizeGrid/0/rankDes: Reach 10", "m_prize_item_grid/0/m_lblName: Diamonds");
+        Client.Shows("activityGrid/0/m_lbl_activityname: Harvest Gift", "lblDes: Harvest Gift for all", "prizeGrid/0/rankDes: Reach 10", "m_prize_item_grid/0/m_lblName: Gold");
         Client.CloseAll();
         int asks = Client.Count("CMSG_ACTIVITY_GET_LIST");
         Client.Click("MainView/OnClickXianShiActivity");
