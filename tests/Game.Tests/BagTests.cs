@@ -162,12 +162,42 @@ public class BagTests
             Assert.Contains("goSellView/sell_centerGrid/0/m_lblNumber: 3", screen);
             Assert.Contains("goSellView/sell_rightGrid/1/m_lblName: Red Potion", screen);
             Assert.Contains("goSellView/sell_rightGrid/1/m_lblNumber: 2", screen);
+            Assert.Contains("goSellView/sell_rewardGird/0/m_lblNumber: 15", screen);
             Client.Click("NewInventoryView/OnClickConfirmSell");
             Assert.EndsWith("01" + "15000000" + "03000000", Client.Last("CMSG_SELL_MUL_ITEM("));
+            Client.Click("NewInventoryView/OnClickCloseSellView");
+            Assert.DoesNotContain("sell_rewardGird", Client.Screen());
         }
         finally
         {
-            Client.Click("NewInventoryView/OnClickCloseSellView");
+            Client.CloseAll();
+        }
+    }
+
+    [Fact]
+    public void PickedUpItemsAreListedAndANewSwordInTheBagIsOfferedToWear()
+    {
+        Items.World();
+        Items.Bag();
+        try
+        {
+            Packets.Receive(Opcodes.SMSG_PICKITEMNOTE, (byte)2, Items.Potion, 3u, Items.Elixir, 1u);
+            Client.Shows("ShowItemForm/m_grid_items/0/lbl_name: Red Potion", "ShowItemForm/m_grid_items/0/lbl_count: 3",
+                "ShowItemForm/m_grid_items/1/lbl_name: Elixir of Might");
+            Client.Click("ShowItemForm/OnClickClose");
+            Assert.False(Client.IsOpen("ShowItemForm"));
+
+            NetPacket create = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+            Items.Write(create, ObjectDef.MAKE_GUID(6, 905), Items.Sword, 20, 1, 0);
+            Client.Receive(create);
+            Client.Shows("NewEquipView/lblItemName: Iron Sword");
+            int sent = Client.Count("CMSG_ITEM_EQUIP(");
+            Client.Click("NewEquipView/OnClickUse");
+            Client.Sent("CMSG_ITEM_EQUIP(", sent);
+            Assert.False(Client.IsOpen("NewEquipView"));
+        }
+        finally
+        {
             Client.CloseAll();
         }
     }

@@ -60,4 +60,28 @@ public class DungeonTests
         TeamTests.LeaveTeam();
         CloseAll();
     }
+
+    // The map's instance guid: server 1, the map id, instance 1.
+    static void Enter(uint mapId, string scene)
+    {
+        Packets.Receive(Command.SC_SEER_ENTERMAP_BEGIN_ID, 1UL | ((ulong)mapId << 16) | (1UL << 32));
+        Assert.True(Client.IsOpen("LoadingForm"));
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 30), "the map did not finish loading:\n" + Client.Screen());
+        Assert.Equal(scene, Hero.MyHero.mapSceneName);
+    }
+
+    [Fact]
+    public void TheWolfDenAndTheHauntedMineFinishLoading()
+    {
+        Client.EnterWorld();
+        try
+        {
+            Enter(9011, "wolfden");
+            Enter(3, "evilmap");
+        }
+        finally
+        {
+            Enter(1, "map01");
+        }
+    }
 }

@@ -91,6 +91,30 @@ public class MountTests
     }
 
     [Fact]
+    public void TheClickedMountShowsItsRowsAndIsTheOneDeleted()
+    {
+        OpenSteed(false);
+        try
+        {
+            string screen = Client.Screen();
+            Assert.Contains("gridInfo/0/a: Speed", screen);
+            Assert.Contains("gridInfo/0/b: 10%", screen);
+            Assert.Contains("gridInfo/0/c: 12%", screen);
+            Client.Click("MountView/OnClickMountDel");
+            Client.Wait("MessageBox");
+            Assert.Contains("Release this mount?", Client.Screen());
+            int sent = Client.Count("CMSG_MOUNT_DEL");
+            Client.Click("MessageBox/ButtonPanel/btn_confirm");
+            Client.Sent("CMSG_MOUNT_DEL", sent);
+            Assert.EndsWith("f5010000", Client.Last("CMSG_MOUNT_DEL"));
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
+    }
+
+    [Fact]
     public void ALockedMountOffersHatchingAndTheTopTalentOnlyRiding()
     {
         Client.EnterWorld();
