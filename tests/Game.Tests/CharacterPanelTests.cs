@@ -70,4 +70,28 @@ public class CharacterPanelTests
             Client.CloseAll();
         }
     }
+
+    [Fact]
+    public void ReachingLevelThreeAsksForARatingOnce()
+    {
+        Items.World();
+        AppGame.Instance.m_UnityPlugin.isEvalShow = true;
+        try
+        {
+            Client.Money(CurrencyType.eSilver, 700);
+            Packets.Receive(GAME_OPCODE.SMSG_PLAYER_GET_EXP, Hero.MyHero.Guid, 80, 0, true, 3u);
+            Assert.True(Client.RunUntil(() => Client.IsOpen("EvaluateForm"), 10), Client.Screen());
+            Client.Shows("EvaluateForm/currencyNum1: 700");
+            Client.Click("EvaluateForm/OnClickReturn");
+            Assert.False(Client.IsOpen("EvaluateForm"));
+            Assert.True(GameSetting.Instance.m_isEvaluate);
+        }
+        finally
+        {
+            AppGame.Instance.m_UnityPlugin.isEvalShow = false;
+            GameSetting.Instance.m_isEvaluate = false;
+            Client.Money(CurrencyType.eSilver, 0);
+            Hero.MyHero.SetI32Value(UNIT_FIELDS.UNIT_FIELD_LEVEL, 1);
+        }
+    }
 }

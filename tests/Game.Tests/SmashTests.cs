@@ -65,4 +65,20 @@ public class SmashTests : IDisposable
         Assert.Contains("gridrank/2/name: Dan", screen);
         Assert.Contains("gridrank/3/score: 0", screen);
     }
+
+    [Fact]
+    public void TheDuelQueueAsksForItsDelayShowsTheMatchingTimeAndIsLeft()
+    {
+        int asks = Client.Count("?(2771)");
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_PLAYER_ARENATYPE, (byte)0, 0u, "", 0u);
+        Client.Wait("ShowPKForm");
+        Client.Sent("?(2771)", asks);
+        PvpNet.Receive(Protocol._MSG_KJ_ARENACHANGE_NTF, 12000u);
+        Client.Shows("ShowPKForm/matchObj/lbl_MatchingTime: Finding an opponent: 1");
+        int quits = Client.Count("CMSG_ARENA_QUIT_QUEUE");
+        Client.Click("ShowPKForm/OnClickQuit");
+        Client.Sent("CMSG_ARENA_QUIT_QUEUE", quits);
+        Assert.False(Client.IsOpen("ShowPKForm"));
+        Hero.MyHero.m_Arena.arenaType = ArenaType.eArenaCount;
+    }
 }

@@ -206,4 +206,19 @@ public class UnitRuntimeTests
         Assert.InRange(cd.m_nDeltaTime, 400u, 500u);
         Assert.True(Client.RunUntil(() => !CoolDownMgr.Instance.GetCoolDownSpell(77, out cd), 5), "the cooldown did not end");
     }
+
+    [Fact]
+    public void AQuestItemsCastButtonShowsUntilTheHeroRevives()
+    {
+        Client.EnterWorld();
+        Client.Receive(QuestTests.Accept(1002, 1));
+        Packets.Receive(NetPacketType.SER_SHOW_QUEST_ITEM, true, 1002u, 0u, 0UL);
+        CastbarForm bar = Client.Form<CastbarForm>("CastbarForm");
+        Assert.True(bar._QuestSpell.activeSelf);
+        Assert.Same(Hero.MyHero.GetQuestLogById(1002), bar.GetShowQuestLog());
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, 0f, 0f, 0f, 0f, 100, 0);
+        Assert.False(bar._QuestSpell.activeSelf);
+        Assert.False(bar.IsShow());
+        QuestTests.Drop(1002);
+    }
 }
