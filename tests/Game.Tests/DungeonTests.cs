@@ -84,4 +84,15 @@ public class DungeonTests
             Enter(1, "map01");
         }
     }
+
+    [Fact]
+    public void AGuildInstancesResultShowsItsNoticeWhichFadesAway()
+    {
+        Client.EnterWorld();
+        Packets.Receive(MSG_ID.MSG_GANG_INSTANCE_MESSAGE_RESULT, 0u);
+        QuestPrompt prompt = Client.Form<QuestPrompt>("QuestPrompt");
+        Assert.Equal("lit_fubenchenggong1", prompt.m_sprite.spriteName);
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("QuestPrompt"), 10), Client.Screen());
+        Assert.Equal(0, QuestPrompt.m_QuestPromptFormNum);
+    }
 }
