@@ -82,6 +82,7 @@ public class DungeonTests
         finally
         {
             Enter(1, "map01");
+            Hero.MyHero.IsAutoAction = false;
         }
     }
 
