@@ -26,6 +26,8 @@ public class ChatDef
         tManorMap = 18,
         tMasterStu = 19,
         tRecruit = 20,
-        MESSAGE_TYPE_MAX
+        MESSAGE_TYPE_MAX,
+        // Notices go to the chat form's notice channel, apart from the system messages.
+        tNotice = tServerNotice
 	};
 };

@@ -3,6 +3,18 @@ using System.Collections.Generic;
 using ZalleVik;
 
 /// <summary>
+/// Values come from a byte in the battle result packet, so the order here must match the server: 0
+/// is DefWin, 1 is AttWin.
+/// </summary>
+public enum ECrossResult
+{
+    DefWin ,
+    AttWin,
+    // The battle is still going: CrossWarResultView shows it in progress.
+    Fighting,
+}
+
+/// <summary>
 /// One player's row in the cross-server battle result table; guid comes from UIItemData and is
 /// filled from the packet before the other fields.
 /// </summary>

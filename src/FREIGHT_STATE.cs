@@ -1,5 +1,5 @@
 public enum FREIGHT_STATE
 {
-    FSS_FILLED = 0,
-    FSS_NOT_FILL = 1,
+    FSS_NOT_FILL = 0,
+    FSS_FILLED = 1,
 }

@@ -756,7 +756,7 @@ public class GameSession : NetSession
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_PING &&
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_MAP_PING &&
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_HELLO_SERVER && 
-            packet.OpCode != (ushort)GAME_OPCODE.SMSG_CREATURE_SCRIPT_START &&
+            packet.OpCode != (ushort)GAME_OPCODE.CMSG_CREATURE_SCRIPT_END &&
             packet.OpCode != (ushort)GAME_OPCODE.MSG_SEND_ORIGINAL_DAILAGUE&&
             packet.OpCode != (ushort)GAME_OPCODE.CMSG_COMBAT_DATA)
         {

@@ -618,7 +618,7 @@ public class GangBankForm : TableForm
         int npcIndex = DataManager.GetNpcGangBuildBySubType(1, 0);
         // 0 means no matching guild-building NPC was found, so no pathing starts.
         if (npcIndex == 0) return;
-        Hero.MyHero.AutoWayToGangNpc(Hero.MyHero.m_gang.m_gangInfo.Id, (uint)npcIndex, MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, (uint)FormType.FORM_TYPE_GANG_BANK);
+        Hero.MyHero.AutoWayToGangNpc(Hero.MyHero.m_gang.m_gangInfo.Id, (uint)npcIndex, MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, (uint)FormType.FORM_TYPE_GANG_BAG);
         // All forms down to the main view are closed so the character can walk to the NPC, which
         // reopens the guild bag form on arrival.
         MainUILayer.Instance.PopAllFormInShowUntilType(ZalleVik.FormType.FORM_TYPE_MAINVIEW);

@@ -80,7 +80,7 @@ public class GangUpdateBuildData : UIItemData
                 if (buildType == 0)
                 {
                     int sum = 0;
-                    for (int i = 1; i < (int)GangLevelConfig.BUILD_TYPE.BUILD_COUNT; i++)
+                    for (int i = 1; i < (int)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_MAX; i++)
                     {
                         sum += Hero.MyHero.m_gang.m_gangBuild.buildlevel[i];
                     }

@@ -226,12 +226,12 @@ public class GangUpdateOtherView : TableForm
             List<UIItemData> buildList = new List<UIItemData>();
             bool show = false;
             // Hall, vault and man buildings never appear in this list.
-            for (int i = 1; i < (int)GangLevelConfig.BUILD_TYPE.BUILD_COUNT; i++)
+            for (int i = 1; i < (int)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_MAX; i++)
             {
                 switch (i)
                 {
-                    case (int)GangLevelConfig.BUILD_TYPE.BUILD_MAIN:
-                    case (int)GangLevelConfig.BUILD_TYPE.BUILD_BAG:
+                    case (int)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_HALL:
+                    case (int)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_VAULT:
                     case (int)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_MAN:
                         continue;
                     default:
@@ -348,13 +348,13 @@ public class GangUpdateOtherView : TableForm
 
     void OnClickGoToNpc()
     {
-        int _npcId = DataManager.GetNpcGangBuildBySubType((uint)GangLevelConfig.BUILD_TYPE.BUILD_MAIN);
+        int _npcId = DataManager.GetNpcGangBuildBySubType((uint)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_HALL);
         if (_npcId == 0)
         {
             return;
         }
         // Walks to the hall NPC and opens that NPC's form on arrival.
-        Hero.MyHero.AutoWayToGangNpc(Hero.MyHero.m_gang.m_gangInfo.Id, (uint)_npcId, MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, (uint)GangLevelConfig.BUILD_TYPE.BUILD_MAIN);
+        Hero.MyHero.AutoWayToGangNpc(Hero.MyHero.m_gang.m_gangInfo.Id, (uint)_npcId, MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, (uint)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_HALL);
         MainUILayer.Instance.PopAllFormInShowUntilType(FormType.FORM_TYPE_MAINVIEW);
     }
 }

@@ -3166,7 +3166,7 @@ public class ItemHandler
         else if (Error == 537)
         {
             // Code 537 always prompts for diamonds.
-            uint moneytype = (uint)CurrencyType.eBindGold;
+            uint moneytype = (uint)CurrencyType.eDiamond;
             HintUILayer.Instance.PopMsgBox(DataManager.GetMoneyPop(moneytype));
         }
     }
@@ -3179,7 +3179,7 @@ public class ItemHandler
         // Only 518 is handled, and it always prompts for diamonds.
         if (Error == 518)
         {
-            uint moneytype = (uint)CurrencyType.eBindGold;
+            uint moneytype = (uint)CurrencyType.eDiamond;
             HintUILayer.Instance.PopMsgBox(DataManager.GetMoneyPop(moneytype));
         }
     }

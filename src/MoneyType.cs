@@ -3,5 +3,5 @@ public static class MoneyType
 {
     public const uint MoneyType_Gold = (uint)CurrencyType.eGold;
     public const uint MONEY_DEMON_SCORE = (uint)CurrencyType.eDemonScore;
-    public const uint Diamond = (uint)CurrencyType.eBindGold;
+    public const uint Diamond = (uint)CurrencyType.eDiamond;
 }

@@ -1124,7 +1124,7 @@ public class TeamHandler
         if (!string.IsNullOrEmpty(hintStr))
         {
             HintUILayer.Instance.PopMsgBox(hintStr, true);
-            GameSession.Instance.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer, string.Empty, MyHero.Guid, hintStr, 0, (int)0, null, 0, 0);
+            GameSession.Instance.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tNotice, string.Empty, MyHero.Guid, hintStr, 0, (int)0, null, 0, 0);
         }
     }
 

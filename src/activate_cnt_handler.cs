@@ -679,18 +679,11 @@ public enum CurrencyType
     /// entries above it, so new currencies go directly above it.
     /// </summary>
     eCurrencyNum,       //20-货币种类的总数
+    // DataManager.GetMoneyName names eGold the diamonds (eBindGold the bound ones).
+    eDiamond = eGold,
 }
 public enum Custom_Creature_Property : int {
     QuestState = 16,    //怪物自定义任务状态属性
-}
-public enum ECrossResult
-{
-    /// <summary>
-    /// Zero is Fighting, so an unset result reads as a battle still in progress.
-    /// </summary>
-    Fighting = 0,
-    DefWin = 1,
-    AttWin = 2
 }
 public enum EQUIP_TYPE : int {
 

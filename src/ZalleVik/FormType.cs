@@ -339,5 +339,7 @@ namespace ZalleVik
 		FORM_TYPE_INTEGRAL_SHOP,
 		FORM_TYPE_ARENA_SHOP,
 		FORM_TYPE_BAG_SHOP,
+		// The guild bag: GangBuildBagForm, with the bank and contribution tabs.
+		FORM_TYPE_GANG_BAG = FORM_TYPE_GANG_BANK_ALL_SYS,
 	}
 }

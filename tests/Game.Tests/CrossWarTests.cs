@@ -30,7 +30,8 @@ public class CrossWarTests : IDisposable
     public void TheBattleResultSplitsPlayersByCampPutsTopKillersFirstAndMarksLeaders()
     {
         Func<ulong, int, uint, string, object[]> row = (guid, kills, camp, name) => new object[] { guid, kills, 0, 1, 0, camp, 1u, name, 0u, 0u, 30u };
-        PvpNet.Receive(OpCode.CROSS_BATTLE_INFO_RESP, (byte)ECrossResult.DefWin, 4u, 21u, 31u,
+        // Result byte 0: the defenders won, the hero's camp (0).
+        PvpNet.Receive(OpCode.CROSS_BATTLE_INFO_RESP, (byte)0, 4u, 21u, 31u,
             row(20, 1, 1, "Ann"), row(21, 6, 1, "Bob"), row(31, 2, 2, "Cy"), row(40, 9, 3, "Odd"), 0u);
         Client.Wait("CrossWarResultView");
         CrossHandler cross = Hero.MyHero.GameServerSession.m_crossHandler;
@@ -40,6 +41,6 @@ public class CrossWarTests : IDisposable
         Assert.Equal("2", view.lblNum[0].text);
         Assert.Equal("1", view.lblNum[1].text);
         Assert.True(view.gbResult.activeSelf);
-        Assert.Equal("lbl_fail_4", view.iconResult.spriteName);
+        Assert.Equal("lbl_success_2", view.iconResult.spriteName);
     }
 }

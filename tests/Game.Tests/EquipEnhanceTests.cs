@@ -58,4 +58,16 @@ public class EquipEnhanceTests
             Client.CloseAll();
         }
     }
+
+    // A quality wash (537) or a soul wash (518) that the server refuses for want of diamonds says so.
+    [Fact]
+    public void AWashRefusedForWantOfDiamondsNamesTheDiamonds()
+    {
+        Items.World();
+        Client.Hint(true);
+        Packets.Receive(Opcodes.SMSG_EQUIP_QUALITY_ATT_WASH, 537u);
+        Assert.Equal("Not enough diamonds.", Client.Hint(true));
+        Packets.Receive(Opcodes.SMSG_SOUL_WASH, 518u);
+        Assert.Equal("Not enough diamonds.", Client.Hint(true));
+    }
 }

@@ -55,7 +55,9 @@ public class GuildBuildingTests : IDisposable
         OpenBuildings();
         Client.Click("GangBuildMainForm/OnClickOtherBuild");
         Client.Wait("OtherBuildForm");
-        Assert.Contains("buildGrid/0/nameLevel: Banquet Hall Lv.1/1", Client.Screen());
+        // The buildings from the banquet hall to the shop, the vault aside: five rows.
+        Client.Shows("buildGrid/0/nameLevel: Banquet Hall Lv.1/1", "buildGrid/3/nameLevel: Academy Lv.1/1", "buildGrid/4/nameLevel: Guild Shop Lv.1/1");
+        Assert.DoesNotContain("buildGrid/5/", Client.Screen());
         int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Assert.Contains("Upgrade the main hall first.", Client.Screen());
