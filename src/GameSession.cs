@@ -1917,6 +1917,7 @@ public class GameSession : NetSession
         recvPacket.Read(out bUpLevel);
         recvPacket.Read(out lvl);
         Hero.MyHero.SetI32Value(UNIT_FIELDS.UNIT_FIELD_LEVEL, (int)lvl);
+        Hero.MyHero.BoardCastAttrDataChanged(UNIT_FIELDS.UNIT_FIELD_LEVEL, false);
         if (bUpLevel == true)
         {
             

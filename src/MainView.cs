@@ -2524,6 +2524,9 @@ public class MainView : SpellContainerDirForm
             case 34:
                 ShowPkBuff();
                 break;
+            case UNIT_FIELDS.UNIT_FIELD_LEVEL:
+                _playerMainInfo.PlayerLevel.text = Hero.MyHero.Level.ToString();
+                break;
         }
     }
     void CheckMonster()
@@ -2818,6 +2821,7 @@ public class MainView : SpellContainerDirForm
 
     public void OnClickEquipResolve()
     {
+        MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_EQUIP_RESOLVE);
     }
 
     public void OnClickAchievement()

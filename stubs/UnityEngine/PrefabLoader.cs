@@ -10,8 +10,9 @@
 // array field of that name on the child's components to N, as the inspector does, each element a child
 // "fieldI" wired like a field and carrying the classes named, if any. A line "child/path/field[N].member: v0 v1"
 // gives a list or array of structs N elements and sets that member of each (a TableForm's tabs). A line
-// "child/path/field = new/path" moves the object that the field holds to that path (or sets a string,
-// number or enum field to that value); "child/path/field = none" leaves the field unassigned.
+// "child/path/field = new/path" moves the object that the field holds to that path ("field[I] = new/path"
+// element I of an array; or sets a string, number or enum field to that value); "child/path/field = none"
+// leaves the field unassigned, "child/path/field = ." points it at the root.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -152,7 +153,8 @@ namespace UnityEngine
 
         // "child/path/field = new/path": the object that the field holds moves to that path under the root (its
         // parents made when missing), as a prefab nests an object deeper than the component that refers to it;
-        // a string, number or enum field gets the value written; "= null" leaves an object field unset (its child goes).
+        // "field[i] = new/path" moves element i of an array field; a string, number or enum field gets the value
+        // written; "= null" leaves an object field unset (its child goes); "= ." points it at the root.
         static void Move(GameObject root, string line, string prefab)
         {
             int eq = line.IndexOf('=');
@@ -160,6 +162,12 @@ namespace UnityEngine
             int slash = left.LastIndexOf('/');
             GameObject owner = slash < 0 ? root : Child(root, left.Substring(0, slash));
             string field = left.Substring(slash + 1);
+            int index = -1;
+            if (field.EndsWith("]"))
+            {
+                index = int.Parse(field.Substring(field.IndexOf('[') + 1).TrimEnd(']'));
+                field = field.Substring(0, field.IndexOf('['));
+            }
             foreach (Component c in owner.m_Components.ToArray())
             {
                 FieldInfo f = c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == field) : null;
@@ -174,9 +182,10 @@ namespace UnityEngine
                     return;
                 }
                 object value = f != null ? f.GetValue(c) : null;
-                if (to == "null" && value is Object)
+                if (index >= 0) value = value is Array && index < ((Array)value).Length ? ((Array)value).GetValue(index) : null;
+                if ((to == "null" || to == ".") && index < 0 && value is Object)
                 {
-                    f.SetValue(c, null);
+                    f.SetValue(c, to == "null" ? null : f.FieldType == typeof(GameObject) ? (object)root : root.GetComponent(f.FieldType));
                     Transform t = value is Component ? ((Component)value).transform : ((GameObject)value).transform;
                     t.m_Parent.m_Children.Remove(t);
                     t.m_Parent = null;

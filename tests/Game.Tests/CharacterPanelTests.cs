@@ -1,6 +1,4 @@
-using UnityEngine;
 using Xunit;
-using ZalleVik;
 
 // Job 7: the character panel, opened from the hero's head on the main view.
 public class CharacterPanelTests
@@ -39,7 +37,7 @@ public class CharacterPanelTests
             screen = Client.Screen();
             Assert.Contains("LevelUpForm/num: 2", screen);
             Assert.Contains("LevelUpForm/labelname: " + Hero.MyHero.Name, screen);
-            Assert.Equal(2, Hero.MyHero.Level);
+            Assert.Contains("MainView/PlayerLevel: 2", screen);
         }
         finally
         {
@@ -54,19 +52,19 @@ public class CharacterPanelTests
         Items.World();
         Client.Click("MainView/OnClickHead");
         Client.Click("CharacterBagForm/OnClickPKMode");
-        GameObject pk = Client.Form<Form>("CharacterPKForm").gameObject;
+        Client.Wait("CharacterPKForm");
         try
         {
             int sent = Client.Count("CMSG_CHANGE_PKMODE(");
-            pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle4"), SendMessageOptions.RequireReceiver);
-            pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle4"), SendMessageOptions.RequireReceiver);
+            Client.Click("CharacterPKForm/Toggle4");
+            Client.Click("CharacterPKForm/Toggle4");
             Assert.Equal(sent + 1, Client.Count("CMSG_CHANGE_PKMODE("));
             Assert.EndsWith("01000000", Client.Last("CMSG_CHANGE_PKMODE("));
             Assert.Contains("MainView/lblGameMode: Justice", Client.Screen());
         }
         finally
         {
-            pk.SendMessage("OnClickChangePKMode", new GameObject("Toggle0"), SendMessageOptions.RequireReceiver);
+            Client.Click("CharacterPKForm/Toggle0");
             Client.CloseAll();
         }
     }

@@ -53,7 +53,7 @@ public class EquipForgeTests
     {
         Items.World();
         Items.Bag(906, StormBlade, 20, 1, 907, StormBlade, 21, 1, 908, Items.Sword, 22, 1);
-        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_EQUIP_RESOLVE);
+        Client.Click("MainView/OnClickEquipResolve");
         try
         {
             Client.Frames(1);
