@@ -147,6 +147,10 @@ public class GlobalSession : NetSession
                 SignInView.instance.SendMessage("OnRegisterSuccessfully");
             }
         }
+        else if (registerResp.RespCode == AccountRegisterResp.ReturnCode.Account_Exit)
+        {
+            HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(40000016), true);
+        }
         else
         {
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000654), true);

@@ -4,8 +4,10 @@ using Xunit;
 // the main view, against the game-server stand-in.
 public class StartTests
 {
+    // Registering with no name gets the sign-in form's message box; a name that the server has
+    // already gets its own message (AccountRegisterResp Account_Exit).
     [Fact]
-    public void AnEmptyAccountNameAtSignInGetsItsMessageBox()
+    public void SignInRefusesAnEmptyNameAndANameThatIsTaken()
     {
         Client.Boot();
         ZalleVik.MainUILayer.Instance.PushForm("SignInView");
@@ -15,6 +17,11 @@ public class StartTests
         Assert.Contains("Please enter an account name.", Client.Screen());
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.False(Client.IsOpen("MessageBox"));
+        NetPacket taken = Packets.Make(GLOBAL_OPCODE.LC_ACCOUNT_REGISTER_RESP, (int)AccountRegisterResp.ReturnCode.Account_Exit, 0u);
+        taken.Content.Seek(0, System.IO.SeekOrigin.Begin);
+        Hero.MyHero.GlobalServerSession.QueuePacket(taken);
+        Client.Frames(1);
+        Assert.Equal("That account name is taken.", Client.Hint(true));
         ZalleVik.MainUILayer.Instance.PopForm();
     }
 
