@@ -74,11 +74,11 @@ public class RoleSelectorView : AnimationForm
         MainUILayer.Instance.SwitchForm("Login_Panel");
     }
 
-    // The selector gives way to the world: the main layer is emptied, so FormManager.LoadSceneFinished
-    // pushes the main view once the map has loaded.
+    // The selector gives way to the world: the forms of the login (the creator among them) are
+    // destroyed, so FormManager.LoadSceneFinished pushes the main view once the map has loaded.
     public void LoadMap(bool isAsync)
     {
-        MainUILayer.Instance.ClearAllForms();
+        FormManager.Instance.ClearAllForms();
         AppGame.Instance.LoadScene(isAsync);
     }
 

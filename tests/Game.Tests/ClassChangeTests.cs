@@ -69,6 +69,8 @@ public class ClassChangeTests
         Client.Click("CharacterBagForm/OnClickBelieve");
         try
         {
+            // Every class is offered: the creator's view is gone once the hero is in the world.
+            Assert.Contains("ChangeClassForm/classGrid/0/notSelLbl: Berserker", Client.Screen());
             Client.Click("ChangeClassForm/classGrid/1");
             Assert.Contains("ChangeClassForm/calssName: Guardian", Client.Screen());
             int sent = Client.Count("CMSG_CHANGE_CLASS(");
