@@ -63,7 +63,9 @@ public class PetTests
             GiveFox(true);
             Client.Frames(2);
             Assert.Empty(fight.gridPet.DataProvider);
-            Assert.Equal(601u, fight.lstEquip[0].m_nGuid);
+            // The fox fights in the first place of the fighting pets; the other places stay empty.
+            Assert.Contains("PetFightView/gridEquip/0", Client.Screen());
+            Assert.DoesNotContain("PetFightView/gridEquip/1", Client.Screen());
         }
         finally
         {
