@@ -1,10 +1,9 @@
 // Stand-in for the global login server: the global session of src/GlobalSession.cs. It answers account
 // registration, account login (with the recommended list that opens the server pick), the pages of the
-// server list, whose one server is this program's game session on 127.0.0.1, and the resource server: a
-// file:// URL of the folder res/ that this program ships.
+// server list, whose one server is this program's game session on 127.0.0.1, and the resource server: the
+// http address where this program serves the folder res/ that it ships (ResourceServer).
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 public class GlobalService : Service
 {
@@ -43,11 +42,13 @@ public class GlobalService : Service
     private const int RES_VERSION = 1;
 
     private readonly ushort m_gamePort;
+    private readonly string m_resAddress;
     private Store.Account m_account;
 
-    public GlobalService(Store store, ushort gamePort) : base(store)
+    public GlobalService(Store store, ushort gamePort, string resAddress) : base(store)
     {
         m_gamePort = gamePort;
+        m_resAddress = resAddress;
     }
 
     public override string Kind
@@ -149,8 +150,7 @@ public class GlobalService : Service
     // the address (the client adds its platform's folder, PC/ here), the dll version and the dll name.
     private void ResServer(Connection connection)
     {
-        string address = "file://" + Path.Combine(AppContext.BaseDirectory, "res").Replace('\\', '/') + "/";
-        connection.Send(new Packet(LC_RES_SERVER_RESP).PutI32("resVersionNum", RES_VERSION).PutStr("serverResAddress", address)
+        connection.Send(new Packet(LC_RES_SERVER_RESP).PutI32("resVersionNum", RES_VERSION).PutStr("serverResAddress", m_resAddress)
             .PutI32("dllVersionNum", 0).PutStr("dllName", string.Empty));
     }
 

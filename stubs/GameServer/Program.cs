@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: a console program that listens on 127.0.0.1 for the client's global
 // session (account register and login, server list) and its game session (game-server login, characters,
-// entering a map), each on its own port, and prints every packet it gets and sends.
+// entering a map), each on its own port, serves its resources over http, and prints every packet it gets
+// and sends.
 // Usage: GameServer [globalPort] [gamePort]
 using System;
 using System.Net;
@@ -25,12 +26,13 @@ public static class Program
         Store store = new Store();
         TcpListener global = Listen(globalPort);
         TcpListener game = Listen(gamePort);
-        Connection.Print("global session on 127.0.0.1:" + globalPort + ", game session on 127.0.0.1:" + gamePort + " (the server list names this one)");
+        string resAddress = ResourceServer.Start();
+        Connection.Print("global session on 127.0.0.1:" + globalPort + ", game session on 127.0.0.1:" + gamePort + " (the server list names this one), resources on " + resAddress);
 
         Thread gameThread = new Thread(() => Accept(game, () => new GameService(store)));
         gameThread.IsBackground = true;
         gameThread.Start();
-        Accept(global, () => new GlobalService(store, (ushort)gamePort));
+        Accept(global, () => new GlobalService(store, (ushort)gamePort, resAddress));
         return 0;
     }
 

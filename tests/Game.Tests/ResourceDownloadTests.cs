@@ -13,13 +13,20 @@ public class ResourceDownloadTests
         return BitConverter.ToString(MD5.Create().ComputeHash(data)).Replace("-", "").ToLowerInvariant();
     }
 
+    // readme.txt comes before the login (the entry step); notice.txt (step 4) comes over http in the
+    // background (the silent step, DownLoadByHttp), and each is recorded in the local version list.
     [Fact]
     public void TheStartDownloadsTheServersNewerFilesAndRecordsThemLocally()
     {
         Client.Boot();
         string local = DownLoadManager.LOCAL_RES_PATH;
         Assert.Equal("16cdfc8dbc175c2aa293e19f8cf8d7f9", Md5(File.ReadAllBytes(Path.Combine(local, "readme.txt"))));
-        Assert.Contains("readme.txt,16cdfc8dbc175c2aa293e19f8cf8d7f9,63,", File.ReadAllText(Path.Combine(local, "version.txt")));
+        string notice = Path.Combine(local, "notice.txt");
+        Assert.True(Client.RunUntil(() => File.Exists(notice) && File.ReadAllText(Path.Combine(local, "version.txt")).Contains("notice.txt,"), 10), "the silent download did not finish");
+        Assert.Equal("e09c1285cacd18d67944a74600957bbe", Md5(File.ReadAllBytes(notice)));
+        string versions = File.ReadAllText(Path.Combine(local, "version.txt"));
+        Assert.Contains("readme.txt,16cdfc8dbc175c2aa293e19f8cf8d7f9,63,", versions);
+        Assert.Contains("notice.txt,e09c1285cacd18d67944a74600957bbe,60,4,", versions);
     }
 
     // CompareVersion: a file whose md5 matches the local list stays, a changed one of the entry
@@ -29,6 +36,7 @@ public class ResourceDownloadTests
     {
         Client.Boot();
         DownLoadManager down = DownLoadManager.Instance;
+        Assert.True(Client.RunUntil(() => !down.IsStep(DownLoadStep.DLS_Silence), 10), "the start's silent download did not finish");
         string server = Path.Combine(Path.GetTempPath(), "res-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(server);
         byte[] news = Encoding.ASCII.GetBytes("today's news");

@@ -15,8 +15,8 @@ public class SplashTests
         string local = Application.persistentDataPath + "/";
         Assert.Equal(63, new FileInfo(local + "readme.txt").Length);
         Assert.StartsWith("readme.txt,16cdfc8dbc175c2aa293e19f8cf8d7f9,63,", File.ReadAllText(local + "version.txt"));
-        Assert.Equal(1, ResUpdateManager.Instance.m_LocalRes.resVersionNum);
-        Assert.True(DownLoadManager.Instance.IsStep(DownLoadStep.DLS_Finished));
+        // notice.txt is left to the silent download, so the local version stays behind the server's.
+        Assert.Equal(0, ResUpdateManager.Instance.m_LocalRes.resVersionNum);
     }
 
     [Fact]
