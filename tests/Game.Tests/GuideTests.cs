@@ -3,13 +3,25 @@ using Xunit;
 // Job 52: the "get stronger" guide of the main view.
 public class GuideTests
 {
+    // The guide lists the strength rows of help_show (not the function guide's), each with the fighting
+    // power it recommends and the level that opens it; Go opens the row's form.
     [Fact]
-    public void TheStrongButtonOpensTheStrengthGuide()
+    public void TheStrongButtonOpensTheStrengthGuideAndItsRowsLeadOn()
     {
         Client.EnterWorld();
         Client.Click("MainView/OnClickStrong");
-        Assert.True(Client.IsOpen("HelpStrengthForm"));
-        Client.Click("HelpStrengthForm/OnClickClose");
-        Assert.False(Client.IsOpen("HelpStrengthForm"));
+        try
+        {
+            Client.Shows("HelpStrengthForm/typeGrid/0/m_Title: Strengthen your gear", "HelpStrengthForm/typeGrid/0/m_RdFightingNum: 500",
+                "HelpStrengthForm/typeGrid/1/m_NotOpen: Opens at Lv 10");
+            Assert.DoesNotContain("Join a guild", Client.Screen());
+            Client.Click("HelpStrengthForm/typeGrid/0/OnClickGo");
+            Client.Wait("SystemEquipView");
+            Assert.False(Client.IsOpen("HelpStrengthForm"));
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
     }
 }
