@@ -1,7 +1,7 @@
 using UnityEngine;
 using ZalleVik;
 
-// An NPC in the scene. A click walks the hero to it and opens its dialog or function.
+// An NPC in the scene. A click walks the hero to it and opens its dialog.
 public class NpcController : CreatureController
 {
     public Npc m_Npc
@@ -20,7 +20,9 @@ public class NpcController : CreatureController
         OnClickNpc(0);
     }
 
-    // npcFlag: the function to open (NpcPrototype.NPCFlags); 0 opens the NPC's dialog.
+    // npcFlag: what a walk to the NPC was for (MoveToAction.paramaction). Next to the NPC the server is
+    // asked for its quests; its answer opens a quest or the NPC's dialog with its guide buttons
+    // (NpcViewForm), which open the NPC's forms.
     public void OnClickNpc(uint npcFlag)
     {
         PlayerController hero = Hero.MyHero.Controller;
@@ -33,14 +35,7 @@ public class NpcController : CreatureController
             Hero.MyHero.AutoWayToNpc(m_Npc.GuidLow, null, npcFlag == 0 ? MoveToAction.MoveToType.MOVE_TO_NONE : MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, npcFlag);
             return;
         }
-        if (npcFlag != 0)
-        {
-            OpenNpcFunction(m_Npc, (NpcPrototype.NPCFlags)npcFlag);
-        }
-        else
-        {
-            Hero.MyHero.GameServerSession.m_QuestHandler.SendGetQuests(MyGuid);
-        }
+        OpenNpcFunction(m_Npc, (NpcPrototype.NPCFlags)npcFlag);
     }
 
     public void PlayerTalkBegin()
@@ -53,42 +48,12 @@ public class NpcController : CreatureController
         EndChatScene();
     }
 
-    // Opens the form of an NPC function; an NPC without one of these shows its dialog.
+    // The "quest" step of a guide button (NpcViewForm.ExeFun) and a click next to the NPC: the NPC's quests.
     public static void OpenNpcFunction(Npc npc, NpcPrototype.NPCFlags flag)
     {
-        FormType formType;
-        switch (flag)
+        if (npc != null)
         {
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_VENDER:
-                formType = FormType.FORM_TYPE_SHOP;
-                break;
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_ARENA:
-                formType = FormType.FORM_TYPE_PVPVIEW;
-                break;
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_GANG:
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_GANG_BUILD:
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_GANG_ACTIVITY:
-                formType = FormType.FORM_TYPE_SYSTEM_GANG;
-                break;
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_BIAOJU_QUESTER:
-                formType = FormType.FORM_TYPE_BIAOJU;
-                break;
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_MOZHU:
-                formType = FormType.FORM_TYPE_DAILYTIPMOZHU;
-                break;
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_STUENDT:
-                formType = FormType.FORM_TYPE_MASTER;
-                break;
-            case NpcPrototype.NPCFlags.UNIT_NPC_FLAG_MANOR_SIGN:
-                formType = FormType.FORM_TYPE_GANG_TERRITORY_FIGHT;
-                break;
-            default:
-                if (npc != null)
-                {
-                    Hero.MyHero.GameServerSession.m_QuestHandler.SendGetQuests(npc.Guid);
-                }
-                return;
+            Hero.MyHero.GameServerSession.m_QuestHandler.SendGetQuests(npc.Guid);
         }
-        MainUILayer.Instance.PushFormOne(formType);
     }
 }

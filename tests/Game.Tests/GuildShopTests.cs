@@ -2,23 +2,42 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 35: the guild shop (GangBuildShopForm, opened by the shop building's NPC), paid in the
+// Job 35: the guild shop (GangBuildShopForm, opened by the guild steward's button), paid in the
 // member's guild contribution, with per-member buy limits.
 public class GuildShopTests : IDisposable
 {
+    internal static readonly ulong Steward = ObjectDef.MAKE_GUID(0x4002, 1040);
+
+    // The guild steward (npc_prototype 1040) by the hero: his dialog's guide button opens the form.
+    internal static void OpenFromSteward(string button, string form)
+    {
+        NpcTests.Spawn(Steward);
+        NpcTests.Talk(Steward);
+        Client.Shows("NpcView/grideBtn/0/lbl_name: Guild Shop", "NpcView/grideBtn/1/lbl_name: Guild Quests", "NpcView/grideBtn/6/lbl_name: Farewell");
+        Client.Click("NpcView/grideBtn/" + button);
+        Client.Wait(form);
+        Assert.False(Client.IsOpen("NpcView"));
+    }
+
+    internal static void LeaveSteward()
+    {
+        Client.CloseAll();
+        UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(Steward));
+        PvpNet.LeaveGuild();
+    }
+
     public GuildShopTests()
     {
         Client.EnterWorld();
         PvpNet.JoinGuild(3, 3);
         int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
-        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_SHOP);
-        Client.Wait("GangBuildShopForm");
+        OpenFromSteward("0", "GangBuildShopForm");
         Client.Sent("CMSG_PLAYER_GET_SHOP", lists);
         // Two goods, restocking in 3725 s; the hero has bought 2 of the first one's 5.
         PvpNet.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, 4u, 2u, 94401u, 94402u, 3725ul, 1u, 94401u, 2u);
     }
 
-    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
+    public void Dispose() { LeaveSteward(); }
 
     [Fact]
     public void AMemberBuysGoodsWithinItsLimitForContribution()
@@ -60,18 +79,17 @@ public class GuildShopTests : IDisposable
     }
 }
 
-// Job 35: the guild quest board (GangBuildQuestForm, opened by the quest hall's NPC).
+// Job 35: the guild quest board (GangBuildQuestForm, opened by the guild steward's button).
 public class GuildQuestTests : IDisposable
 {
     public GuildQuestTests() { Client.EnterWorld(); PvpNet.JoinGuild(3, 3); }
 
-    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
+    public void Dispose() { GuildShopTests.LeaveSteward(); }
 
     // Quest 1004 at four stars, not taken, with finished quests and the day's quota.
     static void Board(byte finished, uint quota)
     {
-        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_QUEST);
-        Client.Wait("GangBuildQuestForm");
+        GuildShopTests.OpenFromSteward("1", "GangBuildQuestForm");
         PvpNet.Receive(MSG_ID.MSG_GET_GANG_QUEST_RESP, (byte)1, 1004u | 4u << 20, finished, 0u, quota);
     }
 
@@ -79,7 +97,8 @@ public class GuildQuestTests : IDisposable
     public void AMemberTakesAQuestFromTheBoard()
     {
         Board(1, 5);
-        Assert.Contains("gangQuestGrid/0/questName: Guild Patrol", Client.Screen());
+        Client.Shows("GangBuildQuestForm/gangBuildName: Quest Hall Lv.1", "GangBuildQuestForm/currHighLevel: Highest quest star: 1",
+            "gangQuestGrid/0/questName: Guild Patrol");
         Assert.Contains("gangQuestGrid/0/BtnLbl: Accept", Client.Screen());
         int takes = Client.Count("CMSG_QUEST_ACCEPT");
         Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
@@ -97,6 +116,7 @@ public class GuildQuestTests : IDisposable
         Assert.Equal(takes, Client.Count("CMSG_QUEST_ACCEPT"));
         Client.Click("GangBuildQuestForm/OnClickRefresh");
         Client.Wait("MessageBox");
+        Assert.Contains("A quest of four stars or more is still on the board. Refresh it anyway?", Client.Screen());
         Assert.Equal(refreshes, Client.Count("CMSG_QUEST_REFRESH_GANG"));
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Client.Sent("CMSG_QUEST_REFRESH_GANG", refreshes);

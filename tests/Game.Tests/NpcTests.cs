@@ -17,9 +17,16 @@ public class NpcTests : IDisposable
     // The elder (npc_prototype 1025) stands next to the hero, as the server's create packet puts him.
     internal static void SpawnElder()
     {
+        Spawn(Elder);
+        Assert.Equal("Elder Rowan", AppGame.Instance.GetGameObject(Elder).GetLocatable<Npc>().Name);
+    }
+
+    // An NPC (its npc_prototype id is the guid's low part) next to the hero.
+    internal static void Spawn(ulong npc)
+    {
         Client.EnterWorld();
         NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
-        p.Write(Elder);
+        p.Write(npc);
         p.Write(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1));
         p.Write(0f);
         p.Write((ulong)0);
@@ -29,17 +36,32 @@ public class NpcTests : IDisposable
         p.Write(0);
         p.Write((uint)0);
         p.Write((uint)0);
-        p.Write((uint)1025);
+        p.Write(ObjectDef.GET_LOW_GUID(npc));
         p.Write(0);
         p.Write((uint)0);
         Client.Receive(p);
-        Assert.Equal("Elder Rowan", AppGame.Instance.GetGameObject(Elder).GetLocatable<Npc>().Name);
+    }
+
+    // A click on an NPC by the hero asks for its quests; the server's answer, a quest in progress that
+    // the NPC does not end, opens the NPC's dialog with its guide buttons.
+    internal static void Talk(ulong npc)
+    {
+        int asked = Client.Count("CMSG_QUEST_GET_QUESTS");
+        Client.Click(npc.ToString());
+        Client.Sent("CMSG_QUEST_GET_QUESTS", asked);
+        Client.Receive(QuestList(npc, 1004, QUEST_STATUS.QMGR_QUEST_NOT_FINISHED));
+        Client.Wait("NpcView");
     }
 
     internal static NetPacket QuestList(uint questId, QUEST_STATUS status)
     {
+        return QuestList(Elder, questId, status);
+    }
+
+    internal static NetPacket QuestList(ulong npc, uint questId, QUEST_STATUS status)
+    {
         NetPacket p = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_LIST_RESPONSE);
-        p.Write(Elder);
+        p.Write(npc);
         p.Write(0);
         p.Write((byte)(questId == 0 ? 0 : 1));
         if (questId != 0)
