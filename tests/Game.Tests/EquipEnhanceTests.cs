@@ -58,4 +58,17 @@ public class EquipEnhanceTests
             Client.CloseAll();
         }
     }
+
+    // A quality wash (537) or a soul wash (518) that the server refuses for want of gold (eDiamond, the
+    // currency eGold) names that currency, not the bound one.
+    [Fact]
+    public void AWashRefusedForWantOfGoldNamesTheGold()
+    {
+        Items.World();
+        Client.Hint(true);
+        Packets.Receive(Opcodes.SMSG_EQUIP_QUALITY_ATT_WASH, 537u);
+        Assert.Equal("Not enough gold.", Client.Hint(true));
+        Packets.Receive(Opcodes.SMSG_SOUL_WASH, 518u);
+        Assert.Equal("Not enough gold.", Client.Hint(true));
+    }
 }
