@@ -3953,6 +3953,7 @@ public class DataManager
         formTypeToServer.Add((uint)FormType.FORM_TYPE_SHOP, 3);
         formTypeToServer.Add((uint)FormType.FORM_TYPE_GANG_SHOP, 4);
         formTypeToServer.Add((uint)FormType.FORM_TYPE_FIGHT_AREA, 5);
+        formTypeToServer.Add((uint)FormType.FORM_TYPE_TEAMINFOVIEW, 6);
     }
 
     public void InitSpawnPointPrototypes()

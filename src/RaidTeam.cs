@@ -17,6 +17,6 @@ public class RaidTeam
             info.LoadFromPacket(packet);
             m_teamerInfo[info.teamId] = info;
         }
-        MPEventManager.Instance.AddNewEvent(MPETypes.TEAM_UPDATE);
+        MPEventManager.Instance.AddNewEvent(MPETypes.TEAM_INFO_UPDATE);
     }
 }

@@ -1,9 +1,10 @@
-// Instance map types of the team hall; the team targets of TeamDef.TeamTargetType, with the two kinds that have no target after them.
+// The instance map types of the team hall's goal list (map_instance_attr mapType), as TeamHallForm.ReadyData
+// names them; the list also takes each one as the goal's team target.
 public enum Team_InstanceType
 {
-    MajorEvent = 9,
-    JehadTrial = 10,
-    GreatRift = (int)TeamDef.TeamTargetType.TTT_GREAT_RIFT,
-    RiftTrial = (int)TeamDef.TeamTargetType.TTT_RIFT_TRIAL,
-    Blood = (int)TeamDef.TeamTargetType.TTT_BLOOD,
+    MajorEvent = 33,
+    JehadTrial = 24,
+    GreatRift = 37,
+    RiftTrial = 39,
+    Blood = 38,
 }

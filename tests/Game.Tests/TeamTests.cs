@@ -104,4 +104,100 @@ public class TeamTests
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains("bytes: 01", Client.Since(mark, (int)OpCode.CMSG_VOTE_REPLY));
     }
+
+    [Fact]
+    public void AJoinRequestShowsInTheApplyFormAndTheLeaderTakesIt()
+    {
+        Client.EnterWorld();
+        MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_BIAO_CHE);
+        MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
+        Client.Click("MyTeamForm/OnClickApplyTeamView");
+        Client.Shows("No one has asked to join.");
+        Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_AUTHO_LIST_RESP, 801u, "Zoe", 0u, 33u, 2u, 4500u, false);
+        Client.Shows("Zoe asks to join your team.");
+        Client.Click("MyTeamForm/OnClickApplyTeamView");
+        Client.Shows("ApplyTeamForm/applyGrid/0/lbl_name: Zoe", "ApplyTeamForm/applyGrid/0/lbl_level: 33", "applyGrid/0/lbl_fight: 4500");
+        int mark = Client.Mark();
+        Client.Click("ApplyTeamForm/applyGrid/0/OnClickAdd");
+        Assert.Contains("bytes: 0121030000", Client.Since(mark, (int)OpCode.CMSG_RAID_AUTHO_LIST_RESP));
+        Client.Frames(2);
+        Assert.False(Client.IsOpen("ApplyTeamForm"));
+        LeaveTeam();
+    }
+
+    [Fact]
+    public void TheInviteFormListsOnlineFriendsAndInvitesOnceInTenSeconds()
+    {
+        Client.EnterWorld();
+        Packets.Receive(GAME_OPCODE.SMSG_SOCIAL_LIST, (ushort)2, (byte)SocialType.eSocialType_Contact, 501u, "Ann", 30u, 1u, 0u, 800u, "", 0u, 0u, 0u, true, 0u,
+            (byte)SocialType.eSocialType_Contact, 502u, "Bea", 31u, 1u, 0u, 900u, "", 0u, 0u, 0u, false, 0u, (byte)0);
+        MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_BIAO_CHE);
+        MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
+        Client.Click("MyTeamForm/TeamMainForm/memberGrid/0/OnClickInvite");
+        Client.Frames(2);
+        string screen = Client.Screen();
+        Assert.Contains("NewInvitePlayerView/hasTean/sv/gridTeam/0/lbl_name: Ann", screen);
+        Assert.Contains("gridTeam/0/lbl_level: 30", screen);
+        Assert.DoesNotContain("Bea", screen);
+        int mark = Client.Mark();
+        Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/0/OnClickInvite");
+        Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/0/OnClickInvite");
+        Client.Shows("Wait a little before inviting again.");
+        Assert.Single(Client.Since(mark, (int)OpCode.CMSG_TEAM_INVITE_REQUEST).Trim().Split('\n'));
+        Client.Click("InviteTeamForm/OnClickGang");
+        Client.Frames(2);
+        Assert.DoesNotContain("gridTeam/0/lbl_name", Client.Screen());
+        LeaveTeam();
+    }
+    // The instance rows the hall's goal list is built from (map_instance_attr has none of them yet):
+    // nine major events, then one trial, blood, great rift and rift trial each, and four idle maps.
+    static void HallMaps(bool add)
+    {
+        uint[] types = { 33, 33, 33, 33, 33, 33, 33, 33, 33, 24, 38, 37, 39, 30, 30, 30, 30 };
+        for (uint i = 0; i < types.Length; i++)
+        {
+            if (add) MapInstanceAttr.mTemplateList[70000 + i] = new MapInstanceAttr { id = 70000 + i, mapType = types[i] };
+            else MapInstanceAttr.mTemplateList.Remove(70000 + i);
+        }
+    }
+
+    [Fact]
+    public void TheTeamHallListsTheGoalsAndTheirTeamsAndTheLeaderChangesTheGoalThere()
+    {
+        Client.EnterWorld();
+        HallMaps(true);
+        try
+        {
+            Client.Form<MainView>("MainView").m_toggleTeam.value = true;
+            int mark = Client.Mark();
+            Client.Click("MainView/OnClickTeamTable");
+            Client.Frames(2);
+            Client.Shows("TeamHallForm/lbl_title: Team hall", "leftScoll/leftGrid/0/lbl_name: Major events", "leftGrid/8/lbl_name: Idle dungeons",
+                "leftGrid/0/grid/0/lbl_name: Major events");
+            Assert.Contains("bytes: 02000000", Client.Since(mark, (int)OpCode.CMSQ_UPDATE_TEAMHALL));
+            Assert.DoesNotContain("gridTeam/0", Client.Screen());
+            Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_GETLIST_RESP, false, (byte)1, 5u, 99ul, "Lee", 40u, 7000u, 3u, "Come along");
+            Client.Frames(2);
+            Assert.Contains("TeamInfoForm/hasTean/gridTeam/0", Client.Screen());
+            mark = Client.Mark();
+            Client.Click("TeamInfoForm/hasTean/gridTeam/0/OnClickJoin");
+            Assert.Contains("bytes: 6300000000000000", Client.Since(mark, (int)OpCode.CMSG_INET_JOIN_TEAM));
+            Client.CloseAll();
+
+            MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_ALL);
+            MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
+            Client.Click("MyTeamForm/OnClickChange");
+            Client.Frames(2);
+            Client.Shows("TeamHallForm/lbl_title: Change the goal", "TeamChallengeForm/lbl_levelChange: 0-100");
+            Client.Click("TeamChallengeForm/OnClickConfirm");
+            Client.Shows("Your level does not fit that goal.");
+        }
+        finally
+        {
+            HallMaps(false);
+            // The hall's pick is static: the team form's Enter checks the module of the last goal picked here.
+            TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
+            LeaveTeam();
+        }
+    }
 }
