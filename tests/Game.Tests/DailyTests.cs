@@ -23,4 +23,19 @@ public class DailyTests
         Client.Click("DailyActiveQuestView/OnClickClose");
         Assert.False(Client.IsOpen("DailyActiveQuestView"));
     }
+
+    [Fact]
+    public void TheNoteButtonOpensTheNotesWithTheHerosMoney()
+    {
+        Client.EnterWorld();
+        Client.Money(CurrencyType.eSilver, 2500);
+        Client.Click("MainView/m_menu/OnClickDaily");
+        Client.Wait("DailyActiveQuestView");
+        Client.Click("DailyActiveQuestView/OnClickCallNote");
+        Client.Shows("CallNoteView/currencyNum1: 2500");
+        Assert.DoesNotContain("m_grid_note/0", Client.Screen());
+        Client.Click("CallNoteView/OnClickClose");
+        Assert.False(Client.IsOpen("CallNoteView"));
+        Client.Click("DailyActiveQuestView/OnClickClose");
+    }
 }

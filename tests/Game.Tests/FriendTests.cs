@@ -126,4 +126,38 @@ public class FriendTests
         Client.Shows("leftGrid/0/lbl_name: Pals (1/1)", "leftGrid/1/lbl_name: Friends (0/0/100)");
         Client.Click("SocialForm/OnClickClose");
     }
+
+    [Fact]
+    public void AFriendsTipShowsThePlayerAndMovesThemToAPickedGroup()
+    {
+        Client.EnterWorld();
+        Packets.Receive(GAME_OPCODE.SMSG_SOCIAL_LIST, Join(new object[] { (ushort)1 }, Player(SocialType.eSocialType_Contact, 501, "Ann", 0, true),
+            new object[] { (byte)1, 7u, "Guild" }));
+        OpenFriends();
+        Client.Click("FriendForm/leftGrid/0/grid/0/OnClickHeadTip");
+        Client.Shows("FriendTip/lbl_name: Ann", "FriendTip/lbl_level: 30", "FriendTip/lbl_gangName: No guild");
+        Client.Click("FriendTip/OnClickChangeGruop");
+        Client.Shows("NewChangeFriendForm/itemGrid/0/lbl_name: Guild");
+        Client.Click("NewChangeFriendForm/OnClickSendMsg");
+        Client.Shows("Pick a group first.");
+        int mark = Client.Mark();
+        Client.Click("NewChangeFriendForm/itemGrid/0/OnClickCheck");
+        Client.Click("NewChangeFriendForm/OnClickSendMsg");
+        Assert.Contains("bytes: f501000007000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_SOCIAL_FRIEND_CHANGE_GROUP));
+        Assert.False(Client.IsOpen("NewChangeFriendForm"));
+        Client.Click("SocialForm/OnClickClose");
+    }
+
+    [Fact]
+    public void NinetyNineFlowersFromAFriendPlayUntilTheyEnd()
+    {
+        Client.EnterWorld();
+        Packets.Receive(GAME_OPCODE.SMSG_GIFT, (int)FriendOpCodeChild.GiftRecvGiftClient, 0, "Bob", 99);
+        FlowerForm flowers = Client.Form<FlowerForm>("Flowers");
+        Assert.False(flowers.m_MainFlowerSmall.isStopped);
+        Assert.True(flowers.m_MainFlowerBig.isStopped);
+        flowers.m_MainFlowerSmall.Stop();
+        Client.Frames(2);
+        Assert.False(Client.IsOpen("Flowers"));
+    }
 }

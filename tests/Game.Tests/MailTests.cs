@@ -47,6 +47,7 @@ public class MailTests
     [Fact]
     public void TheMailTabListsMailShowsItAndTakesItsMoneyOnce()
     {
+        Client.EnterWorld();
         int mark = Client.Mark();
         Open();
         Assert.Contains("bytes: 0000000001000000", Client.Since(mark, Mail));
@@ -153,6 +154,16 @@ public class MailTests
         Client.Frames(2);
         Assert.DoesNotContain("GridAttachGet/0", Client.Screen());
         Assert.Equal(-1, Hero.MyHero.waitMailProcessItem);
+        Close();
+    }
+
+    [Fact]
+    public void MoneyAndAnItemShowSideBySideInTheAttachments()
+    {
+        Open();
+        List(45, 0, "Ann", "Both", 0, 1, 1, 0u, 0u);
+        Content(45, "Gold and a stone", 300u, 9630001);
+        Client.Shows("GridAttachGet/0/m_lblNumber: 300", "GridAttachGet/1/m_lblName: Forge Stone", "GridAttachGet/1/m_lblNumber: 2");
         Close();
     }
 }

@@ -89,4 +89,53 @@ public class MasterTests
         Packets.Receive(GAME_OPCODE.SMSG_MASTER_BAISHI_RESP, 12u, Hero.MyHero.GameServerTime - 43200 + 5010);
         Assert.Contains("You can take a master again in 1 h 23 min.", Client.Screen());
     }
+
+    [Fact]
+    public void FindingAMasterAsksFourQuestionsAndAsksForThePickedMaster()
+    {
+        OpenMaster();
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_MYMASTER_INFO_RESP, 0u);
+        Client.Click("MyMasterForm/OnClickFindMaster");
+        Client.Shows("InquiryView/lblinfo0: When are you online most?", "InquiryView/lblinfo1: In the day", "InquiryView/lblinfo2: At night");
+        Assert.False(Client.Form<InquiryView>("InquiryView").gbbtn[2].activeSelf);
+        int mark = Client.Mark();
+        Client.Click("InquiryView/OnClickBtn2");
+        Client.Click("InquiryView/OnClickBtn1");
+        Client.Click("InquiryView/OnClickBtn3");
+        Client.Click("InquiryView/OnClickBtn1");
+        Assert.False(Client.IsOpen("InquiryView"));
+        Assert.Contains("bytes: 01000200", Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_LIST));
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_LIST_RESP, (byte)1, 902u, "Sage", (byte)60, 1u, 2, 0u, 0u, 0u, 0u);
+        MasterListView list = Client.Form<MasterListView>("MasterListView");
+        Assert.False(list.lblEmpty.gameObject.activeSelf);
+        mark = Client.Mark();
+        Client.Click("MasterListView/gridMaster/0");
+        Client.Click("MasterListView/OnClickBaiShi");
+        Assert.Contains("bytes: 8603000000000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_BAISHI));
+        Client.Click("MasterListView/OnClickClose");
+        Client.Click("SocialForm/OnClickClose");
+    }
+
+    [Fact]
+    public void AnApplicantIsTakenFromTheAgreeViewAndTheMastersNoticeIsWritten()
+    {
+        Client.EnterWorld();
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_BAISHI_REQUEST, 803ul, "Kid");
+        Client.Shows("MasterAgreeView/lblName: Kid wants to be your apprentice.");
+        int mark = Client.Mark();
+        Client.Click("MasterAgreeView/OnClickAgree");
+        Assert.Contains("bytes: 01230300000000000000000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_BAISHI_RSPONSE));
+        Assert.False(Client.IsOpen("MasterAgreeView"));
+
+        OpenMaster();
+        SelfInfo(true, 0, 0);
+        Client.Click("MyStudentView/OnClickEdit");
+        Client.Shows("WriteWnd/lblTitle: Your notice to apprentices", "input WriteWnd/m_inpute: \"Write a few words for your apprentices.\"");
+        Client.Type("WriteWnd/m_inpute", "Study hard");
+        mark = Client.Mark();
+        Client.Click("WriteWnd/OnClickOK");
+        Assert.Contains(Packets.Hex("Study hard"), Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_MOD_DES));
+        Assert.False(Client.IsOpen("WriteWnd"));
+        Client.Click("SocialForm/OnClickClose");
+    }
 }

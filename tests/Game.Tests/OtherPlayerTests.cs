@@ -36,10 +36,14 @@ public class OtherPlayerTests
         for (int i = 0; i < 7; i++) f.Add(0u);
         for (int i = 0; i < 15; i++) f.Add(i == 0 ? 120 : 0);
         f.Add(4321);
-        f.Add(0);
-        Packets.Receive((GAME_OPCODE)Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
+        NetPacket p = Packets.Make((GAME_OPCODE)Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
+        p.Write(2);
+        Items.Write(p, 71, 9610001, 0, 1, 0);
+        Items.Write(p, 72, 9610002, 1, 1, 0);
+        Client.Receive(p);
         Client.Shows("TargetPlayerForm/lbl_character_name: Ann", "TargetPlayerForm/lbl_character_level: Lv 30",
-            "TargetPlayerForm/lbl_mGang: Wolves", "TargetPlayerForm/lbl_character_fight: Power 4321");
+            "TargetPlayerForm/lbl_mGang: Wolves", "TargetPlayerForm/lbl_character_fight: Power 4321",
+            "m_equipSlotGrid/0/m_lblName: Iron Sword", "m_equipSlotGrid/1/m_lblName: Storm Blade");
         Client.Click("TargetPlayerForm/OnClickClose");
         Client.Click("SocialForm/OnClickClose");
     }
@@ -71,5 +75,22 @@ public class OtherPlayerTests
         Packets.Receive((GAME_OPCODE)Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, false);
         Client.Shows("The player could not be found.");
         Assert.False(Client.IsOpen("TargetPlayerForm"));
+    }
+
+    [Fact]
+    public void TheMenusFlowersCountUpAndDownAndGoOnlyFromTheBag()
+    {
+        MenuFromWhisper();
+        Client.Click("PlayerMenuForm/OnClickMenuFollower");
+        Client.Shows("SendFlowerQuest/hint: 1");
+        Client.Click("SendFlowerQuest/m_btn_add");
+        Client.Click("SendFlowerQuest/m_btn_add");
+        Client.Click("SendFlowerQuest/m_btn_minus");
+        Client.Shows("SendFlowerQuest/hint: 2");
+        int sent = Client.Count("CMSG_GIFT(");
+        Client.Click("SendFlowerQuest/OnSendFlower");
+        Assert.Equal(sent, Client.Count("CMSG_GIFT("));
+        Client.Click("SendFlowerQuest/OnPressClose");
+        Client.Click("SocialForm/OnClickClose");
     }
 }
