@@ -37,7 +37,7 @@ public class ChatTests
 
     static void Send(string text)
     {
-        Client.Type("ChatForm/m_input_chat", text);
+        Client.Type("ChatForm/bottomPart1/m_input_chat", text);
         Client.Click("ChatForm/OnClickSendMsg");
     }
 
@@ -48,7 +48,13 @@ public class ChatTests
         try
         {
             Assert.Contains("World chat opens at level 21.", Client.Screen());
+            Assert.DoesNotContain("m_input_chat", Client.Screen());
+            Client.Click("ChatForm/OnClickNotice");
+            Client.Frames(2);
+            Assert.DoesNotContain("m_input_chat", Client.Screen());
             Client.Click("ChatForm/OnClickTeam");
+            Client.Frames(2);
+            Client.Shows("input ChatForm/bottomPart1/m_input_chat");
             Send("hello team");
             Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_CHAT_MESSAGE") && Client.ServerLog.Contains(Packets.Hex("hello team")), 10), Client.ServerLog);
             Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", 77, "hi there"));
