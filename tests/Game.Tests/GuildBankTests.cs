@@ -53,4 +53,28 @@ public class GuildBankTests : IDisposable
         Client.Wait("BuyWnd");
         Assert.Equal(gifts, Client.Count("CMSG_GANG_DONATE_MONEY"));
     }
+
+    [Fact]
+    public void TheBankListsTheGuildsItemsByKindAndAsksEnoughContributionToTakeOne()
+    {
+        Client.CloseAll();
+        Items.Bag();
+        PvpNet.Receive(MSG_ID.MSG_GANG_ITEM_STROE_RESP, (byte)2, 0u, Items.Sword, 1u, 99u, 150u, "Ann", 1u, 9630001u, 3u, 99u, 40u, "Ann");
+        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_BANK_ALL_SYS);
+        Client.Wait("GangBuildBagForm");
+        Client.Frames(2);
+        Client.Shows("itemBagGrid/0/itemNameLabel: Iron Sword", "itemBagGrid/0/itemPriceLabel: 150", "GangBankForm/contributeLabel: 100");
+        Assert.DoesNotContain("Forge Stone", Client.Screen());
+        Client.Click("GangBankForm/itemBagScroll/itemBagGrid/0");
+        Client.Click("GangBankForm/OnGetItem");
+        Client.Shows("getfrombankTip/getGangBankSlot/itemNameLabel: Iron Sword", "You need 150 guild contribution to take it.");
+        Client.Click("GangBankForm/OnClickBankItemItemFilter");
+        Client.Frames(2);
+        Client.Shows("itemBagGrid/0/itemNameLabel: Forge Stone");
+        int taken = Client.Count("CMSG_GANG_DOWN_GANGITEM");
+        Client.Click("GangBankForm/itemBagScroll/itemBagGrid/0");
+        Client.Click("GangBankForm/OnGetItem");
+        Client.Sent("CMSG_GANG_DOWN_GANGITEM", taken);
+        Assert.EndsWith("01000000", Client.Last("CMSG_GANG_DOWN_GANGITEM"));
+    }
 }

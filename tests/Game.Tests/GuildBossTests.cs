@@ -69,4 +69,31 @@ public class GuildBossTests : IDisposable
         Assert.Contains("The guild boss is under way.", Client.Screen());
         Assert.False(Client.Form<GangBuildBossForm>("GangBuildBossForm").changeDiffObj.activeSelf);
     }
+
+    [Fact]
+    public void TheBossDefeatShowsTheDamageRanksAndTheGuildMapShowsTheHerosRank()
+    {
+        PvpNet.JoinGuild(3, 3);
+        Packets.Receive(GAME_OPCODE.SMSG_GANG_BOSS_DEFATED, (byte)2, (byte)1, 99u, "Ann", 40u, 1u, 9000u, 300u, 1u, 0u,
+            (byte)2, PvpNet.Me, Hero.MyHero.Name, 1u, 1u, 4000u, 200u, 2u, 0u);
+        Client.Wait("GangBossClearForm");
+        Client.Shows("sc/playerGrid/0/lbl_name: Ann", "playerGrid/0/lbl_fight: 9000", "playerGrid/1/lbl_rank: 2",
+            "GangBossClearForm/lbl_rank: 2", "GangBossClearForm/lbl_rward: 200");
+        Client.CloseAll();
+
+        // In the hero's own guild map: a guild-type map whose instance is the guild's.
+        MapInfo home = Hero.MyHero.mapInfo;
+        Hero.MyHero.mapInfo = new MapInfo { name = home.name, sceneId = home.sceneId, maptype = (int)ENUM_MAPTYPE.MAPTYPE_GANG };
+        PvpNet.Receive(MSG_ID.MSG_GANG_INFO, 1, PvpNet.Gang(Hero.MyHero.InstanceID.UID, "Wolves", 3, "Ann", 1), 1, PvpNet.Member(PvpNet.Me, "Me", 3));
+        try
+        {
+            PvpNet.Receive(MSG_ID.MSG_GANG_GET_BOSS_RESP, true, true, 3);
+            Client.Wait("GangBuildBossRewardForm");
+            Client.Shows("GangBuildBossRewardForm/hurtRank: 3");
+        }
+        finally
+        {
+            Hero.MyHero.mapInfo = home;
+        }
+    }
 }

@@ -1,5 +1,6 @@
 using System;
 using Xunit;
+using ZalleVik;
 
 // Job 33: the guild buildings, opened from the guild panel: the main hall and the other buildings.
 public class GuildBuildingTests : IDisposable
@@ -69,5 +70,44 @@ public class GuildBuildingTests : IDisposable
         Client.Click("OtherBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
         Assert.EndsWith("070000000102000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
+    }
+
+    [Fact]
+    public void TheTowersListTheirLevelsAndTheTowerFormShowsTheOnePicked()
+    {
+        PvpNet.JoinGuild(3, 1, 5000, 2);
+        OpenBuildings();
+        Client.Click("GangBuildMainForm/OnClickGuardConfig");
+        Client.Wait("GuardListForm");
+        Client.Frames(2);
+        Client.Shows("gbMainform/guardBuildGrid/0/name: Lv.2 Arrow Tower 1", "gbMainform/guardBuildGrid/4/name: Lv.2 Arrow Tower 5",
+            "GuardListForm/lblinfo0: Lv.2 Arrow Tower 1");
+        Client.CloseAll();
+
+        GangBuildGuardForm.GuardId = GangLevelConfig.BUILD_TYPE.BUILD_ARROW2;
+        MainUILayer.Instance.PushForm("GangBuildGuardForm");
+        Client.Wait("GuardUpdateForm");
+        Client.Shows("GuardUpdateForm/level: Lv.2 Arrow Tower 2");
+        Client.Click("GangBuildGuardForm/OnClickGuardList");
+        Client.Wait("GuardListForm");
+    }
+
+    [Fact]
+    public void TheArmouryShowsTheChariotsOutAndSendsOneWhileThereIsRoom()
+    {
+        PvpNet.JoinGuild(3, 1);
+        int asks = Client.Count("(466) ");
+        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_BUILD_CHARIOT);
+        Client.Wait("GangBuildChariotForm");
+        Client.Sent("(466) ", asks);
+        Packets.Receive((GAME_OPCODE)Command.SC_GET_CHARIOT_INFORESP_ID, 2u, 2u, 1u, 1u, "Ram", (byte)ChariotState.CHARIOT_STATE_RUN);
+        Client.Shows("GangBuildChariotForm/lblCurrFightNum: Chariots out: 2/2", "GangBuildChariotForm/lblFightInfo: Ram is on its way.");
+        Client.Click("GangBuildChariotForm/OnClickConfirm");
+        Client.Shows("No more chariots can go out.");
+        Packets.Receive((GAME_OPCODE)Command.SC_GET_CHARIOT_INFORESP_ID, 2u, 1u, 1u, 0u);
+        int sends = Client.Count("(461) ");
+        Client.Click("GangBuildChariotForm/OnClickConfirm");
+        Client.Sent("(461) ", sends);
+        Assert.False(Client.IsOpen("GangBuildChariotForm"));
     }
 }
