@@ -178,7 +178,7 @@ public class TeamTests
             Assert.DoesNotContain("gridTeam/0", Client.Screen());
             Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_GETLIST_RESP, false, (byte)1, 5u, 99ul, "Lee", 40u, 7000u, 3u, "Come along");
             Client.Frames(2);
-            Assert.Contains("TeamInfoForm/hasTean/gridTeam/0", Client.Screen());
+            Client.Shows("TeamInfoForm/hasTean/gridTeam/0", "TeamInfoForm/btn_atuoMatch/Label: Match");
             mark = Client.Mark();
             Client.Click("TeamInfoForm/hasTean/gridTeam/0/OnClickJoin");
             Assert.Contains("bytes: 6300000000000000", Client.Since(mark, (int)OpCode.CMSG_INET_JOIN_TEAM));
