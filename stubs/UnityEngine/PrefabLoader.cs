@@ -11,7 +11,8 @@
 // "fieldI" wired like a field and carrying the classes named, if any. A line "child/path/field[N].member: v0 v1"
 // gives a list or array of structs N elements and sets that member of each (a TableForm's tabs). A line
 // "child/path/field = new/path" moves the object that the field holds to that path (or sets a string,
-// number or enum field to that value); "child/path/field = none" leaves the field unassigned.
+// number or enum field to that value), "child/path/field[I] = new/path" the object of element I of an
+// array field; "child/path/field = none" leaves the field unassigned.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -160,9 +161,22 @@ namespace UnityEngine
             int slash = left.LastIndexOf('/');
             GameObject owner = slash < 0 ? root : Child(root, left.Substring(0, slash));
             string field = left.Substring(slash + 1);
+            int element = -1, open = field.IndexOf('[');
+            if (open > 0 && field.EndsWith("]"))
+            {
+                element = int.Parse(field.Substring(open + 1, field.Length - open - 2));
+                field = field.Substring(0, open);
+            }
             foreach (Component c in owner.m_Components.ToArray())
             {
                 FieldInfo f = c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == field) : null;
+                if (f != null && element >= 0)
+                {
+                    Array array = f.GetValue(c) as Array;
+                    if (array == null || element >= array.Length) continue;
+                    Relocate(root, array.GetValue(element), to);
+                    return;
+                }
                 if (f != null && to == "none" && !f.FieldType.IsValueType)
                 {
                     f.SetValue(c, null);
@@ -182,17 +196,23 @@ namespace UnityEngine
                     t.m_Parent = null;
                     return;
                 }
-                GameObject go = value is GameObject ? (GameObject)value : value is Component ? ((Component)value).gameObject : null;
-                if (go == null) continue;
-                int cut = to.LastIndexOf('/');
-                Transform parent = cut < 0 ? root.transform : Child(root, to.Substring(0, cut)).transform;
-                go.transform.m_Parent.m_Children.Remove(go.transform);
-                go.transform.m_Parent = parent;
-                parent.m_Children.Add(go.transform);
-                go.name = to.Substring(cut + 1);
+                if (!Relocate(root, value, to)) continue;
                 return;
             }
             Debug.LogWarning("No field '" + field + "' at '" + left + "' on prefab '" + prefab + "'");
+        }
+
+        static bool Relocate(GameObject root, object value, string to)
+        {
+            GameObject go = value is GameObject ? (GameObject)value : value is Component ? ((Component)value).gameObject : null;
+            if (go == null) return false;
+            int cut = to.LastIndexOf('/');
+            Transform parent = cut < 0 ? root.transform : Child(root, to.Substring(0, cut)).transform;
+            go.transform.m_Parent.m_Children.Remove(go.transform);
+            go.transform.m_Parent = parent;
+            parent.m_Children.Add(go.transform);
+            go.name = to.Substring(cut + 1);
+            return true;
         }
 
         static GameObject Child(GameObject root, string path)

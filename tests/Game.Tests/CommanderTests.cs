@@ -46,4 +46,18 @@ public class CommanderTests : IDisposable
         Assert.Contains("tip: Wait a minute before the next request.", Client.Message());
         Assert.Equal(orders + 1, Client.Count("CMSG_BTCOMMDER_ORDER"));
     }
+
+    [Fact]
+    public void TheTeamsShowTheirMembersAndTheChangeViewListsThem()
+    {
+        Open(2, 0, 1);
+        Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, 2u, 0u, 1u, 1u, 0u, 2u, 501u, "Ann", 1u, 400u, 30u, 502u, "Bob", 2u, 300u, 25u);
+        Client.Shows("mapCommandObj/teamGrid/0/teamNum: Team 1", "teamGrid/0/teamFight: 700", "teamGrid/0/member0/lbllv0: 30",
+            "teamGrid/0/member1/lbllv1: 25", "teamGrid/0/noOrderLbl: No orders yet.");
+        Assert.DoesNotContain("lbllv2", Client.Screen());
+        Client.Click("GangCommanderView/OnClickChangeTeam");
+        Client.Shows("GangCommanderView/formName: Change teams", "teamChangeGrid/0/memberGrid/0/infoObj/name: Ann",
+            "teamChangeGrid/0/memberGrid/1/infoObj/fighting: 300");
+        Assert.False(Client.Form<GangCommanderForm>("GangCommanderView").mapCommandObj.activeSelf);
+    }
 }
