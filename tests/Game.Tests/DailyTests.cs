@@ -38,4 +38,19 @@ public class DailyTests
         Assert.True(Client.IsOpen("DailyActiveQuestView"));
         Client.CloseAll();
     }
+
+    [Fact]
+    public void TheNoteButtonOpensTheNotesWithTheHerosMoney()
+    {
+        Client.EnterWorld();
+        Client.Money(CurrencyType.eSilver, 2500);
+        Client.Click("MainView/m_menu/OnClickDaily");
+        Client.Wait("DailyActiveQuestView");
+        Client.Click("DailyActiveQuestView/OnClickCallNote");
+        Client.Shows("CallNoteView/currencyNum1: 2500");
+        Assert.DoesNotContain("m_grid_note/0", Client.Screen());
+        Client.Click("CallNoteView/OnClickClose");
+        Assert.False(Client.IsOpen("CallNoteView"));
+        Client.Click("DailyActiveQuestView/OnClickClose");
+    }
 }
