@@ -69,6 +69,8 @@ public class SmashTests : IDisposable
     [Fact]
     public void TheDuelQueueAsksForItsDelayShowsTheMatchingTimeAndIsLeft()
     {
+        // No win streak from an earlier test: with one, quitting asks first.
+        Hero.MyHero.m_Arena.contiwinnum = 0;
         int asks = Client.Count("?(2771)");
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_PLAYER_ARENATYPE, (byte)0, 0u, "", 0u);
         Client.Wait("ShowPKForm");
