@@ -6,8 +6,8 @@ public class InstanceReward
     public uint id;
     public uint exp;
     public uint silver;
-    public uint[] lootitemid = new uint[4];
-    public uint[] lootitemcount = new uint[4];
+    public uint[] lootitemid = new uint[5];
+    public uint[] lootitemcount = new uint[5];
 
     public static Dictionary<uint, InstanceReward> mTemplateList = new Dictionary<uint, InstanceReward>();
 

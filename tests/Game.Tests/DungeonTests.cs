@@ -60,4 +60,29 @@ public class DungeonTests
         TeamTests.LeaveTeam();
         CloseAll();
     }
+
+    // map_level: the dungeons up to the hero's level are paged through, one at a time; one above it
+    // refuses the challenge.
+    [Fact]
+    public void TheDungeonsArePagedAndOneAboveTheHerosLevelIsRefused()
+    {
+        Client.EnterWorld();
+        Client.Level(35);
+        OpenDungeons();
+        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Bat Cave (Lv 30)");
+        int mark = Client.Mark();
+        Client.Click("JihadView/OnClickStartChallenge");
+        Assert.Contains("bytes: " + Packets.Hex(9021), Client.Since(mark, (int)OpCode.CMSG_ONE_CAN_CHALLENGE));
+        Client.Click("JihadView/OnClickPre");
+        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Wolf Den (Lv 10)");
+        Client.Click("JihadView/OnClickNext");
+        Client.Click("JihadView/OnClickNext");
+        Client.Click("JihadView/OnClickNext");
+        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Old Mine (Lv 40)");
+        int sent = Client.Count("CMSG_ONE_CAN_CHALLENGE(");
+        Client.Click("JihadView/OnClickStartChallenge");
+        Client.Shows("Your level is too low for this dungeon.");
+        Assert.Equal(sent, Client.Count("CMSG_ONE_CAN_CHALLENGE("));
+        CloseAll();
+    }
 }

@@ -20,10 +20,18 @@ public class EvilPretendTests
         TeamTests.LeaveTeam();
     }
 
+    // The server's clock at that time of day (module_config row 89 opens 12:00-14:00 and 19:00-21:00).
+    static void At(int hour)
+    {
+        Hero.MyHero.GameServerTime = UnityHelper.DateTimeToUnixTimestamp(new System.DateTime(2024, 5, 6, hour, 30, 0));
+    }
+
     [Fact]
     public void TheChallengeShowsItsAttemptsAndStaysShutOutsideItsHours()
     {
         Client.EnterWorld();
+        uint now = Hero.MyHero.GameServerTime;
+        At(10);
         int mark = Client.Mark();
         MainUILayer.Instance.PushForm("EvilPretendForm");
         Assert.Contains("bytes: ", Client.Since(mark, (int)OpCode.CMSG_GET_SYS_USETIMES_LIMITTIMES));
@@ -35,5 +43,23 @@ public class EvilPretendTests
         Client.Shows("The hunt is not open now.");
         Assert.False(Client.Form<EvilPretendForm>("EvilPretendForm").tips.activeSelf);
         MainUILayer.Instance.PopForm();
+        Hero.MyHero.GameServerTime = now;
+    }
+
+    // In its hours the hunt shows instance 590's rewards and finds its maps.
+    [Fact]
+    public void InItsHoursTheHuntShowsItsRewardsAndFindsItsMaps()
+    {
+        Client.EnterWorld();
+        uint now = Hero.MyHero.GameServerTime;
+        At(12);
+        MainUILayer.Instance.PushForm("EvilPretendForm");
+        Client.Frames(2);
+        Client.Shows("EvilPretendForm/rewardGrid/0/m_lblNumber: 5000", "EvilPretendForm/rewardGrid/2/m_lblName: Forge Stone",
+            "EvilPretendForm/rewardGrid/3/m_lblName: Jade Charm");
+        Client.Click("EvilPretendForm/OnClickFind");
+        Client.Shows("EvilPretendForm/mapGrid/0/mapName: Haunted Mine");
+        MainUILayer.Instance.PopForm();
+        Hero.MyHero.GameServerTime = now;
     }
 }
