@@ -58,4 +58,30 @@ public class EquipEnhanceTests
             Client.CloseAll();
         }
     }
+
+    // item_strength_config: each level past +1 costs more stones and silver.
+    [Fact]
+    public void GearAtPlusFiveCostsWhatItsLevelsRowSays()
+    {
+        Items.World();
+        Client.Money(CurrencyType.eSilver, 5000);
+        Items.Bag(901, Items.Sword, 2, 1, 904, Stone, 20, 9);
+        NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
+        item.Write(2u);
+        Items.Write(item, 901, Items.Sword, 2, 1, 5);
+        Client.Receive(item);
+        Client.Click("MainView/OnClickEquip");
+        try
+        {
+            Client.Shows("EquipStrengthForm/lblStrenthLv: +5", "EquipStrengthForm/needItemGrid/0/m_lblNumber: 9/7",
+                "EquipStrengthForm/needItemGrid/1/m_lblNumber: 5000/2000");
+            int sent = Client.Count("CMSG_ITEM_STRENGHEN_EQUIP(");
+            Client.Click("EquipStrengthForm/OnClickStrength");
+            Client.Sent("CMSG_ITEM_STRENGHEN_EQUIP(", sent);
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
+    }
 }
