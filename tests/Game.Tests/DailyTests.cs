@@ -23,4 +23,22 @@ public class DailyTests
         Client.Click("DailyActiveQuestView/OnClickClose");
         Assert.False(Client.IsOpen("DailyActiveQuestView"));
     }
+
+    // gg_everydaymustdo: the day's activities, from the table, with the server's progress; an open
+    // one's button leads to its form (the dungeon run to the dungeons).
+    [Fact]
+    public void TheDaysActivitiesAreListedAndTheDungeonRunLeadsToTheDungeons()
+    {
+        Client.EnterWorld();
+        Client.Level(20);
+        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)1, 2u, false, 1u, (ushort)0);
+        Client.Click("MainView/m_menu/OnClickDaily");
+        Client.Wait("DailyActiveQuestView");
+        Client.Shows("m_grid_dailyitem/0/m_lbl_itemname: Dungeon Run", "m_grid_dailyitem/1/m_lbl_itemname: Strengthen Gear",
+            "m_grid_dailyitem/1/m_lbl_repeatcount: 1/5", "m_lbl_itemname: Haunted Mine Hunt");
+        Client.Click("DailyActiveQuestView/m_grid_dailyitem/0/OnClickBtn");
+        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Wolf Den (Lv 10)");
+        Client.CloseAll();
+        Client.Level(1);
+    }
 }

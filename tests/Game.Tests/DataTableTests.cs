@@ -32,4 +32,42 @@ public class DataTableTests
         Assert.Equal(new[] { "", "e" }, row);
         Assert.False(reader.ReadRow(row));
     }
+
+    // map_info: the start map has three lines, which its area map lists.
+    [Fact]
+    public void TheStartMapListsItsLines()
+    {
+        Client.EnterWorld();
+        Client.Click("MainView/OnClickWorldMap");
+        Client.Shows("areaMapObj/threadGrid/0/name: Line 1", "areaMapObj/threadGrid/2/name: Line 3");
+        Client.CloseAll();
+    }
+
+    // item_pet_spell: the server names a pet's skills by id; the pet page takes their names, text
+    // and the next rank's cost from the table.
+    [Fact]
+    public void APetsSkillsAreNamedFromTheTableWithTheNextRanksCost()
+    {
+        Client.EnterWorld();
+        Client.Level(10);
+        NetPacket pet = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
+        Packets.Write(pet, Hero.MyHero.Guid, 1u, 601u, 9700101u, false, 0u, 0u, 0u, 0u, 0u, 0u, 1u, "97101|97201|97301|");
+        for (int i = 0; i < 32; i++)
+        {
+            pet.Write(0u);
+        }
+        Client.Receive(pet);
+        Client.Click("MainView/OnClickHead");
+        Client.Wait("CharacterForm");
+        Client.Click("CharacterForm/OnClickAnimal");
+        Client.Click("AnimalViewForm/OnClickAnimalView");
+        const string View = "AnimalViewForm/AnimalView/";
+        Client.Shows(View + "spellNameUp: Fox Fire", View + "spellDesUp: Spits a small flame at the target.",
+            View + "needUpGrid/0/m_lblName: Star Shard", View + "needUpGrid/1/m_lblName: Silver");
+        Client.Click(View + "gridUp/2");
+        Client.Shows(View + "spellNameUp: Quick Paws");
+        Client.Click("AnimalViewForm/OnClickPetFight");
+        Client.CloseAll();
+        Client.Level(1);
+    }
 }

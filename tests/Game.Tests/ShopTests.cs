@@ -74,4 +74,16 @@ public class ShopTests : IDisposable
         Packets.Receive(Opcodes.SMSG_BUY_RESP, 1413u);
         Assert.Contains("tip: The exchange shop has too few left.", Client.Message());
     }
+
+    // shop_binddiamond: the diamond shop's tabs are the table's main types.
+    [Fact]
+    public void TheDiamondShopsTabsComeFromItsTable()
+    {
+        Client.Click("MainView/m_menu/OnClickTrade");
+        Client.Wait("TradeMainView");
+        Client.Click("TradeMainView/OnClickDiamondShop");
+        Packets.Receive(Opcodes.SMSG_VENDER_GET_ITEM_LIST, 1u, 942001u, 10, 30u, 0, 5u, 0u);
+        DiamondShopView shop = Client.Form<DiamondShopView>("DiamondShopView");
+        Assert.Equal(new uint[] { 1, 2 }, shop.itemTypeGrid.DataProvider.Select(t => ((ShopDiamondType)t).mainType));
+    }
 }
