@@ -3,7 +3,11 @@
 // the model without its art, carrying the child objects the code looks up by name (bones, mount points). The
 // bundle hands that object out, an inactive prefab asset, for whatever asset name it is asked (one object a
 // name); it has no main asset and lists none. An empty file (a scene's bundle) holds nothing and loads as null.
+// A bundle of text assets (the client scripts) is a zip archive of their files: each entry is handed out as a
+// TextAsset under its file name without extension.
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Text;
 
 namespace UnityEngine
@@ -12,9 +16,24 @@ namespace UnityEngine
     {
         readonly string[] m_Lines;
         readonly Dictionary<string, GameObject> m_Assets = new Dictionary<string, GameObject>();
+        readonly Dictionary<string, byte[]> m_Texts = new Dictionary<string, byte[]>();
 
         internal AssetBundle(byte[] binary)
         {
+            if (binary.Length > 3 && binary[0] == 'P' && binary[1] == 'K' && binary[2] == 3 && binary[3] == 4)
+            {
+                using (ZipArchive zip = new ZipArchive(new MemoryStream(binary)))
+                {
+                    foreach (ZipArchiveEntry entry in zip.Entries)
+                    {
+                        MemoryStream bytes = new MemoryStream();
+                        using (Stream s = entry.Open()) s.CopyTo(bytes);
+                        m_Texts[Path.GetFileNameWithoutExtension(entry.Name)] = bytes.ToArray();
+                    }
+                }
+                m_Lines = new string[0];
+                return;
+            }
             m_Lines = Encoding.UTF8.GetString(binary).Split('\n');
         }
 
@@ -33,6 +52,8 @@ namespace UnityEngine
         public Object LoadAsset(string name)
         {
             if (m_Destroyed || string.IsNullOrEmpty(name)) return null;
+            byte[] text;
+            if (m_Texts.TryGetValue(name, out text)) return new TextAsset(name, text);
             GameObject asset;
             if (!m_Assets.TryGetValue(name, out asset))
             {

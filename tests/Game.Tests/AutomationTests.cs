@@ -112,4 +112,18 @@ public class AutomationTests
         UnityEngine.Object.Destroy(two);
         UnityEngine.Object.Destroy(last);
     }
+
+    // The shipped script 101 (scriptsclient.txt, in the Graphml bundle) loads through the program's
+    // own path and has the elder speak.
+    [Fact]
+    public void AShippedScriptLoadsFromItsBundleAndRuns()
+    {
+        Client.EnterWorld();
+        NetPacket run = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_RUN_SCRIPT);
+        run.Write(101u);
+        Client.Receive(run);
+        Assert.True(Client.RunUntil(() => Client.IsOpen("NpcChatForm"), 5), "the script did not run");
+        Client.Shows("NpcChatForm/leftDailog1: The wolves grow bolder every night.");
+        Client.CloseAll();
+    }
 }
