@@ -106,4 +106,16 @@ public class ShopTests : IDisposable
         Assert.Contains(Packets.Hex((uint)SHOP_TYPE.SHOP_TYPE_RIFT), Client.Last("CMSG_BUY_VIP_TIMES"));
         Assert.Contains(Hero.MyHero.Name, GameSetting.Instance.heroNamesSecret);
     }
+
+    // shop_binddiamond: the diamond shop's tabs are the table's main types.
+    [Fact]
+    public void TheDiamondShopsTabsComeFromItsTable()
+    {
+        Client.Click("MainView/m_menu/OnClickTrade");
+        Client.Wait("TradeMainView");
+        Client.Click("TradeMainView/OnClickDiamondShop");
+        Packets.Receive(Opcodes.SMSG_VENDER_GET_ITEM_LIST, 1u, 942001u, 10, 30u, 0, 5u, 0u);
+        DiamondShopView shop = Client.Form<DiamondShopView>("DiamondShopView");
+        Assert.Equal(new uint[] { 1, 2 }, shop.itemTypeGrid.DataProvider.Select(t => ((ShopDiamondType)t).mainType));
+    }
 }
