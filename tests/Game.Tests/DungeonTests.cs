@@ -62,12 +62,15 @@ public class DungeonTests
     }
 
     // The map's instance guid: server 1, the map id, instance 1.
-    static void Enter(uint mapId, string scene)
+    static void Enter(uint mapId, string scene, string name)
     {
+        int loads = Client.Count("CMSG_CHARACTER_LOADING_FINISHED");
         Packets.Receive(Command.SC_SEER_ENTERMAP_BEGIN_ID, 1UL | ((ulong)mapId << 16) | (1UL << 32));
         Assert.True(Client.IsOpen("LoadingForm"));
         Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 30), "the map did not finish loading:\n" + Client.Screen());
         Assert.Equal(scene, Hero.MyHero.mapSceneName);
+        Client.Sent("CMSG_CHARACTER_LOADING_FINISHED", loads);
+        Client.Shows("lblMapName: " + name);
     }
 
     [Fact]
@@ -76,12 +79,12 @@ public class DungeonTests
         Client.EnterWorld();
         try
         {
-            Enter(9011, "wolfden");
-            Enter(3, "evilmap");
+            Enter(9011, "wolfden", "Wolf Den");
+            Enter(3, "evilmap", "Haunted Mine");
         }
         finally
         {
-            Enter(1, "map01");
+            Enter(1, "map01", "Green Valley");
             Hero.MyHero.IsAutoAction = false;
         }
     }
