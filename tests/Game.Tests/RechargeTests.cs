@@ -63,7 +63,9 @@ public class RechargeTests : IDisposable
         Jobs.Activities(Jobs.Activity(5, 7, "First Top-up", 2));
         Client.Click("MainView/m_menu/OnClickActivity");
         Client.Wait("RechargeOneView");
-        Client.Shows("RechargeOneView/lblTime: Left: 70/100", "RechargeOneView/m_get_button/Label: Claim");
+        // item_box 9, the prize's box: 500 gold and 3 of item 942001.
+        Client.Shows("RechargeOneView/lblTime: Left: 70/100", "RechargeOneView/m_get_button/Label: Claim",
+            "RechargeOneView/gridReward/0/m_lblName: Gold", "RechargeOneView/gridReward/1/m_lblName: Healing Draught");
         int claims = Client.Count("CMSG_ACTIVITY_GET_PRIZE");
         Client.Click("NewActivityForm/RechargeOneView/OnClickGo");
         Client.Sent("CMSG_ACTIVITY_GET_PRIZE", claims);

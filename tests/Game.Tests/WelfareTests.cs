@@ -30,11 +30,17 @@ public class WelfareTests : IDisposable
     [Fact]
     public void TheWelfareFormOpensOnTheSignDaysAndItsEventTabClaimsTheServersEvent()
     {
-        Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 34u, 0u, (ushort)0);
+        // benefit: days 1 to 5 (two taken) and the chests for 5 (to claim) and 10 sign-ins.
+        Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 4u, 0u, (ushort)7, 301u, (byte)0, 302u, (byte)0, 303u, (byte)1, 304u, (byte)2, 305u, (byte)2, 401u, (byte)1, 402u, (byte)2);
         Jobs.Activities(Jobs.Activity(1, 20, "Harvest Gift", 2));
         Client.Click("MainView/m_menu/OnClickBenefit");
         Client.Wait("SignBenefit");
-        Assert.Contains("lblSignDay: Days signed in: 4", Client.Screen());
+        Client.Shows("lblSignDay: Days signed in: 4", "gridSignReward/0/m_lblNumber: 2", "gridSignReward/1/m_lblNumber: 5000",
+            "gridSignReward/4/m_lblNumber", "gridSignbox/0/m_lblNumber: Claimable", "gridSignbox/1/m_lblNumber: 10 sign-ins");
+        int gets = Client.Count("CMSG_BENEFIT_GET(");
+        Client.Click("SignBenefit/gridSignbox/0");
+        Client.Sent("CMSG_BENEFIT_GET(", gets);
+        Assert.Contains(Packets.Hex(401), Client.Last("CMSG_BENEFIT_GET("));
         Client.Click("BenefitView/OnClickLvBenefit");
         Client.Wait("LevelBenifitView");
         Client.Shows("activityGrid/0/m_lbl_activityname: Harvest Gift", "lblDes: Harvest Gift for all", "prizeGrid/0/rankDes: Reach 10", "m_prize_item_grid/0/m_lblName: Gold");
@@ -59,5 +65,17 @@ public class WelfareTests : IDisposable
         Packets.Receive(OpCode.SS_SIGNIN_INFO, false, 9u);
         Assert.Equal(4u, Hero.MyHero.m_continuousdays);
         Assert.Contains("tip: You have already signed in today.", Client.Message());
+    }
+
+    // item_prototype 10232005: the blessing's third cost, the lottery ticket.
+    [Fact]
+    public void TheBlessingAsksForSilverBoundGoldOrALotteryTicket()
+    {
+        Client.Click("MainView/m_menu/OnClickBenefit");
+        Client.Wait("BenefitView");
+        Client.Click("BenefitView/OnClickLotView");
+        Client.Wait("LotteryView");
+        Client.Shows("m_needItemGrid/0/m_lblName: Silver", "m_needItemGrid/1/m_lblName: Bound gold",
+            "m_needItemGrid/2/m_lblName: Lottery Ticket", "m_needItemGrid/2/m_lblNumber: 0/1");
     }
 }
