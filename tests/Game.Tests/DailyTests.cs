@@ -32,7 +32,10 @@ public class DailyTests
         Client.Wait("DailyActiveQuestView");
         Client.Click("DailyActiveQuestView/OnClickGameCalendar");
         Client.Wait("GameCalendarView");
-        Client.Shows("gridWeekGame/0/lblweek: Monday", "gridWeekGame/6/lblweek: Sunday");
+        // game_calendar: two activities on Monday, the free-for-all alone on Tuesday.
+        Client.Shows("gridWeekGame/0/lblweek: Monday", "gridWeekGame/6/lblweek: Sunday", "gridWeekGame/0/gridGame/1/lblName",
+            "gridWeekGame/1/gridGame/0/lblName: Free-for-all", "gridWeekGame/1/gridGame/0/lblTime: 19:30");
+        Assert.DoesNotContain("gridWeekGame/1/gridGame/1", Client.Screen());
         Client.Click("GameCalendarView/OnClickClose");
         Assert.False(Client.IsOpen("GameCalendarView"));
         Assert.True(Client.IsOpen("DailyActiveQuestView"));
@@ -44,14 +47,19 @@ public class DailyTests
     {
         Client.EnterWorld();
         Client.Money(CurrencyType.eSilver, 2500);
+        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
         Client.Click("MainView/m_menu/OnClickDaily");
         Client.Wait("DailyActiveQuestView");
         Client.Click("DailyActiveQuestView/OnClickCallNote");
-        Client.Shows("CallNoteView/currencyNum1: 2500");
-        Assert.DoesNotContain("m_grid_note/0", Client.Screen());
+        // gg_everydaymustdo: the activities with a note (isNote); the demon lord's (type 37) opens its tips.
+        Client.Shows("CallNoteView/currencyNum1: 2500", "m_grid_note/0/m_lbl_itemname: Demon Lord's Lair", "m_grid_note/1/m_lbl_itemname: World Boss");
+        Assert.DoesNotContain("m_grid_note/2", Client.Screen());
         Client.Click("CallNoteView/OnClickClose");
         Assert.False(Client.IsOpen("CallNoteView"));
-        Client.Click("DailyActiveQuestView/OnClickClose");
+        Client.Click("DailyActiveQuestView/OnClickCallNote");
+        Client.Click("CallNoteView/m_grid_note/0/OnClickBtn");
+        Client.Shows("DailyQuestTipsMoZhu/lblDesc: Demon Lord's Lair");
+        Client.CloseAll();
     }
 
     // gg_everydaymustdo: the day's activities, from the table, with the server's progress; an open
