@@ -125,4 +125,36 @@ public class QuestTests
         Assert.False(Client.IsOpen("NpcChatForm"));
         Client.Sent("CMSG_QUEST_ACCEPT", accepts);
     }
+
+    static void Enter(uint mapId)
+    {
+        Packets.Receive(Command.SC_SEER_ENTERMAP_BEGIN_ID, 1UL | ((ulong)mapId << 16) | (1UL << 32));
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 30), "the map did not finish loading:\n" + Client.Screen());
+    }
+
+    // realm_prototype: a new realm's banner; map_instance_attr 9012, a story instance: its banner on
+    // entering it, and its end on leaving it with the main quest done.
+    [Fact]
+    public void ANewRealmAndAStoryInstanceShowTheirBanners()
+    {
+        Client.EnterWorld();
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("RealmCompleteForm"), 10));
+        Packets.Receive(NetPacketType.SER_REALM_ID, 2u);
+        Client.Shows("RealmCompleteForm/lblName: Trial of Embers", "lblDesc: Your spirit has passed the trial of embers.");
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("RealmCompleteForm"), 10));
+        try
+        {
+            Enter(9012);
+            Client.Shows("MainView/lblMapName: Wolf Den: The Lost Cub", "RealmCompleteForm/lblName: The Lost Cub");
+            Client.Receive(Packets.Make(NetPacketType.SER_QUEST_ACCEPT_RESPONSE, 1001u, 0u, 0u, (byte)1, 0u, 0u));
+            Enter(1);
+            Assert.True(Client.RunUntil(() => Client.Screen().Contains("The cub is safe. Return to the valley."), 10), Client.Screen());
+        }
+        finally
+        {
+            Drop(1001);
+            Hero.MyHero.IsAutoAction = false;
+            Client.CloseAll();
+        }
+    }
 }
