@@ -72,7 +72,10 @@ public class ClassChangeTests
             // Every class is offered: the creator's view is gone once the hero is in the world.
             Assert.Contains("ChangeClassForm/classGrid/0/notSelLbl: Berserker", Client.Screen());
             Client.Click("ChangeClassForm/classGrid/1");
-            Assert.Contains("ChangeClassForm/calssName: Guardian", Client.Screen());
+            // spell_learn: the Guardian's first skills (class 32, level 1, learn type 0); a tap shows the tip.
+            Client.Shows("ChangeClassForm/calssName: Guardian", "talentSpellGrid/0/lbl_name: Shield Bash", "talentSpellGrid/1/lbl_name: Bulwark");
+            Client.Click("ChangeClassForm/talentSpellGrid/1");
+            Client.Shows("SkillTip/nameLbl: Bulwark", "SkillTip/desLbl: Raises the shield to take less damage.");
             int sent = Client.Count("CMSG_CHANGE_CLASS(");
             Client.Click("ChangeClassForm/OnClickOk");
             Assert.Contains("Reach level 30 and take the class quest first.", Client.Screen());
