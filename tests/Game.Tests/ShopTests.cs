@@ -117,5 +117,10 @@ public class ShopTests : IDisposable
         Packets.Receive(Opcodes.SMSG_VENDER_GET_ITEM_LIST, 1u, 942001u, 10, 30u, 0, 5u, 0u);
         DiamondShopView shop = Client.Form<DiamondShopView>("DiamondShopView");
         Assert.Equal(new uint[] { 1, 2 }, shop.itemTypeGrid.DataProvider.Select(t => ((ShopDiamondType)t).mainType));
+        // A main type opens its sub types; the first, then the second, fills the goods to buy.
+        Client.Click("DiamondShopView/itemTypeGrid/0");
+        Assert.Equal(new uint[] { 942001, 9620001 }, shop.itemBuyGrid.DataProvider.Select(g => ((ShopBindDiamond)g).itemid));
+        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/1");
+        Assert.Equal(new uint[] { 942002 }, shop.itemBuyGrid.DataProvider.Select(g => ((ShopBindDiamond)g).itemid));
     }
 }
