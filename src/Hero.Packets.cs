@@ -257,7 +257,7 @@ public partial class Hero
                 m_EquipSpells[i] = spellId;
             }
         }
-        MPEventManager.Instance.AddNewEvent(MPETypes.SPELLFORM_EQUIP);
+        MPEventManager.Instance.AddNewEvent(MPETypes.SKILL_EQUIPE);
     }
 
     // Sorts the learned spells into the lists the spell forms show. A newly learned rank
