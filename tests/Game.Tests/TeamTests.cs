@@ -149,23 +149,10 @@ public class TeamTests
         Assert.DoesNotContain("gridTeam/0/lbl_name", Client.Screen());
         LeaveTeam();
     }
-    // The instance rows the hall's goal list is built from (map_instance_attr has none of them yet):
-    // nine major events, then one trial, blood, great rift and rift trial each, and four idle maps.
-    static void HallMaps(bool add)
-    {
-        uint[] types = { 33, 33, 33, 33, 33, 33, 33, 33, 33, 24, 38, 37, 39, 30, 30, 30, 30 };
-        for (uint i = 0; i < types.Length; i++)
-        {
-            if (add) MapInstanceAttr.mTemplateList[70000 + i] = new MapInstanceAttr { id = 70000 + i, mapType = types[i] };
-            else MapInstanceAttr.mTemplateList.Remove(70000 + i);
-        }
-    }
-
     [Fact]
     public void TheTeamHallListsTheGoalsAndTheirTeamsAndTheLeaderChangesTheGoalThere()
     {
         Client.EnterWorld();
-        HallMaps(true);
         try
         {
             Client.Form<MainView>("MainView").m_toggleTeam.value = true;
@@ -194,7 +181,6 @@ public class TeamTests
         }
         finally
         {
-            HallMaps(false);
             // The hall's pick is static: the team form's Enter checks the module of the last goal picked here.
             TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
             LeaveTeam();
