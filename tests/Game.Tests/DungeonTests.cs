@@ -101,24 +101,16 @@ public class DungeonTests
     public void AnEscortRunsEndShowsItsResultAndRewardsAndLeavesOnClose()
     {
         Client.EnterWorld();
-        // An escort instance (map_info holds none yet): the sub-type whose end shows the escort result.
-        MapInfo.mTemplateList[70100] = new MapInfo { id = 70100, subType = (uint)MapSubType.MAP_SUBTYPE_EVILPRETENDVICTORY };
-        try
-        {
-            Packets.Receive(GAME_OPCODE.SMSG_FINISH_INSTANCE, false, 70100u, 300u, 500u, 60u, 0u, 20u, 0.5f, 3u);
-            Client.Wait("InstanceHuSongview");
-            Client.Shows("InstanceHuSongview/lblvalue0: Players: 3", "InstanceHuSongview/lblvalue2: Health left: 50%",
-                "gridreward/0/m_lblNumber: 20", "gridreward/1/m_lblNumber: 500", "gridreward/2/m_lblNumber: 300");
-            Assert.True(Client.Form<InstanceHuSongView>("InstanceHuSongview").gbSuc.activeSelf);
-            int leaves = Client.Count("CMSG_LEAVE_INSTANCE_REQUEST");
-            Client.Click("InstanceHuSongview/OnClickClose");
-            Client.Sent("CMSG_LEAVE_INSTANCE_REQUEST", leaves);
-            Assert.False(Client.IsOpen("InstanceHuSongview"));
-        }
-        finally
-        {
-            MapInfo.mTemplateList.Remove(70100);
-        }
+        // The escort instance (map_info 9101): the sub-type whose end shows the escort result.
+        Packets.Receive(GAME_OPCODE.SMSG_FINISH_INSTANCE, false, 9101u, 300u, 500u, 60u, 0u, 20u, 0.5f, 3u);
+        Client.Wait("InstanceHuSongview");
+        Client.Shows("InstanceHuSongview/lblvalue0: Players: 3", "InstanceHuSongview/lblvalue2: Health left: 50%",
+            "gridreward/0/m_lblNumber: 20", "gridreward/1/m_lblNumber: 500", "gridreward/2/m_lblNumber: 300");
+        Assert.True(Client.Form<InstanceHuSongView>("InstanceHuSongview").gbSuc.activeSelf);
+        int leaves = Client.Count("CMSG_LEAVE_INSTANCE_REQUEST");
+        Client.Click("InstanceHuSongview/OnClickClose");
+        Client.Sent("CMSG_LEAVE_INSTANCE_REQUEST", leaves);
+        Assert.False(Client.IsOpen("InstanceHuSongview"));
     }
 
     // map_level: the dungeons up to the hero's level are paged through, one at a time; one above it

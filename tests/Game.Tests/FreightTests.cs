@@ -27,4 +27,45 @@ public class FreightTests : IDisposable
         Client.Wait("FreightView");
         Assert.Contains("FreightView/gridInfo/0/lblNum: 3/0", Client.Screen());
     }
+
+    // The hero enters a map: the server's instance guid is server 1, the map id and the instance
+    // (a guild map's instance is the guild's id).
+    internal static void Enter(uint mapId, uint instance)
+    {
+        Packets.Receive(Command.SC_SEER_ENTERMAP_BEGIN_ID, 1UL | ((ulong)mapId << 16) | ((ulong)instance << 32));
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 30), Client.Screen());
+    }
+
+    // The steward's freight button (npc_guide 9002, check_gang) asks for the freight; only in the
+    // guild's own map (map_info 8) does it open the freight view, which lists the goods of the reply.
+    [Fact]
+    public void TheStewardsFreightButtonOpensTheFreightOnlyInTheGuildsOwnMap()
+    {
+        PvpNet.JoinGuild(3, 3);
+        try
+        {
+            NpcTests.Spawn(GuildShopTests.Steward);
+            NpcTests.Talk(GuildShopTests.Steward);
+            int asks = Client.Count("CMSG_GANG_GOOEDS_INFO");
+            Client.Click("NpcView/grideBtn/5");
+            Client.Sent("CMSG_GANG_GOOEDS_INFO", asks);
+            Client.Frames(2);
+            Assert.False(Client.IsOpen("FreightView"));
+
+            Enter(8, 7);
+            Assert.Equal("guildhall", Hero.MyHero.mapSceneName);
+            NpcTests.Spawn(GuildShopTests.Steward);
+            NpcTests.Talk(GuildShopTests.Steward);
+            Client.Click("NpcView/grideBtn/5");
+            Client.Wait("FreightView");
+            Packets.Receive(MSG_ID.MSG_GET_GANGGOODS_INFO_RESP, 1, 3600u, 94101u, 1u, 94102u, 0u, 94103u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u);
+            Client.Shows("FreightView/gridInfo/0/lblName: Red Potion", "gridInfo/0/lblNum: 5/0", "gridInfo/1/lblName: Sun Stone",
+                "gridInfo/2/lblName: Healing Draught", "gridInfo/2/lblNum: 3/3", "FreightView/lblinfo2: Filled: 1/8");
+        }
+        finally
+        {
+            GuildShopTests.LeaveSteward();
+            Enter(1, 1);
+        }
+    }
 }
