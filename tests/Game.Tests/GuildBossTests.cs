@@ -81,19 +81,22 @@ public class GuildBossTests : IDisposable
             "GangBossClearForm/lbl_rank: 2", "GangBossClearForm/lbl_rward: 200");
         Client.CloseAll();
 
-        // In the hero's own guild map: a guild-type map whose instance is the guild's.
-        MapInfo home = Hero.MyHero.mapInfo;
-        Hero.MyHero.mapInfo = new MapInfo { name = home.name, sceneId = home.sceneId, maptype = (int)ENUM_MAPTYPE.MAPTYPE_GANG };
-        PvpNet.Receive(MSG_ID.MSG_GANG_INFO, 1, PvpNet.Gang(Hero.MyHero.InstanceID.UID, "Wolves", 3, "Ann", 1), 1, PvpNet.Member(PvpNet.Me, "Me", 3));
+        // In the hero's own guild map (map_info 8, the guild's instance), at difficulty 2: rank 3 takes
+        // the ranks 2-3 prize of gang_boss_reward 2 (arena_reward type 102).
+        object[] gang = PvpNet.Gang(7, "Wolves", 3, "Ann", 1);
+        gang[27] = 2u;
         try
         {
+            FreightTests.Enter(8, 7);
+            PvpNet.Receive(MSG_ID.MSG_GANG_INFO, 1, gang, 1, PvpNet.Member(PvpNet.Me, "Me", 3));
             PvpNet.Receive(MSG_ID.MSG_GANG_GET_BOSS_RESP, true, true, 3);
             Client.Wait("GangBuildBossRewardForm");
-            Client.Shows("GangBuildBossRewardForm/hurtRank: 3");
+            Client.Shows("GangBuildBossRewardForm/hurtRank: 3", "rankReward/0/m_lblName: Guild contribution", "rankReward/0/m_lblNumber: 600",
+                "rankReward/1/m_lblName: Star Shard", "rankReward/1/m_lblNumber: 4");
         }
         finally
         {
-            Hero.MyHero.mapInfo = home;
+            FreightTests.Enter(1, 1);
         }
     }
 }
