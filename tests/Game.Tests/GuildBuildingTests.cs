@@ -89,7 +89,9 @@ public class GuildBuildingTests : IDisposable
         GangBuildGuardForm.GuardId = GangLevelConfig.BUILD_TYPE.BUILD_ARROW2;
         MainUILayer.Instance.PushForm("GangBuildGuardForm");
         Client.Wait("GuardUpdateForm");
-        Client.Shows("GuardUpdateForm/level: Arrow Tower II Lv.2");
+        // gang_level_config 802 and 803: what level 3 adds to the tower's creature, and what level 2 costs.
+        Client.Shows("GuardUpdateForm/level: Arrow Tower II Lv.2", "guardAttrGrid/0/lblName: Max HP:", "guardAttrGrid/0/lblValue: +4000",
+            "guardNeedGrid/0/m_lblName: Forge Stone", "guardNeedGrid/0/m_lblNumber: 0/4", "guardNeedGrid/1/m_lblNumber: 0/1500");
         Client.Click("GangBuildGuardForm/OnClickGuardList");
         Client.Wait("GuardListForm");
     }
