@@ -125,57 +125,34 @@ public class GuildWarTests : IDisposable
         Assert.Equal(quits, Client.Count("CMSG_GANG_QUIT"));
     }
 
-    // A territory of the manor table (which holds none yet), named after the first map.
-    static void Territory(bool add)
-    {
-        if (add) ManorConfig.mTemplateList[901] = new ManorConfig { _id = 901, _nameId = 700000001, _level = 1, _corpsmoney = 300, _gangMoneyerverday = 50 };
-        else ManorConfig.mTemplateList.Remove(901);
-    }
-
     [Fact]
     public void TheWorldMapsTerritoryMapShowsATerritoryPickedOnIt()
     {
         PvpNet.JoinGuild(3, 1);
-        Territory(true);
-        try
-        {
-            Client.Click("MainView/OnClickWorldMap");
-            int asks = Client.Count("CMSG_MANOR_GANG");
-            Client.Click("WorldMap/OnClickLingDiMap");
-            Client.Wait("TerritoryFightForm");
-            Client.Sent("CMSG_MANOR_GANG", asks);
-            Manors();
-            Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
-            Client.Shows("baseInfoObj/selectMapName: Green Valley", "baseInfoObj/selectMapOutputNum: 300/day", "baseInfoObj/defenderInfo: Defender: none");
-            Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
-            Assert.DoesNotContain("selectMapName", Client.Screen());
-        }
-        finally
-        {
-            Territory(false);
-        }
+        Client.Click("MainView/OnClickWorldMap");
+        int asks = Client.Count("CMSG_MANOR_GANG");
+        Client.Click("WorldMap/OnClickLingDiMap");
+        Client.Wait("TerritoryFightForm");
+        Client.Sent("CMSG_MANOR_GANG", asks);
+        Manors();
+        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
+        Client.Shows("baseInfoObj/selectMapName: Ford of Reeds", "baseInfoObj/selectMapOutputNum: 300/day", "baseInfoObj/defenderInfo: Defender: none");
+        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
+        Assert.DoesNotContain("selectMapName", Client.Screen());
     }
 
     [Fact]
     public void TheTaxFormAddsTheGuildsTerritoryToTheBaseTax()
     {
         PvpNet.JoinGuild(3, 1);
-        Territory(true);
-        try
-        {
-            ZalleVik.MainUILayer.Instance.PushForm(ZalleVik.FormType.FORM_TYPE_TERR_TAX);
-            Client.Wait("TerritoryTaxForm");
-            object[] ours = { 901u, 1u, 7u, 0u, "Wolves", 3u, 10u, 500u, 0u, 0u, 1u };
-            PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 0u, 1u, 901u, ours, 0u, 0u, 0u, 0u);
-            Client.Shows("taxGrid/0/lbl_name: Base guild funds:", "taxGrid/0/lbl_num: 200 funds", "taxGrid/1/lbl_name: Green Valley:",
-                "taxGrid/1/lbl_num: 300 funds", "taxGrid/1/lbl_num1: 50 funds", "TerritoryTaxForm/getBtn/Label: Collect");
-            int gets = Client.Count("CMSG_GANG_GET_GOLD");
-            Client.Click("TerritoryTaxForm/OnClickGetGold");
-            Client.Sent("CMSG_GANG_GET_GOLD", gets);
-        }
-        finally
-        {
-            Territory(false);
-        }
+        ZalleVik.MainUILayer.Instance.PushForm(ZalleVik.FormType.FORM_TYPE_TERR_TAX);
+        Client.Wait("TerritoryTaxForm");
+        object[] ours = { 1u, 1u, 7u, 0u, "Wolves", 3u, 10u, 500u, 0u, 0u, 1u };
+        PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 0u, 1u, 1u, ours, 0u, 0u, 0u, 0u);
+        Client.Shows("taxGrid/0/lbl_name: Base guild funds:", "taxGrid/0/lbl_num: 200 funds", "taxGrid/1/lbl_name: Ford of Reeds:",
+            "taxGrid/1/lbl_num: 300 funds", "taxGrid/1/lbl_num1: 50 funds", "TerritoryTaxForm/getBtn/Label: Collect");
+        int gets = Client.Count("CMSG_GANG_GET_GOLD");
+        Client.Click("TerritoryTaxForm/OnClickGetGold");
+        Client.Sent("CMSG_GANG_GET_GOLD", gets);
     }
 }
