@@ -90,6 +90,12 @@ public class OtherPlayerTests
         int sent = Client.Count("CMSG_GIFT(");
         Client.Click("SendFlowerQuest/OnSendFlower");
         Assert.Equal(sent, Client.Count("CMSG_GIFT("));
+        // Five roses (item_prototype 2002004) in the bag: the two go to Ann.
+        Items.Bag(801, 2002004, 20, 5);
+        Client.Click("SendFlowerQuest/OnSendFlower");
+        Client.Sent("CMSG_GIFT(", sent);
+        Assert.Contains(Packets.Hex(511, 2058) + "0000000002000000", Client.Last("CMSG_GIFT("));
+        Items.Bag();
         Client.Click("SendFlowerQuest/OnPressClose");
         Client.Click("SocialForm/OnClickClose");
     }
