@@ -76,7 +76,8 @@ public class SmashTests : IDisposable
         Client.Wait("ShowPKForm");
         Client.Sent("?(2771)", asks);
         PvpNet.Receive(Protocol._MSG_KJ_ARENACHANGE_NTF, 12000u);
-        Client.Shows("ShowPKForm/matchObj/lbl_MatchingTime: Next match in 1");
+        // The arena is open all day (module_config 6): the queue counts down to its close.
+        Client.Shows("ShowPKForm/matchObj/lbl_MatchingTime: Next match in 1", "ShowPKForm/matchObj/timeRemain: Ends in ");
         int quits = Client.Count("CMSG_ARENA_QUIT_QUEUE");
         Client.Click("ShowPKForm/OnClickQuit");
         Client.Sent("CMSG_ARENA_QUIT_QUEUE", quits);
