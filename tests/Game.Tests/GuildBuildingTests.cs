@@ -92,6 +92,9 @@ public class GuildBuildingTests : IDisposable
         // gang_level_config 802 and 803: what level 3 adds to the tower's creature, and what level 2 costs.
         Client.Shows("GuardUpdateForm/level: Arrow Tower II Lv.2", "guardAttrGrid/0/lblName: Max HP:", "guardAttrGrid/0/lblValue: +4000",
             "guardNeedGrid/0/m_lblName: Forge Stone", "guardNeedGrid/0/m_lblNumber: 0/4", "guardNeedGrid/1/m_lblNumber: 0/1500");
+        // The master's skill view offers the arrow skills of spell_learn, one a group.
+        Client.Click("GuardUpdateForm/OnClickSpellEquipObj");
+        Client.Shows("spellCanEquipGrid/0/lblName: Fire Arrows", "spellCanEquipGrid/1/lblName: Frost Arrows", "spellCanEquipGrid/1/lblLv: Lv.1/2");
         Client.Click("GangBuildGuardForm/OnClickGuardList");
         Client.Wait("GuardListForm");
     }
