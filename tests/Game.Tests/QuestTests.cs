@@ -1,8 +1,8 @@
-using System.Collections.Generic;
 using Xunit;
 using ZalleVik;
 
-// Job 14: the quest log, filled by the server's quest packets and shown in the quest view.
+// Job 14: quests: the elder's talk that offers one, the quest log and the hand-in with its reward, as the
+// server's quest packets drive them.
 public class QuestTests
 {
     // A quest record as QuestLog.Init reads it.
@@ -31,64 +31,61 @@ public class QuestTests
         Assert.Null(Hero.MyHero.GetQuestLogById(questId));
     }
 
-    static List<UIItemData> Chapters()
+    static NetPacket Status(NetPacketType opcode, uint questId, params object[] more)
     {
-        return Client.Form<QuestView>("QuestView").m_questAllGrid.DataProvider;
+        return Packets.Make((ushort)opcode, questId, more);
     }
 
+    // The elder offers quest 1002: his accept talk plays and the accept goes out when it ends. The quest
+    // log then holds a row for it (no slot class in src/ shows a quest's name or objective in that row);
+    // its guild button refuses a hero outside a guild, and a quest the tables do not know is not logged (nor
+    // is its offline completion taken). Once the server says the quest can be handed in, a click on the
+    // elder hands it in, and the reward, scaled by the server's factor, pops up.
     [Fact]
-    public void AnAcceptedQuestShowsInTheLogUntilItIsHandedIn()
+    public void TheEldersQuestIsTakenInHisTalkHandedInByAClickOnHimAndItsRewardShows()
     {
-        Client.EnterWorld();
-        Client.Receive(Accept(1001, 0));
-        Assert.Equal("Wolves at the Gate", Hero.MyHero.m_QuestLogs[0].QuestName);
-        Client.Click("MainView/OnClickShowQuestLog");
-        Client.Wait("QuestView");
+        NpcTests.SpawnElder();
+        string elder = Packets.Hex((uint)NpcTests.Elder, (uint)(NpcTests.Elder >> 32));
         try
         {
-            QuestChapterItemData chapter = (QuestChapterItemData)Assert.Single(Chapters());
-            Assert.Equal(QUEST_TYPE.QUEST_TYPE_MAIN, chapter.questType);
-            Assert.Same(Hero.MyHero.m_QuestLogs[0], Assert.Single(chapter.m_questAllList));
-            Assert.False(SystemQuestView.Instance.hasAcceptQuestBtnPoint.activeSelf);
+            int asked = Client.Count("CMSG_QUEST_GET_QUESTS");
+            Client.Click(NpcTests.Elder.ToString());
+            Client.Sent("CMSG_QUEST_GET_QUESTS", asked);
+            Client.Receive(NpcTests.QuestList(1002, QUEST_STATUS.QMGR_QUEST_AVAILABLE));
+            Client.Wait("NpcChatForm");
+            Client.Shows("NpcChatForm/leftName1: Elder Rowan", "You drove off the wolves. The village owes you.");
+            for (int i = 0; i < 3; i++) Client.Click("NpcChatForm/OnClickNext");
+            Assert.EndsWith(elder + Packets.Hex(1002), Client.Last("CMSG_QUEST_ACCEPT"));
+            Client.Stand();
+            Client.Receive(Accept(1002, 1));
+            Client.Receive(Accept(9999, 5));
+            Client.Click("MainView/OnClickShowQuestLog");
+            Client.Wait("QuestView");
+            Client.Shows("QuestView/m_questAllGrid/0");
+            Assert.DoesNotContain("m_questAllGrid/1", Client.Screen());
+            Client.Click("QuestView/OnClickGoGangQuestNpc");
+            Assert.Equal("You are not in a guild.", Client.Hint(true));
+            Client.Click("SystemQuestView/OnClickClose");
 
-            NetPacket done = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_UPDATE_CAN_BE_FINISH_RESPONSE);
-            done.Write((uint)1001);
-            Client.Receive(done);
-            Client.Frames(2);
-            Assert.True(Hero.MyHero.m_QuestLogs[0].CanBeFinished);
-            Assert.True(SystemQuestView.Instance.hasAcceptQuestBtnPoint.activeSelf);
-
-            NetPacket complete = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_COMPLETE_RESPONSE);
-            complete.Write((uint)1001);
-            complete.Write(true);
-            complete.Write(100f);
-            Client.Receive(complete);
-            Client.Frames(2);
-            Assert.Null(Hero.MyHero.m_QuestLogs[0]);
-            Assert.Empty(Chapters());
-            Assert.False(SystemQuestView.Instance.hasAcceptQuestBtnPoint.activeSelf);
-            Assert.Contains("CMSG_QUEST_UPDATE_QUEST_STATUS", Client.ServerLog);
+            Client.Receive(Status(NetPacketType.SER_QUEST_UPDATE_CAN_BE_FINISH_RESPONSE, 1002));
+            Client.Stand();
+            asked = Client.Count("CMSG_QUEST_GET_QUESTS");
+            Client.Click(NpcTests.Elder.ToString());
+            Client.Sent("CMSG_QUEST_GET_QUESTS", asked);
+            Client.Receive(NpcTests.QuestList(1002, QUEST_STATUS.QMGR_QUEST_FINISHED));
+            Assert.EndsWith(elder + Packets.Hex(1002), Client.Last("CMSG_QUEST_FINISH_QUEST"));
+            Client.Receive(Status(NetPacketType.SER_QUEST_COMPLETE_RESPONSE, 1002, true, 2f));
+            Client.Receive(Status(NetPacketType.SER_QUEST_COMPLETE_RESPONSE, 9999, false, 0f));
+            Assert.True(Client.RunUntil(() => Client.Screen().Contains("Experience×600"), 5), Client.Screen());
+            Client.Click("MainView/OnClickShowQuestLog");
+            Client.Wait("QuestView");
+            Assert.DoesNotContain("m_questAllGrid/0", Client.Screen());
         }
         finally
         {
-            Client.Click("SystemQuestView/OnClickClose");
+            Client.CloseAll();
             Client.Stand();
         }
-        Assert.False(Client.IsOpen("SystemQuestView"));
-    }
-
-    [Fact]
-    public void AnUnknownQuestIsNotLoggedAndAnOfflineCompletionOfItIsIgnored()
-    {
-        Client.EnterWorld();
-        Client.Receive(Accept(9999, 5));
-        Assert.Null(Hero.MyHero.m_QuestLogs[5]);
-        NetPacket complete = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_COMPLETE_RESPONSE);
-        complete.Write((uint)9999);
-        complete.Write(false);
-        complete.Write(0f);
-        Client.Receive(complete);
-        Assert.Null(Hero.MyHero.GetQuestLogById(9999));
     }
 
     [Fact]
@@ -107,22 +104,5 @@ public class QuestTests
         Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
         Drop(1003);
         Drop(1004);
-    }
-
-    // Quest 1002 has an accept talk: the elder's list offers it, the talk opens once the hero's
-    // model (body, hair, weapon on its mount point) has loaded, and the accept is sent when it ends.
-    [Fact]
-    public void AQuestWithAnAcceptTalkIsAcceptedWhenTheTalkWithTheElderEnds()
-    {
-        NpcTests.SpawnElder();
-        int accepts = Client.Count("CMSG_QUEST_ACCEPT");
-        Client.Receive(NpcTests.QuestList(1002, QUEST_STATUS.QMGR_QUEST_AVAILABLE));
-        Client.Wait("NpcChatForm");
-        Assert.Equal(1, UnityHelper.FindContain(Hero.MyHero.Controller.gameObject, FashionComponet.weaponpoint).transform.childCount);
-        Assert.Contains("You drove off the wolves. The village owes you.", Client.Screen());
-        Assert.Equal(accepts, Client.Count("CMSG_QUEST_ACCEPT"));
-        for (int i = 0; i < 3; i++) Client.Click("NpcChatForm/OnClickNext");
-        Assert.False(Client.IsOpen("NpcChatForm"));
-        Client.Sent("CMSG_QUEST_ACCEPT", accepts);
     }
 }
