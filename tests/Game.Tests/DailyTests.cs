@@ -1,27 +1,48 @@
 using Xunit;
 
-// Job 51: the daily activity view of the main menu.
+// Job 51: the daily activity view of the main menu, its calendar and notes.
 public class DailyTests
 {
+    // The hero's "kill order" value (unit field 21) at 2 keeps the daily menu shut.
+    static void KillOrder(uint value)
+    {
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)22, (byte)0, (byte)0, (byte)0x20, value));
+    }
+
+    // gg_everydaymustdo: the day's activities, from the table, with the server's progress; an open one's
+    // button leads to its form (the dungeon run to the dungeons). The hero's 60 activity points reach the
+    // chests of 20 and 50 points (gg_everydaymustdogift): a claim is refused while the bag is full, then
+    // asked of the server, whose answer pops up the chest's item.
     [Fact]
-    public void TheDailyMenuShowsTheActivityPointsAndAsksForTheDailyCounts()
+    public void TheDailyMenuListsTheDaysActivitiesAndItsPointsClaimAChest()
     {
         Client.EnterWorld();
-        int sent = Client.Count("CMSG_GET_DAILY_MAX_NUM(");
+        KillOrder(2);
+        Client.Click("MainView/m_menu/OnClickDaily");
+        Assert.False(Client.IsOpen("DailyActiveQuestView"));
+        Assert.Equal("You cannot open daily quests in your current state.", Client.Hint(true));
+        KillOrder(0);
+        Client.Level(20);
+        Client.SelfValue(120, 60);
+        Items.BagOf(1, 1, Items.Potion, ItemDef.BAG_SLOT_START, 1);
+        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)1, 2u, false, 1u, (ushort)0);
+        int asked = Client.Count("CMSG_GET_DAILY_MAX_NUM(");
         Client.Click("MainView/m_menu/OnClickDaily");
         Client.Wait("DailyActiveQuestView");
-        Assert.Equal(sent + 1, Client.Count("CMSG_GET_DAILY_MAX_NUM("));
-        Assert.Contains("DailyActiveQuestView/m_lbl_vibranay: 0", Client.Screen());
-        NetPacket counts = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_DAILY_MAX_NUM);
-        counts.Write((uint)1);
-        foreach (uint v in new uint[] { 4, 1, 3 })
-        {
-            counts.Write(v);
-        }
-        Client.Receive(counts);
-        Assert.Equal(3u, Hero.MyHero.m_gg_dataCount[0].maxTimes);
-        Client.Click("DailyActiveQuestView/OnClickClose");
-        Assert.False(Client.IsOpen("DailyActiveQuestView"));
+        Client.Sent("CMSG_GET_DAILY_MAX_NUM(", asked);
+        Client.Shows("m_lbl_vibranay: 60", "m_grid_dailyitem/0/m_lbl_itemname: Dungeon Run", "m_grid_dailyitem/1/m_lbl_itemname: Strengthen Gear",
+            "m_grid_dailyitem/1/m_lbl_repeatcount: 1/5", "m_lbl_itemname: Haunted Mine Hunt", "m_grid_reward/1/m_lbl_desc: 50");
+        Client.Click("DailyActiveQuestView/m_grid_reward/1/OnClickGetReward");
+        Assert.Equal("The bag is full.", Client.Hint(true));
+        Items.Bag();
+        Client.Click("DailyActiveQuestView/m_grid_reward/1/OnClickGetReward");
+        Assert.EndsWith(Packets.Hex(0, 2), Client.Last("CMSG_GAMEGUIDE_GET_GIFT"));
+        Packets.Receive(OpCode.GAMEGUIDE_GETGIFT_RESP, 0u, 2u, true);
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("lbltipsExt: Jade Charm×1"), 5), Client.Screen());
+        Client.Click("DailyActiveQuestView/m_grid_dailyitem/0/OnClickBtn");
+        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Wolf Den (Lv 10)");
+        Client.CloseAll();
+        Client.Level(1);
     }
 
     [Fact]
@@ -52,23 +73,5 @@ public class DailyTests
         Client.Click("CallNoteView/OnClickClose");
         Assert.False(Client.IsOpen("CallNoteView"));
         Client.Click("DailyActiveQuestView/OnClickClose");
-    }
-
-    // gg_everydaymustdo: the day's activities, from the table, with the server's progress; an open
-    // one's button leads to its form (the dungeon run to the dungeons).
-    [Fact]
-    public void TheDaysActivitiesAreListedAndTheDungeonRunLeadsToTheDungeons()
-    {
-        Client.EnterWorld();
-        Client.Level(20);
-        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)1, 2u, false, 1u, (ushort)0);
-        Client.Click("MainView/m_menu/OnClickDaily");
-        Client.Wait("DailyActiveQuestView");
-        Client.Shows("m_grid_dailyitem/0/m_lbl_itemname: Dungeon Run", "m_grid_dailyitem/1/m_lbl_itemname: Strengthen Gear",
-            "m_grid_dailyitem/1/m_lbl_repeatcount: 1/5", "m_lbl_itemname: Haunted Mine Hunt");
-        Client.Click("DailyActiveQuestView/m_grid_dailyitem/0/OnClickBtn");
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Wolf Den (Lv 10)");
-        Client.CloseAll();
-        Client.Level(1);
     }
 }
