@@ -39,7 +39,7 @@ public class GameService : Service
         (ushort)GAME_OPCODE.CMSG_PING,
         (ushort)GAME_OPCODE.CMSG_MAP_PING,
         (ushort)GAME_OPCODE.CMSG_HELLO_SERVER,
-        (ushort)GAME_OPCODE.SMSG_CREATURE_SCRIPT_START,
+        (ushort)GAME_OPCODE.CMSG_CREATURE_SCRIPT_END,
         (ushort)GAME_OPCODE.MSG_SEND_ORIGINAL_DAILAGUE,
         (ushort)GAME_OPCODE.CMSG_COMBAT_DATA,
     };
