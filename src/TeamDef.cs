@@ -14,7 +14,7 @@ public static class TeamDef
         TTT_BLOOD = 5,
         TTT_MUL_TOWER = 6,
         TTT_STUDENT_QUEST = 7,
-        TTT_GUAJI_INSTANCE = 8,
+        TTT_GUAJI_INSTANCE = 30,
     }
 
     public enum TEAMTYPE
