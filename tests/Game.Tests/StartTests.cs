@@ -1,36 +1,108 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
-// The start chain: AppStart to the login panel, registering, the server pick, a new character and
-// the main view, against the game-server stand-in.
+[assembly: TestCollectionOrderer("StartFirst", "Game.Tests")]
+
+// The start chain's test begins where a new player does, at the login panel of a program just
+// started: its class runs before any test enters the world; the others keep xunit's order.
+public class StartFirst : ITestCollectionOrderer
+{
+    public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
+    {
+        return new DefaultTestCollectionOrderer().OrderTestCollections(collections).OrderBy(c => c.DisplayName.EndsWith(" StartTests") ? 0 : 1);
+    }
+}
+
+// The start chain as a new player takes it from the login panel, against the game-server stand-in:
+// registering, logging in, the server pick, the login queue, a new character and the role selector
+// that enters the world, with the refusals each step checks.
 public class StartTests
 {
-    // Registering with no name gets the sign-in form's message box; a name that the server has
-    // already gets its own message (AccountRegisterResp Account_Exit).
-    [Fact]
-    public void SignInRefusesAnEmptyNameAndANameThatIsTaken()
+    static void Register(string account, string password)
     {
-        Client.Boot();
-        ZalleVik.MainUILayer.Instance.PushForm("SignInView");
+        Client.Click("Login_Panel/OnClickRegister");
         Client.Wait("SignInView");
+        Client.Type("SignInView/User", account);
+        Client.Type("SignInView/PassWord", password);
+        Client.Type("SignInView/PassWordConfirm", password);
         Client.Click("SignInView/OnClickSignIn");
-        Client.Wait("MessageBox");
-        Assert.Contains("Please enter an account name.", Client.Screen());
-        Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        Assert.False(Client.IsOpen("MessageBox"));
-        NetPacket taken = Packets.Make(GLOBAL_OPCODE.LC_ACCOUNT_REGISTER_RESP, (int)AccountRegisterResp.ReturnCode.Account_Exit, 0u);
-        taken.Content.Seek(0, System.IO.SeekOrigin.Begin);
-        Hero.MyHero.GlobalServerSession.QueuePacket(taken);
-        Client.Frames(1);
-        Assert.Equal("That account name is taken.", Client.Hint(true));
-        ZalleVik.MainUILayer.Instance.PopForm();
+    }
+
+    static void Login(string account, string password)
+    {
+        Client.Type("Login_Panel/Account", account);
+        Client.Type("Login_Panel/PassWord", password);
+        Client.Click("Login_Panel/OnClickLogin");
+    }
+
+    static void Refused(string text)
+    {
+        Assert.True(Client.RunUntil(() => Client.Hint() == text, 10), "not shown: " + text + "\n" + Client.Shown());
+        Client.Hint(true);
     }
 
     [Fact]
-    public void ANewAccountReachesTheMainViewWithItsNewCharacter()
+    public void ANewPlayerIsRefusedWhereTheChainChecksAndEntersTheWorldThroughTheSelector()
     {
-        string name = Client.EnterWorld();
-        Assert.Equal(name, Hero.MyHero.Name);
-        Assert.Contains("[MainView]", Client.Screen());
-        Assert.Contains("CMSG_CHARACTER_CREATE", Client.ServerLog);
+        Client.Boot();
+        string account = "starter" + DateTime.Now.Ticks % 100000;
+        string name = "Nova" + DateTime.Now.Ticks % 1000;
+
+        Register(string.Empty, string.Empty);
+        Client.Wait("MessageBox");
+        Client.Shows("Please enter an account name.");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        Client.Click("SignInView/OnClickGoback");
+        Register(account, "secret");
+        Client.Wait("ServerSelector");
+        Client.Click("ServerSelector/OnClickContinue");
+        Client.Wait("ServerLoginForm");
+        Client.Click("ServerLoginForm/OnClickBack");
+        Client.Wait("Login_Panel");
+        Register(account, "other");
+        Refused("That account name is taken.");
+        Assert.True(Client.IsOpen("SignInView"));
+        Client.Click("SignInView/OnClickGoback");
+
+        Login(account, "wrong");
+        Refused("The account name or the password is wrong.");
+        Assert.False(Client.IsOpen("ServerLoginForm"));
+        Login(account, "secret");
+        Assert.True(Client.RunUntil(() => Client.IsOpen("ServerLoginForm") && Hero.MyHero.GlobalServerSession.currentServer != null, 10), Client.Screen());
+
+        // The game server puts the login in its queue: its packet comes in the frame that the session
+        // connects, before the login's answer, which closes the queue form.
+        Assert.True(Program.Click("ServerLoginForm/OnClickContinue"));
+        Packets.Receive(GAME_OPCODE.SMSG_LOGIN_PENDING, 7u);
+        Client.Shows("LoginPendingForm/lblNum: 7", "LoginPendingForm/lblServer: " + Hero.MyHero.GlobalServerSession.currentServer.gsName);
+        Refused("You are in the login queue. Please wait.");
+        Client.Wait("RoleCreator");
+        Assert.False(Client.IsOpen("LoginPendingForm"));
+
+        int creates = Client.Count("CMSG_CHARACTER_CREATE(");
+        Client.Type("RoleCreator/AccountName", " ");
+        Client.Click("RoleCreator/OnClickCreate");
+        Refused("Please enter a name.");
+        Client.Type("RoleCreator/AccountName", "Nova-1");
+        Client.Click("RoleCreator/OnClickCreate");
+        Refused("The name holds characters that are not allowed.");
+        Client.Type("RoleCreator/AccountName", "Novanovanovanov");
+        Client.Click("RoleCreator/OnClickCreate");
+        Refused("The name must be 2 to 14 characters long.");
+        Assert.Equal(creates, Client.Count("CMSG_CHARACTER_CREATE("));
+
+        Client.Type("RoleCreator/AccountName", name);
+        Client.Click("RoleCreator/OnClickCreate");
+        Client.Wait("RoleSelector");
+        Client.Shows("RoleSelector/lblRoleNames0: " + name, "RoleSelector/lblRoleLevels0: 1");
+        Assert.Contains("name=\"" + name + "\" cls=1", Client.Last("CMSG_CHARACTER_CREATE("));
+        Client.Click("RoleSelector/OnClickEnter");
+        Client.Wait("MainView");
+        Client.Shows("MainView/lbl_name: " + name, "MainView/PlayerLevel: 1");
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 30), Client.Screen());
     }
 }
