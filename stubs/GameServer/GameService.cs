@@ -1,6 +1,6 @@
 // Stand-in for the game server: the game session of src/GameSession.cs and src/CharacterHandler.cs. It answers
 // the pings and the hello, the game-server login, the character list, character creation and character
-// selection, which enters the start map with the player's hero. Opcode numbers are the client's own
+// selection, which enters the start map with the player's hero and its main quest. Opcode numbers are the client's own
 // (src/GAME_OPCODE.cs, src/Command.cs), compiled in by link.
 using System;
 using System.Collections.Generic;
@@ -27,6 +27,11 @@ public class GameService : Service
     // The body, hair and weapon a new character of each class wears: the client's own table
     // (src/Resources/CSV/hero_create_info.txt, read as src/HeroCreateInfo.cs reads it), copied beside this program.
     private static readonly Dictionary<uint, uint[]> s_looks = ReadLooks();
+
+    // The main quest a character holds: the first of the main chain (type 4, QUEST_TYPE_MAIN, with no previous
+    // quest) in the client's own quest_prototype table, copied beside this program. This program keeps no quest
+    // progress, so a character holds it each time it enters the map.
+    private static readonly uint s_mainQuest = ReadMainQuest();
 
     // GameSession.SendPacket sends these without NetPacket.Verify.
     private static readonly ushort[] s_plain = new ushort[]
@@ -71,6 +76,18 @@ public class GameService : Service
             looks[cls] = look;
         }
         return looks;
+    }
+
+    // QuestPrototype's columns: id, type, minimum level, class, previous quest, ...
+    private static uint ReadMainQuest()
+    {
+        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "quest_prototype.txt")))
+        {
+            string[] row = line.Split('#');
+            if (row.Length > 4 && row[1] == "4" && row[4] == "0")
+                return uint.Parse(row[0]);
+        }
+        return 0;
     }
 
     private static Dictionary<ushort, string> OpcodeNames()
@@ -260,8 +277,8 @@ public class GameService : Service
     // CharacterHandler.SendSelectCharacter: guid, reconnection flag, channel, four device strings, client
     // version. The answer is one multi-pack: the login result with the guid (the client takes it as its
     // hero's), the start of the map (the instance guid: server id, map id, instance id), the hero's
-    // object, which the client spawns as its own, and the hero's own values: a new character has reached the
-    // adventure book's first chapter.
+    // object, which the client spawns as its own, the hero's own values: a new character has reached the
+    // adventure book's first chapter, and its main quest.
     private void SelectCharacter(Connection connection, Packet packet)
     {
         ulong guid = packet.U64("guid");
@@ -288,7 +305,16 @@ public class GameService : Service
             Make(GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP).PutU32("result", LOGIN_SUCCESS).PutU64("guid", character.Guid),
             enter,
             HeroCreate(character),
-            SelfValues(ADVENTURE_CAPTER, 1u));
+            SelfValues(ADVENTURE_CAPTER, 1u),
+            MainQuest());
+    }
+
+    // QuestHandler.HandleQuestAccept -> QuestLog.Init: the quest, its slot in the hero's quest log (the main quest
+    // is in slot 0), the time left, the finished flag, the count reached and the guid of the quest's creature.
+    private static Packet MainQuest()
+    {
+        return Make(GAME_OPCODE.SMSG_QUEST_ACCEPT_QUEST).PutU32("quest", s_mainQuest).PutU32("slot", 0).PutU32("timeLeft", 0)
+            .PutU8("finished", 0).PutU32("count", 0).PutU32("creature", 0);
     }
 
     // GameSession.HandleObjectCreate -> Player.ReadFromCreatePacket: the guid; Locatable: position,

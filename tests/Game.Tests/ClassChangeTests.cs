@@ -52,33 +52,33 @@ public class ClassChangeTests
         Client.Receive(exp);
     }
 
+    // The form reads the hero's main quest, which the server keeps in slot 0 of the quest log (a new
+    // character gets the first); another test may have handed that one in, so the server sends it again.
+    // Every advanced class of the hero's class is offered, the creator's view being gone in the world;
+    // the change is refused below level 30 and without the class quest, then the picked class is sent.
     [Fact]
-    public void AClassChangeWaitsForLevelThirtyThenSendsThePickedClass()
+    public void AClassChangeWaitsForLevelThirtyAndTheClassQuestThenSendsThePickedClass()
     {
         Items.World();
-        // The class quest (condition 30) in the hero's first quest slot.
-        NetPacket quest = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_ACCEPT_RESPONSE);
-        quest.Write(9801u);
-        quest.Write(0u);
-        quest.Write(0u);
-        quest.Write((byte)0);
-        quest.Write(0u);
-        quest.Write(0u);
-        Client.Receive(quest);
+        QuestLog main = Hero.MyHero.m_QuestLogs[0];
+        Client.Receive(QuestTests.Accept(1001, 0));
         Client.Click("MainView/OnClickHead");
         Client.Click("CharacterBagForm/OnClickBelieve");
         try
         {
-            // Every class is offered: the creator's view is gone once the hero is in the world.
-            Assert.Contains("ChangeClassForm/classGrid/0/notSelLbl: Berserker", Client.Screen());
+            Client.Shows("ChangeClassForm/classGrid/0/notSelLbl: Berserker", "ChangeClassForm/classGrid/1/notSelLbl: Guardian");
             Client.Click("ChangeClassForm/classGrid/1");
-            Assert.Contains("ChangeClassForm/calssName: Guardian", Client.Screen());
+            Client.Shows("ChangeClassForm/calssName: Guardian");
             int sent = Client.Count("CMSG_CHANGE_CLASS(");
             Client.Click("ChangeClassForm/OnClickOk");
-            Assert.Contains("Reach level 30 and take the class quest first.", Client.Screen());
+            Assert.Equal("Reach level 30 and take the class quest first.", Client.Hint(true));
+            Level(30);
+            Client.Click("ChangeClassForm/OnClickOk");
+            Assert.Equal("Reach level 30 and take the class quest first.", Client.Hint(true));
             Assert.Equal(sent, Client.Count("CMSG_CHANGE_CLASS("));
 
-            Level(30);
+            // The class quest (condition 30) follows in the main quest's slot.
+            Client.Receive(QuestTests.Accept(9801, 0));
             Client.Click("ChangeClassForm/OnClickOk");
             Assert.EndsWith("20000000", Client.Last("CMSG_CHANGE_CLASS("));
             NetPacket changed = NetPacket.CreateNetPacket((ushort)Command.SC_CHARACTER_CAHNGE_CLASS_RESP_ID);
@@ -89,7 +89,7 @@ public class ClassChangeTests
         finally
         {
             Level(1);
-            Hero.MyHero.RemoveQuestLog(0, false);
+            Hero.MyHero.m_QuestLogs[0] = main;
             Client.CloseAll();
         }
     }
