@@ -50,10 +50,11 @@ public class PetTests
         OpenPets(10);
         try
         {
+            // A pet shows as its icon in a place of a grid: the fox waits among the pets, no place fights.
             Client.Wait("PetFightView");
-            PetFightView fight = Client.Form<PetFightView>("PetFightView");
-            Assert.Single(fight.gridPet.DataProvider);
-            Assert.Empty(fight.lstEquip);
+            Client.Shows("PetFightView/gridPet/0");
+            Assert.DoesNotContain("PetFightView/gridPet/1", Client.Screen());
+            Assert.DoesNotContain("PetFightView/gridEquip/", Client.Screen());
             Client.Click("AnimalViewForm/OnClickAnimalView");
             Client.Wait("AnimalView");
             Assert.Contains("AnimalView/petName: Ember Fox", Client.Screen());
@@ -62,10 +63,10 @@ public class PetTests
             Client.Click("AnimalViewForm/OnClickPetFight");
             GiveFox(true);
             Client.Frames(2);
-            Assert.Empty(fight.gridPet.DataProvider);
             // The fox fights in the first place of the fighting pets; the other places stay empty.
-            Assert.Contains("PetFightView/gridEquip/0", Client.Screen());
+            Client.Shows("PetFightView/gridEquip/0");
             Assert.DoesNotContain("PetFightView/gridEquip/1", Client.Screen());
+            Assert.DoesNotContain("PetFightView/gridPet/0", Client.Screen());
         }
         finally
         {
