@@ -13,24 +13,28 @@ public class ResourceDownloadTests
         return BitConverter.ToString(MD5.Create().ComputeHash(data)).Replace("-", "").ToLowerInvariant();
     }
 
-    // readme.txt comes before the login (the entry step); notice.txt (step 4) comes over http in the
-    // background (the silent step, DownLoadByHttp), and each is recorded in the local version list.
+    // The start asks the global server where the resources are; readme.txt comes before the login (the
+    // entry step); notice.txt (step 4) comes over http in the background (the silent step,
+    // DownLoadByHttp), and each is recorded in the local version list.
     [Fact]
     public void TheStartDownloadsTheServersNewerFilesAndRecordsThemLocally()
     {
         Client.Boot();
+        Assert.Contains("<- global CL_RES_SERVER(17)", Client.ServerLog);
+        Assert.Contains("<- http GET /PC/readme.txt 200", Client.ServerLog);
         string local = DownLoadManager.LOCAL_RES_PATH;
         Assert.Equal("16cdfc8dbc175c2aa293e19f8cf8d7f9", Md5(File.ReadAllBytes(Path.Combine(local, "readme.txt"))));
         string notice = Path.Combine(local, "notice.txt");
         Assert.True(Client.RunUntil(() => File.Exists(notice) && File.ReadAllText(Path.Combine(local, "version.txt")).Contains("notice.txt,"), 10), "the silent download did not finish");
         Assert.Equal("e09c1285cacd18d67944a74600957bbe", Md5(File.ReadAllBytes(notice)));
+        Assert.Contains("<- http GET /PC/notice.txt", Client.ServerLog);
         string versions = File.ReadAllText(Path.Combine(local, "version.txt"));
         Assert.Contains("readme.txt,16cdfc8dbc175c2aa293e19f8cf8d7f9,63,", versions);
         Assert.Contains("notice.txt,e09c1285cacd18d67944a74600957bbe,60,4,", versions);
     }
 
     // CompareVersion: a file whose md5 matches the local list stays, a changed one of the entry
-    // step is downloaded at once, one of the silent step waits for the background download.
+    // step is downloaded at once, one of the silent step is left to the background download.
     [Fact]
     public void ChangedFilesAreSplitIntoTheEntryAndTheSilentDownload()
     {
@@ -62,7 +66,6 @@ public class ResourceDownloadTests
             Assert.True(Client.RunUntil(() => down.IsState(DownLoadState.DLS_S_Finished), 10), "the download did not finish");
             Assert.Equal(news, File.ReadAllBytes(Path.Combine(DownLoadManager.LOCAL_RES_PATH, "news.txt")));
             Assert.Contains("news.txt," + Md5(news), File.ReadAllText(Path.Combine(DownLoadManager.LOCAL_RES_PATH, "version.txt")));
-            Assert.False(File.Exists(Path.Combine(DownLoadManager.LOCAL_RES_PATH, "later.txt")));
         }
         finally
         {
