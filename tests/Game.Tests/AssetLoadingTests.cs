@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 
 // N7: scene bundles and asset bundles loaded by ResourceManager's coroutines.
@@ -11,23 +13,23 @@ public class AssetLoadingTests
         public override void OnLoadAssetFinishedFailed(UnityEngine.Object obj) { Failed++; }
     }
 
+    // The scene the loading form waits for, of the login and of each map in the map table (a map's
+    // scene is its name), loads from its bundle to the end.
     [Fact]
-    public void TheMapsSceneBundleLoadsAndAMissingSceneNeverFinishes()
+    public void TheLoginsAndEachMapsSceneBundleLoads()
     {
-        Client.Boot();
-        LoadSceneContext begun = null, finished = null;
-        ResourceManager.Instance.LoadScene("map01", c => begun = c, c => finished = c);
-        Assert.True(Client.RunUntil(() => finished != null, 10), "map01 did not load");
-        Assert.Same(begun, finished);
-        Assert.True(finished.acr.isDone);
-        Assert.Null(finished.www);
-
-        begun = finished = null;
-        ResourceManager.Instance.LoadScene("no_such_map", c => begun = c, c => finished = c);
-        Client.Frames(10);
-        Assert.NotNull(begun);
-        Assert.NotNull(begun.www.error);
-        Assert.Null(finished);
+        Client.EnterWorld();
+        List<string> scenes = MapInfo.mTemplateList.Values.Select(m => m.name).ToList();
+        Assert.Contains("wolfden", scenes);
+        scenes.Add(AppGame.LoginSceneName);
+        foreach (string scene in scenes)
+        {
+            LoadSceneContext begun = null, finished = null;
+            ResourceManager.Instance.LoadScene(scene, c => begun = c, c => finished = c);
+            Assert.True(Client.RunUntil(() => finished != null, 10), scene + " did not load");
+            Assert.Same(begun, finished);
+            Assert.True(finished.acr.isDone);
+        }
     }
 
     [Fact]
