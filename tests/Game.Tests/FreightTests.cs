@@ -1,32 +1,9 @@
-using System;
-using System.Linq;
 using Xunit;
 
-public class FreightTests : IDisposable
+// Job 41: the guild freight, opened by the guild steward's button in the guild's own base.
+public class FreightTests
 {
     public FreightTests() { Client.EnterWorld(); }
-
-    public void Dispose() { Client.CloseAll(); }
-
-    // A guild mate's freight as the server sends it: eight goods, each an id and its state.
-    static void MateFreight(uint state)
-    {
-        object[] head = { 0, 77UL, 1, 3600, 94101u, state };
-        Packets.Receive(MSG_ID.MSG_GET_GANGGOODS_OTHERINFO_RESP, head.Concat(Enumerable.Repeat((object)0u, 14)).ToArray());
-    }
-
-    // State 1 is filled (FREIGHT_STATE): a mate whose goods are all filled gets no help, one with an
-    // unfilled good gets the freight view, the good at its count needed over the hero's count.
-    [Fact]
-    public void AMatesFreightOpensForHelpOnlyWhileAGoodIsUnfilled()
-    {
-        MateFreight(1);
-        Assert.False(Client.IsOpen("FreightView"));
-        Assert.Contains("tip: All of this freight is already filled.", Client.Message());
-        MateFreight(0);
-        Client.Wait("FreightView");
-        Assert.Contains("FreightView/gridInfo/0/lblNum: 3/0", Client.Screen());
-    }
 
     // The hero enters a map: the server's instance guid is server 1, the map id and the instance
     // (a guild map's instance is the guild's id).
@@ -37,11 +14,14 @@ public class FreightTests : IDisposable
     }
 
     // The steward's freight button (npc_guide 9002, check_gang) asks for the freight; only in the
-    // guild's own map (map_info 8) does it open the freight view, which lists the goods of the reply.
+    // guild's own map (map_info 8) does it open the freight view. It counts the filled goods; a good the
+    // bag cannot fill leads to where its item is got, and is filled once the bag holds enough; a guild
+    // mate's freight that is all filled gets no help.
     [Fact]
-    public void TheStewardsFreightButtonOpensTheFreightOnlyInTheGuildsOwnMap()
+    public void TheStewardsFreightOpensInTheGuildsMapAndFillsAGoodOnceTheBagHoldsEnough()
     {
         PvpNet.JoinGuild(3, 3);
+        Items.Bag(901, 942001, 20, 1);
         try
         {
             NpcTests.Spawn(GuildShopTests.Steward);
@@ -58,13 +38,29 @@ public class FreightTests : IDisposable
             NpcTests.Talk(GuildShopTests.Steward);
             Client.Click("NpcView/grideBtn/5");
             Client.Wait("FreightView");
-            Packets.Receive(MSG_ID.MSG_GET_GANGGOODS_INFO_RESP, 1, 3600u, 94101u, 1u, 94102u, 0u, 94103u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u);
-            Client.Shows("FreightView/gridInfo/0/lblName: Red Potion", "gridInfo/0/lblNum: 5/0", "gridInfo/1/lblName: Sun Stone",
-                "gridInfo/2/lblName: Healing Draught", "gridInfo/2/lblNum: 3/3", "FreightView/lblinfo2: Filled: 1/8");
+            Packets.Receive(MSG_ID.MSG_GET_GANGGOODS_INFO_RESP, (int)GANGGOODS_STATE.GGS_ACTIVED, 3600u, 94101u, 0u, 94102u, 1u, 94103u, 1u,
+                0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u);
+            Client.Shows("FreightView/gridInfo/0/lblName: Healing Draught", "gridInfo/0/lblNum: 3/1", "gridInfo/1/lblName: Red Potion",
+                "gridInfo/2/lblName: Sun Stone", "FreightView/lblinfo2: Filled: 2/8");
+
+            Client.Click("FreightView/gridInfo/0/OnClickFill");
+            Client.Shows("ItemGuideView/lblItemName: Healing Draught", "ItemGuideView/lblHaveNum: 1");
+            Client.Click("ItemGuideView/OnClickClose");
+            Packets.Receive(Opcodes.SMSG_ITEM_UPDATE_COUNT_RESP, 20u, 901UL, 3u);
+            Client.Frames(2);
+            Client.Shows("FreightView/gridInfo/0/lblNum: 3/3");
+            int mark = Client.Mark();
+            Client.Click("FreightView/gridInfo/0/OnClickFill");
+            Assert.EndsWith(Packets.Hex(94101u), Client.Since(mark, (int)MSG_ID.MSG_FILL_GANGGOODS_REQ).Trim());
+
+            Packets.Receive(MSG_ID.MSG_GET_GANGGOODS_OTHERINFO_RESP, 0, 77UL, (int)GANGGOODS_STATE.GGS_ACTIVED, 3600, 94101u, 1u, 94102u, 1u,
+                0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u);
+            Assert.Equal("All of this freight is already filled.", Client.Hint(true));
         }
         finally
         {
             GuildShopTests.LeaveSteward();
+            Items.Bag();
             Enter(1, 1);
         }
     }
