@@ -1,49 +1,88 @@
 using System;
 using Xunit;
+using ZalleVik;
 
+// Job 40: the escort. The Escort Master's guide button opens the escort form (BiaoJu), whose cart
+// comes from biaoju_proto and level from biaoju_level; the main view's escort button shows the run
+// in BiaoJuTips.
 public class EscortTests : IDisposable
 {
+    static readonly ulong Master = ObjectDef.MAKE_GUID(0x4002, 1041);
+
     public EscortTests() { Client.EnterWorld(); }
 
-    public void Dispose() { Client.CloseAll(); }
-
-    static void Status(int state, int seconds, uint cart = 0)
+    public void Dispose()
     {
-        Packets.Receive(OpCode.SMSG_UPDATE_BIAOJUSTATUS, cart, state, 0, seconds, (byte)0);
+        Status(0, 0, 0);
+        Client.CloseAll();
+        UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(Master));
+        Items.Bag();
+    }
+
+    // The server's state of the hero's cart: its id, state, revives, seconds left and raiders.
+    static void Status(uint cart, int state, int seconds, params object[] raiders)
+    {
+        Packets.Receive(OpCode.SMSG_UPDATE_BIAOJUSTATUS, cart, state, 0, seconds, (byte)(raiders.Length / 2), raiders);
+    }
+
+    static void OpenFromMaster()
+    {
+        NpcTests.Spawn(Master);
+        NpcTests.Talk(Master);
+        Client.Shows("NpcView/m_curNpcName: Escort Master", "NpcView/grideBtn/0/lbl_name: Escort a Cart");
+        Client.Click("NpcView/grideBtn/0");
+        Client.Wait("BiaoJu");
     }
 
     [Fact]
-    public void ARunningCartShowsItsTimeInTheEscortTips()
+    public void TheEscortMasterStartsACartWhoseRunTheTipsShow()
     {
-        Status(1, 125);
+        OpenFromMaster();
+        Client.Shows("BiaoJu/m_freeTimes: Free runs left: 3/3 (VIP +0)", "BiaoJu/m_level: Escort Lv.1", "m_SliderLable: 0/100",
+            "BiaoJu/m_currTimes: Cart grade: 0");
+        Items.Bag(7001, BiaoJuView.BIAOJU_FRESH_ITEM_ID, 0, 1);
+        int refreshes = Client.Count("CMSG_REFRESH_BIAOJU(");
+        Client.Click("BiaoJu/OnClickRefresh");
+        Client.Sent("CMSG_REFRESH_BIAOJU(", refreshes);
+        Packets.Receive(OpCode.SMSG_REFRESH_BIAOJU_RESPONSE, 0u, 2u);
+        Client.Shows("BiaoJu/m_carInfoGrid/0/lblName: Blue Cart", "BiaoJu/m_currTimes: Cart grade: 2", "BiaoJu/m_currMoney: 2000");
+
+        Client.Money(CurrencyType.eSilver, 2500);
+        int starts = Client.Count("CMSG_CREATE_BIAOJU(");
+        Client.Click("BiaoJu/isUseGodItem");
+        Client.Click("BiaoJu/OnClickConfirm");
+        Assert.Equal("You have no Cart Ward.", Client.Hint(true));
+        Client.Click("BiaoJu/isUseGodItem");
+        Client.Click("BiaoJu/OnClickConfirm");
+        Client.Sent("CMSG_CREATE_BIAOJU(", starts);
+        Assert.EndsWith("1 bytes: 00", Client.Last("CMSG_CREATE_BIAOJU("));
+        Packets.Receive(OpCode.SMSG_CREATE_BIAOJU_RESP, 0u);
+        Assert.False(Client.IsOpen("BiaoJu"));
+
+        Status(2, 1, 125, 77u, "Raven");
         Client.Click("MainView/OnClickYunBiaoInfo");
         Client.Wait("BiaoJuTips");
         Client.Frames(2);
-        Assert.Contains("2 min 5 s left", Client.Screen());
+        Client.Shows("BiaoJuTips/m_biaoName: Run 2: Blue Cart", "BiaoJuTips/m_biaoTime: 2 min 5 s left",
+            "BiaoJuTips/m_biaoState: Can be raided", "BiaoJuTips/m_biaoTargetName: Green Valley Smith",
+            "m_biaoLootInfo: Raided by Raven (1/3): money 3200, experience 1000", "girdItem1/0/m_lblNumber: 4000", "girdItem1/1/m_lblName: Experience");
     }
 
+    // During a run the master starts no other cart; a failed run ends it, and the tips with it.
     [Fact]
-    public void AFreeCartHasNoTipsToShow()
+    public void ARunningCartBlocksAnotherAndAFailedRunLeavesNoTips()
     {
-        Status(0, 0);
+        Status(2, 1, 300);
+        OpenFromMaster();
+        int starts = Client.Count("CMSG_CREATE_BIAOJU(");
+        Client.Click("BiaoJu/OnClickConfirm");
+        Assert.Equal("You are already escorting a cart.", Client.Hint(true));
+        Assert.Equal(starts, Client.Count("CMSG_CREATE_BIAOJU("));
+        Client.CloseAll();
+        Packets.Receive(OpCode.SMSG_BIAOJU_RESULT, 2u, 0);
+        Assert.Equal("The escort failed.", Client.Hint(true));
         Client.Click("MainView/OnClickYunBiaoInfo");
         Assert.False(Client.IsOpen("BiaoJuTips"));
-        Assert.Contains("tip: You are not escorting a cart.", Client.Message());
-    }
-
-    // biaoju_proto: the tips take the running cart's target from its row.
-    [Fact]
-    public void EachCartShowsItsOwnTarget()
-    {
-        Status(1, 300, 2);
-        Client.Click("MainView/OnClickYunBiaoInfo");
-        Client.Wait("BiaoJuTips");
-        Client.Shows("BiaoJuTips/m_biaoTargetName: Green Valley Smith");
-        Client.CloseAll();
-        Status(1, 300, 4);
-        Client.Click("MainView/OnClickYunBiaoInfo");
-        Client.Wait("BiaoJuTips");
-        Client.Shows("BiaoJuTips/m_biaoTargetName: Green Valley Elder Rowan");
-        Status(0, 0);
+        Assert.Equal("You are not escorting a cart.", Client.Hint(true));
     }
 }
