@@ -1,63 +1,65 @@
 using System;
 using Xunit;
 
+// Job 39: the battle commander. The battle's short report that names the hero its commander shows the
+// main view's commander button, which opens GangCommanderView on the teams the server lists.
 public class CommanderTests : IDisposable
 {
     public CommanderTests() { Client.EnterWorld(); }
 
     public void Dispose() { Client.CloseAll(); }
 
-    static GangCommanderForm Open(uint players, uint crystals, uint bossPoints)
+    // The report (LeagueHandler.HandleGangBattleInfoSimpleResp: kills, crystals, start, no chariots,
+    // the commander), the button, and the server's answer to the form's request: players, crystals,
+    // boss points, then the teams (count, and each one's target and members).
+    static void Open(uint players, uint crystals, uint bossPoints, params object[] teams)
     {
+        Packets.Receive(GAME_OPCODE.SMSG_GANG_BATTLE_INFO_SIMPLE_RESP, (ushort)3, (ushort)0, 0f, (ushort)1, (ushort)0, 0f, 0u, 0u, 0u, PvpNet.Me);
+        Assert.True(Client.Form<MainView>("MainView").commanderBtnObj.activeSelf);
         int infos = Client.Count("CMSG_BTCOMMDER_INFO(");
         Client.Click("MainView/OnClickCommander");
         Client.Wait("GangCommanderView");
         Client.Sent("CMSG_BTCOMMDER_INFO(", infos);
-        Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, players, crystals, bossPoints, 0u);
-        return Client.Form<GangCommanderForm>("GangCommanderView");
+        Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, players, crystals, bossPoints, teams);
     }
 
     [Fact]
-    public void TheCommanderSeesTheBattleAndHealsOnlyWithCrystals()
+    public void TheCommanderSeesTheTeamsAndHealsOnlyWithCrystals()
     {
-        Open(3, 0, 2);
-        Assert.Contains("teamNum: 3/20", Client.Screen());
-        Assert.Contains("coreNum: 1/2", Client.Screen());
+        Open(2, 0, 1, 1u, 0u, 2u, 501u, "Ann", 1u, 400u, 30u, 502u, "Bob", 2u, 300u, 25u);
+        Client.Shows("GangCommanderView/formName: Battle command", "teamNum: 2/20", "coreNum: 1/1", "mapCommandObj/teamGrid/0/teamNum: Team 1",
+            "teamGrid/0/teamFight: 700", "teamGrid/0/member0/lbllv0: 30", "teamGrid/0/member1/lbllv1: 25", "teamGrid/0/noOrderLbl: No orders");
+        Assert.DoesNotContain("lbllv2", Client.Screen());
         int heals = Client.Count("CMSG_BTCOMMDER_ADDHP");
         Client.Click("GangCommanderView/OnClickAddHp");
-        Assert.Contains("tip: Not enough crystals to heal.", Client.Message());
+        Assert.Equal("Not enough crystals to heal.", Client.Hint(true));
         Packets.Receive(OpCode.SMSG_COMMANDER_UPDATE_RESOURCE, 2u, 4u);
         Assert.Contains("crystalNum: 1/4", Client.Screen());
         Client.Click("GangCommanderView/OnClickAddHp");
         Client.Sent("CMSG_BTCOMMDER_ADDHP", heals);
+
+        Client.Click("GangCommanderView/OnClickChangeTeam");
+        Client.Shows("GangCommanderView/formName: Change Team", "teamChangeGrid/0/memberGrid/0/infoObj/name: Ann",
+            "teamChangeGrid/0/memberGrid/1/infoObj/fighting: 300");
+        Assert.False(Client.Form<GangCommanderForm>("GangCommanderView").mapCommandObj.activeSelf);
+        int changes = Client.Count("CMSG_BTCOMMDER_UPDATE_TEAM(");
+        Client.Click("GangCommanderView/OnClickEnsureChange");
+        Client.Sent("CMSG_BTCOMMDER_UPDATE_TEAM(", changes);
+        Assert.EndsWith(Packets.Hex(1, 5, 501, 502, 0, 0, 0), Client.Last("CMSG_BTCOMMDER_UPDATE_TEAM("));
     }
 
     [Fact]
     public void ARequestForPlayersWaitsAMinuteAndNeedsRoom()
     {
-        Open(20, 1, 1);
+        Open(20, 1, 1, 0u);
         int orders = Client.Count("CMSG_BTCOMMDER_ORDER");
         Client.Click("GangCommanderView/OnClickRequest");
-        Assert.Contains("tip: The battle already has 20 players.", Client.Message());
+        Assert.Equal("The battle already has 20 players.", Client.Hint(true));
         Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, 19u, 1u, 1u, 0u);
         Client.Click("GangCommanderView/OnClickRequest");
         Client.Sent("CMSG_BTCOMMDER_ORDER", orders);
         Client.Click("GangCommanderView/OnClickRequest");
-        Assert.Contains("tip: Wait a minute before the next request.", Client.Message());
+        Assert.Equal("Wait a minute before the next request.", Client.Hint(true));
         Assert.Equal(orders + 1, Client.Count("CMSG_BTCOMMDER_ORDER"));
-    }
-
-    [Fact]
-    public void TheTeamsShowTheirMembersAndTheChangeViewListsThem()
-    {
-        Open(2, 0, 1);
-        Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, 2u, 0u, 1u, 1u, 0u, 2u, 501u, "Ann", 1u, 400u, 30u, 502u, "Bob", 2u, 300u, 25u);
-        Client.Shows("mapCommandObj/teamGrid/0/teamNum: Team 1", "teamGrid/0/teamFight: 700", "teamGrid/0/member0/lbllv0: 30",
-            "teamGrid/0/member1/lbllv1: 25", "teamGrid/0/noOrderLbl: No orders");
-        Assert.DoesNotContain("lbllv2", Client.Screen());
-        Client.Click("GangCommanderView/OnClickChangeTeam");
-        Client.Shows("GangCommanderView/formName: Change Team", "teamChangeGrid/0/memberGrid/0/infoObj/name: Ann",
-            "teamChangeGrid/0/memberGrid/1/infoObj/fighting: 300");
-        Assert.False(Client.Form<GangCommanderForm>("GangCommanderView").mapCommandObj.activeSelf);
     }
 }
