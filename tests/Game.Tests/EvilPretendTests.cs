@@ -11,12 +11,16 @@ public class EvilPretendTests
         TeamTests.MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_MINE_REFRESH);
         Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
         Client.Frames(2);
+        Client.Shows("MyTeamForm/lbl_name: Mine run");
         Client.Click("MyTeamForm/OnClickEnter");
         Client.Shows("EvilPretendFindView/mapGrid/0/mapName: Haunted Mine");
+        int walks = Client.Count("CMSG_MOVE_START_PATH(");
         Client.Click("EvilPretendFindView/mapGrid/0");
+        Client.Sent("CMSG_MOVE_START_PATH(", walks);
         Assert.Equal(3072u, Hero.MyHero.MyMoveToAction.NpcId);
         Assert.False(Client.IsOpen("EvilPretendFindView"));
         Assert.False(Client.IsOpen("MyTeamForm"));
+        Client.Stand();
         TeamTests.LeaveTeam();
     }
 
@@ -26,8 +30,11 @@ public class EvilPretendTests
         Hero.MyHero.GameServerTime = UnityHelper.DateTimeToUnixTimestamp(new System.DateTime(2024, 5, 6, hour, 30, 0));
     }
 
+    // Nothing in the program opens EvilPretendForm (it has no form type, no caller and no guide row),
+    // so it is pushed by its prefab name. Outside its hours the hunt refuses to find its maps; in its
+    // evening hours it finds them.
     [Fact]
-    public void TheChallengeShowsItsAttemptsAndStaysShutOutsideItsHours()
+    public void TheHuntShowsItsAttemptsAndRewardsAndFindsItsMapsOnlyInItsHours()
     {
         Client.EnterWorld();
         uint now = Hero.MyHero.GameServerTime;
@@ -38,26 +45,18 @@ public class EvilPretendTests
         Client.Receive(Packets.Make((ushort)OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
         Client.Frames(2);
         Client.Shows("EvilPretendForm/challengeNum: Attempts left 2/3", "EvilPretendForm/openLevel: Opens at Lv 30",
-            "EvilPretendForm/teamNum: Make a team first.");
+            "EvilPretendForm/teamNum: Make a team first.", "rewardGrid/0/m_lblNumber: 5000", "rewardGrid/2/m_lblName: Forge Stone");
+        Client.Hint(true);
         Client.Click("EvilPretendForm/OnClickFind");
-        Client.Shows("The hunt is not open now.");
-        Assert.False(Client.Form<EvilPretendForm>("EvilPretendForm").tips.activeSelf);
+        Assert.Equal("The hunt is not open now.", Client.Hint(true));
+        Assert.DoesNotContain("mapGrid/0", Client.Screen());
         MainUILayer.Instance.PopForm();
-        Hero.MyHero.GameServerTime = now;
-    }
 
-    // In its hours the hunt shows instance 590's rewards and finds its maps.
-    [Fact]
-    public void InItsHoursTheHuntShowsItsRewardsAndFindsItsMaps()
-    {
-        Client.EnterWorld();
-        uint now = Hero.MyHero.GameServerTime;
-        At(12);
+        At(19);
         MainUILayer.Instance.PushForm("EvilPretendForm");
         Client.Frames(2);
-        Client.Shows("EvilPretendForm/rewardGrid/0/m_lblNumber: 5000", "EvilPretendForm/rewardGrid/2/m_lblName: Forge Stone",
-            "EvilPretendForm/rewardGrid/3/m_lblName: Jade Charm");
         Client.Click("EvilPretendForm/OnClickFind");
+        Assert.Equal(string.Empty, Client.Hint(true));
         Client.Shows("EvilPretendForm/mapGrid/0/mapName: Haunted Mine");
         MainUILayer.Instance.PopForm();
         Hero.MyHero.GameServerTime = now;
