@@ -93,11 +93,13 @@ public class DungeonTests
     public void AGuildInstancesResultShowsItsNoticeWhichFadesAway()
     {
         Client.EnterWorld();
+        // An escort's start (an earlier test) leaves a notice open with no picture: its QuestJiequ is empty.
+        int before = QuestPrompt.m_QuestPromptFormNum;
         Packets.Receive(MSG_ID.MSG_GANG_INSTANCE_MESSAGE_RESULT, 0u);
-        QuestPrompt prompt = Client.Form<QuestPrompt>("QuestPrompt");
-        Assert.Equal("lit_fubenchenggong1", prompt.m_sprite.spriteName);
-        Assert.True(Client.RunUntil(() => !Client.IsOpen("QuestPrompt"), 10), Client.Screen());
-        Assert.Equal(0, QuestPrompt.m_QuestPromptFormNum);
+        QuestPrompt prompt = System.Array.Find(UnityEngine.Object.FindObjectsOfType<QuestPrompt>(), q => q.m_sprite.spriteName == "lit_fubenchenggong1");
+        Assert.NotNull(prompt);
+        Assert.True(Client.RunUntil(() => !prompt.gameObject.activeSelf, 10), Client.Screen());
+        Assert.Equal(before, QuestPrompt.m_QuestPromptFormNum);
     }
 
     [Fact]
