@@ -1,9 +1,11 @@
 // Stand-in for the game server: the game session of src/GameSession.cs and src/CharacterHandler.cs. It answers
 // the pings and the hello, the game-server login, the character list, character creation and character
-// selection, which enters the start map with the player's hero and its main quest. Opcode numbers are the client's own
-// (src/GAME_OPCODE.cs, src/Command.cs), compiled in by link.
+// selection, which enters the start map with the player's hero, its main quest and the map's NPCs, and the
+// quest list asked of an NPC. Opcode numbers are the client's own (src/GAME_OPCODE.cs, src/Command.cs),
+// compiled in by link.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 public class GameService : Service
@@ -28,10 +30,24 @@ public class GameService : Service
     // (src/Resources/CSV/hero_create_info.txt, read as src/HeroCreateInfo.cs reads it), copied beside this program.
     private static readonly Dictionary<uint, uint[]> s_looks = ReadLooks();
 
+    // The quests of the client's own quest_prototype table, copied beside this program: of each, the first seven
+    // columns (src/QuestPrototype.cs: id, type, minimum level, class, previous quest, next quest, giver).
+    private static readonly List<uint[]> s_quests = ReadQuests();
+
     // The main quest a character holds: the first of the main chain (type 4, QUEST_TYPE_MAIN, with no previous
-    // quest) in the client's own quest_prototype table, copied beside this program. This program keeps no quest
-    // progress, so a character holds it each time it enters the map.
+    // quest). This program keeps no quest progress, so a character holds it each time it enters the map.
     private static readonly uint s_mainQuest = ReadMainQuest();
+
+    // The NPCs of the client's own npc_prototype table (src/NpcPrototype.cs), copied beside this program.
+    private class Npc
+    {
+        public uint Id;
+        public int Faction;
+        public uint Map;
+        public float[] Position = new float[3];
+    }
+
+    private static readonly List<Npc> s_npcs = ReadNpcs();
 
     // GameSession.SendPacket sends these without NetPacket.Verify.
     private static readonly ushort[] s_plain = new ushort[]
@@ -50,6 +66,7 @@ public class GameService : Service
     };
 
     private Store.Account m_account;
+    private Store.Character m_character;
 
     public GameService(Store store) : base(store)
     {
@@ -78,16 +95,49 @@ public class GameService : Service
         return looks;
     }
 
-    // QuestPrototype's columns: id, type, minimum level, class, previous quest, ...
-    private static uint ReadMainQuest()
+    private static List<uint[]> ReadQuests()
     {
+        List<uint[]> quests = new List<uint[]>();
         foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "quest_prototype.txt")))
         {
             string[] row = line.Split('#');
-            if (row.Length > 4 && row[1] == "4" && row[4] == "0")
-                return uint.Parse(row[0]);
+            uint[] quest = new uint[7];
+            if (row.Length < quest.Length || !uint.TryParse(row[0], out quest[0]))
+                continue;
+            for (int i = 1; i < quest.Length; i++)
+                uint.TryParse(row[i], out quest[i]);
+            quests.Add(quest);
+        }
+        return quests;
+    }
+
+    private static uint ReadMainQuest()
+    {
+        foreach (uint[] quest in s_quests)
+        {
+            if (quest[1] == (uint)QUEST_TYPE.QUEST_TYPE_MAIN && quest[4] == 0)
+                return quest[0];
         }
         return 0;
+    }
+
+    // NpcPrototype's columns: id, name, name id, type, sub type, faction, model, function name, active, map, x, y, z, ...
+    private static List<Npc> ReadNpcs()
+    {
+        List<Npc> npcs = new List<Npc>();
+        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "npc_prototype.txt")))
+        {
+            string[] row = line.Split('#');
+            Npc npc = new Npc();
+            if (row.Length < 13 || !uint.TryParse(row[0], out npc.Id))
+                continue;
+            int.TryParse(row[5], out npc.Faction);
+            uint.TryParse(row[9], out npc.Map);
+            for (int i = 0; i < 3; i++)
+                float.TryParse(row[10 + i], NumberStyles.Float, CultureInfo.InvariantCulture, out npc.Position[i]);
+            npcs.Add(npc);
+        }
+        return npcs;
     }
 
     private static Dictionary<ushort, string> OpcodeNames()
@@ -210,6 +260,13 @@ public class GameService : Service
         {
             packet.Field("map", "loaded");
         }
+        else if (Is(packet, GAME_OPCODE.CMSG_QUEST_GET_QUESTS))
+        {
+            ulong npc = packet.U64("npc");
+            packet.U32("quest");
+            if (LoggedIn(packet) && m_character != null)
+                connection.Send(QuestList(npc));
+        }
         else
         {
             return false;
@@ -278,7 +335,7 @@ public class GameService : Service
     // version. The answer is one multi-pack: the login result with the guid (the client takes it as its
     // hero's), the start of the map (the instance guid: server id, map id, instance id), the hero's
     // object, which the client spawns as its own, the hero's own values: a new character has reached the
-    // adventure book's first chapter, and its main quest.
+    // adventure book's first chapter, its main quest, and the NPCs of the map.
     private void SelectCharacter(Connection connection, Packet packet)
     {
         ulong guid = packet.U64("guid");
@@ -295,18 +352,66 @@ public class GameService : Service
             connection.Send(Make(GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP).PutU32("result", LOGIN_ERROR_CHARACTER_NOT_EXSIT));
             return;
         }
+        m_character = character;
         ushort sid = 1;
         uint uid = 1;
         Packet enter = Make(Command.SC_SEER_ENTERMAP_BEGIN_ID).PutU64("instanceGUID", sid | ((ulong)START_MAP << 16) | ((ulong)uid << 32));
         enter.Field("sid", sid);
         enter.Field("mapId", START_MAP);
         enter.Field("uid", uid);
-        connection.Send(
-            Make(GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP).PutU32("result", LOGIN_SUCCESS).PutU64("guid", character.Guid),
-            enter,
-            HeroCreate(character),
-            SelfValues(ADVENTURE_CAPTER, 1u),
-            MainQuest());
+        List<Packet> packets = new List<Packet>();
+        packets.Add(Make(GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP).PutU32("result", LOGIN_SUCCESS).PutU64("guid", character.Guid));
+        packets.Add(enter);
+        packets.Add(HeroCreate(character));
+        packets.Add(SelfValues(ADVENTURE_CAPTER, 1u));
+        packets.Add(MainQuest());
+        foreach (Npc npc in s_npcs)
+        {
+            if (npc.Map == START_MAP)
+                packets.Add(NpcCreate(npc));
+        }
+        connection.Send(packets.ToArray());
+    }
+
+    // GameSession.HandleObjectCreate -> Npc.ReadFromCreatePacket: the guid (the NPC type and the NPC's id, as
+    // ObjectDef.MAKE_GUID builds it); Locatable: position, orientation, creator guid, an empty value block; Unit:
+    // dead and combat flags, faction, visible and invisible aura counts; Creature: template (the NPC's id), flag
+    // and escorted player.
+    private static Packet NpcCreate(Npc npc)
+    {
+        Packet create = Make(GAME_OPCODE.SMSG_CREATE_OBJECT).PutU64("guid", ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, npc.Id));
+        create.PutF32("x", npc.Position[0]).PutF32("y", npc.Position[1]).PutF32("z", npc.Position[2]).PutF32("orientation", 0f).PutU64("creator", 0);
+        PutValues(create, new SortedDictionary<uint, object>());
+        create.PutBool("dead", false).PutBool("inCombat", false).PutI32("faction", npc.Faction).PutU32("auras", 0).PutU32("hiddenAuras", 0);
+        create.PutU32("template", npc.Id).PutI32("flag", 0).PutU32("escorting", 0);
+        return create;
+    }
+
+    // QuestHandler.HandleQuestListResp: the NPC's guid, a chat id, the count, then of each quest its status (low
+    // byte) and type (from bit 16), and its id. The client reads four at most and takes the first, unless one that
+    // the hero holds can be handed in. First come the quests that this NPC gives and the character may take
+    // (QMGR_QUEST_AVAILABLE): with no previous quest, as this program keeps no finished ones, for the character's
+    // level and class, and neither of the main chain, whose first quest the character holds, nor a guild quest,
+    // which the guild's quest board gives to its members; then the character's main quest, in progress. On an
+    // offer the client takes the quest, after its accept talk if it has one; on the quest in progress it plays the
+    // NPC's talk for it if he ends it and has one, or else opens his dialog with his guide buttons. On an empty
+    // list it would only say that there is nothing to do here.
+    private Packet QuestList(ulong npc)
+    {
+        List<uint> entries = new List<uint>();
+        foreach (uint[] quest in s_quests)
+        {
+            if (entries.Count < 6 && quest[6] == ObjectDef.GET_LOW_GUID(npc) && quest[4] == 0 && quest[2] <= m_character.Level
+                && (quest[3] == 0 || (quest[3] & m_character.Cls) != 0)
+                && quest[1] != (uint)QUEST_TYPE.QUEST_TYPE_MAIN && quest[1] != (uint)QUEST_TYPE.QUEST_TYPE_GANG)
+                entries.AddRange(new uint[] { (uint)QUEST_STATUS.QMGR_QUEST_AVAILABLE | quest[1] << 16, quest[0] });
+        }
+        if (s_mainQuest != 0)
+            entries.AddRange(new uint[] { (uint)QUEST_STATUS.QMGR_QUEST_NOT_FINISHED | (uint)QUEST_TYPE.QUEST_TYPE_MAIN << 16, s_mainQuest });
+        Packet list = Make(GAME_OPCODE.SMSG_QUEST_ACTIVE_LIST).PutU64("npc", npc).PutI32("chat", 0).PutU8("count", (byte)(entries.Count / 2));
+        for (int i = 0; i < entries.Count; i += 2)
+            list.PutU32("status", entries[i]).PutU32("quest", entries[i + 1]);
+        return list;
     }
 
     // QuestHandler.HandleQuestAccept -> QuestLog.Init: the quest, its slot in the hero's quest log (the main quest
