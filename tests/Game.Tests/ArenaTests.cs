@@ -84,6 +84,32 @@ public class ArenaTests : IDisposable
         Assert.EndsWith("01", Client.Last("CMSG_ASYNC_ARENA_RAND"));
     }
 
+    // The arena master (npc_prototype 1043) by the hero: his Arena Hall button opens the arena hall, whose
+    // ranked arena row opens the arena.
+    [Fact]
+    public void TheArenaMastersHallLeadsToTheArena()
+    {
+        ulong master = ObjectDef.MAKE_GUID(0x4002, 1043);
+        Client.CloseAll();
+        try
+        {
+            NpcTests.Spawn(master);
+            NpcTests.Talk(master);
+            Client.Shows("NpcView/m_curNpcName: Arena Master>>", "NpcView/grideBtn/0/lbl_name: Arena Hall");
+            Client.Click("NpcView/grideBtn/0");
+            Client.Wait("SystemArenaView");
+            Client.Shows("SystemArenaView/activeGrid/0/timeRemain: Open every day");
+            int asks = Client.Count("CMSG_GET_ASYNC_INFO");
+            Client.Click("SystemArenaView/activeGrid/0/OnClickEnter");
+            Client.Wait("AsyncArenaForm");
+            Client.Sent("CMSG_GET_ASYNC_INFO", asks);
+        }
+        finally
+        {
+            UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(master));
+        }
+    }
+
     [Fact]
     public void AChallengeResultMarksTheOpponentAndCountsTheScoreGainOrEndsTheStreak()
     {
