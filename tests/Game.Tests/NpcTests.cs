@@ -42,14 +42,13 @@ public class NpcTests : IDisposable
         Client.Receive(p);
     }
 
-    // A click on an NPC by the hero asks for its quests; the server's answer, a quest in progress that
-    // the NPC does not end, opens the NPC's dialog with its guide buttons.
+    // A click on an NPC by the hero asks for its quests; the server's answer for an NPC who offers none, the
+    // hero's main quest in progress, which the NPC does not end, opens the NPC's dialog with its guide buttons.
     internal static void Talk(ulong npc)
     {
         int asked = Client.Count("CMSG_QUEST_GET_QUESTS");
         Client.Click(npc.ToString());
         Client.Sent("CMSG_QUEST_GET_QUESTS", asked);
-        Client.Receive(QuestList(npc, 1004, QUEST_STATUS.QMGR_QUEST_NOT_FINISHED));
         Client.Wait("NpcView");
     }
 
