@@ -287,6 +287,26 @@ public class AppGame : MonoBehaviour
         return null;
     }
 
+    // Callers that hold only a low guid (an NPC's id, a mine's or an escorted creature's low guid) find
+    // the object by it.
+    public LocatableController GetGameObject(uint lowGuid)
+    {
+        foreach (KeyValuePair<ulong, LocatableController> pair in m_Dir)
+        {
+            if (ObjectDef.GET_LOW_GUID(pair.Key) == lowGuid && pair.Value != null)
+            {
+                return pair.Value;
+            }
+        }
+        return null;
+    }
+
+    public T GetGameObjectComponent<T>(uint lowGuid) where T : Component
+    {
+        LocatableController controller = GetGameObject(lowGuid);
+        return controller == null ? null : controller.GetComponent<T>();
+    }
+
     public T GetGameObjectComponent<T>(ulong guid) where T : Component
     {
         LocatableController controller = GetGameObject(guid);

@@ -21,13 +21,17 @@ public class NpcTests : IDisposable
         Assert.Equal("Elder Rowan", AppGame.Instance.GetGameObject(Elder).GetLocatable<Npc>().Name);
     }
 
-    // An NPC (its npc_prototype id is the guid's low part) next to the hero.
-    internal static void Spawn(ulong npc)
+    // An NPC (its npc_prototype id is the guid's low part) next to the hero, or at its place in npc_prototype.
+    internal static void Spawn(ulong npc, bool atItsPlace = false)
     {
         Client.EnterWorld();
         NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
         p.Write(npc);
-        p.Write(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1));
+        UnityEngine.Vector3 place = Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1);
+        float facing = 0f;
+        ObjectDef.OBJECT_TYPE type = ObjectDef.OBJECT_TYPE.TYPE_NPC;
+        if (atItsPlace) DataManager.GetGMapPosition(ObjectDef.GET_LOW_GUID(npc), ref place, ref facing, ref type);
+        p.Write(place);
         p.Write(0f);
         p.Write((ulong)0);
         p.Write((ushort)0);
@@ -69,6 +73,30 @@ public class NpcTests : IDisposable
             p.Write(questId);
         }
         return p;
+    }
+
+    // An NPC at his place, away from the hero: one click walks the hero to him, and on arrival
+    // (MoveToAction finds him by his id) talks to him.
+    [Fact]
+    public void AnNpcAwayFromTheHeroIsWalkedToAndTalkedToWithOneClick()
+    {
+        ulong master = ObjectDef.MAKE_GUID(0x4002, 1041);
+        Spawn(master, true);
+        Assert.True((Hero.MyHero.Controller.PositionReal - AppGame.Instance.GetGameObject(master).PositionReal).magnitude > 4);
+        try
+        {
+            int asked = Client.Count("CMSG_QUEST_GET_QUESTS");
+            Client.Click(master.ToString());
+            Assert.Equal(asked, Client.Count("CMSG_QUEST_GET_QUESTS"));
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the Escort Master:\n" + Client.Screen());
+            Client.Shows("NpcView/m_curNpcName: Escort Master>>", "NpcView/grideBtn/0/lbl_name: Escort a Cart");
+        }
+        finally
+        {
+            Client.CloseAll();
+            Client.Stand();
+            UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(master));
+        }
     }
 
     static NetPacket Gossip(uint textId, uint questId)
