@@ -77,20 +77,29 @@ public class GameService : Service
         get { return "game"; }
     }
 
+    // The rows of one of the client's tables copied beside this program (data/) that have at least the columns
+    // asked for and a number for their id.
+    private static IEnumerable<string[]> Rows(string table, int columns)
+    {
+        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", table)))
+        {
+            string[] row = line.Split('#');
+            uint id;
+            if (row.Length >= columns && uint.TryParse(row[0], out id))
+                yield return row;
+        }
+    }
+
     // HeroCreateInfo's columns: class, name id, name, description id, three ratings, body, hair, weapon, ...
     private static Dictionary<uint, uint[]> ReadLooks()
     {
         Dictionary<uint, uint[]> looks = new Dictionary<uint, uint[]>();
-        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "hero_create_info.txt")))
+        foreach (string[] row in Rows("hero_create_info.txt", 10))
         {
-            string[] row = line.Split('#');
-            uint cls;
-            if (row.Length < 10 || !uint.TryParse(row[0], out cls))
-                continue;
             uint[] look = new uint[3];
             for (int i = 0; i < 3; i++)
                 uint.TryParse(row[7 + i], out look[i]);
-            looks[cls] = look;
+            looks[uint.Parse(row[0])] = look;
         }
         return looks;
     }
@@ -98,13 +107,10 @@ public class GameService : Service
     private static List<uint[]> ReadQuests()
     {
         List<uint[]> quests = new List<uint[]>();
-        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "quest_prototype.txt")))
+        foreach (string[] row in Rows("quest_prototype.txt", 7))
         {
-            string[] row = line.Split('#');
             uint[] quest = new uint[7];
-            if (row.Length < quest.Length || !uint.TryParse(row[0], out quest[0]))
-                continue;
-            for (int i = 1; i < quest.Length; i++)
+            for (int i = 0; i < quest.Length; i++)
                 uint.TryParse(row[i], out quest[i]);
             quests.Add(quest);
         }
@@ -125,12 +131,10 @@ public class GameService : Service
     private static List<Npc> ReadNpcs()
     {
         List<Npc> npcs = new List<Npc>();
-        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "npc_prototype.txt")))
+        foreach (string[] row in Rows("npc_prototype.txt", 13))
         {
-            string[] row = line.Split('#');
             Npc npc = new Npc();
-            if (row.Length < 13 || !uint.TryParse(row[0], out npc.Id))
-                continue;
+            npc.Id = uint.Parse(row[0]);
             int.TryParse(row[5], out npc.Faction);
             uint.TryParse(row[9], out npc.Map);
             for (int i = 0; i < 3; i++)
