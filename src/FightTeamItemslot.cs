@@ -14,6 +14,11 @@ public class FightTeamItemslot : ZalleVik.UIItemSlot {
         // ri stays null until a reset supplies RaidTeamInfo data; OnClickJoin reads it without a
         // check.
         ri = GetItemData<RaidTeamInfo>();
+        name.text = ri.leaderName;
+        lblFight.text = ri.fighting.ToString();
+        lblmsg.text = ri.message;
+        lblmemb.text = ri.memberCount + "/" + TeamDef.MAX_TEAM_MEMBER;
+        btnApply.isEnabled = !ri.bApply;
     }
 
     void OnClickJoin()

@@ -60,17 +60,16 @@ public class Struct_ModuleConfig : UIItemData
     // Result of the last open check.
     public CheckError _checkError;
 
-    // Open and close times are one column each, "hh.mm" values split by '|', e.g. "10.30|20.00".
+    // Open and close times are one column each, "hh.mm" values split by '|', e.g. "10.30|20.00"; an empty column is
+    // one time of 0, which the callers read as open all day.
     static List<float> ParseTimes(string column)
     {
         List<float> times = new List<float>();
         foreach (string part in column.Split('|'))
         {
             float value;
-            if (float.TryParse(part, out value))
-            {
-                times.Add(value);
-            }
+            float.TryParse(part, out value);
+            times.Add(value);
         }
         return times;
     }

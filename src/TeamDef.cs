@@ -1,19 +1,20 @@
-// Team constants. A team's target (TeamTargetType) is also the instance map type of the team hall's entries (Team_InstanceType)
-// and is what the server sends as the team type after an adjust, where 0 (all) is a free team.
+// Team constants. A team's target (TeamTargetType) is the goal of the team hall's entries (TeamHallForm.ReadyData: 2 the
+// whole list, 0 the trial, 1 the master quests, 30 the idle dungeons, else the instance map type of Team_InstanceType), in
+// the order of the hall's categories (TeamHallForm.OnClickFirst); it is what the server sends as the team type.
 public static class TeamDef
 {
     public const int MAX_TEAM_MEMBER = (int)BaseCommanderInfo.TeamDef.TeamMemCount;
 
     public enum TeamTargetType
     {
-        TTT_ALL = 0,
-        TTT_RIFT_TRIAL = 1,
-        TTT_GREAT_RIFT = 2,
-        TTT_BIAO_CHE = 3,
-        TTT_MINE_REFRESH = 4,
-        TTT_BLOOD = 5,
-        TTT_MUL_TOWER = 6,
-        TTT_STUDENT_QUEST = 7,
+        TTT_ALL = 2,
+        TTT_RIFT_TRIAL = 0,
+        TTT_GREAT_RIFT = 33,
+        TTT_BIAO_CHE = 39,
+        TTT_MINE_REFRESH = 37,
+        TTT_BLOOD = 24,
+        TTT_MUL_TOWER = 38,
+        TTT_STUDENT_QUEST = 1,
         TTT_GUAJI_INSTANCE = 30,
     }
 

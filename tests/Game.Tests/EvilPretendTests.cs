@@ -4,24 +4,41 @@ using ZalleVik;
 // Job 25: the evil-pretend team challenge: finding its maps from the team form, its attempts.
 public class EvilPretendTests
 {
+    // The hunt is the team hall's goal 37 (module 24): a team made for it there, once the server makes it, is led to its maps.
     [Fact]
     public void TheHuntingLeaderFindsTheMapsAndWalksToOne()
     {
         Client.EnterWorld();
-        TeamTests.MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_MINE_REFRESH);
-        Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
-        Client.Frames(2);
-        Client.Shows("MyTeamForm/lbl_name: Mine run");
-        Client.Click("MyTeamForm/OnClickEnter");
-        Client.Shows("EvilPretendFindView/mapGrid/0/mapName: Haunted Mine");
-        int walks = Client.Count("CMSG_MOVE_START_PATH(");
-        Client.Click("EvilPretendFindView/mapGrid/0");
-        Client.Sent("CMSG_MOVE_START_PATH(", walks);
-        Assert.Equal(3072u, Hero.MyHero.MyMoveToAction.NpcId);
-        Assert.False(Client.IsOpen("EvilPretendFindView"));
-        Assert.False(Client.IsOpen("MyTeamForm"));
-        Client.Stand();
-        TeamTests.LeaveTeam();
+        Client.Level(30);
+        try
+        {
+            Client.Form<MainView>("MainView").m_toggleTeam.value = true;
+            Client.Click("MainView/OnClickTeamTable");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/4");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/4/grid/0");
+            int mark = Client.Mark();
+            Client.Click("TeamInfoForm/OnClickCreate");
+            Assert.Contains("bytes: 25000000", Client.Since(mark, (int)OpCode.SMSG_RAID_TEAM_REQEST));
+            TeamTests.MakeTeam(Hero.MyHero.Guid, (TeamDef.TeamTargetType)37);
+            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
+            Client.Frames(2);
+            Client.Shows("MyTeamForm/lbl_name: Mine run");
+            Client.Click("MyTeamForm/OnClickEnter");
+            Client.Shows("EvilPretendFindView/mapGrid/0/mapName: Haunted Mine");
+            int walks = Client.Count("CMSG_MOVE_START_PATH(");
+            Client.Click("EvilPretendFindView/mapGrid/0");
+            Client.Sent("CMSG_MOVE_START_PATH(", walks);
+            Assert.Equal(3072u, Hero.MyHero.MyMoveToAction.NpcId);
+            Assert.False(Client.IsOpen("EvilPretendFindView"));
+            Assert.False(Client.IsOpen("MyTeamForm"));
+            Client.Stand();
+        }
+        finally
+        {
+            TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
+            Client.Level(1);
+            TeamTests.LeaveTeam();
+        }
     }
 
     // The server's clock at that time of day (module_config row 89 opens 12:00-14:00 and 19:00-21:00).

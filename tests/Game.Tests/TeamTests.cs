@@ -149,10 +149,12 @@ public class TeamTests
         Assert.DoesNotContain("gridTeam/0/lbl_name", Client.Screen());
         LeaveTeam();
     }
+    // The hall's goals are the map types of its entries (33 a rift, 37 the hunt, ...), sent to and back from the server.
     [Fact]
-    public void TheTeamHallListsTheGoalsAndTheirTeamsAndTheLeaderChangesTheGoalThere()
+    public void TheTeamHallListsTheGoalsAndTheirTeamsAndTheLeaderMakesAndChangesAGoalThere()
     {
         Client.EnterWorld();
+        Client.Level(40);
         try
         {
             Client.Form<MainView>("MainView").m_toggleTeam.value = true;
@@ -162,27 +164,57 @@ public class TeamTests
             Client.Shows("TeamHallForm/lbl_title: Find a Team", "leftScoll/leftGrid/0/lbl_name: Major events", "leftGrid/8/lbl_name: Idle dungeons",
                 "leftGrid/0/grid/0/lbl_name: Major events");
             Assert.Contains("bytes: 02000000", Client.Since(mark, (int)OpCode.CMSQ_UPDATE_TEAMHALL));
-            Assert.DoesNotContain("gridTeam/0", Client.Screen());
+            Client.Click("TeamHallForm/leftScoll/leftGrid/2");
+            Client.Frames(2);
+            mark = Client.Mark();
+            Client.Click("TeamHallForm/leftScoll/leftGrid/2/grid/1");
+            Client.Shows("leftGrid/2/grid/1/lbl_name: Rift of Tides");
+            Assert.Contains("bytes: 21000000", Client.Since(mark, (int)OpCode.CMSQ_UPDATE_TEAMHALL));
             Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_GETLIST_RESP, false, (byte)1, 5u, 99ul, "Lee", 40u, 7000u, 3u, "Come along");
             Client.Frames(2);
-            Client.Shows("TeamInfoForm/hasTean/gridTeam/0", "TeamInfoForm/btn_atuoMatch/Label: Match");
+            Client.Shows("gridTeam/0/name: Lee", "gridTeam/0/lblFight: 7000", "gridTeam/0/lblmsg: Come along", "gridTeam/0/lblmemb: 3/4",
+                "TeamInfoForm/btn_atuoMatch/Label: Match");
             mark = Client.Mark();
             Client.Click("TeamInfoForm/hasTean/gridTeam/0/OnClickJoin");
             Assert.Contains("bytes: 6300000000000000", Client.Since(mark, (int)OpCode.CMSG_INET_JOIN_TEAM));
-            Client.CloseAll();
+            mark = Client.Mark();
+            Client.Click("TeamInfoForm/OnClickCreate");
+            Assert.Contains("bytes: 21000000", Client.Since(mark, (int)OpCode.SMSG_RAID_TEAM_REQEST));
 
-            MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_ALL);
+            MakeTeam(Hero.MyHero.Guid, (TeamDef.TeamTargetType)33, Member(77, "Tom", 35, true));
+            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
+            Client.Frames(2);
+            Client.Shows("MyTeamForm/lbl_name: Great rift");
+            Client.Click("MyTeamForm/OnClickEnter");
+            Assert.Equal(1042u, Hero.MyHero.MyMoveToAction.NpcId);
+            Assert.False(Client.IsOpen("MyTeamForm"));
+            Client.Stand();
+
             MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
             Client.Click("MyTeamForm/OnClickChange");
             Client.Frames(2);
-            Client.Shows("TeamHallForm/lbl_title: Change goal", "TeamChallengeForm/lbl_levelChange: 0-100");
+            Client.Shows("TeamHallForm/lbl_title: Change goal");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/4");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/4/grid/0");
+            Client.Frames(2);
+            Client.Shows("leftGrid/4/grid/0/lbl_name: Shadow hunt", "TeamChallengeForm/lbl_levelEnter: Level 30+");
+            mark = Client.Mark();
             Client.Click("TeamChallengeForm/OnClickConfirm");
-            Client.Shows("Your level is outside this goal's range.");
+            Assert.Contains("bytes: 25000000", Client.Since(mark, (int)OpCode.CMSG_TEAM_ADJUST));
+            Client.CloseAll();
+            MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
+            Client.Click("MyTeamForm/OnClickChange");
+            Client.Frames(2);
+            Client.Shows("leftGrid/4/grid/0/lbl_name: Shadow hunt");
+            Client.Level(20);
+            Client.Click("TeamChallengeForm/OnClickConfirm");
+            Client.Shows("Opens at level 30.");
         }
         finally
         {
             // The hall's pick is static: the team form's Enter checks the module of the last goal picked here.
             TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
+            Client.Level(1);
             LeaveTeam();
         }
     }
