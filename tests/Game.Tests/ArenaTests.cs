@@ -127,4 +127,53 @@ public class ArenaTests : IDisposable
         Assert.Equal(140u, Hero.MyHero.m_AsyncSmash.asyncscore);
         Assert.False(((FightRandItem)Hero.MyHero._asyncRandListCache[1]).isWin);
     }
+
+    // The arena's ranking (list 9) in its own rows; its reward tiers (arena_reward type 2) and its daily reward (type 4).
+    [Fact]
+    public void TheArenaShowsItsOwnRankingAndItsRewards()
+    {
+        Opponents(1);
+        Client.Shows("AsyncArenaForm/rewardGrid/0/m_lblNumber: 5000", "rewardGrid/1/m_lblName: Red Potion");
+        Client.Click("AsyncArenaForm/OnClickRewardDetail");
+        Client.Shows("rewardDetailGrid/0/name: Score 100-199", "rewardDetailGrid/2/name: Score 300+", "rewardDetailGrid/2/rewardGrid/0/m_lblName: Star Shard");
+        Client.Click("AsyncArenaForm/OnClickCloseReward");
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
+        p.Write((int)RANKLIST_TYPE.RANKLIST_ASYNC_ARENA);
+        p.Write(0u);
+        p.Write(0);
+        p.Write(4);
+        foreach (string name in new[] { "Ann", "Bob", "Cy", "Di" })
+        {
+            foreach (uint v in new uint[] { 0, 0, 30, 1, (uint)name.Length * 100, 0, 0 }) p.Write(v);
+            p.Write(name);
+            p.Write("Wolves");
+        }
+        Client.Receive(p);
+        Assert.DoesNotContain("playersGrid/0", Client.Screen());
+        Client.Click("AsyncArenaForm/OnClickRankList");
+        Client.Shows("topPlayersGrid/0/name: Ann", "topPlayersGrid/2/name: Cy", "playersGrid/3/num: 4", "playersGrid/3/name: Di", "playersGrid/3/fight: 200");
+        Assert.DoesNotContain("topPlayersGrid/3", Client.Screen());
+    }
+
+    // The server takes the hero to its arena map (map_info 9201), where the versus intro counts down and starts the fight.
+    [Fact]
+    public void AChallengeTakesTheHeroToTheArenaWhereTheVersusIntroStartsTheFight()
+    {
+        Opponents(1);
+        Client.Click("AsyncArenaForm/refreshFightList/0/OnClickFight");
+        PvpNet.Receive(Protocol._MSG_KJ_ARENA_ASYNC_CHALL_RESP, 0u, 501u);
+        try
+        {
+            DungeonTests.Enter(9201, "arena", "Arena");
+            Client.Shows("ShowPKForm/fightObj/enemyHeroName: Cat", "enemyHero/m_Fight: 800");
+            int starts = Client.Count("CMSG_ASYNC_ARENA_START_ROBOT");
+            Client.Sent("CMSG_ASYNC_ARENA_START_ROBOT", starts);
+            Assert.False(Client.IsOpen("ShowPKForm"));
+        }
+        finally
+        {
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
+        }
+    }
 }

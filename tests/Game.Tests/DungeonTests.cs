@@ -62,7 +62,7 @@ public class DungeonTests
     }
 
     // The map's instance guid: server 1, the map id, instance 1.
-    static void Enter(uint mapId, string scene, string name)
+    internal static void Enter(uint mapId, string scene, string name)
     {
         int loads = Client.Count("CMSG_CHARACTER_LOADING_FINISHED");
         Packets.Receive(Command.SC_SEER_ENTERMAP_BEGIN_ID, 1UL | ((ulong)mapId << 16) | (1UL << 32));
