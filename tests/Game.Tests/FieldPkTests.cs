@@ -56,4 +56,48 @@ public class FieldPkTests : IDisposable
         Client.Sent("CMSG_ARENA_JOIN_QUEUE", joins);
         Assert.EndsWith("0000", Client.Last("CMSG_ARENA_JOIN_QUEUE"));
     }
+
+    // The fight area's point rewards (arena_reward type 1), in its reward panel.
+    [Fact]
+    public void TheFightAreaListsItsPointRewards()
+    {
+        Client.Click("MainView/OnClickPVP");
+        Client.Wait("FightAreaView");
+        Assert.DoesNotContain("rewardDetailGrid/0", Client.Screen());
+        Client.Click("FightAreaView/OnClickRewardDetail");
+        Client.Shows("rewardDetailGrid/0/name: Reward for 100 points", "rewardDetailGrid/0/rewardGrid/0/m_lblName: Red Potion",
+            "rewardDetailGrid/1/rewardGrid/1/m_lblNumber: 150", "rewardDetailGrid/2/name: Reward for 600 points");
+    }
+
+    // A mine of mine_prototype (5001, Iron Vein) by the hero: a click asks to gather it, the server's answers start and
+    // end the gathering, and a gathered mine can't be gathered again.
+    [Fact]
+    public void AMineOnceGatheredCannotBeGatheredAgain()
+    {
+        ulong guid = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_MINE, 5001);
+        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+        p.Write(guid);
+        p.Write(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1));
+        p.Write(0f);
+        p.Write((ulong)0);
+        p.Write((ushort)0);
+        p.Write(5001u);
+        Client.Receive(p);
+        MineController mine = (MineController)AppGame.Instance.GetGameObject(guid);
+        try
+        {
+            Assert.Equal("Iron Vein", mine.m_Mine.Name);
+            int asks = Client.Count("CMSG_PLAYER_MINE(");
+            Client.Click(guid.ToString());
+            Client.Sent("CMSG_PLAYER_MINE(", asks);
+            Packets.Receive(GAME_OPCODE.SMSG_PLAYER_MINE, Hero.MyHero.Guid, guid);
+            Packets.Receive(GAME_OPCODE.SMSG_PLAYER_MINE_FINISHED, Hero.MyHero.Guid, guid);
+            Client.Click(guid.ToString());
+            Assert.Equal(asks + 1, Client.Count("CMSG_PLAYER_MINE("));
+        }
+        finally
+        {
+            UnitRuntimeTests.Remove(mine);
+        }
+    }
 }
