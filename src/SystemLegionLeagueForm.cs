@@ -35,11 +35,11 @@ public class SystemLegionLeagueForm : TableForm {
 
     protected override void OnOpen()
     {
-        // Without a guild the form closes and shows a message before base.OnOpen. None of the
-        // usual opening runs.
+        // Without a guild the form shows a message and closes once opened (a close inside OnOpen finds
+        // it not open yet). None of the usual opening runs.
         if (Hero.MyHero.m_gang == null)
         {
-            OnClickClose();
+            Invoke("OnClickClose", 0f);
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98335184), true);
             return;
         }

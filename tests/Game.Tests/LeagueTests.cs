@@ -115,13 +115,14 @@ public class LeagueTests : IDisposable
         return new object[] { guid, (ushort)kills, (ushort)0, (ushort)0, (ushort)0, side, 1u, name, (byte)0, 30u, 0u };
     }
 
+    // The server takes the hero to the league's battle map (map_info 9301, the main city), where a battle report lists
+    // each side by kills and marks its commander.
     [Fact]
     public void ABattleReportOnTheBattleMapListsEachSideByKillsAndMarksItsCommander()
     {
-        MapInfo home = Hero.MyHero.mapInfo;
-        Hero.MyHero.mapInfo = new MapInfo { name = home.name, sceneId = home.sceneId, maptype = (int)MapType.MAPTYPE_GANGPUNISHBATTLE, subType = 1 };
         try
         {
+            DungeonTests.Enter(9301, "leaguewar", "League: Main City");
             PvpNet.Receive(GAME_OPCODE.SMSG_GANG_BATTLE_INFO_RESP, 7u, 41u, 51u, 3u,
                 Fighter(41, 2, 1, "Ann"), Fighter(42, 5, 1, "Bob"), Fighter(51, 1, 2, "Cy"));
             Client.Wait("LegionLeagueResultView");
@@ -135,7 +136,24 @@ public class LeagueTests : IDisposable
         }
         finally
         {
-            Hero.MyHero.mapInfo = home;
+            Client.CloseAll();
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
         }
+    }
+
+    // Without a guild the league says so and closes again.
+    [Fact]
+    public void WithoutAGuildTheLeagueSaysSoAndCloses()
+    {
+        PvpNet.LeaveGuild();
+        Items.Bag(911, Herald, 20, 1);
+        Client.Click("MainView/OnClickBagView");
+        Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/0");
+        Client.Click("GameTips/OnClickUse");
+        Client.Frames(2);
+        Assert.Equal("Join a guild to enter the league.", Client.Hint(true));
+        Assert.False(Client.IsOpen("SystemLegionLeagueView"));
+        Assert.False(Client.IsOpen("LegionFightInfoView"));
     }
 }
