@@ -118,28 +118,33 @@ public class DungeonTests
         Assert.False(Client.IsOpen("InstanceHuSongview"));
     }
 
-    // map_level: the dungeons up to the hero's level are paged through, one at a time; one above it
-    // refuses the challenge.
+    // map_level: the dungeons are paged through, one at a time, from the last one the hero's level opens; one above
+    // it refuses the challenge; the table's last three rows (dungeons beyond the top level) are never shown.
     [Fact]
-    public void TheDungeonsArePagedAndOneAboveTheHerosLevelIsRefused()
+    public void TheDungeonsArePagedFromTheHerosAndOneAboveTheHerosLevelIsRefused()
     {
         Client.EnterWorld();
-        Client.Level(35);
+        Client.Level(58);
         OpenDungeons();
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Bat Cave (Lv 30)");
+        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Dark Keep (Lv 50)");
         int mark = Client.Mark();
         Client.Click("JihadView/OnClickStartChallenge");
-        Assert.Contains("bytes: " + Packets.Hex(9021), Client.Since(mark, (int)OpCode.CMSG_ONE_CAN_CHALLENGE));
+        Assert.Contains("bytes: " + Packets.Hex(9041), Client.Since(mark, (int)OpCode.CMSG_ONE_CAN_CHALLENGE));
         Client.Click("JihadView/OnClickPre");
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Wolf Den (Lv 10)");
-        Client.Click("JihadView/OnClickNext");
-        Client.Click("JihadView/OnClickNext");
-        Client.Click("JihadView/OnClickNext");
         Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Old Mine (Lv 40)");
+        Client.Click("JihadView/OnClickNext");
+        Client.Click("JihadView/OnClickNext");
+        Client.Click("JihadView/OnClickNext");
+        Client.Click("JihadView/OnClickNext");
+        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Sky Tower (Lv 70)");
         int sent = Client.Count("CMSG_ONE_CAN_CHALLENGE(");
         Client.Click("JihadView/OnClickStartChallenge");
         Client.Shows("Your level is too low for this dungeon.");
         Assert.Equal(sent, Client.Count("CMSG_ONE_CAN_CHALLENGE("));
+        CloseAll();
+        Client.Level(100);
+        OpenDungeons();
+        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Sky Tower (Lv 70)");
         CloseAll();
     }
 }
