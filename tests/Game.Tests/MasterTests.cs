@@ -50,6 +50,22 @@ public class MasterTests
         Client.Click("SocialForm/OnClickClose");
     }
 
+    // An apprentice last online a day ago: dismissing him warns of a short absence, not of days away.
+    [Fact]
+    public void DismissingAnApprenticeAwayForADayWarnsOfAShortAbsence()
+    {
+        OpenMaster();
+        SelfInfo(true, 802, 3);
+        object[] kid = Apprentice(802, "Pip", 25, false);
+        kid[6] = Hero.MyHero.GameServerTime - 86400 - 60;
+        object[] head = { "Learn well", (byte)0, (byte)1, (byte)2, (byte)0, 5u, 6u, 1u, 0u, 2u, 0u, 1 };
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_MYAPPRENTICE_INFO_RESP, head, kid);
+        Client.Shows("MyStudentView/gridstudent/0/lblname: Pip");
+        Client.Click("MyStudentView/OnClickTeminate");
+        Client.Shows("End this mentorship?");
+        Client.CloseAll();
+    }
+
     [Fact]
     public void TheMyMasterTabShowsTheMasterTheServerNames()
     {
