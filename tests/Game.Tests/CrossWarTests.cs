@@ -42,5 +42,9 @@ public class CrossWarTests : IDisposable
         Assert.Equal("1", view.lblNum[1].text);
         Assert.True(view.gbResult.activeSelf);
         Assert.Equal("lbl_success_2", view.iconResult.spriteName);
+        Client.Shows("gridblue/0/playerName: Bob", "gridblue/0/killNum: 6", "gridblue/0/level: 30", "gridblue/1/playerName: Ann",
+            "gridred/0/playerName: Cy", "gridred/0/deadNum: 1");
+        Assert.True(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("0/leaderObj").gameObject.activeSelf);
+        Assert.False(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("1/leaderObj").gameObject.activeSelf);
     }
 }
