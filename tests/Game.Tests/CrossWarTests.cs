@@ -47,4 +47,15 @@ public class CrossWarTests : IDisposable
         Assert.True(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("0/leaderObj").gameObject.activeSelf);
         Assert.False(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("1/leaderObj").gameObject.activeSelf);
     }
+
+    // The practice battle's result: the hero's row from the server, and the practice guards (creature_prototype
+    // 603005-603014 against, 603019-603028 beside the hero) by their names.
+    [Fact]
+    public void ThePracticeBattlesResultListsTheHeroAndThePracticeGuards()
+    {
+        PvpNet.Receive(OpCode.CROSS_LEARN_BATTLE_INFO_RESP, 4u, 2u, 0u);
+        Client.Wait("CrossWarResultView");
+        Client.Shows("gridblue/0/playerName: " + Hero.MyHero.Name, "gridblue/0/killNum: 4", "gridblue/10/playerName: Azure Guard X",
+            "gridred/0/playerName: Crimson Guard I", "gridred/9/playerName: Crimson Guard X");
+    }
 }
