@@ -9,7 +9,7 @@ public enum enAttrType
     eatShopAddId = 76,
     eATTR_TYPE_SCRIPT_MAP = 77,
     eATT_MEDICINE = 5,
-    eATT_BLOOD = 78,
+    eATT_BLOOD = 6,
     eATT_PKVALUE = 79,
     eATT_VIT = 80,
     eATT_SPR = 81,

@@ -76,6 +76,7 @@ static class Items
 // Job 6: the bag, opened from the main view; its items arrive as item packets.
 public class BagTests
 {
+    const uint Healing = 9620003;
     const string Slots = "NewInventoryView/goBagView/m_bagSlotGrid/";
 
     static void OpenBag()
@@ -98,6 +99,32 @@ public class BagTests
         Client.Frames(2);
         Assert.Contains("CMSG_ITEM_ARRANGE", Client.Last("CMSG_ITEM_ARRANGE("));
         Client.CloseAll();
+    }
+
+    // The main view's potion button opens the auto-medicine tab: the potions of the tables with the count
+    // held, the life percent the server keeps (field 6, which the main view's auto-use sends back), and
+    // the potion picked for auto-use is sent with that percent.
+    [Fact]
+    public void TheMedicineTabListsThePotionsAndSetsTheOnePicked()
+    {
+        Items.World();
+        Items.Bag(902, Healing, 21, 4);
+        Client.SelfValue(6, 35);
+        Client.Click("MainView/OnClickMedicine");
+        try
+        {
+            Client.Shows("MedicineBloodForm/medicineGrid/0/itemName: Healing Draught", "MedicineBloodForm/medicineGrid/0/num: 4",
+                "MedicineBloodForm/bloodPercentLbl: 35%", "MedicineBloodForm/bloodDesc: Drink a potion when life falls below 35%.");
+            int sent = Client.Count("CMSG_MEDICINE_SETTING(");
+            Client.Click("MedicineBloodForm/medicineGrid/0/OnClickUse");
+            Client.Sent("CMSG_MEDICINE_SETTING(", sent);
+            Assert.EndsWith("23ca9200" + "23000000", Client.Last("CMSG_MEDICINE_SETTING("));
+        }
+        finally
+        {
+            Client.SelfValue(6, 0);
+            Client.CloseAll();
+        }
     }
 
     [Fact]
