@@ -69,6 +69,34 @@ public class CharacterPanelTests
         }
     }
 
+    // The points tab: the demon and arena points the hero holds, and the master points that the tab asks
+    // the server for.
+    [Fact]
+    public void ThePointsTabShowsThePointsHeldAndAsksForTheMasterPoints()
+    {
+        Items.World();
+        Client.Money(CurrencyType.eDemonScore, 120);
+        Client.Money(CurrencyType.eArenaCurrency, 45);
+        Client.Click("MainView/OnClickHead");
+        try
+        {
+            int sent = Client.Count("CMSG_MASTER_INFO(");
+            Client.Click("CharacterBagForm/OnClickCharPoint");
+            Client.Shows("CharPointView/lbl_demonMoney: 120", "CharPointView/lbl_areaMoney: 45", "CharPointView/lbl_teacherMoney: 0");
+            Client.Sent("CMSG_MASTER_INFO(", sent);
+            Packets.Receive(GAME_OPCODE.SMSG_MASTER_INFO_RESP, 0u, false, 0u, (byte)0, 0u, (byte)0, 0u, (byte)0, 0u, 66u, 0u, 0u);
+            Client.Frames(2);
+            Client.Shows("CharPointView/lbl_teacherMoney: 66");
+        }
+        finally
+        {
+            Packets.Receive(GAME_OPCODE.SMSG_MASTER_INFO_RESP, 0u, false, 0u, (byte)0, 0u, (byte)0, 0u, (byte)0, 0u, 0u, 0u, 0u);
+            Client.Money(CurrencyType.eDemonScore, 0);
+            Client.Money(CurrencyType.eArenaCurrency, 0);
+            Client.CloseAll();
+        }
+    }
+
     [Fact]
     public void ReachingLevelThreeAsksForARatingOnce()
     {
