@@ -27,7 +27,7 @@ static class Items
         Client.Frames(2);
     }
 
-    public static void Write(NetPacket p, ulong guid, uint id, uint slot, uint count, uint strengthen)
+    public static void Write(NetPacket p, ulong guid, uint id, uint slot, uint count, uint strengthen, uint gem = 0)
     {
         p.Write(guid);
         p.Write(id);
@@ -50,9 +50,10 @@ static class Items
         p.Write(0u);
         p.Write(0u);
         p.Write((byte)0);
+        // Five random attributes, the six gem sockets (the first holds the gem), the colour.
         for (int i = 0; i < 12; i++)
         {
-            p.Write(0u);
+            p.Write(i == 5 ? gem : 0u);
         }
         p.Write((byte)0);
         p.Write((byte)0);
@@ -113,7 +114,7 @@ public class BagTests
         Client.Click("MainView/OnClickMedicine");
         try
         {
-            Client.Shows("MedicineBloodForm/medicineGrid/0/itemName: Healing Draught", "MedicineBloodForm/medicineGrid/0/num: 4",
+            Client.Shows("MedicineBloodForm/medicineGrid/0/itemName: Life Draught", "MedicineBloodForm/medicineGrid/0/num: 4",
                 "MedicineBloodForm/bloodPercentLbl: 35%", "MedicineBloodForm/bloodDesc: Drink a potion when life falls below 35%.");
             int sent = Client.Count("CMSG_MEDICINE_SETTING(");
             Client.Click("MedicineBloodForm/medicineGrid/0/OnClickUse");

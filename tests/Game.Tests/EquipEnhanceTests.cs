@@ -4,7 +4,7 @@ using ZalleVik;
 // Job 8: strengthening worn gear, from the main view's equipment button.
 public class EquipEnhanceTests
 {
-    const uint Stone = 9630001;
+    const uint Stone = 9630001, StormBlade = 9610002, DragonFang = 9610003, Ruby = 9680001, Shard = 1380001;
 
     [Fact]
     public void StrengtheningCostsWhatTheTableSaysAndShowsTheNewLevel()
@@ -55,6 +55,82 @@ public class EquipEnhanceTests
         }
         finally
         {
+            Client.CloseAll();
+        }
+    }
+
+    // The gem tab (module 5): the sword's open socket offers the bag's gems that fit its part; the pick is
+    // sent, and the server's update shows the gem in its socket and its bonus.
+    [Fact]
+    public void TheGemTabOffersTheGemsThatFitAndShowsTheOneInlaid()
+    {
+        Items.World();
+        Items.Bag(901, StormBlade, 2, 1, 905, Ruby, 20, 2);
+        Client.Click("MainView/OnClickEquip");
+        try
+        {
+            Client.Click("SystemEquipView/OnClickGemForm");
+            Client.Frames(2);
+            Client.Shows("EquipGemForm/lblEquipName: Storm Blade", "EquipGemForm/InlayGemInfo/GemInfo: Attack gems");
+            Client.Click("EquipGemForm/gemGrid/0");
+            Client.Shows("EquipGemForm/materialItemGrid/0/m_lblName: Ruby", "EquipGemForm/materialItemGrid/0/m_lblAttr: Physical Attack + 25");
+            Client.Click("EquipGemForm/OnClickInlay");
+            Assert.EndsWith("14000000" + "02000000" + "00000000", Client.Last("CMSG_ITEM_GEM_MOUNT("));
+
+            NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
+            item.Write(2u);
+            Items.Write(item, 901, StormBlade, 2, 1, 0, Ruby);
+            Client.Receive(item);
+            Packets.Receive(Opcodes.SMSG_ITEMGEMMOUNT_RESP, 500, 0u);
+            Client.Frames(2);
+            Client.Shows("EquipGemForm/gemGrid/0/itemLevel: 2 levels", "EquipGemForm/lblAttrDesc: Gem bonuses: Physical Attack+25");
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
+    }
+
+    // The soul (143), quality wash (144) and star (120) tabs show what each asks for the gear picked: the
+    // soul's power and cost, refused while a stone is missing; the wash's cost, sent once the silver is
+    // there; the next hunter mark of the part and its cost, sent once both are there.
+    [Fact]
+    public void TheSoulWashAndStarTabsShowTheirCostsAndSendWhenTheyAreMet()
+    {
+        Items.World();
+        Client.Money(CurrencyType.eSilver, 0);
+        Items.Bag(901, DragonFang, 2, 1, 904, Stone, 20, 1);
+        Client.Click("MainView/OnClickEquip");
+        try
+        {
+            Client.Click("SystemEquipView/OnClickSoulForm");
+            Client.Shows("EquipSoulForm/equipNamePart: Dragon Fang", "EquipSoulForm/needFight: Requires power 100",
+                "EquipSoulForm/needItemGrid/0/m_lblNumber: 0/500", "EquipSoulForm/needItemGrid/1/m_lblNumber: 1/2");
+            int unlocks = Client.Count("CMSG_ITEM_SOUL_UNLOCK(");
+            Client.Click("EquipSoulForm/OnClickSoulUnLock");
+            Assert.True(Client.IsOpen("ItemGuideView"));
+            Assert.Equal(unlocks, Client.Count("CMSG_ITEM_SOUL_UNLOCK("));
+            MainUILayer.Instance.PopForm();
+
+            Client.Click("SystemEquipView/OnClickQualityWashForm");
+            Client.Shows("EquipQualityWashForm/lblEquipName: Dragon Fang", "EquipQualityWashForm/needItemGrid/0/m_lblName: Forge Stone",
+                "EquipQualityWashForm/needItemGrid/1/m_lblNumber: 0/200");
+            Client.Money(CurrencyType.eSilver, 1000);
+            Client.Click("EquipQualityWashForm/OnClickWash");
+            Assert.EndsWith("02000000" + "00000000" + "00000000", Client.Last("CMSG_ITEM_QUALITY_ATT_WASH("));
+
+            Client.Click("SystemEquipView/OnClickEquipStar");
+            Client.Shows("CharacterStarForm/equipGrid/0/starLevelName: No mark", "CharacterStarForm/rewardGrid/0/m_lblNumber: 10");
+            Client.Click("CharacterStarForm/OnClickLevelButton");
+            Client.Shows("CharacterStarForm/perLevelUpGrid/0/levelName: Hunter Mark I", "CharacterStarForm/perLevelUpGrid/0/levelCondition: Ready",
+                "CharacterStarForm/needGrid/0/m_lblName: Star Shard", "CharacterStarForm/needGrid/0/m_lblNumber: 0/2");
+            Items.Bag(901, DragonFang, 2, 1, 906, Shard, 21, 2);
+            Client.Click("CharacterStarForm/OnClickStarUpdate");
+            Assert.EndsWith("02000000" + "00000000", Client.Last("CMSG_CHARACTER_LEVELUP_STAR("));
+        }
+        finally
+        {
+            Client.Money(CurrencyType.eSilver, 0);
             Client.CloseAll();
         }
     }
