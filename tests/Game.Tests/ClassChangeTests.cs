@@ -41,6 +41,37 @@ public class ClassChangeTests
         }
     }
 
+    // The bloodline's wing tab (module 3) opens above the module's level; the bloodline shows "Awaken" above
+    // the belief module's (1).
+    [Fact]
+    public void TheBloodlinesWingTabOpensAboveItsLevel()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickHead");
+        Client.Click("CharacterBagForm/OnClickBelieve");
+        try
+        {
+            Client.Click("SystemBloodLineView/OnClickWing");
+            Assert.Equal("Opens after level 1.", Client.Hint(true));
+            Assert.False(Client.IsOpen("WingForm"));
+            Level(2);
+            Client.CloseAll();
+            Client.Click("MainView/OnClickHead");
+            Client.Click("CharacterBagForm/OnClickBelieve");
+            Client.Shows("SystemBloodLineView/awaken: Awaken");
+            int sent = Client.Count("CMSG_WING_QUERY(");
+            Client.Click("SystemBloodLineView/OnClickWing");
+            Client.Frames(2);
+            Assert.True(Client.IsOpen("WingForm"), Client.Screen());
+            Client.Sent("CMSG_WING_QUERY(", sent);
+        }
+        finally
+        {
+            Level(1);
+            Client.CloseAll();
+        }
+    }
+
     static void Level(uint level)
     {
         NetPacket exp = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_EXP);
