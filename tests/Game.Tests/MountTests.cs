@@ -114,6 +114,29 @@ public class MountTests
         }
     }
 
+    // A wash costs 50 of currency 3: short of it, the exchange window offers the rest; with it, the picked
+    // mount's wash is sent.
+    [Fact]
+    public void AMountWashShortOfItsPriceOpensTheExchangeElseIsSent()
+    {
+        OpenSteed(false);
+        try
+        {
+            Client.Money(CurrencyType.eBindGold, 20);
+            Client.Click("MountView/OnClickPetWash");
+            Client.Shows("input BuyWnd/BuyNUM: \"30\"");
+            MainUILayer.Instance.PopForm();
+            Client.Money(CurrencyType.eBindGold, 50);
+            Client.Click("MountView/OnClickPetWash");
+            Assert.EndsWith("f5010000", Client.Last("CMSG_MOUNT_WASH_ATTR("));
+        }
+        finally
+        {
+            Client.Money(CurrencyType.eBindGold, 0);
+            Client.CloseAll();
+        }
+    }
+
     [Fact]
     public void ALockedMountOffersHatchingAndTheTopTalentOnlyRiding()
     {
