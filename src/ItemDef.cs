@@ -401,8 +401,9 @@ public class ItemDef
         INSTANCE_UPDATE_EXRES,
         REST_RECOVERY,
         MOUNTS_CARD,
-        PET_VALUE_COALESCE_EGG,
-        PET_VALUE_COALESCE_PET,
+        // Pocket-studio items (type 30): a soul combines into an egg, an egg hatches a pet (PetHatchBagView).
+        PET_VALUE_COALESCE_EGG = 100,
+        PET_VALUE_COALESCE_PET = 99,
     }
     public enum ConsumeType
     {

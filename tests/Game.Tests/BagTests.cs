@@ -39,6 +39,12 @@ static class Items
         p.Write(ItemPrototype.GetEntry(id).quality);
         p.Write(0u);
         p.Write(0u);
+        if (ItemPrototype.GetEntry(id).type == 30)
+        {
+            // A pocket-studio item (egg, soul) reads the gear block's part first: -1, no block.
+            p.Write(uint.MaxValue);
+            return;
+        }
         if (ItemPrototype.GetEntry(id).type != 11)
         {
             return;

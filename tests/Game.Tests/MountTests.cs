@@ -137,6 +137,38 @@ public class MountTests
         }
     }
 
+    // The hatch tab lists the mount eggs (item_egg) whose mount the hero lacks and what hatching takes; short
+    // of it, the item guide opens; else the egg's slot is sent, and the mount hatched is shown.
+    [Fact]
+    public void TheHatchTabHatchesAMountEggAndShowsTheMount()
+    {
+        Client.EnterWorld();
+        Items.Bag(903, 9710002, 20, 1);
+        Client.Click("MainView/OnClickMount");
+        Client.Wait("UIMountInfo");
+        try
+        {
+            Client.Click("MountView/OnClickMountHath");
+            Client.Frames(2);
+            Client.Shows("UIPetHatch/gridEgg/0/m_lblName: Ash Mare Egg", "UIPetHatch/gridHatchNeed/0/m_lblName: Essence",
+                "UIPetHatch/gridHatchNeed/0/m_lblNumber: 0/1");
+            int sent = Client.Count("CMSG_EGG_INCUBATE_MUTI(");
+            Client.Click("UIPetHatch/OnClickHatchEgg");
+            Assert.True(Client.IsOpen("ItemGuideView"));
+            Assert.Equal(sent, Client.Count("CMSG_EGG_INCUBATE_MUTI("));
+            MainUILayer.Instance.PopForm();
+            Items.Bag(903, 9710002, 20, 1, 904, 10218005, 21, 1);
+            Client.Click("UIPetHatch/OnClickHatchEgg");
+            Assert.EndsWith("01000000" + "00000000" + "14000000", Client.Last("CMSG_EGG_INCUBATE_MUTI("));
+            Packets.Receive(GAME_OPCODE.SMSG_EGG_INCUBATE_MUTI_RESP, 1u, 9700002u);
+            Client.Shows("UIPetHatch/gbUIPetModel/lblMountName: Ash Mare");
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
+    }
+
     [Fact]
     public void ALockedMountOffersHatchingAndTheTopTalentOnlyRiding()
     {

@@ -5,6 +5,8 @@ using ZalleVik;
 // fight, the level that opens pets, and capturing one.
 public class PetTests
 {
+    const uint FoxEgg = 9710101, FoxSoul = 9710102, Essence = 10218005;
+
     // The server's mount and pet list (SMSG_MOUNT_QUERY_RESP) with the Ember Fox (item_pet 9700101).
     static void GiveFox(bool equipped)
     {
@@ -70,6 +72,45 @@ public class PetTests
         }
         finally
         {
+            CloseAll();
+        }
+    }
+
+    // The hatch tab (item_pet_exchange): five Fox Souls and their silver make a Fox Egg; the egg, picked
+    // from its tip, hatches the Ember Fox for its silver and an Essence.
+    [Fact]
+    public void SoulsCombineIntoAnEggAndTheEggHatchesItsPet()
+    {
+        Client.EnterWorld();
+        Client.Money(CurrencyType.eSilver, 0);
+        Items.Bag(901, FoxSoul, 20, 3, 902, FoxEgg, 21, 1);
+        OpenPets(10);
+        try
+        {
+            Client.Click("AnimalViewForm/OnClickPetHatchBag");
+            Client.Shows("PetHatchBagView/m_ItemGrird/0/m_lblName: Fox Soul", "PetHatchBagView/m_ConsumeGrid/0/m_lblNumber: 0/100",
+                "PetHatchBagView/m_ConsumeGrid/1/m_lblNumber: 3/5");
+            Client.Click("PetHatchBagView/OnClickCoalesceEgg");
+            Assert.Equal("Not enough Silver.", Client.Hint(true));
+            Client.Money(CurrencyType.eSilver, 1000);
+            Items.Bag(901, FoxSoul, 20, 5, 902, FoxEgg, 21, 1, 903, Essence, 22, 1);
+            Client.Click("PetHatchBagView/OnClickCoalesceEgg");
+            Assert.EndsWith("152a9400", Client.Last("CMSG_ITEM_EGG_EXCHANGE("));
+
+            Client.Click("PetHatchBagView/OnClickBagEgg");
+            Client.Frames(2);
+            Client.Click("PetHatchBagView/m_ItemGrird/0");
+            Client.Click("GameTips/OnClickUse");
+            Client.Shows("PetHatchBagView/m_ItemGrird/0/m_lblName: Fox Egg", "PetHatchBagView/m_ConsumeGrid/0/m_lblNumber: 1000/200",
+                "PetHatchBagView/m_ConsumeGrid/1/m_lblName: Essence");
+            Client.Click("PetHatchBagView/OnClickCoalescePet");
+            Assert.EndsWith("152a9400", Client.Last("CMSG_ITEM_PET_EXCHANGE("));
+            Packets.Receive(Opcodes.SMSG_PET_EXCHANGE, 0u, 9700101u);
+            Assert.Equal("You got Ember Fox.", NGUIText.StripSymbols(Client.Hint(true)));
+        }
+        finally
+        {
+            Client.Money(CurrencyType.eSilver, 0);
             CloseAll();
         }
     }
