@@ -43,7 +43,17 @@ public class OtherPlayerTests
         Client.Receive(p);
         Client.Shows("TargetPlayerForm/lbl_character_name: Ann", "TargetPlayerForm/lbl_character_level: Lv 30",
             "TargetPlayerForm/lbl_mGang: Wolves", "TargetPlayerForm/lbl_character_fight: Power 4321",
-            "m_equipSlotGrid/0/m_lblName: Iron Sword", "m_equipSlotGrid/1/m_lblName: Storm Blade");
+            "m_equipSlotGrid/0/itemDisObj/m_lblName: Iron Sword", "m_equipSlotGrid/1/itemDisObj/m_lblName: Storm Blade");
+        Client.Click("TargetPlayerForm/OnClickClose");
+
+        // A second profile, of a player with no gear, shows none of Ann's.
+        f[1] = 512u;
+        f[3] = "Bob";
+        p = Packets.Make((GAME_OPCODE)Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
+        p.Write(0);
+        Client.Receive(p);
+        Client.Shows("TargetPlayerForm/lbl_character_name: Bob");
+        Assert.DoesNotContain("m_lblName", Client.Screen());
         Client.Click("TargetPlayerForm/OnClickClose");
         Client.Click("SocialForm/OnClickClose");
     }
