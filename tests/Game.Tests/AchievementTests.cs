@@ -89,6 +89,11 @@ public class AchievementTests
         Assert.Equal(score + 10, Hero.MyHero.achievementScore);
         Assert.Contains("Achievement score +10.", Client.Shown());
         Assert.Contains("Reach level 10.", Client.Screen());
+        // The overview's progress counts the claimed one in its category (the grid's custom sort runs on
+        // each refill).
+        Client.Click("NewAchievementView/mainClassGrid/0");
+        Client.Click("NewAchievementView/ShowTotalPro");
+        Client.Shows("NewAchievementView/lblperPro0: 1/2");
         Packets.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, false);
         Assert.Contains("Your bag is full.", Client.Shown());
         Client.CloseAll();
