@@ -145,6 +145,20 @@ public class AchievementTests
         Client.CloseAll();
     }
 
+    // The achievement view's hunter-mark tab is the equipment view's star form: each part's mark and the
+    // next mark's cost.
+    [Fact]
+    public void TheAchievementViewsMarkTabShowsEachPartsMark()
+    {
+        Client.EnterWorld();
+        Client.Click("MainView/OnClickAchievement");
+        Client.Click("SystemAchievementView/OnClickEquipStar");
+        Client.Frames(2);
+        Client.Shows("SystemAchievementView/ChildContainer/CharacterStarForm/equipGrid/5/starLevelName: No mark",
+            "CharacterStarForm/rewardGrid/0/m_lblName: Demon score");
+        Client.CloseAll();
+    }
+
     [Fact]
     public void TheDemonScoreTipNamesItsCurrency()
     {
