@@ -89,6 +89,11 @@ public class AchievementTests
         Assert.Equal(score + 10, Hero.MyHero.achievementScore);
         Assert.Contains("Achievement score +10.", Client.Shown());
         Assert.Contains("Reach level 10.", Client.Screen());
+        // The overview's progress counts the claimed one in its category (the grid's custom sort runs on
+        // each refill).
+        Client.Click("NewAchievementView/mainClassGrid/0");
+        Client.Click("NewAchievementView/ShowTotalPro");
+        Client.Shows("NewAchievementView/lblperPro0: 1/2");
         Packets.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, false);
         Assert.Contains("Your bag is full.", Client.Shown());
         Client.CloseAll();
@@ -137,6 +142,20 @@ public class AchievementTests
         Assert.True(DesignationForm.CanUPTitle());
         Client.Click("SystemAchievementView/DesignationForm/titleGrid/1/OnClickUpLv");
         Assert.Equal(sent + 1, Client.Count("CMSG_DEMON_HONOR_LEVELUP("));
+        Client.CloseAll();
+    }
+
+    // The achievement view's hunter-mark tab is the equipment view's star form: each part's mark and the
+    // next mark's cost.
+    [Fact]
+    public void TheAchievementViewsMarkTabShowsEachPartsMark()
+    {
+        Client.EnterWorld();
+        Client.Click("MainView/OnClickAchievement");
+        Client.Click("SystemAchievementView/OnClickEquipStar");
+        Client.Frames(2);
+        Client.Shows("SystemAchievementView/ChildContainer/CharacterStarForm/equipGrid/5/starLevelName: No mark",
+            "CharacterStarForm/rewardGrid/0/m_lblName: Demon score");
         Client.CloseAll();
     }
 

@@ -27,7 +27,7 @@ static class Items
         Client.Frames(2);
     }
 
-    public static void Write(NetPacket p, ulong guid, uint id, uint slot, uint count, uint strengthen)
+    public static void Write(NetPacket p, ulong guid, uint id, uint slot, uint count, uint strengthen, uint gem = 0)
     {
         p.Write(guid);
         p.Write(id);
@@ -39,6 +39,12 @@ static class Items
         p.Write(ItemPrototype.GetEntry(id).quality);
         p.Write(0u);
         p.Write(0u);
+        if (ItemPrototype.GetEntry(id).type == 30)
+        {
+            // A pocket-studio item (egg, soul) reads the gear block's part first: -1, no block.
+            p.Write(uint.MaxValue);
+            return;
+        }
         if (ItemPrototype.GetEntry(id).type != 11)
         {
             return;
@@ -50,9 +56,10 @@ static class Items
         p.Write(0u);
         p.Write(0u);
         p.Write((byte)0);
+        // Five random attributes, the six gem sockets (the first holds the gem), the colour.
         for (int i = 0; i < 12; i++)
         {
-            p.Write(0u);
+            p.Write(i == 5 ? gem : 0u);
         }
         p.Write((byte)0);
         p.Write((byte)0);
@@ -76,6 +83,7 @@ static class Items
 // Job 6: the bag, opened from the main view; its items arrive as item packets.
 public class BagTests
 {
+    const uint Healing = 9620003;
     const string Slots = "NewInventoryView/goBagView/m_bagSlotGrid/";
 
     static void OpenBag()
@@ -98,6 +106,32 @@ public class BagTests
         Client.Frames(2);
         Assert.Contains("CMSG_ITEM_ARRANGE", Client.Last("CMSG_ITEM_ARRANGE("));
         Client.CloseAll();
+    }
+
+    // The main view's potion button opens the auto-medicine tab: the potions of the tables with the count
+    // held, the life percent the server keeps (field 6, which the main view's auto-use sends back), and
+    // the potion picked for auto-use is sent with that percent.
+    [Fact]
+    public void TheMedicineTabListsThePotionsAndSetsTheOnePicked()
+    {
+        Items.World();
+        Items.Bag(902, Healing, 21, 4);
+        Client.SelfValue(6, 35);
+        Client.Click("MainView/OnClickMedicine");
+        try
+        {
+            Client.Shows("MedicineBloodForm/medicineGrid/0/itemName: Life Draught", "MedicineBloodForm/medicineGrid/0/num: 4",
+                "MedicineBloodForm/bloodPercentLbl: 35%", "MedicineBloodForm/bloodDesc: Drink a potion when life falls below 35%.");
+            int sent = Client.Count("CMSG_MEDICINE_SETTING(");
+            Client.Click("MedicineBloodForm/medicineGrid/0/OnClickUse");
+            Client.Sent("CMSG_MEDICINE_SETTING(", sent);
+            Assert.EndsWith("23ca9200" + "23000000", Client.Last("CMSG_MEDICINE_SETTING("));
+        }
+        finally
+        {
+            Client.SelfValue(6, 0);
+            Client.CloseAll();
+        }
     }
 
     [Fact]
