@@ -12,7 +12,10 @@
 // gives a list or array of structs N elements and sets that member of each (a TableForm's tabs). A line
 // "child/path/field = new/path" moves the object that the field holds to that path ("field[I] = new/path"
 // element I of an array; or sets a string, number or enum field to that value); "child/path/field = none"
-// leaves the field unassigned, "child/path/field = ." points it at the root.
+// leaves the field unassigned, "child/path/field = ." points it at the root; where that path already holds an
+// object with the field's type, the field refers to it (an input's label that its form reads too). A line
+// "child/path/onChange = Method" adds to that event list (onChange, onSubmit, ...) a call of the method on the
+// nearest component up the path that has it, the form, as a saved prefab's event entry does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -176,6 +179,16 @@ namespace UnityEngine
                     f.SetValue(c, null);
                     return;
                 }
+                if (f != null && f.FieldType == typeof(List<EventDelegate>))
+                {
+                    for (Transform t = owner.transform; t != null; t = t.m_Parent)
+                    {
+                        MonoBehaviour target = Array.Find(t.gameObject.m_Components.ToArray(), x => x is MonoBehaviour && x.GetType().GetMethod(to, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) as MonoBehaviour;
+                        if (target == null) continue;
+                        ((List<EventDelegate>)f.GetValue(c)).Add(new EventDelegate(target, to));
+                        return;
+                    }
+                }
                 if (f != null && (f.FieldType == typeof(string) || f.FieldType.IsPrimitive || f.FieldType.IsEnum))
                 {
                     f.SetValue(c, f.FieldType == typeof(string) ? to : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, to) : Convert.ChangeType(to, f.FieldType));
@@ -193,6 +206,15 @@ namespace UnityEngine
                 }
                 GameObject go = value is GameObject ? (GameObject)value : value is Component ? ((Component)value).gameObject : null;
                 if (go == null) continue;
+                Transform there = root.transform.Find(to);
+                Component same = there != null && index < 0 && value is Component ? there.gameObject.GetComponent(f.FieldType) : null;
+                if (same != null && same != value)
+                {
+                    f.SetValue(c, same);
+                    go.transform.m_Parent.m_Children.Remove(go.transform);
+                    go.transform.m_Parent = null;
+                    return;
+                }
                 int cut = to.LastIndexOf('/');
                 Transform parent = cut < 0 ? root.transform : Child(root, to.Substring(0, cut)).transform;
                 go.transform.m_Parent.m_Children.Remove(go.transform);

@@ -24,7 +24,6 @@ public class AuctionTests : IDisposable
     {
         GoldShopBuyView shop = OpenGoldShop();
         Client.Type("GoldShopBuyView/searchInput", text);
-        shop.OnSearchInputChange();
         Client.Click("GoldShopBuyView/searchPreviewGrid/0");
         int asks = Client.Count("CMSG_AH_GET_AUCTION");
         Client.Click("GoldShopBuyView/OnClickSearch");
@@ -86,7 +85,6 @@ public class AuctionTests : IDisposable
         Listing(0, 1, 32, Items.Elixir, 3, 120);
         Client.Click("GoldShopBuyView/OnClickBuyForm");
         Client.Type("GoldShopBuyView/selectNum", "9");
-        shop.OnInputChange();
         Client.Click("GoldShopBuyView/OnBtnAdd");
         Assert.Equal("3", shop.selectNum.value);
         Assert.Equal("360", shop.totalPrice.text);

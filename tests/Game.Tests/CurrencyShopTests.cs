@@ -35,7 +35,6 @@ public class CurrencyShopTests : IDisposable
         Assert.Contains("tip: Not enough gold.", Client.Message());
         Client.Money(CurrencyType.eGold, 600);
         Client.Type("ShopGemView/input", "2");
-        shop.InputNumChange();
         Assert.Equal("600", shop.lbl_allPrice.text);
         Client.Click("ShopGemView/OnClickBuy");
         Client.Sent("CMSG_BUY_ITEM", buys);
@@ -48,7 +47,6 @@ public class CurrencyShopTests : IDisposable
         Client.Money(CurrencyType.eGold, 1000);
         ShopGemView shop = OpenGoldShop(94301, 94301, 1);
         Client.Type("ShopGemView/input", "2");
-        shop.InputNumChange();
         int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("ShopGemView/OnClickBuy");
         Assert.Contains("tip: That is more than you may still buy.", Client.Message());

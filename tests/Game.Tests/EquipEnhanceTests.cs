@@ -11,6 +11,7 @@ public class EquipEnhanceTests
     {
         Items.World();
         Client.Money(CurrencyType.eSilver, 0);
+        Client.Money(CurrencyType.eGoldStock, 20);
         Items.Bag(901, Items.Sword, 2, 1, 904, Stone, 20, 2);
         Client.Click("MainView/OnClickEquip");
         try

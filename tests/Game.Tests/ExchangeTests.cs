@@ -51,7 +51,6 @@ public class ExchangeTests : IDisposable
         Assert.Contains("gridGoldExNeed/0/m_lblNumber: 1000/100", Client.Screen());
         Assert.Contains("gridGoldExNeed/1/m_lblNumber: 5/2", Client.Screen());
         Client.Type("ItemExchangeForm/input", "2");
-        form.InputNumChange();
         int asks = Client.Count("CMSG_MONEY_EXCHANGE");
         Client.Click("ItemExchangeForm/OnClickGoldExchang");
         Client.Sent("CMSG_MONEY_EXCHANGE", asks);
@@ -110,6 +109,7 @@ public class ExchangeTests : IDisposable
         Client.CloseAll();
 
         OpenExchange(5, 50);
+        Client.Money(CurrencyType.eGoldStock, 2);
         Client.Click("ItemExchangeForm/OnClickGoldExchang");
         Client.Wait("BuyWnd");
         Assert.Equal("2", Client.Form<BuyForm>("BuyWnd").BuyNUM.value);

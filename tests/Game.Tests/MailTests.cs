@@ -118,12 +118,14 @@ public class MailTests
         Client.Click("MailView/OnClickFriendTog");
         Client.Click("MailView/GBFriend/FriendGrid/0");
         Client.Shows("MailView/lblSendToUser: Ann");
-        view.lblMailSubject.text = "Ten chars!";
+        Client.Type("MailView/MaiHeadInput2", "Ten chars!");
         Client.Click("MailView/OnClickSendMail");
         Client.Shows("The subject must be 1 to 9 characters.");
-        view.lblMailSubject.text = "Hi";
+        Client.Type("MailView/MaiHeadInput2", "Hi");
+        Client.Type("MailView/MaiHeadInput3", "See you");
         Client.Click("MailView/OnClickSendMail");
         Assert.Contains("bytes: 02000000", Client.Since(mark, Mail));
+        Assert.Contains("0200" + Packets.Hex("Hi") + "0700" + Packets.Hex("See you"), Client.Since(mark, Mail));
         Assert.Single(Client.Since(mark, Mail).Trim().Split('\n'));
         Assert.Equal("", view.lblSendToUser.text);
         Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.SEND_MAIL, 310));

@@ -46,21 +46,29 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void TheQuantityIsHeldBetweenOneAndWhatTheBalanceBuys()
+    public void ATypedQuantityIsHeldToWhatTheBalanceBuysPricedAndSent()
     {
         Client.Money(CurrencyType.eSilver, 175);
-        BuyForm form = (BuyForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY);
-        form.Show(942001);
-        Assert.Contains("Max 3", Client.Screen());
+        Client.Click("MainView/OnClickMall");
+        Client.Wait("ShopView");
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_normal, 1u, 94201u, 0u);
+        Client.Frames(2);
+        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Wait("BuyWnd");
+        Client.Shows("Max 3");
         Client.Type("BuyWnd/BuyNUM", "9");
-        form.OnInputEnter();
-        Assert.Equal("3", form.BuyNUM.value);
-        Assert.Equal("150silver", form.BuyPrice.text);
-        Client.Type("BuyWnd/BuyNUM", "0");
+        Client.Shows("input BuyWnd/BuyNUM: \"3\"", "BuyWnd/BuyPrice: 150silver");
         int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("BuyWnd/OnClickBuyConfirm");
-        Assert.Contains("tip: Enter a quantity of at least one.", Client.Message());
-        Assert.Equal(buys, Client.Count("CMSG_BUY_ITEM"));
+        Client.Sent("CMSG_BUY_ITEM", buys);
+        Assert.Contains(Packets.Hex(94201, 3), Client.Last("CMSG_BUY_ITEM"));
+
+        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Wait("BuyWnd");
+        Client.Type("BuyWnd/BuyNUM", "");
+        Client.Click("BuyWnd/OnClickBuyConfirm");
+        Assert.Contains("tip: Enter a quantity.", Client.Message());
+        Assert.Equal(buys + 1, Client.Count("CMSG_BUY_ITEM"));
     }
 
     [Fact]
