@@ -147,7 +147,11 @@ public class ShopView : TableForm
 
     void OnClickPvpShop()
     {
-        SetNextTable("ShopPvpView");
+        ShopPvpView form = SetNextTable("ShopPvpView", true) as ShopPvpView;
+        if (form != null)
+        {
+            form.SetShopType(ShopItem.ShopType.e_shop_arena);
+        }
     }
 
     public void OnClickBlindGemView()

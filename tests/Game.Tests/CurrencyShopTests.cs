@@ -59,6 +59,31 @@ public class CurrencyShopTests : IDisposable
     }
 
     [Fact]
+    public void TheMallsPvpTabSellsArenaGoodsForArenaPoints()
+    {
+        Client.Money(CurrencyType.eArenaCurrency, 100);
+        Client.Click("MainView/OnClickMall");
+        Client.Wait("ShopView");
+        int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
+        Client.Click("ShopView/OnClickPvpShop");
+        Client.Wait("ShopPvpView");
+        Client.Sent("CMSG_PLAYER_GET_SHOP", lists);
+        Assert.EndsWith(Packets.Hex((uint)ShopItem.ShopType.e_shop_arena) + "00", Client.Last("CMSG_PLAYER_GET_SHOP"));
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_arena, 1u, 94601u);
+        Client.Frames(2);
+        Client.Shows("ShopPvpView/ShopGrid/0/lblName: Jade Charm", "ShopPvpView/lbl_title: Arena Shop", "ShopPvpView/lblMoney: 100");
+        Client.Type("ShopPvpView/input", "3");
+        Client.Shows("ShopPvpView/lbl_allPrice: 120");
+        int buys = Client.Count("CMSG_BUY_ITEM");
+        Client.Click("ShopPvpView/OnClickBuy");
+        Assert.Contains("tip: Not enough arena tokens.", Client.Message());
+        Client.Money(CurrencyType.eArenaCurrency, 150);
+        Client.Click("ShopPvpView/OnClickBuy");
+        Client.Sent("CMSG_BUY_ITEM", buys);
+        Assert.EndsWith(Packets.Hex(94601, 3), Client.Last("CMSG_BUY_ITEM"));
+    }
+
+    [Fact]
     public void TheTradeWindowOpensOnTheDiamondShopsListEachTime()
     {
         for (int i = 0; i < 2; i++)
