@@ -40,7 +40,7 @@ public class ShopView : TableForm
         // Requests both the normal and black-market lists each time the form opens, and tells the
         // server the form is open. OnClose sends the matching close message.
         Hero.MyHero.GameServerSession.m_ItemHandler.SendGetShopListByType((uint)ShopItem.ShopType.e_shop_normal);
-        Hero.MyHero.GameServerSession.m_ItemHandler.SendGetShopListByType((uint)ShopItem.ShopType.e_shop_black);
+        Hero.MyHero.GameServerSession.m_ItemHandler.SendGetShopListByType((uint)ShopItem.ShopType.e_shop_mystery);
         Hero.MyHero.GameServerSession.m_ItemHandler.SendPlayerOpenForm(GetFormType());
     }
 

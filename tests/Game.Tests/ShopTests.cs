@@ -98,6 +98,27 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
+    public void TheBlackMarketShowsTheListTheMallAsksForAndARefreshCostsBoundGold()
+    {
+        Client.Money(CurrencyType.eBindGold, 10);
+        int mark = Client.Mark();
+        Client.Click("MainView/OnClickMall");
+        Client.Wait("ShopView");
+        Assert.Contains(Packets.Hex((uint)ShopItem.ShopType.e_shop_mystery) + "0000", Client.Since(mark, (int)Opcodes.CMSG_GET_SHOPITEM_LISTBYTYPE));
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_mystery, 1u, 94202u, 3600u, 3u, 20u, 0u);
+        Client.Click("ShopView/OnClickBlackShop");
+        Client.Wait("ShopBlackView");
+        Client.Shows("ShopBlackView/ShopGrid/0/lblName: Jade Charm", "ShopBlackView/m_refreshLabel: 20");
+        int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
+        Client.Click("ShopBlackView/OnClickRefreshShop");
+        Assert.Contains("tip: Not enough bound gold.", Client.Message());
+        Client.Money(CurrencyType.eBindGold, 30);
+        Client.Click("ShopBlackView/OnClickRefreshShop");
+        Client.Sent("CMSG_PLAYER_GET_SHOP", lists);
+        Assert.EndsWith(Packets.Hex((uint)ShopItem.ShopType.e_shop_mystery) + "0001", Client.Last("CMSG_PLAYER_GET_SHOP"));
+    }
+
+    [Fact]
     public void ARiftRestockAsksOnceEnteredAndItsDoNotAskAgainBoxBuysAndIsKept()
     {
         object[] check = { true, 1u, 3u, (uint)SHOP_TYPE.SHOP_TYPE_RIFT, 50u, (uint)CurrencyType.eGold, 942001u };
