@@ -24,9 +24,16 @@ public class TradeMainView : TableForm
         RefreshCurrencyNum();
     }
 
+    // The diamond tab, switched to at once; while it shows already, the switch returns nothing.
+    DiamondShopView DiamondShop()
+    {
+        SetNextTable("DiamondShopView", true);
+        return ActiveForm() as DiamondShopView;
+    }
+
     void OnClickDiamondShop()
     {
-        DiamondShopView form = SetNextTable("DiamondShopView", true) as DiamondShopView;
+        DiamondShopView form = DiamondShop();
         if (form != null)
         {
             form.InitBuyForm();
@@ -35,7 +42,7 @@ public class TradeMainView : TableForm
 
     void OnClickDiamondSale()
     {
-        DiamondShopView form = SetNextTable("DiamondShopView", true) as DiamondShopView;
+        DiamondShopView form = DiamondShop();
         if (form != null)
         {
             form.InitSaleForm();

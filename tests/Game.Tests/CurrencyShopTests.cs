@@ -7,7 +7,7 @@ public class CurrencyShopTests : IDisposable
 {
     public CurrencyShopTests() { Client.EnterWorld(); }
 
-    public void Dispose() { Client.CloseAll(); }
+    public void Dispose() { Client.CloseAll(); Client.Money(CurrencyType.eBindGold, 0); }
 
     // Opens the gold shop from the main menu and answers its list request: goods, then the limit pairs.
     ShopGemView OpenGoldShop(uint good, params uint[] limits)
@@ -81,6 +81,42 @@ public class CurrencyShopTests : IDisposable
         Client.Click("ShopPvpView/OnClickBuy");
         Client.Sent("CMSG_BUY_ITEM", buys);
         Assert.EndsWith(Packets.Hex(94601, 3), Client.Last("CMSG_BUY_ITEM"));
+    }
+
+    // The diamond shop's list: Healing Draught at 30, and Jade Charm at 60, up 2.50%.
+    static void DiamondList()
+    {
+        Packets.Receive(Opcodes.SMSG_VENDER_GET_ITEM_LIST, 2u, 942001u, 10, 30u, 0, 5u, 942002u, 10, 60u, 250, 0u, 0u);
+    }
+
+    [Fact]
+    public void TheDiamondShopBuysThePickedGoodAndItsSaleTabSellsATypedCount()
+    {
+        Client.Money(CurrencyType.eBindGold, 100);
+        Items.Bag(931, 942002, 20, 4);
+        Client.Click("MainView/m_menu/OnClickTrade");
+        Client.Wait("DiamondShopView");
+        DiamondList();
+        Client.Click("DiamondShopView/itemTypeGrid/0");
+        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/0");
+        Client.Shows("DiamondShopView/itemBuyGrid/0/lblName: Healing Draught", "DiamondShopView/itemBuyGrid/0/lblPrice: 30");
+        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/1");
+        Client.Click("DiamondShopView/itemBuyGrid/0");
+        Client.Shows("DiamondShopView/itemBuyGrid/0/lblName: Jade Charm", "DiamondShopView/itemHasNum: Owned: 4");
+        int buys = Client.Count("CMSG_SHOP_DIAMOND_BUY");
+        Client.Click("DiamondShopView/OnClickBuy");
+        Client.Sent("CMSG_SHOP_DIAMOND_BUY", buys);
+        Assert.EndsWith(Packets.Hex(942002), Client.Last("CMSG_SHOP_DIAMOND_BUY"));
+
+        Client.Click("TradeMainView/OnClickDiamondSale");
+        DiamondList();
+        Client.Shows("DiamondShopView/itemName: Jade Charm", "DiamondShopView/itemPriceWaveLbl: 2.50%", "DiamondShopView/itemCurPrice: 60");
+        Client.Type("DiamondShopView/itemChangeNum", "9");
+        Client.Shows("input DiamondShopView/itemChangeNum: \"4\"", "DiamondShopView/itemCurPrice: 240");
+        int sales = Client.Count("CMSG_SHOP_DIAMOND_SELL");
+        Client.Click("DiamondShopView/OnClickSale");
+        Client.Sent("CMSG_SHOP_DIAMOND_SELL", sales);
+        Assert.EndsWith(Packets.Hex(20, 4), Client.Last("CMSG_SHOP_DIAMOND_SELL"));
     }
 
     [Fact]

@@ -7,7 +7,7 @@ public class ShopTests : IDisposable
 {
     public ShopTests() { Client.EnterWorld(); }
 
-    public void Dispose() { Client.CloseAll(); }
+    public void Dispose() { Client.CloseAll(); Client.Money(CurrencyType.eBindGold, 0); }
 
     [Fact]
     public void TheMallShowsTheGoodsTheServerListsAndBuyingSendsTheRequest()
@@ -148,6 +148,7 @@ public class ShopTests : IDisposable
         Assert.Equal(new uint[] { 1, 2 }, shop.itemTypeGrid.DataProvider.Select(t => ((ShopDiamondType)t).mainType));
         // A main type opens its sub types; the first, then the second, fills the goods to buy.
         Client.Click("DiamondShopView/itemTypeGrid/0");
+        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/0");
         Assert.Equal(new uint[] { 942001, 9620001 }, shop.itemBuyGrid.DataProvider.Select(g => ((ShopBindDiamond)g).itemid));
         Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/1");
         Assert.Equal(new uint[] { 942002 }, shop.itemBuyGrid.DataProvider.Select(g => ((ShopBindDiamond)g).itemid));
