@@ -1,6 +1,7 @@
 using ZalleVik;
 
-// A top-up good in PayShopView's grid: its price; a click picks it and opens the view's quantity panel.
+// A top-up good in PayShopView's grid: its price; a click picks it, puts its price in the amount field and opens
+// the view's quantity panel.
 public class PayShopItemSlot : UIItemSlot
 {
     public UILabel lblPrice;
@@ -22,6 +23,7 @@ public class PayShopItemSlot : UIItemSlot
         if (payItem != null)
         {
             PayShopView.mInstance.goodId = payItem.id;
+            PayShopView.mInstance.BuyNUM.value = payItem.buyPrice.ToString();
             PayShopView.mInstance.BuyForm.SetActive(true);
         }
     }

@@ -42,17 +42,24 @@ public class RechargeTests : IDisposable
     }
 
     [Fact]
-    public void AnOrderBelowTheMinimumOrPastItsTimeIsRefused()
+    public void AnAmountBelowTheMinimumIsRefusedAndAPackThenOrdersAtItsOwnPrice()
     {
-        NewPayForm pay = (NewPayForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_PAY);
-        pay.OnClickPayTog();
+        Client.Click("MainView/m_menu/OnClickFirstPay");
+        Client.Wait("FirstChargeForm");
+        Client.Click("FirstChargeForm/OnClickGetReward");
+        Client.Wait("NewPayForm");
+        Client.Frames(2);
+        Client.Receive(Packets.Make(HandleID.eHandlePlayerShopGetListResp, 1u, 7u, 60u, 0u, 1u, "android"));
         Client.Frames(2);
         int orders = Client.Count("CMSG_ORDER_SHOP_CREATE_ORDER");
         Client.Type("NewPayForm/ChildContainer/PayShopView/BuyNUM", "5");
         Client.Click("NewPayForm/ChildContainer/PayShopView/OnClickBuyConfirm");
         Assert.Contains("tip: Top up at least 6.", Client.Message());
-        Client.Frames(5);
-        Assert.Equal(orders, Client.Count("CMSG_ORDER_SHOP_CREATE_ORDER"));
+        Client.Click("NewPayForm/ChildContainer/PayShopView/ShopGrid/0");
+        Client.Shows("input NewPayForm/ChildContainer/PayShopView/BuyNUM: \"60\"");
+        Client.Click("NewPayForm/ChildContainer/PayShopView/OnClickBuyConfirm");
+        Client.Sent("CMSG_ORDER_SHOP_CREATE_ORDER", orders);
+        Assert.Contains("bytes: " + Packets.Hex(7), Client.Last("CMSG_ORDER_SHOP_CREATE_ORDER"));
         Client.Receive(Packets.Make(HandleID.eHandlePlayerCreateOrder_R, 1u, (ushort)1, 7u, "order-8", (int)SHOP_ERR_RE.ERR_TOO_LATE));
         Assert.Contains("tip: The order has expired.", Client.Message());
     }
