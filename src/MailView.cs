@@ -783,10 +783,10 @@ public class MailView : TableForm
             mInstance.GridAttachGet.DataProvider = null;
             if (selectMailItemslot != null)
             {
-                // These flags are cleared on the client at once, so the collect-all walk skips
-                // this mail if it starts again before the server sends a fresh list.
-                selectMailItemslot.info.hasAttachment = 0;
-                selectMailItemslot.info.hasMoneys = 0;
+                // The flags follow what the mail still holds, so the collect-all walk skips it only
+                // once both its items and its money are taken.
+                selectMailItemslot.info.hasAttachment = Hero.MyHero.GameServerSession.m_MailHandler.mContent.has_items;
+                selectMailItemslot.info.hasMoneys = Hero.MyHero.GameServerSession.m_MailHandler.mContent.has_moneys;
             }
             // Once the attachment flags are set to zero, the list is re-sorted by the handler's
             // Compare so the grid order matches the new flags. The selection is dropped because
@@ -843,7 +843,7 @@ public class MailView : TableForm
         for (int i = 0; i < Hero.MyHero.GameServerSession.m_MailHandler.maillist.Count; ++i)
         {
             MailDef.MailListInfo mailInfo = Hero.MyHero.GameServerSession.m_MailHandler.maillist[i] as MailDef.MailListInfo;
-            if (mailInfo.hasAttachment > 0)
+            if (mailInfo.hasAttachment > 0 || mailInfo.hasMoneys > 0)
             {
                 Hero.MyHero.GameServerSession.m_MailHandler.SendReceiveMail((uint)mailInfo.id);
                 yield return new WaitForSeconds(0.5f);

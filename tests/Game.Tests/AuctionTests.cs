@@ -169,6 +169,9 @@ public class AuctionTests : IDisposable
         PvpNet.Receive(GAME_OPCODE.SMSG_TRADE_STATUS, 77UL, (int)PlayerTradeMsg.MSG_TYPE_ERRORCODE, (int)PlayerTradeErr.Status_OppoRefuse);
         Assert.Contains("The other player refused to trade.", Client.Screen());
         Client.CloseAll();
+        PvpNet.Receive(GAME_OPCODE.SMSG_TRADE_STATUS, 77UL, (int)PlayerTradeMsg.MSG_TYPE_ERRORCODE, (int)PlayerTradeErr.Status_OppoBusy);
+        Assert.Contains("That cannot be done right now.", Client.Screen());
+        Client.CloseAll();
         PvpNet.Receive(GAME_OPCODE.SMSG_BUY_SLIVER_BY_GOLD_RESP, 1u);
         Assert.Contains("tip: Not enough gold.", Client.Message());
     }

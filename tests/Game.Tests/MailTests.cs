@@ -101,6 +101,8 @@ public class MailTests
         Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.DELETE_MAIL, 2601));
         Assert.Contains("Take the attachments before deleting the mail.", Client.Screen());
         Assert.Contains("bytes: 0000000001000000", Client.Since(mark, Mail));
+        Client.Click("MailView/OnClickDelMail");
+        Assert.Contains("tip: Pick one first.", Client.Shown());
         Close();
     }
 
@@ -156,6 +158,24 @@ public class MailTests
         Client.Frames(2);
         Assert.DoesNotContain("GridAttachGet/0", Client.Screen());
         Assert.Equal(-1, Hero.MyHero.waitMailProcessItem);
+        Close();
+    }
+
+    [Fact]
+    public void TakeAllReadsEveryMailThatStillHoldsMoneyOrAnItem()
+    {
+        Open();
+        List(46, 0, "Ann", "Both", 0, 1, 1, 0u, 200u, 47, 0, "Bob", "Gold", 0, 0, 1, 0u, 100u);
+        Content(46, "Gold and a stone", 300u, 9630001);
+        Client.Click("MailView/OnClickGetReward");
+        Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.RECEIVE_MAIL_MONEY, 0, 46u, 1u));
+        Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.RECEIVE_MAIL_ATTACH_ALL, 502, 0));
+        Client.Frames(2);
+        int mark = Client.Mark();
+        Client.Click("MailView/OnClickGetAllMail");
+        Client.RunUntil(() => Client.ServerLog.Substring(mark).Contains("0100000001000000" + Packets.Hex(47)), 5);
+        Assert.Contains("0100000001000000" + Packets.Hex(46), Client.Since(mark, Mail));
+        Assert.Contains("0100000001000000" + Packets.Hex(47), Client.Since(mark, Mail));
         Close();
     }
 

@@ -42,7 +42,7 @@ public class RewardTests
     }
 
     [Theory]
-    [InlineData(518u, "Not enough money.")]
+    [InlineData(518u, "That cannot be done right now.")]
     [InlineData(502u, "Your bag is full.")]
     [InlineData(1u, "The box could not be opened.")]
     public void AFailedBoxPickSaysWhy(uint ret, string why)
