@@ -24,7 +24,6 @@ public class AuctionTests : IDisposable
     {
         GoldShopBuyView shop = OpenGoldShop();
         Client.Type("GoldShopBuyView/searchInput", text);
-        shop.OnSearchInputChange();
         Client.Click("GoldShopBuyView/searchPreviewGrid/0");
         int asks = Client.Count("CMSG_AH_GET_AUCTION");
         Client.Click("GoldShopBuyView/OnClickSearch");
@@ -86,7 +85,6 @@ public class AuctionTests : IDisposable
         Listing(0, 1, 32, Items.Elixir, 3, 120);
         Client.Click("GoldShopBuyView/OnClickBuyForm");
         Client.Type("GoldShopBuyView/selectNum", "9");
-        shop.OnInputChange();
         Client.Click("GoldShopBuyView/OnBtnAdd");
         Assert.Equal("3", shop.selectNum.value);
         Assert.Equal("360", shop.totalPrice.text);
@@ -170,6 +168,9 @@ public class AuctionTests : IDisposable
         Assert.False(Client.IsOpen("MessageBox"));
         PvpNet.Receive(GAME_OPCODE.SMSG_TRADE_STATUS, 77UL, (int)PlayerTradeMsg.MSG_TYPE_ERRORCODE, (int)PlayerTradeErr.Status_OppoRefuse);
         Assert.Contains("The other player refused to trade.", Client.Screen());
+        Client.CloseAll();
+        PvpNet.Receive(GAME_OPCODE.SMSG_TRADE_STATUS, 77UL, (int)PlayerTradeMsg.MSG_TYPE_ERRORCODE, (int)PlayerTradeErr.Status_OppoBusy);
+        Assert.Contains("That cannot be done right now.", Client.Screen());
         Client.CloseAll();
         PvpNet.Receive(GAME_OPCODE.SMSG_BUY_SLIVER_BY_GOLD_RESP, 1u);
         Assert.Contains("tip: Not enough gold.", Client.Message());

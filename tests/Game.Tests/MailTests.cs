@@ -101,6 +101,8 @@ public class MailTests
         Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.DELETE_MAIL, 2601));
         Assert.Contains("Take the attachments before deleting the mail.", Client.Screen());
         Assert.Contains("bytes: 0000000001000000", Client.Since(mark, Mail));
+        Client.Click("MailView/OnClickDelMail");
+        Assert.Contains("tip: Pick one first.", Client.Shown());
         Close();
     }
 
@@ -118,12 +120,14 @@ public class MailTests
         Client.Click("MailView/OnClickFriendTog");
         Client.Click("MailView/GBFriend/FriendGrid/0");
         Client.Shows("MailView/lblSendToUser: Ann");
-        view.lblMailSubject.text = "Ten chars!";
+        Client.Type("MailView/MaiHeadInput2", "Ten chars!");
         Client.Click("MailView/OnClickSendMail");
         Client.Shows("The subject must be 1 to 9 characters.");
-        view.lblMailSubject.text = "Hi";
+        Client.Type("MailView/MaiHeadInput2", "Hi");
+        Client.Type("MailView/MaiHeadInput3", "See you");
         Client.Click("MailView/OnClickSendMail");
         Assert.Contains("bytes: 02000000", Client.Since(mark, Mail));
+        Assert.Contains("0200" + Packets.Hex("Hi") + "0700" + Packets.Hex("See you"), Client.Since(mark, Mail));
         Assert.Single(Client.Since(mark, Mail).Trim().Split('\n'));
         Assert.Equal("", view.lblSendToUser.text);
         Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.SEND_MAIL, 310));
@@ -154,6 +158,24 @@ public class MailTests
         Client.Frames(2);
         Assert.DoesNotContain("GridAttachGet/0", Client.Screen());
         Assert.Equal(-1, Hero.MyHero.waitMailProcessItem);
+        Close();
+    }
+
+    [Fact]
+    public void TakeAllReadsEveryMailThatStillHoldsMoneyOrAnItem()
+    {
+        Open();
+        List(46, 0, "Ann", "Both", 0, 1, 1, 0u, 200u, 47, 0, "Bob", "Gold", 0, 0, 1, 0u, 100u);
+        Content(46, "Gold and a stone", 300u, 9630001);
+        Client.Click("MailView/OnClickGetReward");
+        Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.RECEIVE_MAIL_MONEY, 0, 46u, 1u));
+        Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.RECEIVE_MAIL_ATTACH_ALL, 502, 0));
+        Client.Frames(2);
+        int mark = Client.Mark();
+        Client.Click("MailView/OnClickGetAllMail");
+        Client.RunUntil(() => Client.ServerLog.Substring(mark).Contains("0100000001000000" + Packets.Hex(47)), 5);
+        Assert.Contains("0100000001000000" + Packets.Hex(46), Client.Since(mark, Mail));
+        Assert.Contains("0100000001000000" + Packets.Hex(47), Client.Since(mark, Mail));
         Close();
     }
 

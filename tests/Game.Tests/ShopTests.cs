@@ -7,7 +7,7 @@ public class ShopTests : IDisposable
 {
     public ShopTests() { Client.EnterWorld(); }
 
-    public void Dispose() { Client.CloseAll(); }
+    public void Dispose() { Client.CloseAll(); Client.Money(CurrencyType.eBindGold, 0); }
 
     [Fact]
     public void TheMallShowsTheGoodsTheServerListsAndBuyingSendsTheRequest()
@@ -46,21 +46,29 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void TheQuantityIsHeldBetweenOneAndWhatTheBalanceBuys()
+    public void ATypedQuantityIsHeldToWhatTheBalanceBuysPricedAndSent()
     {
         Client.Money(CurrencyType.eSilver, 175);
-        BuyForm form = (BuyForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY);
-        form.Show(942001);
-        Assert.Contains("Max 3", Client.Screen());
+        Client.Click("MainView/OnClickMall");
+        Client.Wait("ShopView");
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_normal, 1u, 94201u, 0u);
+        Client.Frames(2);
+        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Wait("BuyWnd");
+        Client.Shows("Max 3");
         Client.Type("BuyWnd/BuyNUM", "9");
-        form.OnInputEnter();
-        Assert.Equal("3", form.BuyNUM.value);
-        Assert.Equal("150silver", form.BuyPrice.text);
-        Client.Type("BuyWnd/BuyNUM", "0");
+        Client.Shows("input BuyWnd/BuyNUM: \"3\"", "BuyWnd/BuyPrice: 150silver");
         int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("BuyWnd/OnClickBuyConfirm");
-        Assert.Contains("tip: Enter a quantity of at least one.", Client.Message());
-        Assert.Equal(buys, Client.Count("CMSG_BUY_ITEM"));
+        Client.Sent("CMSG_BUY_ITEM", buys);
+        Assert.Contains(Packets.Hex(94201, 3), Client.Last("CMSG_BUY_ITEM"));
+
+        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Wait("BuyWnd");
+        Client.Type("BuyWnd/BuyNUM", "");
+        Client.Click("BuyWnd/OnClickBuyConfirm");
+        Assert.Contains("tip: Enter a quantity.", Client.Message());
+        Assert.Equal(buys + 1, Client.Count("CMSG_BUY_ITEM"));
     }
 
     [Fact]
@@ -87,6 +95,27 @@ public class ShopTests : IDisposable
         Client.Click("ShopView/OnClickPvpShop");
         Client.Wait("ShopPvpView");
         Assert.False(Client.IsOpen("ShopVipView"));
+    }
+
+    [Fact]
+    public void TheBlackMarketShowsTheListTheMallAsksForAndARefreshCostsBoundGold()
+    {
+        Client.Money(CurrencyType.eBindGold, 10);
+        int mark = Client.Mark();
+        Client.Click("MainView/OnClickMall");
+        Client.Wait("ShopView");
+        Assert.Contains(Packets.Hex((uint)ShopItem.ShopType.e_shop_mystery) + "0000", Client.Since(mark, (int)Opcodes.CMSG_GET_SHOPITEM_LISTBYTYPE));
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_mystery, 1u, 94202u, 3600u, 3u, 20u, 0u);
+        Client.Click("ShopView/OnClickBlackShop");
+        Client.Wait("ShopBlackView");
+        Client.Shows("ShopBlackView/ShopGrid/0/lblName: Jade Charm", "ShopBlackView/m_refreshLabel: 20");
+        int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
+        Client.Click("ShopBlackView/OnClickRefreshShop");
+        Assert.Contains("tip: Not enough bound gold.", Client.Message());
+        Client.Money(CurrencyType.eBindGold, 30);
+        Client.Click("ShopBlackView/OnClickRefreshShop");
+        Client.Sent("CMSG_PLAYER_GET_SHOP", lists);
+        Assert.EndsWith(Packets.Hex((uint)ShopItem.ShopType.e_shop_mystery) + "0001", Client.Last("CMSG_PLAYER_GET_SHOP"));
     }
 
     [Fact]
@@ -119,6 +148,7 @@ public class ShopTests : IDisposable
         Assert.Equal(new uint[] { 1, 2 }, shop.itemTypeGrid.DataProvider.Select(t => ((ShopDiamondType)t).mainType));
         // A main type opens its sub types; the first, then the second, fills the goods to buy.
         Client.Click("DiamondShopView/itemTypeGrid/0");
+        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/0");
         Assert.Equal(new uint[] { 942001, 9620001 }, shop.itemBuyGrid.DataProvider.Select(g => ((ShopBindDiamond)g).itemid));
         Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/1");
         Assert.Equal(new uint[] { 942002 }, shop.itemBuyGrid.DataProvider.Select(g => ((ShopBindDiamond)g).itemid));
