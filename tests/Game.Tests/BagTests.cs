@@ -168,7 +168,6 @@ public class BagTests
             Client.Click(Slots + "0");
             Client.Click("GameTips/OnClickUse");
             Client.Type("BatchUseForm/input", "9");
-            Client.Click("BatchUseForm/InputNumChange");
             Assert.Contains("input BatchUseForm/input: \"5\"", Client.Screen());
             Client.Click("BatchUseForm/OnClickReduceNum");
             Client.Click("BatchUseForm/OnClickConfirm");
@@ -190,7 +189,6 @@ public class BagTests
             Client.Click("NewInventoryView/OnClickEnterSellView");
             Client.Click("NewInventoryView/goSellView/sell_rightGrid/1/OnClickAddSell");
             Client.Type("SplitNumForm/input", "3");
-            Client.Click("SplitNumForm/InputNumChange");
             Client.Click("SplitNumForm/OnClickConfirm");
             string screen = Client.Screen();
             Assert.Contains("goSellView/sell_centerGrid/0/m_lblNumber: 3", screen);

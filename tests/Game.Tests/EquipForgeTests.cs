@@ -56,6 +56,7 @@ public class EquipForgeTests
         Items.World();
         Client.Money(CurrencyType.eSilver, 1000);
         Client.Money(CurrencyType.eBindGold, 0);
+        Client.Money(CurrencyType.eGold, 20);
         Items.Bag(904, Stone, 20, 1);
         Client.Click("MainView/OnClickEquip");
         Client.Click("SystemEquipView/OnClickEquipMake");
@@ -81,6 +82,7 @@ public class EquipForgeTests
             {
                 Client.Click("EquipMakeForm/autoSellQuality" + i);
             }
+            Client.Money(CurrencyType.eGold, 0);
             Client.Money(CurrencyType.eBindGold, 0);
             Client.CloseAll();
             // The forge's one-second wait between makes runs out.

@@ -65,12 +65,11 @@ public class GuildShopTests : IDisposable
     public void TypedAmountsAreCutToTheLimitAndCostsAboveTheContributionAreRefused()
     {
         GangBuildShopForm shop = Client.Form<GangBuildShopForm>("GangBuildShopForm");
-        shop.selItemNum.value = "9";
-        Client.Click("GangBuildShopForm/OnInputValueChange");
+        Client.Type("GangBuildShopForm/selItemNum", "9");
         Assert.Equal("3", shop.selItemNum.value);
 
         Client.Click("GangBuildShopForm/ShopGrid/1");
-        shop.selItemNum.value = "2";
+        Client.Type("GangBuildShopForm/selItemNum", "2");
         int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("GangBuildShopForm/OnClickBuy");
         Assert.Contains("Not enough guild contribution.", Client.Screen());

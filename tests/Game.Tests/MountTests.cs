@@ -123,6 +123,7 @@ public class MountTests
         try
         {
             Client.Money(CurrencyType.eBindGold, 20);
+            Client.Money(CurrencyType.eGold, 30);
             Client.Click("MountView/OnClickPetWash");
             Client.Shows("input BuyWnd/BuyNUM: \"30\"");
             MainUILayer.Instance.PopForm();
@@ -133,6 +134,7 @@ public class MountTests
         finally
         {
             Client.Money(CurrencyType.eBindGold, 0);
+            Client.Money(CurrencyType.eGold, 0);
             Client.CloseAll();
         }
     }
