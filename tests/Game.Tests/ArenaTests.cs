@@ -95,8 +95,8 @@ public class ArenaTests : IDisposable
         {
             NpcTests.Spawn(master);
             NpcTests.Talk(master);
-            Client.Shows("NpcView/m_curNpcName: Arena Master>>", "NpcView/grideBtn/0/lbl_name: Arena Hall");
-            Client.Click("NpcView/grideBtn/0");
+            Client.Shows("NpcView/m_curNpcName: Arena Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Arena Hall");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/0");
             Client.Wait("SystemArenaView");
             Client.Shows("SystemArenaView/activeGrid/0/timeRemain: Open every day");
             int asks = Client.Count("CMSG_GET_ASYNC_INFO");

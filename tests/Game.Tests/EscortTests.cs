@@ -29,8 +29,8 @@ public class EscortTests : IDisposable
     {
         NpcTests.Spawn(Master);
         NpcTests.Talk(Master);
-        Client.Shows("NpcView/m_curNpcName: Escort Master", "NpcView/grideBtn/0/lbl_name: Escort a Cart");
-        Client.Click("NpcView/grideBtn/0");
+        Client.Shows("NpcView/m_curNpcName: Escort Master", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Escort a Cart");
+        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
         Client.Wait("BiaoJu");
     }
 

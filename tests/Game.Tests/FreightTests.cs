@@ -27,7 +27,7 @@ public class FreightTests
             NpcTests.Spawn(GuildShopTests.Steward);
             NpcTests.Talk(GuildShopTests.Steward);
             int asks = Client.Count("CMSG_GANG_GOOEDS_INFO");
-            Client.Click("NpcView/grideBtn/5");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/5");
             Client.Sent("CMSG_GANG_GOOEDS_INFO", asks);
             Client.Frames(2);
             Assert.False(Client.IsOpen("FreightView"));
@@ -36,7 +36,7 @@ public class FreightTests
             Assert.Equal("guildhall", Hero.MyHero.mapSceneName);
             NpcTests.Spawn(GuildShopTests.Steward);
             NpcTests.Talk(GuildShopTests.Steward);
-            Client.Click("NpcView/grideBtn/5");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/5");
             Client.Wait("FreightView");
             Packets.Receive(MSG_ID.MSG_GET_GANGGOODS_INFO_RESP, (int)GANGGOODS_STATE.GGS_ACTIVED, 3600u, 94101u, 0u, 94102u, 1u, 94103u, 1u,
                 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u);

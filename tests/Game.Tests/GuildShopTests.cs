@@ -13,8 +13,8 @@ public class GuildShopTests : IDisposable
     {
         NpcTests.Spawn(Steward);
         NpcTests.Talk(Steward);
-        Client.Shows("NpcView/grideBtn/0/lbl_name: Guild Shop", "NpcView/grideBtn/1/lbl_name: Guild Quests", "NpcView/grideBtn/6/lbl_name: Farewell");
-        Client.Click("NpcView/grideBtn/" + button);
+        Client.Shows("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Guild Shop", "NpcView/gbBtnGuide/grideBtn/1/lbl_name: Guild Quests", "NpcView/gbBtnGuide/grideBtn/6/lbl_name: Farewell");
+        Client.Click("NpcView/gbBtnGuide/grideBtn/" + button);
         Client.Wait(form);
         Assert.False(Client.IsOpen("NpcView"));
     }

@@ -89,13 +89,37 @@ public class NpcTests : IDisposable
             Client.Click(master.ToString());
             Assert.Equal(asked, Client.Count("CMSG_QUEST_GET_QUESTS"));
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the Escort Master:\n" + Client.Screen());
-            Client.Shows("NpcView/m_curNpcName: Escort Master>>", "NpcView/grideBtn/0/lbl_name: Escort a Cart");
+            Client.Shows("NpcView/m_curNpcName: Escort Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Escort a Cart");
         }
         finally
         {
             Client.CloseAll();
             Client.Stand();
             UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(master));
+        }
+    }
+
+    // The smith has no guide buttons: his dialog, opened after the Escort Master's, shows none of hers.
+    [Fact]
+    public void AnNpcWithoutGuideButtonsShowsNoneOfThePreviousNpcsButtons()
+    {
+        ulong master = ObjectDef.MAKE_GUID(0x4002, 1041), smith = ObjectDef.MAKE_GUID(0x4002, 1031);
+        try
+        {
+            Spawn(master);
+            Talk(master);
+            Client.Shows("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Escort a Cart");
+            Client.CloseAll();
+            Spawn(smith);
+            Talk(smith);
+            Assert.DoesNotContain("Escort a Cart", Client.Screen());
+            Assert.DoesNotContain("Farewell", Client.Screen());
+        }
+        finally
+        {
+            Client.CloseAll();
+            UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(master));
+            UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(smith));
         }
     }
 
@@ -120,8 +144,8 @@ public class NpcTests : IDisposable
         string screen = Client.Screen();
         Assert.Contains("Elder Rowan>>", screen);
         Assert.Contains("The wolves grow bolder every night.", screen);
-        Assert.Contains("NpcView/grideBtn/0/lbl_name: Farewell", screen);
-        Client.Click("NpcView/grideBtn/0");
+        Assert.Contains("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Farewell", screen);
+        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
         Assert.True(Client.RunUntil(() => !Client.IsOpen("NpcView"), 5), Client.Screen());
         QuestTests.Drop(1001);
     }
