@@ -1,7 +1,7 @@
 // Stand-in for the game server: the game session of src/GameSession.cs and src/CharacterHandler.cs. It answers
 // the pings and the hello, the game-server login, the character list, character creation and character
-// selection, which enters the start map with the player's hero, its main quest and the map's NPCs, and the
-// quest list asked of an NPC. Opcode numbers are the client's own (src/GAME_OPCODE.cs, src/Command.cs),
+// selection, which enters the start map with the player's hero, its main quest and the map's NPCs, the entry
+// to a guild's map with the NPCs there, and the quest list asked of an NPC. Opcode numbers are the client's own (src/GAME_OPCODE.cs, src/Command.cs),
 // compiled in by link.
 using System;
 using System.Collections.Generic;
@@ -12,6 +12,8 @@ public class GameService : Service
 {
     // The map a character enters: an id of the client's map_info table.
     public const ushort START_MAP = 1;
+    // The guild's own map (map type 5), one instance a guild.
+    public const ushort GANG_MAP = 8;
 
     // src/GameDefineProtocolMsg.cs, LoginError: LOGIN_SUCCESS, LOGIN_ERROR_CHARACTER_NOT_EXSIT, LOGIN_ERROR.
     private const uint LOGIN_SUCCESS = 100;
@@ -264,6 +266,13 @@ public class GameService : Service
         {
             packet.Field("map", "loaded");
         }
+        else if (Is(packet, GAME_OPCODE.CMSG_GANG_ENTER_MAPINSTANCE))
+        {
+            uint gang = packet.U32("gang");
+            packet.Bool("gangInstance");
+            if (LoggedIn(packet) && m_character != null)
+                connection.Send(EnterMap(GANG_MAP, gang).ToArray());
+        }
         else if (Is(packet, GAME_OPCODE.CMSG_QUEST_GET_QUESTS))
         {
             ulong npc = packet.U64("npc");
@@ -357,24 +366,32 @@ public class GameService : Service
             return;
         }
         m_character = character;
-        ushort sid = 1;
-        uint uid = 1;
-        Packet enter = Make(Command.SC_SEER_ENTERMAP_BEGIN_ID).PutU64("instanceGUID", sid | ((ulong)START_MAP << 16) | ((ulong)uid << 32));
-        enter.Field("sid", sid);
-        enter.Field("mapId", START_MAP);
-        enter.Field("uid", uid);
         List<Packet> packets = new List<Packet>();
         packets.Add(Make(GAME_OPCODE.SMSG_CHARACTER_LOGIN_RESP).PutU32("result", LOGIN_SUCCESS).PutU64("guid", character.Guid));
-        packets.Add(enter);
+        List<Packet> enter = EnterMap(START_MAP, 1);
+        packets.Add(enter[0]);
         packets.Add(HeroCreate(character));
         packets.Add(SelfValues(ADVENTURE_CAPTER, 1u));
         packets.Add(MainQuest());
+        packets.AddRange(enter.GetRange(1, enter.Count - 1));
+        connection.Send(packets.ToArray());
+    }
+
+    // The start of a map (the instance guid: server id 1, the map id, the instance id) and the NPCs of the map.
+    private static List<Packet> EnterMap(ushort mapId, uint uid)
+    {
+        ushort sid = 1;
+        Packet enter = Make(Command.SC_SEER_ENTERMAP_BEGIN_ID).PutU64("instanceGUID", sid | ((ulong)mapId << 16) | ((ulong)uid << 32));
+        enter.Field("sid", sid);
+        enter.Field("mapId", mapId);
+        enter.Field("uid", uid);
+        List<Packet> packets = new List<Packet> { enter };
         foreach (Npc npc in s_npcs)
         {
-            if (npc.Map == START_MAP)
+            if (npc.Map == mapId)
                 packets.Add(NpcCreate(npc));
         }
-        connection.Send(packets.ToArray());
+        return packets;
     }
 
     // GameSession.HandleObjectCreate -> Npc.ReadFromCreatePacket: the guid (the NPC type and the NPC's id, as

@@ -13,18 +13,20 @@ public class FreightTests
         Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 30), Client.Screen());
     }
 
-    // The steward's freight button (npc_guide 9002, check_gang) asks for the freight; only in the
-    // guild's own map (map_info 8) does it open the freight view. It counts the filled goods; a good the
-    // bag cannot fill leads to where its item is got, and is filled once the bag holds enough; a guild
-    // mate's freight that is all filled gets no help.
+    // The steward's freight button (npc_guide 9002, check_gang) asks for the freight; it opens the freight view
+    // only for a member of the guild whose map the hero is in. It counts the filled goods; a good the bag cannot
+    // fill leads to where its item is got, and is filled once the bag holds enough; a guild mate's freight that
+    // is all filled gets no help.
     [Fact]
-    public void TheStewardsFreightOpensInTheGuildsMapAndFillsAGoodOnceTheBagHoldsEnough()
+    public void TheStewardsFreightOpensForTheGuildsMemberAndFillsAGoodOnceTheBagHoldsEnough()
     {
         PvpNet.JoinGuild(3, 3);
         Items.Bag(901, 942001, 20, 1);
         try
         {
-            NpcTests.Spawn(GuildShopTests.Steward);
+            GuildShopTests.EnterGuildMap();
+            Assert.Equal("guildhall", Hero.MyHero.mapSceneName);
+            PvpNet.LeaveGuild();
             NpcTests.Talk(GuildShopTests.Steward);
             int asks = Client.Count("CMSG_GANG_GOOEDS_INFO");
             Client.Click("NpcView/gbBtnGuide/grideBtn/5");
@@ -32,9 +34,7 @@ public class FreightTests
             Client.Frames(2);
             Assert.False(Client.IsOpen("FreightView"));
 
-            Enter(8, 7);
-            Assert.Equal("guildhall", Hero.MyHero.mapSceneName);
-            NpcTests.Spawn(GuildShopTests.Steward);
+            PvpNet.JoinGuild(3, 3);
             NpcTests.Talk(GuildShopTests.Steward);
             Client.Click("NpcView/gbBtnGuide/grideBtn/5");
             Client.Wait("FreightView");
@@ -61,7 +61,6 @@ public class FreightTests
         {
             GuildShopTests.LeaveSteward();
             Items.Bag();
-            Enter(1, 1);
         }
     }
 }

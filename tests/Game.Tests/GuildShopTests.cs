@@ -6,23 +6,36 @@ using ZalleVik;
 // member's guild contribution, with per-member buy limits.
 public class GuildShopTests : IDisposable
 {
-    internal static readonly ulong Steward = ObjectDef.MAKE_GUID(0x4002, 1040);
+    internal static readonly ulong Steward = ObjectDef.MAKE_GUID(0x4002, 8198);
 
-    // The guild steward (npc_prototype 1040) by the hero: his dialog's guide button opens the form.
+    // The hero enters his guild's map from the guild panel; the server places the guild's NPCs there.
+    internal static void EnterGuildMap()
+    {
+        Client.Click("MainView/OnClickSocial");
+        Client.Wait("GangForm");
+        Client.Click("GangForm/OnClickEnterMapInstance");
+        Assert.True(Client.RunUntil(() => Hero.MyHero.mapInfo.id == 8 && !Client.IsOpen("LoadingForm") && AppGame.Instance.GetGameObject(Steward) != null, 30),
+            "the guild's map with its steward did not load:\n" + Client.Screen());
+    }
+
+    // The guild steward (npc_prototype 8198) in the guild's map: his dialog's guide button opens the form.
     internal static void OpenFromSteward(string button, string form)
     {
-        NpcTests.Spawn(Steward);
+        EnterGuildMap();
         NpcTests.Talk(Steward);
-        Client.Shows("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Guild Shop", "NpcView/gbBtnGuide/grideBtn/1/lbl_name: Guild Quests", "NpcView/gbBtnGuide/grideBtn/6/lbl_name: Farewell");
+        Client.Shows("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Guild Shop", "NpcView/gbBtnGuide/grideBtn/1/lbl_name: Guild Quests",
+            "NpcView/gbBtnGuide/grideBtn/6/lbl_name: Guild Chariot", "NpcView/gbBtnGuide/grideBtn/7/lbl_name: Farewell");
         Client.Click("NpcView/gbBtnGuide/grideBtn/" + button);
         Client.Wait(form);
         Assert.False(Client.IsOpen("NpcView"));
     }
 
+    // Back to the start map, out of the guild.
     internal static void LeaveSteward()
     {
         Client.CloseAll();
-        UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(Steward));
+        Client.Stand();
+        FreightTests.Enter(1, 1);
         PvpNet.LeaveGuild();
     }
 

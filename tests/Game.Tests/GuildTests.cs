@@ -28,14 +28,14 @@ static class PvpNet
 
     public static uint Me { get { return ObjectDef.GET_LOW_GUID(Hero.MyHero.Guid); } }
 
-    // The hero joins guild 7 at the level and title given, or leaves whatever guild it is in.
-    public static void JoinGuild(uint level, byte title, uint money = 5000, ushort others = 1)
+    // The hero joins guild 7 (or another) at the level and title given, or leaves whatever guild it is in.
+    public static void JoinGuild(uint level, byte title, uint money = 5000, ushort others = 1, uint id = 7)
     {
-        Receive(MSG_ID.MSG_GANG_INFO, 1, Gang(7, "Wolves", level, "Ann", 2, money), 2, Member(Me, Hero.MyHero.Name, title), Member(99, "Ann", 1));
+        Receive(MSG_ID.MSG_GANG_INFO, 1, Gang(id, "Wolves", level, "Ann", 2, money), 2, Member(Me, Hero.MyHero.Name, title), Member(99, "Ann", 1));
         object[] build = new object[16];
         for (int i = 0; i < build.Length; i++) build[i] = (ushort)(i == 0 ? level : others);
         Receive(MSG_ID.MSG_GANG_BUILD_INFO, build, (byte)0);
-        Receive(MSG_ID.MSG_GANG_UPDATE_PLAYER_GANG, Hero.MyHero.Guid, 7u, "Wolves");
+        Receive(MSG_ID.MSG_GANG_UPDATE_PLAYER_GANG, Hero.MyHero.Guid, id, "Wolves");
     }
 
     public static void LeaveGuild()
@@ -147,5 +147,31 @@ public class GuildTests : IDisposable
         Assert.Null(Hero.MyHero.m_gang);
         Client.Wait("GangJoinForm");
         Assert.False(Client.IsOpen("GangForm"));
+    }
+
+    // The guild panel's quest-hall button: the hero enters the guild's map, which the server fills with the guild's
+    // NPCs, and walks to the quest hall's master (npc 8197), whose dialog offers the guild quests to its members.
+    [Fact]
+    public void TheGuildPanelLeadsIntoTheGuildsMapToTheQuestHallMaster()
+    {
+        PvpNet.JoinGuild(3, 3);
+        try
+        {
+            Client.Click("MainView/OnClickSocial");
+            Client.Wait("GangForm");
+            Client.Click("GangForm/OnClickFindNpc2");
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no quest hall master:\n" + Client.Screen());
+            Assert.Equal(8u, Hero.MyHero.mapInfo.id);
+            Client.Shows("NpcView/m_curNpcName: Quest Hall Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Guild Quests");
+            // The button's guild check: only a member of the guild whose map this is gets the board.
+            PvpNet.JoinGuild(3, 3, id: 9);
+            Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+            Client.Frames(3);
+            Assert.False(Client.IsOpen("GangBuildQuestForm"));
+        }
+        finally
+        {
+            GuildShopTests.LeaveSteward();
+        }
     }
 }
