@@ -20,7 +20,8 @@ public class NpcController : CreatureController
         OnClickNpc(0);
     }
 
-    // npcFlag: what a walk to the NPC was for (MoveToAction.paramaction). Next to the NPC the server is
+    // npcFlag: what a walk to the NPC was for (MoveToAction.paramaction). A guard tower's build type
+    // (GuardBuildSlot.OnClickOpenForm) opens that tower's form; otherwise, next to the NPC the server is
     // asked for its quests; its answer opens a quest or the NPC's dialog with its guide buttons
     // (NpcViewForm), which open the NPC's forms.
     public void OnClickNpc(uint npcFlag)
@@ -33,6 +34,12 @@ public class NpcController : CreatureController
         if ((hero.PositionReal - PositionReal).sqrMagnitude > Hero.NPC_TALK_DISTANCE * Hero.NPC_TALK_DISTANCE * 4f)
         {
             Hero.MyHero.AutoWayToNpc(m_Npc.GuidLow, null, npcFlag == 0 ? MoveToAction.MoveToType.MOVE_TO_NONE : MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, npcFlag);
+            return;
+        }
+        if (npcFlag >= (uint)GangLevelConfig.BUILD_TYPE.BUILD_ARROW1 && npcFlag <= (uint)GangLevelConfig.BUILD_TYPE.BUILD_ARROW8)
+        {
+            GangBuildGuardForm.GuardId = (GangLevelConfig.BUILD_TYPE)npcFlag;
+            MainUILayer.Instance.PushForm("GangBuildGuardForm");
             return;
         }
         OpenNpcFunction(m_Npc, (NpcPrototype.NPCFlags)npcFlag);

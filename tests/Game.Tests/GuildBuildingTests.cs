@@ -7,7 +7,7 @@ public class GuildBuildingTests : IDisposable
 {
     public GuildBuildingTests() { Client.EnterWorld(); }
 
-    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
+    public void Dispose() { GuildShopTests.LeaveSteward(); }
 
     static void OpenBuildings()
     {
@@ -84,11 +84,11 @@ public class GuildBuildingTests : IDisposable
         Client.Frames(2);
         Client.Shows("gbMainform/guardBuildGrid/0/name: Arrow Tower I Lv.2", "gbMainform/guardBuildGrid/4/name: Arrow Tower V Lv.2",
             "GuardListForm/lblinfo0: Arrow Tower I Lv.2");
-        Client.CloseAll();
 
-        GangBuildGuardForm.GuardId = GangLevelConfig.BUILD_TYPE.BUILD_ARROW2;
-        MainUILayer.Instance.PushForm("GangBuildGuardForm");
-        Client.Wait("GuardUpdateForm");
+        // The second tower's button walks the hero into the guild's map to the steward, who opens that tower's form.
+        Client.Click("GuardListForm/gbMainform/guardBuildGrid/1/OnClickOpenForm");
+        Assert.True(Client.RunUntil(() => Client.IsOpen("GuardUpdateForm"), 30), "the tower form did not open:\n" + Client.Screen());
+        Assert.Equal(8u, Hero.MyHero.mapInfo.id);
         // gang_level_config 802 and 803: what level 3 adds to the tower's creature, and what level 2 costs.
         Client.Shows("GuardUpdateForm/level: Arrow Tower II Lv.2", "guardAttrGrid/0/lblName: Max HP:", "guardAttrGrid/0/lblValue: +4000",
             "guardNeedGrid/0/m_lblName: Forge Stone", "guardNeedGrid/1/m_lblNumber: 0/1500");
@@ -106,8 +106,7 @@ public class GuildBuildingTests : IDisposable
     {
         PvpNet.JoinGuild(3, 1);
         int asks = Client.Count("(466) ");
-        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_BUILD_CHARIOT);
-        Client.Wait("GangBuildChariotForm");
+        GuildShopTests.OpenFromSteward("6", "GangBuildChariotForm");
         Client.Sent("(466) ", asks);
         Packets.Receive((GAME_OPCODE)Command.SC_GET_CHARIOT_INFORESP_ID, 2u, 2u, 1u, 1u, "Ram", (byte)ChariotState.CHARIOT_STATE_RUN);
         Client.Shows("GangBuildChariotForm/lblCurrFightNum: Chariots: 2/2", "GangBuildChariotForm/lblFightInfo: Ram is on the move.");
