@@ -74,7 +74,7 @@ public class GuardBuildSlot : UIItemSlot
                                     // values are skipped so only real stats are listed.
                                     attr.id = (uint)i;
                                     attr.isadd = true;
-                                    attr.curVal = (int)att.AttValues[i];
+                                    attr.addValue = att.AttValues[i];
                                     attList.Add(attr);
                                 }
                             }
@@ -85,7 +85,7 @@ public class GuardBuildSlot : UIItemSlot
                                 AttrRandPair attr = new AttrRandPair();
                                 attr.id = 17;
                                 attr.isadd = true;
-                                attr.curVal = (int)tempConfig.param[0];
+                                attr.addValue = tempConfig.param[0];
                                 attList.Add(attr);
                             }
                         }

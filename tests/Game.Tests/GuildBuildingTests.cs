@@ -83,7 +83,7 @@ public class GuildBuildingTests : IDisposable
         Client.Wait("GuardListForm");
         Client.Frames(2);
         Client.Shows("gbMainform/guardBuildGrid/0/name: Arrow Tower I Lv.2", "gbMainform/guardBuildGrid/4/name: Arrow Tower V Lv.2",
-            "GuardListForm/lblinfo0: Arrow Tower I Lv.2");
+            "GuardListForm/lblinfo0: Arrow Tower I Lv.2", "gbMainform/gridAttr/0/lblName: Max HP:", "gbMainform/gridAttr/0/lblValue: +8000");
 
         // The second tower's button walks the hero into the guild's map to the steward, who opens that tower's form.
         Client.Click("GuardListForm/gbMainform/guardBuildGrid/1/OnClickOpenForm");
