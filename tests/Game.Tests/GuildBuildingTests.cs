@@ -26,6 +26,9 @@ public class GuildBuildingTests : IDisposable
         string screen = Client.Screen();
         Assert.Contains("MainBuildForm/nameAndLevel: Main Hall Lv.3", screen);
         Assert.Contains("MainBuildForm/needLevel: Other buildings need a total level of 10.", screen);
+        // The hall caps each building: the towers too.
+        Client.Shows("MainBuildForm/attributeGrid3/3/name: Arrow Tower I: ", "MainBuildForm/attributeGrid3/3/currAtt: Max Lv.3",
+            "MainBuildForm/attributeGrid3/10/name: Arrow Tower VIII: ", "MainBuildForm/attributeGrid3/10/nextAtt: Max Lv.4");
         int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("MainBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
