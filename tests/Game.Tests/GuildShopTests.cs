@@ -111,6 +111,7 @@ public class GuildQuestTests : IDisposable
     {
         Board(1, 5);
         Client.Shows("GangBuildQuestForm/gangBuildName: Quest Hall Lv.1", "GangBuildQuestForm/currHighLevel: Highest quest star: 1",
+            "GangBuildQuestForm/currFinishNum: Quests left today: 4/5",
             "gangQuestGrid/0/questName: Guild Patrol");
         Assert.Contains("gangQuestGrid/0/BtnLbl: Accept", Client.Screen());
         int takes = Client.Count("CMSG_QUEST_ACCEPT");
