@@ -2,19 +2,18 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 36: the guild boss altar (GangBuildBossForm, opened by the altar's NPC): the difficulty the
-// officers pick and its cost in guild gold.
+// Job 36: the guild boss altar (GangBuildBossForm, opened by the guild steward's button): the difficulty
+// the officers pick, its boss and its cost in guild gold.
 public class GuildBossTests : IDisposable
 {
     public GuildBossTests() { Client.EnterWorld(); }
 
-    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); SubMenu.isOpenGangMatch = false; }
+    public void Dispose() { GuildShopTests.LeaveSteward(); SubMenu.isOpenGangMatch = false; }
 
     static void OpenAltar(byte title)
     {
         PvpNet.JoinGuild(3, title);
-        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_INSTANCE);
-        Client.Wait("GangBuildBossForm");
+        GuildShopTests.OpenFromSteward("2", "GangBuildBossForm");
         Client.Frames(2);
     }
 
@@ -22,14 +21,14 @@ public class GuildBossTests : IDisposable
     public void TheMasterPicksAHarderBossAfterSeeingItsCost()
     {
         OpenAltar(1);
-        Assert.Contains("bossDiffGrid/1/difficult: Difficulty 2", Client.Screen());
+        Client.Shows("bossDiffGrid/1/difficult: Difficulty 2", "bossDiffGrid/1/bossName: Boss: Iron Golem");
         Client.Click("GangBuildBossForm/bossDiffGrid/1");
         Assert.Contains("GangBuildBossForm/needMoneyNum: 300/200", Client.Screen());
         Client.Click("GangBuildBossForm/OnClickChangeDiff");
         GangBuildBossForm altar = Client.Form<GangBuildBossForm>("GangBuildBossForm");
         Assert.True(altar.changeDiffObj.activeSelf);
         Assert.Contains("GangBuildBossForm/changeDiffNeed: 300/200", Client.Screen());
-        Assert.Contains("The guild has the gold for this difficulty.", Client.Screen());
+        Client.Shows("The guild has the gold for this difficulty.", "GangBuildBossForm/changeDiffTitle: Change difficulty: Iron Golem");
         int picks = Client.Count("CMSG_GANG_BOSS_CHOOSE_DIFF");
         Client.Click("GangBuildBossForm/OnClickConfirmChange");
         Client.Sent("CMSG_GANG_BOSS_CHOOSE_DIFF", picks);
