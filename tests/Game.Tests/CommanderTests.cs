@@ -28,7 +28,7 @@ public class CommanderTests : IDisposable
     {
         Open(2, 0, 1, 1u, 0u, 2u, 501u, "Ann", 1u, 400u, 30u, 502u, "Bob", 2u, 300u, 25u);
         Client.Shows("GangCommanderView/formName: Battle command", "teamNum: 2/20", "coreNum: 1/1", "mapCommandObj/teamGrid/0/teamNum: Team 1",
-            "teamGrid/0/teamFight: 700", "teamGrid/0/member0/lbllv0: 30", "teamGrid/0/member1/lbllv1: 25", "teamGrid/0/noOrderLbl: No orders");
+            "teamGrid/0/teamFight: 700", "teamGrid/0/member0/lbllv0: 30", "teamGrid/0/member1/lbllv1: 25", "teamGrid/0/noOrderState/noOrderLbl: No orders");
         Assert.DoesNotContain("lbllv2", Client.Screen());
         int heals = Client.Count("CMSG_BTCOMMDER_ADDHP");
         Client.Click("GangCommanderView/OnClickAddHp");
@@ -61,5 +61,32 @@ public class CommanderTests : IDisposable
         Client.Click("GangCommanderView/OnClickRequest");
         Assert.Equal("Wait a minute before the next request.", Client.Hint(true));
         Assert.Equal(orders + 1, Client.Count("CMSG_BTCOMMDER_ORDER"));
+    }
+
+    // A team is picked, then a tower of the battle (creature_prototype 7301, type 11) on the map: the team is sent
+    // against it, and once the server confirms, the team's row shows its order.
+    [Fact]
+    public void TheCommanderSendsAPickedTeamAgainstATower()
+    {
+        CreatureController tower = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(3, 0, 3), 80, 7301);
+        try
+        {
+            uint low = tower.m_Creature.GuidLow;
+            Open(2, 1, 1, 1u, 0u, 1u, 501u, "Ann", 1u, 400u, 30u);
+            Client.Shows("teamGrid/0/noOrderState/noOrderLbl: No orders");
+            Client.Click("GangCommanderView/mapCommandObj/teamGrid/0");
+            Assert.Equal(GangCommanderForm.OperationFlagType.TypeTeamOrder, Client.Form<GangCommanderForm>("GangCommanderView").OperationFlag);
+            int orders = Client.Count("CMSG_BTCOMMDER_UPDATE_TARGET(");
+            Client.Click("GangCommanderView/mapCommandObj/towerGrid/0");
+            Client.Sent("CMSG_BTCOMMDER_UPDATE_TARGET(", orders);
+            Assert.EndsWith(Packets.Hex(0, low), Client.Last("CMSG_BTCOMMDER_UPDATE_TARGET("));
+            Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, 2u, 1u, 1u, 1u, low, 1u, 501u, "Ann", 1u, 400u, 30u);
+            Assert.DoesNotContain("teamGrid/0/noOrderState/noOrderLbl", Client.Screen());
+        }
+        finally
+        {
+            Client.CloseAll();
+            UnitRuntimeTests.Remove(tower);
+        }
     }
 }

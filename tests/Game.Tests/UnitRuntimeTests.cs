@@ -9,11 +9,11 @@ public class UnitRuntimeTests
     static uint s_NextId = 900000;
 
     // A creature of the shipped creature_prototype table, as GameSession.HandleObjectCreate reads it.
-    public static CreatureController SpawnCreature(Vector3 position, uint hp)
+    public static CreatureController SpawnCreature(Vector3 position, uint hp, uint proto = Wolf)
     {
         return (CreatureController)Spawn(ObjectDef.OBJECT_TYPE.TYPE_CREATURE, position, hp, p =>
         {
-            p.Write(Wolf);
+            p.Write(proto);
             p.Write(0);
             p.Write((uint)0);
         });
