@@ -4,9 +4,17 @@ using Xunit;
 // Job 37: guild war declarations from the guild panel and the territory (manor) fights.
 public class GuildWarTests : IDisposable
 {
-    public GuildWarTests() { Client.EnterWorld(); }
+    readonly uint m_Now;
 
-    public void Dispose() { Client.CloseAll(); Manors(); PvpNet.LeaveGuild(); }
+    public GuildWarTests() { Client.EnterWorld(); m_Now = Hero.MyHero.GameServerTime; }
+
+    public void Dispose() { Client.CloseAll(); Manors(); PvpNet.LeaveGuild(); Hero.MyHero.GameServerTime = m_Now; }
+
+    // The server's time: a day of the week of May 2024 (6 is a Monday) at the hour given.
+    static void Time(int day, int hour, int minute = 0)
+    {
+        Hero.MyHero.GameServerTime = UnityHelper.DateTimeToUnixTimestamp(new DateTime(2024, 5, day, hour, minute, 0));
+    }
 
     static void OpenWars(byte title, uint money)
     {
@@ -95,9 +103,11 @@ public class GuildWarTests : IDisposable
         PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 0u, 0u, 0u, 0u, 0u, (uint)(battles.Length / 4), list);
     }
 
+    // module_config 66 is the sign-up, Monday to Friday; 67-71 are Saturday's battle slots from 19:00.
     [Fact]
     public void OutsideTheSignUpTheTerritoryViewListsTheWeeksBattlesBySlotThenTerritory()
     {
+        Time(11, 12);
         int asks = Client.Count("CMSG_MANOR_GANG");
         Client.Click("MainView/m_menu/OnClickTerritoryCombat");
         Client.Sent("CMSG_MANOR_GANG", asks);
@@ -123,6 +133,41 @@ public class GuildWarTests : IDisposable
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains("You cannot leave the guild during a territory battle.", Client.Screen());
         Assert.Equal(quits, Client.Count("CMSG_GANG_QUIT"));
+    }
+
+    // During the sign-up the territory button opens the sign-up view, and on the world map's territory map the
+    // master bids for a territory with at least its lowest bid; on Saturday bidding is closed.
+    [Fact]
+    public void DuringTheSignUpTheMasterBidsForATerritory()
+    {
+        Time(6, 12);
+        PvpNet.JoinGuild(3, 1, 900000);
+        Client.Click("MainView/m_menu/OnClickTerritoryCombat");
+        Client.Wait("TerritoryJoinView");
+        Client.CloseAll();
+        OpenBid();
+        Client.Shows("TerritoryFightForm/mainObj/timeRemain: Sign-up ends in 11:59:", "ensureSelectMoneyBtnLbl: Place Bid");
+        Client.Click("TerritoryFightForm/OnClickEnsureMoney");
+        Assert.Equal("The lowest bid is 50k.", Client.Hint(true));
+        Client.CloseAll();
+
+        Time(11, 12);
+        OpenBid();
+        Client.Shows("TerritoryFightForm/mainObj/timeRemain: Battle starts Saturday 19:00", "ensureSelectMoneyBtnLbl: Bidding Closed");
+        Client.Click("TerritoryFightForm/OnClickEnsureMoney");
+        Assert.Equal("Bidding is not open now.", Client.Hint(true));
+    }
+
+    // The territory map in the week of the territory battles, and the bids for its first territory (none yet).
+    static void OpenBid()
+    {
+        Client.Click("MainView/OnClickWorldMap");
+        Client.Click("WorldMap/OnClickLingDiMap");
+        Client.Wait("TerritoryFightForm");
+        PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 1u, 0u, 0u, 0u, 0u, 0u);
+        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
+        Client.Click("TerritoryFightForm/OnClickOpenPriceDetail");
+        PvpNet.Receive(MSG_ID.MSG_GET_MANOR_BID_LIST_RESP, 1u, 0u);
     }
 
     [Fact]
