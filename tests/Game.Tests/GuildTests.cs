@@ -131,6 +131,26 @@ public class GuildTests : IDisposable
         Assert.Contains("lblName: Ann", screen);
     }
 
+    // module_config 122: five more member slots for 100 gold, up to 20.
+    [Fact]
+    public void AMemberBuysMoreMemberSlotsWithGold()
+    {
+        PvpNet.JoinGuild(2, 1);
+        Client.Money(CurrencyType.eGold, 0);
+        Client.Click("MainView/OnClickSocial");
+        Client.Click("SystemGangView/OnClickGangMemberView");
+        Client.Wait("GangMemberForm");
+        Client.Click("GangMemberForm/OnClickBuyNum");
+        Assert.Contains("You cannot afford more member slots.", Client.Screen());
+        Client.Money(CurrencyType.eGold, 100);
+        Client.Click("GangMemberForm/OnClickBuyNum");
+        Client.Wait("MessageBox");
+        Assert.Contains("Buy more member slots for the guild?", Client.Screen());
+        int buys = Client.Count("CMSG_GANG_BUY_EXT_NUM(");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
+        Client.Sent("CMSG_GANG_BUY_EXT_NUM(", buys);
+    }
+
     [Fact]
     public void LeavingTheGuildSendsItsIdAndTakesTheGuildViewBackToTheList()
     {
