@@ -8,7 +8,7 @@ public class GuildWarTests : IDisposable
 
     public GuildWarTests() { Client.EnterWorld(); m_Now = Hero.MyHero.GameServerTime; }
 
-    public void Dispose() { Client.CloseAll(); Manors(); PvpNet.LeaveGuild(); Hero.MyHero.GameServerTime = m_Now; }
+    public void Dispose() { Client.CloseAll(); Client.Stand(); Manors(); PvpNet.LeaveGuild(); Hero.MyHero.GameServerTime = m_Now; }
 
     // The server's time: a day of the week of May 2024 (6 is a Monday) at the hour given.
     static void Time(int day, int hour, int minute = 0)
@@ -144,9 +144,15 @@ public class GuildWarTests : IDisposable
         PvpNet.JoinGuild(3, 1, 900000);
         Client.Click("MainView/m_menu/OnClickTerritoryCombat");
         Client.Wait("TerritoryJoinView");
-        Client.CloseAll();
-        OpenBid();
-        Client.Shows("TerritoryFightForm/mainObj/timeRemain: Sign-up ends in 11:59:", "ensureSelectMoneyBtnLbl: Place Bid");
+        NpcTests.InItsPlace(1045);
+        // The sign-up view sends the hero to the territory envoy (the NPC of the territory sign-up), whose button
+        // opens the territory map.
+        Client.Click("TerritoryJoinView/OnClickLeaveForLingdi");
+        Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the territory envoy:\n" + Client.Screen());
+        Client.Shows("NpcView/m_curNpcName: Territory Envoy>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Territories");
+        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+        Bids();
+        Client.Shows("TerritoryFightForm/mainObj/timeRemain: Sign-up ends in 11:5", "ensureSelectMoneyBtnLbl: Place Bid");
         Client.Click("TerritoryFightForm/OnClickEnsureMoney");
         Assert.Equal("The lowest bid is 50k.", Client.Hint(true));
         Client.CloseAll();
@@ -158,11 +164,17 @@ public class GuildWarTests : IDisposable
         Assert.Equal("Bidding is not open now.", Client.Hint(true));
     }
 
-    // The territory map in the week of the territory battles, and the bids for its first territory (none yet).
+    // The territory map, from the world map, in the week of the territory battles, and the bids for its first
+    // territory (none yet).
     static void OpenBid()
     {
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/OnClickLingDiMap");
+        Bids();
+    }
+
+    static void Bids()
+    {
         Client.Wait("TerritoryFightForm");
         PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 1u, 0u, 0u, 0u, 0u, 0u);
         Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");

@@ -46,6 +46,15 @@ public class NpcTests : IDisposable
         Client.Receive(p);
     }
 
+    // A map NPC that the server placed on entering the map; after a map change that a test played alone, as the
+    // server would place him again.
+    internal static void InItsPlace(uint npc)
+    {
+        Client.EnterWorld();
+        ulong guid = ObjectDef.MAKE_GUID(0x4002, npc);
+        if (AppGame.Instance.GetGameObject(guid) == null) Spawn(guid, true);
+    }
+
     // A click on an NPC by the hero asks for its quests; the server's answer for an NPC who offers none, the
     // hero's main quest in progress, which the NPC does not end, opens the NPC's dialog with its guide buttons.
     internal static void Talk(ulong npc)
@@ -120,6 +129,30 @@ public class NpcTests : IDisposable
             Client.CloseAll();
             UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(master));
             UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(smith));
+        }
+    }
+
+    // The quest log's weekly-quest button walks the hero to the NPC of the quest hall (the bounty master,
+    // npc_prototype 1044), whose button asks for the weekly ring quest.
+    [Fact]
+    public void TheQuestLogLeadsToTheBountyMasterWhoGivesTheWeeklyQuest()
+    {
+        InItsPlace(1044);
+        try
+        {
+            Client.Click("MainView/OnClickShowQuestLog");
+            Client.Wait("SystemQuestView");
+            Client.Click("QuestView/OnClickGoWeeklyQuestNpc");
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the bounty master:\n" + Client.Screen());
+            Client.Shows("NpcView/m_curNpcName: Bounty Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Weekly Bounty");
+            int asks = Client.Count("CMSG_RING_QUEST_ACCEPT(");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+            Client.Sent("CMSG_RING_QUEST_ACCEPT(", asks);
+        }
+        finally
+        {
+            Client.CloseAll();
+            Client.Stand();
         }
     }
 
