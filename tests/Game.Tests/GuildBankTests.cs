@@ -2,7 +2,8 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 34: donations at the guild's banquet hall (GangBuildDineForm, opened by the hall's NPC).
+// Job 34: donations at the guild's banquet hall (GangBuildDineForm, opened by the banquet host's button in the
+// guild's map) and the guild's vault (the steward's button).
 public class GuildBankTests : IDisposable
 {
     public GuildBankTests()
@@ -12,12 +13,15 @@ public class GuildBankTests : IDisposable
         Client.SelfValue(16, 5000);
         Client.SelfValue(11, 0);
         Client.Money(CurrencyType.eGold, 0);
-        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_CONTRIBUTE);
+        GuildShopTests.EnterGuildMap();
+        NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 8199));
+        Client.Shows("NpcView/m_curNpcName: Banquet Host>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Guild Banquet");
+        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
         Client.Wait("GangBuildDineForm");
         PvpNet.Receive(MSG_ID.MSG_GANG_REQUEST_DONATE_RESP, 18u, 12u);
     }
 
-    public void Dispose() { Client.CloseAll(); PvpNet.LeaveGuild(); }
+    public void Dispose() { GuildShopTests.LeaveSteward(); }
 
     [Fact]
     public void AMemberDonatesSilverToTheGuild()
@@ -60,7 +64,8 @@ public class GuildBankTests : IDisposable
         Client.CloseAll();
         Items.Bag();
         PvpNet.Receive(MSG_ID.MSG_GANG_ITEM_STROE_RESP, (byte)2, 0u, Items.Sword, 1u, 99u, 150u, "Ann", 1u, 9630001u, 3u, 99u, 40u, "Ann");
-        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_BANK_ALL_SYS);
+        NpcTests.Talk(GuildShopTests.Steward);
+        Client.Click("NpcView/gbBtnGuide/grideBtn/4");
         Client.Wait("GangBuildBagForm");
         Client.Frames(2);
         Client.Shows("itemBagGrid/0/itemNameLabel: Iron Sword", "itemBagGrid/0/itemPriceLabel: 150", "GangBankForm/contributeLabel: 100");

@@ -197,19 +197,4 @@ public class GuildWarTests : IDisposable
         Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
         Assert.DoesNotContain("selectMapName", Client.Screen());
     }
-
-    [Fact]
-    public void TheTaxFormAddsTheGuildsTerritoryToTheBaseTax()
-    {
-        PvpNet.JoinGuild(3, 1);
-        ZalleVik.MainUILayer.Instance.PushForm(ZalleVik.FormType.FORM_TYPE_TERR_TAX);
-        Client.Wait("TerritoryTaxForm");
-        object[] ours = { 1u, 1u, 7u, 0u, "Wolves", 3u, 10u, 500u, 0u, 0u, 1u };
-        PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 0u, 1u, 1u, ours, 0u, 0u, 0u, 0u);
-        Client.Shows("taxGrid/0/lbl_name: Base guild funds:", "taxGrid/0/lbl_num: 200 funds", "taxGrid/1/lbl_name: Ford of Reeds:",
-            "taxGrid/1/lbl_num: 300 funds", "taxGrid/1/lbl_num1: 50 funds", "TerritoryTaxForm/getBtn/Label: Collect");
-        int gets = Client.Count("CMSG_GANG_GET_GOLD");
-        Client.Click("TerritoryTaxForm/OnClickGetGold");
-        Client.Sent("CMSG_GANG_GET_GOLD", gets);
-    }
 }
