@@ -46,6 +46,15 @@ public class NpcTests : IDisposable
         Client.Receive(p);
     }
 
+    // A map NPC that the server placed on entering the map; after a map change that a test played alone, as the
+    // server would place him again.
+    internal static void InItsPlace(uint npc)
+    {
+        Client.EnterWorld();
+        ulong guid = ObjectDef.MAKE_GUID(0x4002, npc);
+        if (AppGame.Instance.GetGameObject(guid) == null) Spawn(guid, true);
+    }
+
     // A click on an NPC by the hero asks for its quests; the server's answer for an NPC who offers none, the
     // hero's main quest in progress, which the NPC does not end, opens the NPC's dialog with its guide buttons.
     internal static void Talk(ulong npc)
@@ -89,13 +98,61 @@ public class NpcTests : IDisposable
             Client.Click(master.ToString());
             Assert.Equal(asked, Client.Count("CMSG_QUEST_GET_QUESTS"));
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the Escort Master:\n" + Client.Screen());
-            Client.Shows("NpcView/m_curNpcName: Escort Master>>", "NpcView/grideBtn/0/lbl_name: Escort a Cart");
+            Client.Shows("NpcView/m_curNpcName: Escort Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Escort a Cart");
         }
         finally
         {
             Client.CloseAll();
             Client.Stand();
             UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(master));
+        }
+    }
+
+    // The smith has no guide buttons: his dialog, opened after the Escort Master's, shows none of hers.
+    [Fact]
+    public void AnNpcWithoutGuideButtonsShowsNoneOfThePreviousNpcsButtons()
+    {
+        ulong master = ObjectDef.MAKE_GUID(0x4002, 1041), smith = ObjectDef.MAKE_GUID(0x4002, 1031);
+        try
+        {
+            Spawn(master);
+            Talk(master);
+            Client.Shows("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Escort a Cart");
+            Client.CloseAll();
+            Spawn(smith);
+            Talk(smith);
+            Assert.DoesNotContain("Escort a Cart", Client.Screen());
+            Assert.DoesNotContain("Farewell", Client.Screen());
+        }
+        finally
+        {
+            Client.CloseAll();
+            UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(master));
+            UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(smith));
+        }
+    }
+
+    // The quest log's weekly-quest button walks the hero to the NPC of the quest hall (the bounty master,
+    // npc_prototype 1044), whose button asks for the weekly ring quest.
+    [Fact]
+    public void TheQuestLogLeadsToTheBountyMasterWhoGivesTheWeeklyQuest()
+    {
+        InItsPlace(1044);
+        try
+        {
+            Client.Click("MainView/OnClickShowQuestLog");
+            Client.Wait("SystemQuestView");
+            Client.Click("QuestView/OnClickGoWeeklyQuestNpc");
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the bounty master:\n" + Client.Screen());
+            Client.Shows("NpcView/m_curNpcName: Bounty Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Weekly Bounty");
+            int asks = Client.Count("CMSG_RING_QUEST_ACCEPT(");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+            Client.Sent("CMSG_RING_QUEST_ACCEPT(", asks);
+        }
+        finally
+        {
+            Client.CloseAll();
+            Client.Stand();
         }
     }
 
@@ -120,8 +177,8 @@ public class NpcTests : IDisposable
         string screen = Client.Screen();
         Assert.Contains("Elder Rowan>>", screen);
         Assert.Contains("The wolves grow bolder every night.", screen);
-        Assert.Contains("NpcView/grideBtn/0/lbl_name: Farewell", screen);
-        Client.Click("NpcView/grideBtn/0");
+        Assert.Contains("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Farewell", screen);
+        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
         Assert.True(Client.RunUntil(() => !Client.IsOpen("NpcView"), 5), Client.Screen());
         QuestTests.Drop(1001);
     }
