@@ -298,7 +298,7 @@ public class NewActivityForm : TableForm
 
     void OnClickAllConsume() 
     {
-        Form form = SetNextTable("ConsumeRewardView1");
+        Form form = SetNextTable("ConsumeRewardView1", true);
         if (form != null)
         {
             (form as ConsumeRewardView).ShowData(ACTIVITY_SHOW_TYPE.ACTIVITY_TYPE_GOLD_CONSUME);
@@ -308,7 +308,7 @@ public class NewActivityForm : TableForm
 
     void OnClickDayConsume()
     {
-        Form form = SetNextTable("ConsumeRewardView2");
+        Form form = SetNextTable("ConsumeRewardView2", true);
         if (form != null)
         {
             (form as ConsumeRewardView).ShowData(ACTIVITY_SHOW_TYPE.ACTIVITY_TYPE_GOLD_CONSUME_EVERYDAY);
@@ -317,7 +317,7 @@ public class NewActivityForm : TableForm
 
     void OnClickAllDayConsume()
     {
-        Form form = SetNextTable("ConsumeRewardView3");
+        Form form = SetNextTable("ConsumeRewardView3", true);
         if (form != null)
         {
             (form as ConsumeRewardView).ShowData(ACTIVITY_SHOW_TYPE.ACTIVITY_TYPE_ACCUMULATE_LOAD_COUNT);
@@ -326,7 +326,7 @@ public class NewActivityForm : TableForm
 
     void OnClickOneDayLogin()
     {
-        Form form = SetNextTable("ConsumeRewardView4");
+        Form form = SetNextTable("ConsumeRewardView4", true);
         if (form != null)
         {
             (form as ConsumeRewardView).ShowData(ACTIVITY_SHOW_TYPE.ACTIVITY_TYPE_CONTINUE_LOAD_COUNT_DAY);
@@ -335,7 +335,7 @@ public class NewActivityForm : TableForm
 
     void OnClickDailyRecharge()
     {
-        Form form = SetNextTable("NewRechargeView1");
+        Form form = SetNextTable("NewRechargeView1", true);
         if (form != null)
         {
             (form as NewRechargeView).ShowData(ACTIVITY_SHOW_TYPE.ACTIVITY_TYPE_RechargeDaily,true);
@@ -344,7 +344,7 @@ public class NewActivityForm : TableForm
 
     void OnClickAllRecharge()
     {
-        Form form = SetNextTable("NewRechargeView2");
+        Form form = SetNextTable("NewRechargeView2", true);
         if (form != null)
         {
             (form as NewRechargeView).ShowData(ACTIVITY_SHOW_TYPE.ACTIVITY_TYPE_RechargeActivity, true);
@@ -359,7 +359,7 @@ public class NewActivityForm : TableForm
             GameSession.Instance.isConsumeRewardRandAllRedPoint = false;
             ShowActivityNameRedPoint();
         }
-        Form form = SetNextTable("ConsumeRewardRandView1");
+        Form form = SetNextTable("ConsumeRewardRandView1", true);
         if (form != null)
         {
             // The ranking list is requested only when the rank form actually opened.
@@ -376,7 +376,7 @@ public class NewActivityForm : TableForm
             GameSession.Instance.isRechargeRewardRandAllRedPoint = false;
             ShowActivityNameRedPoint();
         }
-        Form form = SetNextTable("ConsumeRewardRandView2");
+        Form form = SetNextTable("ConsumeRewardRandView2", true);
         if (form != null)
         {
             GameSession.Instance.SendGetRankingList((int)OPERATE_RANKING_LIST.OPRATE_GET_RECHARGED);

@@ -47,4 +47,20 @@ public class EventTests : IDisposable
         Client.Click("NewActivityForm/OnClickMulExchange");
         Client.Shows("mulExchangeGrid/0/itemGrid/0/lbl_num_req: 200/100", "mulExchangeGrid/0/itemGrid/1/lbl_num_req: 0/2");
     }
+    // The daily top-up tab shows its event at once: the hero's top-up so far, the details and the prize rows.
+    [Fact]
+    public void TheDailyTopUpTabShowsTheEventAndItsPrizes()
+    {
+        Jobs.Activities(Jobs.Activity(3, 10, "Swap Fair", 1), Jobs.Activity(8, 5, "Daily Top-up", 1));
+        Client.Click("MainView/m_menu/OnClickActivity");
+        Client.Wait("NewActivityForm");
+        Client.Click("NewActivityForm/OnClickOneExchange");
+        Client.Wait("NewExchangeView");
+        Client.Click("NewActivityForm/OnClickDailyRecharge");
+        Client.Wait("NewRechargeView");
+        Client.Shows("NewRechargeView/lblMoney: Topped up: 30", "NewRechargeView/Grid/lblcontent: Details: Daily Top-up for all",
+            "NewRechargeView/lblTime: Resets every day.");
+        Client.Frames(40);
+        Assert.True(Client.IsOpen("NewRechargeView"));
+    }
 }
