@@ -140,8 +140,9 @@ public class UIServerItemSlot : UIItemSlot
     {
         base.OnClickItem();
 
-        // Status 4 blocks the click from moving on to the login form. Any other status continues.
-        if (si.gsStatus != 4)
+        // A server under maintenance (4) or not open yet (0) keeps the selector and the notice that
+        // SelectServer shows; any other status continues to the login form.
+        if (si.gsStatus != 4 && si.gsStatus != 0)
         {
             GameUIServerSelector.Instance.OnClickContinue();
         }
@@ -427,9 +428,9 @@ public class GameUIServerSelector : Form
             {
                 uint open = m_CurSelectServer.gsOpenTime; 
                 DateTime now = DateTime.Now;
-                // Ticks / 10000000 converts DateTime ticks (100 ns) to whole seconds, to compare
-                // against the stored open time.
-                if (open > now.Ticks / 10000000)
+                // The open time is unix time, as the notice below shows it: it is compared as that
+                // date with now.
+                if (UnityHelper.ConvertIntDatetime(open) > now)
                 {
                     DateTime time = UnityHelper.ConvertIntDatetime(m_CurSelectServer.gsOpenTime);
                     string msg = string.Format(DataManager.GetStringLangById(520000396), time.Month, time.Day, time.Hour);
@@ -440,7 +441,7 @@ public class GameUIServerSelector : Form
             {
                 uint end = m_CurSelectServer.gsMaintenanceEnd;
                 DateTime now = DateTime.Now;
-                if (end > now.Ticks / 10000000)
+                if (UnityHelper.ConvertIntDatetime(end) > now)
                 {
                     DateTime start_time = UnityHelper.ConvertIntDatetime(m_CurSelectServer.gsMaintenanceStart);
                     DateTime end_time = UnityHelper.ConvertIntDatetime(m_CurSelectServer.gsMaintenanceEnd);

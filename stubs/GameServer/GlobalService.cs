@@ -1,5 +1,5 @@
 // Stand-in for the global login server: the global session of src/GlobalSession.cs. It answers account
-// registration, account login (with the recommended list that opens the server pick), the pages of the
+// registration and account login (each with the recommended list of the server pick), the pages of the
 // server list, whose one server is this program's game session on 127.0.0.1, and the resource server: the
 // http address where this program serves the folder res/ that it ships (ResourceServer).
 using System;
@@ -83,7 +83,9 @@ public class GlobalService : Service
     }
 
     // GlobalSession.SendRegisterAccount: name, password, account type, channel. The answer is
-    // AccountRegisterResp: the code, then the account id.
+    // AccountRegisterResp: the code, then the account id. A new account is logged in, and gets the
+    // recommended list as a login does, before the answer, so that the server pick the answer opens
+    // (SignInView) lists it.
     private void Register(Connection connection, Packet packet)
     {
         string name = packet.Str("username");
@@ -92,7 +94,10 @@ public class GlobalService : Service
         packet.I32("channel");
         Store.Account account = m_store.Register(name, password);
         if (account != null)
+        {
             m_account = account;
+            connection.Send(Recommanded(0));
+        }
         connection.Send(new Packet(LC_ACCOUNT_REGISTER_RESP)
             .PutI32("code", account != null ? REGISTER_SUCCESS : REGISTER_ACCOUNT_EXIT)
             .PutU32("accountID", account != null ? account.Id : 0));
@@ -119,7 +124,11 @@ public class GlobalService : Service
         m_account = account;
         int characters = m_store.CharactersOf(account).Count;
         connection.Send(resp.PutU32("accountID", account.Id).PutI32("momey", 0).PutI32("characterNum", characters));
+        connection.Send(Recommanded(characters));
+    }
 
+    private Packet Recommanded(int characters)
+    {
         Packet recommand = new Packet(LC_SEND_RECOMMAND_LIST)
             .PutU32("time", (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds())
             .PutU32("total", SERVER_COUNT)
@@ -130,7 +139,7 @@ public class GlobalService : Service
             PutServer(recommand);
         else
             recommand.PutU32("gsLogicId", 0);
-        connection.Send(recommand);
+        return recommand;
     }
 
     // GlobalSession.SendGetServerLst: the index of the page's first server, the page size. The answer: that
