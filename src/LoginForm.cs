@@ -31,7 +31,7 @@ public class LoginForm : Form
         }
         if (PassWord.value == string.Empty)
         {
-            MessageManager.Instance.PopMsgBox(DataManager.GetStringLangById(40000014u), DataManager.GetCommandName(CommandName.eOK), null);
+            MessageManager.Instance.PopMsgBox(DataManager.GetStringLangById(40000017u), DataManager.GetCommandName(CommandName.eOK), null);
             return;
         }
         OpenGlobalSession();

@@ -91,6 +91,10 @@ public class StartTests
         Assert.True(Client.IsOpen("SignInView"));
         Client.Click("SignInView/OnClickGoback");
 
+        Login(account, string.Empty);
+        Client.Wait("MessageBox");
+        Client.Shows("Please enter the password.");
+        Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Login(account, "wrong");
         Refused("The account name or the password is wrong.");
         Assert.False(Client.IsOpen("ServerLoginForm"));
