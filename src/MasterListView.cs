@@ -31,7 +31,7 @@ public class MasterListView : TableForm
     {
         if (gridMaster.SelectItem == null)
         {
-            HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510001003), true);
+            HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510001004), true);
             return;
         }
         SocialMasterInfo master = gridMaster.SelectItem.GetItemData<SocialMasterInfo>();

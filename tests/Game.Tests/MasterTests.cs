@@ -108,6 +108,9 @@ public class MasterTests
         Packets.Receive(GAME_OPCODE.SMSG_MASTER_LIST_RESP, (byte)1, 902u, "Sage", (byte)60, 1u, 2, 0u, 0u, 0u, 0u);
         MasterListView list = Client.Form<MasterListView>("MasterListView");
         Assert.False(list.lblEmpty.gameObject.activeSelf);
+        Client.Shows("MasterListView/gridMaster/0/lblname: Sage", "MasterListView/gridMaster/0/lbllv: 60", "MasterListView/gridMaster/0/lblApprentice: 2");
+        Client.Click("MasterListView/OnClickBaiShi");
+        Assert.Equal("Pick a master first.", Client.Hint(true));
         mark = Client.Mark();
         Client.Click("MasterListView/gridMaster/0");
         Client.Click("MasterListView/OnClickBaiShi");
