@@ -144,6 +144,12 @@ public class AppGame : MonoBehaviour
     {
         ApplyServerAddress();
         ResUpdateManager.Instance.Init();
+        // The package step unpacks the build's own package once: the flag that the download leaves
+        // when it is done (DownLoadManager.OnFinishedDownLoad) says that it ran.
+        if (System.IO.File.Exists(DownLoadManager.LOCAL_RES_PATH + "RawFile.flag"))
+        {
+            DownLoadManager.Instance.SetClientVersion(DownLoadStep.DLS_Initialize, DownLoadManager.Instance.GetServerVersion(DownLoadStep.DLS_Initialize));
+        }
         DownLoadManager.Instance.DoVersionCheck();
         m_UpdatePlace = UPDATEPLACE.UP_LOGIN;
         if (DownLoadManager.Instance.IsStep(DownLoadStep.DLS_Finished))

@@ -1242,9 +1242,9 @@ public class DownLoadManager : MonoBehaviour {
 
             if (directoryName != " ")
             {
+                _unzip_path = UnZip_path + "/" + directoryName;
                 if (!Directory.Exists(UnZip_path + "/" + directoryName))
                 {
-                    _unzip_path = UnZip_path + "/" + directoryName;
                     Directory.CreateDirectory(_unzip_path);
                 }
             }

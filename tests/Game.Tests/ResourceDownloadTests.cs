@@ -1,8 +1,11 @@
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using Xunit;
+using ZalleVik;
 
 // N6: the resource check and download that the start runs before the login panel, against the
 // folder the server stand-in names (stubs/GameServer/res/).
@@ -78,5 +81,60 @@ public class ResourceDownloadTests
             down.SetServerVersion(DownLoadStep.DLS_EnterDown, serverVersion);
         }
         Assert.False(down.HasNeedDownLoadFile(DownLoadStep.DLS_Silence));
+    }
+    // The program started again over the same folders: the splash, the resource check, back to the
+    // login panel.
+    static void StartAgain()
+    {
+        MainUILayer.Instance.PushForm(FormType.FORM_TYPE_SPLASH);
+        Client.Wait("SplashForm");
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("SplashForm") && !Client.IsOpen("ResUpdateForm") && !Client.IsOpen("LoadingForm")
+            && Client.IsOpen("Login_Panel"), 30), "the start did not reach the login panel:\n" + Client.Screen());
+    }
+
+    // The build's own package (the streaming assets' version.txt and the zips it names): a start with
+    // no download flag unpacks it, each file into its own folder; the finished download leaves its
+    // flag (RawFile.flag), and the next start leaves the package alone, so a file changed since stays.
+    // Its classes run before any test enters the world (StartFirst), as a start leaves the world.
+    [Fact]
+    public void ThePackageIsUnpackedIntoItsFoldersOnce()
+    {
+        Client.Boot();
+        string local = DownLoadManager.LOCAL_RES_PATH;
+        string flag = local + "RawFile.flag";
+        Assert.True(Client.RunUntil(() => File.Exists(flag), 10), "the first start left no flag");
+        string package = Path.Combine(Path.GetTempPath(), "package-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(package);
+        using (ZipArchive zip = ZipFile.Open(Path.Combine(package, "pack.zip"), ZipArchiveMode.Create))
+        {
+            foreach (string name in new[] { "pack/a/one.txt", "pack/b/two.txt", "pack/a/three.txt" })
+            {
+                using (StreamWriter w = new StreamWriter(zip.CreateEntry(name).Open()))
+                {
+                    w.Write(Path.GetFileName(name));
+                }
+            }
+        }
+        byte[] bytes = File.ReadAllBytes(Path.Combine(package, "pack.zip"));
+        string readme = File.ReadAllLines(local + "version.txt").First(l => l.StartsWith("readme.txt,"));
+        File.WriteAllText(Path.Combine(package, "version.txt"), readme + "\npack.zip," + Md5(bytes) + "," + bytes.Length + "\n");
+        string raw = DownLoadManager.Local_RAW_URL;
+        try
+        {
+            DownLoadManager.Local_RAW_URL = new Uri(package).AbsoluteUri + "/";
+            File.Delete(flag);
+            StartAgain();
+            Assert.Equal("three.txt", File.ReadAllText(local + "pack/a/three.txt"));
+            Assert.Equal("two.txt", File.ReadAllText(local + "pack/b/two.txt"));
+            Assert.False(File.Exists(local + "pack/b/three.txt"));
+            Assert.True(Client.RunUntil(() => File.Exists(flag), 10), "the download left no flag");
+            File.WriteAllText(local + "pack/a/one.txt", "newer");
+            StartAgain();
+            Assert.Equal("newer", File.ReadAllText(local + "pack/a/one.txt"));
+        }
+        finally
+        {
+            DownLoadManager.Local_RAW_URL = raw;
+        }
     }
 }

@@ -8,12 +8,16 @@ using Xunit.Sdk;
 [assembly: TestCollectionOrderer("StartFirst", "Game.Tests")]
 
 // The start chain's test begins where a new player does, at the login panel of a program just
-// started: its class runs before any test enters the world; the others keep xunit's order.
+// started: its class runs before any test enters the world, after the first start's update screen
+// and the download's, which starts the program again; the others keep xunit's order.
 public class StartFirst : ITestCollectionOrderer
 {
+    static readonly string[] s_First = { " SplashTests", " ResourceDownloadTests", " StartTests" };
+
     public IEnumerable<ITestCollection> OrderTestCollections(IEnumerable<ITestCollection> collections)
     {
-        return new DefaultTestCollectionOrderer().OrderTestCollections(collections).OrderBy(c => c.DisplayName.EndsWith(" StartTests") ? 0 : 1);
+        return new DefaultTestCollectionOrderer().OrderTestCollections(collections)
+            .OrderBy(c => { int i = Array.FindIndex(s_First, c.DisplayName.EndsWith); return i < 0 ? s_First.Length : i; });
     }
 }
 
