@@ -9,7 +9,8 @@
 // that component, wired the same way down to MaxDepth levels. A line "child/path/field[N]: Class" sizes the
 // array field of that name on the child's components to N, as the inspector does, each element a child
 // "fieldI" wired like a field and carrying the classes named, if any. A line "child/path/field[N].member: v0 v1"
-// gives a list or array of structs N elements and sets that member of each (a TableForm's tabs). A line
+// gives a list or array of structs or plain classes N elements and sets that member of each (a TableForm's
+// tabs, an atlas's sprites). A line
 // "child/path/field = new/path" moves the object that the field holds to that path ("field[I] = new/path"
 // element I of an array; or sets a string, number or enum field to that value); "child/path/field = none"
 // leaves the field unassigned, "child/path/field = ." points it at the root.
@@ -132,7 +133,7 @@ namespace UnityEngine
                     list = f.FieldType.IsArray ? (IList)Array.CreateInstance(et, size) : (IList)Activator.CreateInstance(f.FieldType);
                     for (int i = 0; i < size; i++)
                     {
-                        object element = et.IsValueType ? Activator.CreateInstance(et) : null;
+                        object element = !typeof(Object).IsAssignableFrom(et) && et != typeof(string) ? Activator.CreateInstance(et) : null;
                         GameObject holder = Child(owner, field + i);
                         if (element != null) Fill(element, holder, 1);
                         if (f.FieldType.IsArray) list[i] = element; else list.Add(element);

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Text;
+using UnityEngine;
 using Xunit;
 using ZalleVik;
 
@@ -127,10 +129,10 @@ public class ChatTests
             Client.Click("ChatForm/OnClickTeam");
             Client.Receive(ChatLine(ChatDef.MessageType.tGang, "Guildie", 78, "guild news"));
             Client.Frames(4);
-            Assert.DoesNotContain("guild news", Client.Screen());
+            Assert.DoesNotContain("msg: guild news", Client.Screen());
             Client.Click("ChatForm/OnClickGuild");
             Client.Frames(4);
-            Assert.Contains("guild news", Client.Screen());
+            Assert.Contains("msg: guild news", Client.Screen());
         }
         finally
         {
@@ -161,6 +163,89 @@ public class ChatTests
         {
             GameSetting.Instance.m_miniChatCulling[4] = false;
             Client.Click("ChatForm/OnClickClose");
+        }
+    }
+    // A tap on a label at the place where the text shows (one character is a font size wide).
+    static void Tap(UILabel label, string text)
+    {
+        int column = NGUIText.StripSymbols(label.text).IndexOf(text) + 1;
+        Vector3[] corners = label.localCorners;
+        Vector3 at = new Vector3(corners[1].x + (column + 0.5f) * label.fontSize, corners[1].y - label.fontSize * 0.5f, 0f);
+        Assert.True(UICamera.Click(label.gameObject, label.transform.TransformPoint(at)));
+        Client.Frames(1);
+    }
+
+    // The lines of the channels that the mini-chat filter lets through show on the main view, the
+    // latest three.
+    [Fact]
+    public void TheMiniChatShowsTheLatestLinesOfTheChannelsItsFilterLetsThrough()
+    {
+        OpenChat(1);
+        try
+        {
+            Client.Click("ChatForm/OnClickSetting");
+            Client.Wait("MiniChatSetForm");
+            Client.Form<MiniChatSetForm>("MiniChatSetForm").miniChatSets[3].value = false;
+            Client.Click("MiniChatSetForm/OnClickCullingTeam");
+            Client.Click("MiniChatSetForm/OnClickClose");
+            Client.Click("ChatForm/OnClickClose");
+            Client.Receive(ChatLine(ChatDef.MessageType.tGang, "Ann", 81, "raid at nine"));
+            Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", 77, "wait for me"));
+            Client.Receive(ChatLine(ChatDef.MessageType.tServer, "Cid", 82, "selling ore"));
+            Client.Receive(ChatLine(ChatDef.MessageType.tWhisper, "Dee", 83, "psst"));
+            Client.Receive(ChatLine(ChatDef.MessageType.tGang, "Ann", 81, "bring potions"));
+            Client.Frames(2);
+            Client.Shows("MainView/ChatMini/m_lblChat: [World] Cid: selling ore", "[Whisper] Dee: psst", "[Guild] Ann: bring potions");
+            Assert.DoesNotContain("raid at nine", Client.Screen());
+            Assert.DoesNotContain("wait for me", Client.Screen());
+        }
+        finally
+        {
+            GameSetting.Instance.m_miniChatCulling[3] = false;
+            Client.CloseAll();
+        }
+    }
+
+    // A line's item link asks the server for the item, its NPC link walks to the NPC and talks to him;
+    // an emote and an item of the bag go into the input and are sent with the line.
+    [Fact]
+    public void ALinesItemOrNpcLinkIsTappedAndAnEmoteOrABagItemGoesIntoTheLine()
+    {
+        ChatForm chat = OpenChat(1);
+        try
+        {
+            Items.Bag(1, Items.Potion, ItemDef.BAG_SLOT_START, 3);
+            Client.Click("ChatForm/OnClickTeam");
+            ulong item = ObjectDef.MAKE_GUID(6, 4242);
+            Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", 77, "[url=" + item + "][A335EE][Jade Charm][-][/url] or ask [url=npc_1025][Elder][/url]"));
+            Client.Frames(4);
+            UILabel line = chat.mainChatMsgGrid.GetComponentsInChildren<ChatItemSlot>().Single(r => r.msg.text.Contains("Jade Charm")).msg;
+            int asked = Client.Count("CMSG_ITEM_GET_INFO(");
+            Tap(line, "Jade Charm");
+            Client.Sent("CMSG_ITEM_GET_INFO(", asked);
+            Assert.Contains(Packets.Hex(4242, 0), Client.Last("CMSG_ITEM_GET_INFO("));
+
+            Client.Click("ChatForm/m_GridFaceExpression/0");
+            Assert.Equal("#f01", chat.m_input_chat.value);
+            Client.Click("ChatForm/OnClickShowBag");
+            Client.Click("ChatForm/insertGrid/0");
+            Client.Wait("GameTips");
+            Client.Click("GameTips/OnShow");
+            Assert.Equal("#f01[Red Potion]", chat.m_input_chat.value);
+            Client.Click("ChatForm/OnClickSendMsg");
+            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains(Packets.Hex("#f01[url=1][")), 10), Client.ServerLog);
+
+            NpcTests.SpawnElder();
+            int talks = Client.Count("CMSG_QUEST_GET_QUESTS");
+            Tap(line, "Elder");
+            Assert.False(Client.IsOpen("ChatForm"));
+            Client.Sent("CMSG_QUEST_GET_QUESTS", talks);
+        }
+        finally
+        {
+            Client.CloseAll();
+            Client.Stand();
+            new NpcTests().Dispose();
         }
     }
 }

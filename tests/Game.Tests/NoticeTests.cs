@@ -31,7 +31,7 @@ public class NoticeTests
     {
         Client.EnterWorld();
         Client.Receive(Notice(SystemNotice.SYSTEM_NOTICE_TYPE_CHAT_NOTICE, "Guild wars start at eight"));
-        Assert.DoesNotContain("Guild wars start at eight", Client.Screen());
+        Assert.DoesNotContain("Guild wars start at eight", Client.Screen().Replace("[Notice] Notice: Guild wars start at eight", ""));
         Client.Click("MainView/ChatMini/OnClickChat");
         Client.Wait("ChatForm");
         Client.Click("ChatForm/OnClickNotice");
