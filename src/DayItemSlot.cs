@@ -43,6 +43,13 @@ public class DayItemSlot : UIItemSlot
         }
     }
 
+    // A pick of the day's activity shows its detail in the calendar.
+    public override void OnClickItem()
+    {
+        base.OnClickItem();
+        GameCalendarView.mInstance.ShowGameInfo(attrData);
+    }
+
     void OnClickOpenForm()
     {
         // Every matching guide entry pushes its own tips form.

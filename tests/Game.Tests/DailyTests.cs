@@ -49,6 +49,7 @@ public class DailyTests
     public void TheCalendarListsTheWeekFromMondayAndClosesBackToTheDailyMenu()
     {
         Client.EnterWorld();
+        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
         Client.Click("MainView/m_menu/OnClickDaily");
         Client.Wait("DailyActiveQuestView");
         Client.Click("DailyActiveQuestView/OnClickGameCalendar");
@@ -60,6 +61,15 @@ public class DailyTests
         Client.Click("GameCalendarView/OnClickClose");
         Assert.False(Client.IsOpen("GameCalendarView"));
         Assert.True(Client.IsOpen("DailyActiveQuestView"));
+        // A pick of an activity shows its detail; its tips are its own (game_calendar_attri's
+        // modelid is the mapType of its gg_everydaymustdo row).
+        Client.Click("DailyActiveQuestView/OnClickGameCalendar");
+        Client.Click("GameCalendarView/gridWeekGame/1/gridGame/0");
+        Client.Shows("GameCalendarView/gbDetail/lblName: Free-for-all", "GameCalendarView/gbDetail/lblopenTime: Open: 19:30-20:00",
+            "GameCalendarView/gbDetail/lblNeedLv: Level: 20");
+        Client.Click("GameCalendarView/gridWeekGame/1/gridGame/0/OnClickOpenForm");
+        Client.Shows("DailyQuestTips/lblDesc: Free-for-all");
+        Assert.Single(Program.OpenForms(), f => f.name == "DailyQuestTips");
         Client.CloseAll();
     }
 
