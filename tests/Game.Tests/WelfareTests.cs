@@ -78,4 +78,26 @@ public class WelfareTests : IDisposable
         Client.Shows("m_needItemGrid/0/m_lblName: Silver", "m_needItemGrid/1/m_lblName: Bound gold",
             "m_needItemGrid/2/m_lblName: Lottery Ticket", "m_needItemGrid/2/m_lblNumber: 0/1");
     }
+    // benefit 501, the first-charge gift (type 5) of every class: the first-charge form shows its box and,
+    // once the server says it may be taken, claims it.
+    [Fact]
+    public void TheFirstChargeFormShowsItsGiftAndClaimsItOnceItMayBeTaken()
+    {
+        try
+        {
+            Items.Bag();
+            Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 0u, 1u, (ushort)1, 501u, (byte)1);
+            Client.Click("MainView/m_menu/OnClickFirstPay");
+            Client.Wait("FirstChargeForm");
+            Client.Shows("FirstChargeForm/firstChargeReward/0/m_lblName: Silver", "FirstChargeForm/firstChargeReward/1/m_lblName: Forge Stone", "FirstChargeForm/btnLbl: Claim");
+            int gets = Client.Count("CMSG_BENEFIT_GET(");
+            Client.Click("FirstChargeForm/OnClickGetReward");
+            Client.Sent("CMSG_BENEFIT_GET(", gets);
+            Assert.Contains(Packets.Hex(501), Client.Last("CMSG_BENEFIT_GET("));
+        }
+        finally
+        {
+            Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 0u, 0u, (ushort)1, 501u, (byte)2);
+        }
+    }
 }
