@@ -24,4 +24,29 @@ public class SettingsTests
         Client.Click("MainView/OnClickGM5");
         Assert.False(Client.IsOpen("UIFAQ"));
     }
+    // The wheel's and the fund's help buttons in the activity form open their pages (faq types 31 and 27).
+    [Fact]
+    public void TheWheelAndTheFundHelpButtonsOpenTheirPages()
+    {
+        Client.EnterWorld();
+        try
+        {
+            Jobs.Activities(Jobs.Activity(21, 9, "Lucky Wheel", 1), Jobs.Activity(22, 8, "Growth Fund", 1));
+            Client.Click("MainView/m_menu/OnClickActivity");
+            Client.Wait("NewActivityForm");
+            Client.Click("NewActivityForm/OnClickGacha");
+            Client.Wait("GachaView");
+            Client.Click("NewActivityForm/GachaView/OnClickFAQ");
+            Client.Shows("UIFAQ/lblName: Wheel help", "How do I spin?", "the prizes beside the wheel open at their counts.");
+            Client.Click("UIFAQ/OnClickClose");
+            Client.Click("NewActivityForm/OnClickInvestBack");
+            Client.Wait("NewInvestBackView");
+            Client.Click("NewActivityForm/NewInvestBackView/OnClickFAQ");
+            Client.Shows("UIFAQ/lblName: Fund help", "How does the fund work?", "A plan may ask for a VIP level");
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
+    }
 }
