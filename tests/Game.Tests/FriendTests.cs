@@ -153,6 +153,7 @@ public class FriendTests
     {
         Client.EnterWorld();
         Packets.Receive(GAME_OPCODE.SMSG_GIFT, (int)FriendOpCodeChild.GiftRecvGiftClient, 0, "Bob", 99);
+        Client.Shows("Bob sent you 99 flowers.");
         FlowerForm flowers = Client.Form<FlowerForm>("Flowers");
         Assert.False(flowers.m_MainFlowerSmall.isStopped);
         Assert.True(flowers.m_MainFlowerBig.isStopped);
