@@ -1,0 +1,54 @@
+using UnityEngine;
+using Xunit;
+
+// Job 5: the main view: its skill bar, the target's head, the auto-fight button and the units' plates.
+public class MainViewTests
+{
+    // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
+    // target button picks the nearest unit and its head shows its name and level.
+    [Fact]
+    public void EachSkillCellCastsItsOwnSlotAndTheTargetButtonShowsTheTargetsHead()
+    {
+        Client.EnterWorld();
+        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        string cell = "MainView/spellGroupObj/SpellForm/inheritSpellCell/";
+        int casts = Client.Count("CMSG_SPELL_CAST(");
+        Client.Click(cell + "OnClickPress");
+        Client.Click(cell + "OnRelease");
+        Client.Sent("CMSG_SPELL_CAST(", casts);
+        Assert.Contains(Packets.Hex(97001), Client.Last("CMSG_SPELL_CAST("));
+        // Nothing here ends the cast (the server stand-in sends no spell back), so the hero is set free
+        // for the base attack of the tests after this one.
+        Hero.MyHero.Controller.SetIsCastSpell(false);
+
+        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 100);
+        try
+        {
+            Client.Click("MainView/OnClickSwitchTarget");
+            Client.Frames(1);
+            Client.Shows("MainView/SecondHead/Name: Wolf");
+        }
+        finally
+        {
+            UnitRuntimeTests.Remove(wolf);
+        }
+    }
+
+    // In the guild's map (map_info 8, type 5) the guild boss's damage ranks show beside the hero's own.
+    [Fact]
+    public void TheGuildBossDamageRanksShowInTheGuildMap()
+    {
+        Client.EnterWorld();
+        try
+        {
+            FreightTests.Enter(8, 7);
+            Packets.Receive(GAME_OPCODE.SMSG_GANG_BOSS_RANK_RESP, 2, "Ann", 0.5f, 1, "Bob", 0.25f, 2, 0.125f, 3);
+            Client.Shows("MainView/GangBossDamageRankGrid/0/lblName: Ann", "GangBossDamageRankGrid/0/lblDamage: 50.00%",
+                "GangBossDamageRankGrid/1/lblRank: 2", "lbl_GangBossDamageRankMyHeroDamage: 12.50%");
+        }
+        finally
+        {
+            FreightTests.Enter(1, 1);
+        }
+    }
+}
