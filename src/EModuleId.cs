@@ -1,6 +1,6 @@
 public enum EModuleId
 {
-    Spell = 0,
+    Spell = 137,
     Belief = 1,
     Contribution = 2,
     Wing = 3,
