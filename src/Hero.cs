@@ -119,7 +119,7 @@ public partial class Hero : Player
     public TutorialPrototype m_tutorialPrototype;
 
     public PlayerClass m_ChooseClass;
-    public bool IsAutoAction;
+    private bool m_isAutoAction;
     public bool IsCancelSpell;
     public int spellDebugStrInfo;
     public uint m_comboSpell;
@@ -237,6 +237,20 @@ public partial class Hero : Player
     {
         get { return m_controller; }
         set { m_controller = value; }
+    }
+
+    // The main view's auto-fight button shows every change.
+    public bool IsAutoAction
+    {
+        get { return m_isAutoAction; }
+        set
+        {
+            m_isAutoAction = value;
+            if (MainView.Instance != null)
+            {
+                MainView.Instance.ShowGuaJi();
+            }
+        }
     }
 
     public MoveToAction MyMoveToAction

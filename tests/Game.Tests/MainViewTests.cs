@@ -5,9 +5,10 @@ using Xunit;
 public class MainViewTests
 {
     // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
-    // target button picks the nearest unit and its head shows its name and level.
+    // target button picks the nearest unit and its head shows its name. The auto-fight button's label
+    // follows each switch.
     [Fact]
-    public void EachSkillCellCastsItsOwnSlotAndTheTargetButtonShowsTheTargetsHead()
+    public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightShowsItsState()
     {
         Client.EnterWorld();
         Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
@@ -32,6 +33,12 @@ public class MainViewTests
         {
             UnitRuntimeTests.Remove(wolf);
         }
+
+        Client.Shows("MainView/lblGuaJi: Auto Off");
+        Client.Click("MainView/OnClickGuaJi");
+        Client.Shows("MainView/lblGuaJi: Auto On");
+        Client.Click("MainView/OnClickGuaJi");
+        Client.Shows("MainView/lblGuaJi: Auto Off");
     }
 
     // In the guild's map (map_info 8, type 5) the guild boss's damage ranks show beside the hero's own.
