@@ -32,33 +32,54 @@ public partial class Hero
     // By quest id, or by slot when isQuestId is false.
     public void RemoveQuestLog(uint id, bool isQuestId = true)
     {
+        QuestLog main = m_QuestLogs[0];
         if (!isQuestId)
         {
             if (id < m_QuestLogs.Length)
             {
                 m_QuestLogs[id] = null;
             }
-            return;
         }
-        for (int i = 0; i < m_QuestLogs.Length; ++i)
+        else
         {
-            if (m_QuestLogs[i] != null && m_QuestLogs[i].GetQuestId() == id)
+            for (int i = 0; i < m_QuestLogs.Length; ++i)
             {
-                m_QuestLogs[i] = null;
+                if (m_QuestLogs[i] != null && m_QuestLogs[i].GetQuestId() == id)
+                {
+                    m_QuestLogs[i] = null;
+                }
             }
+        }
+        // Slot 0 holds the main quest line: once its quest is gone, the next one (or, at the chain's
+        // end, the same one) stays there known but not taken, a log with slot 224.
+        if (main != null && m_QuestLogs[0] == null)
+        {
+            QuestPrototype next;
+            if (!QuestPrototype.mTemplateList.TryGetValue(main.m_questProto.next_quest_id, out next))
+            {
+                next = main.m_questProto;
+            }
+            m_QuestLogs[0] = new QuestLog();
+            m_QuestLogs[0].SetProto(next);
         }
     }
 
+    // A quest taken wins over the same quest known but not taken (slot 224).
     public QuestLog GetQuestLogById(uint questId)
     {
+        QuestLog known = null;
         for (int i = 0; i < m_QuestLogs.Length; ++i)
         {
             if (m_QuestLogs[i] != null && m_QuestLogs[i].GetQuestId() == questId)
             {
-                return m_QuestLogs[i];
+                if (m_QuestLogs[i].GetSlot() != 224)
+                {
+                    return m_QuestLogs[i];
+                }
+                known = m_QuestLogs[i];
             }
         }
-        return null;
+        return known;
     }
 
     public QuestLog GetQuestLogByEntry(uint entry)

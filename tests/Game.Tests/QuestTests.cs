@@ -28,7 +28,8 @@ public class QuestTests
         NetPacket p = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_DESTROY_RESPONSE);
         p.Write(questId);
         Client.Receive(p);
-        Assert.Null(Hero.MyHero.GetQuestLogById(questId));
+        QuestLog left = Hero.MyHero.GetQuestLogById(questId);
+        Assert.True(left == null || left.GetSlot() == 224, "the quest is still held");
     }
 
     static NetPacket Status(NetPacketType opcode, uint questId, params object[] more)
@@ -104,6 +105,33 @@ public class QuestTests
         Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
         Drop(1003);
         Drop(1004);
+    }
+
+    // Slot 0 holds the main quest line: once the server hands in the main quest there, the next one
+    // stays in it, known but not taken, and the class change form (which reads that slot) opens and
+    // refuses the change.
+    [Fact]
+    public void OnceTheMainQuestIsHandedInTheNextStaysInItsSlotAndTheClassChangeStillRefuses()
+    {
+        Client.EnterWorld();
+        QuestLog main = Hero.MyHero.m_QuestLogs[0];
+        Client.Receive(Accept(1001, 0));
+        Client.Receive(Status(NetPacketType.SER_QUEST_COMPLETE_RESPONSE, 1001, true, 1f));
+        try
+        {
+            Assert.Equal(1002u, Hero.MyHero.m_QuestLogs[0].GetQuestId());
+            Assert.Equal(224u, Hero.MyHero.m_QuestLogs[0].GetSlot());
+            Client.CloseAll();
+            Client.Click("MainView/OnClickHead");
+            Client.Click("CharacterBagForm/OnClickBelieve");
+            Client.Click("ChangeClassForm/OnClickOk");
+            Assert.Equal("Reach level 30 and take the class quest first.", Client.Hint(true));
+        }
+        finally
+        {
+            Hero.MyHero.m_QuestLogs[0] = main;
+            Client.CloseAll();
+        }
     }
 
     static void Enter(uint mapId)
