@@ -414,7 +414,7 @@ public class CastbarForm : Form
 
     public void EndShowProgreesBar(bool isFinished = false)
     {
-        if (TargetOpenType == OpenType.Open_None)
+        if (TargetOpenType == OpenType.Open_None && !_showTime)
         {
             return;
         }
