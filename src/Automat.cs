@@ -98,7 +98,7 @@ public class Automat
             MemoryStream streams = new MemoryStream(txtAsset.bytes);
 
             m_pData.Load(streams, m_nScriptID);
-            m_FileAutomatData.Add(m_nScriptID, m_pData);
+            m_FileAutomatData[m_nScriptID] = m_pData;
             m_bFinishedLoad = true;
             m_pNextState = m_pData.GetEntryState();
             Resources.UnloadAsset(txtAsset);

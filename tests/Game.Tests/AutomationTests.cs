@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 // N12: the client's scripts (scriptsclient.txt names them, the Graphml bundle holds them compiled), loaded
@@ -5,9 +6,12 @@ using Xunit;
 // (SMSG_CREATURE_SCRIPT_START), and run by AutomatComponent through AutomatManager's commands.
 public class AutomationTests
 {
-    // Script 101, run on the scene, has the elder say his line. Script 102, run on the elder himself,
-    // waits half a second, has him speak, and once the talk ends reports its end with the elder's id
-    // (CMSG_CREATURE_SCRIPT_END, sent without a sequence id).
+    static readonly ulong Herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+
+    // Script 101, run on the scene, has the elder say his line. Script 102, started on the elder and on
+    // the herald in the same frame (both load it at once), waits half a second, has them speak, and once
+    // the talk ends each reports its end with its own id (CMSG_CREATURE_SCRIPT_END, sent without a
+    // sequence id).
     [Fact]
     public void TheServersScriptsLoadFromTheBundleAndTheEldersOwnReportsItsEnd()
     {
@@ -19,24 +23,32 @@ public class AutomationTests
         Assert.False(Client.IsOpen("NpcChatForm"));
 
         NpcTests.SpawnElder();
+        NpcTests.Spawn(Herald);
         try
         {
             int ends = Client.Count("CMSG_CREATURE_SCRIPT_END");
-            Packets.Receive(GAME_OPCODE.SMSG_CREATURE_SCRIPT_START, NpcTests.Elder, 102u);
+            foreach (ulong npc in new[] { NpcTests.Elder, Herald })
+            {
+                NetPacket start = Packets.Make(GAME_OPCODE.SMSG_CREATURE_SCRIPT_START, npc, 102u);
+                start.Content.Seek(0, SeekOrigin.Begin);
+                Hero.MyHero.GameServerSession.QueuePacket(start);
+            }
             Client.Frames(5);
             Assert.False(Client.IsOpen("NpcChatForm"));
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcChatForm"), 5), "the elder's script did not speak");
             Client.Shows("NpcChatForm/leftName1: Elder Rowan", "You drove off the wolves. The village owes you.");
-            for (int i = 0; i < 3; i++) Client.Click("NpcChatForm/OnClickNext");
-            Client.Sent("CMSG_CREATURE_SCRIPT_END", ends);
-            string end = Client.Last("CMSG_CREATURE_SCRIPT_END");
-            Assert.EndsWith("4 bytes: " + Packets.Hex(1025), end);
-            Assert.DoesNotContain("seq=", end);
+            // Each script shows the talk: both are read through.
+            for (int i = 0; i < 10 && Client.IsOpen("NpcChatForm"); i++) Client.Click("NpcChatForm/OnClickNext");
+            Assert.True(Client.RunUntil(() => Client.Count("CMSG_CREATURE_SCRIPT_END") >= ends + 2, 10), Client.ServerLog);
+            Assert.Equal(1, Client.Count("CMSG_CREATURE_SCRIPT_END", "4 bytes: " + Packets.Hex(1025)));
+            Assert.Equal(1, Client.Count("CMSG_CREATURE_SCRIPT_END", "4 bytes: " + Packets.Hex(1042)));
+            Assert.Equal(0, Client.Count("CMSG_CREATURE_SCRIPT_END", "seq="));
         }
         finally
         {
             Client.CloseAll();
             UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(NpcTests.Elder));
+            UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(Herald));
         }
     }
 }
