@@ -82,6 +82,13 @@ public class CinematicManager : MonoBehaviour
             director = go.AddComponent<CinematicDirector>();
         }
         FormManager.Instance.ShowLayers(1, false);
+        // The scene's clip calls its events and, at its end, CinematicScreenEnd; a scene whose
+        // animation holds no clip has nothing to play and ends at once.
+        Animation clips = go.GetComponentInChildren<Animation>(true);
+        if (clips == null || !clips.GetEnumerator().MoveNext())
+        {
+            EndCinematic();
+        }
     }
 
     public void EndCinematic()
