@@ -89,6 +89,8 @@ public class QuestTests
         }
     }
 
+    // The elder's defend quest 1003 guards the well guard (condition_ext), not the elder himself, so he
+    // stays in the world, to be talked to, while it is held.
     [Fact]
     public void AGuildQuestReadsItsGuildAndStarsAndADefendQuestWithoutItsGuardHasFailed()
     {
@@ -99,12 +101,19 @@ public class QuestTests
         Assert.Equal(3u, gang.m_star);
         Client.Receive(Accept(1003, 7, 300, 0));
         Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
+        NpcTests.SpawnElder();
         Client.Receive(Accept(1003, 7, 300, 55));
         Assert.False(Hero.MyHero.m_QuestLogs[7].Fialed);
+        int asked = Client.Count("CMSG_QUEST_GET_QUESTS");
+        Client.Click(NpcTests.Elder.ToString());
+        Client.Sent("CMSG_QUEST_GET_QUESTS", asked);
+        Client.Stand();
+        Client.CloseAll();
         Client.Receive(Accept(1003, 7, 0, 55));
         Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
         Drop(1003);
         Drop(1004);
+        UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(NpcTests.Elder));
     }
 
     // Slot 0 holds the main quest line: once the server hands in the main quest there, the next one
