@@ -138,6 +138,31 @@ public class AppGame : MonoBehaviour
         }
         MPEventManager.Instance.Update();
         ScrollingNewsMgr.Instance.Update();
+        // Units that entered the world before the plate view opened get their plates once it is up.
+        if (m_Plates != UnitIcon2DManager.Instance)
+        {
+            m_Plates = UnitIcon2DManager.Instance;
+            foreach (KeyValuePair<ulong, LocatableController> unit in m_Dir)
+            {
+                AddPlate(unit.Key, unit.Value);
+            }
+        }
+    }
+
+    private UnitIcon2DManager m_Plates;
+
+    // Each unit in the world carries its name and HP plate, which follows its values.
+    private void AddPlate(ulong guid, LocatableController controller)
+    {
+        UnitIcon2DManager.UnitIcon2DInPanel icon = m_Plates != null ? m_Plates.AddUnitIcon(guid) : null;
+        if (icon != null)
+        {
+            // A plate taken back from the pool was hidden when its unit left; shown, it is set up
+            // again for its new unit (a creature of type 9 hides its own).
+            icon.SetItsActive(true);
+            m_Plates.ResetIcon(guid);
+            controller._locatable.onAttrDataChanged += icon.m_UnitIcon.AttrChange;
+        }
     }
 
     public void ResInit()
@@ -366,6 +391,7 @@ public class AppGame : MonoBehaviour
     private void AddGameObject(ulong guid, LocatableController controller)
     {
         m_Dir[guid] = controller;
+        AddPlate(guid, controller);
         switch ((ObjectDef.OBJECT_TYPE)ObjectDef.GET_TYPE(guid))
         {
             case ObjectDef.OBJECT_TYPE.TYPE_PLAYER:
@@ -398,6 +424,12 @@ public class AppGame : MonoBehaviour
             return;
         }
         m_Dir.Remove(guid);
+        UnitIcon icon = m_Plates != null ? m_Plates.GetUnitIcon(guid) : null;
+        if (icon != null)
+        {
+            controller._locatable.onAttrDataChanged -= icon.AttrChange;
+            m_Plates.RemoveUnitIcon(guid);
+        }
         m_PlayersDir.Remove(guid);
         m_CreatureDir.Remove(guid);
         m_MineDir.Remove(guid);

@@ -28,11 +28,19 @@ public class MainViewTests
             Client.Click("MainView/OnClickSwitchTarget");
             Client.Frames(1);
             Client.Shows("MainView/SecondHead/Name: Wolf");
+
+            // The wolf's plate: its name, and its HP bar once a hit takes 60 of its 100.
+            UnitIcon plate = UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid);
+            Client.Shows("UnitIcon2DView/" + plate.transform.parent.name + "/" + plate.name + "/m_TextMesh: Lv 0 Wolf");
+            Client.Receive(UnitRuntimeTests.Hit(wolf.MyGuid, -60, 40));
+            Assert.True(plate.m_sliderHp.gameObject.activeSelf);
+            Assert.Equal(0.4f, plate.m_sliderHp.value, 3);
         }
         finally
         {
             UnitRuntimeTests.Remove(wolf);
         }
+        Assert.Null(UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid));
 
         Client.Shows("MainView/lblGuaJi: Auto Off");
         Client.Click("MainView/OnClickGuaJi");

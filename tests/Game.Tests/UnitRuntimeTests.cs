@@ -148,7 +148,7 @@ public class UnitRuntimeTests
     }
 
     // SpellHandler's damage log: the hero hits the unit.
-    static NetPacket Hit(ulong defender, int damage, int finalHp)
+    internal static NetPacket Hit(ulong defender, int damage, int finalHp)
     {
         NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_SPELL_LOG);
         p.Write(Hero.MyHero.Guid);
