@@ -37,10 +37,10 @@ public class QuestTests
         return Packets.Make((ushort)opcode, questId, more);
     }
 
-    // The elder offers quest 1002: his accept talk plays and the accept goes out when it ends. The quest
-    // log then holds a row for it (no slot class in src/ shows a quest's name or objective in that row);
-    // its guild button refuses a hero outside a guild, and a quest the tables do not know is not logged (nor
-    // is its offline completion taken). Once the server says the quest can be handed in, a click on the
+    // The elder offers quest 1002: his accept talk plays and the accept goes out when it ends. The main
+    // view's tracking and the quest log then show it, its objective and its progress as the server counts
+    // it; the log's guild button refuses a hero outside a guild, and a quest the tables do not know is not
+    // logged (nor is its offline completion taken). Once the server says the quest can be handed in, a click on the
     // elder hands it in, and the reward, scaled by the server's factor, pops up.
     [Fact]
     public void TheEldersQuestIsTakenInHisTalkHandedInByAClickOnHimAndItsRewardShows()
@@ -60,10 +60,15 @@ public class QuestTests
             Client.Stand();
             Client.Receive(Accept(1002, 1));
             Client.Receive(Accept(9999, 5));
+            Assert.Null(Hero.MyHero.m_QuestLogs[5]);
+            // The main view tracks the quest and its progress as the server counts it.
+            Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblName: The Elder's Word", Client.Screen());
+            Client.Receive(Status(NetPacketType.SER_QUEST_UPDATE_RESPONSE, 1002, 1u, false));
+            Client.Frames(1);
+            Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
-            Client.Shows("QuestView/m_questAllGrid/0");
-            Assert.DoesNotContain("m_questAllGrid/1", Client.Screen());
+            Assert.Matches(@"QuestView/m_questAllGrid/\d+/lblType: Side\n.*questGrid/0/lblName: The Elder's Word\n.*questGrid/0/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
             Client.Click("QuestView/OnClickGoGangQuestNpc");
             Assert.Equal("You are not in a guild.", Client.Hint(true));
             Client.Click("SystemQuestView/OnClickClose");
@@ -80,7 +85,7 @@ public class QuestTests
             Assert.True(Client.RunUntil(() => Client.Screen().Contains("Experience×600"), 5), Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
-            Assert.DoesNotContain("m_questAllGrid/0", Client.Screen());
+            Assert.DoesNotContain("The Elder's Word", Client.Screen());
         }
         finally
         {
