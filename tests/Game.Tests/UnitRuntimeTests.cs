@@ -207,6 +207,21 @@ public class UnitRuntimeTests
         Assert.True(Client.RunUntil(() => !CoolDownMgr.Instance.GetCoolDownSpell(77, out cd), 5), "the cooldown did not end");
     }
 
+    // An aura on the hero (SpellHandler 501: target, caster, slot, group, spell, visual, visible,
+    // effect, attach point) lists its spell_effect buff in the main view's buff list; 504 takes it off.
+    [Fact]
+    public void AnAurasBuffShowsInTheBuffListUntilItIsTakenOff()
+    {
+        Client.EnterWorld();
+        ulong hero = Hero.MyHero.Guid;
+        Packets.Receive(GAME_OPCODE.SMSG_AURA_ADD, hero, hero, 1u, 0u, 97002u, 0u, true, 9700201u, 0u);
+        Client.Click("MainView/OnClickBuff");
+        Client.Shows("MainView/buffGridDes/0/bf_name: Mending", "MainView/buffGridDes/0/bf_des: Heals a little every second.");
+        Packets.Receive(GAME_OPCODE.SMSG_AURA_REMOVE, 0UL, hero, 97002u, 1u);
+        Client.Click("MainView/OnClickBuff");
+        Assert.DoesNotContain("Mending", Client.Screen());
+    }
+
     [Fact]
     public void AQuestItemsCastButtonShowsUntilTheHeroRevives()
     {
