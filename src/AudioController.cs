@@ -121,6 +121,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
             Instance.m_Music.loop = true;
         }
         Instance.m_MusicName = name;
+        Instance.m_Music.clip = Resources.Load<AudioClip>(name);
         Instance.m_Music.volume = Instance.CategoryVolume(MusicCategory);
         Instance.m_Music.Play();
     }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// N11: effects played on units in the world, the follow camera and its shake.
+// N11: effects played on units in the world, the follow camera and its shake, the map's music and sounds.
 public class EffectsTests
 {
     [Fact]
@@ -44,5 +44,16 @@ public class EffectsTests
         Client.Frames(4);
         Assert.True(camera.m_CameraOffset.y > 0, camera.m_CameraOffset.ToString());
         Assert.True(Client.RunUntil(() => camera.m_CameraOffset == Vector3.zero, 5), "the shake did not settle");
+    }
+
+    // resource_sound_info: Green Valley's music plays, and its river sounds at its place in the map.
+    [Fact]
+    public void TheMapsMusicAndSoundsPlay()
+    {
+        Client.EnterWorld();
+        AudioSource music = AudioController.Instance.transform.Find("Music").GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+        Assert.Equal("bgm_green_valley", music.clip.name);
+        Assert.Equal(new Vector3(20, 0, 25), AudioController.Instance.transform.Find("env_river").position);
     }
 }
