@@ -28,7 +28,8 @@ public class QuestTests
         NetPacket p = NetPacket.CreateNetPacket((ushort)NetPacketType.SER_QUEST_DESTROY_RESPONSE);
         p.Write(questId);
         Client.Receive(p);
-        Assert.Null(Hero.MyHero.GetQuestLogById(questId));
+        QuestLog left = Hero.MyHero.GetQuestLogById(questId);
+        Assert.True(left == null || left.GetSlot() == 224, "the quest is still held");
     }
 
     static NetPacket Status(NetPacketType opcode, uint questId, params object[] more)
@@ -36,10 +37,10 @@ public class QuestTests
         return Packets.Make((ushort)opcode, questId, more);
     }
 
-    // The elder offers quest 1002: his accept talk plays and the accept goes out when it ends. The quest
-    // log then holds a row for it (no slot class in src/ shows a quest's name or objective in that row);
-    // its guild button refuses a hero outside a guild, and a quest the tables do not know is not logged (nor
-    // is its offline completion taken). Once the server says the quest can be handed in, a click on the
+    // The elder offers quest 1002: his accept talk plays and the accept goes out when it ends. The main
+    // view's tracking and the quest log then show it, its objective and its progress as the server counts
+    // it; the log's guild button refuses a hero outside a guild, and a quest the tables do not know is not
+    // logged (nor is its offline completion taken). Once the server says the quest can be handed in, a click on the
     // elder hands it in, and the reward, scaled by the server's factor, pops up.
     [Fact]
     public void TheEldersQuestIsTakenInHisTalkHandedInByAClickOnHimAndItsRewardShows()
@@ -59,10 +60,15 @@ public class QuestTests
             Client.Stand();
             Client.Receive(Accept(1002, 1));
             Client.Receive(Accept(9999, 5));
+            Assert.Null(Hero.MyHero.m_QuestLogs[5]);
+            // The main view tracks the quest and its progress as the server counts it.
+            Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblName: The Elder's Word", Client.Screen());
+            Client.Receive(Status(NetPacketType.SER_QUEST_UPDATE_RESPONSE, 1002, 1u, false));
+            Client.Frames(1);
+            Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
-            Client.Shows("QuestView/m_questAllGrid/0");
-            Assert.DoesNotContain("m_questAllGrid/1", Client.Screen());
+            Assert.Matches(@"QuestView/m_questAllGrid/\d+/lblType: Side\n.*questGrid/0/lblName: The Elder's Word\n.*questGrid/0/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
             Client.Click("QuestView/OnClickGoGangQuestNpc");
             Assert.Equal("You are not in a guild.", Client.Hint(true));
             Client.Click("SystemQuestView/OnClickClose");
@@ -79,7 +85,7 @@ public class QuestTests
             Assert.True(Client.RunUntil(() => Client.Screen().Contains("Experience×600"), 5), Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
-            Assert.DoesNotContain("m_questAllGrid/0", Client.Screen());
+            Assert.DoesNotContain("The Elder's Word", Client.Screen());
         }
         finally
         {
@@ -88,6 +94,8 @@ public class QuestTests
         }
     }
 
+    // The elder's defend quest 1003 guards the well guard (condition_ext), not the elder himself, so he
+    // stays in the world, to be talked to, while it is held.
     [Fact]
     public void AGuildQuestReadsItsGuildAndStarsAndADefendQuestWithoutItsGuardHasFailed()
     {
@@ -98,12 +106,46 @@ public class QuestTests
         Assert.Equal(3u, gang.m_star);
         Client.Receive(Accept(1003, 7, 300, 0));
         Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
+        NpcTests.SpawnElder();
         Client.Receive(Accept(1003, 7, 300, 55));
         Assert.False(Hero.MyHero.m_QuestLogs[7].Fialed);
+        int asked = Client.Count("CMSG_QUEST_GET_QUESTS");
+        Client.Click(NpcTests.Elder.ToString());
+        Client.Sent("CMSG_QUEST_GET_QUESTS", asked);
+        Client.Stand();
+        Client.CloseAll();
         Client.Receive(Accept(1003, 7, 0, 55));
         Assert.True(Hero.MyHero.m_QuestLogs[7].Fialed);
         Drop(1003);
         Drop(1004);
+        UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(NpcTests.Elder));
+    }
+
+    // Slot 0 holds the main quest line: once the server hands in the main quest there, the next one
+    // stays in it, known but not taken, and the class change form (which reads that slot) opens and
+    // refuses the change.
+    [Fact]
+    public void OnceTheMainQuestIsHandedInTheNextStaysInItsSlotAndTheClassChangeStillRefuses()
+    {
+        Client.EnterWorld();
+        QuestLog main = Hero.MyHero.m_QuestLogs[0];
+        Client.Receive(Accept(1001, 0));
+        Client.Receive(Status(NetPacketType.SER_QUEST_COMPLETE_RESPONSE, 1001, true, 1f));
+        try
+        {
+            Assert.Equal(1002u, Hero.MyHero.m_QuestLogs[0].GetQuestId());
+            Assert.Equal(224u, Hero.MyHero.m_QuestLogs[0].GetSlot());
+            Client.CloseAll();
+            Client.Click("MainView/OnClickHead");
+            Client.Click("CharacterBagForm/OnClickBelieve");
+            Client.Click("ChangeClassForm/OnClickOk");
+            Assert.Equal("Reach level 30 and take the class quest first.", Client.Hint(true));
+        }
+        finally
+        {
+            Hero.MyHero.m_QuestLogs[0] = main;
+            Client.CloseAll();
+        }
     }
 
     static void Enter(uint mapId)

@@ -1,0 +1,69 @@
+using UnityEngine;
+using Xunit;
+
+// Job 5: the main view: its skill bar, the target's head, the auto-fight button and the units' plates.
+public class MainViewTests
+{
+    // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
+    // target button picks the nearest unit and its head shows its name. The auto-fight button's label
+    // follows each switch.
+    [Fact]
+    public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightShowsItsState()
+    {
+        Client.EnterWorld();
+        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        string cell = "MainView/spellGroupObj/SpellForm/inheritSpellCell/";
+        int casts = Client.Count("CMSG_SPELL_CAST(");
+        Client.Click(cell + "OnClickPress");
+        Client.Click(cell + "OnRelease");
+        Client.Sent("CMSG_SPELL_CAST(", casts);
+        Assert.Contains(Packets.Hex(97001), Client.Last("CMSG_SPELL_CAST("));
+        // Nothing here ends the cast (the server stand-in sends no spell back), so the hero is set free
+        // for the base attack of the tests after this one.
+        Hero.MyHero.Controller.SetIsCastSpell(false);
+
+        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 100);
+        try
+        {
+            Client.Click("MainView/OnClickSwitchTarget");
+            Client.Frames(1);
+            Client.Shows("MainView/SecondHead/Name: Wolf");
+
+            // The wolf's plate: its name, and its HP bar once a hit takes 60 of its 100.
+            UnitIcon plate = UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid);
+            Client.Shows("UnitIcon2DView/" + plate.transform.parent.name + "/" + plate.name + "/m_TextMesh: Lv 0 Wolf");
+            Client.Receive(UnitRuntimeTests.Hit(wolf.MyGuid, -60, 40));
+            Assert.True(plate.m_sliderHp.gameObject.activeSelf);
+            Assert.Equal(0.4f, plate.m_sliderHp.value, 3);
+        }
+        finally
+        {
+            UnitRuntimeTests.Remove(wolf);
+        }
+        Assert.Null(UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid));
+
+        Client.Shows("MainView/lblGuaJi: Auto Off");
+        Client.Click("MainView/OnClickGuaJi");
+        Client.Shows("MainView/lblGuaJi: Auto On");
+        Client.Click("MainView/OnClickGuaJi");
+        Client.Shows("MainView/lblGuaJi: Auto Off");
+    }
+
+    // In the guild's map (map_info 8, type 5) the guild boss's damage ranks show beside the hero's own.
+    [Fact]
+    public void TheGuildBossDamageRanksShowInTheGuildMap()
+    {
+        Client.EnterWorld();
+        try
+        {
+            FreightTests.Enter(8, 7);
+            Packets.Receive(GAME_OPCODE.SMSG_GANG_BOSS_RANK_RESP, 2, "Ann", 0.5f, 1, "Bob", 0.25f, 2, 0.125f, 3);
+            Client.Shows("MainView/GangBossDamageRankGrid/0/lblName: Ann", "GangBossDamageRankGrid/0/lblDamage: 50.00%",
+                "GangBossDamageRankGrid/1/lblRank: 2", "lbl_GangBossDamageRankMyHeroDamage: 12.50%");
+        }
+        finally
+        {
+            FreightTests.Enter(1, 1);
+        }
+    }
+}
