@@ -1,6 +1,7 @@
 using Xunit;
+using ZalleVik;
 
-// Job 52: the "get stronger" guide of the main view.
+// Job 52: the "get stronger" guide of the main view, and the tutorials.
 public class GuideTests
 {
     // The guide lists the strength rows of help_show (not the function guide's), each with the hero's
@@ -25,6 +26,37 @@ public class GuideTests
         {
             Client.CloseAll();
             Packets.Receive(Opcodes.SMSG_FIGHTING_RESP, 0, 0);
+        }
+    }
+
+    // tutorial_trigger 1: handing in the elder's quest 1003 starts tutorial 1 (tutorial_prototype), the
+    // elder's word in a dialog, then step 2, a hint on the auto-fight button; once that is tapped the
+    // tutorial is done and the server is told.
+    [Fact]
+    public void HandingInTheEldersDefendQuestPlaysItsTutorialAndReportsItDone()
+    {
+        Client.EnterWorld();
+        Client.Receive(QuestTests.Accept(1003, 7, 300, 55));
+        int done = Client.Count("CMSG_TUTORIAL_COMPLETE_ALL");
+        Packets.Receive(NetPacketType.SER_QUEST_COMPLETE_RESPONSE, 1003u, true, 1f);
+        try
+        {
+            Client.Wait("NpcChatForm");
+            Client.Shows("NpcChatForm/leftDailog1: The wolves grow bolder every night.");
+            Client.Click("NpcChatForm/OnClickNext");
+            TutorialComponent tutorial = Hero.MyHero.Controller.m_TutorialComponent;
+            Assert.True(Client.RunUntil(() => tutorial.IsInTutorial, 5), "the hint did not show");
+            Guider hint = MainUILayer.Instance.GetComponentInChildren<Guider>();
+            Assert.Equal("Tap here and the hero fights on his own.", hint.m_GuildText.text);
+            Assert.Equal(0, Client.Count("CMSG_TUTORIAL_COMPLETE_ALL") - done);
+            Client.Click("MainView/btn_guaji");
+            Client.Sent("CMSG_TUTORIAL_COMPLETE_ALL", done);
+            Assert.False(tutorial.IsInTutorial);
+            Assert.Null(Hero.MyHero.m_tutorialPrototype);
+        }
+        finally
+        {
+            Client.CloseAll();
         }
     }
 }
