@@ -31,7 +31,14 @@ public class NpcController : CreatureController
         {
             return;
         }
-        if ((hero.PositionReal - PositionReal).sqrMagnitude > Hero.NPC_TALK_DISTANCE * Hero.NPC_TALK_DISTANCE * 4f)
+        // The walk (Hero.AutoWayToNpc) ends at the NPC's place in npc_prototype where it has one: next to that
+        // place or to the NPC himself, the hero talks, so that the walk's arrival does not start it again.
+        Vector3 place = PositionReal;
+        float facing = 0f;
+        ObjectDef.OBJECT_TYPE type = ObjectDef.OBJECT_TYPE.TYPE_NPC;
+        DataManager.GetGMapPosition(m_Npc.GuidLow, ref place, ref facing, ref type);
+        float far = Hero.NPC_TALK_DISTANCE * Hero.NPC_TALK_DISTANCE * 4f;
+        if ((hero.PositionReal - PositionReal).sqrMagnitude > far && (hero.PositionReal - place).sqrMagnitude > far)
         {
             Hero.MyHero.AutoWayToNpc(m_Npc.GuidLow, null, npcFlag == 0 ? MoveToAction.MoveToType.MOVE_TO_NONE : MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, npcFlag);
             return;

@@ -86,6 +86,26 @@ public class NpcTests : IDisposable
 
     // An NPC at his place, away from the hero: one click walks the hero to him, and on arrival
     // (MoveToAction finds him by his id) talks to him.
+    // The server may put an NPC away from his place in npc_prototype, where a walk to him ends: a click from
+    // that place talks to him, and the walk's arrival starts no new walk.
+    [Fact]
+    public void AnNpcAwayFromHisPlaceIsTalkedToWhereTheWalkToHimEnds()
+    {
+        Client.EnterWorld();
+        UnityEngine.Vector3 place = UnityEngine.Vector3.zero;
+        float facing = 0f;
+        ObjectDef.OBJECT_TYPE type = ObjectDef.OBJECT_TYPE.TYPE_NPC;
+        DataManager.GetGMapPosition(1025, ref place, ref facing, ref type);
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, place.x - 9f, place.y, place.z - 9f, 0f, 100, 0);
+        SpawnElder();
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, place.x, place.y, place.z, 0f, 100, 0);
+        int asked = Client.Count("CMSG_QUEST_GET_QUESTS");
+        Client.Click(Elder.ToString());
+        Client.Sent("CMSG_QUEST_GET_QUESTS", asked);
+        Client.CloseAll();
+        Client.Stand();
+    }
+
     [Fact]
     public void AnNpcAwayFromTheHeroIsWalkedToAndTalkedToWithOneClick()
     {
