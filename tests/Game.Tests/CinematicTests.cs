@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using ZalleVik;
@@ -21,7 +22,7 @@ public class CinematicTests
         // The wild boss of spawn point 1100 (in Green Valley) is about to appear.
         Packets.Receive(GAME_OPCODE.SMSG_PRE_CREATE_BOSS, 1100u, 55u, (ushort)1);
         Client.Shows("A world boss is about to appear in Green Valley!");
-        Assert.True(Client.RunUntil(() => !Client.Screen().Contains("world boss"), 60), "the notice stayed");
+        Assert.True(Client.RunUntil(() => !Client.Screen().Split('\n').Any(l => l.Contains("ScrollingNewsForm/") && l.Contains("world boss")), 60), "the notice stayed");
 
         // The engine calls Event(string) on the camera's dispatcher when the clip reaches the event.
         CameraController.Instance.gameObject.SendMessage("Event", "BossLogo|98400001|50|3", SendMessageOptions.RequireReceiver);

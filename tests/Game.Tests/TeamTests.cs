@@ -185,10 +185,12 @@ public class TeamTests
             Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
             Client.Frames(2);
             Client.Shows("MyTeamForm/lbl_name: Great rift");
+            NpcTests.InItsPlace(1042);
             Client.Click("MyTeamForm/OnClickEnter");
-            Assert.Equal(1042u, Hero.MyHero.MyMoveToAction.NpcId);
             Assert.False(Client.IsOpen("MyTeamForm"));
-            Client.Stand();
+            Client.Wait("NpcView");
+            Client.Shows("NpcView/m_curNpcName: Herald>>");
+            Client.CloseAll();
 
             MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
             Client.Click("MyTeamForm/OnClickChange");

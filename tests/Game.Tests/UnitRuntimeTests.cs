@@ -226,6 +226,7 @@ public class UnitRuntimeTests
     public void AQuestItemsCastButtonShowsUntilTheHeroRevives()
     {
         Client.EnterWorld();
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, 0f, 0f, 0f, 0f, 100, 0);
         Client.Receive(QuestTests.Accept(1002, 1));
         Packets.Receive(NetPacketType.SER_SHOW_QUEST_ITEM, true, 1002u, 0u, 0UL);
         CastbarForm bar = Client.Form<CastbarForm>("CastbarForm");
