@@ -7,7 +7,7 @@ using ZalleVik;
 // in BiaoJuTips.
 public class EscortTests : IDisposable
 {
-    static readonly ulong Master = ObjectDef.MAKE_GUID(0x4002, 1041);
+    internal static readonly ulong Master = ObjectDef.MAKE_GUID(0x4002, 1041);
 
     public EscortTests() { Client.EnterWorld(); }
 
@@ -25,7 +25,7 @@ public class EscortTests : IDisposable
         Packets.Receive(OpCode.SMSG_UPDATE_BIAOJUSTATUS, cart, state, 0, seconds, (byte)(raiders.Length / 2), raiders);
     }
 
-    static void OpenFromMaster()
+    internal static void OpenFromMaster()
     {
         NpcTests.Spawn(Master);
         NpcTests.Talk(Master);
