@@ -125,6 +125,13 @@ public class StartTests
         Client.Click("RoleCreator/OnClickCreate");
         Refused("The name must be 2 to 14 characters long.");
         Assert.Equal(creates, Client.Count("CMSG_CHARACTER_CREATE("));
+        // The random name button draws from random_name: a common name for the class, or a given and
+        // a family name once the naming style is switched.
+        Client.Click("RoleCreator/OnClickRandom");
+        Assert.Matches("input RoleCreator/AccountName: \"(Aldric|Corwin)\"", Client.Screen());
+        Client.Click("RoleCreator/OnClickFireName");
+        Client.Click("RoleCreator/OnClickRandom");
+        Client.Shows("input RoleCreator/AccountName: \"BranStone\"");
 
         Client.Type("RoleCreator/AccountName", name);
         Client.Click("RoleCreator/OnClickCreate");
