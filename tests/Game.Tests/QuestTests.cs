@@ -41,7 +41,8 @@ public class QuestTests
     // view's tracking and the quest log then show it, its objective and its progress as the server counts
     // it; the log's guild button refuses a hero outside a guild, and a quest the tables do not know is not
     // logged (nor is its offline completion taken). Once the server says the quest can be handed in, a click on the
-    // elder hands it in, and the reward, scaled by the server's factor, pops up.
+    // elder hands it in, and the reward, scaled by the server's factor, pops up with the item that
+    // quest_reward_ext gives a warrior for it.
     [Fact]
     public void TheEldersQuestIsTakenInHisTalkHandedInByAClickOnHimAndItsRewardShows()
     {
@@ -83,6 +84,7 @@ public class QuestTests
             Client.Receive(Status(NetPacketType.SER_QUEST_COMPLETE_RESPONSE, 1002, true, 2f));
             Client.Receive(Status(NetPacketType.SER_QUEST_COMPLETE_RESPONSE, 9999, false, 0f));
             Assert.True(Client.RunUntil(() => Client.Screen().Contains("Experience×600"), 5), Client.Screen());
+            Assert.True(Client.RunUntil(() => Client.Screen().Contains("Iron Sword×1"), 5), Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
             Assert.DoesNotContain("The Elder's Word", Client.Screen());
