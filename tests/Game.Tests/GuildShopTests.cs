@@ -98,7 +98,8 @@ public class GuildQuestTests : IDisposable
 
     public void Dispose() { GuildShopTests.LeaveSteward(); }
 
-    // Quest 1004 at four stars, not taken, with finished quests and the day's quota.
+    // Quest 1004 at four stars (quest_star doubles its rewards), not taken, with finished quests and
+    // the day's quota.
     static void Board(byte finished, uint quota)
     {
         GuildShopTests.OpenFromSteward("1", "GangBuildQuestForm");
@@ -111,7 +112,7 @@ public class GuildQuestTests : IDisposable
         Board(1, 5);
         Client.Shows("GangBuildQuestForm/gangBuildName: Quest Hall Lv.1", "GangBuildQuestForm/currHighLevel: Highest quest star: 1",
             "GangBuildQuestForm/currFinishNum: Quests left today: 4/5",
-            "gangQuestGrid/0/questName: Guild Patrol");
+            "gangQuestGrid/0/questName: Guild Patrol", "gangQuestGrid/0/rewardGrid/0/m_lblNumber: 100");
         Assert.Contains("gangQuestGrid/0/BtnLbl: Accept", Client.Screen());
         int takes = Client.Count("CMSG_QUEST_ACCEPT");
         Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
