@@ -130,7 +130,9 @@ public class ItemPrototype : UIItemData
         SC_BADGE1 = 10,
         SC_BADGE2 = 11,
         SC_BADGE3 = 12,
-        SC_WING = 13,
+        // A wing is subtype 10, as GameTipItem (ItemDef.ITEM_SUBTYPE.WING), GachaAwardItemSlot and
+        // EquipStrengthForm read it; it is worn in equipment slot 13.
+        SC_WING = 10,
         SC_MOUNT = 14,
         SC_STONE = 15,
         SC_DYE = 16,

@@ -27,7 +27,10 @@ static class Items
         Client.Frames(2);
     }
 
-    public static void Write(NetPacket p, ulong guid, uint id, uint slot, uint count, uint strengthen, uint gem = 0)
+    // Gear may carry a name prefix (item_prefix), a soul and active attributes (Active: its source,
+    // attribute and value), and the stars activated of those.
+    public static void Write(NetPacket p, ulong guid, uint id, uint slot, uint count, uint strengthen, uint gem = 0,
+        uint prefix = 0, uint stars = 0, byte soul = 0, params object[] active)
     {
         p.Write(guid);
         p.Write(id);
@@ -52,7 +55,7 @@ static class Items
         p.Write(2u);
         p.Write(0u);
         p.Write(strengthen);
-        p.Write(0u);
+        p.Write(stars);
         p.Write(0u);
         p.Write(0u);
         p.Write((byte)0);
@@ -62,14 +65,22 @@ static class Items
             p.Write(i == 5 ? gem : 0u);
         }
         p.Write((byte)0);
-        p.Write((byte)0);
-        p.Write(0u);
-        p.Write((byte)0);
+        p.Write(soul);
+        p.Write(prefix);
+        p.Write((byte)active.Length);
+        Packets.Write(p, active);
         if (strengthen != 0)
         {
             p.Write(0u);
             p.Write(0u);
         }
+    }
+
+    // An active attribute of gear: its source (Item.SOURCE_TYPE), attribute, value and how near the
+    // value is to its best (a percent).
+    public static object[] Active(byte source, byte attribute, uint value, byte percent)
+    {
+        return new object[] { source, attribute, (byte)0, value, 0u, percent };
     }
 
     // In the world, with the map loaded (the loading form closes after the main view opens).
@@ -83,7 +94,7 @@ static class Items
 // Job 6: the bag, opened from the main view; its items arrive as item packets.
 public class BagTests
 {
-    const uint Healing = 9620003;
+    const uint Healing = 9620003, Wing = 9690001, Scroll = 9650101;
     const string Slots = "NewInventoryView/goBagView/m_bagSlotGrid/";
 
     static void OpenBag()
@@ -259,6 +270,45 @@ public class BagTests
         {
             Client.CloseAll();
         }
+    }
+
+    // The tips read the item's own tables: a wing's attributes, and the power they make, at its
+    // strengthen level (item_wing), a gear's name prefix (item_prefix), a scroll's gifts (item_formula).
+    [Fact]
+    public void TheTipsShowAWingAtItsLevelAPrefixAndAScrollsGifts()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickBagView");
+        Items.Bag(901, Wing, 20, 1, 902, Scroll, 21, 1, 903, Items.Sword, 22, 1);
+        Update(901, Wing, 20, 2, 0);
+        Update(903, Items.Sword, 22, 0, 1);
+        try
+        {
+            Client.Click(Slots + "0");
+            Client.Shows("GameTips/lvlItemName: Wings of Dawn", "GameTips/lblitembaseinfo3: +2", "GameTips/lblFight: 270",
+                "GameTips/baseAttrGrid/0/lblName: Physical Attack:", "GameTips/baseAttrGrid/0/lblValue: 60",
+                "GameTips/baseAttrGrid/1/lblValue: 40");
+            Client.Click("GameTips/OnClickClose");
+            Client.Click(Slots + "2");
+            Client.Shows("GameTips/lvlItemName: Iron Sword", "GameTips/Prefix/lvlItemPrefixName: Keen");
+            Client.Click("GameTips/OnClickClose");
+            Client.Click(Slots + "1");
+            Client.Shows("GameTips/boxDesc: Opening it gives 1 of these at random:", "GameTips/boxGrid/0/m_lblName: Forge Stone",
+                "GameTips/boxGrid/0/m_lblNumber: 5", "GameTips/boxGrid/1/m_lblName: Ruby");
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
+    }
+
+    static void Update(ulong guid, uint id, uint slot, uint strengthen, uint prefix)
+    {
+        NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
+        item.Write(slot);
+        Items.Write(item, guid, id, slot, 1, strengthen, 0, prefix);
+        Client.Receive(item);
+        Client.Frames(2);
     }
 
     [Fact]
