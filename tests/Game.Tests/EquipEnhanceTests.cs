@@ -136,6 +136,47 @@ public class EquipEnhanceTests
         }
     }
 
+    // A soul once unlocked shows its attribute (item_attr_active, the gear's soul group) and what a
+    // reroll costs (item_wash_consume 5); the reroll waits for its stones, then is sent.
+    [Fact]
+    public void AnUnlockedSoulShowsItsAttributeAndRerollsForItsCost()
+    {
+        Items.World();
+        Client.Money(CurrencyType.eSilver, 1000);
+        SouledFangAndStones(1);
+        Client.Click("MainView/OnClickEquip");
+        try
+        {
+            Client.Click("SystemEquipView/OnClickSoulForm");
+            Client.Shows("EquipSoulForm/soulActiveAttr: Physical Attack +85", "EquipSoulForm/needItemGrid/0/m_lblNumber: 1000/300",
+                "EquipSoulForm/needItemGrid/1/m_lblName: Forge Stone", "EquipSoulForm/needItemGrid/1/m_lblNumber: 1/2");
+            int sent = Client.Count("CMSG_ITEM_SOUL_WASH(");
+            Client.Click("EquipSoulForm/OnClickSoulWash");
+            Assert.True(Client.IsOpen("ItemGuideView"));
+            MainUILayer.Instance.PopForm();
+            SouledFangAndStones(2);
+            Client.Click("EquipSoulForm/OnClickSoulWash");
+            Client.Sent("CMSG_ITEM_SOUL_WASH(", sent);
+            Assert.EndsWith("02000000" + "00000000", Client.Last("CMSG_ITEM_SOUL_WASH("));
+        }
+        finally
+        {
+            Client.Money(CurrencyType.eSilver, 0);
+            Client.CloseAll();
+        }
+    }
+
+    // The Dragon Fang worn, its soul (Flame, 1) rolled to Physical Attack 85, and Forge Stones.
+    static void SouledFangAndStones(uint stones)
+    {
+        Items.Bag(901, DragonFang, 2, 1, 904, Stone, 20, stones);
+        NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
+        item.Write(2u);
+        Items.Write(item, 901, DragonFang, 2, 1, 0, 0, 0, 0, 1, Items.Active(25, 1, 85, 80));
+        Client.Receive(item);
+        Client.Frames(2);
+    }
+
     // A quality wash (537) or a soul wash (518) that the server refuses for want of gold (eDiamond, the
     // currency eGold) names that currency, not the bound one.
     [Fact]
