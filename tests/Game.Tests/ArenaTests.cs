@@ -7,13 +7,19 @@ public class ArenaTests : IDisposable
     public ArenaTests()
     {
         Client.EnterWorld();
+        // The hero's cultivation level (self value 27) 15 lies in realm 2 of playercultivaterealm.
+        Client.SelfValue(27, 15);
         Client.Click("MainView/m_menu/OnClickAsyncArena");
         Client.Wait("AsyncArenaForm");
         PvpNet.Receive(GAME_OPCODE.SMSG_INSTANCE_ENTER_INFO, (ushort)1, 0u, 2u, 5u);
         PvpNet.Receive(Protocol._MSG_KJ_GET_ASYNCARENAINFO_RESP, 120u, 1u, 5u, 2u, 3u, 0u, 0u, 0u, 0u, 0u, (byte)0);
     }
 
-    public void Dispose() { Client.CloseAll(); }
+    public void Dispose()
+    {
+        Client.SelfValue(27, 0);
+        Client.CloseAll();
+    }
 
     // Cat (guid 501) not fought yet, Dog (guid 502) fought and beaten; the wins of the day follow.
     static void Opponents(uint wins)
@@ -29,6 +35,7 @@ public class ArenaTests : IDisposable
         Assert.Contains("CMSG_GET_ASYNC_INFO", Client.ServerLog);
         Opponents(1);
         string screen = Client.Screen();
+        Assert.Contains("AsyncArenaForm/mineCultivateLevel: Cultivation 2", screen);
         Assert.Contains("AsyncArenaForm/score: 120", screen);
         Assert.Contains("AsyncArenaForm/remainTimes: Attempts: 2/5", screen);
         Assert.Contains("refreshFightList/0/lblName: Cat", screen);

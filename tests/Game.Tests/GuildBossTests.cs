@@ -73,10 +73,11 @@ public class GuildBossTests : IDisposable
     public void TheBossDefeatShowsTheDamageRanksAndTheGuildMapShowsTheHerosRank()
     {
         PvpNet.JoinGuild(3, 3);
-        Packets.Receive(GAME_OPCODE.SMSG_GANG_BOSS_DEFATED, (byte)2, (byte)1, 99u, "Ann", 40u, 1u, 9000u, 300u, 1u, 0u,
+        Packets.Receive(GAME_OPCODE.SMSG_GANG_BOSS_DEFATED, (byte)2, (byte)1, 99u, "Ann", 40u, 1u, 9000u, 300u, 1u, 12u,
             (byte)2, PvpNet.Me, Hero.MyHero.Name, 1u, 1u, 4000u, 200u, 2u, 0u);
         Client.Wait("GangBossClearForm");
-        Client.Shows("sc/playerGrid/0/lbl_name: Ann", "playerGrid/0/lbl_fight: 9000", "playerGrid/1/lbl_rank: 2",
+        // Ann's cultivation level 12 lies in realm 2 of playercultivaterealm (levels 11-20).
+        Client.Shows("sc/playerGrid/0/lbl_name: Ann", "playerGrid/0/lbl_fight: 9000", "playerGrid/0/lbl_belieflevel: Cultivation 2", "playerGrid/1/lbl_rank: 2",
             "GangBossClearForm/lbl_rank: 2", "GangBossClearForm/lbl_rward: 200");
         Client.CloseAll();
 
