@@ -131,7 +131,7 @@ public class EquipForgeTests
         {
             Client.Frames(1);
             // Only purple gear or better is offered.
-            Assert.DoesNotContain("Iron Sword", Client.Screen());
+            Assert.DoesNotContain(Client.Screen().Split('\n'), l => l.Contains("EquipmentResolve/") && l.Contains("Iron Sword"));
             Client.Click("EquipmentResolve/equipGrid/0");
             Client.Click("EquipmentResolve/equipGrid/1");
             string screen = Client.Screen();

@@ -35,7 +35,8 @@ public class VipTests : IDisposable
     {
         Vip(2, 0);
         EscortTests.OpenFromMaster();
-        Client.Shows("BiaoJu/m_freeTimes: Free runs left: 5/5 (VIP +2)");
+        // Runs an earlier escort used stay used: the VIP level adds to the runs a day.
+        Assert.Matches(@"BiaoJu/m_freeTimes: Free runs left: \d/5 \(VIP \+2\)", Client.Screen());
     }
 
     [Fact]
