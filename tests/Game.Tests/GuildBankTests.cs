@@ -48,13 +48,20 @@ public class GuildBankTests : IDisposable
         Client.Click("GangBuildDineForm/OnClickAdd");
         Assert.Contains("No more of the silver offering today.", Client.Screen());
 
+        // The second offering counts the server's bound-gold donations and is paid in bound gold, which
+        // the buy form sells; the third is paid in gold, which it does not.
+        Client.Money(CurrencyType.eBindGold, 0);
+        Client.Shows("gangContributeGrid/1/needMoney: 200 bound gold", "gangContributeGrid/1/residueTimesLbl: Done today: 0/12",
+            "gangContributeGrid/2/needMoney: 100 gold");
         Client.Click("GangBuildDineForm/gangContributeGrid/1");
+        Client.Click("GangBuildDineForm/OnClickAdd");
+        Assert.Contains("Not enough Bound gold.", Client.Screen());
+        Client.Wait("BuyWnd");
+        Client.Click("BuyWnd/OnClickClose");
+        Client.Click("GangBuildDineForm/gangContributeGrid/2");
         Client.Click("GangBuildDineForm/OnClickAdd");
         Assert.Contains("Not enough Gold.", Client.Screen());
         Assert.False(Client.IsOpen("BuyWnd"));
-        Client.Click("GangBuildDineForm/gangContributeGrid/2");
-        Client.Click("GangBuildDineForm/OnClickAdd");
-        Client.Wait("BuyWnd");
         Assert.Equal(gifts, Client.Count("CMSG_GANG_DONATE_MONEY"));
     }
 

@@ -113,6 +113,8 @@ public class GuildBuildingTests : IDisposable
         Client.Sent("(466) ", asks);
         Packets.Receive((GAME_OPCODE)Command.SC_GET_CHARIOT_INFORESP_ID, 2u, 2u, 1u, 1u, "Ram", (byte)ChariotState.CHARIOT_STATE_RUN);
         Client.Shows("GangBuildChariotForm/lblCurrFightNum: Chariots: 2/2", "GangBuildChariotForm/lblFightInfo: Ram is on the move.");
+        // gang_level_config 1501, the armoury at level 1: its chariot, limit and speed.
+        Client.Shows("GangBuildChariotForm/lblName: Lv.1 War Chariot", "GangBuildChariotForm/lblFightNum: Chariot limit: 1", "GangBuildChariotForm/lblSpeed: Speed: 3");
         Client.Click("GangBuildChariotForm/OnClickConfirm");
         Client.Shows("The chariot limit has been reached.");
         Packets.Receive((GAME_OPCODE)Command.SC_GET_CHARIOT_INFORESP_ID, 2u, 1u, 1u, 0u);

@@ -110,9 +110,10 @@ public class GuildQuestTests : IDisposable
     public void AMemberTakesAQuestFromTheBoard()
     {
         Board(1, 5);
+        // gang_level_config 201, the hall at level 1: a reward bonus of 10% on top of the four stars' double.
         Client.Shows("GangBuildQuestForm/gangBuildName: Quest Hall Lv.1", "GangBuildQuestForm/currHighLevel: Highest quest star: 1",
-            "GangBuildQuestForm/currFinishNum: Quests left today: 4/5",
-            "gangQuestGrid/0/questName: Guild Patrol", "gangQuestGrid/0/rewardGrid/0/m_lblNumber: 100");
+            "GangBuildQuestForm/currFinishNum: Quests left today: 4/5", "GangBuildQuestForm/currAddState: Quest rewards +10%",
+            "gangQuestGrid/0/questName: Guild Patrol", "gangQuestGrid/0/rewardGrid/0/m_lblNumber: 110");
         Assert.Contains("gangQuestGrid/0/BtnLbl: Accept", Client.Screen());
         int takes = Client.Count("CMSG_QUEST_ACCEPT");
         Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
@@ -128,6 +129,14 @@ public class GuildQuestTests : IDisposable
         Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
         Assert.Contains("No more guild quests today.", Client.Screen());
         Assert.Equal(takes, Client.Count("CMSG_QUEST_ACCEPT"));
+        // A refresh costs the hall's 20 gold: short of it, nothing is asked and nothing is sent.
+        Client.Money(CurrencyType.eGold, 19);
+        Client.Shows("GangBuildQuestForm/refreshNeedMoney: 20");
+        Client.Click("GangBuildQuestForm/OnClickRefresh");
+        Assert.False(Client.IsOpen("MessageBox"));
+        Assert.Equal(refreshes, Client.Count("CMSG_QUEST_REFRESH_GANG"));
+        Client.Money(CurrencyType.eGold, 20);
+        Client.Frames(40);
         Client.Click("GangBuildQuestForm/OnClickRefresh");
         Client.Wait("MessageBox");
         Assert.Contains("A quest of four stars or more is still on the board. Refresh it anyway?", Client.Screen());
