@@ -39,7 +39,7 @@ public class ActivationCodeHandler
         m_GameSession.SendPacket(packet);
     }
 
-    // 0 accepts the code; anything else is the id of the error text.
+    // 0 accepts the code; anything else is an ActivationCodeError, whose text is string 98000000 + the error.
     private void HandleActivationCodeResp(NetPacket packet)
     {
         uint result;
@@ -50,7 +50,7 @@ public class ActivationCodeHandler
         }
         else
         {
-            HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(result), true);
+            HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98000000 + result), true);
         }
     }
 
@@ -65,7 +65,7 @@ public class ActivationCodeHandler
         }
         else
         {
-            HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(result), true);
+            HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98000000 + result), true);
         }
     }
 }

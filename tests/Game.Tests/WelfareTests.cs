@@ -18,13 +18,18 @@ public class WelfareTests : IDisposable
         Client.Type("BenefitView/ChildContainer/ActiveCodeView/inputCode", "GIFT1");
         int checks = Client.Count("CMSG_ACTIVATION_CODE_VERIFY");
         int claims = Client.Count("CMSG_ACTIVATION_CODE_OBTAIN_BENEFIT");
+        // The server's refusals are ActivationCodeError values, each with its text.
         Client.Click("BenefitView/ChildContainer/ActiveCodeView/OnClickConfirm");
         Client.Sent("CMSG_ACTIVATION_CODE_VERIFY", checks);
+        Packets.Receive(GAME_OPCODE.SMSG_ACTIVATION_CODE_VERIFY_RESP, (uint)ActivationCodeError.ActivationCodeTimeEnd);
+        Assert.Contains("tip: This code has expired.", Client.Message());
+        Assert.Equal(claims, Client.Count("CMSG_ACTIVATION_CODE_OBTAIN_BENEFIT"));
+        Client.Click("BenefitView/ChildContainer/ActiveCodeView/OnClickConfirm");
         Packets.Receive(GAME_OPCODE.SMSG_ACTIVATION_CODE_VERIFY_RESP, 0u);
         Client.Sent("CMSG_ACTIVATION_CODE_OBTAIN_BENEFIT", claims);
         Assert.Contains("4749465431", Client.ServerLog);
-        Packets.Receive(GAME_OPCODE.SMSG_ACTIVATION_CODE_OBTAIN_BENEFIT_RESP, 98000001u);
-        Assert.Contains("tip: This code has already been used.", Client.Message());
+        Packets.Receive(GAME_OPCODE.SMSG_ACTIVATION_CODE_OBTAIN_BENEFIT_RESP, (uint)ActivationCodeError.ActivationCodeBagFull);
+        Assert.Contains("tip: Your bag is full.", Client.Message());
     }
 
     [Fact]
