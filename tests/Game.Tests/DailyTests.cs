@@ -66,7 +66,8 @@ public class DailyTests
         Client.Click("DailyActiveQuestView/OnClickGameCalendar");
         Client.Click("GameCalendarView/gridWeekGame/1/gridGame/0");
         Client.Shows("GameCalendarView/gbDetail/lblName: Free-for-all", "GameCalendarView/gbDetail/lblopenTime: Open: 19:30-20:00",
-            "GameCalendarView/gbDetail/lblNeedLv: Level: 20");
+            "GameCalendarView/gbDetail/lblNeedLv: Level: 20", "GameCalendarView/gbDetail/lblTask: Type: Player versus player",
+            "GameCalendarView/gbDetail/lbldes: Every hero for himself: the last one standing takes the prize.");
         Client.Click("GameCalendarView/gridWeekGame/1/gridGame/0/OnClickOpenForm");
         Client.Shows("DailyQuestTips/lblDesc: Free-for-all");
         Assert.Single(Program.OpenForms(), f => f.name == "DailyQuestTips");
