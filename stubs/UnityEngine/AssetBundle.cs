@@ -2,7 +2,9 @@
 // a bundle file is a blank placeholder written as a prefab text (PrefabLoader's format): its one GameObject,
 // the model without its art, carrying the child objects the code looks up by name (bones, mount points). The
 // bundle hands that object out, an inactive prefab asset, for whatever asset name it is asked (one object a
-// name); it has no main asset and lists none. An empty file (a scene's bundle) holds nothing and loads as null.
+// name); it has no main asset and lists none. An empty file (a blank scene's bundle) holds nothing and loads as
+// null. A scene's bundle that holds objects the code finds is a prefab text whose first line is "scene NAME":
+// while it is loaded, the scene of that name, when it loads, holds the children of its root (SceneManager).
 // A bundle of text assets (the client scripts) is a zip archive of their files: each entry is handed out as a
 // TextAsset under its file name without extension.
 using System.Collections.Generic;
@@ -17,6 +19,8 @@ namespace UnityEngine
         readonly string[] m_Lines;
         readonly Dictionary<string, GameObject> m_Assets = new Dictionary<string, GameObject>();
         readonly Dictionary<string, byte[]> m_Texts = new Dictionary<string, byte[]>();
+        static readonly Dictionary<string, AssetBundle> s_Scenes = new Dictionary<string, AssetBundle>();
+        string m_Scene;
 
         internal AssetBundle(byte[] binary)
         {
@@ -35,6 +39,22 @@ namespace UnityEngine
                 return;
             }
             m_Lines = Encoding.UTF8.GetString(binary).Split('\n');
+            string first = System.Array.Find(m_Lines, l => l.Trim().Length > 0 && !l.TrimStart().StartsWith("#"));
+            if (first == null || !first.StartsWith("scene ")) return;
+            m_Scene = first.Substring(6).Trim();
+            m_Lines = System.Array.FindAll(m_Lines, l => l != first);
+            s_Scenes[m_Scene] = this;
+        }
+
+        // The objects of the loaded bundle's scene of that name, made in the scene that is loading.
+        internal static void BuildScene(string name)
+        {
+            AssetBundle bundle;
+            if (!s_Scenes.TryGetValue(name, out bundle)) return;
+            foreach (Transform t in PrefabLoader.Load(name, bundle.m_Lines).transform)
+            {
+                Instantiate(t.gameObject).name = t.name;
+            }
         }
 
         internal static AssetBundle FromBytes(byte[] binary)
@@ -74,6 +94,7 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects)
         {
             m_Destroyed = true;
+            if (m_Scene != null && s_Scenes[m_Scene] == this) s_Scenes.Remove(m_Scene);
             if (!unloadAllLoadedObjects) return;
             foreach (GameObject asset in m_Assets.Values) asset.m_Destroyed = true;
             m_Assets.Clear();

@@ -114,6 +114,13 @@ public class StartTests
         Client.Wait("RoleCreator");
         Assert.False(Client.IsOpen("LoginPendingForm"));
 
+        // A tap on a class in the grid previews it: its model stands at the login scene's characterPos
+        // and, once loaded, its first skills show.
+        Client.Click("RoleCreator/classGrid/1");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1/lbl_name: War Cry"), 5), Client.Shown());
+        Client.Shows("RoleCreator/classDesc: Trades defence for fury.", "RoleCreator/talentSpellGrid/0/lbl_name: Cleave");
+        Assert.True(UnityEngine.GameObject.Find("characterPos").transform.GetChild(0).gameObject.activeInHierarchy);
+
         int creates = Client.Count("CMSG_CHARACTER_CREATE(");
         Client.Type("RoleCreator/AccountName", " ");
         Client.Click("RoleCreator/OnClickCreate");

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: SceneManager. Scenes are not written: loading one unloads the objects of
 // the current scene (all but those kept by DontDestroyOnLoad), makes the named scene active with what a new
-// empty scene holds (its main camera) and raises sceneLoaded. The start may name the build's scenes in
+// empty scene holds (its main camera) and the objects of its loaded bundle's placeholder, if any (AssetBundle),
+// and raises sceneLoaded. The start may name the build's scenes in
 // SceneNames (index = build index) and set the first scene with SetActiveScene.
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -84,6 +85,7 @@ namespace UnityEngine.SceneManagement
             GameObject camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
+            AssetBundle.BuildScene(scene.name);
             UnityAction<Scene, LoadSceneMode> handler = sceneLoaded;
             if (handler == null) return;
             foreach (UnityAction<Scene, LoadSceneMode> one in handler.GetInvocationList())
