@@ -97,6 +97,24 @@ public class ShopTests : IDisposable
         Assert.False(Client.IsOpen("ShopVipView"));
     }
 
+    // The mentor shop, from the character panel's points tab: the goods of shop type 10 that the server
+    // lists, priced in mentor points.
+    [Fact]
+    public void TheMentorShopShowsTheGoodsTheServerListsForMentorPoints()
+    {
+        Client.Click("MainView/OnClickHead");
+        Client.Click("CharacterBagForm/OnClickCharPoint");
+        int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
+        Client.Click("CharPointView/OnClickShopMasterView");
+        Client.Wait("ShopPvpView");
+        Client.Sent("CMSG_PLAYER_GET_SHOP", lists);
+        Assert.EndsWith(Packets.Hex((uint)ShopItem.ShopType.e_shop_shisheng) + "00", Client.Last("CMSG_PLAYER_GET_SHOP"));
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_shisheng, 2u, 94501u, 94502u);
+        Client.Frames(2);
+        Client.Shows("ShopPvpView/lbl_title: Mentor Shop", "ShopPvpView/ShopGrid/0/lblName: Forge Stone", "ShopPvpView/ShopGrid/0/lblPrice: 20",
+            "ShopPvpView/ShopGrid/1/lblName: Dragon Fang", "ShopPvpView/ShopGrid/1/lblPrice: 300");
+    }
+
     [Fact]
     public void TheBlackMarketShowsTheListTheMallAsksForAndARefreshCostsBoundGold()
     {
