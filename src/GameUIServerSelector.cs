@@ -93,9 +93,9 @@ public class UIServerItemSlot : UIItemSlot
         if (si.gsStatus == 0)
         {
             CancelInvoke("StartServer");
-            // The delay is GlobalServerTime minus gsOpenTime in seconds. If the result is zero or
+            // The delay is gsOpenTime minus GlobalServerTime in seconds. If the result is zero or
             // negative, StartServer runs on the next frame.
-            Invoke("StartServer", Hero.MyHero.GlobalServerTime - si.gsOpenTime);
+            Invoke("StartServer", (int)(si.gsOpenTime - Hero.MyHero.GlobalServerTime));
         }
     }
 

@@ -66,15 +66,19 @@ public class StartTests
         string server = Hero.MyHero.GlobalServerSession.currentServer.gsName;
         Client.Shows("ServerSelector/m_rec_serverItemGrid/0/ServerName: " + server);
         // A page of the list with a server under maintenance until tomorrow and one that opens
-        // tomorrow: a pick of either says until when and stays in the selector.
+        // tomorrow: a pick of either says until when and stays in the selector. The server itself
+        // is listed as opening two seconds from the server's time: then it turns normal, and a pick
+        // goes on to the login form.
         Client.Click("ServerSelector/m_serverRangeItemGrid/1");
         Client.Frames(5);
         Client.Shows("ServerSelector/m_serverItemGrid/0/ServerName: " + server);
         DateTime tomorrow = DateTime.Now.AddDays(1);
         uint unix = (uint)DateTimeOffset.Now.AddDays(1).ToUnixTimeSeconds();
-        NetPacket page = Packets.Make(GLOBAL_OPCODE.LC_GET_SERVER_LIST_RESP, 0u, 2u, (byte)2,
+        ServerItem own = Hero.MyHero.GlobalServerSession.currentServer;
+        NetPacket page = Packets.Make(GLOBAL_OPCODE.LC_GET_SERVER_LIST_RESP, 0u, 3u, (byte)3,
             2u, 2u, "Closed", "127.0.0.1", (ushort)1, 0u, 0u, unix, 0u, false, 4u, 0u, 0u, false,
-            3u, 3u, "Soon", "127.0.0.1", (ushort)1, unix, 0u, 0u, 0u, false, 0u, 0u, 0u, false);
+            3u, 3u, "Soon", "127.0.0.1", (ushort)1, unix, 0u, 0u, 0u, false, 0u, 0u, 0u, false,
+            own.gsLogicId, own.gsPhyId, server, own.gsIp, own.gsListenPort, Hero.MyHero.GlobalServerTime + 2, 0u, 0u, 0u, false, 0u, own.configType, own.serverbuildversion, false);
         page.Content.Position = 0;
         Hero.MyHero.GlobalServerSession.QueuePacket(page);
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("m_serverItemGrid/1/ServerName: Soon"), 5), Client.Screen());
@@ -85,7 +89,8 @@ public class StartTests
         Client.Click("ServerSelector/m_serverItemGrid/1");
         Client.Shows(string.Format("This server opens on {0}/{1} at {2}:00.", tomorrow.Month, tomorrow.Day, tomorrow.Hour));
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
-        Client.Click("ServerSelector/OnClickContinue");
+        Client.Frames(90);
+        Client.Click("ServerSelector/m_serverItemGrid/2");
         Client.Wait("ServerLoginForm");
         Client.Shows("ServerLoginForm/loginServerName: " + server);
         Client.Click("ServerLoginForm/OnClickBack");
