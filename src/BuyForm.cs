@@ -117,6 +117,7 @@ public class BuyForm : TableForm
             maxCount = Mathf.Max(1, maxCount);
             lbl_maxCount.text = string.Format(DataManager.GetStringLangById(510000588), maxCount);
             BuyNUM.value = num.ToString();
+            OnInputEnter();
             return true;
         }
         else
@@ -164,6 +165,7 @@ public class BuyForm : TableForm
             lbl_maxCount.text = string.Format(DataManager.GetStringLangById(510000588), maxCount);
 
             BuyNUM.value = num.ToString();
+            OnInputEnter();
             return true;
         }
     }

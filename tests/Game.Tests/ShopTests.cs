@@ -31,6 +31,23 @@ public class ShopTests : IDisposable
         Assert.Contains("tip: Not enough silver.", Client.Message());
     }
 
+    // The buy form prices the good it opens on, whatever count the one before it left.
+    [Fact]
+    public void TheBuyFormPricesTheGoodItOpensOn()
+    {
+        Client.Click("MainView/OnClickMall");
+        Client.Wait("ShopView");
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_normal, 2u, 94201u, 94301u, 0u);
+        Client.Frames(2);
+        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Wait("BuyWnd");
+        Client.Shows("BuyWnd/lblGoodsName: Healing Draught x1", "BuyWnd/BuyPrice: 50silver");
+        Client.Click("BuyWnd/OnClickClose");
+        Client.Click("ShopView/ShopNormalView/ShopGrid/1");
+        Client.Wait("BuyWnd");
+        Client.Shows("BuyWnd/lblGoodsName: Sun Stone x1", "BuyWnd/BuyPrice: 40gold");
+    }
+
     [Fact]
     public void AGoldPriceAboveTheBalanceOffersTheTopUpAndSendsNothing()
     {
