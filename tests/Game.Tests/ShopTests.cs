@@ -31,6 +31,23 @@ public class ShopTests : IDisposable
         Assert.Contains("tip: Not enough silver.", Client.Message());
     }
 
+    // The buy form prices the good it opens on, whatever count the one before it left.
+    [Fact]
+    public void TheBuyFormPricesTheGoodItOpensOn()
+    {
+        Client.Click("MainView/OnClickMall");
+        Client.Wait("ShopView");
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_normal, 2u, 94201u, 94301u, 0u);
+        Client.Frames(2);
+        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Wait("BuyWnd");
+        Client.Shows("BuyWnd/lblGoodsName: Healing Draught x1", "BuyWnd/BuyPrice: 50silver");
+        Client.Click("BuyWnd/OnClickClose");
+        Client.Click("ShopView/ShopNormalView/ShopGrid/1");
+        Client.Wait("BuyWnd");
+        Client.Shows("BuyWnd/lblGoodsName: Sun Stone x1", "BuyWnd/BuyPrice: 40gold");
+    }
+
     [Fact]
     public void AGoldPriceAboveTheBalanceOffersTheTopUpAndSendsNothing()
     {
@@ -95,6 +112,24 @@ public class ShopTests : IDisposable
         Client.Click("ShopView/OnClickPvpShop");
         Client.Wait("ShopPvpView");
         Assert.False(Client.IsOpen("ShopVipView"));
+    }
+
+    // The mentor shop, from the character panel's points tab: the goods of shop type 10 that the server
+    // lists, priced in mentor points.
+    [Fact]
+    public void TheMentorShopShowsTheGoodsTheServerListsForMentorPoints()
+    {
+        Client.Click("MainView/OnClickHead");
+        Client.Click("CharacterBagForm/OnClickCharPoint");
+        int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
+        Client.Click("CharPointView/OnClickShopMasterView");
+        Client.Wait("ShopPvpView");
+        Client.Sent("CMSG_PLAYER_GET_SHOP", lists);
+        Assert.EndsWith(Packets.Hex((uint)ShopItem.ShopType.e_shop_shisheng) + "00", Client.Last("CMSG_PLAYER_GET_SHOP"));
+        Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_shisheng, 2u, 94501u, 94502u);
+        Client.Frames(2);
+        Client.Shows("ShopPvpView/lbl_title: Mentor Shop", "ShopPvpView/ShopGrid/0/lblName: Forge Stone", "ShopPvpView/ShopGrid/0/lblPrice: 20",
+            "ShopPvpView/ShopGrid/1/lblName: Dragon Fang", "ShopPvpView/ShopGrid/1/lblPrice: 300");
     }
 
     [Fact]
