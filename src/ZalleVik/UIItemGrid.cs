@@ -137,7 +137,8 @@ namespace ZalleVik
             {
                 return null;
             }
-            go.name = index.ToString();
+            // Slots are named 1000 plus their row, as the slots that read their row from the name expect.
+            go.name = (1000 + index).ToString();
             go.transform.parent = transform;
             go.transform.localPosition = Vector3.zero;
             go.transform.localRotation = Quaternion.identity;

@@ -37,7 +37,7 @@ public class AchievementTests
         Assert.True(Chapter(2).gbLock.activeSelf);
         Assert.False(Claimable(2));
         int sent = Client.Count("CMSG_ADVENTURE_CAPTER_REWARD(", "bytes: " + Packets.Hex(2));
-        Client.Click("SystemAchievementView/AdventureBook/capterGrid/1/OnClickGetReward");
+        Client.Click("SystemAchievementView/AdventureBook/capterGrid/1001/OnClickGetReward");
         Assert.Equal(sent + 1, Client.Count("CMSG_ADVENTURE_CAPTER_REWARD(", "bytes: " + Packets.Hex(2)));
         Assert.False(Chapter(2).gbLock.activeSelf);
         // Claimed, with 100 silver; then the hero's value marks chapter 2 claimed.
@@ -76,13 +76,13 @@ public class AchievementTests
         Client.Click("MainView/OnClickHead");
         Client.Click("CharacterBagForm/OnClickAchivement");
         Client.Wait("NewAchievementView");
-        Client.Click("NewAchievementView/mainClassGrid/2");
+        Client.Click("NewAchievementView/mainClassGrid/1002");
         int sent = Client.Count("CMSG_ACHIEVEMENT_FINISHED(");
-        Client.Click("NewAchievementView/achievementGrid/0");
+        Client.Click("NewAchievementView/achievementGrid/1000");
         Assert.Equal(sent, Client.Count("CMSG_ACHIEVEMENT_FINISHED("));
-        Client.Click("NewAchievementView/mainClassGrid/1");
+        Client.Click("NewAchievementView/mainClassGrid/1001");
         Assert.Contains("Claim", Client.Screen());
-        Client.Click("NewAchievementView/achievementGrid/0");
+        Client.Click("NewAchievementView/achievementGrid/1000");
         Assert.Equal(sent + 1, Client.Count("CMSG_ACHIEVEMENT_FINISHED(", "bytes: " + Packets.Hex(101)));
         uint score = Hero.MyHero.achievementScore;
         Packets.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, true, 101u, 102u);
@@ -91,7 +91,7 @@ public class AchievementTests
         Assert.Contains("Reach level 10.", Client.Screen());
         // The overview's progress counts the claimed one in its category (the grid's custom sort runs on
         // each refill).
-        Client.Click("NewAchievementView/mainClassGrid/0");
+        Client.Click("NewAchievementView/mainClassGrid/1000");
         Client.Click("NewAchievementView/ShowTotalPro");
         Client.Shows("NewAchievementView/lblperPro0: 1/2");
         Packets.Receive(GAME_OPCODE.SMSG_ACHIEVEMENT_FINISHED_RESP, false);
@@ -108,10 +108,10 @@ public class AchievementTests
         Client.Click("CharacterForm/OnClickShowTitle");
         Client.Wait("NewDesignationView");
         int sent = Client.Count("CMSG_PLAYER_TITLE(");
-        Client.Click("NewDesignationView/titleGrid/0");
+        Client.Click("NewDesignationView/titleGrid/1000");
         Client.Click("NewDesignationView/OnClickSetTitle");
         Assert.Equal(sent, Client.Count("CMSG_PLAYER_TITLE("));
-        Client.Click("NewDesignationView/titleGrid/1");
+        Client.Click("NewDesignationView/titleGrid/1001");
         Assert.Contains("Arena Star", Client.Screen());
         Client.Click("NewDesignationView/OnClickSetTitle");
         Assert.Equal(sent + 1, Client.Count("CMSG_PLAYER_TITLE(", "bytes: " + Packets.Hex(2)));
@@ -135,12 +135,12 @@ public class AchievementTests
         Client.Wait("DesignationForm");
         Assert.Contains("50/100", Client.Screen());
         int sent = Client.Count("CMSG_DEMON_HONOR_LEVELUP(");
-        Client.Click("SystemAchievementView/DesignationForm/titleGrid/1/OnClickUpLv");
+        Client.Click("SystemAchievementView/DesignationForm/titleGrid/1001/OnClickUpLv");
         Assert.Contains("Not enough demon score.", Client.Shown());
         Assert.Equal(sent, Client.Count("CMSG_DEMON_HONOR_LEVELUP("));
         Client.SelfValue(Hero.GetMoneyField(11), 150);
         Assert.True(DesignationForm.CanUPTitle());
-        Client.Click("SystemAchievementView/DesignationForm/titleGrid/1/OnClickUpLv");
+        Client.Click("SystemAchievementView/DesignationForm/titleGrid/1001/OnClickUpLv");
         Assert.Equal(sent + 1, Client.Count("CMSG_DEMON_HONOR_LEVELUP("));
         Client.CloseAll();
     }
@@ -154,8 +154,8 @@ public class AchievementTests
         Client.Click("MainView/OnClickAchievement");
         Client.Click("SystemAchievementView/OnClickEquipStar");
         Client.Frames(2);
-        Client.Shows("SystemAchievementView/ChildContainer/CharacterStarForm/equipGrid/5/starLevelName: No mark",
-            "CharacterStarForm/rewardGrid/0/m_lblName: Demon score");
+        Client.Shows("SystemAchievementView/ChildContainer/CharacterStarForm/equipGrid/1005/starLevelName: No mark",
+            "CharacterStarForm/rewardGrid/1000/m_lblName: Demon score");
         Client.CloseAll();
     }
 
@@ -166,7 +166,7 @@ public class AchievementTests
         Client.Click("MainView/OnClickAchievement");
         Client.Click("SystemAchievementView/OnClickDesignation");
         Client.Wait("DesignationForm");
-        Client.Click("SystemAchievementView/DesignationForm/titleGrid/1/OnClickMoneyDes");
+        Client.Click("SystemAchievementView/DesignationForm/titleGrid/1001/OnClickMoneyDes");
         Client.Wait("MoneyTips");
         Assert.Contains("MoneyTips/name: demon score", Client.Screen());
         Client.CloseAll();

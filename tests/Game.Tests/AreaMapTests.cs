@@ -16,10 +16,10 @@ public class AreaMapTests : IDisposable
         Client.EnterWorld();
         Client.Click("MainView/OnClickWorldMap");
         Client.Shows("WorldMap/title: " + Hero.MyHero.mapName, "WorldMap/currThread: Line 1",
-            "areaMapObj/rightGrid/0/npcTypeName: NPCs");
-        Client.Click("WorldMap/areaMapObj/rightGrid/0");
-        Client.Shows("areaMapObj/tabName: NPCs", "areaMapObj/NPCGrid/0/name: Smith");
-        Client.Click("WorldMap/areaMapObj/NPCGrid/0");
+            "areaMapObj/rightGrid/1000/npcTypeName: NPCs");
+        Client.Click("WorldMap/areaMapObj/rightGrid/1000");
+        Client.Shows("areaMapObj/tabName: NPCs", "areaMapObj/NPCGrid/1000/name: Smith");
+        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
         Assert.Equal(1031u, Hero.MyHero.MyMoveToAction.NpcId);
         Assert.False(Client.IsOpen("WorldMap"));
     }
@@ -29,10 +29,10 @@ public class AreaMapTests : IDisposable
     {
         Client.EnterWorld();
         Client.Click("MainView/OnClickWorldMap");
-        Client.Click("WorldMap/areaMapObj/rightGrid/1");
-        Client.Shows("areaMapObj/tabName: Monsters", "areaMapObj/monsterGrid/0/name: Boar(Lv7)");
-        Assert.DoesNotContain("monsterGrid/1/name", Client.Screen());
-        Client.Click("WorldMap/areaMapObj/monsterGrid/0");
+        Client.Click("WorldMap/areaMapObj/rightGrid/1001");
+        Client.Shows("areaMapObj/tabName: Monsters", "areaMapObj/monsterGrid/1000/name: Boar(Lv7)");
+        Assert.DoesNotContain("monsterGrid/1001/name", Client.Screen());
+        Client.Click("WorldMap/areaMapObj/monsterGrid/1000");
         Assert.Equal(new UnityEngine.Vector3(20, 0, 20), Hero.MyHero.MyMoveToAction.destPosition);
         Assert.False(Client.IsOpen("WorldMap"));
     }
@@ -44,9 +44,9 @@ public class AreaMapTests : IDisposable
         TeamTests.MakeTeam(77, TeamDef.TeamTargetType.TTT_ALL, new object[] { 77ul, "Tom", 1u, (byte)0, 0u, 0u, (byte)30, (byte)100, (byte)100, 0u, true, false, 0u, 0u, 0u, 0u });
         Packets.Receive((GAME_OPCODE)OpCode.SMSG_START_FOLLOW_TARGET, (uint)PlayerMoveState.MOVE_FOLLOW);
         Client.Click("MainView/OnClickWorldMap");
-        Client.Click("WorldMap/areaMapObj/rightGrid/0");
+        Client.Click("WorldMap/areaMapObj/rightGrid/1000");
         Hero.MyHero.MyMoveToAction.NpcId = 0;
-        Client.Click("WorldMap/areaMapObj/NPCGrid/0");
+        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
         Client.Shows("You are following the leader.");
         Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
         Packets.Receive((GAME_OPCODE)OpCode.SMSG_START_FOLLOW_TARGET, (uint)PlayerMoveState.MOVE_FREE);

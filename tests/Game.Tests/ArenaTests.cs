@@ -38,12 +38,12 @@ public class ArenaTests : IDisposable
         Assert.Contains("AsyncArenaForm/mineCultivateLevel: Cultivation 2", screen);
         Assert.Contains("AsyncArenaForm/score: 120", screen);
         Assert.Contains("AsyncArenaForm/remainTimes: Attempts: 2/5", screen);
-        Assert.Contains("refreshFightList/0/lblName: Cat", screen);
-        Assert.Contains("refreshFightList/1/lblIsFight: Won", screen);
+        Assert.Contains("refreshFightList/1000/lblName: Cat", screen);
+        Assert.Contains("refreshFightList/1001/lblIsFight: Won", screen);
         Assert.Contains("AsyncArenaForm/refreshTip: Wins today: 1/3", screen);
 
         int sent = Client.Count("CMSG_ASYNC_ARENA_CHALL");
-        Client.Click("AsyncArenaForm/refreshFightList/0/OnClickFight");
+        Client.Click("AsyncArenaForm/refreshFightList/1000/OnClickFight");
         Client.Sent("CMSG_ASYNC_ARENA_CHALL", sent);
         Assert.EndsWith("f5010000", Client.Last("CMSG_ASYNC_ARENA_CHALL"));
     }
@@ -53,10 +53,10 @@ public class ArenaTests : IDisposable
     {
         Opponents(1);
         int sent = Client.Count("CMSG_ASYNC_ARENA_CHALL");
-        Client.Click("AsyncArenaForm/refreshFightList/1/OnClickFight");
+        Client.Click("AsyncArenaForm/refreshFightList/1001/OnClickFight");
         Assert.Contains("You have already fought this player.", Client.Screen());
         PvpNet.Receive(GAME_OPCODE.SMSG_INSTANCE_ENTER_INFO, (ushort)1, 0u, 0u, 5u);
-        Client.Click("AsyncArenaForm/refreshFightList/0/OnClickFight");
+        Client.Click("AsyncArenaForm/refreshFightList/1000/OnClickFight");
         Assert.Contains("No attempts left today.", Client.Screen());
         Assert.Equal(sent, Client.Count("CMSG_ASYNC_ARENA_CHALL"));
     }
@@ -102,12 +102,12 @@ public class ArenaTests : IDisposable
         {
             NpcTests.Spawn(master);
             NpcTests.Talk(master);
-            Client.Shows("NpcView/m_curNpcName: Arena Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Arena Hall");
-            Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+            Client.Shows("NpcView/m_curNpcName: Arena Master>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Arena Hall");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
             Client.Wait("SystemArenaView");
-            Client.Shows("SystemArenaView/activeGrid/0/timeRemain: Open every day");
+            Client.Shows("SystemArenaView/activeGrid/1000/timeRemain: Open every day");
             int asks = Client.Count("CMSG_GET_ASYNC_INFO");
-            Client.Click("SystemArenaView/activeGrid/0/OnClickEnter");
+            Client.Click("SystemArenaView/activeGrid/1000/OnClickEnter");
             Client.Wait("AsyncArenaForm");
             Client.Sent("CMSG_GET_ASYNC_INFO", asks);
         }
@@ -140,9 +140,9 @@ public class ArenaTests : IDisposable
     public void TheArenaShowsItsOwnRankingAndItsRewards()
     {
         Opponents(1);
-        Client.Shows("AsyncArenaForm/rewardGrid/0/m_lblNumber: 5000", "rewardGrid/1/m_lblName: Red Potion");
+        Client.Shows("AsyncArenaForm/rewardGrid/1000/m_lblNumber: 5000", "rewardGrid/1001/m_lblName: Red Potion");
         Client.Click("AsyncArenaForm/OnClickRewardDetail");
-        Client.Shows("rewardDetailGrid/0/name: Score 100-199", "rewardDetailGrid/2/name: Score 300+", "rewardDetailGrid/2/rewardGrid/0/m_lblName: Star Shard");
+        Client.Shows("rewardDetailGrid/1000/name: Score 100-199", "rewardDetailGrid/1002/name: Score 300+", "rewardDetailGrid/1002/rewardGrid/1000/m_lblName: Star Shard");
         Client.Click("AsyncArenaForm/OnClickCloseReward");
         NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
         p.Write((int)RANKLIST_TYPE.RANKLIST_ASYNC_ARENA);
@@ -156,10 +156,10 @@ public class ArenaTests : IDisposable
             p.Write("Wolves");
         }
         Client.Receive(p);
-        Assert.DoesNotContain("playersGrid/0", Client.Screen());
+        Assert.DoesNotContain("playersGrid/1000", Client.Screen());
         Client.Click("AsyncArenaForm/OnClickRankList");
-        Client.Shows("topPlayersGrid/0/name: Ann", "topPlayersGrid/2/name: Cy", "playersGrid/3/num: 4", "playersGrid/3/name: Di", "playersGrid/3/fight: 200");
-        Assert.DoesNotContain("topPlayersGrid/3", Client.Screen());
+        Client.Shows("topPlayersGrid/1000/name: Ann", "topPlayersGrid/1002/name: Cy", "playersGrid/1003/num: 4", "playersGrid/1003/name: Di", "playersGrid/1003/fight: 200");
+        Assert.DoesNotContain("topPlayersGrid/1003", Client.Screen());
     }
 
     // The server takes the hero to its arena map (map_info 9201), where the versus intro counts down and starts the fight.
@@ -167,7 +167,7 @@ public class ArenaTests : IDisposable
     public void AChallengeTakesTheHeroToTheArenaWhereTheVersusIntroStartsTheFight()
     {
         Opponents(1);
-        Client.Click("AsyncArenaForm/refreshFightList/0/OnClickFight");
+        Client.Click("AsyncArenaForm/refreshFightList/1000/OnClickFight");
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_ASYNC_CHALL_RESP, 0u, 501u);
         try
         {

@@ -24,7 +24,7 @@ public class AuctionTests : IDisposable
     {
         GoldShopBuyView shop = OpenGoldShop();
         Client.Type("GoldShopBuyView/searchInput", text);
-        Client.Click("GoldShopBuyView/searchPreviewGrid/0");
+        Client.Click("GoldShopBuyView/searchPreviewGrid/1000");
         int asks = Client.Count("CMSG_AH_GET_AUCTION");
         Client.Click("GoldShopBuyView/OnClickSearch");
         Client.Sent("CMSG_AH_GET_AUCTION", asks);
@@ -48,7 +48,7 @@ public class AuctionTests : IDisposable
         GoldShopBuyView shop = Search("Elixir");
         Assert.Equal("Elixir of Might", shop.searchInput.value);
         Listing(0, 1, 31, Items.Elixir, 3, 120);
-        Assert.Contains("itemGrid/0/lblName: Elixir of Might", Client.Screen());
+        Assert.Contains("itemGrid/1000/lblName: Elixir of Might", Client.Screen());
         Assert.Contains("pageLbl: 1/1", Client.Screen());
 
         Client.Click("GoldShopBuyView/OnClickBuyForm");
@@ -68,12 +68,12 @@ public class AuctionTests : IDisposable
     public void ACategoryListsItsAuctionItemsAndPickingOneAsksForItsListings()
     {
         OpenGoldShop();
-        Client.Click("GoldShopBuyView/itemTypeGrid/1");
-        Client.Click("GoldShopBuyView/itemTypeGrid/1/subTypeGrid/0");
-        Assert.Contains("itemGrid/0/lblName: Red Potion", Client.Screen());
-        Assert.Contains("itemGrid/1/lblName: Elixir of Might", Client.Screen());
+        Client.Click("GoldShopBuyView/itemTypeGrid/1001");
+        Client.Click("GoldShopBuyView/itemTypeGrid/1001/subTypeGrid/1000");
+        Assert.Contains("itemGrid/1000/lblName: Red Potion", Client.Screen());
+        Assert.Contains("itemGrid/1001/lblName: Elixir of Might", Client.Screen());
         int asks = Client.Count("CMSG_AH_GET_AUCTION");
-        Client.Click("GoldShopBuyView/itemGrid/1");
+        Client.Click("GoldShopBuyView/itemGrid/1001");
         Client.Sent("CMSG_AH_GET_AUCTION", asks);
         Assert.Contains(Packets.Hex(1, Items.Elixir), Client.Last("CMSG_AH_GET_AUCTION"));
     }
@@ -152,7 +152,7 @@ public class AuctionTests : IDisposable
         Client.Sent("CMSG_AH_GET_AUCTION", asks);
         Assert.Contains(Packets.Hex(0, 18, 0, 0, PvpNet.Me) + "01", Client.Last("CMSG_AH_GET_AUCTION"));
         Listing(PvpNet.Me, 1, 36, Items.Potion, 4, 20);
-        Assert.Contains("itemGrid/0/lblName: Elixir of Might", Client.Screen());
+        Assert.Contains("itemGrid/1000/lblName: Elixir of Might", Client.Screen());
         Assert.Equal(36u, GameSession.Instance.m_AuctionHandler.m_auctionMerchandiseHero[0].m_auction.id);
 
         asks = Client.Count("CMSG_AH_GET_AUCTION");

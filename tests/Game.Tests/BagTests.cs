@@ -110,9 +110,9 @@ public class BagTests
         OpenBag();
         string screen = Client.Screen();
         Assert.Contains("NewInventoryView/lbl_bag_capacity: Bag 3/40", screen);
-        Assert.Contains(Slots + "0/m_lblName: Iron Sword", screen);
-        Assert.Contains(Slots + "1/m_lblName: Red Potion", screen);
-        Assert.Contains(Slots + "1/m_lblNumber: 5", screen);
+        Assert.Contains(Slots + "1000/m_lblName: Iron Sword", screen);
+        Assert.Contains(Slots + "1001/m_lblName: Red Potion", screen);
+        Assert.Contains(Slots + "1001/m_lblNumber: 5", screen);
         Client.Click("NewInventoryView/OnClickArrange");
         Client.Frames(2);
         Assert.Contains("CMSG_ITEM_ARRANGE", Client.Last("CMSG_ITEM_ARRANGE("));
@@ -131,10 +131,10 @@ public class BagTests
         Client.Click("MainView/OnClickMedicine");
         try
         {
-            Client.Shows("MedicineBloodForm/medicineGrid/0/itemName: Life Draught", "MedicineBloodForm/medicineGrid/0/num: 4",
+            Client.Shows("MedicineBloodForm/medicineGrid/1000/itemName: Life Draught", "MedicineBloodForm/medicineGrid/1000/num: 4",
                 "MedicineBloodForm/bloodPercentLbl: 35%", "MedicineBloodForm/bloodDesc: Drink a potion when life falls below 35%.");
             int sent = Client.Count("CMSG_MEDICINE_SETTING(");
-            Client.Click("MedicineBloodForm/medicineGrid/0/OnClickUse");
+            Client.Click("MedicineBloodForm/medicineGrid/1000/OnClickUse");
             Client.Sent("CMSG_MEDICINE_SETTING(", sent);
             Assert.EndsWith("23ca9200" + "23000000", Client.Last("CMSG_MEDICINE_SETTING("));
         }
@@ -152,7 +152,7 @@ public class BagTests
         try
         {
             // Gear goes to the slot of its part: the weapon part is slot 2.
-            Client.Click(Slots + "0");
+            Client.Click(Slots + "1000");
             Client.Click("GameTips/OnClickUse");
             Client.Frames(2);
             Assert.Contains("14000000" + "8503000000000000" + "01" + "02000000", Client.Last("CMSG_ITEM_EQUIP("));
@@ -163,11 +163,11 @@ public class BagTests
             swap.Write(2u);
             Client.Receive(swap);
             Client.Frames(2);
-            Assert.Contains("NewInventoryView/m_equipSlotGrid/2/m_lblName: Iron Sword", Client.Screen());
+            Assert.Contains("NewInventoryView/m_equipSlotGrid/1002/m_lblName: Iron Sword", Client.Screen());
             Assert.Contains("Bag 2/40", Client.Screen());
 
             // An item above the hero's level is refused with a message.
-            Client.Click(Slots + "1");
+            Client.Click(Slots + "1001");
             Assert.Contains("GameTips/lvlItemName: Elixir of Might", Client.Screen());
             int used = Client.Count("CMSG_ITEM_USE(");
             Client.Click("GameTips/OnClickUse");
@@ -176,7 +176,7 @@ public class BagTests
             Client.Click("GameTips/OnClickClose");
 
             // A stack is used in a count the player picks, kept within the stack.
-            Client.Click(Slots + "0");
+            Client.Click(Slots + "1000");
             Client.Click("GameTips/OnClickUse");
             Client.Type("BatchUseForm/input", "9");
             Assert.Contains("input BatchUseForm/input: \"5\"", Client.Screen());
@@ -198,14 +198,14 @@ public class BagTests
         try
         {
             Client.Click("NewInventoryView/OnClickEnterSellView");
-            Client.Click("NewInventoryView/goSellView/sell_rightGrid/1/OnClickAddSell");
+            Client.Click("NewInventoryView/goSellView/sell_rightGrid/1001/OnClickAddSell");
             Client.Type("SplitNumForm/input", "3");
             Client.Click("SplitNumForm/OnClickConfirm");
             string screen = Client.Screen();
-            Assert.Contains("goSellView/sell_centerGrid/0/m_lblNumber: 3", screen);
-            Assert.Contains("goSellView/sell_rightGrid/1/m_lblName: Red Potion", screen);
-            Assert.Contains("goSellView/sell_rightGrid/1/m_lblNumber: 2", screen);
-            Assert.Contains("goSellView/sell_rewardGird/0/m_lblNumber: 15", screen);
+            Assert.Contains("goSellView/sell_centerGrid/1000/m_lblNumber: 3", screen);
+            Assert.Contains("goSellView/sell_rightGrid/1001/m_lblName: Red Potion", screen);
+            Assert.Contains("goSellView/sell_rightGrid/1001/m_lblNumber: 2", screen);
+            Assert.Contains("goSellView/sell_rewardGird/1000/m_lblNumber: 15", screen);
             Client.Click("NewInventoryView/OnClickConfirmSell");
             Assert.EndsWith("01" + "15000000" + "03000000", Client.Last("CMSG_SELL_MUL_ITEM("));
             Client.Click("NewInventoryView/OnClickCloseSellView");
@@ -225,8 +225,8 @@ public class BagTests
         try
         {
             Packets.Receive(Opcodes.SMSG_PICKITEMNOTE, (byte)2, Items.Potion, 3u, Items.Elixir, 1u);
-            Client.Shows("ShowItemForm/m_grid_items/0/lbl_name: Red Potion", "ShowItemForm/m_grid_items/0/lbl_count: 3",
-                "ShowItemForm/m_grid_items/1/lbl_name: Elixir of Might");
+            Client.Shows("ShowItemForm/m_grid_items/1000/lbl_name: Red Potion", "ShowItemForm/m_grid_items/1000/lbl_count: 3",
+                "ShowItemForm/m_grid_items/1001/lbl_name: Elixir of Might");
             Client.Click("ShowItemForm/OnClickClose");
             Assert.False(Client.IsOpen("ShowItemForm"));
 
@@ -254,7 +254,7 @@ public class BagTests
         try
         {
             int sent = Client.Count("CMSG_ITEM_USE(");
-            Client.Click(Slots + "0");
+            Client.Click(Slots + "1000");
             Client.Click("GameTips/OnClickUse");
             Assert.Contains("The bag is full.", Client.Screen());
             Assert.Equal(sent, Client.Count("CMSG_ITEM_USE("));
@@ -284,17 +284,17 @@ public class BagTests
         Update(903, Items.Sword, 22, 0, 1);
         try
         {
-            Client.Click(Slots + "0");
+            Client.Click(Slots + "1000");
             Client.Shows("GameTips/lvlItemName: Wings of Dawn", "GameTips/lblitembaseinfo3: +2", "GameTips/lblFight: 270",
-                "GameTips/baseAttrGrid/0/lblName: Physical Attack:", "GameTips/baseAttrGrid/0/lblValue: 60",
-                "GameTips/baseAttrGrid/1/lblValue: 40");
+                "GameTips/baseAttrGrid/1000/lblName: Physical Attack:", "GameTips/baseAttrGrid/1000/lblValue: 60",
+                "GameTips/baseAttrGrid/1001/lblValue: 40");
             Client.Click("GameTips/OnClickClose");
-            Client.Click(Slots + "2");
+            Client.Click(Slots + "1002");
             Client.Shows("GameTips/lvlItemName: Iron Sword", "GameTips/Prefix/lvlItemPrefixName: Keen");
             Client.Click("GameTips/OnClickClose");
-            Client.Click(Slots + "1");
-            Client.Shows("GameTips/boxDesc: Opening it gives 1 of these at random:", "GameTips/boxGrid/0/m_lblName: Forge Stone",
-                "GameTips/boxGrid/0/m_lblNumber: 5", "GameTips/boxGrid/1/m_lblName: Ruby");
+            Client.Click(Slots + "1001");
+            Client.Shows("GameTips/boxDesc: Opening it gives 1 of these at random:", "GameTips/boxGrid/1000/m_lblName: Forge Stone",
+                "GameTips/boxGrid/1000/m_lblNumber: 5", "GameTips/boxGrid/1001/m_lblName: Ruby");
         }
         finally
         {

@@ -225,10 +225,10 @@ public class ChatTests
             Client.Sent("CMSG_ITEM_GET_INFO(", asked);
             Assert.Contains(Packets.Hex(4242, 0), Client.Last("CMSG_ITEM_GET_INFO("));
 
-            Client.Click("ChatForm/m_GridFaceExpression/0");
+            Client.Click("ChatForm/m_GridFaceExpression/1000");
             Assert.Equal("#f01", chat.m_input_chat.value);
             Client.Click("ChatForm/OnClickShowBag");
-            Client.Click("ChatForm/insertGrid/0");
+            Client.Click("ChatForm/insertGrid/1000");
             Client.Wait("GameTips");
             Client.Click("GameTips/OnShow");
             Assert.Equal("#f01[Red Potion]", chat.m_input_chat.value);

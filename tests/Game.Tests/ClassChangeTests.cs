@@ -97,11 +97,11 @@ public class ClassChangeTests
         Client.Click("CharacterBagForm/OnClickBelieve");
         try
         {
-            Client.Shows("ChangeClassForm/classGrid/0/notSelLbl: Berserker", "ChangeClassForm/classGrid/1/notSelLbl: Guardian");
-            Client.Click("ChangeClassForm/classGrid/1");
+            Client.Shows("ChangeClassForm/classGrid/1000/notSelLbl: Berserker", "ChangeClassForm/classGrid/1001/notSelLbl: Guardian");
+            Client.Click("ChangeClassForm/classGrid/1001");
             // spell_learn: the Guardian's first skills (class 32, level 1, learn type 0); a tap shows the tip.
-            Client.Shows("ChangeClassForm/calssName: Guardian", "talentSpellGrid/0/lbl_name: Shield Bash", "talentSpellGrid/1/lbl_name: Bulwark");
-            Client.Click("ChangeClassForm/talentSpellGrid/1");
+            Client.Shows("ChangeClassForm/calssName: Guardian", "talentSpellGrid/1000/lbl_name: Shield Bash", "talentSpellGrid/1001/lbl_name: Bulwark");
+            Client.Click("ChangeClassForm/talentSpellGrid/1001");
             Client.Shows("SkillTip/nameLbl: Bulwark", "SkillTip/desLbl: Raises the shield to take less damage.");
             int sent = Client.Count("CMSG_CHANGE_CLASS(");
             Client.Click("ChangeClassForm/OnClickOk");

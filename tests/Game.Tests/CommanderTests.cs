@@ -27,8 +27,8 @@ public class CommanderTests : IDisposable
     public void TheCommanderSeesTheTeamsAndHealsOnlyWithCrystals()
     {
         Open(2, 0, 1, 1u, 0u, 2u, 501u, "Ann", 1u, 400u, 30u, 502u, "Bob", 2u, 300u, 25u);
-        Client.Shows("GangCommanderView/formName: Battle command", "teamNum: 2/20", "coreNum: 1/1", "mapCommandObj/teamGrid/0/teamNum: Team 1",
-            "teamGrid/0/teamFight: 700", "teamGrid/0/member0/lbllv0: 30", "teamGrid/0/member1/lbllv1: 25", "teamGrid/0/noOrderState/noOrderLbl: No orders");
+        Client.Shows("GangCommanderView/formName: Battle command", "teamNum: 2/20", "coreNum: 1/1", "mapCommandObj/teamGrid/1000/teamNum: Team 1",
+            "teamGrid/1000/teamFight: 700", "teamGrid/1000/member0/lbllv0: 30", "teamGrid/1000/member1/lbllv1: 25", "teamGrid/1000/noOrderState/noOrderLbl: No orders");
         Assert.DoesNotContain("lbllv2", Client.Screen());
         int heals = Client.Count("CMSG_BTCOMMDER_ADDHP");
         Client.Click("GangCommanderView/OnClickAddHp");
@@ -39,8 +39,8 @@ public class CommanderTests : IDisposable
         Client.Sent("CMSG_BTCOMMDER_ADDHP", heals);
 
         Client.Click("GangCommanderView/OnClickChangeTeam");
-        Client.Shows("GangCommanderView/formName: Change Team", "teamChangeGrid/0/memberGrid/0/infoObj/name: Ann",
-            "teamChangeGrid/0/memberGrid/1/infoObj/fighting: 300");
+        Client.Shows("GangCommanderView/formName: Change Team", "teamChangeGrid/1000/memberGrid/1000/infoObj/name: Ann",
+            "teamChangeGrid/1000/memberGrid/1001/infoObj/fighting: 300");
         Assert.False(Client.Form<GangCommanderForm>("GangCommanderView").mapCommandObj.activeSelf);
         int changes = Client.Count("CMSG_BTCOMMDER_UPDATE_TEAM(");
         Client.Click("GangCommanderView/OnClickEnsureChange");
@@ -73,15 +73,15 @@ public class CommanderTests : IDisposable
         {
             uint low = tower.m_Creature.GuidLow;
             Open(2, 1, 1, 1u, 0u, 1u, 501u, "Ann", 1u, 400u, 30u);
-            Client.Shows("teamGrid/0/noOrderState/noOrderLbl: No orders");
-            Client.Click("GangCommanderView/mapCommandObj/teamGrid/0");
+            Client.Shows("teamGrid/1000/noOrderState/noOrderLbl: No orders");
+            Client.Click("GangCommanderView/mapCommandObj/teamGrid/1000");
             Assert.Equal(GangCommanderForm.OperationFlagType.TypeTeamOrder, Client.Form<GangCommanderForm>("GangCommanderView").OperationFlag);
             int orders = Client.Count("CMSG_BTCOMMDER_UPDATE_TARGET(");
-            Client.Click("GangCommanderView/mapCommandObj/towerGrid/0");
+            Client.Click("GangCommanderView/mapCommandObj/towerGrid/1000");
             Client.Sent("CMSG_BTCOMMDER_UPDATE_TARGET(", orders);
             Assert.EndsWith(Packets.Hex(0, low), Client.Last("CMSG_BTCOMMDER_UPDATE_TARGET("));
             Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, 2u, 1u, 1u, 1u, low, 1u, 501u, "Ann", 1u, 400u, 30u);
-            Assert.DoesNotContain("teamGrid/0/noOrderState/noOrderLbl", Client.Screen());
+            Assert.DoesNotContain("teamGrid/1000/noOrderState/noOrderLbl", Client.Screen());
         }
         finally
         {

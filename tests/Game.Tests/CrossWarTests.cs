@@ -42,10 +42,10 @@ public class CrossWarTests : IDisposable
         Assert.Equal("1", view.lblNum[1].text);
         Assert.True(view.gbResult.activeSelf);
         Assert.Equal("lbl_success_2", view.iconResult.spriteName);
-        Client.Shows("gridblue/0/playerName: Bob", "gridblue/0/killNum: 6", "gridblue/0/level: 30", "gridblue/1/playerName: Ann",
-            "gridred/0/playerName: Cy", "gridred/0/deadNum: 1");
-        Assert.True(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("0/leaderObj").gameObject.activeSelf);
-        Assert.False(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("1/leaderObj").gameObject.activeSelf);
+        Client.Shows("gridblue/1000/playerName: Bob", "gridblue/1000/killNum: 6", "gridblue/1000/level: 30", "gridblue/1001/playerName: Ann",
+            "gridred/1000/playerName: Cy", "gridred/1000/deadNum: 1");
+        Assert.True(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("1000/leaderObj").gameObject.activeSelf);
+        Assert.False(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("1001/leaderObj").gameObject.activeSelf);
     }
 
     // The practice battle's result: the hero's row from the server, and the practice guards (creature_prototype
@@ -55,7 +55,7 @@ public class CrossWarTests : IDisposable
     {
         PvpNet.Receive(OpCode.CROSS_LEARN_BATTLE_INFO_RESP, 4u, 2u, 0u);
         Client.Wait("CrossWarResultView");
-        Client.Shows("gridblue/0/playerName: " + Hero.MyHero.Name, "gridblue/0/killNum: 4", "gridblue/10/playerName: Azure Guard X",
-            "gridred/0/playerName: Crimson Guard I", "gridred/9/playerName: Crimson Guard X");
+        Client.Shows("gridblue/1000/playerName: " + Hero.MyHero.Name, "gridblue/1000/killNum: 4", "gridblue/1010/playerName: Azure Guard X",
+            "gridred/1000/playerName: Crimson Guard I", "gridred/1009/playerName: Crimson Guard X");
     }
 }

@@ -71,7 +71,7 @@ public class CurrencyShopTests : IDisposable
         Assert.EndsWith(Packets.Hex((uint)ShopItem.ShopType.e_shop_arena) + "00", Client.Last("CMSG_PLAYER_GET_SHOP"));
         Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_arena, 1u, 94601u);
         Client.Frames(2);
-        Client.Shows("ShopPvpView/ShopGrid/0/lblName: Jade Charm", "ShopPvpView/lbl_title: Arena Shop", "ShopPvpView/lblMoney: 100");
+        Client.Shows("ShopPvpView/ShopGrid/1000/lblName: Jade Charm", "ShopPvpView/lbl_title: Arena Shop", "ShopPvpView/lblMoney: 100");
         Client.Type("ShopPvpView/input", "3");
         Client.Shows("ShopPvpView/lbl_allPrice: 120");
         int buys = Client.Count("CMSG_BUY_ITEM");
@@ -97,12 +97,12 @@ public class CurrencyShopTests : IDisposable
         Client.Click("MainView/m_menu/OnClickTrade");
         Client.Wait("DiamondShopView");
         DiamondList();
-        Client.Click("DiamondShopView/itemTypeGrid/0");
-        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/0");
-        Client.Shows("DiamondShopView/itemBuyGrid/0/lblName: Healing Draught", "DiamondShopView/itemBuyGrid/0/lblPrice: 30");
-        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/1");
-        Client.Click("DiamondShopView/itemBuyGrid/0");
-        Client.Shows("DiamondShopView/itemBuyGrid/0/lblName: Jade Charm", "DiamondShopView/itemHasNum: Owned: 4");
+        Client.Click("DiamondShopView/itemTypeGrid/1000");
+        Client.Click("DiamondShopView/itemTypeGrid/1000/subTypeGrid/1000");
+        Client.Shows("DiamondShopView/itemBuyGrid/1000/lblName: Healing Draught", "DiamondShopView/itemBuyGrid/1000/lblPrice: 30");
+        Client.Click("DiamondShopView/itemTypeGrid/1000/subTypeGrid/1001");
+        Client.Click("DiamondShopView/itemBuyGrid/1000");
+        Client.Shows("DiamondShopView/itemBuyGrid/1000/lblName: Jade Charm", "DiamondShopView/itemHasNum: Owned: 4");
         int buys = Client.Count("CMSG_SHOP_DIAMOND_BUY");
         Client.Click("DiamondShopView/OnClickBuy");
         Client.Sent("CMSG_SHOP_DIAMOND_BUY", buys);

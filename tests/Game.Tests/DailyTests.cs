@@ -30,17 +30,17 @@ public class DailyTests
         Client.Click("MainView/m_menu/OnClickDaily");
         Client.Wait("DailyActiveQuestView");
         Client.Sent("CMSG_GET_DAILY_MAX_NUM(", asked);
-        Client.Shows("m_lbl_vibranay: 60", "m_grid_dailyitem/0/m_lbl_itemname: Dungeon Run", "m_grid_dailyitem/1/m_lbl_itemname: Strengthen Gear",
-            "m_grid_dailyitem/1/m_lbl_repeatcount: 1/5", "m_lbl_itemname: Haunted Mine Hunt", "m_grid_reward/1/m_lbl_desc: 50");
-        Client.Click("DailyActiveQuestView/m_grid_reward/1/OnClickGetReward");
+        Client.Shows("m_lbl_vibranay: 60", "m_grid_dailyitem/1000/m_lbl_itemname: Dungeon Run", "m_grid_dailyitem/1001/m_lbl_itemname: Strengthen Gear",
+            "m_grid_dailyitem/1001/m_lbl_repeatcount: 1/5", "m_lbl_itemname: Haunted Mine Hunt", "m_grid_reward/1001/m_lbl_desc: 50");
+        Client.Click("DailyActiveQuestView/m_grid_reward/1001/OnClickGetReward");
         Assert.Equal("The bag is full.", Client.Hint(true));
         Items.Bag();
-        Client.Click("DailyActiveQuestView/m_grid_reward/1/OnClickGetReward");
+        Client.Click("DailyActiveQuestView/m_grid_reward/1001/OnClickGetReward");
         Assert.EndsWith(Packets.Hex(0, 2), Client.Last("CMSG_GAMEGUIDE_GET_GIFT"));
         Packets.Receive(OpCode.GAMEGUIDE_GETGIFT_RESP, 0u, 2u, true);
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("lbltipsExt: Jade Charm×1"), 5), Client.Screen());
-        Client.Click("DailyActiveQuestView/m_grid_dailyitem/0/OnClickBtn");
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Wolf Den (Lv 10)");
+        Client.Click("DailyActiveQuestView/m_grid_dailyitem/1000/OnClickBtn");
+        Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Wolf Den (Lv 10)");
         Client.CloseAll();
         Client.Level(1);
     }
@@ -55,19 +55,19 @@ public class DailyTests
         Client.Click("DailyActiveQuestView/OnClickGameCalendar");
         Client.Wait("GameCalendarView");
         // game_calendar: two activities on Monday, the free-for-all alone on Tuesday.
-        Client.Shows("gridWeekGame/0/lblweek: Monday", "gridWeekGame/6/lblweek: Sunday", "gridWeekGame/0/gridGame/1/lblName",
-            "gridWeekGame/1/gridGame/0/lblName: Free-for-all", "gridWeekGame/1/gridGame/0/lblTime: 19:30");
-        Assert.DoesNotContain("gridWeekGame/1/gridGame/1", Client.Screen());
+        Client.Shows("gridWeekGame/1000/lblweek: Monday", "gridWeekGame/1006/lblweek: Sunday", "gridWeekGame/1000/gridGame/1001/lblName",
+            "gridWeekGame/1001/gridGame/1000/lblName: Free-for-all", "gridWeekGame/1001/gridGame/1000/lblTime: 19:30");
+        Assert.DoesNotContain("gridWeekGame/1001/gridGame/1001", Client.Screen());
         Client.Click("GameCalendarView/OnClickClose");
         Assert.False(Client.IsOpen("GameCalendarView"));
         Assert.True(Client.IsOpen("DailyActiveQuestView"));
         // A pick of an activity shows its detail; its tips are its own (game_calendar_attri's
         // modelid is the mapType of its gg_everydaymustdo row).
         Client.Click("DailyActiveQuestView/OnClickGameCalendar");
-        Client.Click("GameCalendarView/gridWeekGame/1/gridGame/0");
+        Client.Click("GameCalendarView/gridWeekGame/1001/gridGame/1000");
         Client.Shows("GameCalendarView/gbDetail/lblName: Free-for-all", "GameCalendarView/gbDetail/lblopenTime: Open: 19:30-20:00",
             "GameCalendarView/gbDetail/lblNeedLv: Level: 20");
-        Client.Click("GameCalendarView/gridWeekGame/1/gridGame/0/OnClickOpenForm");
+        Client.Click("GameCalendarView/gridWeekGame/1001/gridGame/1000/OnClickOpenForm");
         Client.Shows("DailyQuestTips/lblDesc: Free-for-all");
         Assert.Single(Program.OpenForms(), f => f.name == "DailyQuestTips");
         Client.CloseAll();
@@ -83,12 +83,12 @@ public class DailyTests
         Client.Wait("DailyActiveQuestView");
         Client.Click("DailyActiveQuestView/OnClickCallNote");
         // gg_everydaymustdo: the activities with a note (isNote); the demon lord's (type 37) opens its tips.
-        Client.Shows("CallNoteView/currencyNum1: 2500", "m_grid_note/0/m_lbl_itemname: Demon Lord's Lair", "m_grid_note/1/m_lbl_itemname: World Boss");
-        Assert.DoesNotContain("m_grid_note/2", Client.Screen());
+        Client.Shows("CallNoteView/currencyNum1: 2500", "m_grid_note/1000/m_lbl_itemname: Demon Lord's Lair", "m_grid_note/1001/m_lbl_itemname: World Boss");
+        Assert.DoesNotContain("m_grid_note/1002", Client.Screen());
         Client.Click("CallNoteView/OnClickClose");
         Assert.False(Client.IsOpen("CallNoteView"));
         Client.Click("DailyActiveQuestView/OnClickCallNote");
-        Client.Click("CallNoteView/m_grid_note/0/OnClickBtn");
+        Client.Click("CallNoteView/m_grid_note/1000/OnClickBtn");
         Client.Shows("DailyQuestTipsMoZhu/lblDesc: Demon Lord's Lair");
         Client.CloseAll();
     }

@@ -39,7 +39,7 @@ public class DataTableTests
     {
         Client.EnterWorld();
         Client.Click("MainView/OnClickWorldMap");
-        Client.Shows("areaMapObj/threadGrid/0/name: Line 1", "areaMapObj/threadGrid/2/name: Line 3");
+        Client.Shows("areaMapObj/threadGrid/1000/name: Line 1", "areaMapObj/threadGrid/1002/name: Line 3");
         Client.CloseAll();
     }
 
@@ -63,8 +63,8 @@ public class DataTableTests
         Client.Click("AnimalViewForm/OnClickAnimalView");
         const string View = "AnimalViewForm/AnimalView/";
         Client.Shows(View + "spellNameUp: Fox Fire", View + "spellDesUp: Spits a small flame at the target.",
-            View + "needUpGrid/0/m_lblName: Star Shard", View + "needUpGrid/1/m_lblName: Silver");
-        Client.Click(View + "gridUp/2");
+            View + "needUpGrid/1000/m_lblName: Star Shard", View + "needUpGrid/1001/m_lblName: Silver");
+        Client.Click(View + "gridUp/1002");
         Client.Shows(View + "spellNameUp: Quick Paws");
         Client.Click("AnimalViewForm/OnClickPetFight");
         Client.CloseAll();

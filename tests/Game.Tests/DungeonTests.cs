@@ -24,7 +24,7 @@ public class DungeonTests
         Client.EnterWorld();
         Client.Level(20);
         OpenDungeons();
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Wolf Den (Lv 10)", "JihadView/lbl_team: Not in a team");
+        Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Wolf Den (Lv 10)", "JihadView/lbl_team: Not in a team");
         int mark = Client.Mark();
         Client.Click("JihadView/OnClickStartChallenge");
         Assert.Contains("bytes: 33230000", Client.Since(mark, (int)OpCode.CMSG_ONE_CAN_CHALLENGE));
@@ -110,7 +110,7 @@ public class DungeonTests
         Packets.Receive(GAME_OPCODE.SMSG_FINISH_INSTANCE, false, 9101u, 300u, 500u, 60u, 0u, 20u, 0.5f, 3u);
         Client.Wait("InstanceHuSongview");
         Client.Shows("InstanceHuSongview/lblvalue0: Players: 3", "InstanceHuSongview/lblvalue2: Health left: 50%",
-            "gridreward/0/m_lblNumber: 20", "gridreward/1/m_lblNumber: 500", "gridreward/2/m_lblNumber: 300");
+            "gridreward/1000/m_lblNumber: 20", "gridreward/1001/m_lblNumber: 500", "gridreward/1002/m_lblNumber: 300");
         Assert.True(Client.Form<InstanceHuSongView>("InstanceHuSongview").gbSuc.activeSelf);
         int leaves = Client.Count("CMSG_LEAVE_INSTANCE_REQUEST");
         Client.Click("InstanceHuSongview/OnClickClose");
@@ -126,17 +126,17 @@ public class DungeonTests
         Client.EnterWorld();
         Client.Level(58);
         OpenDungeons();
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Dark Keep (Lv 50)");
+        Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Dark Keep (Lv 50)");
         int mark = Client.Mark();
         Client.Click("JihadView/OnClickStartChallenge");
         Assert.Contains("bytes: " + Packets.Hex(9041), Client.Since(mark, (int)OpCode.CMSG_ONE_CAN_CHALLENGE));
         Client.Click("JihadView/OnClickPre");
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Old Mine (Lv 40)");
+        Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Old Mine (Lv 40)");
         Client.Click("JihadView/OnClickNext");
         Client.Click("JihadView/OnClickNext");
         Client.Click("JihadView/OnClickNext");
         Client.Click("JihadView/OnClickNext");
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Sky Tower (Lv 70)");
+        Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Sky Tower (Lv 70)");
         int sent = Client.Count("CMSG_ONE_CAN_CHALLENGE(");
         Client.Click("JihadView/OnClickStartChallenge");
         Client.Shows("Your level is too low for this dungeon.");
@@ -144,7 +144,7 @@ public class DungeonTests
         CloseAll();
         Client.Level(100);
         OpenDungeons();
-        Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Sky Tower (Lv 70)");
+        Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Sky Tower (Lv 70)");
         CloseAll();
     }
 }

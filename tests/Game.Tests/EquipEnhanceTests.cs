@@ -19,8 +19,8 @@ public class EquipEnhanceTests
             string screen = Client.Screen();
             Assert.Contains("EquipStrengthForm/lblEquipName: Iron Sword", screen);
             Assert.Contains("EquipStrengthForm/lblStrenthLv: +0", screen);
-            Assert.Contains("EquipStrengthForm/needItemGrid/0/m_lblNumber: 2/2", screen);
-            Assert.Contains("EquipStrengthForm/needItemGrid/1/m_lblNumber: 0/500", screen);
+            Assert.Contains("EquipStrengthForm/needItemGrid/1000/m_lblNumber: 2/2", screen);
+            Assert.Contains("EquipStrengthForm/needItemGrid/1001/m_lblNumber: 0/500", screen);
 
             // Short of silver: the exchange for the shortfall (500, in bundles of 30) opens and nothing is sent.
             int sent = Client.Count("CMSG_ITEM_STRENGHEN_EQUIP(");
@@ -46,8 +46,8 @@ public class EquipEnhanceTests
             screen = Client.Screen();
             Assert.Contains("Strengthening finished.", screen);
             Assert.Contains("EquipStrengthForm/lblStrenthLv: +1", screen);
-            Assert.Contains("EquipStrengthForm/needItemGrid/0/m_lblNumber: 2/3", screen);
-            Assert.Contains("EquipStrengthForm/needItemGrid/1/m_lblNumber: 1000/800", screen);
+            Assert.Contains("EquipStrengthForm/needItemGrid/1000/m_lblNumber: 2/3", screen);
+            Assert.Contains("EquipStrengthForm/needItemGrid/1001/m_lblNumber: 1000/800", screen);
 
             NetPacket refused = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_EQUIP_STRENGTHEN);
             refused.Write(503u);
@@ -73,8 +73,8 @@ public class EquipEnhanceTests
             Client.Click("SystemEquipView/OnClickGemForm");
             Client.Frames(2);
             Client.Shows("EquipGemForm/lblEquipName: Storm Blade", "EquipGemForm/InlayGemInfo/GemInfo: Attack gems");
-            Client.Click("EquipGemForm/gemGrid/0");
-            Client.Shows("EquipGemForm/materialItemGrid/0/m_lblName: Ruby", "EquipGemForm/materialItemGrid/0/m_lblAttr: Physical Attack + 25");
+            Client.Click("EquipGemForm/gemGrid/1000");
+            Client.Shows("EquipGemForm/materialItemGrid/1000/m_lblName: Ruby", "EquipGemForm/materialItemGrid/1000/m_lblAttr: Physical Attack + 25");
             Client.Click("EquipGemForm/OnClickInlay");
             Assert.EndsWith("14000000" + "02000000" + "00000000", Client.Last("CMSG_ITEM_GEM_MOUNT("));
 
@@ -84,7 +84,7 @@ public class EquipEnhanceTests
             Client.Receive(item);
             Packets.Receive(Opcodes.SMSG_ITEMGEMMOUNT_RESP, 500, 0u);
             Client.Frames(2);
-            Client.Shows("EquipGemForm/gemGrid/0/itemLevel: 2 levels", "EquipGemForm/lblAttrDesc: Gem bonuses: Physical Attack+25");
+            Client.Shows("EquipGemForm/gemGrid/1000/itemLevel: 2 levels", "EquipGemForm/lblAttrDesc: Gem bonuses: Physical Attack+25");
         }
         finally
         {
@@ -106,7 +106,7 @@ public class EquipEnhanceTests
         {
             Client.Click("SystemEquipView/OnClickSoulForm");
             Client.Shows("EquipSoulForm/equipNamePart: Dragon Fang", "EquipSoulForm/needFight: Requires power 100",
-                "EquipSoulForm/needItemGrid/0/m_lblNumber: 0/500", "EquipSoulForm/needItemGrid/1/m_lblNumber: 1/2");
+                "EquipSoulForm/needItemGrid/1000/m_lblNumber: 0/500", "EquipSoulForm/needItemGrid/1001/m_lblNumber: 1/2");
             int unlocks = Client.Count("CMSG_ITEM_SOUL_UNLOCK(");
             Client.Click("EquipSoulForm/OnClickSoulUnLock");
             Assert.True(Client.IsOpen("ItemGuideView"));
@@ -114,17 +114,17 @@ public class EquipEnhanceTests
             MainUILayer.Instance.PopForm();
 
             Client.Click("SystemEquipView/OnClickQualityWashForm");
-            Client.Shows("EquipQualityWashForm/lblEquipName: Dragon Fang", "EquipQualityWashForm/needItemGrid/0/m_lblName: Forge Stone",
-                "EquipQualityWashForm/needItemGrid/1/m_lblNumber: 0/200");
+            Client.Shows("EquipQualityWashForm/lblEquipName: Dragon Fang", "EquipQualityWashForm/needItemGrid/1000/m_lblName: Forge Stone",
+                "EquipQualityWashForm/needItemGrid/1001/m_lblNumber: 0/200");
             Client.Money(CurrencyType.eSilver, 1000);
             Client.Click("EquipQualityWashForm/OnClickWash");
             Assert.EndsWith("02000000" + "00000000" + "00000000", Client.Last("CMSG_ITEM_QUALITY_ATT_WASH("));
 
             Client.Click("SystemEquipView/OnClickEquipStar");
-            Client.Shows("CharacterStarForm/equipGrid/0/starLevelName: No mark", "CharacterStarForm/rewardGrid/0/m_lblNumber: 10");
+            Client.Shows("CharacterStarForm/equipGrid/1000/starLevelName: No mark", "CharacterStarForm/rewardGrid/1000/m_lblNumber: 10");
             Client.Click("CharacterStarForm/OnClickLevelButton");
-            Client.Shows("CharacterStarForm/perLevelUpGrid/0/levelName: Hunter Mark I", "CharacterStarForm/perLevelUpGrid/0/levelCondition: Ready",
-                "CharacterStarForm/needGrid/0/m_lblName: Star Shard", "CharacterStarForm/needGrid/0/m_lblNumber: 0/2");
+            Client.Shows("CharacterStarForm/perLevelUpGrid/1000/levelName: Hunter Mark I", "CharacterStarForm/perLevelUpGrid/1000/levelCondition: Ready",
+                "CharacterStarForm/needGrid/1000/m_lblName: Star Shard", "CharacterStarForm/needGrid/1000/m_lblNumber: 0/2");
             Items.Bag(901, DragonFang, 2, 1, 906, Shard, 21, 2);
             Client.Click("CharacterStarForm/OnClickStarUpdate");
             Assert.EndsWith("02000000" + "00000000", Client.Last("CMSG_CHARACTER_LEVELUP_STAR("));
@@ -134,6 +134,48 @@ public class EquipEnhanceTests
             Client.Money(CurrencyType.eSilver, 0);
             Client.CloseAll();
         }
+    }
+
+    // The quality wash lists the gear's quality attributes (sources 33 on) with their range in its group
+    // (item_attr_active 1); a lock doubles the stones and adds the locked attribute's own cost, the wash
+    // sends the locked source, and the server's update of the gear shows the new roll.
+    [Fact]
+    public void TheQualityWashListsTheGearsAttributesAndSendsTheLockedOne()
+    {
+        Items.World();
+        Client.Money(CurrencyType.eSilver, 1000);
+        Items.Bag(901, DragonFang, 2, 1, 904, Stone, 20, 5);
+        QualityFang(60);
+        Client.Click("MainView/OnClickEquip");
+        try
+        {
+            const string Rows = "EquipQualityWashForm/equipQualityAttrGrid/";
+            Client.Click("SystemEquipView/OnClickQualityWashForm");
+            Client.Shows(Rows + "1000/name: Physical Attack:", Rows + "1000/value: 60", Rows + "1000/value1: (20-100)",
+                Rows + "1001/name: Physical Defence:", "EquipQualityWashForm/needItemGrid/1000/m_lblNumber: 5/1");
+            Client.Click(Rows + "1001/OnClickLock");
+            Client.Shows("EquipQualityWashForm/needItemGrid/1000/m_lblNumber: 5/1", "EquipQualityWashForm/needItemGrid/1001/m_lblNumber: 5/2");
+            Client.Click("EquipQualityWashForm/OnClickWash");
+            Assert.EndsWith("02000000" + "00000000" + "01000000" + "22000000", Client.Last("CMSG_ITEM_QUALITY_ATT_WASH("));
+            QualityFang(95);
+            Client.Shows(Rows + "1000/value: 95", Rows + "1001/value: 40");
+        }
+        finally
+        {
+            // The view keeps its tab's filter when it opens again: back to the strengthen tab.
+            Client.Click("SystemEquipView/OnClickStrengthForm");
+            Client.CloseAll();
+        }
+    }
+
+    // The Dragon Fang worn with two quality attributes: Physical Attack at the value given, Physical Defence 40.
+    static void QualityFang(uint attack)
+    {
+        NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
+        item.Write(2u);
+        Items.Write(item, 901, DragonFang, 2, 1, 0, 0, 0, 0, 0, Items.Active(33, 1, attack, 50), Items.Active(34, 2, 40, 30));
+        Client.Receive(item);
+        Client.Frames(2);
     }
 
     // A soul once unlocked shows its attribute (item_attr_active, the gear's soul group) and what a
@@ -148,8 +190,8 @@ public class EquipEnhanceTests
         try
         {
             Client.Click("SystemEquipView/OnClickSoulForm");
-            Client.Shows("EquipSoulForm/soulActiveAttr: Physical Attack +85", "EquipSoulForm/needItemGrid/0/m_lblNumber: 1000/300",
-                "EquipSoulForm/needItemGrid/1/m_lblName: Forge Stone", "EquipSoulForm/needItemGrid/1/m_lblNumber: 1/2");
+            Client.Shows("EquipSoulForm/soulActiveAttr: Physical Attack +85", "EquipSoulForm/needItemGrid/1000/m_lblNumber: 1000/300",
+                "EquipSoulForm/needItemGrid/1001/m_lblName: Forge Stone", "EquipSoulForm/needItemGrid/1001/m_lblNumber: 1/2");
             int sent = Client.Count("CMSG_ITEM_SOUL_WASH(");
             Client.Click("EquipSoulForm/OnClickSoulWash");
             Assert.True(Client.IsOpen("ItemGuideView"));
@@ -204,8 +246,8 @@ public class EquipEnhanceTests
         Client.Click("MainView/OnClickEquip");
         try
         {
-            Client.Shows("EquipStrengthForm/lblStrenthLv: +5", "EquipStrengthForm/needItemGrid/0/m_lblNumber: 9/7",
-                "EquipStrengthForm/needItemGrid/1/m_lblNumber: 5000/2000");
+            Client.Shows("EquipStrengthForm/lblStrenthLv: +5", "EquipStrengthForm/needItemGrid/1000/m_lblNumber: 9/7",
+                "EquipStrengthForm/needItemGrid/1001/m_lblNumber: 5000/2000");
             int sent = Client.Count("CMSG_ITEM_STRENGHEN_EQUIP(");
             Client.Click("EquipStrengthForm/OnClickStrength");
             Client.Sent("CMSG_ITEM_STRENGHEN_EQUIP(", sent);

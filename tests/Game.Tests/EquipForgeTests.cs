@@ -16,10 +16,10 @@ public class EquipForgeTests
         Client.Click("SystemEquipView/OnClickEquipMake");
         try
         {
-            Client.Click("EquipMakeForm/blueprintGrid/0");
+            Client.Click("EquipMakeForm/blueprintGrid/1000");
             string screen = Client.Screen();
             Assert.Contains("EquipMakeForm/lblEquipName: Sword Blueprint", screen);
-            Assert.Contains("EquipMakeForm/gridNeedMate/0/m_lblNumber: 5/3", screen);
+            Assert.Contains("EquipMakeForm/gridNeedMate/1000/m_lblNumber: 5/3", screen);
             Assert.Contains("EquipMakeForm/needMoney: 200", screen);
 
             // A second click within the second is dropped.
@@ -62,7 +62,7 @@ public class EquipForgeTests
         Client.Click("SystemEquipView/OnClickEquipMake");
         try
         {
-            Client.Click("EquipMakeForm/blueprintGrid/0");
+            Client.Click("EquipMakeForm/blueprintGrid/1000");
             Client.Click("EquipMakeForm/autoSellQuality4");
             Assert.Contains("Also sell orange gear automatically?", Client.Message());
             Client.Frames(31);
@@ -106,8 +106,8 @@ public class EquipForgeTests
         {
             Client.Frames(2);
             Client.Click("EquipStrengthForm/OnClickInheritTip");
-            Client.Shows("EquipStrengthForm/inheritDetailGrid/0/m_lblStrenth: +8", "EquipStrengthForm/needGrid/0/m_lblName: Inherit Stone",
-                "EquipStrengthForm/needGrid/0/m_lblNumber: 1/3");
+            Client.Shows("EquipStrengthForm/inheritDetailGrid/1000/m_lblStrenth: +8", "EquipStrengthForm/needGrid/1000/m_lblName: Inherit Stone",
+                "EquipStrengthForm/needGrid/1000/m_lblNumber: 1/3");
             Client.Click("EquipStrengthForm/OnClickInheritConfirm");
             Assert.Equal("Not enough materials to transfer the strengthening.", Client.Hint(true));
             Client.Click("EquipStrengthForm/OnClickShowGouXuanObj1");
@@ -132,8 +132,8 @@ public class EquipForgeTests
             Client.Frames(1);
             // Only purple gear or better is offered.
             Assert.DoesNotContain(Client.Screen().Split('\n'), l => l.Contains("EquipmentResolve/") && l.Contains("Iron Sword"));
-            Client.Click("EquipmentResolve/equipGrid/0");
-            Client.Click("EquipmentResolve/equipGrid/1");
+            Client.Click("EquipmentResolve/equipGrid/1000");
+            Client.Click("EquipmentResolve/equipGrid/1001");
             string screen = Client.Screen();
             Assert.Contains("EquipmentResolve/getItemNum0: 4-8", screen);
             Assert.Contains("EquipmentResolve/getItemNum1: 200-600", screen);

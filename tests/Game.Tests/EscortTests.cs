@@ -29,8 +29,8 @@ public class EscortTests : IDisposable
     {
         NpcTests.Spawn(Master);
         NpcTests.Talk(Master);
-        Client.Shows("NpcView/m_curNpcName: Escort Master", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Escort a Cart");
-        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+        Client.Shows("NpcView/m_curNpcName: Escort Master", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Escort a Cart");
+        Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
         Client.Wait("BiaoJu");
     }
 
@@ -45,7 +45,7 @@ public class EscortTests : IDisposable
         Client.Click("BiaoJu/OnClickRefresh");
         Client.Sent("CMSG_REFRESH_BIAOJU(", refreshes);
         Packets.Receive(OpCode.SMSG_REFRESH_BIAOJU_RESPONSE, 0u, 2u);
-        Client.Shows("BiaoJu/m_carInfoGrid/0/lblName: Blue Cart", "BiaoJu/m_currTimes: Cart grade: 2", "BiaoJu/m_currMoney: 2000");
+        Client.Shows("BiaoJu/m_carInfoGrid/1000/lblName: Blue Cart", "BiaoJu/m_currTimes: Cart grade: 2", "BiaoJu/m_currMoney: 2000");
 
         Client.Money(CurrencyType.eSilver, 2500);
         int starts = Client.Count("CMSG_CREATE_BIAOJU(");
@@ -65,7 +65,7 @@ public class EscortTests : IDisposable
         Client.Frames(2);
         Client.Shows("BiaoJuTips/m_biaoName: Run 2: Blue Cart", "BiaoJuTips/m_biaoTime: 2 min 5 s left",
             "BiaoJuTips/m_biaoState: Can be raided", "BiaoJuTips/m_biaoTargetName: Green Valley Smith",
-            "m_biaoLootInfo: Raided by Raven (1/3): money 3200, experience 1000", "girdItem1/0/m_lblNumber: 4000", "girdItem1/1/m_lblName: Experience");
+            "m_biaoLootInfo: Raided by Raven (1/3): money 3200, experience 1000", "girdItem1/1000/m_lblNumber: 4000", "girdItem1/1001/m_lblName: Experience");
     }
 
     // During a run the master starts no other cart; a failed run ends it, and the tips with it.

@@ -32,8 +32,8 @@ public class EventTests : IDisposable
             31u, "Charm Swap", 0u, 0u, 5u, 0u, 0u, 0u, 300u, 0u, none, 0u, 0u, 942002u, 3u, none,
             32u, "Big Swap", 0u, 0u, 0u, 0u, 0u, 0u, 100u, 1u, 942001u, 2u, none, 943001u, 1u, none);
         Client.Shows("Grid/10/lblActivityExchangeName: Swap Fair", "Grid/11/lblActivityMulExchangeName: Big Swap",
-            "oneExchangeGrid/0/lbl_name_reward: Jade Charm", "oneExchangeGrid/0/lbl_num_need: 300", "lbl_des: Swap Fair for all");
-        Client.Click("NewActivityForm/NewExchangeView/oneExchangeGrid/0/OnClickExchange");
+            "oneExchangeGrid/1000/lbl_name_reward: Jade Charm", "oneExchangeGrid/1000/lbl_num_need: 300", "lbl_des: Swap Fair for all");
+        Client.Click("NewActivityForm/NewExchangeView/oneExchangeGrid/1000/OnClickExchange");
         Client.Wait("ActivityUseForm");
         Assert.Contains("ActivityUseForm/lbl_tip: 3", Client.Screen());
         Client.Click("ActivityUseForm/OnClickAddNum");
@@ -41,11 +41,11 @@ public class EventTests : IDisposable
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains("8 bytes: " + Packets.Hex(31, 2), Client.Last("CMSG_TREASURE_CHANGE"));
         Client.Money(CurrencyType.eSilver, 200);
-        Client.Click("NewActivityForm/NewExchangeView/oneExchangeGrid/0/OnClickExchange");
+        Client.Click("NewActivityForm/NewExchangeView/oneExchangeGrid/1000/OnClickExchange");
         Assert.False(Client.IsOpen("ActivityUseForm"));
         Assert.Equal("Not enough items.", Client.Hint(true));
         Client.Click("NewActivityForm/OnClickMulExchange");
-        Client.Shows("mulExchangeGrid/0/itemGrid/0/lbl_num_req: 200/100", "mulExchangeGrid/0/itemGrid/1/lbl_num_req: 0/2");
+        Client.Shows("mulExchangeGrid/1000/itemGrid/1000/lbl_num_req: 200/100", "mulExchangeGrid/1000/itemGrid/1001/lbl_num_req: 0/2");
     }
     // The daily top-up tab shows its event at once: the hero's top-up so far, the details and the prize rows.
     [Fact]

@@ -14,8 +14,8 @@ public class EvilPretendTests
         {
             Client.Form<MainView>("MainView").m_toggleTeam.value = true;
             Client.Click("MainView/OnClickTeamTable");
-            Client.Click("TeamHallForm/leftScoll/leftGrid/4");
-            Client.Click("TeamHallForm/leftScoll/leftGrid/4/grid/0");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1004");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1004/grid/1000");
             int mark = Client.Mark();
             Client.Click("TeamInfoForm/OnClickCreate");
             Assert.Contains("bytes: 25000000", Client.Since(mark, (int)OpCode.SMSG_RAID_TEAM_REQEST));
@@ -24,9 +24,9 @@ public class EvilPretendTests
             Client.Frames(2);
             Client.Shows("MyTeamForm/lbl_name: Mine run");
             Client.Click("MyTeamForm/OnClickEnter");
-            Client.Shows("EvilPretendFindView/mapGrid/0/mapName: Haunted Mine");
+            Client.Shows("EvilPretendFindView/mapGrid/1000/mapName: Haunted Mine");
             int walks = Client.Count("CMSG_MOVE_START_PATH(");
-            Client.Click("EvilPretendFindView/mapGrid/0");
+            Client.Click("EvilPretendFindView/mapGrid/1000");
             Client.Sent("CMSG_MOVE_START_PATH(", walks);
             Assert.Equal(3072u, Hero.MyHero.MyMoveToAction.NpcId);
             Assert.False(Client.IsOpen("EvilPretendFindView"));
@@ -62,11 +62,11 @@ public class EvilPretendTests
         Client.Receive(Packets.Make((ushort)OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
         Client.Frames(2);
         Client.Shows("EvilPretendForm/challengeNum: Attempts left 2/3", "EvilPretendForm/openLevel: Opens at Lv 30",
-            "EvilPretendForm/teamNum: Make a team first.", "rewardGrid/0/m_lblNumber: 5000", "rewardGrid/2/m_lblName: Forge Stone");
+            "EvilPretendForm/teamNum: Make a team first.", "rewardGrid/1000/m_lblNumber: 5000", "rewardGrid/1002/m_lblName: Forge Stone");
         Client.Hint(true);
         Client.Click("EvilPretendForm/OnClickFind");
         Assert.Equal("The hunt is not open now.", Client.Hint(true));
-        Assert.DoesNotContain("mapGrid/0", Client.Screen());
+        Assert.DoesNotContain("mapGrid/1000", Client.Screen());
         MainUILayer.Instance.PopForm();
 
         At(19);
@@ -74,7 +74,7 @@ public class EvilPretendTests
         Client.Frames(2);
         Client.Click("EvilPretendForm/OnClickFind");
         Assert.Equal(string.Empty, Client.Hint(true));
-        Client.Shows("EvilPretendForm/mapGrid/0/mapName: Haunted Mine");
+        Client.Shows("EvilPretendForm/mapGrid/1000/mapName: Haunted Mine");
         MainUILayer.Instance.PopForm();
         Hero.MyHero.GameServerTime = now;
     }

@@ -48,8 +48,8 @@ public class ExchangeTests : IDisposable
         ItemExchangeForm form = OpenExchange(5, 1000);
         Assert.Contains("lbl_allCanNum: You can exchange 2.", Client.Screen());
         Assert.Contains("lblSucRate: Success 100%", Client.Screen());
-        Assert.Contains("gridGoldExNeed/0/m_lblNumber: 1000/100", Client.Screen());
-        Assert.Contains("gridGoldExNeed/1/m_lblNumber: 5/2", Client.Screen());
+        Assert.Contains("gridGoldExNeed/1000/m_lblNumber: 1000/100", Client.Screen());
+        Assert.Contains("gridGoldExNeed/1001/m_lblNumber: 5/2", Client.Screen());
         Client.Type("ItemExchangeForm/input", "2");
         int asks = Client.Count("CMSG_MONEY_EXCHANGE");
         Client.Click("ItemExchangeForm/OnClickGoldExchang");

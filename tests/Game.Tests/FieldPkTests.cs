@@ -46,7 +46,7 @@ public class FieldPkTests : IDisposable
         Assert.Contains("FightAreaView/maxWinNum: 5", screen);
         Assert.Contains("FightAreaView/score: 200", screen);
         Assert.Contains("FightAreaView/rank: 2", screen);
-        Assert.Contains("fightPlayerGrid/0/name: Ann", screen);
+        Assert.Contains("fightPlayerGrid/1000/name: Ann", screen);
 
         Client.Click("FightAreaView/OnClickJoinFight");
         Client.Wait("MessageBox");
@@ -63,10 +63,10 @@ public class FieldPkTests : IDisposable
     {
         Client.Click("MainView/OnClickPVP");
         Client.Wait("FightAreaView");
-        Assert.DoesNotContain("rewardDetailGrid/0", Client.Screen());
+        Assert.DoesNotContain("rewardDetailGrid/1000", Client.Screen());
         Client.Click("FightAreaView/OnClickRewardDetail");
-        Client.Shows("rewardDetailGrid/0/name: Reward for 100 points", "rewardDetailGrid/0/rewardGrid/0/m_lblName: Red Potion",
-            "rewardDetailGrid/1/rewardGrid/1/m_lblNumber: 150", "rewardDetailGrid/2/name: Reward for 600 points");
+        Client.Shows("rewardDetailGrid/1000/name: Reward for 100 points", "rewardDetailGrid/1000/rewardGrid/1000/m_lblName: Red Potion",
+            "rewardDetailGrid/1001/rewardGrid/1001/m_lblNumber: 150", "rewardDetailGrid/1002/name: Reward for 600 points");
     }
 
     // A mine of mine_prototype (5001, Iron Vein) by the hero: a click asks to gather it, the server's answers start and

@@ -29,28 +29,28 @@ public class FreightTests
             PvpNet.LeaveGuild();
             NpcTests.Talk(GuildShopTests.Steward);
             int asks = Client.Count("CMSG_GANG_GOOEDS_INFO");
-            Client.Click("NpcView/gbBtnGuide/grideBtn/5");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1005");
             Client.Sent("CMSG_GANG_GOOEDS_INFO", asks);
             Client.Frames(2);
             Assert.False(Client.IsOpen("FreightView"));
 
             PvpNet.JoinGuild(3, 3);
             NpcTests.Talk(GuildShopTests.Steward);
-            Client.Click("NpcView/gbBtnGuide/grideBtn/5");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1005");
             Client.Wait("FreightView");
             Packets.Receive(MSG_ID.MSG_GET_GANGGOODS_INFO_RESP, (int)GANGGOODS_STATE.GGS_ACTIVED, 3600u, 94101u, 0u, 94102u, 1u, 94103u, 1u,
                 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u, 0u);
-            Client.Shows("FreightView/gridInfo/0/lblName: Healing Draught", "gridInfo/0/lblNum: 3/1", "gridInfo/1/lblName: Red Potion",
-                "gridInfo/2/lblName: Sun Stone", "FreightView/lblinfo2: Filled: 2/8");
+            Client.Shows("FreightView/gridInfo/1000/lblName: Healing Draught", "gridInfo/1000/lblNum: 3/1", "gridInfo/1001/lblName: Red Potion",
+                "gridInfo/1002/lblName: Sun Stone", "FreightView/lblinfo2: Filled: 2/8");
 
-            Client.Click("FreightView/gridInfo/0/OnClickFill");
+            Client.Click("FreightView/gridInfo/1000/OnClickFill");
             Client.Shows("ItemGuideView/lblItemName: Healing Draught", "ItemGuideView/lblHaveNum: 1");
             Client.Click("ItemGuideView/OnClickClose");
             Packets.Receive(Opcodes.SMSG_ITEM_UPDATE_COUNT_RESP, 20u, 901UL, 3u);
             Client.Frames(2);
-            Client.Shows("FreightView/gridInfo/0/lblNum: 3/3");
+            Client.Shows("FreightView/gridInfo/1000/lblNum: 3/3");
             int mark = Client.Mark();
-            Client.Click("FreightView/gridInfo/0/OnClickFill");
+            Client.Click("FreightView/gridInfo/1000/OnClickFill");
             Assert.EndsWith(Packets.Hex(94101u), Client.Since(mark, (int)MSG_ID.MSG_FILL_GANGGOODS_REQ).Trim());
 
             Packets.Receive(MSG_ID.MSG_GET_GANGGOODS_OTHERINFO_RESP, 0, 77UL, (int)GANGGOODS_STATE.GGS_ACTIVED, 3600, 94101u, 1u, 94102u, 1u,

@@ -37,16 +37,16 @@ public class FriendTests
             new object[] { (byte)1, 7u, "Guild" }));
         OpenFriends();
         string screen = Client.Screen();
-        Assert.Contains("leftGrid/0/lbl_name: Friends (1/1/100)", screen);
-        Assert.Contains("leftGrid/1/lbl_name: Guild (0/1)", screen);
-        Assert.Contains("leftGrid/2/lbl_name: Blacklist (1/1)", screen);
-        Assert.Contains("leftGrid/3/lbl_name: New group", screen);
-        Assert.Contains("leftGrid/0/grid/0/lbl_name: Ann", screen);
+        Assert.Contains("leftGrid/1000/lbl_name: Friends (1/1/100)", screen);
+        Assert.Contains("leftGrid/1001/lbl_name: Guild (0/1)", screen);
+        Assert.Contains("leftGrid/1002/lbl_name: Blacklist (1/1)", screen);
+        Assert.Contains("leftGrid/1003/lbl_name: New group", screen);
+        Assert.Contains("leftGrid/1000/grid/1000/lbl_name: Ann", screen);
         Assert.Contains("FriendForm/lbl_curPlayerName: Ann", screen);
-        Client.Click("FriendForm/leftGrid/1");
+        Client.Click("FriendForm/leftGrid/1001");
         screen = Client.Screen();
-        Assert.Contains("leftGrid/1/grid/0/lbl_name: Bea", screen);
-        Assert.DoesNotContain("leftGrid/0/grid/0", screen);
+        Assert.Contains("leftGrid/1001/grid/1000/lbl_name: Bea", screen);
+        Assert.DoesNotContain("leftGrid/1000/grid/1000", screen);
         Assert.Contains("FriendForm/lbl_curPlayerName: Bea", screen);
         Client.Click("SocialForm/OnClickClose");
     }
@@ -60,12 +60,12 @@ public class FriendTests
         Assert.True(Client.Form<MainView>("MainView")._mainRedInfo.gbFriendApplyHinBtn.activeSelf);
         Client.Click("MainView/OnClickShowFriendApplyView");
         string screen = Client.Screen();
-        Assert.Contains("ApplyFriendForm/memGrid/0/lbl_name: Cy", screen);
+        Assert.Contains("ApplyFriendForm/memGrid/1000/lbl_name: Cy", screen);
         Assert.Contains("ApplyFriendForm/lbl_tip: 1 players want to be your friend", screen);
         int mark = Client.Mark();
         Client.Click("ApplyFriendForm/OnClickAllAccept");
         Assert.Contains("bytes: 590200000a08000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_SOCIAL_ADD));
-        Assert.DoesNotContain("ApplyFriendForm/memGrid/0", Client.Screen());
+        Assert.DoesNotContain("ApplyFriendForm/memGrid/1000", Client.Screen());
         Client.Frames(2);
         Assert.False(Client.Form<MainView>("MainView")._mainRedInfo.gbFriendApplyHinBtn.activeSelf);
         Packets.Receive(GAME_OPCODE.SMSG_SOCIAL_ADD_RESP, Join(new object[] { 0u }, Player(SocialType.eSocialType_Contact, 601, "Cy", 0, true)));
@@ -84,7 +84,7 @@ public class FriendTests
             703u, "Eve", 20u, 1u, 704u, "Fay", 20u, 1u, 705u, "Gus", 20u, 1u);
         FriendRecommandForm form = Client.Form<FriendRecommandForm>("FriendRecommandForm");
         string screen = Client.Screen();
-        Assert.Contains("memGrid/3/lbl_name: Fay", screen);
+        Assert.Contains("memGrid/1003/lbl_name: Fay", screen);
         Assert.DoesNotContain("Gus", screen);
         Assert.True(form.memGrid.GetChild(0).GetComponent<FriendRecommandSlot>().button.activeSelf);
         Assert.False(form.memGrid.GetChild(1).GetComponent<FriendRecommandSlot>().button.activeSelf);
@@ -110,9 +110,9 @@ public class FriendTests
         Client.EnterWorld();
         Packets.Receive(GAME_OPCODE.SMSG_SOCIAL_LIST, Join(new object[] { (ushort)1 }, Player(SocialType.eSocialType_Contact, 501, "Ann", 0, true), new object[] { (byte)0 }));
         OpenFriends();
-        Client.Click("FriendForm/leftGrid/2");
-        Client.Shows("FriendChangeGroupForm/memGrid/0/lbl_name: Ann");
-        Client.Click("FriendChangeGroupForm/memGrid/0/OnClickCheck");
+        Client.Click("FriendForm/leftGrid/1002");
+        Client.Shows("FriendChangeGroupForm/memGrid/1000/lbl_name: Ann");
+        Client.Click("FriendChangeGroupForm/memGrid/1000/OnClickCheck");
         Client.Shows("FriendChangeGroupForm/lbl_addCount: 1 picked");
         Client.Click("FriendChangeGroupForm/OnClickSendMsg");
         Client.Shows("Please enter a group name.");
@@ -123,7 +123,7 @@ public class FriendTests
         Assert.False(Client.IsOpen("FriendChangeGroupForm"));
         Packets.Receive(GAME_OPCODE.SMSG_SOCIAL_GROUP_OP, (byte)ChatSocialHandler.GroupOp.Add, 9u, "Pals", (byte)1, 501u);
         Client.Frames(2);
-        Client.Shows("leftGrid/0/lbl_name: Pals (1/1)", "leftGrid/1/lbl_name: Friends (0/0/100)");
+        Client.Shows("leftGrid/1000/lbl_name: Pals (1/1)", "leftGrid/1001/lbl_name: Friends (0/0/100)");
         Client.Click("SocialForm/OnClickClose");
     }
 
@@ -134,14 +134,14 @@ public class FriendTests
         Packets.Receive(GAME_OPCODE.SMSG_SOCIAL_LIST, Join(new object[] { (ushort)1 }, Player(SocialType.eSocialType_Contact, 501, "Ann", 0, true),
             new object[] { (byte)1, 7u, "Guild" }));
         OpenFriends();
-        Client.Click("FriendForm/leftGrid/0/grid/0/OnClickHeadTip");
+        Client.Click("FriendForm/leftGrid/1000/grid/1000/OnClickHeadTip");
         Client.Shows("FriendTip/lbl_name: Ann", "FriendTip/lbl_level: 30", "FriendTip/lbl_gangName: No guild");
         Client.Click("FriendTip/OnClickChangeGruop");
-        Client.Shows("NewChangeFriendForm/itemGrid/0/lbl_name: Guild");
+        Client.Shows("NewChangeFriendForm/itemGrid/1000/lbl_name: Guild");
         Client.Click("NewChangeFriendForm/OnClickSendMsg");
         Client.Shows("Pick a group first.");
         int mark = Client.Mark();
-        Client.Click("NewChangeFriendForm/itemGrid/0/OnClickCheck");
+        Client.Click("NewChangeFriendForm/itemGrid/1000/OnClickCheck");
         Client.Click("NewChangeFriendForm/OnClickSendMsg");
         Assert.Contains("bytes: f501000007000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_SOCIAL_FRIEND_CHANGE_GROUP));
         Assert.False(Client.IsOpen("NewChangeFriendForm"));

@@ -151,7 +151,7 @@ public class GachaTests
         OpenWheel();
         Items(-60, 10, 1, 10, "");
         Assert.True(Gacha.isRed);
-        Client.Click("NewActivityForm/GachaView/mTimePrizeGrid/0/OnClickGetPrize");
+        Client.Click("NewActivityForm/GachaView/mTimePrizeGrid/1000/OnClickGetPrize");
         Assert.True(Client.Count("CMSG_GACHA_TIMES_PRIZE(", "bytes: " + Packets.Hex(1)) > 0);
         NetPacket got = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_TIMES_PRIZE_RESP);
         got.Write((uint)1);
@@ -176,9 +176,9 @@ public class GachaTests
         OpenWheel();
         Items(prize: 942001);
         int claims = Client.Count("CMSG_GACHA_TIMES_PRIZE(");
-        Client.Click("NewActivityForm/GachaView/mTimePrizeGrid/0/OnClickGetPrize");
+        Client.Click("NewActivityForm/GachaView/mTimePrizeGrid/1000/OnClickGetPrize");
         Client.Wait("ActivityRewardTips");
-        Client.Shows("itemBoxGrid/0/nameLabel0: Healing Draught", "itemBoxGrid/0/numLabel0: x5");
+        Client.Shows("itemBoxGrid/1000/nameLabel0: Healing Draught", "itemBoxGrid/1000/numLabel0: x5");
         Assert.Equal(claims, Client.Count("CMSG_GACHA_TIMES_PRIZE("));
         Client.Click("ActivityRewardTips/OnClickClose");
         Assert.False(Client.IsOpen("ActivityRewardTips"));

@@ -16,10 +16,10 @@ public class GuideTests
         Client.Click("MainView/OnClickStrong");
         try
         {
-            Client.Shows("HelpStrengthForm/typeGrid/0/m_Title: Strengthen your gear", "HelpStrengthForm/typeGrid/0/m_NowFightingNum: 350",
-                "HelpStrengthForm/typeGrid/0/m_RdFightingNum: 500", "HelpStrengthForm/typeGrid/1/m_NotOpen: Opens at Lv 10");
+            Client.Shows("HelpStrengthForm/typeGrid/1000/m_Title: Strengthen your gear", "HelpStrengthForm/typeGrid/1000/m_NowFightingNum: 350",
+                "HelpStrengthForm/typeGrid/1000/m_RdFightingNum: 500", "HelpStrengthForm/typeGrid/1001/m_NotOpen: Opens at Lv 10");
             Assert.DoesNotContain("Join a guild", Client.Screen());
-            Client.Click("HelpStrengthForm/typeGrid/0/OnClickGo");
+            Client.Click("HelpStrengthForm/typeGrid/1000/OnClickGo");
             Client.Wait("SystemEquipView");
             Assert.False(Client.IsOpen("HelpStrengthForm"));
         }
@@ -49,7 +49,7 @@ public class GuideTests
             Client.CloseAll();
             Client.Click("MainView/OnClickSmash");
             Client.Wait("BigSmashView");
-            Client.Shows("BigSmashView/gridReward/0/m_lblName: Healing Draught", "BigSmashView/gridReward/0/m_lblNumber: 2");
+            Client.Shows("BigSmashView/gridReward/1000/m_lblName: Healing Draught", "BigSmashView/gridReward/1000/m_lblNumber: 2");
         }
         finally
         {

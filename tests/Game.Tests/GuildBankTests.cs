@@ -15,8 +15,8 @@ public class GuildBankTests : IDisposable
         Client.Money(CurrencyType.eGold, 0);
         GuildShopTests.EnterGuildMap();
         NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 8199));
-        Client.Shows("NpcView/m_curNpcName: Banquet Host>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Guild Banquet");
-        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+        Client.Shows("NpcView/m_curNpcName: Banquet Host>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Guild Banquet");
+        Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
         Client.Wait("GangBuildDineForm");
         PvpNet.Receive(MSG_ID.MSG_GANG_REQUEST_DONATE_RESP, 18u, 12u);
     }
@@ -28,8 +28,8 @@ public class GuildBankTests : IDisposable
     {
         Assert.Contains("MSG_GANG_MEMBER_DONATE_MSG", Client.ServerLog);
         string screen = Client.Screen();
-        Assert.Contains("gangContributeGrid/0/needMoney: 1000 silver", screen);
-        Assert.Contains("gangContributeGrid/0/remainTimes: 1/1 left", screen);
+        Assert.Contains("gangContributeGrid/1000/needMoney: 1000 silver", screen);
+        Assert.Contains("gangContributeGrid/1000/remainTimes: 1/1 left", screen);
         int gifts = Client.Count("CMSG_GANG_DONATE_MONEY");
         Client.Click("GangBuildDineForm/OnClickAdd");
         Client.Sent("CMSG_GANG_DONATE_MONEY", gifts);
@@ -48,11 +48,11 @@ public class GuildBankTests : IDisposable
         Client.Click("GangBuildDineForm/OnClickAdd");
         Assert.Contains("No more of the silver offering today.", Client.Screen());
 
-        Client.Click("GangBuildDineForm/gangContributeGrid/1");
+        Client.Click("GangBuildDineForm/gangContributeGrid/1001");
         Client.Click("GangBuildDineForm/OnClickAdd");
         Assert.Contains("Not enough Gold.", Client.Screen());
         Assert.False(Client.IsOpen("BuyWnd"));
-        Client.Click("GangBuildDineForm/gangContributeGrid/2");
+        Client.Click("GangBuildDineForm/gangContributeGrid/1002");
         Client.Click("GangBuildDineForm/OnClickAdd");
         Client.Wait("BuyWnd");
         Assert.Equal(gifts, Client.Count("CMSG_GANG_DONATE_MONEY"));
@@ -65,19 +65,19 @@ public class GuildBankTests : IDisposable
         Items.Bag();
         PvpNet.Receive(MSG_ID.MSG_GANG_ITEM_STROE_RESP, (byte)2, 0u, Items.Sword, 1u, 99u, 150u, "Ann", 1u, 9630001u, 3u, 99u, 40u, "Ann");
         NpcTests.Talk(GuildShopTests.Steward);
-        Client.Click("NpcView/gbBtnGuide/grideBtn/4");
+        Client.Click("NpcView/gbBtnGuide/grideBtn/1004");
         Client.Wait("GangBuildBagForm");
         Client.Frames(2);
-        Client.Shows("itemBagGrid/0/itemNameLabel: Iron Sword", "itemBagGrid/0/itemPriceLabel: 150", "GangBankForm/contributeLabel: 100");
+        Client.Shows("itemBagGrid/1000/itemNameLabel: Iron Sword", "itemBagGrid/1000/itemPriceLabel: 150", "GangBankForm/contributeLabel: 100");
         Assert.DoesNotContain("Forge Stone", Client.Screen());
-        Client.Click("GangBankForm/itemBagScroll/itemBagGrid/0");
+        Client.Click("GangBankForm/itemBagScroll/itemBagGrid/1000");
         Client.Click("GangBankForm/OnGetItem");
         Client.Shows("getfrombankTip/getGangBankSlot/itemNameLabel: Iron Sword", "You need 150 guild contribution to take this.");
         Client.Click("GangBankForm/OnClickBankItemItemFilter");
         Client.Frames(2);
-        Client.Shows("itemBagGrid/0/itemNameLabel: Forge Stone");
+        Client.Shows("itemBagGrid/1000/itemNameLabel: Forge Stone");
         int taken = Client.Count("CMSG_GANG_DOWN_GANGITEM");
-        Client.Click("GangBankForm/itemBagScroll/itemBagGrid/0");
+        Client.Click("GangBankForm/itemBagScroll/itemBagGrid/1000");
         Client.Click("GangBankForm/OnGetItem");
         Client.Sent("CMSG_GANG_DOWN_GANGITEM", taken);
         Assert.EndsWith("01000000", Client.Last("CMSG_GANG_DOWN_GANGITEM"));

@@ -13,7 +13,7 @@ public class GuildBossTests : IDisposable
     static void OpenAltar(byte title)
     {
         PvpNet.JoinGuild(3, title);
-        GuildShopTests.OpenFromSteward("2", "GangBuildBossForm");
+        GuildShopTests.OpenFromSteward("1002", "GangBuildBossForm");
         Client.Frames(2);
     }
 
@@ -21,8 +21,8 @@ public class GuildBossTests : IDisposable
     public void TheMasterPicksAHarderBossAfterSeeingItsCost()
     {
         OpenAltar(1);
-        Client.Shows("bossDiffGrid/1/difficult: Difficulty 2", "bossDiffGrid/1/bossName: Boss: Iron Golem");
-        Client.Click("GangBuildBossForm/bossDiffGrid/1");
+        Client.Shows("bossDiffGrid/1001/difficult: Difficulty 2", "bossDiffGrid/1001/bossName: Boss: Iron Golem");
+        Client.Click("GangBuildBossForm/bossDiffGrid/1001");
         Assert.Contains("GangBuildBossForm/needMoneyNum: 300/200", Client.Screen());
         Client.Click("GangBuildBossForm/OnClickChangeDiff");
         GangBuildBossForm altar = Client.Form<GangBuildBossForm>("GangBuildBossForm");
@@ -40,14 +40,14 @@ public class GuildBossTests : IDisposable
     public void OnlyOfficersChooseAndTheyAreToldWhenTheGuildLacksTheGold()
     {
         OpenAltar(3);
-        Client.Click("GangBuildBossForm/bossDiffGrid/1");
+        Client.Click("GangBuildBossForm/bossDiffGrid/1001");
         Client.Click("GangBuildBossForm/OnClickChangeDiff");
         Assert.Contains("Only the guild master or deputy can choose the boss difficulty.", Client.Screen());
         Assert.False(Client.Form<GangBuildBossForm>("GangBuildBossForm").changeDiffObj.activeSelf);
         Client.CloseAll();
 
         OpenAltar(2);
-        Client.Click("GangBuildBossForm/bossDiffGrid/2");
+        Client.Click("GangBuildBossForm/bossDiffGrid/1002");
         Client.Click("GangBuildBossForm/OnClickChangeDiff");
         Assert.Contains("GangBuildBossForm/changeDiffNeed: 300/400", Client.Screen());
         Assert.Contains("The guild lacks the gold for this difficulty.", Client.Screen());
@@ -63,7 +63,7 @@ public class GuildBossTests : IDisposable
         Client.Wait("MessageBox");
         Assert.Contains("The guild boss has appeared. Enter now?", Client.Screen());
         Client.Click("MessageBox/ButtonPanel/btn_cancel");
-        Client.Click("GangBuildBossForm/bossDiffGrid/1");
+        Client.Click("GangBuildBossForm/bossDiffGrid/1001");
         Client.Click("GangBuildBossForm/OnClickChangeDiff");
         Assert.Contains("The guild boss is under way.", Client.Screen());
         Assert.False(Client.Form<GangBuildBossForm>("GangBuildBossForm").changeDiffObj.activeSelf);
@@ -77,7 +77,7 @@ public class GuildBossTests : IDisposable
             (byte)2, PvpNet.Me, Hero.MyHero.Name, 1u, 1u, 4000u, 200u, 2u, 0u);
         Client.Wait("GangBossClearForm");
         // Ann's cultivation level 12 lies in realm 2 of playercultivaterealm (levels 11-20).
-        Client.Shows("sc/playerGrid/0/lbl_name: Ann", "playerGrid/0/lbl_fight: 9000", "playerGrid/0/lbl_belieflevel: Cultivation 2", "playerGrid/1/lbl_rank: 2",
+        Client.Shows("sc/playerGrid/1000/lbl_name: Ann", "playerGrid/1000/lbl_fight: 9000", "playerGrid/1000/lbl_belieflevel: Cultivation 2", "playerGrid/1001/lbl_rank: 2",
             "GangBossClearForm/lbl_rank: 2", "GangBossClearForm/lbl_rward: 200");
         Client.CloseAll();
 
@@ -91,8 +91,8 @@ public class GuildBossTests : IDisposable
             PvpNet.Receive(MSG_ID.MSG_GANG_INFO, 1, gang, 1, PvpNet.Member(PvpNet.Me, "Me", 3));
             PvpNet.Receive(MSG_ID.MSG_GANG_GET_BOSS_RESP, true, true, 3);
             Client.Wait("GangBuildBossRewardForm");
-            Client.Shows("GangBuildBossRewardForm/hurtRank: 3", "rankReward/0/m_lblName: Guild contribution", "rankReward/0/m_lblNumber: 600",
-                "rankReward/1/m_lblName: Star Shard", "rankReward/1/m_lblNumber: 4");
+            Client.Shows("GangBuildBossRewardForm/hurtRank: 3", "rankReward/1000/m_lblName: Guild contribution", "rankReward/1000/m_lblNumber: 600",
+                "rankReward/1001/m_lblName: Star Shard", "rankReward/1001/m_lblNumber: 4");
         }
         finally
         {

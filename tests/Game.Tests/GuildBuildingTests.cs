@@ -27,8 +27,8 @@ public class GuildBuildingTests : IDisposable
         Assert.Contains("MainBuildForm/nameAndLevel: Main Hall Lv.3", screen);
         Assert.Contains("MainBuildForm/needLevel: Other buildings need a total level of 10.", screen);
         // The hall caps each building: the towers too.
-        Client.Shows("MainBuildForm/attributeGrid3/3/name: Arrow Tower I: ", "MainBuildForm/attributeGrid3/3/currAtt: Max Lv.3",
-            "MainBuildForm/attributeGrid3/10/name: Arrow Tower VIII: ", "MainBuildForm/attributeGrid3/10/nextAtt: Max Lv.4");
+        Client.Shows("MainBuildForm/attributeGrid3/1003/name: Arrow Tower I: ", "MainBuildForm/attributeGrid3/1003/currAtt: Max Lv.3",
+            "MainBuildForm/attributeGrid3/1010/name: Arrow Tower VIII: ", "MainBuildForm/attributeGrid3/1010/nextAtt: Max Lv.4");
         int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("MainBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
@@ -60,8 +60,8 @@ public class GuildBuildingTests : IDisposable
         Client.Click("GangBuildMainForm/OnClickOtherBuild");
         Client.Wait("OtherBuildForm");
         // The buildings from the banquet hall to the shop, the vault aside: five rows.
-        Client.Shows("buildGrid/0/nameLevel: Banquet Hall Lv.1/1", "buildGrid/3/nameLevel: Academy Lv.1/1", "buildGrid/4/nameLevel: Guild Shop Lv.1/1");
-        Assert.DoesNotContain("buildGrid/5/", Client.Screen());
+        Client.Shows("buildGrid/1000/nameLevel: Banquet Hall Lv.1/1", "buildGrid/1003/nameLevel: Academy Lv.1/1", "buildGrid/1004/nameLevel: Guild Shop Lv.1/1");
+        Assert.DoesNotContain("buildGrid/1005/", Client.Screen());
         int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Assert.Contains("Upgrade the main hall first.", Client.Screen());
@@ -71,7 +71,7 @@ public class GuildBuildingTests : IDisposable
         OpenBuildings();
         Client.Click("GangBuildMainForm/OnClickOtherBuild");
         Client.Wait("OtherBuildForm");
-        Assert.Contains("buildGrid/0/nameLevel: Banquet Hall Lv.1/3", Client.Screen());
+        Assert.Contains("buildGrid/1000/nameLevel: Banquet Hall Lv.1/3", Client.Screen());
         Client.Click("OtherBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
         Assert.EndsWith("070000000102000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
@@ -85,21 +85,21 @@ public class GuildBuildingTests : IDisposable
         Client.Click("GangBuildMainForm/OnClickGuardConfig");
         Client.Wait("GuardListForm");
         Client.Frames(2);
-        Client.Shows("gbMainform/guardBuildGrid/0/name: Arrow Tower I Lv.2", "gbMainform/guardBuildGrid/4/name: Arrow Tower V Lv.2",
-            "GuardListForm/lblinfo0: Arrow Tower I Lv.2", "gbMainform/gridAttr/0/lblName: Max HP:", "gbMainform/gridAttr/0/lblValue: +8000");
+        Client.Shows("gbMainform/guardBuildGrid/1000/name: Arrow Tower I Lv.2", "gbMainform/guardBuildGrid/1004/name: Arrow Tower V Lv.2",
+            "GuardListForm/lblinfo0: Arrow Tower I Lv.2", "gbMainform/gridAttr/1000/lblName: Max HP:", "gbMainform/gridAttr/1000/lblValue: +8000");
 
         // The second tower's button walks the hero into the guild's map to the steward, who opens that tower's form.
-        Client.Click("GuardListForm/gbMainform/guardBuildGrid/1/OnClickOpenForm");
+        Client.Click("GuardListForm/gbMainform/guardBuildGrid/1001/OnClickOpenForm");
         Assert.True(Client.RunUntil(() => Client.IsOpen("GuardUpdateForm"), 30), "the tower form did not open:\n" + Client.Screen());
         Assert.Equal(8u, Hero.MyHero.mapInfo.id);
         // gang_level_config 802 and 803: what level 3 adds to the tower's creature, and what level 2 costs.
-        Client.Shows("GuardUpdateForm/level: Arrow Tower II Lv.2", "guardAttrGrid/0/lblName: Max HP:", "guardAttrGrid/0/lblValue: +4000",
-            "guardNeedGrid/0/m_lblName: Forge Stone", "guardNeedGrid/1/m_lblNumber: 0/1500");
+        Client.Shows("GuardUpdateForm/level: Arrow Tower II Lv.2", "guardAttrGrid/1000/lblName: Max HP:", "guardAttrGrid/1000/lblValue: +4000",
+            "guardNeedGrid/1000/m_lblName: Forge Stone", "guardNeedGrid/1001/m_lblNumber: 0/1500");
         // Stones that earlier tests put in the bag count against the 4 needed.
-        Assert.Matches(@"guardNeedGrid/0/m_lblNumber: \d+/4\n", Client.Screen());
+        Assert.Matches(@"guardNeedGrid/1000/m_lblNumber: \d+/4\n", Client.Screen());
         // The master's skill view offers the arrow skills of spell_learn, one a group.
         Client.Click("GuardUpdateForm/OnClickSpellEquipObj");
-        Client.Shows("spellCanEquipGrid/0/lblName: Fire Arrows", "spellCanEquipGrid/1/lblName: Frost Arrows", "spellCanEquipGrid/1/lblLv: Lv.1/2");
+        Client.Shows("spellCanEquipGrid/1000/lblName: Fire Arrows", "spellCanEquipGrid/1001/lblName: Frost Arrows", "spellCanEquipGrid/1001/lblLv: Lv.1/2");
         Client.Click("GangBuildGuardForm/OnClickGuardList");
         Client.Wait("GuardListForm");
     }
@@ -109,7 +109,7 @@ public class GuildBuildingTests : IDisposable
     {
         PvpNet.JoinGuild(3, 1);
         int asks = Client.Count("(466) ");
-        GuildShopTests.OpenFromSteward("6", "GangBuildChariotForm");
+        GuildShopTests.OpenFromSteward("1006", "GangBuildChariotForm");
         Client.Sent("(466) ", asks);
         Packets.Receive((GAME_OPCODE)Command.SC_GET_CHARIOT_INFORESP_ID, 2u, 2u, 1u, 1u, "Ram", (byte)ChariotState.CHARIOT_STATE_RUN);
         Client.Shows("GangBuildChariotForm/lblCurrFightNum: Chariots: 2/2", "GangBuildChariotForm/lblFightInfo: Ram is on the move.");

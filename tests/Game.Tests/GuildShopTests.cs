@@ -23,8 +23,8 @@ public class GuildShopTests : IDisposable
     {
         EnterGuildMap();
         NpcTests.Talk(Steward);
-        Client.Shows("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Guild Shop", "NpcView/gbBtnGuide/grideBtn/1/lbl_name: Guild Quests",
-            "NpcView/gbBtnGuide/grideBtn/6/lbl_name: Guild Chariot", "NpcView/gbBtnGuide/grideBtn/7/lbl_name: Farewell");
+        Client.Shows("NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Guild Shop", "NpcView/gbBtnGuide/grideBtn/1001/lbl_name: Guild Quests",
+            "NpcView/gbBtnGuide/grideBtn/1006/lbl_name: Guild Chariot", "NpcView/gbBtnGuide/grideBtn/1007/lbl_name: Farewell");
         Client.Click("NpcView/gbBtnGuide/grideBtn/" + button);
         Client.Wait(form);
         Assert.False(Client.IsOpen("NpcView"));
@@ -44,7 +44,7 @@ public class GuildShopTests : IDisposable
         Client.EnterWorld();
         PvpNet.JoinGuild(3, 3);
         int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
-        OpenFromSteward("0", "GangBuildShopForm");
+        OpenFromSteward("1000", "GangBuildShopForm");
         Client.Sent("CMSG_PLAYER_GET_SHOP", lists);
         // Two goods, restocking in 3725 s; the hero has bought 2 of the first one's 5.
         PvpNet.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, 4u, 2u, 94401u, 94402u, 3725ul, 1u, 94401u, 2u);
@@ -81,7 +81,7 @@ public class GuildShopTests : IDisposable
         Client.Type("GangBuildShopForm/selItemNum", "9");
         Assert.Equal("3", shop.selItemNum.value);
 
-        Client.Click("GangBuildShopForm/ShopGrid/1");
+        Client.Click("GangBuildShopForm/ShopGrid/1001");
         Client.Type("GangBuildShopForm/selItemNum", "2");
         int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("GangBuildShopForm/OnClickBuy");
@@ -102,7 +102,7 @@ public class GuildQuestTests : IDisposable
     // the day's quota.
     static void Board(byte finished, uint quota)
     {
-        GuildShopTests.OpenFromSteward("1", "GangBuildQuestForm");
+        GuildShopTests.OpenFromSteward("1001", "GangBuildQuestForm");
         PvpNet.Receive(MSG_ID.MSG_GET_GANG_QUEST_RESP, (byte)1, 1004u | 4u << 20, finished, 0u, quota);
     }
 
@@ -112,10 +112,10 @@ public class GuildQuestTests : IDisposable
         Board(1, 5);
         Client.Shows("GangBuildQuestForm/gangBuildName: Quest Hall Lv.1", "GangBuildQuestForm/currHighLevel: Highest quest star: 1",
             "GangBuildQuestForm/currFinishNum: Quests left today: 4/5",
-            "gangQuestGrid/0/questName: Guild Patrol", "gangQuestGrid/0/rewardGrid/0/m_lblNumber: 100");
-        Assert.Contains("gangQuestGrid/0/BtnLbl: Accept", Client.Screen());
+            "gangQuestGrid/1000/questName: Guild Patrol", "gangQuestGrid/1000/rewardGrid/1000/m_lblNumber: 100");
+        Assert.Contains("gangQuestGrid/1000/BtnLbl: Accept", Client.Screen());
         int takes = Client.Count("CMSG_QUEST_ACCEPT");
-        Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
+        Client.Click("GangBuildQuestForm/gangQuestGrid/1000/OnClickAccept");
         Client.Sent("CMSG_QUEST_ACCEPT", takes);
         Assert.False(Client.IsOpen("GangBuildQuestForm"));
     }
@@ -125,7 +125,7 @@ public class GuildQuestTests : IDisposable
     {
         Board(5, 5);
         int takes = Client.Count("CMSG_QUEST_ACCEPT"), refreshes = Client.Count("CMSG_QUEST_REFRESH_GANG");
-        Client.Click("GangBuildQuestForm/gangQuestGrid/0/OnClickAccept");
+        Client.Click("GangBuildQuestForm/gangQuestGrid/1000/OnClickAccept");
         Assert.Contains("No more guild quests today.", Client.Screen());
         Assert.Equal(takes, Client.Count("CMSG_QUEST_ACCEPT"));
         Client.Click("GangBuildQuestForm/OnClickRefresh");

@@ -66,8 +66,8 @@ public class GuildTests : IDisposable
     {
         OpenGuildList(PvpNet.Gang(7, "Wolves", 3, "Ann", 10), PvpNet.Gang(8, "Bears", 5, "Bob", 20));
         string screen = Client.Screen();
-        Assert.Contains("GangGrid/0/lbl_name: Bears", screen);
-        Assert.Contains("GangGrid/1/lbl_num: 10/50", screen);
+        Assert.Contains("GangGrid/1000/lbl_name: Bears", screen);
+        Assert.Contains("GangGrid/1001/lbl_num: 10/50", screen);
         Assert.Contains("GangJoinForm/lbl_LV: Lv.5", screen);
 
         int applied = Client.Count("CMSG_GANG_ADD_REQUEST");
@@ -85,9 +85,9 @@ public class GuildTests : IDisposable
         object[] full = PvpNet.Gang(1, "Full", 9, "Al", 50), empty = PvpNet.Gang(3, "Ghost", 9, "Cy", 0);
         OpenGuildList(full, PvpNet.Gang(2, "Open", 2, "Bo", 10), empty, PvpNet.Gang(4, "Roomy", 2, "Di", 5));
         string screen = Client.Screen();
-        Assert.Contains("GangGrid/0/lbl_name: Open", screen);
-        Assert.Contains("GangGrid/1/lbl_name: Roomy", screen);
-        Assert.Contains("GangGrid/2/lbl_name: Full", screen);
+        Assert.Contains("GangGrid/1000/lbl_name: Open", screen);
+        Assert.Contains("GangGrid/1001/lbl_name: Roomy", screen);
+        Assert.Contains("GangGrid/1002/lbl_name: Full", screen);
         Assert.DoesNotContain("Ghost", screen);
     }
 
@@ -182,10 +182,10 @@ public class GuildTests : IDisposable
             Client.Click("GangForm/OnClickFindNpc2");
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no quest hall master:\n" + Client.Screen());
             Assert.Equal(8u, Hero.MyHero.mapInfo.id);
-            Client.Shows("NpcView/m_curNpcName: Quest Hall Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Guild Quests");
+            Client.Shows("NpcView/m_curNpcName: Quest Hall Master>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Guild Quests");
             // The button's guild check: only a member of the guild whose map this is gets the board.
             PvpNet.JoinGuild(3, 3, id: 9);
-            Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
             Client.Frames(3);
             Assert.False(Client.IsOpen("GangBuildQuestForm"));
         }

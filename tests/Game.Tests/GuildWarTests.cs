@@ -41,8 +41,8 @@ public class GuildWarTests : IDisposable
     {
         OpenWars(1, 20000);
         ListRivals();
-        Assert.Contains("applyInfoGrid/0/name: Bears", Client.Screen());
-        Client.Click("GangFightDeclareForm/applyInfoGrid/0/OnClickFightDeclare");
+        Assert.Contains("applyInfoGrid/1000/name: Bears", Client.Screen());
+        Client.Click("GangFightDeclareForm/applyInfoGrid/1000/OnClickFightDeclare");
         Client.Wait("MessageBox");
         Assert.Contains("Declare war on Bears?", Client.Screen());
         int wars = Client.Count("CMSG_GANG_WRITE_GAUNTLET");
@@ -52,7 +52,7 @@ public class GuildWarTests : IDisposable
 
         PvpNet.Receive(MSG_ID.MSG_GANG_WRITE_GAUNTLET_RESP, (uint)ErrorCode.ERR_SUCCESS, 8u);
         Assert.Contains("War has been declared.", Client.Screen());
-        Assert.DoesNotContain("applyInfoGrid/0/name: Bears", Client.Screen());
+        Assert.DoesNotContain("applyInfoGrid/1000/name: Bears", Client.Screen());
         Assert.True(Client.Form<GangFightDeclareForm>("GangFightDeclareForm").noApplyInfo.activeSelf);
     }
 
@@ -63,7 +63,7 @@ public class GuildWarTests : IDisposable
     {
         OpenWars((byte)title, money);
         ListRivals();
-        Client.Click("GangFightDeclareForm/applyInfoGrid/0/OnClickFightDeclare");
+        Client.Click("GangFightDeclareForm/applyInfoGrid/1000/OnClickFightDeclare");
         int wars = Client.Count("CMSG_GANG_WRITE_GAUNTLET");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains(message, Client.Screen());
@@ -78,9 +78,9 @@ public class GuildWarTests : IDisposable
         rival[14] = "7:100:";
         PvpNet.Receive(MSG_ID.MSG_GANG_BASEINFO_RESP, (uint)eGangListFilter.eTypeGauntAll, (byte)2, PvpNet.Gang(8, "Bears", 5, "Bob", 20), rival);
         string screen = Client.Screen();
-        Assert.Contains("DeclareInfoGrid/0/name: Owls", screen);
-        Assert.Contains("DeclareInfoGrid/1/name: Bears", screen);
-        Assert.Equal("zd_camp_2", Client.Form<GangFightDeclareForm>("GangFightDeclareForm").DeclareInfoGrid.transform.Find("0/flagObj").GetComponent<UISprite>().spriteName);
+        Assert.Contains("DeclareInfoGrid/1000/name: Owls", screen);
+        Assert.Contains("DeclareInfoGrid/1001/name: Bears", screen);
+        Assert.Equal("zd_camp_2", Client.Form<GangFightDeclareForm>("GangFightDeclareForm").DeclareInfoGrid.transform.Find("1000/flagObj").GetComponent<UISprite>().spriteName);
     }
 
     // A guild's bid for manor 0 as ManorBid.PacketTo reads it, on server 1.
@@ -115,9 +115,9 @@ public class GuildWarTests : IDisposable
         Client.Wait("TerritoryFightInfoView");
         Client.Frames(2);
         string screen = Client.Screen();
-        Assert.Contains("FightGangGrid/0/attackGangName: Dogs", screen);
-        Assert.Contains("FightGangGrid/1/attackGangName: Bats", screen);
-        Assert.Contains("FightGangGrid/2/attackGangName: Owls", screen);
+        Assert.Contains("FightGangGrid/1000/attackGangName: Dogs", screen);
+        Assert.Contains("FightGangGrid/1001/attackGangName: Bats", screen);
+        Assert.Contains("FightGangGrid/1002/attackGangName: Owls", screen);
     }
 
     [Fact]
@@ -149,8 +149,8 @@ public class GuildWarTests : IDisposable
         // opens the territory map.
         Client.Click("TerritoryJoinView/OnClickLeaveForLingdi");
         Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the territory envoy:\n" + Client.Screen());
-        Client.Shows("NpcView/m_curNpcName: Territory Envoy>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Territories");
-        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+        Client.Shows("NpcView/m_curNpcName: Territory Envoy>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Territories");
+        Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
         Bids();
         Client.Shows("TerritoryFightForm/mainObj/timeRemain: Sign-up ends in 11:5", "ensureSelectMoneyBtnLbl: Place Bid");
         Client.Click("TerritoryFightForm/OnClickEnsureMoney");
@@ -177,7 +177,7 @@ public class GuildWarTests : IDisposable
     {
         Client.Wait("TerritoryFightForm");
         PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 1u, 0u, 0u, 0u, 0u, 0u);
-        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
+        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/1000");
         Client.Click("TerritoryFightForm/OnClickOpenPriceDetail");
         PvpNet.Receive(MSG_ID.MSG_GET_MANOR_BID_LIST_RESP, 1u, 0u);
     }
@@ -192,9 +192,9 @@ public class GuildWarTests : IDisposable
         Client.Wait("TerritoryFightForm");
         Client.Sent("CMSG_MANOR_GANG", asks);
         Manors();
-        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
+        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/1000");
         Client.Shows("baseInfoObj/selectMapName: Ford of Reeds", "baseInfoObj/selectMapOutputNum: 300/day", "baseInfoObj/defenderInfo: Defender: none");
-        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/0");
+        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/1000");
         Assert.DoesNotContain("selectMapName", Client.Screen());
     }
 }

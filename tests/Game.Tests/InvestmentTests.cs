@@ -91,7 +91,7 @@ public class InvestmentTests
         Client.Wait("NewInvestBackView");
         Assert.True(Client.Count("CMSG_PLAYER_GET_INVEST_CONFIG(") > 0);
         Config(deposit, vip, start, own);
-        Client.Click("NewActivityForm/NewInvestBackView/investBackGrid/0");
+        Client.Click("NewActivityForm/NewInvestBackView/investBackGrid/1000");
         Client.Wait("NewBackDetailForm");
     }
 
@@ -136,13 +136,13 @@ public class InvestmentTests
         string screen = Client.Screen();
         Assert.Contains("Claimed", screen);
         Assert.Contains("1 more days", screen);
-        Client.Click("NewBackDetailForm/backDetailGrid/1");
+        Client.Click("NewBackDetailForm/backDetailGrid/1001");
         Assert.Equal(sent, Client.Count("CMSG_PLAYER_GET_INVEST_BACK("));
         Client.CloseAll();
         // Three days on, payback 32 is due: the fund gets its red dot and the claim goes out.
         OpenPlan(0, 0, -60, 3, 31);
         Assert.True(Hero.MyHero.GameServerSession.m_InvestmentHandler.isRed);
-        Client.Click("NewBackDetailForm/backDetailGrid/1");
+        Client.Click("NewBackDetailForm/backDetailGrid/1001");
         Assert.Equal(1, Client.Count("CMSG_PLAYER_GET_INVEST_BACK(", "bytes: " + Packets.Hex(32)));
         Client.CloseAll();
     }

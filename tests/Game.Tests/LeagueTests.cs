@@ -17,7 +17,7 @@ public class LeagueTests : IDisposable
     {
         Items.Bag(911, Herald, 20, 1);
         Client.Click("MainView/OnClickBagView");
-        Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/0");
+        Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/1000");
         Client.Click("GameTips/OnClickUse");
         Client.Wait("LegionFightInfoView");
     }
@@ -63,13 +63,13 @@ public class LeagueTests : IDisposable
         object[] ranks = new object[20];
         for (int i = 0; i < 10; i++) { ranks[2 * i] = "G" + (i + 1); ranks[2 * i + 1] = 100u - (uint)i; }
         PvpNet.Receive(GAME_OPCODE.SMSG_LEAGUE_RANKLIST_RESP, 10u, ranks);
-        Assert.Contains("groupRankingGrid/7/gangName: G8", Client.Screen());
-        Client.Click("LegionRankingView/groupLevelGrid/1");
-        Assert.Contains("groupRankingGrid/0/gangName: G9", Client.Screen());
-        Assert.Contains("groupRankingGrid/0/gangRank: 1", Client.Screen());
-        Assert.DoesNotContain("groupRankingGrid/2/", Client.Screen());
-        Client.Click("LegionRankingView/groupLevelGrid/2");
-        Assert.DoesNotContain("groupRankingGrid/0/", Client.Screen());
+        Assert.Contains("groupRankingGrid/1007/gangName: G8", Client.Screen());
+        Client.Click("LegionRankingView/groupLevelGrid/1001");
+        Assert.Contains("groupRankingGrid/1000/gangName: G9", Client.Screen());
+        Assert.Contains("groupRankingGrid/1000/gangRank: 1", Client.Screen());
+        Assert.DoesNotContain("groupRankingGrid/1002/", Client.Screen());
+        Client.Click("LegionRankingView/groupLevelGrid/1002");
+        Assert.DoesNotContain("groupRankingGrid/1000/", Client.Screen());
     }
 
     [Fact]
@@ -83,11 +83,11 @@ public class LeagueTests : IDisposable
         object[] first = { 0u, 0u, 7u, "Wolves", 8u, "Bears", 7u, 100u };
         object[] second = { 1u, 0u, 7u, "Wolves", 9u, "Owls", 9u, 200u };
         PvpNet.Receive(GAME_OPCODE.SMSG_LEAGUE_MATCHLIST_RESP, 0u, 2u, 0u, 1u, first, 1u, 1u, second);
-        Assert.Contains("groupRecordGrid/0/fightNum: Second round", Client.Screen());
-        Assert.Contains("groupRecordGrid/0/gangName2: Owls", Client.Screen());
-        Assert.Contains("groupRecordGrid/1/fightNum: First round", Client.Screen());
+        Assert.Contains("groupRecordGrid/1000/fightNum: Second round", Client.Screen());
+        Assert.Contains("groupRecordGrid/1000/gangName2: Owls", Client.Screen());
+        Assert.Contains("groupRecordGrid/1001/fightNum: First round", Client.Screen());
         PvpNet.Receive(GAME_OPCODE.SMSG_LEAGUE_MATCHLIST_RESP, 1u);
-        Assert.DoesNotContain("groupRecordGrid/0/", Client.Screen());
+        Assert.DoesNotContain("groupRecordGrid/1000/", Client.Screen());
     }
 
     [Fact]
@@ -128,10 +128,10 @@ public class LeagueTests : IDisposable
             Client.Wait("LegionLeagueResultView");
             string screen = Client.Screen();
             Assert.Contains("fightingTitle: The battle is over", screen);
-            Assert.Contains("defenderGrid/0/playerName: Bob", screen);
-            Assert.Contains("defenderGrid/1/playerName: Ann", screen);
-            Assert.Contains("defenderGrid/1/commanderName: Commander", screen);
-            Assert.Contains("attackerGrid/0/playerName: Cy", screen);
+            Assert.Contains("defenderGrid/1000/playerName: Bob", screen);
+            Assert.Contains("defenderGrid/1001/playerName: Ann", screen);
+            Assert.Contains("defenderGrid/1001/commanderName: Commander", screen);
+            Assert.Contains("attackerGrid/1000/playerName: Cy", screen);
             Assert.Equal("lbl_success_2", Client.Form<LegionLeagueResultForm>("LegionLeagueResultView").isWin.spriteName);
         }
         finally
@@ -149,7 +149,7 @@ public class LeagueTests : IDisposable
         PvpNet.LeaveGuild();
         Items.Bag(911, Herald, 20, 1);
         Client.Click("MainView/OnClickBagView");
-        Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/0");
+        Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/1000");
         Client.Click("GameTips/OnClickUse");
         Client.Frames(2);
         Assert.Equal("Join a guild to enter the league.", Client.Hint(true));

@@ -55,10 +55,10 @@ public class MailTests
         Assert.Contains("bytes: 01000000010000002a000000", Client.Since(mark, Mail));
         Content(42, "Some gold for you", 500u);
         string screen = Client.Screen();
-        Assert.Contains("MailGrid/0/lblMailName: Hello", screen);
+        Assert.Contains("MailGrid/1000/lblMailName: Hello", screen);
         Assert.Contains("lblSenderName: From: Ann", screen);
         Assert.Contains("lblGetMailContent: Some gold for you", screen);
-        Assert.Contains("GridAttachGet/0/m_lblNumber: 500", screen);
+        Assert.Contains("GridAttachGet/1000/m_lblNumber: 500", screen);
 
         mark = Client.Mark();
         Client.Click("MailView/OnClickGetReward");
@@ -68,7 +68,7 @@ public class MailTests
         Assert.Contains("bytes: 07000000010000002a000000", Client.Since(mark, Mail));
         Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.RECEIVE_MAIL_MONEY, 0, 42u, 1u));
         Client.Frames(2);
-        Assert.DoesNotContain("GridAttachGet/0", Client.Screen());
+        Assert.DoesNotContain("GridAttachGet/1000", Client.Screen());
         Assert.Equal(-1, Hero.MyHero.waitMailProcessMoney);
         Close();
     }
@@ -79,9 +79,9 @@ public class MailTests
         Open();
         List(1, 0, "Ann", "Old", 1, 0, 0, 0u, 100u, 2, 0, "Bob", "New", 1, 0, 0, 0u, 200u, 3, 0, "Cy", "Gift", 1, 0, 1, 0u, 50u);
         string screen = Client.Screen();
-        int gift = screen.IndexOf("MailGrid/0/lblMailName: Gift");
-        int newer = screen.IndexOf("MailGrid/1/lblMailName: New");
-        int old = screen.IndexOf("MailGrid/2/lblMailName: Old");
+        int gift = screen.IndexOf("MailGrid/1000/lblMailName: Gift");
+        int newer = screen.IndexOf("MailGrid/1001/lblMailName: New");
+        int old = screen.IndexOf("MailGrid/1002/lblMailName: Old");
         Assert.True(gift >= 0 && newer > gift && old > newer, screen);
         Close();
     }
@@ -118,7 +118,7 @@ public class MailTests
         Client.Shows("Please enter the receiver.");
         Client.Click("MailView/toggleFriend");
         Client.Click("MailView/OnClickFriendTog");
-        Client.Click("MailView/GBFriend/FriendGrid/0");
+        Client.Click("MailView/GBFriend/FriendGrid/1000");
         Client.Shows("MailView/lblSendToUser: Ann");
         Client.Type("MailView/MaiHeadInput2", "Ten chars!");
         Client.Click("MailView/OnClickSendMail");
@@ -150,13 +150,13 @@ public class MailTests
         Open();
         List(44, 0, "Ann", "Potions", 0, 1, 0, 0u, 0u);
         Content(44, "Two for you", 0u, 9630001);
-        Client.Shows("GridAttachGet/0/m_lblName: Forge Stone", "GridAttachGet/0/m_lblNumber: 2");
+        Client.Shows("GridAttachGet/1000/m_lblName: Forge Stone", "GridAttachGet/1000/m_lblNumber: 2");
         int mark = Client.Mark();
         Client.Click("MailView/OnClickGetReward");
         Assert.Contains("bytes: 0d000000010000002c000000", Client.Since(mark, Mail));
         Client.Receive(Packets.Make(Mail, (int)MAIL_OPERATIONS.RECEIVE_MAIL_ATTACH_ALL, 0, 1));
         Client.Frames(2);
-        Assert.DoesNotContain("GridAttachGet/0", Client.Screen());
+        Assert.DoesNotContain("GridAttachGet/1000", Client.Screen());
         Assert.Equal(-1, Hero.MyHero.waitMailProcessItem);
         Close();
     }
@@ -185,7 +185,7 @@ public class MailTests
         Open();
         List(45, 0, "Ann", "Both", 0, 1, 1, 0u, 0u);
         Content(45, "Gold and a stone", 300u, 9630001);
-        Client.Shows("GridAttachGet/0/m_lblNumber: 300", "GridAttachGet/1/m_lblName: Forge Stone", "GridAttachGet/1/m_lblNumber: 2");
+        Client.Shows("GridAttachGet/1000/m_lblNumber: 300", "GridAttachGet/1001/m_lblName: Forge Stone", "GridAttachGet/1001/m_lblNumber: 2");
         Close();
     }
 }

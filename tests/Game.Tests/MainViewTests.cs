@@ -58,8 +58,8 @@ public class MainViewTests
         {
             FreightTests.Enter(8, 7);
             Packets.Receive(GAME_OPCODE.SMSG_GANG_BOSS_RANK_RESP, 2, "Ann", 0.5f, 1, "Bob", 0.25f, 2, 0.125f, 3);
-            Client.Shows("MainView/GangBossDamageRankGrid/0/lblName: Ann", "GangBossDamageRankGrid/0/lblDamage: 50.00%",
-                "GangBossDamageRankGrid/1/lblRank: 2", "lbl_GangBossDamageRankMyHeroDamage: 12.50%");
+            Client.Shows("MainView/GangBossDamageRankGrid/1000/lblName: Ann", "GangBossDamageRankGrid/1000/lblDamage: 50.00%",
+                "GangBossDamageRankGrid/1001/lblRank: 2", "lbl_GangBossDamageRankMyHeroDamage: 12.50%");
         }
         finally
         {

@@ -37,7 +37,7 @@ public class MasterTests
         kid.CopyTo(all, head.Length);
         Packets.Receive(GAME_OPCODE.SMSG_MASTER_MYAPPRENTICE_INFO_RESP, all);
         string screen = Client.Screen();
-        Assert.Contains("MyStudentView/gridstudent/0/lblname: Kid", screen);
+        Assert.Contains("MyStudentView/gridstudent/1000/lblname: Kid", screen);
         Assert.Contains("MyStudentView/lblstudentlv: Lv 30", screen);
         Assert.Contains("MyStudentView/lblstudentinfoValue4: Online", screen);
         Assert.Contains("MyStudentView/lblstudentinfoValue5: 12/30", screen);
@@ -60,7 +60,7 @@ public class MasterTests
         kid[6] = Hero.MyHero.GameServerTime - 86400 - 60;
         object[] head = { "Learn well", (byte)0, (byte)1, (byte)2, (byte)0, 5u, 6u, 1u, 0u, 2u, 0u, 1 };
         Packets.Receive(GAME_OPCODE.SMSG_MASTER_MYAPPRENTICE_INFO_RESP, head, kid);
-        Client.Shows("MyStudentView/gridstudent/0/lblname: Pip");
+        Client.Shows("MyStudentView/gridstudent/1000/lblname: Pip");
         Client.Click("MyStudentView/OnClickTeminate");
         Client.Shows("End this mentorship?");
         Client.CloseAll();
@@ -124,11 +124,11 @@ public class MasterTests
         Packets.Receive(GAME_OPCODE.SMSG_MASTER_LIST_RESP, (byte)1, 902u, "Sage", (byte)60, 1u, 2, 0u, 0u, 0u, 0u);
         MasterListView list = Client.Form<MasterListView>("MasterListView");
         Assert.False(list.lblEmpty.gameObject.activeSelf);
-        Client.Shows("MasterListView/gridMaster/0/lblname: Sage", "MasterListView/gridMaster/0/lbllv: 60", "MasterListView/gridMaster/0/lblApprentice: 2");
+        Client.Shows("MasterListView/gridMaster/1000/lblname: Sage", "MasterListView/gridMaster/1000/lbllv: 60", "MasterListView/gridMaster/1000/lblApprentice: 2");
         Client.Click("MasterListView/OnClickBaiShi");
         Assert.Equal("Pick a master first.", Client.Hint(true));
         mark = Client.Mark();
-        Client.Click("MasterListView/gridMaster/0");
+        Client.Click("MasterListView/gridMaster/1000");
         Client.Click("MasterListView/OnClickBaiShi");
         Assert.Contains("bytes: 8603000000000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_BAISHI));
         Client.Click("MasterListView/OnClickClose");

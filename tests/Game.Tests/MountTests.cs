@@ -51,7 +51,7 @@ public class MountTests
         GiveSteed(equipped);
         Client.Click("MainView/OnClickMount");
         Client.Wait("UIMountInfo");
-        Client.Click("UIMountInfo/gridMount/1");
+        Client.Click("UIMountInfo/gridMount/1001");
         Assert.Contains("UIMountInfo/lblMountName: Storm Steed", Client.Screen());
         return Client.Form<MountInfo>("UIMountInfo");
     }
@@ -97,9 +97,9 @@ public class MountTests
         try
         {
             string screen = Client.Screen();
-            Assert.Contains("gridInfo/0/a: Speed", screen);
-            Assert.Contains("gridInfo/0/b: 10%", screen);
-            Assert.Contains("gridInfo/0/c: 12%", screen);
+            Assert.Contains("gridInfo/1000/a: Speed", screen);
+            Assert.Contains("gridInfo/1000/b: 10%", screen);
+            Assert.Contains("gridInfo/1000/c: 12%", screen);
             Client.Click("MountView/OnClickMountDel");
             Client.Wait("MessageBox");
             Assert.Contains("Release this mount?", Client.Screen());
@@ -152,8 +152,8 @@ public class MountTests
         {
             Client.Click("MountView/OnClickMountHath");
             Client.Frames(2);
-            Client.Shows("UIPetHatch/gridEgg/0/m_lblName: Ash Mare Egg", "UIPetHatch/gridHatchNeed/0/m_lblName: Essence",
-                "UIPetHatch/gridHatchNeed/0/m_lblNumber: 0/1");
+            Client.Shows("UIPetHatch/gridEgg/1000/m_lblName: Ash Mare Egg", "UIPetHatch/gridHatchNeed/1000/m_lblName: Essence",
+                "UIPetHatch/gridHatchNeed/1000/m_lblNumber: 0/1");
             int sent = Client.Count("CMSG_EGG_INCUBATE_MUTI(");
             Client.Click("UIPetHatch/OnClickHatchEgg");
             Assert.True(Client.IsOpen("ItemGuideView"));
@@ -184,11 +184,11 @@ public class MountTests
         Client.Wait("UIMountInfo");
         try
         {
-            Client.Click("UIMountInfo/gridMount/0");
+            Client.Click("UIMountInfo/gridMount/1000");
             Assert.Contains("UIMountInfo/lblMountName: Ash Mare", Client.Screen());
             Assert.Contains("buttons/btn1/Label: Hatch", Client.Screen());
             Assert.DoesNotContain("buttons/btn2/Label", Client.Screen());
-            Client.Click("UIMountInfo/gridMount/1");
+            Client.Click("UIMountInfo/gridMount/1001");
             Assert.Contains("This mount has reached its top talent.", Client.Screen());
             Assert.Contains("buttons/btn1/Label: Ride", Client.Screen());
             Assert.DoesNotContain("buttons/btn2/Label", Client.Screen());

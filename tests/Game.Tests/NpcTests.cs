@@ -118,7 +118,7 @@ public class NpcTests : IDisposable
             Client.Click(master.ToString());
             Assert.Equal(asked, Client.Count("CMSG_QUEST_GET_QUESTS"));
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the Escort Master:\n" + Client.Screen());
-            Client.Shows("NpcView/m_curNpcName: Escort Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Escort a Cart");
+            Client.Shows("NpcView/m_curNpcName: Escort Master>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Escort a Cart");
         }
         finally
         {
@@ -137,7 +137,7 @@ public class NpcTests : IDisposable
         {
             Spawn(master);
             Talk(master);
-            Client.Shows("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Escort a Cart");
+            Client.Shows("NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Escort a Cart");
             Client.CloseAll();
             Spawn(smith);
             Talk(smith);
@@ -164,9 +164,9 @@ public class NpcTests : IDisposable
             Client.Wait("SystemQuestView");
             Client.Click("QuestView/OnClickGoWeeklyQuestNpc");
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the bounty master:\n" + Client.Screen());
-            Client.Shows("NpcView/m_curNpcName: Bounty Master>>", "NpcView/gbBtnGuide/grideBtn/0/lbl_name: Weekly Bounty");
+            Client.Shows("NpcView/m_curNpcName: Bounty Master>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Weekly Bounty");
             int asks = Client.Count("CMSG_RING_QUEST_ACCEPT(");
-            Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
             Client.Sent("CMSG_RING_QUEST_ACCEPT(", asks);
         }
         finally
@@ -197,8 +197,8 @@ public class NpcTests : IDisposable
         string screen = Client.Screen();
         Assert.Contains("Elder Rowan>>", screen);
         Assert.Contains("The wolves grow bolder every night.", screen);
-        Assert.Contains("NpcView/gbBtnGuide/grideBtn/0/lbl_name: Farewell", screen);
-        Client.Click("NpcView/gbBtnGuide/grideBtn/0");
+        Assert.Contains("NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Farewell", screen);
+        Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
         Assert.True(Client.RunUntil(() => !Client.IsOpen("NpcView"), 5), Client.Screen());
         QuestTests.Drop(1001);
     }

@@ -16,8 +16,8 @@ public class OtherPlayerTests
         FriendForm friends = Client.Form<FriendForm>("FriendForm");
         friends.lastGrid.SelectItemSlotWithData(Hero.MyHero.m_Social.GetRecentContactItem(511), true);
         Client.Frames(5);
-        Client.Shows("mainChatMsgGrid/0/msg: Hi there");
-        Client.Click("FriendForm/mainChatMsgGrid/0");
+        Client.Shows("mainChatMsgGrid/1000/msg: Hi there");
+        Client.Click("FriendForm/mainChatMsgGrid/1000");
         return Client.Form<PlayerMenuForm>("PlayerMenuForm");
     }
 
@@ -43,7 +43,7 @@ public class OtherPlayerTests
         Client.Receive(p);
         Client.Shows("TargetPlayerForm/lbl_character_name: Ann", "TargetPlayerForm/lbl_character_level: Lv 30",
             "TargetPlayerForm/lbl_mGang: Wolves", "TargetPlayerForm/lbl_character_fight: Power 4321",
-            "m_equipSlotGrid/0/itemDisObj/m_lblName: Iron Sword", "m_equipSlotGrid/1/itemDisObj/m_lblName: Storm Blade");
+            "m_equipSlotGrid/1000/itemDisObj/m_lblName: Iron Sword", "m_equipSlotGrid/1001/itemDisObj/m_lblName: Storm Blade");
         Client.Click("TargetPlayerForm/OnClickClose");
 
         // A second profile, of a player with no gear, shows none of Ann's.

@@ -54,8 +54,8 @@ public class PetTests
         {
             // A pet shows as its icon in a place of a grid: the fox waits among the pets, no place fights.
             Client.Wait("PetFightView");
-            Client.Shows("PetFightView/gridPet/0");
-            Assert.DoesNotContain("PetFightView/gridPet/1", Client.Screen());
+            Client.Shows("PetFightView/gridPet/1000");
+            Assert.DoesNotContain("PetFightView/gridPet/1001", Client.Screen());
             Assert.DoesNotContain("PetFightView/gridEquip/", Client.Screen());
             Client.Click("AnimalViewForm/OnClickAnimalView");
             Client.Wait("AnimalView");
@@ -66,9 +66,9 @@ public class PetTests
             GiveFox(true);
             Client.Frames(2);
             // The fox fights in the first place of the fighting pets; the other places stay empty.
-            Client.Shows("PetFightView/gridEquip/0");
-            Assert.DoesNotContain("PetFightView/gridEquip/1", Client.Screen());
-            Assert.DoesNotContain("PetFightView/gridPet/0", Client.Screen());
+            Client.Shows("PetFightView/gridEquip/1000");
+            Assert.DoesNotContain("PetFightView/gridEquip/1001", Client.Screen());
+            Assert.DoesNotContain("PetFightView/gridPet/1000", Client.Screen());
         }
         finally
         {
@@ -88,8 +88,8 @@ public class PetTests
         try
         {
             Client.Click("AnimalViewForm/OnClickPetHatchBag");
-            Client.Shows("PetHatchBagView/m_ItemGrird/0/m_lblName: Fox Soul", "PetHatchBagView/m_ConsumeGrid/0/m_lblNumber: 0/100",
-                "PetHatchBagView/m_ConsumeGrid/1/m_lblNumber: 3/5");
+            Client.Shows("PetHatchBagView/m_ItemGrird/1000/m_lblName: Fox Soul", "PetHatchBagView/m_ConsumeGrid/1000/m_lblNumber: 0/100",
+                "PetHatchBagView/m_ConsumeGrid/1001/m_lblNumber: 3/5");
             Client.Click("PetHatchBagView/OnClickCoalesceEgg");
             Assert.Equal("Not enough Silver.", Client.Hint(true));
             Client.Money(CurrencyType.eSilver, 1000);
@@ -99,10 +99,10 @@ public class PetTests
 
             Client.Click("PetHatchBagView/OnClickBagEgg");
             Client.Frames(2);
-            Client.Click("PetHatchBagView/m_ItemGrird/0");
+            Client.Click("PetHatchBagView/m_ItemGrird/1000");
             Client.Click("GameTips/OnClickUse");
-            Client.Shows("PetHatchBagView/m_ItemGrird/0/m_lblName: Fox Egg", "PetHatchBagView/m_ConsumeGrid/0/m_lblNumber: 1000/200",
-                "PetHatchBagView/m_ConsumeGrid/1/m_lblName: Essence");
+            Client.Shows("PetHatchBagView/m_ItemGrird/1000/m_lblName: Fox Egg", "PetHatchBagView/m_ConsumeGrid/1000/m_lblNumber: 1000/200",
+                "PetHatchBagView/m_ConsumeGrid/1001/m_lblName: Essence");
             Client.Click("PetHatchBagView/OnClickCoalescePet");
             Assert.EndsWith("152a9400", Client.Last("CMSG_ITEM_PET_EXCHANGE("));
             Packets.Receive(Opcodes.SMSG_PET_EXCHANGE, 0u, 9700101u);

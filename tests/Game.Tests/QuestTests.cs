@@ -69,7 +69,7 @@ public class QuestTests
             Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
-            Assert.Matches(@"QuestView/m_questAllGrid/\d+/lblType: Side\n.*questGrid/0/lblName: The Elder's Word\n.*questGrid/0/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
+            Assert.Matches(@"QuestView/m_questAllGrid/\d+/lblType: Side\n.*questGrid/1000/lblName: The Elder's Word\n.*questGrid/1000/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
             Client.Click("QuestView/OnClickGoGangQuestNpc");
             Assert.Equal("You are not in a guild.", Client.Hint(true));
             Client.Click("SystemQuestView/OnClickClose");

@@ -81,8 +81,8 @@ public class RankingTests
         Client.Wait("IntegralActivityMainView");
         Client.Sent("bytes: " + Packets.Hex(14), asks);
         Client.Receive(RankList(14, "Ann", 900u, me, 500u));
-        Assert.True(Client.RunUntil(() => Client.Screen().Contains("rankGrid/1/lblname: " + me), 10), Client.Screen());
-        Client.Shows("lblSelfInfo1: My rank: 2", "lblDes: Point Race for all", "rewardGrid/0/rankDes: Reach 10");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("rankGrid/1001/lblname: " + me), 10), Client.Screen());
+        Client.Shows("lblSelfInfo1: My rank: 2", "lblDes: Point Race for all", "rewardGrid/1000/rankDes: Reach 10");
         Client.CloseAll();
         QuestTests.Drop(1001);
     }

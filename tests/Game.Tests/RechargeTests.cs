@@ -31,7 +31,7 @@ public class RechargeTests : IDisposable
         Assert.DoesNotContain("lblPrice: 30", Client.Screen());
 
         int orders = Client.Count("CMSG_ORDER_SHOP_CREATE_ORDER");
-        Client.Click("NewPayForm/ChildContainer/PayShopView/ShopGrid/0");
+        Client.Click("NewPayForm/ChildContainer/PayShopView/ShopGrid/1000");
         Client.Click("NewPayForm/ChildContainer/PayShopView/OnClickBuyConfirm");
         Client.Sent("CMSG_ORDER_SHOP_CREATE_ORDER", orders);
         Assert.Contains(Packets.Hex(7), Client.ServerLog);
@@ -55,7 +55,7 @@ public class RechargeTests : IDisposable
         Client.Type("NewPayForm/ChildContainer/PayShopView/BuyNUM", "5");
         Client.Click("NewPayForm/ChildContainer/PayShopView/OnClickBuyConfirm");
         Assert.Contains("tip: Top up at least 6.", Client.Message());
-        Client.Click("NewPayForm/ChildContainer/PayShopView/ShopGrid/0");
+        Client.Click("NewPayForm/ChildContainer/PayShopView/ShopGrid/1000");
         Client.Shows("input NewPayForm/ChildContainer/PayShopView/BuyNUM: \"60\"");
         Client.Click("NewPayForm/ChildContainer/PayShopView/OnClickBuyConfirm");
         Client.Sent("CMSG_ORDER_SHOP_CREATE_ORDER", orders);
@@ -72,7 +72,7 @@ public class RechargeTests : IDisposable
         Client.Wait("RechargeOneView");
         // item_box 9, the prize's box: 500 gold and 3 of item 942001.
         Client.Shows("RechargeOneView/lblTime: Left: 70/100", "RechargeOneView/m_get_button/Label: Claim",
-            "RechargeOneView/gridReward/0/m_lblName: Gold", "RechargeOneView/gridReward/1/m_lblName: Healing Draught");
+            "RechargeOneView/gridReward/1000/m_lblName: Gold", "RechargeOneView/gridReward/1001/m_lblName: Healing Draught");
         int claims = Client.Count("CMSG_ACTIVITY_GET_PRIZE");
         Client.Click("NewActivityForm/RechargeOneView/OnClickGo");
         Client.Sent("CMSG_ACTIVITY_GET_PRIZE", claims);

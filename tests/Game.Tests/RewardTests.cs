@@ -32,7 +32,7 @@ public class RewardTests
         Jobs.Activities(Jobs.Activity(2, 17, "Level Race", 1));
         Client.Click("MainView/m_menu/OnClickUpgradeAward");
         Client.Wait("UpgradeAwardForm");
-        Client.Shows("lblcontent: Level Race for all", "gridReward/0/rankDes: Reach 10", "gridReward/0/lblpro: 10/10");
+        Client.Shows("lblcontent: Level Race for all", "gridReward/1000/rankDes: Reach 10", "gridReward/1000/lblpro: 10/10");
         Client.CloseAll();
         Client.SelfValue(4, 5400000);
         Client.Click("MainView/OnClickGbGuaji");

@@ -22,7 +22,7 @@ public class ShopTests : IDisposable
         Assert.Contains("lblPrice: 50", Client.Screen());
 
         int buys = Client.Count("CMSG_BUY_ITEM");
-        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Click("ShopView/ShopNormalView/ShopGrid/1000");
         Client.Wait("BuyWnd");
         Client.Click("BuyWnd/OnClickBuyConfirm");
         Client.Sent("CMSG_BUY_ITEM", buys);
@@ -53,7 +53,7 @@ public class ShopTests : IDisposable
         Client.Wait("ShopView");
         Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_normal, 1u, 94201u, 0u);
         Client.Frames(2);
-        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Click("ShopView/ShopNormalView/ShopGrid/1000");
         Client.Wait("BuyWnd");
         Client.Shows("Max 3");
         Client.Type("BuyWnd/BuyNUM", "9");
@@ -63,7 +63,7 @@ public class ShopTests : IDisposable
         Client.Sent("CMSG_BUY_ITEM", buys);
         Assert.Contains(Packets.Hex(94201, 3), Client.Last("CMSG_BUY_ITEM"));
 
-        Client.Click("ShopView/ShopNormalView/ShopGrid/0");
+        Client.Click("ShopView/ShopNormalView/ShopGrid/1000");
         Client.Wait("BuyWnd");
         Client.Type("BuyWnd/BuyNUM", "");
         Client.Click("BuyWnd/OnClickBuyConfirm");
@@ -91,7 +91,7 @@ public class ShopTests : IDisposable
         Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_vip, 1u, 94202u, 0u, 0u);
         Client.Click("ShopView/OnClickVIPShop");
         Client.Wait("ShopVipView");
-        Assert.Contains("ShopVipView/ShopGrid/0/lblName: Jade Charm", Client.Screen());
+        Assert.Contains("ShopVipView/ShopGrid/1000/lblName: Jade Charm", Client.Screen());
         Client.Click("ShopView/OnClickPvpShop");
         Client.Wait("ShopPvpView");
         Assert.False(Client.IsOpen("ShopVipView"));
@@ -108,7 +108,7 @@ public class ShopTests : IDisposable
         Packets.Receive(Opcodes.SMSG_GET_SHOPITEM_LISTBYTYPE, (uint)ShopItem.ShopType.e_shop_mystery, 1u, 94202u, 3600u, 3u, 20u, 0u);
         Client.Click("ShopView/OnClickBlackShop");
         Client.Wait("ShopBlackView");
-        Client.Shows("ShopBlackView/ShopGrid/0/lblName: Jade Charm", "ShopBlackView/m_refreshLabel: 20");
+        Client.Shows("ShopBlackView/ShopGrid/1000/lblName: Jade Charm", "ShopBlackView/m_refreshLabel: 20");
         int lists = Client.Count("CMSG_PLAYER_GET_SHOP");
         Client.Click("ShopBlackView/OnClickRefreshShop");
         Assert.Contains("tip: Not enough bound gold.", Client.Message());
@@ -147,10 +147,10 @@ public class ShopTests : IDisposable
         DiamondShopView shop = Client.Form<DiamondShopView>("DiamondShopView");
         Assert.Equal(new uint[] { 1, 2 }, shop.itemTypeGrid.DataProvider.Select(t => ((ShopDiamondType)t).mainType));
         // A main type opens its sub types; the first, then the second, fills the goods to buy.
-        Client.Click("DiamondShopView/itemTypeGrid/0");
-        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/0");
+        Client.Click("DiamondShopView/itemTypeGrid/1000");
+        Client.Click("DiamondShopView/itemTypeGrid/1000/subTypeGrid/1000");
         Assert.Equal(new uint[] { 942001, 9620001 }, shop.itemBuyGrid.DataProvider.Select(g => ((ShopBindDiamond)g).itemid));
-        Client.Click("DiamondShopView/itemTypeGrid/0/subTypeGrid/1");
+        Client.Click("DiamondShopView/itemTypeGrid/1000/subTypeGrid/1001");
         Assert.Equal(new uint[] { 942002 }, shop.itemBuyGrid.DataProvider.Select(g => ((ShopBindDiamond)g).itemid));
     }
 }

@@ -59,11 +59,11 @@ public class SmashTests : IDisposable
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_OVER_NTF);
         Client.Wait("BigSmashRankingView");
         string screen = Client.Screen();
-        Assert.Contains("gridrank/0/name: Ann", screen);
-        Assert.Contains("gridrank/0/score: 15", screen);
-        Assert.Contains("gridrank/1/score: 10", screen);
-        Assert.Contains("gridrank/2/name: Dan", screen);
-        Assert.Contains("gridrank/3/score: 0", screen);
+        Assert.Contains("gridrank/1000/name: Ann", screen);
+        Assert.Contains("gridrank/1000/score: 15", screen);
+        Assert.Contains("gridrank/1001/score: 10", screen);
+        Assert.Contains("gridrank/1002/name: Dan", screen);
+        Assert.Contains("gridrank/1003/score: 0", screen);
     }
 
     [Fact]

@@ -64,12 +64,12 @@ public class StartTests
         Register(account, "secret");
         Client.Wait("ServerSelector");
         string server = Hero.MyHero.GlobalServerSession.currentServer.gsName;
-        Client.Shows("ServerSelector/m_rec_serverItemGrid/0/ServerName: " + server);
+        Client.Shows("ServerSelector/m_rec_serverItemGrid/1000/ServerName: " + server);
         // A page of the list with a server under maintenance until tomorrow and one that opens
         // tomorrow: a pick of either says until when and stays in the selector.
-        Client.Click("ServerSelector/m_serverRangeItemGrid/1");
+        Client.Click("ServerSelector/m_serverRangeItemGrid/1001");
         Client.Frames(5);
-        Client.Shows("ServerSelector/m_serverItemGrid/0/ServerName: " + server);
+        Client.Shows("ServerSelector/m_serverItemGrid/1000/ServerName: " + server);
         DateTime tomorrow = DateTime.Now.AddDays(1);
         uint unix = (uint)DateTimeOffset.Now.AddDays(1).ToUnixTimeSeconds();
         NetPacket page = Packets.Make(GLOBAL_OPCODE.LC_GET_SERVER_LIST_RESP, 0u, 2u, (byte)2,
@@ -77,12 +77,12 @@ public class StartTests
             3u, 3u, "Soon", "127.0.0.1", (ushort)1, unix, 0u, 0u, 0u, false, 0u, 0u, 0u, false);
         page.Content.Position = 0;
         Hero.MyHero.GlobalServerSession.QueuePacket(page);
-        Assert.True(Client.RunUntil(() => Client.Screen().Contains("m_serverItemGrid/1/ServerName: Soon"), 5), Client.Screen());
-        Client.Click("ServerSelector/m_serverItemGrid/0");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("m_serverItemGrid/1001/ServerName: Soon"), 5), Client.Screen());
+        Client.Click("ServerSelector/m_serverItemGrid/1000");
         Client.Shows(string.Format("This server is under maintenance until {0}/{1} {2}:{3:D2}.", tomorrow.Month, tomorrow.Day, tomorrow.Hour, tomorrow.Minute));
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.True(Client.IsOpen("ServerSelector"));
-        Client.Click("ServerSelector/m_serverItemGrid/1");
+        Client.Click("ServerSelector/m_serverItemGrid/1001");
         Client.Shows(string.Format("This server opens on {0}/{1} at {2}:00.", tomorrow.Month, tomorrow.Day, tomorrow.Hour));
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Client.Click("ServerSelector/OnClickContinue");

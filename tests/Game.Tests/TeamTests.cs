@@ -35,7 +35,7 @@ public class TeamTests
         Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
         Client.Frames(2);
         Client.Shows("You have made a team.", "MyTeamForm/lbl_name: Escort raid", "MyTeamForm/lbl_level: Lv 1-60",
-            "lbl_name: " + Hero.MyHero.Name, "memberGrid/1/lbl_name: Tom", "memberGrid/1/lbl_level: Lv 35");
+            "lbl_name: " + Hero.MyHero.Name, "memberGrid/1001/lbl_name: Tom", "memberGrid/1001/lbl_level: Lv 35");
         LeaveTeam();
         Assert.Null(Hero.MyHero.m_Team);
         Assert.False(Client.IsOpen("MyTeamForm"));
@@ -64,7 +64,7 @@ public class TeamTests
         Client.Frames(2);
         Packets.Receive(GAME_OPCODE.SMSG_TEAM_MEMBER_QUIT, 77ul, false);
         Client.Frames(2);
-        Assert.DoesNotContain("memberGrid/1/lbl_name", Client.Screen());
+        Assert.DoesNotContain("memberGrid/1001/lbl_name", Client.Screen());
         Packets.Receive(GAME_OPCODE.SMSG_TEAM_DISBAND, true, false);
         Client.Shows("The team will be disbanded.");
         Assert.NotNull(Hero.MyHero.m_Team);
@@ -116,9 +116,9 @@ public class TeamTests
         Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_AUTHO_LIST_RESP, 801u, "Zoe", 0u, 33u, 2u, 4500u, false);
         Client.Shows("Zoe asks to join your team.");
         Client.Click("MyTeamForm/OnClickApplyTeamView");
-        Client.Shows("ApplyTeamForm/applyGrid/0/lbl_name: Zoe", "ApplyTeamForm/applyGrid/0/lbl_level: 33", "applyGrid/0/lbl_fight: 4500");
+        Client.Shows("ApplyTeamForm/applyGrid/1000/lbl_name: Zoe", "ApplyTeamForm/applyGrid/1000/lbl_level: 33", "applyGrid/1000/lbl_fight: 4500");
         int mark = Client.Mark();
-        Client.Click("ApplyTeamForm/applyGrid/0/OnClickAdd");
+        Client.Click("ApplyTeamForm/applyGrid/1000/OnClickAdd");
         Assert.Contains("bytes: 0121030000", Client.Since(mark, (int)OpCode.CMSG_RAID_AUTHO_LIST_RESP));
         Client.Frames(2);
         Assert.False(Client.IsOpen("ApplyTeamForm"));
@@ -133,20 +133,20 @@ public class TeamTests
             (byte)SocialType.eSocialType_Contact, 502u, "Bea", 31u, 1u, 0u, 900u, "", 0u, 0u, 0u, false, 0u, (byte)0);
         MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_BIAO_CHE);
         MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
-        Client.Click("MyTeamForm/TeamMainForm/memberGrid/0/OnClickInvite");
+        Client.Click("MyTeamForm/TeamMainForm/memberGrid/1000/OnClickInvite");
         Client.Frames(2);
         string screen = Client.Screen();
-        Assert.Contains("NewInvitePlayerView/hasTean/sv/gridTeam/0/lbl_name: Ann", screen);
-        Assert.Contains("gridTeam/0/lbl_level: 30", screen);
+        Assert.Contains("NewInvitePlayerView/hasTean/sv/gridTeam/1000/lbl_name: Ann", screen);
+        Assert.Contains("gridTeam/1000/lbl_level: 30", screen);
         Assert.DoesNotContain("Bea", screen);
         int mark = Client.Mark();
-        Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/0/OnClickInvite");
-        Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/0/OnClickInvite");
+        Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/1000/OnClickInvite");
+        Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/1000/OnClickInvite");
         Client.Shows("Wait ten seconds before inviting this player again.");
         Assert.Single(Client.Since(mark, (int)OpCode.CMSG_TEAM_INVITE_REQUEST).Trim().Split('\n'));
         Client.Click("InviteTeamForm/OnClickGang");
         Client.Frames(2);
-        Assert.DoesNotContain("gridTeam/0/lbl_name", Client.Screen());
+        Assert.DoesNotContain("gridTeam/1000/lbl_name", Client.Screen());
         LeaveTeam();
     }
     // The hall's goals are the map types of its entries (33 a rift, 37 the hunt, ...), sent to and back from the server.
@@ -161,21 +161,21 @@ public class TeamTests
             int mark = Client.Mark();
             Client.Click("MainView/OnClickTeamTable");
             Client.Frames(2);
-            Client.Shows("TeamHallForm/lbl_title: Find a Team", "leftScoll/leftGrid/0/lbl_name: Major events", "leftGrid/8/lbl_name: Idle dungeons",
-                "leftGrid/0/grid/0/lbl_name: Major events");
+            Client.Shows("TeamHallForm/lbl_title: Find a Team", "leftScoll/leftGrid/1000/lbl_name: Major events", "leftGrid/1008/lbl_name: Idle dungeons",
+                "leftGrid/1000/grid/1000/lbl_name: Major events");
             Assert.Contains("bytes: 02000000", Client.Since(mark, (int)OpCode.CMSQ_UPDATE_TEAMHALL));
-            Client.Click("TeamHallForm/leftScoll/leftGrid/2");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1002");
             Client.Frames(2);
             mark = Client.Mark();
-            Client.Click("TeamHallForm/leftScoll/leftGrid/2/grid/1");
-            Client.Shows("leftGrid/2/grid/1/lbl_name: Rift of Tides");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1002/grid/1001");
+            Client.Shows("leftGrid/1002/grid/1001/lbl_name: Rift of Tides");
             Assert.Contains("bytes: 21000000", Client.Since(mark, (int)OpCode.CMSQ_UPDATE_TEAMHALL));
             Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_GETLIST_RESP, false, (byte)1, 5u, 99ul, "Lee", 40u, 7000u, 3u, "Come along");
             Client.Frames(2);
-            Client.Shows("gridTeam/0/name: Lee", "gridTeam/0/lblFight: 7000", "gridTeam/0/lblmsg: Come along", "gridTeam/0/lblmemb: 3/4",
+            Client.Shows("gridTeam/1000/name: Lee", "gridTeam/1000/lblFight: 7000", "gridTeam/1000/lblmsg: Come along", "gridTeam/1000/lblmemb: 3/4",
                 "TeamInfoForm/btn_atuoMatch/Label: Match");
             mark = Client.Mark();
-            Client.Click("TeamInfoForm/hasTean/gridTeam/0/OnClickJoin");
+            Client.Click("TeamInfoForm/hasTean/gridTeam/1000/OnClickJoin");
             Assert.Contains("bytes: 6300000000000000", Client.Since(mark, (int)OpCode.CMSG_INET_JOIN_TEAM));
             mark = Client.Mark();
             Client.Click("TeamInfoForm/OnClickCreate");
@@ -196,10 +196,10 @@ public class TeamTests
             Client.Click("MyTeamForm/OnClickChange");
             Client.Frames(2);
             Client.Shows("TeamHallForm/lbl_title: Change goal");
-            Client.Click("TeamHallForm/leftScoll/leftGrid/4");
-            Client.Click("TeamHallForm/leftScoll/leftGrid/4/grid/0");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1004");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1004/grid/1000");
             Client.Frames(2);
-            Client.Shows("leftGrid/4/grid/0/lbl_name: Shadow hunt", "TeamChallengeForm/lbl_levelEnter: Level 30+");
+            Client.Shows("leftGrid/1004/grid/1000/lbl_name: Shadow hunt", "TeamChallengeForm/lbl_levelEnter: Level 30+");
             mark = Client.Mark();
             Client.Click("TeamChallengeForm/OnClickConfirm");
             Assert.Contains("bytes: 25000000", Client.Since(mark, (int)OpCode.CMSG_TEAM_ADJUST));
@@ -207,7 +207,7 @@ public class TeamTests
             MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
             Client.Click("MyTeamForm/OnClickChange");
             Client.Frames(2);
-            Client.Shows("leftGrid/4/grid/0/lbl_name: Shadow hunt");
+            Client.Shows("leftGrid/1004/grid/1000/lbl_name: Shadow hunt");
             Client.Level(20);
             Client.Click("TeamChallengeForm/OnClickConfirm");
             Client.Shows("Opens at level 30.");

@@ -216,7 +216,7 @@ public class UnitRuntimeTests
         ulong hero = Hero.MyHero.Guid;
         Packets.Receive(GAME_OPCODE.SMSG_AURA_ADD, hero, hero, 1u, 0u, 97002u, 0u, true, 9700201u, 0u);
         Client.Click("MainView/OnClickBuff");
-        Client.Shows("MainView/buffGridDes/0/bf_name: Mending", "MainView/buffGridDes/0/bf_des: Heals a little every second.");
+        Client.Shows("MainView/buffGridDes/1000/bf_name: Mending", "MainView/buffGridDes/1000/bf_des: Heals a little every second.");
         Packets.Receive(GAME_OPCODE.SMSG_AURA_REMOVE, 0UL, hero, 97002u, 1u);
         Client.Click("MainView/OnClickBuff");
         Assert.DoesNotContain("Mending", Client.Screen());

@@ -35,15 +35,15 @@ public class WelfareTests : IDisposable
         Jobs.Activities(Jobs.Activity(1, 20, "Harvest Gift", 2));
         Client.Click("MainView/m_menu/OnClickBenefit");
         Client.Wait("SignBenefit");
-        Client.Shows("lblSignDay: Days signed in: 4", "gridSignReward/0/m_lblNumber: 2", "gridSignReward/1/m_lblNumber: 5000",
-            "gridSignReward/4/m_lblNumber", "gridSignbox/0/m_lblNumber: Claimable", "gridSignbox/1/m_lblNumber: 10 sign-ins");
+        Client.Shows("lblSignDay: Days signed in: 4", "gridSignReward/1000/m_lblNumber: 2", "gridSignReward/1001/m_lblNumber: 5000",
+            "gridSignReward/1004/m_lblNumber", "gridSignbox/1000/m_lblNumber: Claimable", "gridSignbox/1001/m_lblNumber: 10 sign-ins");
         int gets = Client.Count("CMSG_BENEFIT_GET(");
-        Client.Click("SignBenefit/gridSignbox/0");
+        Client.Click("SignBenefit/gridSignbox/1000");
         Client.Sent("CMSG_BENEFIT_GET(", gets);
         Assert.Contains(Packets.Hex(401), Client.Last("CMSG_BENEFIT_GET("));
         Client.Click("BenefitView/OnClickLvBenefit");
         Client.Wait("LevelBenifitView");
-        Client.Shows("activityGrid/0/m_lbl_activityname: Harvest Gift", "lblDes: Harvest Gift for all", "prizeGrid/0/rankDes: Reach 10", "m_prize_item_grid/0/m_lblName: Gold");
+        Client.Shows("activityGrid/1000/m_lbl_activityname: Harvest Gift", "lblDes: Harvest Gift for all", "prizeGrid/1000/rankDes: Reach 10", "m_prize_item_grid/1000/m_lblName: Gold");
         Client.CloseAll();
         int asks = Client.Count("CMSG_ACTIVITY_GET_LIST");
         Client.Click("MainView/OnClickXianShiActivity");
@@ -51,7 +51,7 @@ public class WelfareTests : IDisposable
         Client.Sent("CMSG_ACTIVITY_GET_LIST", asks);
         Assert.Contains("lblDes: Harvest Gift for all", Client.Screen());
         int claims = Client.Count("CMSG_ACTIVITY_GET_PRIZE");
-        Client.Click("LevelBenifitView/prizeGrid/0/OnClickGet");
+        Client.Click("LevelBenifitView/prizeGrid/1000/OnClickGet");
         Client.Sent("CMSG_ACTIVITY_GET_PRIZE", claims);
         Assert.False(Client.IsOpen("LevelBenifitView"));
     }
@@ -75,8 +75,8 @@ public class WelfareTests : IDisposable
         Client.Wait("BenefitView");
         Client.Click("BenefitView/OnClickLotView");
         Client.Wait("LotteryView");
-        Client.Shows("m_needItemGrid/0/m_lblName: Silver", "m_needItemGrid/1/m_lblName: Bound gold",
-            "m_needItemGrid/2/m_lblName: Lottery Ticket", "m_needItemGrid/2/m_lblNumber: 0/1");
+        Client.Shows("m_needItemGrid/1000/m_lblName: Silver", "m_needItemGrid/1001/m_lblName: Bound gold",
+            "m_needItemGrid/1002/m_lblName: Lottery Ticket", "m_needItemGrid/1002/m_lblNumber: 0/1");
     }
     // benefit 501, the first-charge gift (type 5) of every class: the first-charge form shows its box and,
     // once the server says it may be taken, claims it.
@@ -89,7 +89,7 @@ public class WelfareTests : IDisposable
             Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 0u, 1u, (ushort)1, 501u, (byte)1);
             Client.Click("MainView/m_menu/OnClickFirstPay");
             Client.Wait("FirstChargeForm");
-            Client.Shows("FirstChargeForm/firstChargeReward/0/m_lblName: Silver", "FirstChargeForm/firstChargeReward/1/m_lblName: Forge Stone", "FirstChargeForm/btnLbl: Claim");
+            Client.Shows("FirstChargeForm/firstChargeReward/1000/m_lblName: Silver", "FirstChargeForm/firstChargeReward/1001/m_lblName: Forge Stone", "FirstChargeForm/btnLbl: Claim");
             int gets = Client.Count("CMSG_BENEFIT_GET(");
             Client.Click("FirstChargeForm/OnClickGetReward");
             Client.Sent("CMSG_BENEFIT_GET(", gets);
