@@ -178,6 +178,42 @@ public class EquipEnhanceTests
         Client.Frames(2);
     }
 
+    // The gear's star rows (sources 1-3), with what item_star_active asks of each: the strengthen form's
+    // break tip shows the active star's value and its reroll's Rubies, the next star locked until +5; the
+    // tip of such gear in the bag shows the active star's attribute and the next one's unknown value.
+    [Fact]
+    public void TheBreakTipAndTheGearsTipShowItsStarRows()
+    {
+        Items.World();
+        Items.Bag(901, DragonFang, 2, 1, 902, DragonFang, 20, 1);
+        foreach (uint slot in new uint[] { 2, 20 })
+        {
+            NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
+            item.Write(slot);
+            Items.Write(item, 899 + slot / 2, DragonFang, slot, 1, 0, 0, 0, 1, 0, Items.Active(1, 1, 120, 60), Items.Active(2, 1, 90, 40));
+            Client.Receive(item);
+        }
+        Client.Click("MainView/OnClickEquip");
+        try
+        {
+            const string Rows = "EquipStrengthForm/breakTips/breakDetailGrid/";
+            Client.Click("SystemEquipView/OnClickStrengthForm");
+            Client.Click("EquipStrengthForm/OnClickBreakTip");
+            Client.Shows(Rows + "1000/grade: Star 1", Rows + "1000/attName: Physical Attack", Rows + "1000/attValue: +120",
+                Rows + "1000/needGrid/1000/m_lblName: Ruby", Rows + "1001/grade: Star 2", Rows + "1001/attValue: +?",
+                Rows + "1001/unlockDesc: Strengthen to +5 to unlock.");
+            Client.CloseAll();
+            Client.Click("MainView/OnClickBagView");
+            Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/1000");
+            Client.Shows("GameTips/starAttrGrid/1000/lblAttName: Hunter Mark I:", "GameTips/starAttrGrid/1000/lblCurrent: Physical Attack + 120",
+                "GameTips/starAttrGrid/1001/lblCurrent: Physical Attack        ??");
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
+    }
+
     // A soul once unlocked shows its attribute (item_attr_active, the gear's soul group) and what a
     // reroll costs (item_wash_consume 5); the reroll waits for its stones, then is sent.
     [Fact]
