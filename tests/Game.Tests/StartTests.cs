@@ -64,14 +64,14 @@ public class StartTests
         Register(account, "secret");
         Client.Wait("ServerSelector");
         string server = Hero.MyHero.GlobalServerSession.currentServer.gsName;
-        Client.Shows("ServerSelector/m_rec_serverItemGrid/0/ServerName: " + server);
+        Client.Shows("ServerSelector/m_rec_serverItemGrid/1000/ServerName: " + server);
         // A page of the list with a server under maintenance until tomorrow and one that opens
         // tomorrow: a pick of either says until when and stays in the selector. The server itself
         // is listed as opening two seconds from the server's time: then it turns normal, and a pick
         // goes on to the login form.
-        Client.Click("ServerSelector/m_serverRangeItemGrid/1");
+        Client.Click("ServerSelector/m_serverRangeItemGrid/1001");
         Client.Frames(5);
-        Client.Shows("ServerSelector/m_serverItemGrid/0/ServerName: " + server);
+        Client.Shows("ServerSelector/m_serverItemGrid/1000/ServerName: " + server);
         DateTime tomorrow = DateTime.Now.AddDays(1);
         uint unix = (uint)DateTimeOffset.Now.AddDays(1).ToUnixTimeSeconds();
         ServerItem own = Hero.MyHero.GlobalServerSession.currentServer;
@@ -81,16 +81,16 @@ public class StartTests
             own.gsLogicId, own.gsPhyId, server, own.gsIp, own.gsListenPort, Hero.MyHero.GlobalServerTime + 2, 0u, 0u, 0u, false, 0u, own.configType, own.serverbuildversion, false);
         page.Content.Position = 0;
         Hero.MyHero.GlobalServerSession.QueuePacket(page);
-        Assert.True(Client.RunUntil(() => Client.Screen().Contains("m_serverItemGrid/1/ServerName: Soon"), 5), Client.Screen());
-        Client.Click("ServerSelector/m_serverItemGrid/0");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("m_serverItemGrid/1001/ServerName: Soon"), 5), Client.Screen());
+        Client.Click("ServerSelector/m_serverItemGrid/1000");
         Client.Shows(string.Format("This server is under maintenance until {0}/{1} {2}:{3:D2}.", tomorrow.Month, tomorrow.Day, tomorrow.Hour, tomorrow.Minute));
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.True(Client.IsOpen("ServerSelector"));
-        Client.Click("ServerSelector/m_serverItemGrid/1");
+        Client.Click("ServerSelector/m_serverItemGrid/1001");
         Client.Shows(string.Format("This server opens on {0}/{1} at {2}:00.", tomorrow.Month, tomorrow.Day, tomorrow.Hour));
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Client.Frames(90);
-        Client.Click("ServerSelector/m_serverItemGrid/2");
+        Client.Click("ServerSelector/m_serverItemGrid/1002");
         Client.Wait("ServerLoginForm");
         Client.Shows("ServerLoginForm/loginServerName: " + server);
         Client.Click("ServerLoginForm/OnClickBack");
@@ -121,9 +121,9 @@ public class StartTests
 
         // A tap on a class in the grid previews it: its model stands at the login scene's characterPos
         // and, once loaded, its first skills show.
-        Client.Click("RoleCreator/classGrid/1");
-        Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1/lbl_name: War Cry"), 5), Client.Shown());
-        Client.Shows("RoleCreator/classDesc: Trades defence for fury.", "RoleCreator/talentSpellGrid/0/lbl_name: Cleave");
+        Client.Click("RoleCreator/classGrid/1001");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1001/lbl_name: War Cry"), 5), Client.Shown());
+        Client.Shows("RoleCreator/classDesc: Trades defence for fury.", "RoleCreator/talentSpellGrid/1000/lbl_name: Cleave");
         Assert.True(UnityEngine.GameObject.Find("characterPos").transform.GetChild(0).gameObject.activeInHierarchy);
 
         int creates = Client.Count("CMSG_CHARACTER_CREATE(");
