@@ -123,6 +123,7 @@ public partial class Hero
                 m_benefits[id] = info;
             }
         }
+        MPEventManager.Instance.AddNewEvent(MPETypes.PAY_REWARD_STATE);
     }
 
     // The day's activities come from the table; the packet gives each one's progress and the

@@ -78,15 +78,20 @@ public class WelfareTests : IDisposable
         Client.Shows("m_needItemGrid/0/m_lblName: Silver", "m_needItemGrid/1/m_lblName: Bound gold",
             "m_needItemGrid/2/m_lblName: Lottery Ticket", "m_needItemGrid/2/m_lblNumber: 0/1");
     }
-    // benefit 501, the first-charge gift (type 5) of every class: the first-charge form shows its box and,
-    // once the server says it may be taken, claims it.
+    // benefit 501, the first-charge gift (type 5) of every class: the menu's red dot shows once the server
+    // says it may be taken, the first-charge form shows its box and claims it, and once the server says it
+    // is taken the form says so and claims it no more.
     [Fact]
     public void TheFirstChargeFormShowsItsGiftAndClaimsItOnceItMayBeTaken()
     {
         try
         {
             Items.Bag();
+            MainMenu menu = Client.Form<MainView>("MainView").m_menu;
+            Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 0u, 0u, (ushort)1, 501u, (byte)2);
+            Assert.False(menu.gbRdFirstPay.activeSelf);
             Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 0u, 1u, (ushort)1, 501u, (byte)1);
+            Assert.True(menu.gbRdFirstPay.activeSelf);
             Client.Click("MainView/m_menu/OnClickFirstPay");
             Client.Wait("FirstChargeForm");
             Client.Shows("FirstChargeForm/firstChargeReward/0/m_lblName: Silver", "FirstChargeForm/firstChargeReward/1/m_lblName: Forge Stone", "FirstChargeForm/btnLbl: Claim");
@@ -94,6 +99,12 @@ public class WelfareTests : IDisposable
             Client.Click("FirstChargeForm/OnClickGetReward");
             Client.Sent("CMSG_BENEFIT_GET(", gets);
             Assert.Contains(Packets.Hex(501), Client.Last("CMSG_BENEFIT_GET("));
+            Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 0u, 1u, (ushort)1, 501u, (byte)0);
+            Client.Shows("FirstChargeForm/btnLbl: Claimed");
+            Assert.False(menu.gbRdFirstPay.activeSelf);
+            Client.Click("FirstChargeForm/OnClickGetReward");
+            Assert.Contains("tip: You have already claimed this reward.", Client.Shown());
+            Assert.Equal(gets + 1, Client.Count("CMSG_BENEFIT_GET("));
         }
         finally
         {
