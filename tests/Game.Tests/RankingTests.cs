@@ -48,6 +48,22 @@ public class RankingTests
         Close();
     }
 
+    // The guild tab (list 2) hides the player's own rank and shows the guilds' list.
+    [Fact]
+    public void TheGuildTabShowsTheGuildList()
+    {
+        Client.EnterWorld();
+        Client.Click("MainView/m_menu/OnClickRanking");
+        Client.Wait("RankingView");
+        int sent = Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(2));
+        Client.Click("RankingView/OnClickGangRank");
+        Assert.Equal(sent + 1, Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(2)));
+        Client.Receive(RankList(2, "Iron Wolves", 0u, "Red Hawks", 0u));
+        Client.Shows("FightinglView/lblTitleName3: Guild master", "FightinglView/gridRank/0/lbl1: Iron Wolves", "FightinglView/gridRank/1/lbl1: Red Hawks");
+        Assert.DoesNotContain("My rank", Client.Screen());
+        Close();
+    }
+
     [Fact]
     public void RankingIsLockedBelowTheModuleLevel()
     {
