@@ -63,4 +63,26 @@ public class EventTests : IDisposable
         Client.Frames(40);
         Assert.True(Client.IsOpen("NewRechargeView"));
     }
+
+    // A tap on the left list's consume-rank row (show type 15) switches to its tab: the server's rank list
+    // fills its rows, and its prize row, for "Rank 1-3", names the winner and shows its button and prizes.
+    [Fact]
+    public void TheLeftListSwitchesToTheConsumeRankWithItsRanksAndPrizes()
+    {
+        object[] rank = Jobs.Activity(2, 15, "Big Spender", 1);
+        rank[20] = "Rank 1-3";
+        Jobs.Activities(Jobs.Activity(1, 5, "Daily Top-up", 1), rank);
+        Client.Click("MainView/m_menu/OnClickActivity");
+        Client.Wait("NewRechargeView");
+        int asks = Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(13));
+        Client.Click("NewActivityForm/Left/Grid/15");
+        Client.Wait("ConsumeRewardRandView");
+        Assert.Equal(asks + 1, Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(13)));
+        // rank, guid, level, class, amount, 0, 0; name, guild; then the hero's rank and amount.
+        Packets.Receive(GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP, 13, 0u, 0, 2,
+            1u, 200u, 30u, 1u, 900u, 0u, 0u, "Alice", "", 2u, 201u, 30u, 1u, 700u, 0u, 0u, "Bob", "", 2u, 700u);
+        Client.Shows("gridRank/0/name: Alice", "gridRank/0/fight: 900", "gridRank/1/name: Bob", "ConsumeRewardRandView/lblMyRank: 2",
+            "gridReward/0/playerName: Player: Alice", "gridReward/0/rankDes: Rank 1-3", "gridReward/0/m_get_button/Label: Not reached",
+            "gridReward/0/m_prize_item_grid/0/m_lblName: Gold");
+    }
 }
