@@ -17,6 +17,15 @@ public class SmashTests : IDisposable
         Client.CloseAll();
     }
 
+    // The day's smash reward box (gg_everydaymustdo 13: box 30001, two Healing Draughts) shows its item and no
+    // bag count.
+    [Fact]
+    public void TheRewardRowShowsTheBoxWithoutABagCount()
+    {
+        Client.Shows("BigSmashView/gridReward/0/m_lblName: Healing Draught", "BigSmashView/gridReward/0/m_lblNumber: 2");
+        Assert.DoesNotContain("m_lblBagNum", Client.Screen());
+    }
+
     [Fact]
     public void SigningUpQueuesAndTheCallInLetsTheHeroEnter()
     {
