@@ -63,6 +63,23 @@ public class CommanderTests : IDisposable
         Assert.Equal(orders + 1, Client.Count("CMSG_BTCOMMDER_ORDER"));
     }
 
+    // Repair mode (a crystal to spend, global_var 1) leaves only the towers and the crystal toggle to tap:
+    // a tap on a team does not pick it until the toggle ends the mode.
+    [Fact]
+    public void RepairModeLeavesOnlyTheTowersToTap()
+    {
+        Open(2, 1, 1, 1u, 0u, 1u, 501u, "Ann", 1u, 400u, 30u);
+        GangCommanderForm form = Client.Form<GangCommanderForm>("GangCommanderView");
+        Client.Click("GangCommanderView/OnClickRepairTower");
+        Assert.True(form.crystalTog.value);
+        Client.Click("GangCommanderView/mapCommandObj/teamGrid/0");
+        Assert.Equal(GangCommanderForm.OperationFlagType.TypeFixTower, form.OperationFlag);
+        Client.Click("GangCommanderView/OnClickRepairTower");
+        Assert.False(form.crystalTog.value);
+        Client.Click("GangCommanderView/mapCommandObj/teamGrid/0");
+        Assert.Equal(GangCommanderForm.OperationFlagType.TypeTeamOrder, form.OperationFlag);
+    }
+
     // A team is picked, then a tower of the battle (creature_prototype 7301, type 11) on the map: the team is sent
     // against it, and once the server confirms, the team's row shows its order.
     [Fact]
