@@ -61,6 +61,10 @@ public class CrossWarResultView : TableForm
 	protected override void OnReset()
 	{
 		base.OnReset ();
+		GameSession.Instance.m_crossHandler.m_lstResultBlue.Sort(SortBlue);
+		GameSession.Instance.m_crossHandler.m_lstResultRed.Sort(SortRed);
+		gridblue.DataProvider = GameSession.Instance.m_crossHandler.m_lstResultBlue;
+		gridred.DataProvider = GameSession.Instance.m_crossHandler.m_lstResultRed;
 	}
 	
 	private int SortBlue(UIItemData a, UIItemData b)

@@ -26,36 +26,42 @@ public class CrossWarTests : IDisposable
         Assert.True(Hero.MyHero.m_bCross);
     }
 
+    // The rows open sorted by kills; a sort button of either camp sorts its rows again by its count.
     [Fact]
-    public void TheBattleResultSplitsPlayersByCampPutsTopKillersFirstAndMarksLeaders()
+    public void TheBattleResultSplitsPlayersByCampPutsTopKillersFirstMarksLeadersAndReSortsOnAButton()
     {
-        Func<ulong, int, uint, string, object[]> row = (guid, kills, camp, name) => new object[] { guid, kills, 0, 1, 0, camp, 1u, name, 0u, 0u, 30u };
+        Func<ulong, int, int, uint, string, object[]> row = (guid, kills, deaths, camp, name) => new object[] { guid, kills, 0, deaths, 0, camp, 1u, name, 0u, 0u, 30u };
         // Result byte 0: the defenders won, the hero's camp (0).
-        PvpNet.Receive(OpCode.CROSS_BATTLE_INFO_RESP, (byte)0, 4u, 21u, 31u,
-            row(20, 1, 1, "Ann"), row(21, 6, 1, "Bob"), row(31, 2, 2, "Cy"), row(40, 9, 3, "Odd"), 0u);
+        PvpNet.Receive(OpCode.CROSS_BATTLE_INFO_RESP, (byte)0, 5u, 21u, 31u,
+            row(20, 1, 3, 1, "Ann"), row(21, 6, 0, 1, "Bob"), row(31, 2, 1, 2, "Cy"), row(32, 0, 4, 2, "Dee"), row(40, 9, 0, 3, "Odd"), 0u);
         Client.Wait("CrossWarResultView");
         CrossHandler cross = Hero.MyHero.GameServerSession.m_crossHandler;
         Assert.Equal(new[] { "Bob", "Ann" }, cross.m_lstResultBlue.ConvertAll(r => ((CrossResult)r).name));
         Assert.True(((CrossResult)cross.m_lstResultBlue[0]).isleader && ((CrossResult)cross.m_lstResultRed[0]).isleader);
         CrossWarResultView view = Client.Form<CrossWarResultView>("CrossWarResultView");
         Assert.Equal("2", view.lblNum[0].text);
-        Assert.Equal("1", view.lblNum[1].text);
+        Assert.Equal("2", view.lblNum[1].text);
         Assert.True(view.gbResult.activeSelf);
         Assert.Equal("lbl_success_2", view.iconResult.spriteName);
         Client.Shows("gridblue/0/playerName: Bob", "gridblue/0/killNum: 6", "gridblue/0/level: 30", "gridblue/1/playerName: Ann",
-            "gridred/0/playerName: Cy", "gridred/0/deadNum: 1");
+            "gridred/0/playerName: Cy", "gridred/0/deadNum: 1", "gridred/1/playerName: Dee");
         Assert.True(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("0/leaderObj").gameObject.activeSelf);
         Assert.False(Client.Form<CrossWarResultView>("CrossWarResultView").gridblue.transform.Find("1/leaderObj").gameObject.activeSelf);
+        Client.Click("CrossWarResultView/OnClickdeadnum");
+        Client.Shows("gridblue/0/playerName: Ann", "gridblue/0/deadNum: 3", "gridblue/1/playerName: Bob", "gridred/0/playerName: Cy");
+        Client.Click("CrossWarResultView/OnClickdeadnumR");
+        Client.Shows("gridred/0/playerName: Dee", "gridred/0/deadNum: 4", "gridred/1/playerName: Cy");
     }
 
-    // The practice battle's result: the hero's row from the server, and the practice guards (creature_prototype
-    // 603005-603014 against, 603019-603028 beside the hero) by their names.
+    // The practice battle's result: the hero's row from the server, first with the most kills, and the practice
+    // guards (creature_prototype 603005-603014 against, 603019-603028 beside the hero, each with 0 or 1 kill at
+    // random) by their names.
     [Fact]
     public void ThePracticeBattlesResultListsTheHeroAndThePracticeGuards()
     {
         PvpNet.Receive(OpCode.CROSS_LEARN_BATTLE_INFO_RESP, 4u, 2u, 0u);
         Client.Wait("CrossWarResultView");
-        Client.Shows("gridblue/0/playerName: " + Hero.MyHero.Name, "gridblue/0/killNum: 4", "gridblue/10/playerName: Azure Guard X",
-            "gridred/0/playerName: Crimson Guard I", "gridred/9/playerName: Crimson Guard X");
+        Client.Shows("gridblue/0/playerName: " + Hero.MyHero.Name, "gridblue/0/killNum: 4", "gridblue/10/playerName: ",
+            "gridred/9/playerName: ", "playerName: Azure Guard X", "playerName: Crimson Guard I", "playerName: Crimson Guard X");
     }
 }
