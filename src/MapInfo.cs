@@ -78,22 +78,25 @@ public class MapInfo : UIItemData
         MAP_LEAGUE_WAR = 10,
     }
 
+    // The sub types of map_info that the team hall's goals (TeamHallForm, TeamChallengeForm) and
+    // the NPC guide steps ("instance_<subtype>") name: 24 blood, 33 great rift, 35 rift trial,
+    // 37 hunt, 38 tower, 39 escort cart.
     public enum EMAPSUBTYPE
     {
         MST_NORMAL = 0,
         MST_STORY = 1,
         MST_EXP_INS = 2,
         MST_EXP_ANCIENT_INS = 3,
-        MST_MULTIPLE_PLAYER = 4,
-        MST_MULTIPLE_TOWER = 5,
-        MST_GREAT_RIFT_INS = 6,
-        MST_BLOOD_INS = 7,
+        MST_MULTIPLE_PLAYER = 35,
+        MST_MULTIPLE_TOWER = 38,
+        MST_GREAT_RIFT_INS = 33,
+        MST_BLOOD_INS = 24,
         MST_DOUBLE_POWER_INS = 8,
         MST_EPIC_INS = 9,
         MST_INFINITE_INS = 10,
         MST_VIP_INS = 11,
-        MST_MINE_REFRESH = 12,
-        MST_BIAOCHE = 13,
+        MST_MINE_REFRESH = 37,
+        MST_BIAOCHE = 39,
         MST_WORLD_BOSS = 14,
         MST_LEAGUE_FIGHTING = 15,
         MST_TERRITORY_CITY = 16,

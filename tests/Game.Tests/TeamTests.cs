@@ -149,6 +149,35 @@ public class TeamTests
         Assert.DoesNotContain("gridTeam/0/lbl_name", Client.Screen());
         LeaveTeam();
     }
+    // The hunt's goal in the hall (map sub type 37) shows the hunt's attempts left, and its add button asks to buy one
+    // (the VIP service of the hunt's entries, 10).
+    [Fact]
+    public void TheHallsHuntShowsItsAttemptsLeftAndItsAddButtonBuysOne()
+    {
+        Client.EnterWorld();
+        Client.Level(30);
+        try
+        {
+            Client.Form<MainView>("MainView").m_toggleTeam.value = true;
+            Client.Click("MainView/OnClickTeamTable");
+            Client.Receive(Packets.Make((ushort)OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
+            Client.Click("TeamHallForm/leftScoll/leftGrid/4");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/4/grid/0");
+            Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_GETLIST_RESP, false, (byte)1, 5u, 99ul, "Lee", 40u, 7000u, 3u, "Come along");
+            Client.Frames(2);
+            Client.Shows("TeamInfoForm/lbl_time: 2/3");
+            int mark = Client.Mark();
+            Client.Click("TeamInfoForm/OnClickBuyAddEnterCount");
+            Assert.Contains("bytes: 0a000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_CHECK_VIP_BUY_TIMES));
+        }
+        finally
+        {
+            TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
+            Client.Level(1);
+            Client.CloseAll();
+        }
+    }
+
     // The hall's goals are the map types of its entries (33 a rift, 37 the hunt, ...), sent to and back from the server.
     [Fact]
     public void TheTeamHallListsTheGoalsAndTheirTeamsAndTheLeaderMakesAndChangesAGoalThere()
