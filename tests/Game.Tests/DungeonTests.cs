@@ -147,4 +147,34 @@ public class DungeonTests
         Client.Shows("JihadView/m_grid_Instance/0/lbl_dungeonName: Sky Tower (Lv 70)");
         CloseAll();
     }
+
+    // The tower: the herald's "Tower climb" button (npc_guide 9016, instance_38) asks to enter the first tower map
+    // of map_info (3801), from level 30 on, with three bag slots free.
+    [Fact]
+    public void TheHeraldsTowerButtonEntersTheFirstTowerMapFromLevelThirty()
+    {
+        ulong herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+        NpcTests.InItsPlace(1042);
+        try
+        {
+            NpcTests.Talk(herald);
+            Client.Shows("NpcView/gbBtnGuide/grideBtn/1/lbl_name: Tower climb");
+            int mark = Client.Mark();
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1");
+            Client.Frames(2);
+            Assert.Equal("Opens at level 30.", Client.Hint(true));
+            Client.Level(30);
+            Items.Bag();
+            NpcTests.Talk(herald);
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1");
+            string sent = Client.Since(mark, (int)GAME_OPCODE.CMSG_ENTER_MULTIPLE_TOWER);
+            Assert.Single(sent.Trim().Split('\n'));
+            Assert.Contains("bytes: " + Packets.Hex(3801), sent);
+        }
+        finally
+        {
+            Client.Stand();
+            CloseAll();
+        }
+    }
 }
