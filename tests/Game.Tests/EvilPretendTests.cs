@@ -4,12 +4,15 @@ using ZalleVik;
 // Job 25: the evil-pretend team challenge: finding its maps from the team form, its attempts.
 public class EvilPretendTests
 {
-    // The hunt is the team hall's goal 37 (module 24): a team made for it there, once the server makes it, is led to its maps.
+    // The hunt is the team hall's goal 37 (module 24): a team made for it there, once the server makes it, is led to its
+    // maps in the hunt's hours, and refused out of them.
     [Fact]
-    public void TheHuntingLeaderFindsTheMapsAndWalksToOne()
+    public void TheHuntingLeaderFindsTheMapsInTheHuntsHoursAndWalksToOne()
     {
         Client.EnterWorld();
         Client.Level(30);
+        uint now = Hero.MyHero.GameServerTime;
+        At(12);
         try
         {
             Client.Form<MainView>("MainView").m_toggleTeam.value = true;
@@ -23,6 +26,11 @@ public class EvilPretendTests
             Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
             Client.Frames(2);
             Client.Shows("MyTeamForm/lbl_name: Mine run");
+            At(10);
+            Client.Click("MyTeamForm/OnClickEnter");
+            Assert.Equal("It is not open at this time.", Client.Hint(true));
+            Assert.False(Client.IsOpen("EvilPretendFindView"));
+            At(12);
             Client.Click("MyTeamForm/OnClickEnter");
             Client.Shows("EvilPretendFindView/mapGrid/0/mapName: Haunted Mine");
             int walks = Client.Count("CMSG_MOVE_START_PATH(");
@@ -35,14 +43,15 @@ public class EvilPretendTests
         }
         finally
         {
+            Hero.MyHero.GameServerTime = now;
             TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
             Client.Level(1);
             TeamTests.LeaveTeam();
         }
     }
 
-    // The server's clock at that time of day (module_config row 89 opens 12:00-14:00 and 19:00-21:00).
-    static void At(int hour)
+    // The server's clock at that time of day (the hunt, module_config rows 24 and 89, opens 12:00-14:00 and 19:00-21:00).
+    internal static void At(int hour)
     {
         Hero.MyHero.GameServerTime = UnityHelper.DateTimeToUnixTimestamp(new System.DateTime(2024, 5, 6, hour, 30, 0));
     }

@@ -184,6 +184,7 @@ public class TeamTests
     {
         Client.EnterWorld();
         Client.Level(40);
+        uint now = Hero.MyHero.GameServerTime;
         try
         {
             Client.Form<MainView>("MainView").m_toggleTeam.value = true;
@@ -228,7 +229,9 @@ public class TeamTests
             Client.Click("TeamHallForm/leftScoll/leftGrid/4");
             Client.Click("TeamHallForm/leftScoll/leftGrid/4/grid/0");
             Client.Frames(2);
-            Client.Shows("leftGrid/4/grid/0/lbl_name: Shadow hunt", "TeamChallengeForm/lbl_levelEnter: Level 30+");
+            Client.Shows("leftGrid/4/grid/0/lbl_name: Shadow hunt", "TeamChallengeForm/lbl_levelEnter: Level 30+",
+                "TeamChallengeForm/lbl_open: Every day 12:00-14:00\u300119:00-21:00");
+            EvilPretendTests.At(19);
             mark = Client.Mark();
             Client.Click("TeamChallengeForm/OnClickConfirm");
             Assert.Contains("bytes: 25000000", Client.Since(mark, (int)OpCode.CMSG_TEAM_ADJUST));
@@ -243,6 +246,7 @@ public class TeamTests
         }
         finally
         {
+            Hero.MyHero.GameServerTime = now;
             // The hall's pick is static: the team form's Enter checks the module of the last goal picked here.
             TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
             Client.Level(1);
