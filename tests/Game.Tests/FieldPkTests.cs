@@ -69,10 +69,11 @@ public class FieldPkTests : IDisposable
             "rewardDetailGrid/1/rewardGrid/1/m_lblNumber: 150", "rewardDetailGrid/2/name: Reward for 600 points");
     }
 
-    // A mine of mine_prototype (5001, Iron Vein) by the hero: a click asks to gather it, the server's answers start and
-    // end the gathering, and a gathered mine can't be gathered again.
+    // A mine of mine_prototype (5001, Iron Vein) by the hero: a click asks to gather it; the server's answer starts the
+    // gathering, its spell (7) is cast at the mine and the chant that answers it shows the gathering's bar until its time
+    // is up; the server's end finishes the mine, and a gathered mine can't be gathered again.
     [Fact]
-    public void AMineOnceGatheredCannotBeGatheredAgain()
+    public void AMineIsGatheredUnderItsBarAndOnceGatheredCannotBeGatheredAgain()
     {
         ulong guid = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_MINE, 5001);
         NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
@@ -90,13 +91,23 @@ public class FieldPkTests : IDisposable
             int asks = Client.Count("CMSG_PLAYER_MINE(");
             Client.Click(guid.ToString());
             Client.Sent("CMSG_PLAYER_MINE(", asks);
+            int casts = Client.Count("CMSG_SPELL_CAST(");
             Packets.Receive(GAME_OPCODE.SMSG_PLAYER_MINE, Hero.MyHero.Guid, guid);
+            Client.Sent("CMSG_SPELL_CAST(", casts);
+            Assert.Contains("bytes: " + Packets.Hex(7u, (uint)guid, (uint)(guid >> 32)), Client.Last("CMSG_SPELL_CAST("));
+            Packets.Receive((GAME_OPCODE)709, Hero.MyHero.Guid, 7u, "", "", 0u, 1000, guid);
+            Client.Shows("CastbarForm/_Progress/lblState: Gathering...");
+            Assert.True(Client.RunUntil(() => !Client.Screen().Contains("Gathering..."), 5), Client.Screen());
+            Packets.Receive((GAME_OPCODE)718, Hero.MyHero.Guid, true, 7u);
             Packets.Receive(GAME_OPCODE.SMSG_PLAYER_MINE_FINISHED, Hero.MyHero.Guid, guid);
             Client.Click(guid.ToString());
             Assert.Equal(asks + 1, Client.Count("CMSG_PLAYER_MINE("));
         }
         finally
         {
+            // The spell's finish (718) does not end the hero's cast state yet (FINDINGS 1, the cast state never
+            // clears): without this the next test's cast would not go out.
+            Hero.MyHero.Controller.SetIsCastSpell(false);
             UnitRuntimeTests.Remove(mine);
         }
     }
