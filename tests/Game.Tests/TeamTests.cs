@@ -149,12 +149,42 @@ public class TeamTests
         Assert.DoesNotContain("gridTeam/1000/lbl_name", Client.Screen());
         LeaveTeam();
     }
+    // The hunt's goal in the hall (map sub type 37) shows the hunt's attempts left, and its add button asks to buy one
+    // (the VIP service of the hunt's entries, 10).
+    [Fact]
+    public void TheHallsHuntShowsItsAttemptsLeftAndItsAddButtonBuysOne()
+    {
+        Client.EnterWorld();
+        Client.Level(30);
+        try
+        {
+            Client.Form<MainView>("MainView").m_toggleTeam.value = true;
+            Client.Click("MainView/OnClickTeamTable");
+            Client.Receive(Packets.Make((ushort)OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1004");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1004/grid/1000");
+            Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_GETLIST_RESP, false, (byte)1, 5u, 99ul, "Lee", 40u, 7000u, 3u, "Come along");
+            Client.Frames(2);
+            Client.Shows("TeamInfoForm/lbl_time: 2/3");
+            int mark = Client.Mark();
+            Client.Click("TeamInfoForm/OnClickBuyAddEnterCount");
+            Assert.Contains("bytes: 0a000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_CHECK_VIP_BUY_TIMES));
+        }
+        finally
+        {
+            TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
+            Client.Level(1);
+            Client.CloseAll();
+        }
+    }
+
     // The hall's goals are the map types of its entries (33 a rift, 37 the hunt, ...), sent to and back from the server.
     [Fact]
     public void TheTeamHallListsTheGoalsAndTheirTeamsAndTheLeaderMakesAndChangesAGoalThere()
     {
         Client.EnterWorld();
         Client.Level(40);
+        uint now = Hero.MyHero.GameServerTime;
         try
         {
             Client.Form<MainView>("MainView").m_toggleTeam.value = true;
@@ -199,7 +229,9 @@ public class TeamTests
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004");
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004/grid/1000");
             Client.Frames(2);
-            Client.Shows("leftGrid/1004/grid/1000/lbl_name: Shadow hunt", "TeamChallengeForm/lbl_levelEnter: Level 30+");
+            Client.Shows("leftGrid/1004/grid/1000/lbl_name: Shadow hunt", "TeamChallengeForm/lbl_levelEnter: Level 30+",
+                "TeamChallengeForm/lbl_open: Every day 12:00-14:00\u300119:00-21:00");
+            EvilPretendTests.At(19);
             mark = Client.Mark();
             Client.Click("TeamChallengeForm/OnClickConfirm");
             Assert.Contains("bytes: 25000000", Client.Since(mark, (int)OpCode.CMSG_TEAM_ADJUST));
@@ -214,6 +246,7 @@ public class TeamTests
         }
         finally
         {
+            Hero.MyHero.GameServerTime = now;
             // The hall's pick is static: the team form's Enter checks the module of the last goal picked here.
             TeamHallForm.curSelectTeamType = TeamDef.TeamTargetType.TTT_ALL;
             Client.Level(1);
