@@ -570,6 +570,13 @@ public class PlayerController : UnitController
         m_nSpellId = isCasting ? spellId : 0;
     }
 
+    public override void EndSpell()
+    {
+        base.EndSpell();
+        m_nSpellId = 0;
+        m_SpellSync.ActiveSpellCombo();
+    }
+
     public void ShowSpellRangeEffect(uint spellId)
     {
         SpellPrototype spell;

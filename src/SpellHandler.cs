@@ -1421,6 +1421,11 @@ public class SpellHandler
 		recvPacket.Read(out value2);
 		uint value3 = 0u;
 		recvPacket.Read(out value3);
+		UnitController unitController = AppGame.Instance.GetGameObjectComponent<UnitController>(value);
+		if (unitController != null)
+		{
+			unitController.EndSpell();
+		}
 	}
 
 	private void HandleSpellCombo(NetPacket recvPacket)

@@ -159,6 +159,16 @@ public class UnitController : LocatableController
             || (includeChant && state == STATE_ID.ACTION_STATE_SPELL_CHANT);
     }
 
+    // The server says the unit's spell is over: the unit stands again.
+    public virtual void EndSpell()
+    {
+        m_bCastingSpell = false;
+        if (IsCastingSpell())
+        {
+            m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+        }
+    }
+
     public virtual float GetRealSpeed()
     {
         Unit unit = GetLocatable<Unit>();

@@ -18,9 +18,8 @@ public class MainViewTests
         Client.Click(cell + "OnRelease");
         Client.Sent("CMSG_SPELL_CAST(", casts);
         Assert.Contains(Packets.Hex(97001), Client.Last("CMSG_SPELL_CAST("));
-        // Nothing here ends the cast (the server stand-in sends no spell back), so the hero is set free
-        // for the base attack of the tests after this one.
-        Hero.MyHero.Controller.SetIsCastSpell(false);
+        // The server's finish ends the cast, so the base attack of the tests after this one goes out.
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
 
         CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 100);
         try
@@ -47,6 +46,34 @@ public class MainViewTests
         Client.Shows("MainView/lblGuaJi: Auto On");
         Client.Click("MainView/OnClickGuaJi");
         Client.Shows("MainView/lblGuaJi: Auto Off");
+    }
+
+    // The base attack's cast holds the hero until the server's go (710) and finish (718) end it: then
+    // the next attack goes out and the mount button no longer says the hero is casting.
+    [Fact]
+    public void TheServersFinishOfACastLetsTheNextAttackAndTheMountGoOut()
+    {
+        Client.EnterWorld();
+        ulong hero = Hero.MyHero.Guid;
+        Client.Receive(Packets.Make((ushort)520, hero, (byte)1, 97001));
+        // A finish first ends any cast that an earlier job left.
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 0u);
+        string cell = "MainView/spellGroupObj/SpellForm/baseSpellCell/";
+        int casts = Client.Count("CMSG_SPELL_CAST(");
+        Client.Click(cell + "OnClickPress");
+        Client.Click(cell + "OnRelease");
+        Client.Sent("CMSG_SPELL_CAST(", casts);
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_GO, hero, 97001u, 0UL, 0f, 0f, 0f, (byte)0, (byte)0);
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 97001u);
+        casts = Client.Count("CMSG_SPELL_CAST(");
+        Client.Click(cell + "OnClickPress");
+        Client.Click(cell + "OnRelease");
+        Client.Sent("CMSG_SPELL_CAST(", casts);
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 97001u);
+        int mark = Client.Mark();
+        Client.Click("MainView/spellGroupObj/SpellForm/mountSpellCell/OnPressMount");
+        Assert.DoesNotContain("You cannot mount while casting.", Client.Shown());
+        Assert.NotEmpty(Client.Since(mark, 738));
     }
 
     // In the guild's map (map_info 8, type 5) the guild boss's damage ranks show beside the hero's own.
