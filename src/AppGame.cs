@@ -430,6 +430,7 @@ public class AppGame : MonoBehaviour
             return;
         }
         m_Dir.Remove(guid);
+        MPEventManager.Instance.AddNewEvent(MPETypes.REMOVE_OBJECT, guid);
         UnitIcon icon = m_Plates != null ? m_Plates.GetUnitIcon(guid) : null;
         if (icon != null)
         {

@@ -5,8 +5,8 @@ using Xunit;
 public class MainViewTests
 {
     // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
-    // target button picks the nearest unit and its head shows its name. The auto-fight button's label
-    // follows each switch.
+    // target button picks the nearest unit and its head shows its name until the unit leaves. The
+    // auto-fight button's label follows each switch.
     [Fact]
     public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightShowsItsState()
     {
@@ -40,6 +40,10 @@ public class MainViewTests
             UnitRuntimeTests.Remove(wolf);
         }
         Assert.Null(UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid));
+        // The head lets go of the wolf that left and slides off the screen.
+        SecondHeadForm head = SecondHeadForm.Instance;
+        Assert.True(Client.RunUntil(() => head.transform.localPosition.y == 50, 2), "the head stays at " + head.transform.localPosition);
+        Assert.Equal(0UL, head.GetTargetObjGUID());
 
         Client.Shows("MainView/lblGuaJi: Auto Off");
         Client.Click("MainView/OnClickGuaJi");
