@@ -165,7 +165,7 @@ public class SecondHeadForm : Form
         }
         else
         {
-            Hp.value = interGo._locatable.GetI32Value((uint)UNIT_FIELD_ID.UNIT_FIELD_HP) * 1.0f;
+            Hp.value = interGo._locatable.GetI32Value((uint)UNIT_FIELD_ID.UNIT_FIELD_HP) * 1.0f / interGo._locatable.GetI32Value((uint)ObjectDef.UnitField.OBJ_UINT_MAX_HP);
         }
 		
 		m_creaturecon = interGo.GetComponent<CreatureController>();

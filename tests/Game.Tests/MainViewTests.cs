@@ -21,17 +21,19 @@ public class MainViewTests
         // The server's finish ends the cast, so the base attack of the tests after this one goes out.
         Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
 
-        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 100);
+        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 60);
         try
         {
             Client.Click("MainView/OnClickSwitchTarget");
             Client.Frames(1);
             Client.Shows("MainView/SecondHead/Name: Wolf");
+            // The wounded wolf's HP bar on the head: 60 of its 100.
+            Assert.Equal(0.6f, SecondHeadForm.Instance.Hp.value, 3);
 
-            // The wolf's plate: its name, and its HP bar once a hit takes 60 of its 100.
+            // The wolf's plate: its name, and its HP bar once a hit takes 20 of its 60.
             UnitIcon plate = UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid);
             Client.Shows("UnitIcon2DView/" + plate.transform.parent.name + "/" + plate.name + "/m_TextMesh: Lv 0 Wolf");
-            Client.Receive(UnitRuntimeTests.Hit(wolf.MyGuid, -60, 40));
+            Client.Receive(UnitRuntimeTests.Hit(wolf.MyGuid, -20, 40));
             Assert.True(plate.m_sliderHp.gameObject.activeSelf);
             Assert.Equal(0.4f, plate.m_sliderHp.value, 3);
         }
