@@ -6,11 +6,13 @@
 // the editor would have given them: strings "", arrays and lists empty (an array the code sizes itself
 // gets a child an element), [Serializable] classes and structs their fields, and each Component or
 // GameObject field (not hidden from the inspector) a child object named after the field that carries
-// that component, wired the same way down to MaxDepth levels. A line "child/path/field[N]: Class" sizes the
-// array field of that name on the child's components to N, as the inspector does, each element a child
-// "fieldI" wired like a field and carrying the classes named, if any. A line "child/path/field[N].member: v0 v1"
-// gives a list or array of structs or plain classes N elements and sets that member of each (a TableForm's
-// tabs, an atlas's sprites). A line
+// that component, wired the same way down to MaxDepth levels; but a field that holds one of the game's
+// controllers (a class of the game named ...Controller: a unit, the camera) stays empty, as the game
+// makes those at run time, unless a line of the prefab names the field's path. A line
+// "child/path/field[N]: Class" sizes the array field of that name on the child's components to N, as the
+// inspector does, each element a child "fieldI" wired like a field and carrying the classes named, if
+// any. A line "child/path/field[N].member: v0 v1" gives a list or array of structs or plain classes N
+// elements and sets that member of each (a TableForm's tabs, an atlas's sprites). A line
 // "child/path/field = new/path" moves the object that the field holds to that path ("field[I] = new/path"
 // element I of an array; or sets a string, number or enum field to that value); "child/path/field = none"
 // leaves the field unassigned, "child/path/field = ." points it at the root; where that path already holds an
@@ -28,11 +30,13 @@ namespace UnityEngine
     {
         const int MaxDepth = 3;
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
+        [ThreadStatic] static List<string> s_Named;
 
         internal static GameObject Load(string name, string[] lines)
         {
             GameObject root = new GameObject(name, true);
             List<string> children = new List<string>();
+            s_Named = new List<string>(Array.ConvertAll(lines, l => l.Split(':', '=')[0].Trim().TrimStart('-')));
             foreach (string raw in lines)
             {
                 string line = raw.Trim();
@@ -227,6 +231,13 @@ namespace UnityEngine
             Debug.LogWarning("No field '" + field + "' at '" + left + "' on prefab '" + prefab + "'");
         }
 
+        // A line of the prefab names the path of the owner's field, or a path under it.
+        static bool Named(GameObject owner, string field)
+        {
+            for (Transform t = owner.transform; t.m_Parent != null; t = t.m_Parent) field = t.name + "/" + field;
+            return s_Named.Exists(p => p == field || p.StartsWith(field + "/"));
+        }
+
         static GameObject Child(GameObject root, string path)
         {
             GameObject go = root;
@@ -337,6 +348,7 @@ namespace UnityEngine
                 {
                     if ((Object)value || depth >= MaxDepth || f.IsDefined(typeof(HideInInspector), true)) continue;
                     if (ft != typeof(GameObject) && ft.IsAbstract) continue;
+                    if (ft.Name.EndsWith("Controller") && ft.Assembly != typeof(Component).Assembly && !Named(owner, f.Name)) continue;
                     // A field of the component's own kind is a reference to it, which no child stands for.
                     if (ft.IsAssignableFrom(target.GetType())) continue;
                     GameObject child = new GameObject(f.Name, true);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 using Xunit.Abstractions;
@@ -138,9 +139,21 @@ public class StartTests
         Client.Wait("RoleSelector");
         Client.Shows("RoleSelector/lblRoleNames0: " + name, "RoleSelector/lblRoleLevels0: 1");
         Assert.Contains("name=\"" + name + "\" cls=1", Client.Last("CMSG_CHARACTER_CREATE("));
-        Client.Click("RoleSelector/OnClickEnter");
-        Client.Wait("MainView");
-        Client.Shows("MainView/lbl_name: " + name, "MainView/PlayerLevel: 1");
-        Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 30), Client.Screen());
+        // Entering the map logs no exception in the engine's log (client.log).
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Client.Click("RoleSelector/OnClickEnter");
+            Client.Wait("MainView");
+            Client.Shows("MainView/lbl_name: " + name, "MainView/PlayerLevel: 1");
+            Assert.True(Client.RunUntil(() => !Client.IsOpen("LoadingForm"), 30), Client.Screen());
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.False(log.ToString().Contains("[Exception]"), log.ToString());
     }
 }
