@@ -22,6 +22,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
             go.transform.parent = transform;
             source = go.AddComponent<AudioSource>();
             source.playOnAwake = false;
+            source.clip = Resources.Load<AudioClip>(name);
             m_Sources[name] = source;
         }
         return source;
@@ -57,8 +58,22 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         }
         AudioSource source = Instance.GetSource(name);
         source.transform.position = position;
+        source.loop = IsEnvironmentSound(name);
         source.volume = Instance.CategoryVolume(SfxCategory);
         source.Play();
+    }
+
+    // A map's environment sound (resource_sound_info) plays on until it is stopped.
+    private static bool IsEnvironmentSound(string name)
+    {
+        foreach (ResourceSoundInfo info in ResourceSoundInfo.mTemplateList.Values)
+        {
+            if (info.type == (uint)ResourceSoundInfo.SOUND_TYPE.SOUND_TYPE_ENVIRONMENT && System.IO.Path.GetFileNameWithoutExtension(info.path) == name)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public static void Stop(string name)

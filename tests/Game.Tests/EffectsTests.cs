@@ -54,6 +54,9 @@ public class EffectsTests
         AudioSource music = AudioController.Instance.transform.Find("Music").GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
         Assert.Equal("bgm_green_valley", music.clip.name);
-        Assert.Equal(new Vector3(20, 0, 25), AudioController.Instance.transform.Find("env_river").position);
+        AudioSource river = AudioController.Instance.transform.Find("env_river").GetComponent<AudioSource>();
+        Assert.Equal(new Vector3(20, 0, 25), river.transform.position);
+        Assert.True(river.isPlaying);
+        Assert.Equal("env_river", river.clip.name);
     }
 }
