@@ -40,7 +40,8 @@ public class TutorialPrototype
         uint.TryParse(rowData[colIdx++], out temp.free);
         uint.TryParse(rowData[colIdx++], out temp.delay);
         int.TryParse(rowData[colIdx++], out temp.triggertype);
-        temp.sound = rowData[colIdx++];
+        // The reader gives no field for an empty last column.
+        temp.sound = colIdx < rowData.Length ? rowData[colIdx] : string.Empty;
         mTemplateList[temp.id] = temp;
     }
 

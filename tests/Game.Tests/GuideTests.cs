@@ -59,8 +59,8 @@ public class GuideTests
     }
 
     // tutorial_trigger 1: handing in the elder's quest 1003 starts tutorial 1 (tutorial_prototype), the
-    // elder's word in a dialog, then step 2, a hint on the auto-fight button; once that is tapped the
-    // tutorial is done and the server is told.
+    // elder's word in a dialog (a row with no sound: its last column is empty), then step 2, a hint on
+    // the auto-fight button; once that is tapped the tutorial is done and the server is told.
     [Fact]
     public void HandingInTheEldersDefendQuestPlaysItsTutorialAndReportsItDone()
     {
