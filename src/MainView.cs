@@ -1606,6 +1606,10 @@ public class MainView : SpellContainerDirForm
                 MiniMapTable.Instance.UpdatePlayerIcon();
             }
         }
+        if (args.Type == MPETypes.MPE_ADDDEBUFF || args.Type == MPETypes.MPE_REMOVEDEBUFF)
+        {
+            CheckGridSkilBuffer(args.UID);
+        }
         if (args.Type == MPETypes.BENEFIT_UPDATE)
         {
             SetRedTip();

@@ -2182,6 +2182,7 @@ public class SpellHandler
 			if (unitController != null)
 			{
 				unitController.getBuffData().removeItem(value2);
+				MPEventManager.Instance.AddNewEvent(MPETypes.MPE_REMOVEDEBUFF, value);
 			}
 			SpellEffectMgr.Instance.RemoveAurasEffect(value, value2, value3);
 		}

@@ -383,6 +383,7 @@ public class UnitController : LocatableController
     public void LoadAndUpdateAura(NetPacket packet)
     {
         m_buffData.clear();
+        MPEventManager.Instance.AddNewEvent(MPETypes.MPE_REMOVEDEBUFF, MyGuid);
         byte count;
         packet.Read(out count);
         for (int i = 0; i < count; ++i)
@@ -416,5 +417,6 @@ public class UnitController : LocatableController
         item.maxDuriation = (int)effect.duration;
         item.deltaTime = 0;
         m_buffData.addItem(spellId, item);
+        MPEventManager.Instance.AddNewEvent(MPETypes.MPE_ADDDEBUFF, MyGuid);
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using Xunit;
+using ZalleVik;
 
 // N10: units spawned from the server's create packet, their values, moves and damage.
 public class UnitRuntimeTests
@@ -208,17 +209,21 @@ public class UnitRuntimeTests
     }
 
     // An aura on the hero (SpellHandler 501: target, caster, slot, group, spell, visual, visible,
-    // effect, attach point) lists its spell_effect buff in the main view's buff list; 504 takes it off.
+    // effect, attach point) shows its spell_effect buff's icon among the main view's buff icons, and
+    // in the buff list; 504 takes both off.
     [Fact]
     public void AnAurasBuffShowsInTheBuffListUntilItIsTakenOff()
     {
         Client.EnterWorld();
         ulong hero = Hero.MyHero.Guid;
         Packets.Receive(GAME_OPCODE.SMSG_AURA_ADD, hero, hero, 1u, 0u, 97002u, 0u, true, 9700201u, 0u);
+        UIItemGrid icons = MainView.Instance._buffMainInfo.selfBuffGrid;
+        Func<bool> shown = () => Array.Exists(icons.GetComponentsInChildren<BuffSlot>(false), b => b.sp_icon.spriteName == "skill_mending_light");
+        Assert.True(Client.RunUntil(shown, 2), "the buff's icon does not show");
         Client.Click("MainView/OnClickBuff");
         Client.Shows("MainView/buffGridDes/0/bf_name: Mending", "MainView/buffGridDes/0/bf_des: Heals a little every second.");
         Packets.Receive(GAME_OPCODE.SMSG_AURA_REMOVE, 0UL, hero, 97002u, 1u);
-        Client.Click("MainView/OnClickBuff");
+        Assert.True(Client.RunUntil(() => !shown(), 2), "the buff's icon stays");
         Assert.DoesNotContain("Mending", Client.Screen());
     }
 
