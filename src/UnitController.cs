@@ -159,6 +159,16 @@ public class UnitController : LocatableController
             || (includeChant && state == STATE_ID.ACTION_STATE_SPELL_CHANT);
     }
 
+    // The server says the unit's spell is over: the unit stands again.
+    public virtual void EndSpell()
+    {
+        m_bCastingSpell = false;
+        if (IsCastingSpell())
+        {
+            m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+        }
+    }
+
     public virtual float GetRealSpeed()
     {
         Unit unit = GetLocatable<Unit>();
@@ -373,6 +383,7 @@ public class UnitController : LocatableController
     public void LoadAndUpdateAura(NetPacket packet)
     {
         m_buffData.clear();
+        MPEventManager.Instance.AddNewEvent(MPETypes.MPE_REMOVEDEBUFF, MyGuid);
         byte count;
         packet.Read(out count);
         for (int i = 0; i < count; ++i)
@@ -406,5 +417,6 @@ public class UnitController : LocatableController
         item.maxDuriation = (int)effect.duration;
         item.deltaTime = 0;
         m_buffData.addItem(spellId, item);
+        MPEventManager.Instance.AddNewEvent(MPETypes.MPE_ADDDEBUFF, MyGuid);
     }
 }

@@ -5,8 +5,8 @@ using Xunit;
 public class MainViewTests
 {
     // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
-    // target button picks the nearest unit and its head shows its name. The auto-fight button's label
-    // follows each switch.
+    // target button picks the nearest unit and its head shows its name until the unit leaves. The
+    // auto-fight button's label follows each switch.
     [Fact]
     public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightShowsItsState()
     {
@@ -18,21 +18,22 @@ public class MainViewTests
         Client.Click(cell + "OnRelease");
         Client.Sent("CMSG_SPELL_CAST(", casts);
         Assert.Contains(Packets.Hex(97001), Client.Last("CMSG_SPELL_CAST("));
-        // Nothing here ends the cast (the server stand-in sends no spell back), so the hero is set free
-        // for the base attack of the tests after this one.
-        Hero.MyHero.Controller.SetIsCastSpell(false);
+        // The server's finish ends the cast, so the base attack of the tests after this one goes out.
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
 
-        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 100);
+        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 60);
         try
         {
             Client.Click("MainView/OnClickSwitchTarget");
             Client.Frames(1);
             Client.Shows("MainView/SecondHead/Name: Wolf");
+            // The wounded wolf's HP bar on the head: 60 of its 100.
+            Assert.Equal(0.6f, SecondHeadForm.Instance.Hp.value, 3);
 
-            // The wolf's plate: its name, and its HP bar once a hit takes 60 of its 100.
+            // The wolf's plate: its name, and its HP bar once a hit takes 20 of its 60.
             UnitIcon plate = UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid);
             Client.Shows("UnitIcon2DView/" + plate.transform.parent.name + "/" + plate.name + "/m_TextMesh: Lv 0 Wolf");
-            Client.Receive(UnitRuntimeTests.Hit(wolf.MyGuid, -60, 40));
+            Client.Receive(UnitRuntimeTests.Hit(wolf.MyGuid, -20, 40));
             Assert.True(plate.m_sliderHp.gameObject.activeSelf);
             Assert.Equal(0.4f, plate.m_sliderHp.value, 3);
         }
@@ -41,12 +42,44 @@ public class MainViewTests
             UnitRuntimeTests.Remove(wolf);
         }
         Assert.Null(UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid));
+        // The head lets go of the wolf that left and slides off the screen.
+        SecondHeadForm head = SecondHeadForm.Instance;
+        Assert.True(Client.RunUntil(() => head.transform.localPosition.y == 50, 2), "the head stays at " + head.transform.localPosition);
+        Assert.Equal(0UL, head.GetTargetObjGUID());
 
         Client.Shows("MainView/lblGuaJi: Auto Off");
         Client.Click("MainView/OnClickGuaJi");
         Client.Shows("MainView/lblGuaJi: Auto On");
         Client.Click("MainView/OnClickGuaJi");
         Client.Shows("MainView/lblGuaJi: Auto Off");
+    }
+
+    // The base attack's cast holds the hero until the server's go (710) and finish (718) end it: then
+    // the next attack goes out and the mount button no longer says the hero is casting.
+    [Fact]
+    public void TheServersFinishOfACastLetsTheNextAttackAndTheMountGoOut()
+    {
+        Client.EnterWorld();
+        ulong hero = Hero.MyHero.Guid;
+        Client.Receive(Packets.Make((ushort)520, hero, (byte)1, 97001));
+        // A finish first ends any cast that an earlier job left.
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 0u);
+        string cell = "MainView/spellGroupObj/SpellForm/baseSpellCell/";
+        int casts = Client.Count("CMSG_SPELL_CAST(");
+        Client.Click(cell + "OnClickPress");
+        Client.Click(cell + "OnRelease");
+        Client.Sent("CMSG_SPELL_CAST(", casts);
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_GO, hero, 97001u, 0UL, 0f, 0f, 0f, (byte)0, (byte)0);
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 97001u);
+        casts = Client.Count("CMSG_SPELL_CAST(");
+        Client.Click(cell + "OnClickPress");
+        Client.Click(cell + "OnRelease");
+        Client.Sent("CMSG_SPELL_CAST(", casts);
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 97001u);
+        int mark = Client.Mark();
+        Client.Click("MainView/spellGroupObj/SpellForm/mountSpellCell/OnPressMount");
+        Assert.DoesNotContain("You cannot mount while casting.", Client.Shown());
+        Assert.NotEmpty(Client.Since(mark, 738));
     }
 
     // In the guild's map (map_info 8, type 5) the guild boss's damage ranks show beside the hero's own.
