@@ -120,11 +120,15 @@ public class StartTests
         Assert.False(Client.IsOpen("LoginPendingForm"));
 
         // A tap on a class in the grid previews it: its model stands at the login scene's characterPos
-        // and, once loaded, its first skills show.
+        // and, once loaded, its first skills show, the first one described; a tap on a skill
+        // describes it.
         Client.Click("RoleCreator/classGrid/1001");
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1001/lbl_name: War Cry"), 5), Client.Shown());
-        Client.Shows("RoleCreator/classDesc: Trades defence for fury.", "RoleCreator/talentSpellGrid/1000/lbl_name: Cleave");
+        Client.Shows("RoleCreator/classDesc: Trades defence for fury.", "RoleCreator/talentSpellGrid/1000/lbl_name: Cleave",
+            "RoleCreator/calssName: Cleave", "RoleCreator/calssDesc: Hits every foe in front of the axe.");
         Assert.True(UnityEngine.GameObject.Find("characterPos").transform.GetChild(0).gameObject.activeInHierarchy);
+        Client.Click("RoleCreator/talentSpellGrid/1001");
+        Client.Shows("RoleCreator/calssName: War Cry", "RoleCreator/calssDesc: A roar that raises the berserker's attack.");
 
         int creates = Client.Count("CMSG_CHARACTER_CREATE(");
         Client.Type("RoleCreator/AccountName", " ");
