@@ -1,4 +1,4 @@
 public enum Reason_IGC
 {
-    GangBuild_QuestRefresh = 0,
+    GangBuild_QuestRefresh = 8,
 }

@@ -129,12 +129,16 @@ public class GuildQuestTests : IDisposable
         Client.Click("GangBuildQuestForm/gangQuestGrid/1000/OnClickAccept");
         Assert.Contains("No more guild quests today.", Client.Screen());
         Assert.Equal(takes, Client.Count("CMSG_QUEST_ACCEPT"));
-        // A refresh costs the hall's 20 gold: short of it, nothing is asked and nothing is sent.
+        // A refresh costs the hall's 20 gold: short of it, the board says so and opens the exchange
+        // of gold; nothing is asked and nothing is sent.
         Client.Money(CurrencyType.eGold, 19);
         Client.Shows("GangBuildQuestForm/refreshNeedMoney: 20");
         Client.Click("GangBuildQuestForm/OnClickRefresh");
+        Assert.Contains("tip: Not enough gold.", Client.Shown());
+        Client.Shows("BuyWnd/lblGoodsName: Gold x1");
         Assert.False(Client.IsOpen("MessageBox"));
         Assert.Equal(refreshes, Client.Count("CMSG_QUEST_REFRESH_GANG"));
+        Client.Click("BuyWnd/OnClickClose");
         Client.Money(CurrencyType.eGold, 20);
         Client.Frames(40);
         Client.Click("GangBuildQuestForm/OnClickRefresh");
