@@ -192,6 +192,27 @@ public class BagTests
     }
 
     [Fact]
+    public void ATapOnWornGearShowsItsTipThatTakesItOff()
+    {
+        Items.World();
+        Client.Click("MainView/OnClickBagView");
+        Items.Bag(901, Items.Sword, 2, 1, 902, Items.Potion, 21, 5);
+        try
+        {
+            // The sword worn in the weapon slot (2) goes back to the first free bag slot (20).
+            Client.Click("NewInventoryView/m_equipSlotGrid/1002");
+            Client.Shows("GameTips/lvlItemName: Iron Sword", "GameTips/adornButton/Label: Take off");
+            Client.Click("GameTips/OnClickUse");
+            Assert.Contains("02000000" + "8503000000000000" + "00" + "14000000", Client.Last("CMSG_ITEM_EQUIP("));
+            Assert.False(Client.IsOpen("GameTips"));
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
+    }
+
+    [Fact]
     public void SellingPartOfAStackSendsThatCountAndKeepsTheRest()
     {
         OpenBag();
