@@ -105,9 +105,6 @@ public class FieldPkTests : IDisposable
         }
         finally
         {
-            // The spell's finish (718) does not end the hero's cast state yet (FINDINGS 1, the cast state never
-            // clears): without this the next test's cast would not go out.
-            Hero.MyHero.Controller.SetIsCastSpell(false);
             UnitRuntimeTests.Remove(mine);
         }
     }
