@@ -130,6 +130,13 @@ public class StartTests
         Assert.True(UnityEngine.GameObject.Find("characterPos").transform.GetChild(0).gameObject.activeInHierarchy);
         Client.Click("RoleCreator/talentSpellGrid/1001");
         Client.Shows("RoleCreator/calssName: War Cry", "RoleCreator/calssDesc: A roar that raises the berserker's attack.");
+        // The Warrior's skills are spell_learn's 10001001-10003001, which ResetSkill names.
+        Client.Click("RoleCreator/classGrid/1000");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1002/lbl_name: Whirlwind"), 5), Client.Shown());
+        Client.Shows("RoleCreator/classDesc: Fights up close in heavy armour.", "RoleCreator/calssName: Heavy Strike",
+            "RoleCreator/calssDesc: A heavy blow at the foe in front.");
+        Client.Click("RoleCreator/talentSpellGrid/1001");
+        Client.Shows("RoleCreator/calssName: Charge", "RoleCreator/calssDesc: Rushes at a foe and knocks him down.");
 
         int creates = Client.Count("CMSG_CHARACTER_CREATE(");
         Client.Type("RoleCreator/AccountName", " ");
