@@ -1,4 +1,4 @@
 public enum BuyType
 {
-    BUY_DIAMONDITEM = 0,
+    BUY_DIAMONDITEM = 8,
 }

@@ -83,6 +83,25 @@ public class GuildWarTests : IDisposable
         Assert.Equal("zd_camp_2", Client.Form<GangFightDeclareForm>("GangFightDeclareForm").DeclareInfoGrid.transform.Find("1000/flagObj").GetComponent<UISprite>().spriteName);
     }
 
+    // A war message costs 20 war books: short of them, the exchange opens on the books missing.
+    [Fact]
+    public void AWarMessageShortOfWarBooksOpensTheirExchange()
+    {
+        OpenWars(1, 20000);
+        object[] rival = PvpNet.Gang(9, "Owls", 2, "Cy", 10);
+        rival[14] = "7:100:";
+        PvpNet.Receive(MSG_ID.MSG_GANG_BASEINFO_RESP, (uint)eGangListFilter.eTypeGauntAll, (byte)1, rival);
+        Client.Click("GangFightDeclareForm/DeclareInfoGrid/1000/OnClickFightBook");
+        Client.Type("GangFightDeclareForm/fightBookInput", "See you at the gate");
+        Client.Money(CurrencyType.eDiamondItem, 5);
+        Client.Money(CurrencyType.eGold, 30);
+        int books = Client.Count("CMSG_GANG_GAUNTLET_MSG");
+        Client.Click("GangFightDeclareForm/OnClickSendFightBook");
+        Assert.Contains("tip: Not enough bound gold.", Client.Shown());
+        Client.Shows("input BuyWnd/BuyNUM: \"15\"", "BuyWnd/BuyPrice: 15Gold");
+        Assert.Equal(books, Client.Count("CMSG_GANG_GAUNTLET_MSG"));
+    }
+
     // A guild's bid for manor 0 as ManorBid.PacketTo reads it, on server 1.
     static object[] Bid(uint gangId, string name)
     {
