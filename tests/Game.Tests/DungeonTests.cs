@@ -177,4 +177,41 @@ public class DungeonTests
             CloseAll();
         }
     }
+
+    // The escort raid: alone, the herald's "Escort raid" button (npc_guide 9017, instance_39) asks for a team; the
+    // team form's Enter for a led raid team of level 30 walks to him, and the button asks into the raid's map (3901).
+    [Fact]
+    public void TheHeraldsEscortRaidButtonTakesALedTeamIntoTheRaid()
+    {
+        ulong herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+        NpcTests.InItsPlace(1042);
+        try
+        {
+            NpcTests.Talk(herald);
+            Client.Shows("NpcView/gbBtnGuide/grideBtn/1002/lbl_name: Escort raid", "NpcView/gbBtnGuide/grideBtn/1003/lbl_name: Blood dungeon");
+            int mark = Client.Mark();
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1002");
+            Assert.Equal("Form a team first.", Client.Hint(true));
+            CloseAll();
+            Client.Level(30);
+            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE, Hero.MyHero.Guid, 0u, 39u, 1u, 60u, (byte)2,
+                TeamTests.Member(Hero.MyHero.Guid, Hero.MyHero.Name, 30, true), TeamTests.Member(77, "Tom", 35, true));
+            Packets.Receive(GAME_OPCODE.SMSG_INSTANCE_ENTER_INFO, (ushort)1, 39u, 1u, 3u);
+            MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
+            Client.Frames(2);
+            Client.Click("MyTeamForm/OnClickEnter");
+            Client.Wait("NpcView");
+            Client.Shows("NpcView/m_curNpcName: Herald>>");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1002");
+            string sent = Client.Since(mark, (int)OpCode.CMSG_LEAD_TEAM_CHALLENGE);
+            Assert.Single(sent.Trim().Split('\n'));
+            Assert.Contains("bytes: " + Packets.Hex(3901), sent);
+        }
+        finally
+        {
+            Client.Stand();
+            TeamTests.LeaveTeam();
+            CloseAll();
+        }
+    }
 }

@@ -4,7 +4,7 @@ using ZalleVik;
 // Job 22: teams, the team form and the team hall.
 public class TeamTests
 {
-    static object[] Member(ulong guid, string name, byte level, bool online)
+    internal static object[] Member(ulong guid, string name, byte level, bool online)
     {
         return new object[] { guid, name, 1u, (byte)0, 0u, 0u, level, (byte)100, (byte)100, 900u, online, false, 0u, 0u, 0u, 0u };
     }
