@@ -23,6 +23,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
             source = go.AddComponent<AudioSource>();
             source.playOnAwake = false;
             source.clip = Resources.Load<AudioClip>(name);
+            source.loop = IsEnvironmentSound(name);
             m_Sources[name] = source;
         }
         return source;
@@ -58,7 +59,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         }
         AudioSource source = Instance.GetSource(name);
         source.transform.position = position;
-        source.loop = IsEnvironmentSound(name);
         source.volume = Instance.CategoryVolume(SfxCategory);
         source.Play();
     }
