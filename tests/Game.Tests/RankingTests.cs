@@ -45,7 +45,14 @@ public class RankingTests
         Assert.Contains("Alice", screen);
         Assert.Contains("4200", screen);
         Assert.Contains("My rank: 4", screen);
-        Close();
+        // The first three are shown again as cards above the list; a tap on one opens that player's menu.
+        Client.Shows("topgridRank/1000/name: Alice", "topgridRank/1001/fight: Power: 4900", "topgridRank/1002/level: 30");
+        Client.Click("RankingView/FightinglView/topgridRank/1001");
+        Client.Shows("PlayerMenuForm/lblName: Bob");
+        int mark = Client.Mark();
+        Client.Click("PlayerMenuForm/OnClickPlayerInfo");
+        Assert.Contains("bytes: 66000000", Client.Since(mark, (int)Command.CS_CHARACTER_CHECK_OTHER_PLAYER));
+        Client.CloseAll();
     }
 
     // The guild tab (list 2) hides the player's own rank and shows the guilds' list.
