@@ -163,7 +163,7 @@ public class BagTests
             swap.Write(2u);
             Client.Receive(swap);
             Client.Frames(2);
-            Assert.Contains("NewInventoryView/m_equipSlotGrid/1002/m_lblName: Iron Sword", Client.Screen());
+            Assert.Contains("NewInventoryView/m_equipSlotGrid/1002/itemDisObj/m_lblName: Iron Sword", Client.Screen());
             Assert.Contains("Bag 2/40", Client.Screen());
 
             // An item above the hero's level is refused with a message.
@@ -205,6 +205,12 @@ public class BagTests
             Client.Click("GameTips/OnClickUse");
             Assert.Contains("02000000" + "8503000000000000" + "00" + "14000000", Client.Last("CMSG_ITEM_EQUIP("));
             Assert.False(Client.IsOpen("GameTips"));
+
+            // The server moves it: the weapon slot shows nothing, the bag the sword.
+            Packets.Receive(Opcodes.SMSG_SWAP_ITEM_SLOT, 901UL, 2u, 0UL, 20u);
+            Client.Frames(2);
+            Client.Shows(Slots + "1000/m_lblName: Iron Sword");
+            Assert.DoesNotContain("m_equipSlotGrid/1002/", Client.Screen());
         }
         finally
         {

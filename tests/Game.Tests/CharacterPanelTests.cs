@@ -46,6 +46,27 @@ public class CharacterPanelTests
         }
     }
 
+    // The worn weapon (slot 2) shows in its row until the server moves it to the bag.
+    [Fact]
+    public void TheGearRowEmptiesWhenTheGearIsTakenOff()
+    {
+        Items.World();
+        Items.Bag(901, Items.Sword, 2, 1);
+        Client.Click("MainView/OnClickHead");
+        try
+        {
+            Client.Shows("CharacterForm/m_equipSlotGrid/1002/itemDisObj/m_lblName: Iron Sword");
+            Packets.Receive(Opcodes.SMSG_SWAP_ITEM_SLOT, 901UL, 2u, 0UL, 20u);
+            Client.Frames(2);
+            Assert.DoesNotContain("m_equipSlotGrid/1002/", Client.Screen());
+        }
+        finally
+        {
+            Items.Bag();
+            Client.CloseAll();
+        }
+    }
+
     [Fact]
     public void APkModeIsSentOnceAndShownOnTheMainView()
     {
