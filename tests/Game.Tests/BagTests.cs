@@ -94,7 +94,7 @@ static class Items
 // Job 6: the bag, opened from the main view; its items arrive as item packets.
 public class BagTests
 {
-    const uint Healing = 9620003, Wing = 9690001, Scroll = 9650101;
+    const uint Healing = 9620003, Wing = 9690001, Scroll = 9650101, StormBlade = 9610002, Ruby = 9680001;
     const string Slots = "NewInventoryView/goBagView/m_bagSlotGrid/";
 
     static void OpenBag()
@@ -300,15 +300,18 @@ public class BagTests
     }
 
     // The tips read the item's own tables: a wing's attributes, and the power they make, at its
-    // strengthen level (item_wing), a gear's name prefix (item_prefix), a scroll's gifts (item_formula).
+    // strengthen level (item_wing), a gear's name prefix (item_prefix), a scroll's gifts (item_formula);
+    // gear is compared with the worn piece of its part (the Storm Blade, with a Ruby), which a tip of
+    // anything else does not show.
     [Fact]
     public void TheTipsShowAWingAtItsLevelAPrefixAndAScrollsGifts()
     {
         Items.World();
         Client.Click("MainView/OnClickBagView");
-        Items.Bag(901, Wing, 20, 1, 902, Scroll, 21, 1, 903, Items.Sword, 22, 1);
+        Items.Bag(901, Wing, 20, 1, 902, Scroll, 21, 1, 903, Items.Sword, 22, 1, 904, StormBlade, 2, 1);
         Update(901, Wing, 20, 2, 0);
         Update(903, Items.Sword, 22, 0, 1);
+        Update(904, StormBlade, 2, 0, 0, Ruby);
         try
         {
             Client.Click(Slots + "1000");
@@ -317,11 +320,14 @@ public class BagTests
                 "GameTips/baseAttrGrid/1001/lblValue: 40");
             Client.Click("GameTips/OnClickClose");
             Client.Click(Slots + "1002");
-            Client.Shows("GameTips/lvlItemName: Iron Sword", "GameTips/Prefix/lvlItemPrefixName: Keen");
+            Client.Shows("GameTips/lvlItemName: Iron Sword", "GameTips/Prefix/lvlItemPrefixName: Keen",
+                "GameTips/gbDiff/baseDiffGameObject/baseDiffGrid/1000/attName: Physical Attack : ",
+                "GameTips/gbDiff/baseDiffGameObject/baseDiffGrid/1000/attNum: -20", "GameTips/gbDiff/gemDiffGameObject/gemDiffGrid/1000/attNum: -25");
             Client.Click("GameTips/OnClickClose");
             Client.Click(Slots + "1001");
             Client.Shows("GameTips/boxDesc: Opening it gives 1 of these at random:", "GameTips/boxGrid/1000/m_lblName: Forge Stone",
                 "GameTips/boxGrid/1000/m_lblNumber: 5", "GameTips/boxGrid/1001/m_lblName: Ruby");
+            Assert.DoesNotContain("gbDiff", Client.Screen());
         }
         finally
         {
@@ -329,11 +335,11 @@ public class BagTests
         }
     }
 
-    static void Update(ulong guid, uint id, uint slot, uint strengthen, uint prefix)
+    static void Update(ulong guid, uint id, uint slot, uint strengthen, uint prefix, uint gem = 0)
     {
         NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
         item.Write(slot);
-        Items.Write(item, guid, id, slot, 1, strengthen, 0, prefix);
+        Items.Write(item, guid, id, slot, 1, strengthen, gem, prefix);
         Client.Receive(item);
         Client.Frames(2);
     }
