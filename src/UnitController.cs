@@ -163,7 +163,7 @@ public class UnitController : LocatableController
     public virtual void EndSpell()
     {
         m_bCastingSpell = false;
-        if (IsCastingSpell())
+        if (IsCastingSpell(true))
         {
             m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
         }
