@@ -12,7 +12,8 @@
 // "child/path/field[N]: Class" sizes the array field of that name on the child's components to N, as the
 // inspector does, each element a child "fieldI" wired like a field and carrying the classes named, if
 // any. A line "child/path/field[N].member: v0 v1" gives a list or array of structs or plain classes N
-// elements and sets that member of each (a TableForm's tabs, an atlas's sprites). A line
+// elements and sets that member of each (a TableForm's tabs, an atlas's sprites; "s.field[N].member", the list
+// inside the struct field s). A line
 // "child/path/field = new/path" moves the object that the field holds to that path ("field[I] = new/path"
 // element I of an array; or sets a string, number or enum field to that value); "child/path/field = none"
 // leaves the field unassigned, "child/path/field = ." points it at the root; where that path already holds an
@@ -118,7 +119,8 @@ namespace UnityEngine
         }
 
         // "child/field[N].member: v0 v1 ...": the list or array field gets N elements (kept when it has them),
-        // each wired like a field under a child "fieldI", and element i's member is set to vi.
+        // each wired like a field under a child "fieldI", and element i's member is set to vi; "child/s.field[N]..."
+        // reaches the list inside the component's struct or class field s.
         static void SetElements(GameObject root, string path, string values, string prefab)
         {
             int dot = path.LastIndexOf("].");
@@ -129,12 +131,16 @@ namespace UnityEngine
             int size = int.Parse(path.Substring(open + 1, dot - open - 1));
             string[] parts = values.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             GameObject owner = slash < 0 ? root : Child(root, path.Substring(0, slash));
+            string[] names = field.Split('.');
+            field = names[names.Length - 1];
             foreach (Component c in owner.m_Components.ToArray())
             {
-                FieldInfo f = c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == field) : null;
+                FieldInfo outer = names.Length > 1 && c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == names[0]) : null;
+                object holds = outer != null ? outer.GetValue(c) : c;
+                FieldInfo f = c is MonoBehaviour && (outer != null || names.Length == 1) ? Array.Find(ObjectCloner.SerializedFields(holds.GetType()), x => x.Name == field) : null;
                 if (f == null) continue;
                 Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
-                IList list = (IList)f.GetValue(c);
+                IList list = (IList)f.GetValue(holds);
                 if (list == null || list.Count != size)
                 {
                     list = f.FieldType.IsArray ? (IList)Array.CreateInstance(et, size) : (IList)Activator.CreateInstance(f.FieldType);
@@ -145,7 +151,8 @@ namespace UnityEngine
                         if (element != null) Fill(element, holder, 1);
                         if (f.FieldType.IsArray) list[i] = element; else list.Add(element);
                     }
-                    f.SetValue(c, list);
+                    f.SetValue(holds, list);
+                    if (outer != null) outer.SetValue(c, holds);
                 }
                 FieldInfo m = et.GetField(member, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 for (int i = 0; i < size && i < parts.Length; i++)

@@ -1,9 +1,28 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 // Job 5: the main view: its skill bar, the target's head, the auto-fight button and the units' plates.
 public class MainViewTests
 {
+    // What the engine logs (Debug writes to the console) while the action runs.
+    static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
     // target button picks the nearest unit and its head shows its name until the unit leaves. The
     // auto-fight button's label follows each switch.
@@ -24,7 +43,8 @@ public class MainViewTests
         CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 60);
         try
         {
-            Client.Click("MainView/OnClickSwitchTarget");
+            // The head's boss bar has its colours, so the switch throws nothing.
+            Assert.DoesNotContain("IndexOutOfRangeException", Logged(() => Client.Click("MainView/OnClickSwitchTarget")));
             Client.Frames(1);
             Client.Shows("MainView/SecondHead/Name: Wolf");
             // The wounded wolf's HP bar on the head: 60 of its 100.
