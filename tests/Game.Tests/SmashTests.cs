@@ -65,6 +65,8 @@ public class SmashTests : IDisposable
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_INFOS_NTF, 3u, 11u, "Ann", 5u, 12u, "Bob", 20u, 13u, "Cid", 8u);
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_KILL_NTF, 11u, "Ann", 10u, 12u);
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_KILL_NTF, 14u, "Dan", 9u, 13u);
+        // The main view's top 8 follows the scores.
+        Client.Shows("MainView/rankingListGrid/1000/name: Ann", "rankingListGrid/1000/score: 15", "rankingListGrid/1003/name: Cid");
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_OVER_NTF);
         Client.Wait("BigSmashRankingView");
         string screen = Client.Screen();
