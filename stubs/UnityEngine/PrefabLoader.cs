@@ -306,7 +306,10 @@ namespace UnityEngine
                     if (t != null && !t.IsAbstract && go.GetComponent(t) == null) Add(go, t);
                 }
             }
-            return go.CreateComponent(type);
+            Component added = go.CreateComponent(type);
+            // A renderer's material is art: it gets a blank one.
+            if (added is Renderer) ((Renderer)added).sharedMaterial = new Material((Shader)null);
+            return added;
         }
 
         // An array the code sizes itself gets one child an element, named after the field and the index.

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,8 +25,8 @@ public class MainViewTests
     }
 
     // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
-    // target button picks the nearest unit and its head shows its name until the unit leaves. The
-    // auto-fight button's label follows each switch.
+    // target button picks the nearest unit and its head shows its name until the unit leaves. A shield
+    // pops its number over the hero's head. The auto-fight button's label follows each switch.
     [Fact]
     public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightShowsItsState()
     {
@@ -66,6 +67,12 @@ public class MainViewTests
         SecondHeadForm head = SecondHeadForm.Instance;
         Assert.True(Client.RunUntil(() => head.transform.localPosition.y == 50, 2), "the head stays at " + head.transform.localPosition);
         Assert.Equal(0UL, head.GetTargetObjGUID());
+
+        // A shield of 25 on the hero pops its gain over the head, a digit a row.
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)32, (byte)0, (byte)0, (byte)0, (byte)0x80, 25));
+        HeadTip tip = HeadTip.headTipList.Last();
+        Assert.Equal("+25", string.Concat(tip.GridNum.GetComponentsInChildren<HeadItemNumSlot>().Select(s => s.GetItemData<NumData>().data)));
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)32, (byte)0, (byte)0, (byte)0, (byte)0x80, 0));
 
         Client.Shows("MainView/lblGuaJi: Auto Off");
         Client.Click("MainView/OnClickGuaJi");
