@@ -1,12 +1,32 @@
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Job 5: the main view: its skill bar, the target's head, the auto-fight button and the units' plates.
 public class MainViewTests
 {
+    // What the engine logs (Debug writes to the console) while the action runs.
+    static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
-    // target button picks the nearest unit and its head shows its name until the unit leaves. The
-    // auto-fight button's label follows each switch.
+    // target button picks the nearest unit and its head shows its name until the unit leaves. A shield
+    // pops its number over the hero's head. The auto-fight button's label follows each switch.
     [Fact]
     public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightShowsItsState()
     {
@@ -24,7 +44,8 @@ public class MainViewTests
         CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 60);
         try
         {
-            Client.Click("MainView/OnClickSwitchTarget");
+            // The head's boss bar has its colours, so the switch throws nothing.
+            Assert.DoesNotContain("IndexOutOfRangeException", Logged(() => Client.Click("MainView/OnClickSwitchTarget")));
             Client.Frames(1);
             Client.Shows("MainView/SecondHead/Name: Wolf");
             // The wounded wolf's HP bar on the head: 60 of its 100.
@@ -46,6 +67,12 @@ public class MainViewTests
         SecondHeadForm head = SecondHeadForm.Instance;
         Assert.True(Client.RunUntil(() => head.transform.localPosition.y == 50, 2), "the head stays at " + head.transform.localPosition);
         Assert.Equal(0UL, head.GetTargetObjGUID());
+
+        // A shield of 25 on the hero pops its gain over the head, a digit a row.
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)32, (byte)0, (byte)0, (byte)0, (byte)0x80, 25));
+        HeadTip tip = HeadTip.headTipList.Last();
+        Assert.Equal("+25", string.Concat(tip.GridNum.GetComponentsInChildren<HeadItemNumSlot>().Select(s => s.GetItemData<NumData>().data)));
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)32, (byte)0, (byte)0, (byte)0, (byte)0x80, 0));
 
         Client.Shows("MainView/lblGuaJi: Auto Off");
         Client.Click("MainView/OnClickGuaJi");
