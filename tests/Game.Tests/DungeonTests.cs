@@ -31,6 +31,35 @@ public class DungeonTests
         CloseAll();
     }
 
+    // A buy of more entries (the dungeon view's add button, 6) that the server refuses short of gold (518) opens
+    // the exchange of the gold missing.
+    [Fact]
+    public void ABuyOfEntriesShortOfGoldOpensTheGoldExchange()
+    {
+        Client.EnterWorld();
+        Client.Level(20);
+        Client.Money(CurrencyType.eGoldStock, 20);
+        OpenDungeons();
+        try
+        {
+            int mark = Client.Mark();
+            Client.Click("JihadView/OnClickSendAddTimes");
+            Assert.Contains("bytes: " + Packets.Hex(6), Client.Since(mark, (int)GAME_OPCODE.CMSG_CHECK_VIP_BUY_TIMES));
+            Packets.Receive(GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP, true, 0u, 2u, 6u, 40u, (uint)CurrencyType.eGold, 0u);
+            Client.Click("MessageBox/ButtonPanel/btn_confirm");
+            Assert.Contains("bytes: " + Packets.Hex(6), Client.Since(mark, (int)GAME_OPCODE.CMSG_BUY_VIP_TIMES));
+            Packets.Receive(GAME_OPCODE.SMSG_BUY_VIP_TIMES_RESP, 518u, (uint)CurrencyType.eGold, 15u);
+            Client.Frames(2);
+            Assert.DoesNotContain("That item is not sold here.", Client.Shown());
+            Client.Shows("BuyWnd/lblGoodsName: Gold x1", "input BuyWnd/BuyNUM: \"15\"");
+        }
+        finally
+        {
+            Client.Money(CurrencyType.eGoldStock, 0);
+            CloseAll();
+        }
+    }
+
     [Fact]
     public void DungeonsStayShutBelowLevelTen()
     {

@@ -116,6 +116,13 @@ public class EquipEnhanceTests
             Client.Click("SystemEquipView/OnClickQualityWashForm");
             Client.Shows("EquipQualityWashForm/lblEquipName: Dragon Fang", "EquipQualityWashForm/needItemGrid/1000/m_lblName: Forge Stone",
                 "EquipQualityWashForm/needItemGrid/1001/m_lblNumber: 0/200");
+            // Short of silver: the exchange for the 200 missing (in bundles of 30) opens and nothing is sent.
+            Client.Money(CurrencyType.eGoldStock, 20);
+            int washes = Client.Count("CMSG_ITEM_QUALITY_ATT_WASH(");
+            Client.Click("EquipQualityWashForm/OnClickWash");
+            Client.Shows("BuyWnd/lblGoodsName: Silver x30", "input BuyWnd/BuyNUM: \"7\"");
+            Assert.Equal(washes, Client.Count("CMSG_ITEM_QUALITY_ATT_WASH("));
+            MainUILayer.Instance.PopForm();
             Client.Money(CurrencyType.eSilver, 1000);
             Client.Click("EquipQualityWashForm/OnClickWash");
             Assert.EndsWith("02000000" + "00000000" + "00000000", Client.Last("CMSG_ITEM_QUALITY_ATT_WASH("));
@@ -132,6 +139,7 @@ public class EquipEnhanceTests
         finally
         {
             Client.Money(CurrencyType.eSilver, 0);
+            Client.Money(CurrencyType.eGoldStock, 0);
             Client.CloseAll();
         }
     }
