@@ -53,6 +53,13 @@ public class EquipEnhanceTests
             refused.Write(503u);
             Client.Receive(refused);
             Assert.Contains("The target slot is not empty.", Client.Screen());
+
+            // An empty part (the helmet) picked: the last gear's level pair goes with the rest.
+            Assert.Contains("strengthLevelL: 1", Client.Screen());
+            Client.Click("SystemEquipView/equipItemGrid/1001");
+            Client.Frames(2);
+            Client.Shows("PromptInfoLabel: Put on a helmet to");
+            Assert.DoesNotContain("strengthLevel", Client.Screen());
         }
         finally
         {
