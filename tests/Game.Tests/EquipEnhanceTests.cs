@@ -195,7 +195,8 @@ public class EquipEnhanceTests
 
     // The gear's star rows (sources 1-3), with what item_star_active asks of each: the strengthen form's
     // break tip shows the active star's value and its reroll's Rubies, the next star locked until +5; the
-    // tip of such gear in the bag shows the active star's attribute and the next one's unknown value.
+    // tip of such gear in the bag names each star row by its mark (character_star), and shows the active
+    // star's attribute and the next ones' unknown values.
     [Fact]
     public void TheBreakTipAndTheGearsTipShowItsStarRows()
     {
@@ -205,7 +206,7 @@ public class EquipEnhanceTests
         {
             NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
             item.Write(slot);
-            Items.Write(item, 899 + slot / 2, DragonFang, slot, 1, 0, 0, 0, 1, 0, Items.Active(1, 1, 120, 60), Items.Active(2, 1, 90, 40));
+            Items.Write(item, 899 + slot / 2, DragonFang, slot, 1, 0, 0, 0, 1, 0, Items.Active(1, 1, 120, 60), Items.Active(2, 1, 90, 40), Items.Active(3, 1, 70, 30));
             Client.Receive(item);
         }
         Client.Click("MainView/OnClickEquip");
@@ -221,7 +222,8 @@ public class EquipEnhanceTests
             Client.Click("MainView/OnClickBagView");
             Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/1000");
             Client.Shows("GameTips/starAttrGrid/1000/lblAttName: Hunter Mark I:", "GameTips/starAttrGrid/1000/lblCurrent: Physical Attack + 120",
-                "GameTips/starAttrGrid/1001/lblCurrent: Physical Attack        ??");
+                "GameTips/starAttrGrid/1001/lblCurrent: Physical Attack        ??", "GameTips/starAttrGrid/1001/lblAttName: Hunter Mark II:",
+                "GameTips/starAttrGrid/1002/lblAttName: Hunter Mark III:");
         }
         finally
         {
