@@ -53,6 +53,13 @@ public class EquipEnhanceTests
             refused.Write(503u);
             Client.Receive(refused);
             Assert.Contains("The target slot is not empty.", Client.Screen());
+
+            // An empty part (the helmet) picked: the last gear's level pair goes with the rest.
+            Assert.Contains("strengthLevelL: 1", Client.Screen());
+            Client.Click("SystemEquipView/equipItemGrid/1001");
+            Client.Frames(2);
+            Client.Shows("PromptInfoLabel: Put on a helmet to");
+            Assert.DoesNotContain("strengthLevel", Client.Screen());
         }
         finally
         {
@@ -116,6 +123,13 @@ public class EquipEnhanceTests
             Client.Click("SystemEquipView/OnClickQualityWashForm");
             Client.Shows("EquipQualityWashForm/lblEquipName: Dragon Fang", "EquipQualityWashForm/needItemGrid/1000/m_lblName: Forge Stone",
                 "EquipQualityWashForm/needItemGrid/1001/m_lblNumber: 0/200");
+            // Short of silver: the exchange for the 200 missing (in bundles of 30) opens and nothing is sent.
+            Client.Money(CurrencyType.eGoldStock, 20);
+            int washes = Client.Count("CMSG_ITEM_QUALITY_ATT_WASH(");
+            Client.Click("EquipQualityWashForm/OnClickWash");
+            Client.Shows("BuyWnd/lblGoodsName: Silver x30", "input BuyWnd/BuyNUM: \"7\"");
+            Assert.Equal(washes, Client.Count("CMSG_ITEM_QUALITY_ATT_WASH("));
+            MainUILayer.Instance.PopForm();
             Client.Money(CurrencyType.eSilver, 1000);
             Client.Click("EquipQualityWashForm/OnClickWash");
             Assert.EndsWith("02000000" + "00000000" + "00000000", Client.Last("CMSG_ITEM_QUALITY_ATT_WASH("));
@@ -132,6 +146,7 @@ public class EquipEnhanceTests
         finally
         {
             Client.Money(CurrencyType.eSilver, 0);
+            Client.Money(CurrencyType.eGoldStock, 0);
             Client.CloseAll();
         }
     }
@@ -180,7 +195,8 @@ public class EquipEnhanceTests
 
     // The gear's star rows (sources 1-3), with what item_star_active asks of each: the strengthen form's
     // break tip shows the active star's value and its reroll's Rubies, the next star locked until +5; the
-    // tip of such gear in the bag shows the active star's attribute and the next one's unknown value.
+    // tip of such gear in the bag names each star row by its mark (character_star), and shows the active
+    // star's attribute and the next ones' unknown values.
     [Fact]
     public void TheBreakTipAndTheGearsTipShowItsStarRows()
     {
@@ -190,7 +206,7 @@ public class EquipEnhanceTests
         {
             NetPacket item = NetPacket.CreateNetPacket((ushort)Opcodes.SMSG_ITEM_UPDATE);
             item.Write(slot);
-            Items.Write(item, 899 + slot / 2, DragonFang, slot, 1, 0, 0, 0, 1, 0, Items.Active(1, 1, 120, 60), Items.Active(2, 1, 90, 40));
+            Items.Write(item, 899 + slot / 2, DragonFang, slot, 1, 0, 0, 0, 1, 0, Items.Active(1, 1, 120, 60), Items.Active(2, 1, 90, 40), Items.Active(3, 1, 70, 30));
             Client.Receive(item);
         }
         Client.Click("MainView/OnClickEquip");
@@ -206,7 +222,8 @@ public class EquipEnhanceTests
             Client.Click("MainView/OnClickBagView");
             Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/1000");
             Client.Shows("GameTips/starAttrGrid/1000/lblAttName: Hunter Mark I:", "GameTips/starAttrGrid/1000/lblCurrent: Physical Attack + 120",
-                "GameTips/starAttrGrid/1001/lblCurrent: Physical Attack        ??");
+                "GameTips/starAttrGrid/1001/lblCurrent: Physical Attack        ??", "GameTips/starAttrGrid/1001/lblAttName: Hunter Mark II:",
+                "GameTips/starAttrGrid/1002/lblAttName: Hunter Mark III:");
         }
         finally
         {
