@@ -85,18 +85,18 @@ public class NpcPrototype
         UNIT_NPC_FLAG_XUEMOMAP = 1 << 20,
     }
 
-    // Bit flags of SubNpcType for gang activity NPCs.
+    // Bit flags of SubNpcType for gang activity NPCs (the values UnityHelper.GoToInstanceNPC passes).
     public enum SubActivityType
     {
         ACITIVITY_BEGNING = 1 << 0,
         ACITIVITY_GANGWAR = 1 << 1,
-        ACITIVITY_GANG_BATTLE = 1 << 2,
-        ACITIVITY_GANG_SACRIFICE = 1 << 3,
+        ACITIVITY_GANG_SACRIFICE = 1 << 2,
+        ACITIVITY_specialMonsterRefresh = 1 << 3,
         ACITIVITY_GANG_TRAINING = 1 << 4,
-        ACITIVITY_specialMonsterRefresh = 1 << 5,
         ACITIVITY_GUAJI_1 = 1 << 6,
         ACITIVITY_GUAJI_2 = 1 << 7,
         ACITIVITY_GUAJI_3 = 1 << 8,
         ACITIVITY_GUAJI_4 = 1 << 9,
+        ACITIVITY_GANG_BATTLE = 1 << 16,
     }
 }

@@ -45,6 +45,31 @@ public class DailyTests
         Client.Level(1);
     }
 
+    // A guild activity's button walks into the guild's map to its NPC: the guild quests (type 20, the
+    // sub-type that the quest hall master carries) to the master, whose dialog offers them.
+    [Fact]
+    public void TheGuildQuestsRowLeadsToTheQuestHallMaster()
+    {
+        Client.EnterWorld();
+        Client.Level(25);
+        PvpNet.JoinGuild(3, 3);
+        try
+        {
+            Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
+            Client.Click("MainView/m_menu/OnClickDaily");
+            Client.Wait("DailyActiveQuestView");
+            Client.Shows("m_grid_dailyitem/1008/m_lbl_itemname: Guild Quests");
+            Client.Click("DailyActiveQuestView/m_grid_dailyitem/1008/OnClickBtn");
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no quest hall master:\n" + Client.Screen());
+            Client.Shows("NpcView/m_curNpcName: Quest Hall Master>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Guild Quests");
+        }
+        finally
+        {
+            GuildShopTests.LeaveSteward();
+            Client.Level(1);
+        }
+    }
+
     [Fact]
     public void TheCalendarListsTheWeekFromMondayAndClosesBackToTheDailyMenu()
     {
