@@ -97,6 +97,8 @@ public class PathMoveComponent : MonoBehaviour
         if (_PathMoveAlgor.m_pathWayId >= path.Count)
         {
             IsMoveToTargetFinished = true;
+            path.Clear();
+            _PathMoveAlgor.m_pathWayId = 0;
             Finish(true);
         }
     }

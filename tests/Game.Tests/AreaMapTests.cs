@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Xunit;
 using ZalleVik;
 
@@ -22,6 +23,24 @@ public class AreaMapTests : IDisposable
         Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
         Assert.Equal(1031u, Hero.MyHero.MyMoveToAction.NpcId);
         Assert.False(Client.IsOpen("WorldMap"));
+        // Once the hero has arrived, the map opened again has no route left to draw, and logs no
+        // exception in the engine's log.
+        Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the hero did not reach the smith:\n" + Client.Screen());
+        Client.CloseAll();
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Frames(20);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("[Exception]", log.ToString());
+        Client.Click("WorldMap/OnClickClose");
     }
 
     [Fact]
