@@ -58,6 +58,8 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
             return;
         }
         AudioSource source = Instance.GetSource(name);
+        // A sound at a place in the map belongs to the map's scene, and goes when the scene does.
+        source.transform.parent = null;
         source.transform.position = position;
         source.volume = Instance.CategoryVolume(SfxCategory);
         source.Play();

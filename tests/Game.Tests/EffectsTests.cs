@@ -46,7 +46,8 @@ public class EffectsTests
         Assert.True(Client.RunUntil(() => camera.m_CameraOffset == Vector3.zero, 5), "the shake did not settle");
     }
 
-    // resource_sound_info: Green Valley's music plays, and its river sounds at its place in the map.
+    // resource_sound_info: Green Valley's music plays, and its river sounds at its place in the map
+    // until the hero leaves for a map with no sounds (the Bat Cave), and again on his return.
     [Fact]
     public void TheMapsMusicAndSoundsPlay()
     {
@@ -54,9 +55,20 @@ public class EffectsTests
         AudioSource music = AudioController.Instance.transform.Find("Music").GetComponent<AudioSource>();
         Assert.True(music.isPlaying);
         Assert.Equal("bgm_green_valley", music.clip.name);
-        AudioSource river = AudioController.Instance.transform.Find("env_river").GetComponent<AudioSource>();
+        AudioSource river = GameObject.Find("env_river").GetComponent<AudioSource>();
         Assert.Equal(new Vector3(20, 0, 25), river.transform.position);
         Assert.True(river.isPlaying);
         Assert.Equal("env_river", river.clip.name);
+        try
+        {
+            DungeonTests.Enter(9021, "batcave", "Bat Cave");
+            Assert.False(AudioController.IsPlaying("env_river"));
+        }
+        finally
+        {
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
+        }
+        Assert.True(AudioController.IsPlaying("env_river"));
     }
 }
