@@ -50,6 +50,18 @@ public class StartTests
         Client.Hint(true);
     }
 
+    // The class models that stand at the login scene's characterPos.
+    static int Models()
+    {
+        UnityEngine.Transform place = UnityEngine.GameObject.Find("characterPos").transform;
+        int shown = 0;
+        for (int i = 0; i < place.childCount; i++)
+        {
+            if (place.GetChild(i).gameObject.activeSelf) shown++;
+        }
+        return shown;
+    }
+
     [Fact]
     public void ANewPlayerIsRefusedWhereTheChainChecksAndEntersTheWorldThroughTheSelector()
     {
@@ -120,21 +132,30 @@ public class StartTests
         Client.Wait("RoleCreator");
         Assert.False(Client.IsOpen("LoginPendingForm"));
 
-        // A tap on a class in the grid previews it: its model stands at the login scene's characterPos
-        // and, once loaded, its first skills show, the first one described; a tap on a skill
+        // The creator opens on the picked class, the first entry of the class grid: the Warrior's model
+        // stands at the login scene's characterPos and, once loaded, his first skills show (spell_learn's
+        // 10001001-10003001, which ResetSkill names), the first one described.
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1002/lbl_name: Whirlwind"), 5), Client.Shown());
+        Client.Shows("RoleCreator/classDesc: Fights up close in heavy armour.", "RoleCreator/calssName: Heavy Strike",
+            "RoleCreator/calssDesc: A heavy blow at the foe in front.");
+        Assert.Equal(1, Models());
+        // A tap on a class in the grid previews it in place of the one before; a tap on a skill
         // describes it.
         Client.Click("RoleCreator/classGrid/1001");
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1001/lbl_name: War Cry"), 5), Client.Shown());
         Client.Shows("RoleCreator/classDesc: Trades defence for fury.", "RoleCreator/talentSpellGrid/1000/lbl_name: Cleave",
             "RoleCreator/calssName: Cleave", "RoleCreator/calssDesc: Hits every foe in front of the axe.");
-        Assert.True(UnityEngine.GameObject.Find("characterPos").transform.GetChild(0).gameObject.activeInHierarchy);
+        Assert.Equal(1, Models());
         Client.Click("RoleCreator/talentSpellGrid/1001");
         Client.Shows("RoleCreator/calssName: War Cry", "RoleCreator/calssDesc: A roar that raises the berserker's attack.");
-        // The Warrior's skills are spell_learn's 10001001-10003001, which ResetSkill names.
-        Client.Click("RoleCreator/classGrid/1000");
+        // A pick in the class list previews its first entry, the class itself: the Gunner, then the
+        // Warrior again.
+        Client.Click("RoleCreator/classSelectGrid/1001");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1002/lbl_name: Backstep"), 5), Client.Shown());
+        Client.Shows("RoleCreator/calssName: Quick Shot", "RoleCreator/calssDesc: Two fast shots at one foe.");
+        Assert.Equal(1, Models());
+        Client.Click("RoleCreator/classSelectGrid/1000");
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1002/lbl_name: Whirlwind"), 5), Client.Shown());
-        Client.Shows("RoleCreator/classDesc: Fights up close in heavy armour.", "RoleCreator/calssName: Heavy Strike",
-            "RoleCreator/calssDesc: A heavy blow at the foe in front.");
         Client.Click("RoleCreator/talentSpellGrid/1001");
         Client.Shows("RoleCreator/calssName: Charge", "RoleCreator/calssDesc: Rushes at a foe and knocks him down.");
 
