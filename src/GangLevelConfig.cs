@@ -124,11 +124,11 @@ public class GangLevelConfig : UIItemData
         BUILD_COUNT,      //公会建筑数量
         GUILD_BUILD_MAN,
         GUILD_BUILD_AUTHORITY,
-        // The guild hall, its vault (the guild bag) and the end of the buildings that the other
-        // buildings' list shows: the arrow towers and the armoury have forms of their own.
+        GUILD_BUILD_VAULT,
+        // The guild hall and the end of the buildings that the other buildings' list shows and
+        // the hall's red dot sums: types 1 to 15, so that row n-1 holds type n (OpenSubForm).
         GUILD_BUILD_HALL = BUILD_MAIN,
-        GUILD_BUILD_VAULT = BUILD_BAG,
-        GUILD_BUILD_MAX = BUILD_ARROW1,
+        GUILD_BUILD_MAX = BUILD_COUNT,
     }
 
     /// <summary>

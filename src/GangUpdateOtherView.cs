@@ -348,7 +348,7 @@ public class GangUpdateOtherView : TableForm
 
     void OnClickGoToNpc()
     {
-        int _npcId = DataManager.GetNpcGangBuildBySubType((uint)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_HALL);
+        int _npcId = DataManager.GetNpcGangBuildBySubType((uint)(1 << (int)GangLevelConfig.BUILD_TYPE.GUILD_BUILD_HALL));
         if (_npcId == 0)
         {
             return;

@@ -21,7 +21,9 @@ public class NpcController : CreatureController
     }
 
     // npcFlag: what a walk to the NPC was for (MoveToAction.paramaction). A guard tower's build type
-    // (GuardBuildSlot.OnClickOpenForm) opens that tower's form; otherwise, next to the NPC the server is
+    // (GuardBuildSlot.OnClickOpenForm) opens that tower's form; at the hall NPC, the guild bag form type
+    // (GangBankForm.OnClickUpdate) opens the guild bag, any other value the building upgrade form on that
+    // building (GangBuildMainForm.OpenSubForm: 0 is the hall); otherwise, next to the NPC the server is
     // asked for its quests; its answer opens a quest or the NPC's dialog with its guide buttons
     // (NpcViewForm), which open the NPC's forms.
     public void OnClickNpc(uint npcFlag)
@@ -47,6 +49,16 @@ public class NpcController : CreatureController
         {
             GangBuildGuardForm.GuardId = (GangLevelConfig.BUILD_TYPE)npcFlag;
             MainUILayer.Instance.PushForm("GangBuildGuardForm");
+            return;
+        }
+        if (m_Npc.GuidLow == GangUpdateMainView.ChengBao_zhixin)
+        {
+            if (npcFlag == (uint)FormType.FORM_TYPE_GANG_BAG)
+            {
+                MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANG_BAG);
+                return;
+            }
+            MainUILayer.Instance.PushForm(FormType.FORM_TYPE_GANGUPDATE).OpenSubForm(npcFlag);
             return;
         }
         OpenNpcFunction(m_Npc, (NpcPrototype.NPCFlags)npcFlag);

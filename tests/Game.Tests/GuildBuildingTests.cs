@@ -18,8 +18,35 @@ public class GuildBuildingTests : IDisposable
         Client.Frames(2);
     }
 
+    // The armoury's upgrade button, in the chariot form, walks the hero to the hall keeper (npc 8243), beside
+    // whom the other buildings' view opens on the armoury and shows its upgrade button.
     [Fact]
-    public void TheMasterUpgradesTheMainHallToItsNextLevel()
+    public void ABuildingsUpgradeWalksToTheHallKeeperWhoseViewUpgradesThatBuilding()
+    {
+        PvpNet.JoinGuild(3, 1, 100);
+        GuildShopTests.OpenFromSteward("1006", "GangBuildChariotForm");
+        Client.Click("GangBuildChariotForm/OnClickFindNpc");
+        Assert.True(Client.RunUntil(() => Client.IsOpen("OtherBuildForm"), 30), "the armoury's upgrade did not open:\n" + Client.Screen());
+        GangUpdateOtherView view = Client.Form<GangUpdateOtherView>("OtherBuildForm");
+        Assert.True(view.updateBtn.activeSelf && !view.findNpcBtn.activeSelf, Client.Screen());
+        // gang_level_config 1501 and 1502: the armoury's level, bombs and speed, and what level 2 costs.
+        Client.Shows("buildGrid/1014/nameLevel: Armoury Lv.1/3", "OtherBuildForm/attrGrid/1000/name: Armoury level",
+            "OtherBuildForm/attrGrid/1002/nextAtt: 4 m/s", "OtherBuildForm/needGrid/1000/m_lblNumber: 0/500");
+        int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
+        Client.Click("OtherBuildForm/OnClickUpdate");
+        Assert.Contains("tip: Not enough guild funds.", Client.Shown());
+        Assert.Equal(ups, Client.Count("CMSG_GANG_BUILD_LEVELUP"));
+        PvpNet.JoinGuild(3, 1);
+        Client.Click("OtherBuildForm/OnClickUpdate");
+        Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
+        Assert.EndsWith("070000000f02000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
+    }
+
+    // The hall's red dot and its upgrade count the same buildings, types 1 to 15: Lv.3 needs a total of 10,
+    // which fifteen buildings at Lv.1 reach. The other buildings' button to the hall walks to the hall
+    // keeper, beside whom the hall's view shows its upgrade button.
+    [Fact]
+    public void TheMasterUpgradesTheMainHallBesideTheHallKeeper()
     {
         PvpNet.JoinGuild(3, 1);
         OpenBuildings();
@@ -29,6 +56,14 @@ public class GuildBuildingTests : IDisposable
         // The hall caps each building: the towers too.
         Client.Shows("MainBuildForm/attributeGrid3/1003/name: Arrow Tower I: ", "MainBuildForm/attributeGrid3/1003/currAtt: Max Lv.3",
             "MainBuildForm/attributeGrid3/1010/name: Arrow Tower VIII: ", "MainBuildForm/attributeGrid3/1010/nextAtt: Max Lv.4");
+        Assert.True(Client.Form<GangBuildMainForm>("GangBuildMainForm").gbRedMainBuild.activeSelf);
+        Assert.True(Client.Form<GangUpdateMainView>("MainBuildForm").findNpcBtn.activeSelf);
+        Client.Click("GangBuildMainForm/OnClickOtherBuild");
+        Client.Wait("OtherBuildForm");
+        Client.Click("OtherBuildForm/OnClickGoToNpc");
+        Assert.True(Client.RunUntil(() => Client.IsOpen("MainBuildForm") && Client.Form<GangUpdateMainView>("MainBuildForm").updateBtn.activeSelf, 30),
+            "the hall's upgrade did not open:\n" + Client.Screen());
+        Assert.Equal(8u, Hero.MyHero.mapInfo.id);
         int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("MainBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
@@ -59,9 +94,9 @@ public class GuildBuildingTests : IDisposable
         OpenBuildings();
         Client.Click("GangBuildMainForm/OnClickOtherBuild");
         Client.Wait("OtherBuildForm");
-        // The buildings from the banquet hall to the shop, the vault aside: five rows.
-        Client.Shows("buildGrid/1000/nameLevel: Banquet Hall Lv.1/1", "buildGrid/1003/nameLevel: Academy Lv.1/1", "buildGrid/1004/nameLevel: Guild Shop Lv.1/1");
-        Assert.DoesNotContain("buildGrid/1005/", Client.Screen());
+        // The buildings from the banquet hall to the armoury: fifteen rows, building n in row n-1.
+        Client.Shows("buildGrid/1000/nameLevel: Banquet Hall Lv.1/1", "buildGrid/1003/nameLevel: Guild Vault Lv.1/1", "buildGrid/1014/nameLevel: Armoury Lv.1/1");
+        Assert.DoesNotContain("buildGrid/1015/", Client.Screen());
         int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Assert.Contains("Upgrade the main hall first.", Client.Screen());
@@ -72,6 +107,7 @@ public class GuildBuildingTests : IDisposable
         Client.Click("GangBuildMainForm/OnClickOtherBuild");
         Client.Wait("OtherBuildForm");
         Assert.Contains("buildGrid/1000/nameLevel: Banquet Hall Lv.1/3", Client.Screen());
+        Client.Click("OtherBuildForm/Scroll/buildGrid/1000");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
         Assert.EndsWith("070000000102000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
@@ -88,7 +124,7 @@ public class GuildBuildingTests : IDisposable
         Client.Shows("gbMainform/guardBuildGrid/1000/name: Arrow Tower I Lv.2", "gbMainform/guardBuildGrid/1004/name: Arrow Tower V Lv.2",
             "GuardListForm/lblinfo0: Arrow Tower I Lv.2", "gbMainform/gridAttr/1000/lblName: Max HP:", "gbMainform/gridAttr/1000/lblValue: +8000");
 
-        // The second tower's button walks the hero into the guild's map to the steward, who opens that tower's form.
+        // The second tower's button walks the hero into the guild's map to the hall keeper, who opens that tower's form.
         Client.Click("GuardListForm/gbMainform/guardBuildGrid/1001/OnClickOpenForm");
         Assert.True(Client.RunUntil(() => Client.IsOpen("GuardUpdateForm"), 30), "the tower form did not open:\n" + Client.Screen());
         Assert.Equal(8u, Hero.MyHero.mapInfo.id);
