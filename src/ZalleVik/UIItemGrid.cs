@@ -38,6 +38,11 @@ namespace ZalleVik
             get { return mDataProvider; }
             set
             {
+                // A new list starts again at its first entry; the same list refilled keeps its row.
+                if (AutoSelect && value != mDataProvider)
+                {
+                    mSelectItem = null;
+                }
                 mDataProvider = value;
                 Fill(value == null ? 0 : value.Count);
             }

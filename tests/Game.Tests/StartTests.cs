@@ -148,8 +148,12 @@ public class StartTests
         Assert.Equal(1, Models());
         Client.Click("RoleCreator/talentSpellGrid/1001");
         Client.Shows("RoleCreator/calssName: War Cry", "RoleCreator/calssDesc: A roar that raises the berserker's attack.");
-        // A pick in the class list previews its first entry, the class itself: the Gunner, then the
-        // Warrior again.
+        // A pick in the class list previews its first entry, the class itself: the Warrior again,
+        // the Gunner, then the Warrior.
+        Client.Click("RoleCreator/classSelectGrid/1000");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1002/lbl_name: Whirlwind"), 5), Client.Shown());
+        Client.Shows("RoleCreator/classDesc: Fights up close in heavy armour.");
+        Assert.Equal(1, Models());
         Client.Click("RoleCreator/classSelectGrid/1001");
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("RoleCreator/talentSpellGrid/1002/lbl_name: Backstep"), 5), Client.Shown());
         Client.Shows("RoleCreator/calssName: Quick Shot", "RoleCreator/calssDesc: Two fast shots at one foe.");
