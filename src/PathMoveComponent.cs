@@ -13,12 +13,27 @@ public class PathMoveComponent : MonoBehaviour
     }
 
     public PathMoveAlgor _PathMoveAlgor = new PathMoveAlgor();
-    public bool IsMoveToTargetFinished = true;
+    private bool m_finished = true;
     public bool Suspend;
     public bool UpdateRotation = true;
     public float m_speed = 5f;
 
     private OnMoveFinished m_onFinished;
+
+    // A walk that ends, arrived or stopped (StopFindWay), leaves no path behind.
+    public bool IsMoveToTargetFinished
+    {
+        get { return m_finished; }
+        set
+        {
+            m_finished = value;
+            if (value)
+            {
+                _PathMoveAlgor.m_movePath.Clear();
+                _PathMoveAlgor.m_pathWayId = 0;
+            }
+        }
+    }
 
     public void MovePath(List<Vector3> path, int startIndex, float speed, OnMoveFinished onFinished)
     {
@@ -37,8 +52,6 @@ public class PathMoveComponent : MonoBehaviour
     public void InterruptPathMove(bool notify)
     {
         IsMoveToTargetFinished = true;
-        _PathMoveAlgor.m_movePath.Clear();
-        _PathMoveAlgor.m_pathWayId = 0;
         if (notify)
         {
             Finish(false);
@@ -97,8 +110,6 @@ public class PathMoveComponent : MonoBehaviour
         if (_PathMoveAlgor.m_pathWayId >= path.Count)
         {
             IsMoveToTargetFinished = true;
-            path.Clear();
-            _PathMoveAlgor.m_pathWayId = 0;
             Finish(true);
         }
     }

@@ -23,6 +23,19 @@ public class AreaMapTests : IDisposable
         Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
         Assert.Equal(1031u, Hero.MyHero.MyMoveToAction.NpcId);
         Assert.False(Client.IsOpen("WorldMap"));
+        // A cast from the skill bar breaks the walk off: the map opened then lays no route's dots.
+        NetPacket equip = NetPacket.CreateNetPacket((ushort)520);
+        equip.Write(Hero.MyHero.Guid);
+        equip.Write((byte)1);
+        equip.Write(97002);
+        Client.Receive(equip);
+        Client.Click("MainView/spellGroupObj/SpellForm/baseSpellCell/OnClickPress");
+        Client.Click("MainView/OnClickWorldMap");
+        Client.Frames(20);
+        Assert.Empty(Client.Form<Form>("WorldMap").GetComponentInChildren<AreaMapForm>().navPointGo.GetComponentsInChildren<UISprite>(true));
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97002u);
+        Client.Click("WorldMap/areaMapObj/rightGrid/1000");
+        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
         // Once the hero has arrived, the map opened again has no route left to draw, and logs no
         // exception in the engine's log.
         Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the hero did not reach the smith:\n" + Client.Screen());
