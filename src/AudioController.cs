@@ -13,13 +13,13 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
     private AudioSource m_Music;
     private string m_MusicName = string.Empty;
 
-    private AudioSource GetSource(string name)
+    private AudioSource GetSource(string name, Transform parent)
     {
         AudioSource source;
         if (!m_Sources.TryGetValue(name, out source) || source == null)
         {
             GameObject go = new GameObject(name);
-            go.transform.parent = transform;
+            go.transform.parent = parent;
             source = go.AddComponent<AudioSource>();
             source.playOnAwake = false;
             source.clip = Resources.Load<AudioClip>(name);
@@ -46,7 +46,7 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         {
             return;
         }
-        AudioSource source = Instance.GetSource(name);
+        AudioSource source = Instance.GetSource(name, Instance.transform);
         source.volume = volume * Instance.CategoryVolume(SfxCategory);
         source.Play();
     }
@@ -57,9 +57,8 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
         {
             return;
         }
-        AudioSource source = Instance.GetSource(name);
-        // A sound at a place in the map belongs to the map's scene, and goes when the scene does.
-        source.transform.parent = null;
+        // A sound at a place in the map is made in the map's scene, and goes when the scene does.
+        AudioSource source = Instance.GetSource(name, null);
         source.transform.position = position;
         source.volume = Instance.CategoryVolume(SfxCategory);
         source.Play();

@@ -115,6 +115,8 @@ namespace UnityEngine
             Vector3 worldScale = lossyScale;
             GameObject go = m_GameObject;
             bool wasActive = go.activeInHierarchy;
+            // An object moved out to the root stays in the scene of the root it leaves, as in the engine.
+            if (ReferenceEquals(parent, null) && !ReferenceEquals(m_Parent, null)) go.m_DontDestroyOnLoad = root.gameObject.m_DontDestroyOnLoad;
             if (!ReferenceEquals(m_Parent, null)) m_Parent.m_Children.Remove(this);
             m_Parent = parent;
             if (!ReferenceEquals(parent, null)) parent.m_Children.Add(this);
