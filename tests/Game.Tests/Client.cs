@@ -69,14 +69,29 @@ public static class Client
         Assert.True(RunUntil(() => IsOpen("ServerLoginForm") && Hero.MyHero.GlobalServerSession.currentServer != null, 30), "no server after login:\n" + Screen());
         Click("ServerLoginForm/OnClickContinue");
         Wait("RoleCreator");
-        Type("RoleCreator/AccountName", name);
-        Click("RoleCreator/OnClickCreate");
-        Wait("RoleSelector");
-        Click("RoleSelector/OnClickEnter");
-        Wait("MainView");
-        // The map's load ends (LoadComplete.LoadSceneFinished: the loading form closes and the map's
-        // requests go out) after the main view opens; the tests count requests from then on.
-        Assert.True(RunUntil(() => !IsOpen("LoadingForm"), 30), "the map did not finish loading:\n" + Screen());
+        // A second on the creator, as the README's example waits: it loads the class's model on
+        // opening, and a Create before the load ends closes it under the load's callback.
+        Frames(30);
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            Type("RoleCreator/AccountName", name);
+            Click("RoleCreator/OnClickCreate");
+            Wait("RoleSelector");
+            Click("RoleSelector/OnClickEnter");
+            Wait("MainView");
+            // The map's load ends (LoadComplete.LoadSceneFinished: the loading form closes and the map's
+            // requests go out) after the main view opens; the tests count requests from then on.
+            Assert.True(RunUntil(() => !IsOpen("LoadingForm"), 30), "the map did not finish loading:\n" + Screen());
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        // Entering the world logs no exception in the engine's log.
+        Assert.DoesNotContain("[Exception]", log.ToString());
         return name;
     }
 
