@@ -4,7 +4,7 @@
 // missing), and a path that starts with '-' leaves that child inactive, as a template in a prefab is.
 // The result is an inactive template, no Awake run, as a prefab asset is. Its serialized fields get what
 // the editor would have given them: strings "", arrays and lists empty (an array the code sizes itself
-// gets a child an element), [Serializable] classes and structs their fields, and each Component or
+// gets a child an element), [Serializable] classes and structs their fields (a struct's as deep as its holder's own), and each Component or
 // GameObject field (not hidden from the inspector) a child object named after the field that carries
 // that component, wired the same way down to MaxDepth levels; but a field that holds one of the game's
 // controllers (a class of the game named ...Controller: a unit, the camera) stays empty, as the game
@@ -375,7 +375,7 @@ namespace UnityEngine
                 }
                 else if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && depth < MaxDepth && ft.IsDefined(typeof(SerializableAttribute), false))
                 {
-                    Fill(value, owner, depth + 1);
+                    Fill(value, owner, depth);
                     f.SetValue(target, value);
                 }
                 else if (!ft.IsValueType && value == null && depth < MaxDepth && ft.IsDefined(typeof(SerializableAttribute), false))

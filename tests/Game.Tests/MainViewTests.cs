@@ -44,10 +44,13 @@ public class MainViewTests
         CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 60);
         try
         {
-            // The head's boss bar has its colours, so the switch throws nothing.
-            Assert.DoesNotContain("IndexOutOfRangeException", Logged(() => Client.Click("MainView/OnClickSwitchTarget")));
+            // The head's boss bar has its colours and widgets, so the switch throws nothing, the wolf
+            // wears the selection ring and the boss bar stays hidden for a common creature.
+            Assert.DoesNotContain("Exception", Logged(() => Client.Click("MainView/OnClickSwitchTarget")));
             Client.Frames(1);
             Client.Shows("MainView/SecondHead/Name: Wolf");
+            Assert.Contains("sfx_select", wolf.GetComponentsInChildren<EffectProxy>().Select(e => e.effectName));
+            Assert.False(SecondHeadForm.Instance._bossBloodInfo.m_BossBlood.gameObject.activeSelf);
             // The wounded wolf's HP bar on the head: 60 of its 100.
             Assert.Equal(0.6f, SecondHeadForm.Instance.Hp.value, 3);
 
