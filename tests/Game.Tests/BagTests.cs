@@ -316,8 +316,8 @@ public class BagTests
         {
             Client.Click(Slots + "1000");
             Client.Shows("GameTips/lvlItemName: Wings of Dawn", "GameTips/lblitembaseinfo3: +2", "GameTips/lblFight: 270",
-                "GameTips/baseAttrGrid/1000/lblName: Physical Attack:", "GameTips/baseAttrGrid/1000/lblValue: 60",
-                "GameTips/baseAttrGrid/1001/lblValue: 40");
+                "GameTips/baseAttrGameObject/baseAttrGrid/1000/lblName: Physical Attack:",
+                "GameTips/baseAttrGameObject/baseAttrGrid/1000/lblValue: 60", "GameTips/baseAttrGameObject/baseAttrGrid/1001/lblValue: 40");
             Client.Click("GameTips/OnClickClose");
             Client.Click(Slots + "1002");
             Client.Shows("GameTips/lvlItemName: Iron Sword", "GameTips/Prefix/lvlItemPrefixName: Keen",
@@ -325,9 +325,11 @@ public class BagTests
                 "GameTips/gbDiff/baseDiffGameObject/baseDiffGrid/1000/attNum: -20", "GameTips/gbDiff/gemDiffGameObject/gemDiffGrid/1000/attNum: -25");
             Client.Click("GameTips/OnClickClose");
             Client.Click(Slots + "1001");
-            Client.Shows("GameTips/boxDesc: Opening it gives 1 of these at random:", "GameTips/boxGrid/1000/m_lblName: Forge Stone",
-                "GameTips/boxGrid/1000/m_lblNumber: 5", "GameTips/boxGrid/1001/m_lblName: Ruby");
+            Client.Shows("GameTips/boxDesGameObject/boxDesc: Opening it gives 1 of these at random:",
+                "GameTips/boxDesGameObject/boxGrid/1000/m_lblName: Forge Stone", "GameTips/boxDesGameObject/boxGrid/1000/m_lblNumber: 5",
+                "GameTips/boxDesGameObject/boxGrid/1001/m_lblName: Ruby");
             Assert.DoesNotContain("gbDiff", Client.Screen());
+            Assert.DoesNotContain("baseAttrGrid", Client.Screen());
         }
         finally
         {

@@ -221,9 +221,11 @@ public class EquipEnhanceTests
             Client.CloseAll();
             Client.Click("MainView/OnClickBagView");
             Client.Click("NewInventoryView/goBagView/m_bagSlotGrid/1000");
-            Client.Shows("GameTips/starAttrGrid/1000/lblAttName: Hunter Mark I:", "GameTips/starAttrGrid/1000/lblCurrent: Physical Attack + 120",
-                "GameTips/starAttrGrid/1001/lblCurrent: Physical Attack        ??", "GameTips/starAttrGrid/1001/lblAttName: Hunter Mark II:",
-                "GameTips/starAttrGrid/1002/lblAttName: Hunter Mark III:");
+            Client.Shows("GameTips/starGameObject/starAttrGrid/1000/lblAttName: Hunter Mark I:",
+                "GameTips/starGameObject/starAttrGrid/1000/lblCurrent: Physical Attack + 120",
+                "GameTips/starGameObject/starAttrGrid/1001/lblCurrent: Physical Attack        ??",
+                "GameTips/starGameObject/starAttrGrid/1001/lblAttName: Hunter Mark II:",
+                "GameTips/starGameObject/starAttrGrid/1002/lblAttName: Hunter Mark III:");
         }
         finally
         {
