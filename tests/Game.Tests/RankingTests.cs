@@ -40,7 +40,7 @@ public class RankingTests
         Client.Click("MainView/m_menu/OnClickRanking");
         Client.Frames(3);
         Assert.Equal(sent + 1, Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(1)));
-        Client.Receive(RankList(1, "Alice", 5000u, "Bob", 4900u, "Carol", 4800u, me, 4200u));
+        Client.Receive(RankList(1, "Alice", 5000u, "Bob", 4900u, "Carol", 4800u, me, 4200u, "Dave", 4100u));
         string screen = Client.Screen();
         Assert.Contains("Alice", screen);
         Assert.Contains("4200", screen);
@@ -49,9 +49,13 @@ public class RankingTests
         Client.Shows("topgridRank/1000/name: Alice", "topgridRank/1001/fight: Power: 4900", "topgridRank/1002/level: 30");
         Client.Click("RankingView/FightinglView/topgridRank/1001");
         Client.Shows("PlayerMenuForm/lblName: Bob");
+        Client.Click("PlayerMenuForm/OnClickClose");
+        // A tap on a row of the full list below the top three opens that player's menu too.
+        Client.Click("RankingView/FightinglView/gridRank/1004");
+        Client.Shows("PlayerMenuForm/lblName: Dave");
         int mark = Client.Mark();
         Client.Click("PlayerMenuForm/OnClickPlayerInfo");
-        Assert.Contains("bytes: 66000000", Client.Since(mark, (int)Command.CS_CHARACTER_CHECK_OTHER_PLAYER));
+        Assert.Contains("bytes: 6c000000", Client.Since(mark, (int)Command.CS_CHARACTER_CHECK_OTHER_PLAYER));
         Client.CloseAll();
     }
 
