@@ -41,6 +41,20 @@ public class RewardTests
         Client.CloseAll();
     }
 
+    // A gain tip shows the item and its count; a plain tip after it, in the same pooled bubble, shows only
+    // its own line.
+    [Fact]
+    public void AGainTipShowsTheItemAndAPlainTipAfterItOnlyItsText()
+    {
+        Client.EnterWorld();
+        Packets.Receive(Opcodes.SMSG_BUY_RESP, 500u, 942001u, 2u, 94201u, 1u, false);
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("lbltipsExt: Healing Draught×2"), 5), Client.Screen());
+        Assert.True(Client.RunUntil(() => !Client.Screen().Contains("Healing Draught×2"), 10), Client.Screen());
+        Packets.Receive(MSG_ID.MSG_FILL_GANGGOODS_RESP, 0u);
+        Client.Shows("BubblingBox/tipsLabel: Goods delivered.");
+        Assert.DoesNotContain("Healing Draught×2", Client.Screen());
+    }
+
     [Theory]
     [InlineData(518u, "That cannot be done right now.")]
     [InlineData(502u, "Your bag is full.")]
