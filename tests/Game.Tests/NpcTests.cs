@@ -176,6 +176,43 @@ public class NpcTests : IDisposable
         }
     }
 
+    // The herald's "Rift trial" (npc_guide 9019, secret) tells a member who does not lead his team that only the
+    // leader can, and asks to make a rift trial team (goal 0) for a hero without one; his buy button (9020,
+    // secretAddTimes) asks whether a rift trial entry can be bought (VIP service 9).
+    [Fact]
+    public void TheHeraldStartsTheRiftTrialForAHeroWithoutATeamAndAsksToBuyItsEntries()
+    {
+        ulong herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+        InItsPlace(1042);
+        try
+        {
+            TeamTests.MakeTeam(99, TeamDef.TeamTargetType.TTT_RIFT_TRIAL, TeamTests.Member(99, "Lee", 40, true));
+            Client.CloseAll();
+            Talk(herald);
+            Client.Shows("NpcView/gbBtnGuide/grideBtn/1004/lbl_name: Rift trial", "NpcView/gbBtnGuide/grideBtn/1005/lbl_name: Buy rift trial entries");
+            int mark = Client.Mark();
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1004");
+            Assert.Equal("Only the team leader can do this.", Client.Hint(true));
+            TeamTests.LeaveTeam();
+            Talk(herald);
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1004");
+            string sent = Client.Since(mark, (int)OpCode.SMSG_RAID_TEAM_REQEST);
+            Assert.Single(sent.Trim().Split('\n'));
+            Assert.Contains("bytes: 00000000", sent);
+            Talk(herald);
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1005");
+            Assert.Contains("bytes: 09000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_CHECK_VIP_BUY_TIMES));
+        }
+        finally
+        {
+            // Both flags wait for the server's answers, which this test does not play.
+            NpcViewForm.isGoTrialCreateTeam = false;
+            NpcViewForm.isClickNPC_secret = false;
+            TeamTests.LeaveTeam();
+            Client.Stand();
+        }
+    }
+
     static NetPacket Gossip(uint textId, uint questId)
     {
         NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GOSSIP);
