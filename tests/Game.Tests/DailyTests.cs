@@ -70,6 +70,47 @@ public class DailyTests
         }
     }
 
+    // The day's type-31 activity (gg_everydaymustdo 4, open 19:00-21:00) walks to the Boss Warden (npc_prototype 1050,
+    // the MOZHU flag), whose world boss buttons (npc_guide 72-74, instance_14_<map>_89) challenge a boss's map from
+    // level 30 on (module 89).
+    [Fact]
+    public void TheBossActivityLeadsToTheBossWardenWhoseButtonsChallengeTheWorldBosses()
+    {
+        Client.EnterWorld();
+        uint now = Hero.MyHero.GameServerTime;
+        NpcTests.InItsPlace(1050);
+        try
+        {
+            Client.Level(30);
+            EvilPretendTests.At(19);
+            Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
+            Client.Click("MainView/m_menu/OnClickDaily");
+            Client.Wait("DailyActiveQuestView");
+            Client.Shows("m_grid_dailyitem/1003/m_lbl_btn: Go");
+            Client.Click("DailyActiveQuestView/m_grid_dailyitem/1003/OnClickBtn");
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no boss warden:\n" + Client.Screen());
+            Client.Shows("NpcView/m_curNpcName: Boss Warden>>", "grideBtn/1000/lbl_name: Ember Drake's Roost",
+                "grideBtn/1001/lbl_name: Frost Wyrm's Den", "grideBtn/1002/lbl_name: Storm Titan's Peak");
+            int mark = Client.Mark();
+            Client.Level(20);
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1001");
+            Assert.Equal("Opens at level 30.", Client.Hint(true));
+            Client.Level(30);
+            NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 1050));
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1001");
+            string sent = Client.Since(mark, (int)OpCode.CMSG_ONE_CAN_CHALLENGE);
+            Assert.Single(sent.Trim().Split('\n'));
+            Assert.Contains("bytes: " + Packets.Hex(9502), sent);
+        }
+        finally
+        {
+            Hero.MyHero.GameServerTime = now;
+            Client.Stand();
+            Client.CloseAll();
+            Client.Level(1);
+        }
+    }
+
     [Fact]
     public void TheCalendarListsTheWeekFromMondayAndClosesBackToTheDailyMenu()
     {
