@@ -178,6 +178,44 @@ public class TeamTests
         }
     }
 
+    // An idle dungeon team's Enter walks its leader of level 30-39 to the Idle Keeper (npc_prototype 1051, an activity
+    // NPC of the first idle sub type), whose "Idle dungeons" button (npc_guide 9021, GuaJiInstance) checks each member
+    // against its module's levels (module_config 146, 30-39) and takes the team in.
+    [Fact]
+    public void AnIdleTeamIsWalkedToTheIdleKeeperWhoTakesItInWhenAllFitItsLevels()
+    {
+        Client.EnterWorld();
+        Client.Level(35);
+        NpcTests.InItsPlace(1051);
+        try
+        {
+            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE, Hero.MyHero.Guid, 0u, 30u, 1u, 60u, (byte)2,
+                Member(Hero.MyHero.Guid, Hero.MyHero.Name, 35, true), Member(77, "Tom", 45, true));
+            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
+            Client.Frames(2);
+            Client.Shows("MyTeamForm/lbl_name: Idle dungeons");
+            Client.Click("MyTeamForm/OnClickEnter");
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no idle keeper:\n" + Client.Screen());
+            Client.Shows("NpcView/m_curNpcName: Idle Keeper>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Idle dungeons");
+            int mark = Client.Mark();
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
+            Assert.Equal("Tom's level is too high.", Client.Hint(true));
+            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE, Hero.MyHero.Guid, 0u, 30u, 1u, 60u, (byte)2,
+                Member(Hero.MyHero.Guid, Hero.MyHero.Name, 35, true), Member(77, "Tom", 39, true));
+            NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 1051));
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
+            string sent = Client.Since(mark, (int)GAME_OPCODE.CMSG_LEAD_TEAM_GUAJI);
+            Assert.Single(sent.Trim().Split('\n'));
+            Assert.Contains("CMSG_LEAD_TEAM_GUAJI(", sent);
+        }
+        finally
+        {
+            Client.Stand();
+            Client.Level(1);
+            LeaveTeam();
+        }
+    }
+
     // The hall's goals are the map types of its entries (33 a rift, 37 the hunt, ...), sent to and back from the server.
     [Fact]
     public void TheTeamHallListsTheGoalsAndTheirTeamsAndTheLeaderMakesAndChangesAGoalThere()
