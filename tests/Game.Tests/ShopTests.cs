@@ -153,10 +153,14 @@ public class ShopTests : IDisposable
         Assert.EndsWith(Packets.Hex((uint)ShopItem.ShopType.e_shop_mystery) + "0001", Client.Last("CMSG_PLAYER_GET_SHOP"));
     }
 
+    // The server's notice of the rift trial's tries asks for its buy (VIP service 9), which the answer echoes.
     [Fact]
     public void ARiftRestockAsksOnceEnteredAndItsDoNotAskAgainBoxBuysAndIsKept()
     {
-        object[] check = { true, 1u, 3u, (uint)SHOP_TYPE.SHOP_TYPE_RIFT, 50u, (uint)CurrencyType.eGold, 942001u };
+        int mark = Client.Mark();
+        Packets.Receive(GAME_OPCODE.SMSG_NOTIFY_SECRET_REWARD_TIMES);
+        Assert.Contains("bytes: " + Packets.Hex(9), Client.Since(mark, (int)GAME_OPCODE.CMSG_CHECK_VIP_BUY_TIMES));
+        object[] check = { true, 1u, 3u, 9u, 50u, (uint)CurrencyType.eGold, 942001u };
         Packets.Receive(GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP, check);
         Assert.False(Client.IsOpen("MessageBoxHaveToggle"));
         Packets.Receive(GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP, check);
@@ -167,7 +171,7 @@ public class ShopTests : IDisposable
         int buys = Client.Count("CMSG_BUY_VIP_TIMES");
         Client.Click("MessageBoxHaveToggle/ButtonPanel/btn_confirm");
         Client.Sent("CMSG_BUY_VIP_TIMES", buys);
-        Assert.Contains(Packets.Hex((uint)SHOP_TYPE.SHOP_TYPE_RIFT), Client.Last("CMSG_BUY_VIP_TIMES"));
+        Assert.Contains(Packets.Hex(9), Client.Last("CMSG_BUY_VIP_TIMES"));
         Assert.Contains(Hero.MyHero.Name, GameSetting.Instance.heroNamesSecret);
     }
 

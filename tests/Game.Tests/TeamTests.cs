@@ -169,6 +169,12 @@ public class TeamTests
             int mark = Client.Mark();
             Client.Click("TeamInfoForm/OnClickBuyAddEnterCount");
             Assert.Contains("bytes: 0a000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_CHECK_VIP_BUY_TIMES));
+            // The server's answer echoes the service: the hunt's own offer, then its own refusal.
+            Packets.Receive(GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP, true, 1u, 3u, 10u, 30u, (uint)CurrencyType.eGold, 0u);
+            Client.Shows("MessageBox/Description: Spend 30 gold to buy one more try? Buys left: 2/3");
+            Client.Click("MessageBox/ButtonPanel/btn_cancel");
+            Packets.Receive(GAME_OPCODE.SMSG_CHECK_VIP_BUY_TIMES_RESP, false, 10u);
+            Client.Shows("MessageBox/Description: No more tries can be bought today.");
         }
         finally
         {
