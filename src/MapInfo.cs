@@ -70,7 +70,7 @@ public class MapInfo : UIItemData
         MAP_TYPE_INSTANCE = 2,
         MAP_TYPE_BATTLE_ARENA = 3,
         MT_DIT_ZHU = 4,
-        MAP_TYPE_BATTLE_SMASH = 5,
+        MAP_TYPE_BATTLE_SMASH = 9,
         MT_JINGJI = 6,
         MAP_TYPE_BATTLE_ASYNC = 7,
         MAP_TYPE_BATTLE_CROSS = 8,

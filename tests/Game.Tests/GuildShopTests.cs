@@ -16,6 +16,10 @@ public class GuildShopTests : IDisposable
         Client.Click("GangForm/OnClickEnterMapInstance");
         Assert.True(Client.RunUntil(() => Hero.MyHero.mapInfo.id == 8 && !Client.IsOpen("LoadingForm") && AppGame.Instance.GetGameObject(Steward) != null, 30),
             "the guild's map with its steward did not load:\n" + Client.Screen());
+        // The guild's map is no dungeon: the main menu shows, and no dungeon panel with its leave button.
+        MainView main = Client.Form<MainView>("MainView");
+        Assert.True(main.m_menu.gameObject.activeSelf);
+        Assert.False(main.instanceInfo.gameObject.activeSelf);
     }
 
     // The guild steward (npc_prototype 8198) in the guild's map: his dialog's guide button opens the form.
