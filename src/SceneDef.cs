@@ -7,7 +7,7 @@ public static class SceneDef
         TYPE_SHILIANCHANG = 12,
         TYPE_LEAGUE = 13,
         TYPE_OCCUPYSTATUE = 14,
-        TYPE_SMASH = 3,
+        TYPE_SMASH = 9,
         TYPE_CHAMPION = 15,
         TYPE_KILL = 16,
     }

@@ -173,6 +173,11 @@ public class ArenaTests : IDisposable
         {
             DungeonTests.Enter(9201, "arena", "Arena");
             Client.Shows("ShowPKForm/fightObj/enemyHeroName: Cat", "enemyHero/m_Fight: 800");
+            // Another player here keeps his title over his head (title_item 2), as no smash plate takes its place.
+            PlayerController other = UnitRuntimeTests.SpawnPlayer(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(2, 0, 0), 2);
+            UnitIcon plate = UnitIcon2DManager.Instance.GetUnitIcon(other.MyGuid);
+            Client.Shows("UnitIcon2DView/" + plate.transform.parent.name + "/" + plate.name + "/m_TitleTextMesh: Arena Star");
+            UnitRuntimeTests.Remove(other);
             int starts = Client.Count("CMSG_ASYNC_ARENA_START_ROBOT");
             Client.Sent("CMSG_ASYNC_ARENA_START_ROBOT", starts);
             Assert.False(Client.IsOpen("ShowPKForm"));

@@ -22,14 +22,14 @@ public class UnitRuntimeTests
 
     // Another player: name, title, stand state, current title, gang id, name and icon, global
     // gang id, team and route flags.
-    static PlayerController SpawnPlayer(Vector3 position)
+    internal static PlayerController SpawnPlayer(Vector3 position, uint title = 0)
     {
         return (PlayerController)Spawn(ObjectDef.OBJECT_TYPE.TYPE_PLAYER, position, 100, p =>
         {
             p.Write("Passer");
             p.Write(string.Empty);
             p.Write((uint)0);
-            p.Write((uint)0);
+            p.Write(title);
             p.Write((uint)0);
             p.Write(string.Empty);
             p.Write((byte)0);
