@@ -169,7 +169,8 @@ namespace UnityEngine
         // "child/path/field = new/path": the object that the field holds moves to that path under the root (its
         // parents made when missing), as a prefab nests an object deeper than the component that refers to it;
         // "field[i] = new/path" moves element i of an array field; a string, number or enum field gets the value
-        // written; "= null" leaves an object field unset (its child goes); "= ." points it at the root.
+        // written; "= null" leaves an object field unset (its child goes); "= ." points it at the root;
+        // "s.field = new/path" moves the object of the member field of the component's struct or class field s.
         static void Move(GameObject root, string line, string prefab)
         {
             int eq = line.IndexOf('=');
@@ -183,9 +184,13 @@ namespace UnityEngine
                 index = int.Parse(field.Substring(field.IndexOf('[') + 1).TrimEnd(']'));
                 field = field.Substring(0, field.IndexOf('['));
             }
+            string[] names = field.Split('.');
+            field = names[names.Length - 1];
             foreach (Component c in owner.m_Components.ToArray())
             {
-                FieldInfo f = c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == field) : null;
+                FieldInfo outer = names.Length > 1 && c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == names[0]) : null;
+                object holds = outer != null ? outer.GetValue(c) : c;
+                FieldInfo f = c is MonoBehaviour && (outer != null || names.Length == 1) ? Array.Find(ObjectCloner.SerializedFields(holds.GetType()), x => x.Name == field) : null;
                 if (f != null && to == "none" && !f.FieldType.IsValueType)
                 {
                     f.SetValue(c, null);
@@ -206,7 +211,7 @@ namespace UnityEngine
                     f.SetValue(c, f.FieldType == typeof(string) ? to : f.FieldType.IsEnum ? Enum.Parse(f.FieldType, to) : Convert.ChangeType(to, f.FieldType));
                     return;
                 }
-                object value = f != null ? f.GetValue(c) : null;
+                object value = f != null ? f.GetValue(holds) : null;
                 if (index >= 0) value = value is Array && index < ((Array)value).Length ? ((Array)value).GetValue(index) : null;
                 if ((to == "null" || to == ".") && index < 0 && value is Object)
                 {

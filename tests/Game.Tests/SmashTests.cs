@@ -63,18 +63,31 @@ public class SmashTests : IDisposable
     public void KillsMoveScoresBetweenPlayersAndTheFinalRankingFollowsThem()
     {
         PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_INFOS_NTF, 3u, 11u, "Ann", 5u, 12u, "Bob", 20u, 13u, "Cid", 8u);
-        PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_KILL_NTF, 11u, "Ann", 10u, 12u);
-        PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_KILL_NTF, 14u, "Dan", 9u, 13u);
-        // The main view's top 8 follows the scores.
-        Client.Shows("MainView/rankingListGrid/1000/name: Ann", "rankingListGrid/1000/score: 15", "rankingListGrid/1003/name: Cid");
-        PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_OVER_NTF);
-        Client.Wait("BigSmashRankingView");
-        string screen = Client.Screen();
-        Assert.Contains("gridrank/1000/name: Ann", screen);
-        Assert.Contains("gridrank/1000/score: 15", screen);
-        Assert.Contains("gridrank/1001/score: 10", screen);
-        Assert.Contains("gridrank/1002/name: Dan", screen);
-        Assert.Contains("gridrank/1003/score: 0", screen);
+        // The smash's map (map_info 9401, type 9): the main view's top 8 and the hero's own row follow the scores.
+        Client.CloseAll();
+        try
+        {
+            DungeonTests.Enter(9401, "arena", "Free-for-all");
+            Client.Shows("MainView/rankingListObj/rankingListGrid/1000/name: Bob", "rankingListObj/mineSmashNum: None");
+            PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_KILL_NTF, 11u, "Ann", 10u, 12u);
+            PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_KILL_NTF, 14u, "Dan", 9u, 13u);
+            Client.Shows("MainView/rankingListObj/rankingListGrid/1000/name: Ann", "rankingListGrid/1000/score: 15", "rankingListGrid/1003/name: Cid");
+            PvpNet.Receive(Protocol._MSG_KJ_ARENA_SMASH_OVER_NTF);
+            Client.Wait("BigSmashRankingView");
+            string screen = Client.Screen();
+            Assert.Contains("gridrank/1000/name: Ann", screen);
+            Assert.Contains("gridrank/1000/score: 15", screen);
+            Assert.Contains("gridrank/1001/score: 10", screen);
+            Assert.Contains("gridrank/1002/name: Dan", screen);
+            Assert.Contains("gridrank/1003/score: 0", screen);
+        }
+        finally
+        {
+            DungeonTests.Enter(1, "map01", "Green Valley");
+        }
+        // Back in town the rows are gone.
+        Assert.DoesNotContain("rankingListGrid/", Client.Screen());
+        Assert.DoesNotContain("mineSmash", Client.Screen());
     }
 
     [Fact]
