@@ -1,5 +1,5 @@
-// Map sub types as the map table gives them, numbered from 1.
+// The league's battle map areas as the map table's sub type gives them: 0 the main battlefield (MainView's commander button).
 public enum LEAGUE_AREA_SUBTYPE
 {
-    AREA_CENTER = 1,
+    AREA_CENTER = 0,
 }

@@ -8,7 +8,7 @@ public enum MapType
     MAP_SPECIAL = 15,
     MAP_DUNGEON = 2,
     MAP_GANG_DUNGEON = 16,
-    MAPTYPE_GANGPUNISHBATTLE = 17,
+    MAPTYPE_GANGPUNISHBATTLE = 11,
     MapTypeCityWithoutSkill = 18,
     MapTypeLabour = 19,
     MapTypeGuildBattle = 20,

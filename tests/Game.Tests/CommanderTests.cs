@@ -1,13 +1,23 @@
 using System;
 using Xunit;
 
-// Job 39: the battle commander. The battle's short report that names the hero its commander shows the
-// main view's commander button, which opens GangCommanderView on the teams the server lists.
+// Job 39: the battle commander. On the league's main battlefield (map_info 9301), the battle's short report that
+// names the hero its commander shows the main view's commander button, which opens GangCommanderView on the teams
+// the server lists.
 public class CommanderTests : IDisposable
 {
-    public CommanderTests() { Client.EnterWorld(); }
+    public CommanderTests()
+    {
+        Client.EnterWorld();
+        DungeonTests.Enter(9301, "leaguewar", "League: Main City");
+    }
 
-    public void Dispose() { Client.CloseAll(); }
+    public void Dispose()
+    {
+        Client.CloseAll();
+        DungeonTests.Enter(1, "map01", "Green Valley");
+        Hero.MyHero.IsAutoAction = false;
+    }
 
     // The report (LeagueHandler.HandleGangBattleInfoSimpleResp: kills, crystals, start, no chariots,
     // the commander), the button, and the server's answer to the form's request: players, crystals,
