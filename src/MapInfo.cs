@@ -75,7 +75,7 @@ public class MapInfo : UIItemData
         MAP_TYPE_BATTLE_ASYNC = 7,
         MAP_TYPE_BATTLE_CROSS = 8,
         MAP_TYPE_BATTLE_LEAGUE = 9,
-        MAP_LEAGUE_WAR = 10,
+        MAP_LEAGUE_WAR = 11,
     }
 
     // The sub types of map_info that the team hall's goals (TeamHallForm, TeamChallengeForm) and
@@ -98,7 +98,7 @@ public class MapInfo : UIItemData
         MST_MINE_REFRESH = 37,
         MST_BIAOCHE = 39,
         MST_WORLD_BOSS = 14,
-        MST_LEAGUE_FIGHTING = 15,
+        MST_LEAGUE_FIGHTING = 0,
         MST_TERRITORY_CITY = 16,
     }
 

@@ -142,6 +142,44 @@ public class LeagueTests : IDisposable
         }
     }
 
+    // On the main battlefield each side's crystal keeper (npc_prototype 9310 blue, 9311 red) offers the hand-in
+    // (npc_guide 9030, GiveCristal): the keeper of the hero's side (battlefield faction 1) takes the crystals he holds.
+    [Fact]
+    public void TheCrystalKeeperOfTheHerosSideTakesHisCrystals()
+    {
+        try
+        {
+            DungeonTests.Enter(9301, "leaguewar", "League: Main City");
+            Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)13, (byte)0, (byte)(1 << 4), 1u));
+            Client.SelfValue((uint)PlayerInt.LEG_VALUE_INT32_DEMON_STONE, 0);
+            ulong blue = ObjectDef.MAKE_GUID(0x4002, 9310), red = ObjectDef.MAKE_GUID(0x4002, 9311);
+            NpcTests.Spawn(blue);
+            NpcTests.Talk(blue);
+            Client.Shows("NpcView/m_curNpcName: Blue Crystal Keeper", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Hand in Crystals");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
+            Assert.Equal("You have no crystals to hand in.", Client.Hint(true));
+
+            Client.SelfValue((uint)PlayerInt.LEG_VALUE_INT32_DEMON_STONE, 3);
+            int hands = Client.Count("CMSG_LEAGUE_UPLOAD_CRYSTAL");
+            NpcTests.Spawn(red);
+            NpcTests.Talk(red);
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
+            Client.Frames(2);
+            Assert.Equal(string.Empty, Client.Hint());
+            NpcTests.Talk(blue);
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
+            Assert.Equal("You handed in 3 crystals.", Client.Hint(true));
+            Client.Sent("CMSG_LEAGUE_UPLOAD_CRYSTAL", hands);
+            Assert.Equal(hands + 1, Client.Count("CMSG_LEAGUE_UPLOAD_CRYSTAL"));
+        }
+        finally
+        {
+            Client.CloseAll();
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
+        }
+    }
+
     // Without a guild the league says so and closes again.
     [Fact]
     public void WithoutAGuildTheLeagueSaysSoAndCloses()
