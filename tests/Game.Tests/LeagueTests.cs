@@ -174,6 +174,7 @@ public class LeagueTests : IDisposable
         }
         finally
         {
+            Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)13, (byte)0, (byte)(1 << 4), 0u));
             Client.CloseAll();
             DungeonTests.Enter(1, "map01", "Green Valley");
             Hero.MyHero.IsAutoAction = false;
