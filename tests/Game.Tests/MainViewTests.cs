@@ -51,6 +51,7 @@ public class MainViewTests
             Client.Shows("MainView/SecondHead/Name: Wolf");
             Assert.Contains("sfx_select", wolf.GetComponentsInChildren<EffectProxy>().Select(e => e.effectName));
             Assert.False(SecondHeadForm.Instance._bossBloodInfo.m_BossBlood.gameObject.activeSelf);
+            Assert.DoesNotContain("bossBloodNum", Client.Screen());
             // The wounded wolf's HP bar on the head: 60 of its 100.
             Assert.Equal(0.6f, SecondHeadForm.Instance.Hp.value, 3);
 
