@@ -135,9 +135,9 @@ namespace UnityEngine
             field = names[names.Length - 1];
             foreach (Component c in owner.m_Components.ToArray())
             {
-                FieldInfo outer = names.Length > 1 && c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == names[0]) : null;
-                object holds = outer != null ? outer.GetValue(c) : c;
-                FieldInfo f = c is MonoBehaviour && (outer != null || names.Length == 1) ? Array.Find(ObjectCloner.SerializedFields(holds.GetType()), x => x.Name == field) : null;
+                FieldInfo outer;
+                object holds;
+                FieldInfo f = MemberField(c, names, out outer, out holds);
                 if (f == null) continue;
                 Type et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
                 IList list = (IList)f.GetValue(holds);
@@ -166,6 +166,16 @@ namespace UnityEngine
             Debug.LogWarning("No list '" + field + "' at '" + path + "' on prefab '" + prefab + "'");
         }
 
+        // The serialized field names[last] of component c, or of its struct or class field names[0] ("s.field"):
+        // outer is that field, holds the object that has the member (c itself for a plain name).
+        static FieldInfo MemberField(Component c, string[] names, out FieldInfo outer, out object holds)
+        {
+            outer = names.Length > 1 && c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == names[0]) : null;
+            holds = outer != null ? outer.GetValue(c) : c;
+            string field = names[names.Length - 1];
+            return c is MonoBehaviour && (outer != null || names.Length == 1) ? Array.Find(ObjectCloner.SerializedFields(holds.GetType()), x => x.Name == field) : null;
+        }
+
         // "child/path/field = new/path": the object that the field holds moves to that path under the root (its
         // parents made when missing), as a prefab nests an object deeper than the component that refers to it;
         // "field[i] = new/path" moves element i of an array field; a string, number or enum field gets the value
@@ -188,9 +198,9 @@ namespace UnityEngine
             field = names[names.Length - 1];
             foreach (Component c in owner.m_Components.ToArray())
             {
-                FieldInfo outer = names.Length > 1 && c is MonoBehaviour ? Array.Find(ObjectCloner.SerializedFields(c.GetType()), x => x.Name == names[0]) : null;
-                object holds = outer != null ? outer.GetValue(c) : c;
-                FieldInfo f = c is MonoBehaviour && (outer != null || names.Length == 1) ? Array.Find(ObjectCloner.SerializedFields(holds.GetType()), x => x.Name == field) : null;
+                FieldInfo outer;
+                object holds;
+                FieldInfo f = MemberField(c, names, out outer, out holds);
                 if (f != null && to == "none" && !f.FieldType.IsValueType)
                 {
                     f.SetValue(c, null);
