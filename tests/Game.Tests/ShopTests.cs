@@ -167,7 +167,6 @@ public class ShopTests : IDisposable
         Client.Wait("MessageBoxHaveToggle");
         Client.Shows("Description: Spend 50 gold to buy one more rift entry? Buys left: 2/3", "togLab: Don't ask again today");
         Client.Click("MessageBoxHaveToggle/toggles/tog");
-        Client.Click("MessageBoxHaveToggle/ToggleValueChange");
         int buys = Client.Count("CMSG_BUY_VIP_TIMES");
         Client.Click("MessageBoxHaveToggle/ButtonPanel/btn_confirm");
         Client.Sent("CMSG_BUY_VIP_TIMES", buys);
