@@ -26,7 +26,7 @@ public static class TeamDef
 
     public static class TeamType
     {
-        public const TEAMTYPE TT_TEMP = TEAMTYPE.TEAM_TYPE_FREE;
+        public const TEAMTYPE TT_TEMP = TEAMTYPE.TEAM_TYPE_RAID;
     }
 
     public enum TEAMCREATERES

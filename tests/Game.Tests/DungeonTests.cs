@@ -223,7 +223,7 @@ public class DungeonTests
             Assert.Equal("Form a team first.", Client.Hint(true));
             CloseAll();
             Client.Level(30);
-            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE, Hero.MyHero.Guid, 0u, 39u, 1u, 60u, (byte)2,
+            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE, Hero.MyHero.Guid, (uint)TeamDef.TEAMTYPE.TEAM_TYPE_RAID, 39u, 1u, 60u, (byte)2,
                 TeamTests.Member(Hero.MyHero.Guid, Hero.MyHero.Name, 30, true), TeamTests.Member(77, "Tom", 35, true));
             Packets.Receive(GAME_OPCODE.SMSG_INSTANCE_ENTER_INFO, (ushort)1, 39u, 1u, 3u);
             MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);

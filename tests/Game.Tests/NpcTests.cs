@@ -177,8 +177,10 @@ public class NpcTests : IDisposable
     }
 
     // The herald's "Rift trial" (npc_guide 9019, secret) tells a member who does not lead his team that only the
-    // leader can, and asks to make a rift trial team (goal 0) for a hero without one; his buy button (9020,
-    // secretAddTimes) asks whether a rift trial entry can be bought (VIP service 9).
+    // leader can, and asks to make a rift trial team (goal 0) for a hero without one; once the server has made it, a
+    // raid team, the team quest is asked for, and so it is by the button for the hero who leads that team (whose team
+    // call, just made, waits); his buy button (9020, secretAddTimes) asks whether a rift trial entry can be bought
+    // (VIP service 9).
     [Fact]
     public void TheHeraldStartsTheRiftTrialForAHeroWithoutATeamAndAsksToBuyItsEntries()
     {
@@ -199,6 +201,15 @@ public class NpcTests : IDisposable
             string sent = Client.Since(mark, (int)OpCode.SMSG_RAID_TEAM_REQEST);
             Assert.Single(sent.Trim().Split('\n'));
             Assert.Contains("bytes: 00000000", sent);
+            Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE, Hero.MyHero.Guid, (uint)TeamDef.TEAMTYPE.TEAM_TYPE_RAID, 0u, 1u, 60u, (byte)1,
+                TeamTests.Member(Hero.MyHero.Guid, Hero.MyHero.Name, 1, true));
+            Packets.Receive(OpCode.SMSG_RAID_TEAM_RESP, (uint)RaidError.RAIDTEAM_CREATE_OK, (byte)0);
+            Assert.Single(Client.Since(mark, (int)GAME_OPCODE.CMSG_TEAM_ACCEPT_QUEST).Trim().Split('\n'));
+            Client.CloseAll();
+            Talk(herald);
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1004");
+            Assert.Equal("Wait a moment before inviting again.", Client.Hint(true));
+            Assert.Equal(2, Client.Since(mark, (int)GAME_OPCODE.CMSG_TEAM_ACCEPT_QUEST).Trim().Split('\n').Length);
             Talk(herald);
             Client.Click("NpcView/gbBtnGuide/grideBtn/1005");
             Assert.Contains("bytes: 09000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_CHECK_VIP_BUY_TIMES));
