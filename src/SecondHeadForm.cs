@@ -205,11 +205,8 @@ public class SecondHeadForm : Form
             }
             
 		}
-        else
-        {
-            _bossBloodInfo.m_BossBlood.gameObject.SetActive(false);
-            MainView.Instance.gridSkillBuffer.DataProvider = null;
-        }
+        _bossBloodInfo.m_BossBlood.gameObject.SetActive(false);
+        MainView.Instance.gridSkillBuffer.DataProvider = null;
 
         // 血量条颜色
         Hp.foregroundWidget.color = bAttack ? Color.red : Color.white;

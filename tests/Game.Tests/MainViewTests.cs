@@ -25,9 +25,9 @@ public class MainViewTests
     }
 
     // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
-    // target button picks the nearest unit and its head shows its name until the unit leaves; the next,
-    // a guild boss's golem, gets the boss bar with its segment count. A shield pops its number over the
-    // hero's head. The auto-fight button's label follows each switch.
+    // target button picks the nearest unit, a guild boss's golem, whose head shows the boss bar with its
+    // segment count, then a wolf, whose head shows its name and no boss bar until the wolf leaves. A
+    // shield pops its number over the hero's head. The auto-fight button's label follows each switch.
     [Fact]
     public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightShowsItsState()
     {
@@ -42,13 +42,22 @@ public class MainViewTests
         // The server's finish ends the cast, so the base attack of the tests after this one goes out.
         Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
 
-        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 60);
-        // The guild boss's moss golem (gang_boss_config's first boss), the next nearest.
-        CreatureController golem = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(1, 0, 0), 100, 7201);
+        // The guild boss's moss golem (gang_boss_config's first boss), the nearest, then a wolf.
+        CreatureController golem = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(0.5f, 0, 0), 100, 7201);
+        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(1, 0, 0), 60);
         try
         {
+            // The golem's head shows the boss bar: eight segments at full HP, four once a hit leaves 40
+            // of its 100.
+            Client.Click("MainView/OnClickSwitchTarget");
+            Client.Frames(1);
+            Client.Shows("lblBossName: [Boss] Moss Golem", "bossBloodNum: x8");
+            Client.Receive(UnitRuntimeTests.Hit(golem.MyGuid, -60, 40));
+            Client.Shows("bossBloodNum: x4");
+
             // The head's boss bar has its colours and widgets, so the switch throws nothing, the wolf
-            // wears the selection ring and the boss bar stays hidden for a common creature.
+            // wears the selection ring and the boss bar, with its segment count and the golem's name,
+            // is hidden for a common creature.
             Assert.DoesNotContain("Exception", Logged(() => Client.Click("MainView/OnClickSwitchTarget")));
             Client.Frames(1);
             Client.Shows("MainView/SecondHead/Name: Wolf");
@@ -64,14 +73,6 @@ public class MainViewTests
             Client.Receive(UnitRuntimeTests.Hit(wolf.MyGuid, -20, 40));
             Assert.True(plate.m_sliderHp.gameObject.activeSelf);
             Assert.Equal(0.4f, plate.m_sliderHp.value, 3);
-
-            // The next switch, to the golem, shows the boss bar: eight segments at full HP, four once
-            // a hit leaves 40 of its 100.
-            Client.Click("MainView/OnClickSwitchTarget");
-            Client.Frames(1);
-            Client.Shows("lblBossName: [Boss] Moss Golem", "bossBloodNum: x8");
-            Client.Receive(UnitRuntimeTests.Hit(golem.MyGuid, -60, 40));
-            Client.Shows("bossBloodNum: x4");
         }
         finally
         {
@@ -79,7 +80,7 @@ public class MainViewTests
             UnitRuntimeTests.Remove(wolf);
         }
         Assert.Null(UnitIcon2DManager.Instance.GetUnitIcon(wolf.MyGuid));
-        // The head lets go of the golem that left and slides off the screen.
+        // The head lets go of the wolf that left and slides off the screen.
         SecondHeadForm head = SecondHeadForm.Instance;
         Assert.True(Client.RunUntil(() => head.transform.localPosition.y == 50, 2), "the head stays at " + head.transform.localPosition);
         Assert.Equal(0UL, head.GetTargetObjGUID());
