@@ -29,9 +29,10 @@ public class GuildBuildingTests : IDisposable
         Assert.True(Client.RunUntil(() => Client.IsOpen("OtherBuildForm"), 30), "the armoury's upgrade did not open:\n" + Client.Screen());
         GangUpdateOtherView view = Client.Form<GangUpdateOtherView>("OtherBuildForm");
         Assert.True(view.updateBtn.activeSelf && !view.findNpcBtn.activeSelf, Client.Screen());
-        // gang_level_config 1501 and 1502: the armoury's level, bombs and speed, and what level 2 costs.
+        // gang_level_config 1501 and 1502: the armoury's level, bombs and speed, and what level 2 costs against
+        // the guild's 100 funds (needed/held).
         Client.Shows("buildGrid/1014/nameLevel: Armoury Lv.1/3", "OtherBuildForm/attrGrid/1000/name: Armoury level",
-            "OtherBuildForm/attrGrid/1002/nextAtt: 4 m/s", "OtherBuildForm/needGrid/1000/m_lblNumber: 0/500");
+            "OtherBuildForm/attrGrid/1002/nextAtt: 4 m/s", "OtherBuildForm/needGrid/1000/m_lblNumber: 500/100");
         int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Assert.Contains("tip: Not enough guild funds.", Client.Shown());
@@ -53,6 +54,7 @@ public class GuildBuildingTests : IDisposable
         string screen = Client.Screen();
         Assert.Contains("MainBuildForm/nameAndLevel: Main Hall Lv.3", screen);
         Assert.Contains("MainBuildForm/needLevel: Other buildings need a total level of 10.", screen);
+        Assert.Contains("MainBuildForm/needGrid1/1000/m_lblNumber: 3000/5000", screen);
         // The hall caps each building: the towers too.
         Client.Shows("MainBuildForm/attributeGrid3/1003/name: Arrow Tower I: ", "MainBuildForm/attributeGrid3/1003/currAtt: Max Lv.3",
             "MainBuildForm/attributeGrid3/1010/name: Arrow Tower VIII: ", "MainBuildForm/attributeGrid3/1010/nextAtt: Max Lv.4");
@@ -117,6 +119,9 @@ public class GuildBuildingTests : IDisposable
     public void TheTowersListTheirLevelsAndTheTowerFormShowsTheOnePicked()
     {
         PvpNet.JoinGuild(3, 1, 5000, 2);
+        // Five Forge Stones in the hero's bag, three in the guild's.
+        Items.Bag(900, 9630001, 0, 5);
+        PvpNet.Receive(MSG_ID.MSG_GANG_DONATE_ITEMSUCC_RESP, 9630001u, 3u);
         OpenBuildings();
         Client.Click("GangBuildMainForm/OnClickGuardConfig");
         Client.Wait("GuardListForm");
@@ -128,11 +133,10 @@ public class GuildBuildingTests : IDisposable
         Client.Click("GuardListForm/gbMainform/guardBuildGrid/1001/OnClickOpenForm");
         Assert.True(Client.RunUntil(() => Client.IsOpen("GuardUpdateForm"), 30), "the tower form did not open:\n" + Client.Screen());
         Assert.Equal(8u, Hero.MyHero.mapInfo.id);
-        // gang_level_config 802 and 803: what level 3 adds to the tower's creature, and what level 2 costs.
+        // gang_level_config 802 and 803: what level 3 adds to the tower's creature, and what level 2 costs
+        // against the guild's funds and stones (needed/held).
         Client.Shows("GuardUpdateForm/level: Arrow Tower II Lv.2", "guardAttrGrid/1000/lblName: Max HP:", "guardAttrGrid/1000/lblValue: +4000",
-            "guardNeedGrid/1000/m_lblName: Forge Stone", "guardNeedGrid/1001/m_lblNumber: 0/1500");
-        // Stones that earlier tests put in the bag count against the 4 needed.
-        Assert.Matches(@"guardNeedGrid/1000/m_lblNumber: \d+/4\n", Client.Screen());
+            "guardNeedGrid/1000/m_lblNumber: 4/3", "guardNeedGrid/1001/m_lblNumber: 1500/5000");
         // The master's skill view offers the arrow skills of spell_learn, one a group.
         Client.Click("GuardUpdateForm/OnClickSpellEquipObj");
         Client.Shows("spellCanEquipGrid/1000/lblName: Fire Arrows", "spellCanEquipGrid/1001/lblName: Frost Arrows", "spellCanEquipGrid/1001/lblLv: Lv.1/2");
