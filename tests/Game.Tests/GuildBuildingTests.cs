@@ -41,6 +41,20 @@ public class GuildBuildingTests : IDisposable
         Client.Click("OtherBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
         Assert.EndsWith("070000000f02000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
+
+        // Arrow Tower VI (type 12, gang_level_config 1201 and 1202): its own stats and cost, refused while the guild
+        // holds no Forge Stones, sent once it holds the two needed.
+        PvpNet.Receive(MSG_ID.MSG_GANG_DONATE_ITEMSUCC_RESP, 9630001u, 0u);
+        Client.Click("OtherBuildForm/Scroll/buildGrid/1011");
+        Client.Shows("buildGrid/1011/nameLevel: Arrow Tower VI Lv.1/3", "OtherBuildForm/attrGrid/1000/name: Max HP",
+            "OtherBuildForm/attrGrid/1000/nextAtt: 8000", "OtherBuildForm/needGrid/1000/m_lblNumber: 2/0", "OtherBuildForm/needGrid/1001/m_lblNumber: 800/5000");
+        Client.Click("OtherBuildForm/OnClickUpdate");
+        Assert.Contains("The guild has too little Forge Stone.", Client.Shown());
+        Assert.Equal(ups + 1, Client.Count("CMSG_GANG_BUILD_LEVELUP"));
+        PvpNet.Receive(MSG_ID.MSG_GANG_DONATE_ITEMSUCC_RESP, 9630001u, 2u);
+        Client.Click("OtherBuildForm/OnClickUpdate");
+        Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups + 1);
+        Assert.EndsWith("070000000c02000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
     }
 
     // The hall's red dot and its upgrade count the same buildings, types 1 to 15: Lv.3 needs a total of 10,
