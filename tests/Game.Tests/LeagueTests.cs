@@ -142,8 +142,9 @@ public class LeagueTests : IDisposable
         }
     }
 
-    // On the main battlefield each side's crystal keeper (npc_prototype 9310 blue, 9311 red) offers the hand-in
-    // (npc_guide 9030, GiveCristal): the keeper of the hero's side (battlefield faction 1) takes the crystals he holds.
+    // On the main battlefield each side's crystal keeper (npc_prototype 9301 << 10 | 1 blue, | 2 red: a walk takes
+    // the map from the id) offers the hand-in (npc_guide 9030, GiveCristal): a click from the spawn point walks
+    // to the keeper, and the keeper of the hero's side (battlefield faction 1) takes the crystals he holds.
     [Fact]
     public void TheCrystalKeeperOfTheHerosSideTakesHisCrystals()
     {
@@ -152,9 +153,11 @@ public class LeagueTests : IDisposable
             DungeonTests.Enter(9301, "leaguewar", "League: Main City");
             Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)13, (byte)0, (byte)(1 << 4), 1u));
             Client.SelfValue((uint)PlayerInt.LEG_VALUE_INT32_DEMON_STONE, 0);
-            ulong blue = ObjectDef.MAKE_GUID(0x4002, 9310), red = ObjectDef.MAKE_GUID(0x4002, 9311);
-            NpcTests.Spawn(blue);
-            NpcTests.Talk(blue);
+            ulong blue = ObjectDef.MAKE_GUID(0x4002, 9301 << 10 | 1), red = ObjectDef.MAKE_GUID(0x4002, 9301 << 10 | 2);
+            NpcTests.Spawn(blue, true);
+            Assert.True((Hero.MyHero.Controller.PositionReal - AppGame.Instance.GetGameObject(blue).PositionReal).magnitude > 4);
+            Client.Click(blue.ToString());
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 20), "the hero did not reach the keeper:\n" + Client.Screen());
             Client.Shows("NpcView/m_curNpcName: Blue Crystal Keeper", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Hand in Crystals");
             Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
             Assert.Equal("You have no crystals to hand in.", Client.Hint(true));
