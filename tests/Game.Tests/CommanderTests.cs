@@ -58,6 +58,8 @@ public class CommanderTests : IDisposable
         Assert.EndsWith(Packets.Hex(1, 5, 501, 502, 0, 0, 0), Client.Last("CMSG_BTCOMMDER_UPDATE_TEAM("));
     }
 
+    // The call for players on the league's map (type 11) sends string 98313000 for no one team (-1), which the server
+    // hands back as a notice in the chat.
     [Fact]
     public void ARequestForPlayersWaitsAMinuteAndNeedsRoom()
     {
@@ -68,6 +70,9 @@ public class CommanderTests : IDisposable
         Packets.Receive(OpCode.SMSG_COMMANDER_INFO, 0, 19u, 1u, 1u, 0u);
         Client.Click("GangCommanderView/OnClickRequest");
         Client.Sent("CMSG_BTCOMMDER_ORDER", orders);
+        Assert.EndsWith(Packets.Hex(uint.MaxValue, 98313000), Client.Last("CMSG_BTCOMMDER_ORDER"));
+        Packets.Receive(OpCode.SMSG_COMMANDER_ORDER_RESP, 98313000u);
+        Client.Shows("ChatMini/m_lblChat: [Notice] Your commander calls for reinforcements in the league war!");
         Client.Click("GangCommanderView/OnClickRequest");
         Assert.Equal("Wait a minute before the next request.", Client.Hint(true));
         Assert.Equal(orders + 1, Client.Count("CMSG_BTCOMMDER_ORDER"));
