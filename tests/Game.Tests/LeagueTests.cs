@@ -130,9 +130,15 @@ public class LeagueTests : IDisposable
             Assert.Contains("fightingTitle: The battle is over", screen);
             Assert.Contains("defenderGrid/1000/playerName: Bob", screen);
             Assert.Contains("defenderGrid/1001/playerName: Ann", screen);
-            Assert.Contains("defenderGrid/1001/commanderName: Commander", screen);
+            Assert.Contains("defenderGrid/1001/commanderObj/commanderName: Commander", screen);
             Assert.Contains("attackerGrid/1000/playerName: Cy", screen);
             Assert.Equal("lbl_success_2", Client.Form<LegionLeagueResultForm>("LegionLeagueResultView").isWin.spriteName);
+            // Closed and opened again by a report that names no commander, the rows show none.
+            Client.Click("LegionLeagueResultView/OnClickClose");
+            PvpNet.Receive(GAME_OPCODE.SMSG_GANG_BATTLE_INFO_RESP, 7u, 0u, 0u, 3u,
+                Fighter(41, 2, 1, "Ann"), Fighter(42, 5, 1, "Bob"), Fighter(51, 1, 2, "Cy"));
+            Client.Shows("defenderGrid/1001/playerName: Ann", "attackerGrid/1000/playerName: Cy");
+            Assert.DoesNotContain("commanderName", Client.Screen());
         }
         finally
         {
