@@ -31,7 +31,7 @@ public class DailyTests
         Client.Wait("DailyActiveQuestView");
         Client.Sent("CMSG_GET_DAILY_MAX_NUM(", asked);
         Client.Shows("m_lbl_vibranay: 60", "m_grid_dailyitem/1000/m_lbl_itemname: Dungeon Run", "m_grid_dailyitem/1001/m_lbl_itemname: Strengthen Gear",
-            "m_grid_dailyitem/1001/m_lbl_repeatcount: 1/5", "m_lbl_itemname: Haunted Mine Hunt", "m_grid_reward/1001/m_lbl_desc: 50");
+            "m_grid_dailyitem/1001/m_lbl_repeatcount: 1/5", "m_lbl_itemname: World Boss", "m_grid_reward/1001/m_lbl_desc: 50");
         Client.Click("DailyActiveQuestView/m_grid_reward/1001/OnClickGetReward");
         Assert.Equal("The bag is full.", Client.Hint(true));
         Items.Bag();
@@ -70,7 +70,8 @@ public class DailyTests
         }
     }
 
-    // The day's type-31 activity (gg_everydaymustdo 4, open 19:00-21:00) walks to the Boss Warden (npc_prototype 1050,
+    // The day's type-31 activity, the world boss (gg_everydaymustdo 4, open 19:00-21:00; the type-2 row 15 is the nation
+    // boss), walks to the Boss Warden (npc_prototype 1050,
     // the MOZHU flag), whose world boss buttons (npc_guide 72-74, instance_14_<map>_89) challenge a boss's map from
     // level 30 on (module 89).
     [Fact]
@@ -86,7 +87,7 @@ public class DailyTests
             Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
             Client.Click("MainView/m_menu/OnClickDaily");
             Client.Wait("DailyActiveQuestView");
-            Client.Shows("m_grid_dailyitem/1003/m_lbl_btn: Go");
+            Client.Shows("m_grid_dailyitem/1003/m_lbl_btn: Go", "m_grid_dailyitem/1003/m_lbl_itemname: World Boss", "m_grid_dailyitem/1014/m_lbl_itemname: Nation Boss");
             Client.Click("DailyActiveQuestView/m_grid_dailyitem/1003/OnClickBtn");
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no boss warden:\n" + Client.Screen());
             Client.Shows("NpcView/m_curNpcName: Boss Warden>>", "grideBtn/1000/lbl_name: Ember Drake's Roost",
@@ -121,7 +122,7 @@ public class DailyTests
         Client.Click("DailyActiveQuestView/OnClickGameCalendar");
         Client.Wait("GameCalendarView");
         // game_calendar: two activities on Monday, the free-for-all alone on Tuesday.
-        Client.Shows("gridWeekGame/1000/lblweek: Monday", "gridWeekGame/1006/lblweek: Sunday", "gridWeekGame/1000/gridGame/1001/lblName",
+        Client.Shows("gridWeekGame/1000/lblweek: Monday", "gridWeekGame/1006/lblweek: Sunday", "gridWeekGame/1000/gridGame/1000/lblName: World Boss",
             "gridWeekGame/1001/gridGame/1000/lblName: Free-for-all", "gridWeekGame/1001/gridGame/1000/lblTime: 19:30");
         Assert.DoesNotContain("gridWeekGame/1001/gridGame/1001", Client.Screen());
         Client.Click("GameCalendarView/OnClickClose");
@@ -150,7 +151,7 @@ public class DailyTests
         Client.Wait("DailyActiveQuestView");
         Client.Click("DailyActiveQuestView/OnClickCallNote");
         // gg_everydaymustdo: the activities with a note (isNote); the demon lord's (type 37) opens its tips.
-        Client.Shows("CallNoteView/currencyNum1: 2500", "m_grid_note/1000/m_lbl_itemname: Demon Lord's Lair", "m_grid_note/1001/m_lbl_itemname: World Boss");
+        Client.Shows("CallNoteView/currencyNum1: 2500", "m_grid_note/1000/m_lbl_itemname: Demon Lord's Lair", "m_grid_note/1001/m_lbl_itemname: Nation Boss");
         Assert.DoesNotContain("m_grid_note/1002", Client.Screen());
         Client.Click("CallNoteView/OnClickClose");
         Assert.False(Client.IsOpen("CallNoteView"));
