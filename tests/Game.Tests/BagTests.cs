@@ -94,7 +94,7 @@ static class Items
 // Job 6: the bag, opened from the main view; its items arrive as item packets.
 public class BagTests
 {
-    const uint Healing = 9620003, Wing = 9690001, Scroll = 9650101, StormBlade = 9610002, Ruby = 9680001;
+    const uint Healing = 9620003, Wing = 9690001, Scroll = 9650101, StormBlade = 9610002, DragonFang = 9610003, Ruby = 9680001;
     const string Slots = "NewInventoryView/goBagView/m_bagSlotGrid/";
 
     static void OpenBag()
@@ -308,7 +308,7 @@ public class BagTests
     {
         Items.World();
         Client.Click("MainView/OnClickBagView");
-        Items.Bag(901, Wing, 20, 1, 902, Scroll, 21, 1, 903, Items.Sword, 22, 1, 904, StormBlade, 2, 1);
+        Items.Bag(901, Wing, 20, 1, 902, Scroll, 21, 1, 903, Items.Sword, 22, 1, 904, StormBlade, 2, 1, 905, DragonFang, 23, 1, 906, Items.Potion, 24, 1);
         Update(901, Wing, 20, 2, 0);
         Update(903, Items.Sword, 22, 0, 1);
         Update(904, StormBlade, 2, 0, 0, Ruby);
@@ -323,6 +323,13 @@ public class BagTests
             Client.Shows("GameTips/lvlItemName: Iron Sword", "GameTips/Prefix/lvlItemPrefixName: Keen",
                 "GameTips/gbDiff/baseDiffGameObject/baseDiffGrid/1000/attName: Physical Attack : ",
                 "GameTips/gbDiff/baseDiffGameObject/baseDiffGrid/1000/attNum: -20", "GameTips/gbDiff/gemDiffGameObject/gemDiffGrid/1000/attNum: -25");
+            Client.Click("GameTips/OnClickClose");
+            Client.Click(Slots + "1003");
+            Client.Shows("GameTips/lvlItemName: Dragon Fang", "attrQualityName: Legendary");
+            Client.Click("GameTips/OnClickClose");
+            Client.Click(Slots + "1004");
+            Client.Shows("GameTips/lvlItemName: Red Potion");
+            Assert.DoesNotContain("Legendary", Client.Screen());
             Client.Click("GameTips/OnClickClose");
             Client.Click(Slots + "1001");
             Client.Shows("GameTips/boxDesGameObject/boxDesc: Opening it gives 1 of these at random:",
