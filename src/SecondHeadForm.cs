@@ -169,8 +169,8 @@ public class SecondHeadForm : Form
         }
 		
 		m_creaturecon = interGo.GetComponent<CreatureController>();
-		// Creatures never use the small head panel; bosses and PK-type creatures get the boss bar
-		// instead, and other creatures show nothing.
+		// Bosses and PK-type creatures get the boss bar instead of the small head panel; other
+		// creatures get the panel and no boss bar.
 		if (m_creaturecon != null)
 		{
             if (m_bShowPanel)
