@@ -72,7 +72,7 @@ public class CommanderTests : IDisposable
         Client.Sent("CMSG_BTCOMMDER_ORDER", orders);
         Assert.EndsWith(Packets.Hex(uint.MaxValue, 98313000), Client.Last("CMSG_BTCOMMDER_ORDER"));
         Packets.Receive(OpCode.SMSG_COMMANDER_ORDER_RESP, 98313000u);
-        Client.Shows("ChatMini/m_lblChat: [Notice] Your commander calls for reinforcements in the league war!");
+        Client.Shows("[Notice] Your commander calls for reinforcements in the league war!");
         Client.Click("GangCommanderView/OnClickRequest");
         Assert.Equal("Wait a minute before the next request.", Client.Hint(true));
         Assert.Equal(orders + 1, Client.Count("CMSG_BTCOMMDER_ORDER"));

@@ -149,7 +149,7 @@ public class LeagueTests : IDisposable
     }
 
     // On the main battlefield each side's crystal keeper (npc_prototype 9301 << 10 | 1 blue, | 2 red: a walk takes
-    // the map from the id) offers the hand-in (npc_guide 9030, GiveCristal): a click from the spawn point walks
+    // the map from the id) offers the hand-in (npc_guide 9030, GiveCristal): a click from the spawn point (the origin) walks
     // to the keeper, and the keeper of the hero's side (battlefield faction 1) takes the crystals he holds.
     [Fact]
     public void TheCrystalKeeperOfTheHerosSideTakesHisCrystals()
@@ -159,6 +159,7 @@ public class LeagueTests : IDisposable
             DungeonTests.Enter(9301, "leaguewar", "League: Main City");
             Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)13, (byte)0, (byte)(1 << 4), 1u));
             Client.SelfValue((uint)PlayerInt.LEG_VALUE_INT32_DEMON_STONE, 0);
+            Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, 0f, 0f, 0f, 0f, 100, 0);
             ulong blue = ObjectDef.MAKE_GUID(0x4002, 9301 << 10 | 1), red = ObjectDef.MAKE_GUID(0x4002, 9301 << 10 | 2);
             NpcTests.Spawn(blue, true);
             Assert.True((Hero.MyHero.Controller.PositionReal - AppGame.Instance.GetGameObject(blue).PositionReal).magnitude > 4);

@@ -84,6 +84,7 @@ public class SmashTests : IDisposable
         finally
         {
             DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
         }
         // Back in town the rows are gone.
         Assert.DoesNotContain("rankingListGrid/", Client.Screen());
