@@ -228,6 +228,7 @@ public partial class Hero
                 build.arrowEquip[i] = spellId;
             }
         }
+        MPEventManager.Instance.AddNewEvent(MPETypes.GANG_UPDATE_SUC);
     }
 
     // The learned spells (Spell_Learn ids).

@@ -32,12 +32,14 @@ public class GuildBuildingTests : IDisposable
         // gang_level_config 1501 and 1502: the armoury's level, bombs and speed, and what level 2 costs against
         // the guild's 100 funds (needed/held).
         Client.Shows("buildGrid/1014/nameLevel: Armoury Lv.1/3", "OtherBuildForm/attrGrid/1000/name: Armoury level",
-            "OtherBuildForm/attrGrid/1002/nextAtt: 4 m/s", "OtherBuildForm/needGrid/1000/m_lblNumber: 500/100");
+            "OtherBuildForm/attrGrid/1002/nextAtt: 4 m/s", "OtherBuildForm/needObj/needGrid/1000/m_lblNumber: 500/100");
         int ups = Client.Count("CMSG_GANG_BUILD_LEVELUP");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Assert.Contains("tip: Not enough guild funds.", Client.Shown());
         Assert.Equal(ups, Client.Count("CMSG_GANG_BUILD_LEVELUP"));
+        // The guild's funds come again with its building levels, which refill the open list from its first row.
         PvpNet.JoinGuild(3, 1);
+        Client.Click("OtherBuildForm/Scroll/buildGrid/1014");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
         Assert.EndsWith("070000000f02000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
@@ -47,7 +49,7 @@ public class GuildBuildingTests : IDisposable
         PvpNet.Receive(MSG_ID.MSG_GANG_DONATE_ITEMSUCC_RESP, 9630001u, 0u);
         Client.Click("OtherBuildForm/Scroll/buildGrid/1011");
         Client.Shows("buildGrid/1011/nameLevel: Arrow Tower VI Lv.1/3", "OtherBuildForm/attrGrid/1000/name: Max HP",
-            "OtherBuildForm/attrGrid/1000/nextAtt: 8000", "OtherBuildForm/needGrid/1000/m_lblNumber: 2/0", "OtherBuildForm/needGrid/1001/m_lblNumber: 800/5000");
+            "OtherBuildForm/attrGrid/1000/nextAtt: 8000", "OtherBuildForm/needObj/needGrid/1000/m_lblNumber: 2/0", "OtherBuildForm/needObj/needGrid/1001/m_lblNumber: 800/5000");
         Client.Click("OtherBuildForm/OnClickUpdate");
         Assert.Contains("The guild has too little Forge Stone.", Client.Shown());
         Assert.Equal(ups + 1, Client.Count("CMSG_GANG_BUILD_LEVELUP"));
@@ -55,6 +57,24 @@ public class GuildBuildingTests : IDisposable
         Client.Click("OtherBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups + 1);
         Assert.EndsWith("070000000c02000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
+
+        // The reply and the server's new levels (tower VI at 2, VIII at 3) show in the open list: tower VI's upgrade
+        // asks for level 3 (1202: four stones), and tower VIII, at its top level, shows no upgrade button and no cost.
+        PvpNet.Receive(MSG_ID.MSG_GANG_BUILD_LEVLE_UP_RESP, (byte)12);
+        Assert.Contains("The building has been upgraded.", Client.Screen());
+        object[] levels = new object[16];
+        for (int i = 0; i < levels.Length; i++) levels[i] = (ushort)(i == 0 || i == 14 ? 3 : i == 12 ? 2 : 1);
+        PvpNet.Receive(MSG_ID.MSG_GANG_BUILD_INFO, levels, (byte)0);
+        PvpNet.Receive(MSG_ID.MSG_GANG_DONATE_ITEMSUCC_RESP, 9630001u, 4u);
+        Client.Shows("buildGrid/1011/nameLevel: Arrow Tower VI Lv.2/3", "buildGrid/1013/nameLevel: Arrow Tower VIII Lv.3/3");
+        Client.Click("OtherBuildForm/Scroll/buildGrid/1011");
+        Client.Shows("OtherBuildForm/needObj/needGrid/1000/m_lblNumber: 4/4", "OtherBuildForm/needObj/needGrid/1001/m_lblNumber: 1500/5000");
+        Client.Click("OtherBuildForm/OnClickUpdate");
+        Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups + 2);
+        Assert.EndsWith("070000000c03000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
+        Client.Click("OtherBuildForm/Scroll/buildGrid/1013");
+        Assert.False(view.updateBtn.activeInHierarchy || view.findNpcBtn.activeInHierarchy, Client.Screen());
+        Assert.DoesNotContain("needGrid/", Client.Screen());
     }
 
     // The hall's red dot and its upgrade count the same buildings, types 1 to 15: Lv.3 needs a total of 10,
@@ -67,8 +87,8 @@ public class GuildBuildingTests : IDisposable
         OpenBuildings();
         string screen = Client.Screen();
         Assert.Contains("MainBuildForm/nameAndLevel: Main Hall Lv.3", screen);
-        Assert.Contains("MainBuildForm/needLevel: Other buildings need a total level of 10.", screen);
-        Assert.Contains("MainBuildForm/needGrid1/1000/m_lblNumber: 3000/5000", screen);
+        Assert.Contains("MainBuildForm/needObj/needLevel: Other buildings need a total level of 10.", screen);
+        Assert.Contains("MainBuildForm/needObj/needGrid1/1000/m_lblNumber: 3000/5000", screen);
         // The hall caps each building: the towers too.
         Client.Shows("MainBuildForm/attributeGrid3/1003/name: Arrow Tower I: ", "MainBuildForm/attributeGrid3/1003/currAtt: Max Lv.3",
             "MainBuildForm/attributeGrid3/1010/name: Arrow Tower VIII: ", "MainBuildForm/attributeGrid3/1010/nextAtt: Max Lv.4");
@@ -86,6 +106,17 @@ public class GuildBuildingTests : IDisposable
         Assert.EndsWith("070000000004000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
         PvpNet.Receive(MSG_ID.MSG_GANG_BUILD_LEVLE_UP_RESP, (byte)0);
         Assert.Contains("The building has been upgraded.", Client.Screen());
+        // The server's new levels show in the open view, whose upgrade then asks for level 5, the top, where the
+        // view shows no cost.
+        PvpNet.JoinGuild(4, 1);
+        Client.Shows("MainBuildForm/nameAndLevel: Main Hall Lv.4", "needObj/needLevel: Other buildings need a total level of 12.",
+            "needObj/needGrid1/1000/m_lblNumber: 4000/5000");
+        Client.Click("MainBuildForm/OnClickUpdate");
+        Assert.EndsWith("070000000005000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
+        PvpNet.Receive(MSG_ID.MSG_GANG_BUILD_LEVLE_UP_RESP, (byte)0);
+        PvpNet.JoinGuild(5, 1);
+        Client.Shows("MainBuildForm/nameAndLevel: Main Hall Lv.5");
+        Assert.DoesNotContain("needObj/", Client.Screen());
     }
 
     [Theory]
