@@ -28,7 +28,7 @@ public class GameUIQuestTrack : DirtyNode
 
     void OnMPEventHandler(MPEventArgs args)
     {
-        if (args.Type == MPETypes.QUEST_ACCEPT || args.Type == MPETypes.QUEST_COMPLETE || args.Type == MPETypes.QUEST_REMOVE || args.Type == MPETypes.QUEST_UPDATE)
+        if (args.Type == MPETypes.QUEST_ACCEPT || args.Type == MPETypes.QUEST_ADD || args.Type == MPETypes.QUEST_COMPLETE || args.Type == MPETypes.QUEST_REMOVE || args.Type == MPETypes.QUEST_UPDATE)
         {
             Dirty();
         }

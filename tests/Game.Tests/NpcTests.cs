@@ -179,9 +179,9 @@ public class NpcTests : IDisposable
     // The herald's "Rift trial" (npc_guide 9019, secret) tells a member who does not lead his team that only the
     // leader can, and asks to make a rift trial team (goal 0) for a hero without one; once the server has made it, a
     // raid team, the team quest is asked for, and so it is by the button for the hero who leads that team (whose team
-    // call, just made, waits); the server's accepted team quest (quest_prototype 1005, type 14) shows in the quest log
-    // until the team goes; his buy button (9020, secretAddTimes) asks whether a rift trial entry can be bought (VIP
-    // service 9).
+    // call, just made, waits); the server's accepted team quest (quest_prototype 1005, type 14) shows at once, at 0
+    // kills, in the main view's tracker, and in the quest log until the team goes; his buy button (9020,
+    // secretAddTimes) asks whether a rift trial entry can be bought (VIP service 9).
     [Fact]
     public void TheHeraldStartsTheRiftTrialForAHeroWithoutATeamAndAsksToBuyItsEntries()
     {
@@ -213,6 +213,7 @@ public class NpcTests : IDisposable
             Assert.Equal(2, Client.Since(mark, (int)GAME_OPCODE.CMSG_TEAM_ACCEPT_QUEST).Trim().Split('\n').Length);
             Packets.Receive(GAME_OPCODE.SMSG_TEAM_ACCEPT_QUEST, (uint)TeamError.TeamErrorOK, 1005u, 0u);
             Client.Stand();
+            Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblName: Rift Trial\n.*questGrid/\d+/lblTarget: Kill Wolf 0/10", Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
             Assert.Matches(@"QuestView/m_questAllGrid/\d+/questGrid/1000/lblName: Rift Trial\n.*questGrid/1000/lblTarget: Kill Wolf 0/10", Client.Screen());
