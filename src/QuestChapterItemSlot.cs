@@ -15,7 +15,7 @@ public class QuestChapterItemSlot : UIItemSlot
         {
             return;
         }
-        lblType.text = QuestLog.GetQuestTypeName(data.questType);
+        lblType.text = DataManager.GetQuestTypeNamebyId(data.questType);
         questGrid.DataProvider = data.m_questAllList;
     }
 }

@@ -157,4 +157,37 @@ public class MasterTests
         Assert.False(Client.IsOpen("WriteWnd"));
         Client.Click("SocialForm/OnClickClose");
     }
+
+    // The master's quest shared with the apprentice (SMSG_QUEST_SHARE_CREATE) shows in the quest log's apprentice
+    // chapter, beside a side quest that the server holds in slot 30, and the share's end takes only the shared quest.
+    [Fact]
+    public void ASharedQuestShowsInTheApprenticeChapterAndItsEndLeavesTheSideQuests()
+    {
+        Client.EnterWorld();
+        try
+        {
+            Client.Receive(QuestTests.Accept(1002, 30));
+            Packets.Receive(GAME_OPCODE.SMSG_QUEST_SHARE_CREATE, true, 1004u, 1u, false);
+            Client.Stand();
+            Client.Click("MainView/OnClickShowQuestLog");
+            Client.Wait("QuestView");
+            string screen = Client.Screen();
+            Assert.Matches(@"lblType: Apprentice\n.*questGrid/1000/lblName: Guild Patrol\n.*questGrid/1000/lblTarget: Kill Wolf 1/3", screen);
+            Assert.Matches(@"lblType: Side\n.*questGrid/1000/lblName: The Elder's Word", screen);
+            Client.CloseAll();
+            Packets.Receive(GAME_OPCODE.SMSG_QUEST_SHARE_CREATE, false);
+            Client.Click("MainView/OnClickShowQuestLog");
+            Client.Wait("QuestView");
+            Assert.DoesNotContain("Guild Patrol", Client.Screen());
+            Assert.Matches(@"lblType: Side\n.*questGrid/1000/lblName: The Elder's Word", Client.Screen());
+        }
+        finally
+        {
+            Client.CloseAll();
+            QuestTests.Drop(1002);
+            // The share turns auto-fight on (QuestHandler.HandleQuestShareCreate).
+            Hero.MyHero.IsAutoAction = false;
+            Client.Stand();
+        }
+    }
 }
