@@ -139,6 +139,30 @@ public class DailyTests
         Client.Shows("DailyQuestTips/lblDesc: Free-for-all");
         Assert.Single(Program.OpenForms(), f => f.name == "DailyQuestTips");
         Client.CloseAll();
+        // The world boss's module (89) opens at 12:00-14:00 and 19:00-21:00, and at 16:30 its daily row shows
+        // the evening span. A calendar row holds one span, and the calendar sorts a row whose end has passed
+        // as over for the day, so the world boss's row holds that span, and its description names both.
+        uint now = Hero.MyHero.GameServerTime;
+        try
+        {
+            EvilPretendTests.At(16);
+            Client.Level(30);
+            Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
+            Client.Click("MainView/m_menu/OnClickDaily");
+            Client.Wait("DailyActiveQuestView");
+            Client.Shows("m_grid_dailyitem/1014/m_lbl_itemname: World Boss", "m_grid_dailyitem/1014/m_lbl_btn: 19:00-21:00");
+            Client.Click("DailyActiveQuestView/OnClickGameCalendar");
+            Client.Click("GameCalendarView/gridWeekGame/1000/gridGame/1000");
+            Client.Shows("gridWeekGame/1000/gridGame/1000/lblTime: 19:00", "GameCalendarView/gbDetail/lblName: World Boss",
+                "GameCalendarView/gbDetail/lblopenTime: Open: 19:00-21:00",
+                "GameCalendarView/gbDetail/lbldes: Challenge the world bosses at the Boss Warden with your team from 12:00 to 14:00 and from 19:00 to 21:00.");
+        }
+        finally
+        {
+            Hero.MyHero.GameServerTime = now;
+            Client.CloseAll();
+            Client.Level(1);
+        }
     }
 
     [Fact]
