@@ -157,11 +157,13 @@ public class GangTerritoryFightForm : TableForm
 	protected override void OnOpen()
 	{
 		base.OnOpen();
+		// The map's scroll view is under mainObj, which a battle's panel hides and which stays hidden when the form
+		// closes on that panel (a map change closes it): an inactive scroll view is not found.
+		mainObj.SetActive(true);
 		mapGrid.GetComponentInParent<UIScrollView>().ResetPosition();
 		m_gangTerritoryMapItemSlot = null;
 		selectManorId = 0u;
 		selectManorInfo = null;
-		mainObj.SetActive(true);
 		mapInfo.SetActive(false);
 		baseInfoObj.SetActive(false);
 		priceInfoObj.SetActive(false);

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Job 37: guild war declarations from the guild panel and the territory (manor) fights.
@@ -111,6 +112,12 @@ public class GuildWarTests : IDisposable
     // The manor reply: nothing owned, no bids, no prize, then the battles (manor id, its battle).
     static void Manors(params object[] battles)
     {
+        ManorReply(0u, battles);
+    }
+
+    // The same in the week of the territory battles (week 1) or outside it (0).
+    static void ManorReply(uint week, object[] battles)
+    {
         object[] none = { 0u, "", 0u, 0u };
         object[] list = new object[battles.Length / 4 * 2];
         for (int i = 0; i < battles.Length; i += 4)
@@ -119,7 +126,52 @@ public class GuildWarTests : IDisposable
             list[i / 2] = battles[i];
             list[i / 2 + 1] = new object[] { battles[i], b, a, 1u, battles[i + 3], 0u, 0u, 0u, none, none, none, 0u, 0u };
         }
-        PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), 0u, 0u, 0u, 0u, 0u, (uint)(battles.Length / 4), list);
+        PvpNet.Receive(MSG_ID.MSG_GANG_MANOR_RESP, Bid(0, ""), week, 0u, 0u, 0u, 0u, (uint)(battles.Length / 4), list);
+    }
+
+    // In Saturday's first battle (module_config 67, 19:00-19:30) a defender's fight button asks to enter the territory,
+    // the server hands over the territory server and takes the hero to the territory map (map type 10), where the main
+    // view hides its left side, task toggle and bag and keeps the commander button and the skill bar; back in town they
+    // show again, and the territory map, closed by the map change on its battle's panel, opens again.
+    [Fact]
+    public void OnTheTerritoryMapTheMainViewHidesItsLeftSideTaskToggleAndBag()
+    {
+        Time(11, 19, 10);
+        PvpNet.JoinGuild(3, 3);
+        Client.Click("MainView/OnClickWorldMap");
+        Client.Click("WorldMap/OnClickLingDiMap");
+        Client.Wait("TerritoryFightForm");
+        ManorReply(1u, new object[] { 2u, Bid(7, "Wolves"), Bid(8, "Bears"), 1u });
+        Client.Click("TerritoryFightForm/mainObj/mapScroll/mapGrid/1001");
+        Client.Shows("fightStartTitle: Red Pass", "fightBtnLbl: Enter (0/20)");
+        int enters = Client.Count("CMSG_ENTER_MANOR");
+        Client.Click("TerritoryFightForm/OnClickFight");
+        Client.Sent("CMSG_ENTER_MANOR", enters);
+        Assert.EndsWith("02000000", Client.Last("CMSG_ENTER_MANOR"));
+        string port = Regex.Match(Client.ServerLog, @"game session on 127\.0\.0\.1:(\d+)").Groups[1].Value;
+        PvpNet.Receive(MSG_ID.MSG_GET_ENTER_MANOR_RESP, 0u, 0u, "127.0.0.1", uint.Parse(port), "key");
+        Assert.True(Hero.MyHero.m_bCross);
+        MainView view;
+        try
+        {
+            DungeonTests.Enter(9601, "leaguewar", "Territories");
+            Packets.Receive(GAME_OPCODE.SMSG_GANG_BATTLE_INFO_SIMPLE_RESP, (ushort)3, (ushort)0, 0f, (ushort)1, (ushort)0, 0f, 0u, 0u, 0u, PvpNet.Me);
+            view = Client.Form<MainView>("MainView");
+            Assert.False(view.gbLeftContent.activeInHierarchy || view.m_ShowHide.activeInHierarchy || view.menuBag.activeInHierarchy);
+            Assert.True(view.commanderBtnObj.activeInHierarchy && view.spellGroupObj.activeInHierarchy);
+        }
+        finally
+        {
+            Hero.MyHero.DisConnectCrossServer();
+            Client.CloseAll();
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
+        }
+        view = Client.Form<MainView>("MainView");
+        Assert.True(view.gbLeftContent.activeInHierarchy && view.m_ShowHide.activeInHierarchy && view.menuBag.activeInHierarchy);
+        Client.Click("MainView/OnClickWorldMap");
+        Client.Click("WorldMap/OnClickLingDiMap");
+        Client.Wait("TerritoryFightForm");
     }
 
     // module_config 66 is the sign-up, Monday to Friday; 67-71 are Saturday's battle slots from 19:00.
