@@ -9,6 +9,14 @@ public class DailyTests
         Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)22, (byte)0, (byte)0, (byte)0x20, value));
     }
 
+    // The main menu's daily button, after the server's empty guide list.
+    static void OpenDaily()
+    {
+        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
+        Client.Click("MainView/m_menu/OnClickDaily");
+        Client.Wait("DailyActiveQuestView");
+    }
+
     // gg_everydaymustdo: the day's activities, from the table, with the server's progress; an open one's
     // button leads to its form (the dungeon run to the dungeons). The hero's 60 activity points reach the
     // chests of 20 and 50 points (gg_everydaymustdogift): a claim is refused while the bag is full, then
@@ -55,9 +63,7 @@ public class DailyTests
         PvpNet.JoinGuild(3, 3);
         try
         {
-            Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
-            Client.Click("MainView/m_menu/OnClickDaily");
-            Client.Wait("DailyActiveQuestView");
+            OpenDaily();
             Client.Shows("m_grid_dailyitem/1008/m_lbl_itemname: Guild Quests");
             Client.Click("DailyActiveQuestView/m_grid_dailyitem/1008/OnClickBtn");
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no quest hall master:\n" + Client.Screen());
@@ -84,9 +90,7 @@ public class DailyTests
         {
             Client.Level(30);
             EvilPretendTests.At(19);
-            Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
-            Client.Click("MainView/m_menu/OnClickDaily");
-            Client.Wait("DailyActiveQuestView");
+            OpenDaily();
             Client.Shows("m_grid_dailyitem/1003/m_lbl_btn: Go", "m_grid_dailyitem/1003/m_lbl_itemname: World Boss", "m_grid_dailyitem/1014/m_lbl_itemname: Nation Boss");
             Client.Click("DailyActiveQuestView/m_grid_dailyitem/1003/OnClickBtn");
             Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no boss warden:\n" + Client.Screen());
@@ -116,9 +120,7 @@ public class DailyTests
     public void TheCalendarListsTheWeekFromMondayAndClosesBackToTheDailyMenu()
     {
         Client.EnterWorld();
-        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
-        Client.Click("MainView/m_menu/OnClickDaily");
-        Client.Wait("DailyActiveQuestView");
+        OpenDaily();
         Client.Click("DailyActiveQuestView/OnClickGameCalendar");
         Client.Wait("GameCalendarView");
         // game_calendar: two activities on Monday, the free-for-all alone on Tuesday.
@@ -147,9 +149,7 @@ public class DailyTests
         {
             EvilPretendTests.At(16);
             Client.Level(30);
-            Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
-            Client.Click("MainView/m_menu/OnClickDaily");
-            Client.Wait("DailyActiveQuestView");
+            OpenDaily();
             Client.Shows("m_grid_dailyitem/1014/m_lbl_itemname: World Boss", "m_grid_dailyitem/1014/m_lbl_btn: 19:00-21:00");
             Client.Click("DailyActiveQuestView/OnClickGameCalendar");
             Client.Click("GameCalendarView/gridWeekGame/1000/gridGame/1000");
@@ -170,9 +170,7 @@ public class DailyTests
     {
         Client.EnterWorld();
         Client.Money(CurrencyType.eSilver, 2500);
-        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)0, (ushort)0);
-        Client.Click("MainView/m_menu/OnClickDaily");
-        Client.Wait("DailyActiveQuestView");
+        OpenDaily();
         Client.Click("DailyActiveQuestView/OnClickCallNote");
         // gg_everydaymustdo: the activities with a note (isNote); the demon lord's (type 37) opens its tips.
         Client.Shows("CallNoteView/currencyNum1: 2500", "m_grid_note/1000/m_lbl_itemname: Demon Lord's Lair", "m_grid_note/1001/m_lbl_itemname: Nation Boss");
