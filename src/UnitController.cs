@@ -213,11 +213,11 @@ public class UnitController : LocatableController
         SetDirection(target.transform.position - transform.position, true);
     }
 
-    // Other units can be attacked unless they are dead, the same unit or of the same faction.
+    // Other units can be attacked unless they are dead, the same unit, an NPC or of the same faction.
     public virtual bool CanAttack(LocatableController target)
     {
         UnitController unit = target as UnitController;
-        if (unit == null || unit == this || unit.IsDead())
+        if (unit == null || unit == this || unit.IsDead() || unit is NpcController)
         {
             return false;
         }

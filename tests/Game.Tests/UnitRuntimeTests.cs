@@ -148,6 +148,35 @@ public class UnitRuntimeTests
         Remove(wolf);
     }
 
+    // Jobs 5 and N10: an NPC is no foe. The main view's target button, with only Elder Rowan next to the
+    // hero, puts no head on him; a wolf the server spawns beyond him gets the head.
+    [Fact]
+    public void TheTargetButtonPassesNpcsByAndPicksTheCreature()
+    {
+        NpcTests.SpawnElder();
+        CreatureController wolf = null;
+        try
+        {
+            Client.Click("MainView/OnClickSwitchTarget");
+            Client.Frames(1);
+            Assert.DoesNotContain("SecondHead/Name: Elder Rowan", Client.Screen());
+            wolf = SpawnCreature(Hero.MyHero.Controller.PositionReal + new Vector3(3, 0, 3), 100);
+            Client.Click("MainView/OnClickSwitchTarget");
+            Client.Frames(1);
+            Client.Shows("MainView/SecondHead/Name: Wolf");
+        }
+        finally
+        {
+            // The button's next tap starts again at the nearest target.
+            MainView.Instance.swithIndex = 0;
+            Remove(AppGame.Instance.GetGameObject(NpcTests.Elder));
+            if (wolf != null)
+            {
+                Remove(wolf);
+            }
+        }
+    }
+
     // SpellHandler's damage log: the hero hits the unit.
     internal static NetPacket Hit(ulong defender, int damage, int finalHp)
     {
