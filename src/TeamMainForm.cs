@@ -60,6 +60,10 @@ public class TeamMainForm : TableForm
                 }
             }
         }
+        while (m_members.Count < TeamDef.MAX_TEAM_MEMBER)
+        {
+            m_members.Add(new GameUITeamInfo.TeamMember());
+        }
         memberGrid.DataProvider = m_members;
         ShowMatchText();
     }

@@ -11,10 +11,10 @@ public class MasterTests
         Client.Click("SocialForm/OnClickMaster");
     }
 
-    // The hero's own master info: a master who may take apprentices, with one apprentice's task step.
-    static void SelfInfo(bool canAccept, uint apprentice, byte step)
+    // The hero's own master info: his master (0 for none), whether he may take apprentices, with one apprentice's task step.
+    static void SelfInfo(bool canAccept, uint apprentice, byte step, uint master = 0)
     {
-        Packets.Receive(GAME_OPCODE.SMSG_MASTER_INFO_RESP, 0u, canAccept, apprentice, step, 0u, (byte)0, 0u, (byte)0, 0u, 0u, 0u, 0u);
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_INFO_RESP, master, canAccept, apprentice, step, 0u, (byte)0, 0u, (byte)0, 0u, 0u, 0u, 0u);
     }
 
     static object[] Apprentice(ulong guid, string name, byte level, bool online)
@@ -188,6 +188,33 @@ public class MasterTests
             // The share turns auto-fight on (QuestHandler.HandleQuestShareCreate).
             Hero.MyHero.IsAutoAction = false;
             Client.Stand();
+        }
+    }
+
+    // An apprentice's team with the student quest goal: an empty seat's invite asks his master to share the quest
+    // (CMSG_QUEST_SHARE_TEAM with the master's id) and opens no invite form; with no master it sends nothing.
+    [Fact]
+    public void AnEmptySeatOfAnApprenticesStudentQuestTeamAsksHisMasterToShareTheQuest()
+    {
+        Client.EnterWorld();
+        try
+        {
+            TeamTests.MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_STUDENT_QUEST);
+            MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
+            Client.Frames(2);
+            Client.Shows("MyTeamForm/lbl_name: Apprentice quest");
+            int mark = Client.Mark();
+            Client.Click("MyTeamForm/TeamMainForm/memberGrid/1001/noPlayer/btn_invite");
+            Assert.Empty(Client.Since(mark, (int)NetPacketType.CMSG_QUEST_SHARE_TEAM));
+            SelfInfo(false, 0, 0, 901);
+            Client.Click("MyTeamForm/TeamMainForm/memberGrid/1001/noPlayer/btn_invite");
+            Assert.Contains("bytes: 85030000", Client.Since(mark, (int)NetPacketType.CMSG_QUEST_SHARE_TEAM));
+            Assert.False(Client.IsOpen("NewInvitePlayerView"));
+        }
+        finally
+        {
+            SelfInfo(false, 0, 0);
+            TeamTests.LeaveTeam();
         }
     }
 }

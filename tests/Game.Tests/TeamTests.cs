@@ -35,7 +35,7 @@ public class TeamTests
         Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
         Client.Frames(2);
         Client.Shows("You have made a team.", "MyTeamForm/lbl_name: Escort raid", "MyTeamForm/lbl_level: Lv 1-60",
-            "lbl_name: " + Hero.MyHero.Name, "memberGrid/1001/lbl_name: Tom", "memberGrid/1001/lbl_level: Lv 35");
+            "lbl_name: " + Hero.MyHero.Name, "memberGrid/1001/hasPlayer/lbl_name: Tom", "memberGrid/1001/hasPlayer/lbl_level: Lv 35");
         LeaveTeam();
         Assert.Null(Hero.MyHero.m_Team);
         Assert.False(Client.IsOpen("MyTeamForm"));
@@ -64,7 +64,7 @@ public class TeamTests
         Client.Frames(2);
         Packets.Receive(GAME_OPCODE.SMSG_TEAM_MEMBER_QUIT, 77ul, false);
         Client.Frames(2);
-        Assert.DoesNotContain("memberGrid/1001/lbl_name", Client.Screen());
+        Assert.DoesNotContain("memberGrid/1001/hasPlayer/lbl_name", Client.Screen());
         Packets.Receive(GAME_OPCODE.SMSG_TEAM_DISBAND, true, false);
         Client.Shows("The team will be disbanded.");
         Assert.NotNull(Hero.MyHero.m_Team);
@@ -133,7 +133,10 @@ public class TeamTests
             (byte)SocialType.eSocialType_Contact, 502u, "Bea", 31u, 1u, 0u, 900u, "", 0u, 0u, 0u, false, 0u, (byte)0);
         MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_BIAO_CHE);
         MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_MY_TEAM);
-        Client.Click("MyTeamForm/TeamMainForm/memberGrid/1000/OnClickInvite");
+        Client.Frames(2);
+        // The hero's seat, then three empty seats (TeamDef.MAX_TEAM_MEMBER), each with its invite button.
+        Assert.DoesNotContain("memberGrid/1004", Client.Screen());
+        Client.Click("MyTeamForm/TeamMainForm/memberGrid/1003/noPlayer/btn_invite");
         Client.Frames(2);
         string screen = Client.Screen();
         Assert.Contains("NewInvitePlayerView/hasTean/sv/gridTeam/1000/lbl_name: Ann", screen);
