@@ -79,18 +79,15 @@ public class WorldMapView : Form
         mapLevel[10].text = string.Format("{0}{1}", "22-90", DataManager.GetStringLangById(98335096u));
 
         // On maps of type 10 the regional and territory buttons are hidden, so only the world view
-        // can be reached from here.
-        if (Hero.MyHero.mapInfo.maptype == 10)
+        // can be reached from here; the form is kept, so on other maps they show again.
+        if (btnAreaMap != null)
         {
-            if (btnAreaMap != null)
-            {
-                btnAreaMap.SetActive(false);
-            }
+            btnAreaMap.SetActive(Hero.MyHero.mapInfo.maptype != 10);
+        }
 
-            if (btnLingdi != null)
-            {
-                btnLingdi.SetActive(false);
-            }
+        if (btnLingdi != null)
+        {
+            btnLingdi.SetActive(Hero.MyHero.mapInfo.maptype != 10);
         }
     }
 

@@ -131,8 +131,9 @@ public class GuildWarTests : IDisposable
 
     // In Saturday's first battle (module_config 67, 19:00-19:30) a defender's fight button asks to enter the territory,
     // the server hands over the territory server and takes the hero to the territory map (map type 10), where the main
-    // view hides its left side, task toggle and bag and keeps the commander button and the skill bar; back in town they
-    // show again, and the territory map, closed by the map change on its battle's panel, opens again.
+    // view hides its left side, task toggle and bag and keeps the commander button and the skill bar, and the world map
+    // its area map and territory buttons; back in town they show again, and the territory map, closed by the map change
+    // on its battle's panel, opens again.
     [Fact]
     public void OnTheTerritoryMapTheMainViewHidesItsLeftSideTaskToggleAndBag()
     {
@@ -159,6 +160,9 @@ public class GuildWarTests : IDisposable
             view = Client.Form<MainView>("MainView");
             Assert.False(view.gbLeftContent.activeInHierarchy || view.m_ShowHide.activeInHierarchy || view.menuBag.activeInHierarchy);
             Assert.True(view.commanderBtnObj.activeInHierarchy && view.spellGroupObj.activeInHierarchy);
+            Client.Click("MainView/OnClickWorldMap");
+            WorldMapView map = Client.Form<WorldMapView>("WorldMap");
+            Assert.False(map.btnAreaMap.activeInHierarchy || map.btnLingdi.activeInHierarchy);
         }
         finally
         {
@@ -170,6 +174,8 @@ public class GuildWarTests : IDisposable
         view = Client.Form<MainView>("MainView");
         Assert.True(view.gbLeftContent.activeInHierarchy && view.m_ShowHide.activeInHierarchy && view.menuBag.activeInHierarchy);
         Client.Click("MainView/OnClickWorldMap");
+        WorldMapView world = Client.Form<WorldMapView>("WorldMap");
+        Assert.True(world.btnAreaMap.activeInHierarchy && world.btnLingdi.activeInHierarchy);
         Client.Click("WorldMap/OnClickLingDiMap");
         Client.Wait("TerritoryFightForm");
     }
