@@ -91,7 +91,7 @@ public class GuildBuildingTests : IDisposable
         Assert.Contains("MainBuildForm/needObj/needGrid1/1000/m_lblNumber: 3000/5000", screen);
         // The hall caps each building: the towers too.
         Client.Shows("MainBuildForm/attributeGrid3/1003/name: Arrow Tower I: ", "MainBuildForm/attributeGrid3/1003/currAtt: Max Lv.3",
-            "MainBuildForm/attributeGrid3/1010/name: Arrow Tower VIII: ", "MainBuildForm/attributeGrid3/1010/nextAtt: Max Lv.4");
+            "MainBuildForm/attributeGrid3/1010/name: Arrow Tower VIII: ", "MainBuildForm/attributeGrid3/1010/nextAtt: Max Lv.3");
         Assert.True(Client.Form<GangBuildMainForm>("GangBuildMainForm").gbRedMainBuild.activeSelf);
         Assert.True(Client.Form<GangUpdateMainView>("MainBuildForm").findNpcBtn.activeSelf);
         Client.Click("GangBuildMainForm/OnClickOtherBuild");
@@ -158,6 +158,14 @@ public class GuildBuildingTests : IDisposable
         Client.Click("OtherBuildForm/OnClickUpdate");
         Client.Sent("CMSG_GANG_BUILD_LEVELUP", ups);
         Assert.EndsWith("070000000102000000", Client.Last("CMSG_GANG_BUILD_LEVELUP"));
+        Client.CloseAll();
+
+        // Every building has three levels, so a level 5 hall caps it at 3.
+        PvpNet.JoinGuild(5, 1, 5000, 3);
+        OpenBuildings();
+        Client.Click("GangBuildMainForm/OnClickOtherBuild");
+        Client.Wait("OtherBuildForm");
+        Client.Shows("buildGrid/1000/nameLevel: Banquet Hall Lv.3/3", "buildGrid/1014/nameLevel: Armoury Lv.3/3");
     }
 
     [Fact]
