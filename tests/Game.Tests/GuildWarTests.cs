@@ -131,8 +131,8 @@ public class GuildWarTests : IDisposable
 
     // In Saturday's first battle (module_config 67, 19:00-19:30) a defender's fight button asks to enter the territory,
     // the server hands over the territory server and takes the hero to the territory map (map type 10), where the main
-    // view hides its left side, task toggle and bag and keeps the commander button and the skill bar; back in town they
-    // show again, and the territory map, closed by the map change on its battle's panel, opens again.
+    // view hides its left side with the quest tracker, its task toggle and bag and keeps the commander button and the skill
+    // bar; back in town they show again, and the territory map, closed by the map change on its battle's panel, opens again.
     [Fact]
     public void OnTheTerritoryMapTheMainViewHidesItsLeftSideTaskToggleAndBag()
     {
@@ -158,6 +158,7 @@ public class GuildWarTests : IDisposable
             Packets.Receive(GAME_OPCODE.SMSG_GANG_BATTLE_INFO_SIMPLE_RESP, (ushort)3, (ushort)0, 0f, (ushort)1, (ushort)0, 0f, 0u, 0u, 0u, PvpNet.Me);
             view = Client.Form<MainView>("MainView");
             Assert.False(view.gbLeftContent.activeInHierarchy || view.m_ShowHide.activeInHierarchy || view.menuBag.activeInHierarchy);
+            Assert.DoesNotContain("[QuestTable]", Client.Screen());
             Assert.True(view.commanderBtnObj.activeInHierarchy && view.spellGroupObj.activeInHierarchy);
         }
         finally

@@ -126,6 +126,31 @@ public class MainViewTests
         Assert.NotEmpty(Client.Since(mark, 738));
     }
 
+    // How opaque a widget is drawn: its panels' alphas, from its own up to the view's.
+    static float Alpha(Component widget)
+    {
+        return widget.GetComponentsInParent<UIPanel>(true).Aggregate(1f, (a, panel) => a * panel.alpha);
+    }
+
+    // The task toggle fades and slides out the task panel, the quest tracker in it, and turns its arrow;
+    // a second tap brings the tracker back and turns the arrow back.
+    [Fact]
+    public void TheTaskToggleHidesTheQuestTrackerAndTurnsItsArrowAndASecondTapShowsIt()
+    {
+        Client.EnterWorld();
+        MainView view = Client.Form<MainView>("MainView");
+        Assert.True(GameUIQuestTrack.Instance.gameObject.activeInHierarchy);
+        Assert.Equal(1f, Alpha(GameUIQuestTrack.Instance));
+        Assert.DoesNotContain("Exception", Logged(() => Client.Click("MainView/OnClickShowHideTask")));
+        Client.Frames(20);
+        Assert.Equal(0f, Alpha(GameUIQuestTrack.Instance));
+        Assert.Equal(180f, view.m_ShowHide.transform.GetChild(0).localEulerAngles.y, 1);
+        Assert.DoesNotContain("Exception", Logged(() => Client.Click("MainView/OnClickShowHideTask")));
+        Client.Frames(20);
+        Assert.Equal(1f, Alpha(GameUIQuestTrack.Instance));
+        Assert.Equal(0f, view.m_ShowHide.transform.GetChild(0).localEulerAngles.y, 1);
+    }
+
     // In the guild's map (map_info 8, type 5) the guild boss's damage ranks show beside the hero's own.
     [Fact]
     public void TheGuildBossDamageRanksShowInTheGuildMap()

@@ -213,7 +213,7 @@ public class NpcTests : IDisposable
             Assert.Equal(2, Client.Since(mark, (int)GAME_OPCODE.CMSG_TEAM_ACCEPT_QUEST).Trim().Split('\n').Length);
             Packets.Receive(GAME_OPCODE.SMSG_TEAM_ACCEPT_QUEST, (uint)TeamError.TeamErrorOK, 1005u, 0u);
             Client.Stand();
-            Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblName: Rift Trial\n.*questGrid/\d+/lblTarget: Kill Wolf 0/10", Client.Screen());
+            Assert.Matches(@"MainView/gbLeftContent/m_TaskPanel/questandteamGO/QuestTable/questGrid/\d+/lblName: Rift Trial\n.*questGrid/\d+/lblTarget: Kill Wolf 0/10", Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
             Assert.Matches(@"QuestView/m_questAllGrid/\d+/questGrid/1000/lblName: Rift Trial\n.*questGrid/1000/lblTarget: Kill Wolf 0/10", Client.Screen());

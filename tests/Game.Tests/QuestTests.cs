@@ -63,10 +63,10 @@ public class QuestTests
             Client.Receive(Accept(9999, 5));
             Assert.Null(Hero.MyHero.m_QuestLogs[5]);
             // The main view tracks the quest and its progress as the server counts it.
-            Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblName: The Elder's Word", Client.Screen());
+            Assert.Matches(@"MainView/gbLeftContent/m_TaskPanel/questandteamGO/QuestTable/questGrid/\d+/lblName: The Elder's Word", Client.Screen());
             Client.Receive(Status(NetPacketType.SER_QUEST_UPDATE_RESPONSE, 1002, 1u, false));
             Client.Frames(1);
-            Assert.Matches(@"MainView/QuestTable/questGrid/\d+/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
+            Assert.Matches(@"MainView/gbLeftContent/m_TaskPanel/questandteamGO/QuestTable/questGrid/\d+/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
             Client.Click("MainView/OnClickShowQuestLog");
             Client.Wait("QuestView");
             Assert.Matches(@"QuestView/m_questAllGrid/\d+/lblType: Side\n.*questGrid/1000/lblName: The Elder's Word\n.*questGrid/1000/lblTarget: Talk to Elder Rowan 1/1", Client.Screen());
