@@ -151,6 +151,30 @@ public class MainViewTests
         Assert.Equal(0f, view.m_ShowHide.transform.GetChild(0).localEulerAngles.y, 1);
     }
 
+    // At entry the NPC chat button is hidden, as nothing shows it. A locked skill cell shows the level that
+    // unlocks it; at that level the server's equipped skills (520) redraw the bar, and the lock and its level go.
+    [Fact]
+    public void TheNpcChatButtonIsHiddenAtEntryAndASkillCellsLockLevelGoesWhenItUnlocks()
+    {
+        Client.EnterWorld();
+        Assert.False(Client.Form<MainView>("MainView")._npcChatMainInfo.npcChatGo.activeInHierarchy);
+        Action equipped = () => Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        try
+        {
+            Client.Level(1);
+            equipped();
+            Assert.Matches("SpellForm/proSkill1SpellCell/.*lockedLimit: Lv.5", Client.Screen());
+            Client.Level(40);
+            equipped();
+            Assert.DoesNotContain("lockedLimit", Client.Screen());
+        }
+        finally
+        {
+            Client.Level(1);
+            equipped();
+        }
+    }
+
     // In the guild's map (map_info 8, type 5) the guild boss's damage ranks show beside the hero's own.
     [Fact]
     public void TheGuildBossDamageRanksShowInTheGuildMap()
