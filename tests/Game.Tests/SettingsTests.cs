@@ -17,12 +17,26 @@ public class SettingsTests
         Assert.False(Client.IsOpen("UIFAQ"));
     }
 
+    // The strengthen form's help (type 6) and the PK menu's rules (type 24) open their pages.
     [Fact]
-    public void AHelpPageWithNoQuestionsClosesAtOnce()
+    public void TheStrengthenAndPkRulesHelpButtonsOpenTheirPages()
     {
-        Client.EnterWorld();
-        Client.Click("MainView/OnClickGM5");
-        Assert.False(Client.IsOpen("UIFAQ"));
+        Items.World();
+        try
+        {
+            Client.Click("MainView/OnClickEquip");
+            Client.Click("EquipStrengthForm/OnClickFAQ");
+            Client.Shows("UIFAQ/lblName: Strengthen help", "How does strengthening work?", "A full bar raises the gear a level, up to +18.");
+            Client.Click("UIFAQ/OnClickClose");
+            Client.CloseAll();
+            Client.Click("MainView/OnClickGameModel");
+            Client.Click("MainView/OnClickGM5");
+            Client.Shows("UIFAQ/lblName: PK rules", "How do I change my PK mode?", "pick Peace, Justice or Villain");
+        }
+        finally
+        {
+            Client.CloseAll();
+        }
     }
     // The wheel's and the fund's help buttons in the activity form open their pages (faq types 31 and 27).
     [Fact]
