@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 // Job 51: the daily activity view of the main menu, its calendar and notes.
@@ -116,34 +117,14 @@ public class DailyTests
         }
     }
 
+    // The calendar says what the daily rows do. The world boss's module (89) opens every day at 12:00-14:00 and
+    // 19:00-21:00, and at 16:30 its daily row shows the evening span; a calendar row holds one span, so every day
+    // lists both, Tuesday too, and the span still to come sorts first (the calendar counts a row whose end has
+    // passed as over). The activities open at all hours (the free-for-all, the dungeon run, the escort) are not in it.
     [Fact]
     public void TheCalendarListsTheWeekFromMondayAndClosesBackToTheDailyMenu()
     {
         Client.EnterWorld();
-        OpenDaily();
-        Client.Click("DailyActiveQuestView/OnClickGameCalendar");
-        Client.Wait("GameCalendarView");
-        // game_calendar: two activities on Monday, the free-for-all alone on Tuesday.
-        Client.Shows("gridWeekGame/1000/lblweek: Monday", "gridWeekGame/1006/lblweek: Sunday", "gridWeekGame/1000/gridGame/1000/lblName: World Boss",
-            "gridWeekGame/1001/gridGame/1000/lblName: Free-for-all", "gridWeekGame/1001/gridGame/1000/lblTime: 19:30");
-        Assert.DoesNotContain("gridWeekGame/1001/gridGame/1001", Client.Screen());
-        Client.Click("GameCalendarView/OnClickClose");
-        Assert.False(Client.IsOpen("GameCalendarView"));
-        Assert.True(Client.IsOpen("DailyActiveQuestView"));
-        // A pick of an activity shows its detail; its tips are its own (game_calendar_attri's
-        // modelid is the mapType of its gg_everydaymustdo row).
-        Client.Click("DailyActiveQuestView/OnClickGameCalendar");
-        Client.Click("GameCalendarView/gridWeekGame/1001/gridGame/1000");
-        Client.Shows("GameCalendarView/gbDetail/lblName: Free-for-all", "GameCalendarView/gbDetail/lblopenTime: Open: 19:30-20:00",
-            "GameCalendarView/gbDetail/lblNeedLv: Level: 20", "GameCalendarView/gbDetail/lblTask: Type: Player versus player",
-            "GameCalendarView/gbDetail/lbldes: Every hero for himself: the last one standing takes the prize.");
-        Client.Click("GameCalendarView/gridWeekGame/1001/gridGame/1000/OnClickOpenForm");
-        Client.Shows("DailyQuestTips/lblDesc: Free-for-all");
-        Assert.Single(Program.OpenForms(), f => f.name == "DailyQuestTips");
-        Client.CloseAll();
-        // The world boss's module (89) opens at 12:00-14:00 and 19:00-21:00, and at 16:30 its daily row shows
-        // the evening span. A calendar row holds one span, and the calendar sorts a row whose end has passed
-        // as over for the day, so the world boss's row holds that span, and its description names both.
         uint now = Hero.MyHero.GameServerTime;
         try
         {
@@ -152,10 +133,27 @@ public class DailyTests
             OpenDaily();
             Client.Shows("m_grid_dailyitem/1014/m_lbl_itemname: World Boss", "m_grid_dailyitem/1014/m_lbl_btn: 19:00-21:00");
             Client.Click("DailyActiveQuestView/OnClickGameCalendar");
-            Client.Click("GameCalendarView/gridWeekGame/1000/gridGame/1000");
-            Client.Shows("gridWeekGame/1000/gridGame/1000/lblTime: 19:00", "GameCalendarView/gbDetail/lblName: World Boss",
-                "GameCalendarView/gbDetail/lblopenTime: Open: 19:00-21:00",
+            Client.Wait("GameCalendarView");
+            Client.Shows("gridWeekGame/1000/lblweek: Monday", "gridWeekGame/1006/lblweek: Sunday",
+                "gridWeekGame/1001/gridGame/1000/lblName: World Boss", "gridWeekGame/1001/gridGame/1000/lblTime: 19:00",
+                "gridWeekGame/1001/gridGame/1001/lblName: World Boss", "gridWeekGame/1001/gridGame/1001/lblTime: 12:00");
+            Assert.Equal(14, Regex.Matches(Client.Screen(), @"gridGame/100\d/lblName: World Boss").Count);
+            Assert.DoesNotContain("gridGame/1002", Client.Screen());
+            Client.Click("GameCalendarView/OnClickClose");
+            Assert.False(Client.IsOpen("GameCalendarView"));
+            Assert.True(Client.IsOpen("DailyActiveQuestView"));
+            // A pick of a span shows its detail; its tips are its own (game_calendar_attri's modelid is the
+            // mapType of its gg_everydaymustdo row).
+            Client.Click("DailyActiveQuestView/OnClickGameCalendar");
+            Client.Click("GameCalendarView/gridWeekGame/1001/gridGame/1001");
+            Client.Shows("GameCalendarView/gbDetail/lblName: World Boss", "GameCalendarView/gbDetail/lblopenTime: Open: 12:00-14:00",
+                "GameCalendarView/gbDetail/lblNeedLv: Level: 30", "GameCalendarView/gbDetail/lblTask: Type: Team",
                 "GameCalendarView/gbDetail/lbldes: Challenge the world bosses at the Boss Warden with your team from 12:00 to 14:00 and from 19:00 to 21:00.");
+            Client.Click("GameCalendarView/gridWeekGame/1006/gridGame/1000");
+            Client.Shows("GameCalendarView/gbDetail/lblopenTime: Open: 19:00-21:00");
+            Client.Click("GameCalendarView/gridWeekGame/1006/gridGame/1000/OnClickOpenForm");
+            Client.Shows("DailyQuestTips/lblDesc: World Boss");
+            Assert.Single(Program.OpenForms(), f => f.name == "DailyQuestTips");
         }
         finally
         {
