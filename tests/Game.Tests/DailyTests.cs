@@ -163,6 +163,38 @@ public class DailyTests
         }
     }
 
+    // The free-for-all's row (gg_everydaymustdo 13, type 26) walks to the NPC with the free-for-all's flag, the Arena
+    // Master (npc_prototype 1043), whose arena hall opens the free-for-all.
+    [Fact]
+    public void TheFreeForAllsRowLeadsToTheArenaMasterWhoseHallOpensIt()
+    {
+        Client.EnterWorld();
+        uint now = Hero.MyHero.GameServerTime;
+        NpcTests.InItsPlace(1043);
+        try
+        {
+            EvilPretendTests.At(10);
+            Client.Level(20);
+            OpenDaily();
+            string row = Regex.Match(Client.Screen(), @"m_grid_dailyitem/(\d+)/m_lbl_itemname: Free-for-all").Groups[1].Value;
+            Client.Shows("m_grid_dailyitem/" + row + "/m_lbl_btn: Go");
+            Client.Click("DailyActiveQuestView/m_grid_dailyitem/" + row + "/OnClickBtn");
+            Assert.True(Client.RunUntil(() => Client.IsOpen("NpcView"), 30), "no arena master:\n" + Client.Screen());
+            Client.Shows("NpcView/m_curNpcName: Arena Master>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Arena Hall");
+            Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
+            Client.Wait("SystemArenaView");
+            Client.Click("SystemArenaView/activeGrid/1001/OnClickEnter");
+            Client.Wait("BigSmashView");
+        }
+        finally
+        {
+            Hero.MyHero.GameServerTime = now;
+            Client.Stand();
+            Client.CloseAll();
+            Client.Level(1);
+        }
+    }
+
     [Fact]
     public void TheNoteButtonOpensTheNotesWithTheHerosMoney()
     {
