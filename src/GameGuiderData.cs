@@ -29,6 +29,7 @@ public class GameGuiderData : UIItemData
     public bool isfinish;
     public uint iProgress;
     public uint iPoint;
-    public bool isHasGetBox;
+    // The row's box is taken once the day's taken gifts (the guide list's, and each claim's answer) hold its gift.
+    public bool isHasGetBox { get { return Hero.MyHero.m_gg_giftGet[0].Contains(getId); } }
     public bool isOpen;
 }

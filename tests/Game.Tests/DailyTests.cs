@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -21,9 +22,11 @@ public class DailyTests
     // gg_everydaymustdo: the day's activities, from the table, with the server's progress; an open one's
     // button leads to its form (the dungeon run to the dungeons). The hero's 60 activity points reach the
     // chests of 20 and 50 points (gg_everydaymustdogift): a claim is refused while the bag is full, then
-    // asked of the server, whose answer pops up the chest's item.
+    // asked of the server, whose answer pops up the chest's item. The finished dungeon run (3 of 3, its
+    // awardCondtion) shows its own box in place of its button; a tap claims the row's gift, 11, and once
+    // the answer or a new list names it taken, the box is gone, its button back and a tap sends nothing.
     [Fact]
-    public void TheDailyMenuListsTheDaysActivitiesAndItsPointsClaimAChest()
+    public void TheDailyMenuListsTheDaysActivitiesAndItsPointsClaimAChestAndARowsBox()
     {
         Client.EnterWorld();
         KillOrder(2);
@@ -34,13 +37,14 @@ public class DailyTests
         Client.Level(20);
         Client.SelfValue(120, 60);
         Items.BagOf(1, 1, Items.Potion, ItemDef.BAG_SLOT_START, 1);
-        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)1, 2u, false, 1u, (ushort)0);
+        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)2, 1u, true, 3u, 2u, false, 1u, (ushort)0);
         int asked = Client.Count("CMSG_GET_DAILY_MAX_NUM(");
         Client.Click("MainView/m_menu/OnClickDaily");
         Client.Wait("DailyActiveQuestView");
         Client.Sent("CMSG_GET_DAILY_MAX_NUM(", asked);
-        Client.Shows("m_lbl_vibranay: 60", "m_grid_dailyitem/1000/m_lbl_itemname: Dungeon Run", "m_grid_dailyitem/1001/m_lbl_itemname: Strengthen Gear",
-            "m_grid_dailyitem/1001/m_lbl_repeatcount: 1/5", "m_lbl_itemname: World Boss", "m_grid_reward/1001/m_lbl_desc: 50");
+        Client.Shows("m_lbl_vibranay: 60", "m_grid_dailyitem/1000/m_lbl_itemname: Strengthen Gear", "m_grid_dailyitem/1000/m_lbl_repeatcount: 1/5",
+            "m_grid_dailyitem/1010/m_lbl_itemname: Dungeon Run", "m_grid_dailyitem/1010/m_lbl_repeatcount: 3/3", "m_lbl_itemname: World Boss",
+            "m_grid_reward/1001/m_lbl_desc: 50");
         Client.Click("DailyActiveQuestView/m_grid_reward/1001/OnClickGetReward");
         Assert.Equal("The bag is full.", Client.Hint(true));
         Items.Bag();
@@ -48,7 +52,19 @@ public class DailyTests
         Assert.EndsWith(Packets.Hex(0, 2), Client.Last("CMSG_GAMEGUIDE_GET_GIFT"));
         Packets.Receive(OpCode.GAMEGUIDE_GETGIFT_RESP, 0u, 2u, true);
         Assert.True(Client.RunUntil(() => Client.Screen().Contains("lbltipsExt: Jade Charm×1"), 5), Client.Screen());
-        Client.Click("DailyActiveQuestView/m_grid_dailyitem/1000/OnClickBtn");
+        Func<bool> boxShown = () => Client.Form<DailyActiveQuestView>("DailyActiveQuestView").m_grid_dailyitem.transform.Find("1010/go_gift").gameObject.activeSelf;
+        Assert.True(boxShown());
+        Client.Click("DailyActiveQuestView/m_grid_dailyitem/1010/OnClickGetReward");
+        Assert.EndsWith(Packets.Hex(0, 11), Client.Last("CMSG_GAMEGUIDE_GET_GIFT"));
+        Packets.Receive(OpCode.GAMEGUIDE_GETGIFT_RESP, 0u, 11u, true);
+        Assert.True(Client.RunUntil(() => !boxShown(), 5), "the claimed box still shows");
+        int claims = Client.Count("CMSG_GAMEGUIDE_GET_GIFT");
+        Client.Click("DailyActiveQuestView/m_grid_dailyitem/1010/OnClickGetReward");
+        Assert.Equal(claims, Client.Count("CMSG_GAMEGUIDE_GET_GIFT"));
+        Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)1, 1u, true, 3u, (ushort)1, 11u);
+        Client.Frames(2);
+        Assert.False(boxShown());
+        Client.Click("DailyActiveQuestView/m_grid_dailyitem/1010/OnClickBtn");
         Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Wolf Den (Lv 10)");
         Client.CloseAll();
         Client.Level(1);
