@@ -602,15 +602,13 @@ public class TeamHandler
         m_GameSession.SendPacket(packet);
     }
     /// <summary>
-    /// A member with the same id is rejected locally before anything is sent. The dictionary lookup
-    /// widens the uint id to the member key type.
+    /// A member with the same id (the low part of its guid) is rejected locally before anything is sent.
     /// </summary>
     public void SendTeamInvite(uint guid)
     {
         if (MyHero.m_Team != null)
         {
-            Character_Info member = null;
-            if (MyHero.m_Team.m_members.TryGetValue(guid, out member))
+            if (MyHero.m_Team.HasPlayer(guid))
             {
                 HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000617), true);
                 return;

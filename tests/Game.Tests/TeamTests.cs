@@ -145,8 +145,16 @@ public class TeamTests
         int mark = Client.Mark();
         Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/1000/OnClickInvite");
         Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/1000/OnClickInvite");
-        Client.Shows("Wait ten seconds before inviting this player again.");
+        Assert.Equal("Wait ten seconds before inviting this player again.", Client.Hint(true));
         Assert.Single(Client.Since(mark, (int)OpCode.CMSG_TEAM_INVITE_REQUEST).Trim().Split('\n'));
+        // Ann joins under her player guid; ten seconds on, her row's invite finds her in the team and sends nothing.
+        Packets.Receive(GAME_OPCODE.SMSG_TEAM_MEMBER_ADD, Member(ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, 501), "Ann", 30, true));
+        float invited = UnityEngine.Time.time;
+        Client.RunUntil(() => UnityEngine.Time.time > invited + 10, 30);
+        mark = Client.Mark();
+        Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/1000/OnClickInvite");
+        Assert.Equal("That player is already in your team.", Client.Hint(true));
+        Assert.Empty(Client.Since(mark, (int)OpCode.CMSG_TEAM_INVITE_REQUEST));
         Client.Click("InviteTeamForm/OnClickGang");
         Client.Frames(2);
         Assert.DoesNotContain("gridTeam/1000/lbl_name", Client.Screen());
