@@ -158,6 +158,15 @@ public class TeamTests
         Client.Click("InviteTeamForm/OnClickGang");
         Client.Frames(2);
         Assert.DoesNotContain("gridTeam/1000/lbl_name", Client.Screen());
+        // A nearby player has no power: his row shows with its invite, only the power group hidden.
+        Packets.Receive(GAME_OPCODE.SMSG_MAP_PLAYER_ALL, (byte)1, 503u, 1u, "Cid", (byte)28);
+        Client.Click("InviteTeamForm/OnClickNear");
+        Client.Frames(2);
+        Client.Shows("gridTeam/1000/lbl_name: Cid", "gridTeam/1000/lbl_level: 28", "gridTeam/1000/btn_invite/Label: Invite");
+        Assert.DoesNotContain("gridTeam/1000/fight", Client.Screen());
+        mark = Client.Mark();
+        Client.Click("NewInvitePlayerView/hasTean/sv/gridTeam/1000/btn_invite");
+        Assert.Contains("bytes: f7010000", Client.Since(mark, (int)OpCode.CMSG_TEAM_INVITE_REQUEST));
         LeaveTeam();
     }
     // The hunt's goal in the hall (map sub type 37) shows the hunt's attempts left, and its add button asks to buy one
