@@ -15,7 +15,8 @@
 // elements and sets that member of each (a TableForm's tabs, an atlas's sprites; "s.field[N].member", the list
 // inside the struct field s). A line
 // "child/path/field = new/path" moves the object that the field holds to that path ("field[I] = new/path"
-// element I of an array; or sets a string, number or enum field to that value); "child/path/field = none"
+// element I of an array; or sets a string, number or enum field to that value; "child/path/size = x y z" sizes
+// the box collider there); "child/path/field = none"
 // leaves the field unassigned, "child/path/field = ." points it at the root; where that path already holds an
 // object with the field's type, the field refers to it (an input's label that its form reads too). A line
 // "child/path/onChange = Method" adds to that event list (onChange, onSubmit, ...) a call of the method on the
@@ -198,6 +199,12 @@ namespace UnityEngine
             field = names[names.Length - 1];
             foreach (Component c in owner.m_Components.ToArray())
             {
+                if (c is BoxCollider && field == "size")
+                {
+                    float[] v = Array.ConvertAll(to.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries), float.Parse);
+                    ((BoxCollider)c).size = new Vector3(v[0], v[1], v[2]);
+                    return;
+                }
                 FieldInfo outer;
                 object holds;
                 FieldInfo f = MemberField(c, names, out outer, out holds);

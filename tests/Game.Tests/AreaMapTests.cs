@@ -36,6 +36,11 @@ public class AreaMapTests : IDisposable
         Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97002u);
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
         Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        // The map opened on the way to the smith, some 14 m off, lays the route's dots: the map
+        // fits its box at a scale that lays a dot every few metres.
+        Client.Click("MainView/OnClickWorldMap");
+        Client.Frames(20);
+        Assert.NotEmpty(Client.Form<Form>("WorldMap").GetComponentInChildren<AreaMapForm>().navPointGo.GetComponentsInChildren<UISprite>());
         // Once the hero has arrived, the map opened again has no route left to draw, and logs no
         // exception in the engine's log.
         Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the hero did not reach the smith:\n" + Client.Screen());
