@@ -7,7 +7,8 @@ using ZalleVik;
 // team-follow parts; other players are moved by the server (RemotePlayerComponent).
 public class PlayerController : UnitController
 {
-    public const float DEFAULT_COMBAT_RADIUS = 2.0f;
+    // Auto-fight walks to 2.5 short of this radius and casts only inside it (PlayerAIController.UpdateAutoCombat).
+    public const float DEFAULT_COMBAT_RADIUS = 5.0f;
     public const float GRAY_PLAYER_TIME = 30f;
 
     public enum ETeleportState

@@ -450,8 +450,9 @@ public class GameService : Service
     private static Packet HeroCreate(Store.Character character)
     {
         Packet create = Make(GAME_OPCODE.SMSG_CREATE_OBJECT).PutU64("guid", character.Guid);
-        create.PutF32(null, 0f).PutF32(null, 0f).PutF32(null, 0f).PutF32(null, 0f);
-        create.Field("position", "(0,0,0)");
+        // A step off the map's origin, which the client takes for no combat spot (PlayerAIController.CombatPosition).
+        create.PutF32(null, 0f).PutF32(null, 0f).PutF32(null, -1f).PutF32(null, 0f);
+        create.Field("position", "(0,0,-1)");
         create.PutU64("creator", 0);
 
         SortedDictionary<uint, object> values = new SortedDictionary<uint, object>();

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -27,9 +28,10 @@ public class MainViewTests
     // The server's equipped skills (520): each cell of the bar casts the skill of its own slot. The
     // target button picks the nearest unit, a guild boss's golem, whose head shows the boss bar with its
     // segment count, then a wolf, whose head shows its name and no boss bar until the wolf leaves. A
-    // shield pops its number over the hero's head. The auto-fight button's label follows each switch.
+    // shield pops its number over the hero's head. The auto-fight button's label follows each switch, and
+    // auto-fight strikes where the hero enters the world.
     [Fact]
-    public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightShowsItsState()
+    public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightStrikesWhereTheHeroEnters()
     {
         Client.EnterWorld();
         Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
@@ -91,10 +93,30 @@ public class MainViewTests
         Assert.Equal("+25", string.Concat(tip.GridNum.GetComponentsInChildren<HeadItemNumSlot>().Select(s => s.GetItemData<NumData>().data)));
         Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)32, (byte)0, (byte)0, (byte)0, (byte)0x80, 0));
 
+        // Auto-fight where the server's create packet put the hero (a revive brings it back there from
+        // earlier jobs), with no attack range played: a tap on a skill marks the spot, and the hero walks
+        // to a wolf 6 m off and casts at it the first skill of its rotation, Flame Slash on slot 1.
+        string[] at = Regex.Match(Client.ServerLog, "guid=" + Hero.MyHero.Guid + @" position=""\(([^)]*)\)""", RegexOptions.RightToLeft).Groups[1].Value.Split(',');
+        Vector3 entry = new Vector3(float.Parse(at[0]), float.Parse(at[1]), float.Parse(at[2]));
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, entry.x, entry.y, entry.z, 0f, 100, 0);
         Client.Shows("MainView/lblGuaJi: Auto Off");
         Client.Click("MainView/OnClickGuaJi");
         Client.Shows("MainView/lblGuaJi: Auto On");
-        Client.Click("MainView/OnClickGuaJi");
+        Client.Click(cell + "OnClickPress");
+        Client.Click(cell + "OnRelease");
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
+        CreatureController prey = UnitRuntimeTests.SpawnCreature(entry + new Vector3(6, 0, 0), 100);
+        try
+        {
+            string cast = Packets.Hex(97001, (uint)prey.MyGuid, (uint)(prey.MyGuid >> 32));
+            Client.Sent(cast, 0);
+            Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
+        }
+        finally
+        {
+            Client.Click("MainView/OnClickGuaJi");
+            UnitRuntimeTests.Remove(prey);
+        }
         Client.Shows("MainView/lblGuaJi: Auto Off");
     }
 
