@@ -138,7 +138,8 @@ public class AppGame : MonoBehaviour
         }
         MPEventManager.Instance.Update();
         ScrollingNewsMgr.Instance.Update();
-        // Units that entered the world before the plate view opened get their plates once it is up.
+        // Units that entered the world before the plate view opened get their plates, and their flags
+        // on the minimap of the main view that opens with it, once it is up.
         if (m_Plates != UnitIcon2DManager.Instance)
         {
             m_Plates = UnitIcon2DManager.Instance;
@@ -151,9 +152,14 @@ public class AppGame : MonoBehaviour
 
     private UnitIcon2DManager m_Plates;
 
-    // Each unit in the world carries its name and HP plate, which follows its values.
+    // Each unit in the world carries its name and HP plate, which follows its values, and its flag on
+    // the minimap and the area map (MiniMapTable gives one to the kinds that have an icon).
     private void AddPlate(ulong guid, LocatableController controller)
     {
+        if (MiniMapTable.Instance != null)
+        {
+            MiniMapTable.Instance.ShowLocatable(controller, true);
+        }
         UnitIcon2DManager.UnitIcon2DInPanel icon = m_Plates != null ? m_Plates.AddUnitIcon(guid) : null;
         if (icon != null)
         {
@@ -449,6 +455,10 @@ public class AppGame : MonoBehaviour
         }
         if (controller != null)
         {
+            if (MiniMapTable.Instance != null)
+            {
+                MiniMapTable.Instance.ShowLocatable(controller, false);
+            }
             Destroy(controller.gameObject);
         }
     }

@@ -43,10 +43,18 @@ public class LocatableController : MonoBehaviour
         get { return m_locatable != null ? m_locatable.Guid : 0UL; }
     }
 
+    // A move takes the object's flag on the minimap and the area map with it.
     public Vector3 PositionReal
     {
         get { return transform.position; }
-        set { transform.position = value; }
+        set
+        {
+            transform.position = value;
+            if (MiniMapTable.Instance != null)
+            {
+                MiniMapTable.Instance.UpdateLocatable(this);
+            }
+        }
     }
 
     public Quaternion RotationReal

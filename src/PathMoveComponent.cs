@@ -106,7 +106,7 @@ public class PathMoveComponent : MonoBehaviour
                 step = 0f;
             }
         }
-        transform.position = position;
+        GetComponent<LocatableController>().PositionReal = position;
         if (_PathMoveAlgor.m_pathWayId >= path.Count)
         {
             IsMoveToTargetFinished = true;

@@ -49,7 +49,7 @@ public class RemotePlayerComponent : MonoBehaviour
         float step = m_speed * Time.deltaTime;
         if (offset.magnitude <= step)
         {
-            transform.position = m_target;
+            m_unit.PositionReal = m_target;
             if (m_stopAtTarget)
             {
                 StopMove(true);
@@ -61,7 +61,7 @@ public class RemotePlayerComponent : MonoBehaviour
         }
         else
         {
-            transform.position += offset.normalized * step;
+            m_unit.PositionReal += offset.normalized * step;
         }
     }
 }

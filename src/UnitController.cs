@@ -259,7 +259,7 @@ public class UnitController : LocatableController
 
     public void SetPositionByPos(Vector3 position)
     {
-        transform.position = position;
+        PositionReal = position;
     }
 
     public void MovePath(List<Vector3> path, int startIndex, PathMoveComponent.OnMoveFinished onFinished)

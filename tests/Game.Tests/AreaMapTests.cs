@@ -90,4 +90,37 @@ public class AreaMapTests : IDisposable
         Client.Click("WorldMap/OnClickClose");
         TeamTests.LeaveTeam();
     }
+
+    // The area map shows the NPCs' flags and the hero's arrow, which walks with him and goes where
+    // the server puts him; the radar shows the arrow too.
+    [Fact]
+    public void TheHerosFlagSitsAtHisPlaceOnTheAreaMap()
+    {
+        NpcTests.InItsPlace(1031);
+        UnityEngine.Vector3 home = Hero.MyHero.Controller.PositionReal;
+        Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, 0f, 0f, -1f, 0f);
+        Client.Click("MainView/OnClickWorldMap");
+        Client.Click("WorldMap/areaMapObj/rightGrid/1000");
+        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Click("MainView/OnClickWorldMap");
+        UISprite[] flags = Client.Form<Form>("WorldMap").GetComponentInChildren<AreaMapForm>().mapTexture.GetComponentsInChildren<UISprite>();
+        UISprite hero = Array.Find(flags, f => f.spriteName == "player");
+        UISprite smith = Array.Find(flags, f => f.spriteName == "npc" && f.name == "1031");
+        Assert.True(hero != null && smith != null, "no flags on the area map");
+        Assert.Contains(MainView.Instance._mapMainInfo.radarMap.GetComponentsInChildren<UISprite>(), f => f.spriteName == "player");
+        // The arrow stands half its height ahead of him along his heading: its foot is where he
+        // stands, three pixels a metre from the smith's flag on a map drawn at 1.
+        Func<string> miss = () =>
+        {
+            UnityEngine.Vector3 off = Hero.MyHero.Controller.PositionReal - AppGame.Instance.GetGameObject(1031u).PositionReal;
+            UnityEngine.Vector3 foot = hero.transform.localPosition - hero.transform.localRotation * (UnityEngine.Vector3.up * hero.height / 2f);
+            UnityEngine.Vector2 seen = foot - smith.transform.localPosition;
+            return UnityEngine.Vector2.Distance(seen, new UnityEngine.Vector2(off.x, off.z) * 3f) < 0.5f ? "" : seen + " from the smith's flag for " + off;
+        };
+        Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the hero did not reach the smith:\n" + Client.Screen());
+        Assert.Equal("", miss());
+        Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, home.x, home.y, home.z, 0f);
+        Assert.Equal("", miss());
+        Client.CloseAll();
+    }
 }
