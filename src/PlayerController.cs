@@ -103,6 +103,7 @@ public class PlayerController : UnitController
                 m_MovementComponent = gameObject.AddComponent<MovementComponent>();
                 m_TutorialComponent = gameObject.AddComponent<TutorialComponent>();
                 m_TouchInput = new TouchInput();
+                m_TouchInput.RigsterDelegate(OnMouseHandler);
                 m_PlayerAIController = new PlayerAIController();
                 m_PlayerAIController.m_PlayerController = this;
                 m_TeamFollowTargetComponent = new TeamFollowTargetComponent();
@@ -126,14 +127,6 @@ public class PlayerController : UnitController
         ResetWeapon(false, true);
         ResetWeaponEffect(false, true);
         ResetMount();
-    }
-
-    void Start()
-    {
-        if (m_TouchInput != null)
-        {
-            m_TouchInput.Init();
-        }
     }
 
     protected override void Update()
@@ -170,9 +163,14 @@ public class PlayerController : UnitController
         }
     }
 
-    // A new map is in: the hero stands ready and any walk across maps goes on.
+    // A new map is in: the hero stands ready and any walk across maps goes on. The main view is open
+    // by now and has set ShowJoyStrick, which TouchInput.Init needs to make the joystick.
     public void SceneLoadFinished()
     {
+        if (m_TouchInput != null && m_TouchInput.GetJoystick() == null)
+        {
+            m_TouchInput.Init();
+        }
         TeleportState = ETeleportState.Teleport_None;
         if (m_AnimationComponent != null)
         {
@@ -217,6 +215,29 @@ public class PlayerController : UnitController
             m_MovementComponent.SetMoveDis(Vector3.zero);
         }
         m_ManualSetComboDir = false;
+    }
+
+    // The joystick walks the hero along its direction, seen from the camera, and its release stops
+    // him. It breaks off a walk to a place; the AI pauses for such a move and, at its end, keeps or
+    // clears its combat spot.
+    protected void OnMouseHandler(TouchInput.MouseEventArg e)
+    {
+        switch (e.e)
+        {
+            case TouchInput.MouseEvent.M_JOYSTICKMOVE:
+                if (m_MovementComponent.m_moveDis == Vector3.zero)
+                {
+                    m_MovementComponent.StopFindWay();
+                    m_PlayerAIController.ProcessMoveBegin();
+                }
+                float yaw = Camera.main != null ? Camera.main.transform.eulerAngles.y : 0f;
+                m_MovementComponent.SetMoveDis(Quaternion.Euler(0, yaw, 0) * new Vector3(e.pos.x, 0, e.pos.y).normalized);
+                break;
+            case TouchInput.MouseEvent.M_JOYSTICKMOVE_END:
+                m_MovementComponent.SetMoveDis(Vector3.zero);
+                m_PlayerAIController.ProcessMoveEnd();
+                break;
+        }
     }
 
     public void SetClickAction(Click_Action action)

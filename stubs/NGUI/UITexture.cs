@@ -8,9 +8,10 @@ public class UITexture : UIBasicSprite
     [SerializeField] Texture mTexture;
     [SerializeField] Material mMaterial;
 
-    public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
+    public Texture mainTexture { get { Awake(); return mTexture; } set { mTexture = value; } }
     public Material material { get { return mMaterial; } set { mMaterial = value; } }
 
+    // Also on the first read, as a saved texture is there before any Awake (the joystick reads its sizes in its own).
     protected virtual void Awake()
     {
         if (mTexture == null) mTexture = new RenderTexture(mWidth, mHeight, 24);

@@ -95,6 +95,13 @@ public static class Client
         return name;
     }
 
+    // A drag on the joystick, as the start's drag line makes it, until the finger is lifted.
+    public static void Drag(float dx, float dy, float seconds)
+    {
+        Program.Drag(dx, dy, seconds);
+        Assert.True(RunUntil(() => Input.touchCount == 0, seconds + 10), "the drag did not end");
+    }
+
     public static void Frames(int count)
     {
         for (int i = 0; i < count; i++)
@@ -299,6 +306,7 @@ public static class Client
     static void Frame()
     {
         EngineLoop.RunFrame(FrameTime);
+        Program.MoveTouch();
         Thread.Sleep(1);
     }
 

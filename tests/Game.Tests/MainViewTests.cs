@@ -148,6 +148,54 @@ public class MainViewTests
         Assert.NotEmpty(Client.Since(mark, 738));
     }
 
+    // The joystick: a drag from the main view walks the hero along it, seen from the camera, and sends
+    // his walk; its release stops him. With auto-fight on, a drag away from the spot that a skill marked,
+    // let go 20 m off, clears the spot: the hero stays there and is not walked back to it. A drag breaks
+    // off a walk to an NPC.
+    [Fact]
+    public void ADragWalksTheHeroItsReleaseStopsHimAndAutoFightLetsHimGo()
+    {
+        Client.EnterWorld();
+        PlayerController hero = Hero.MyHero.Controller;
+        Vector3 start = hero.PositionReal;
+        int walks = Client.Count("CMSG_MOVE_START_PATH("), stops = Client.Count("CMSG_MOVE_STOP(");
+        Client.Drag(60, 0, 1);
+        Vector3 right = Quaternion.Euler(0, Camera.main.transform.eulerAngles.y, 0) * Vector3.right;
+        Assert.True(Vector3.Dot(hero.PositionReal - start, right) > 3, "the hero went from " + start + " to " + hero.PositionReal);
+        Client.Sent("CMSG_MOVE_START_PATH(", walks);
+        Client.Sent("CMSG_MOVE_STOP(", stops);
+        Vector3 stopped = hero.PositionReal;
+        Client.Frames(30);
+        Assert.Equal(stopped, hero.PositionReal);
+
+        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        Client.Click("MainView/OnClickGuaJi");
+        Client.Shows("MainView/lblGuaJi: Auto On");
+        try
+        {
+            Client.Click("MainView/spellGroupObj/SpellForm/inheritSpellCell/OnClickPress");
+            Client.Click("MainView/spellGroupObj/SpellForm/inheritSpellCell/OnRelease");
+            Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
+            Vector3 spot = hero.PositionReal;
+            Client.Drag(-60, 0, 4);
+            Vector3 let = hero.PositionReal;
+            Assert.True((let - spot).magnitude > 18, "the hero went from " + spot + " to " + let);
+            Client.Frames(90);
+            Assert.Equal(let, hero.PositionReal);
+        }
+        finally
+        {
+            Client.Click("MainView/OnClickGuaJi");
+        }
+
+        // A drag breaks off a walk to the smith, who can then be picked again.
+        Client.Click("MainView/OnClickWorldMap");
+        Client.Click("WorldMap/areaMapObj/rightGrid/1000");
+        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Drag(0, 60, 1);
+        Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
+    }
+
     // How opaque a widget is drawn: its panels' alphas, from its own up to the view's.
     static float Alpha(Component widget)
     {
