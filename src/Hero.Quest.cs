@@ -301,17 +301,20 @@ public partial class Hero
 
     public void OnMoveFinished(bool isReach)
     {
+        Controller.m_PlayerAIController.ProcessMoveEnd();
         m_moveToAction.OnMoveFinished(isReach);
     }
 
     // On another map the hero walks to the first teleporter of the road there; the walk is taken
-    // up again when the next map has loaded (ContinueAutoWay).
+    // up again when the next map has loaded (ContinueAutoWay). Auto-fight lets such a walk go as it
+    // lets a move by hand, and its end (OnMoveFinished) keeps or clears the combat spot.
     private void GoToPosition(uint mapId, Vector3 position, float radius)
     {
         if (Controller == null)
         {
             return;
         }
+        Controller.m_PlayerAIController.ProcessMoveBegin();
         m_moveToAction.destPosition = position;
         m_moveToAction.destRadius = radius;
         m_moveToAction.autoTargetMapID = mapId;

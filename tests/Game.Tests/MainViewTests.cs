@@ -196,6 +196,32 @@ public class MainViewTests
         Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
     }
 
+    // With auto-fight on, a walk picked on the area map to the boars' spawn, far from the spot that a
+    // skill marked, arrives: auto-fight lets it go as it lets a drag, and does not walk the hero back.
+    [Fact]
+    public void AutoFightLetsAWalkFromTheAreaMapArrive()
+    {
+        Client.EnterWorld();
+        Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, -5f, 0f, 0f, 0f, 100, 0);
+        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        Client.Click("MainView/OnClickGuaJi");
+        try
+        {
+            Client.Click("MainView/spellGroupObj/SpellForm/inheritSpellCell/OnClickPress");
+            Client.Click("MainView/spellGroupObj/SpellForm/inheritSpellCell/OnRelease");
+            Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Click("WorldMap/areaMapObj/rightGrid/1001");
+            Client.Click("WorldMap/areaMapObj/monsterGrid/1000");
+            Assert.True(Client.RunUntil(() => (Hero.MyHero.Controller.PositionReal - new Vector3(20, 0, 20)).magnitude < 1, 20),
+                "the hero is at " + Hero.MyHero.Controller.PositionReal);
+        }
+        finally
+        {
+            Client.Click("MainView/OnClickGuaJi");
+        }
+    }
+
     // How opaque a widget is drawn: its panels' alphas, from its own up to the view's.
     static float Alpha(Component widget)
     {
