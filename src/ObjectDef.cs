@@ -4,7 +4,8 @@
 public static class ObjectDef
 {
     public const uint TYPE_PLAYER = (uint)OBJECT_TYPE.TYPE_PLAYER;
-    public const uint TYPEID_UNIT = (uint)TYPE_MASK.UNIT;
+    // A team member's guid, as the team packet carries it.
+    public const uint TYPEID_UNIT = (uint)OBJECT_TYPE.TYPE_PLAYER;
 
     public enum OBJECT_TYPE : uint
     {

@@ -31,11 +31,17 @@ public class TeamTests
     public void ANewTeamOpensTheTeamFormWithItsMembers()
     {
         Client.EnterWorld();
-        MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_BIAO_CHE, Member(77, "Tom", 35, false));
+        MakeTeam(Hero.MyHero.Guid, TeamDef.TeamTargetType.TTT_BIAO_CHE, Member(ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, 77), "Tom", 35, false));
         Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE_REASON, (byte)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_CREATE);
         Client.Frames(2);
         Client.Shows("You have made a team.", "MyTeamForm/lbl_name: Escort raid", "MyTeamForm/lbl_level: Lv 1-60",
             "lbl_name: " + Hero.MyHero.Name, "memberGrid/1001/hasPlayer/lbl_name: Tom", "memberGrid/1001/hasPlayer/lbl_level: Lv 35");
+        // The server's updates and refusals name a member by the low part of his player guid.
+        Packets.Receive(OpCode.SMSG_TEAM_UPDATE_MEMBER, 77u, (byte)41, (byte)100, (byte)100, 900u, true, 0u, 0u, 0u, 0u);
+        Client.Frames(2);
+        Client.Shows("memberGrid/1001/hasPlayer/lbl_level: Lv 41");
+        Packets.Receive(GAME_OPCODE.SMSG_TEAM_ACCEPT_QUEST, (uint)TeamError.PlayerLevelLimit, 77u);
+        Client.Shows("Tom's level is not high enough.");
         LeaveTeam();
         Assert.Null(Hero.MyHero.m_Team);
         Assert.False(Client.IsOpen("MyTeamForm"));
