@@ -33,7 +33,7 @@ public class AutoAction
     public Vector3 m_AutoActionBeginPos = Vector3.zero;
     public ulong m_EnemyGuid;
     public float combatFindRadius = WildCombatFindRadius;
-    public float combatAttackRadius = 2.0f;
+    public float combatAttackRadius = PlayerController.DEFAULT_COMBAT_RADIUS;
     public float m_UpdateTime;
     public float lastCastTime;
 
@@ -48,7 +48,7 @@ public class AutoAction
         m_AutoActionBeginPos = Vector3.zero;
         m_EnemyGuid = 0;
         combatFindRadius = WildCombatFindRadius;
-        combatAttackRadius = 2.0f;
+        combatAttackRadius = PlayerController.DEFAULT_COMBAT_RADIUS;
         m_UpdateTime = 0f;
         lastCastTime = 0f;
     }

@@ -123,15 +123,20 @@ public class QuestTests
         UnitRuntimeTests.Remove(AppGame.Instance.GetGameObject(NpcTests.Elder));
     }
 
-    // Slot 0 holds the main quest line: once the server hands in the main quest there, the next one
-    // stays in it, known but not taken, and the class change form (which reads that slot) opens and
-    // refuses the change.
+    // Slot 0 holds the main quest line: its kill quest, taken, walks the hero to a wolf 8 m off and casts at
+    // it. Once the server hands in the main quest there, the next one stays in it, known but not taken, and
+    // the class change form (which reads that slot) opens and refuses the change.
     [Fact]
     public void OnceTheMainQuestIsHandedInTheNextStaysInItsSlotAndTheClassChangeStillRefuses()
     {
         Client.EnterWorld();
         QuestLog main = Hero.MyHero.m_QuestLogs[0];
+        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(8, 0, 0), 100);
         Client.Receive(Accept(1001, 0));
+        Client.Sent(Packets.Hex(97001, (uint)wolf.MyGuid, (uint)(wolf.MyGuid >> 32)), 0);
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
+        UnitRuntimeTests.Remove(wolf);
         Client.Receive(Status(NetPacketType.SER_QUEST_COMPLETE_RESPONSE, 1001, true, 1f));
         try
         {
