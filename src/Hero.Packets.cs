@@ -185,6 +185,7 @@ public partial class Hero
                 {
                     datas[j].isfinish = isfinish;
                     datas[j].iProgress = progress;
+                    datas[j].iPoint = datas[j].condition1 == 0 ? 0 : progress * (datas[j].vitalitypoint / datas[j].condition1);
                     break;
                 }
             }

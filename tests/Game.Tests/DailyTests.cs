@@ -24,7 +24,8 @@ public class DailyTests
     // chests of 20 and 50 points (gg_everydaymustdogift): a claim is refused while the bag is full, then
     // asked of the server, whose answer pops up the chest's item. The finished dungeon run (3 of 3, its
     // awardCondtion) shows its own box in place of its button; a tap claims the row's gift, 11, and once
-    // the answer or a new list names it taken, the box is gone, its button back and a tap sends nothing.
+    // the answer or a new list names it taken, the box is gone, its button back and a tap sends nothing; the new
+    // list counts the row's points as the server's update does (3 done x 10/3 points).
     [Fact]
     public void TheDailyMenuListsTheDaysActivitiesAndItsPointsClaimAChestAndARowsBox()
     {
@@ -64,6 +65,7 @@ public class DailyTests
         Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)1, 1u, true, 3u, (ushort)1, 11u);
         Client.Frames(2);
         Assert.False(boxShown());
+        Client.Shows("m_grid_dailyitem/1010/m_lbl_vibrancy: 9/10");
         Client.Click("DailyActiveQuestView/m_grid_dailyitem/1010/OnClickBtn");
         Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Wolf Den (Lv 10)");
         Client.CloseAll();
