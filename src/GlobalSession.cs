@@ -129,6 +129,7 @@ public class GlobalSession : NetSession
         if (loginResp.respCode == (uint)GL_AccountLogin_Resp.ReturnCode.Success)
         {
             m_hero.accountId = loginResp.accountID;
+            MainUILayer.Instance.SwitchForm("ServerLoginForm");
         }
         else
         {
@@ -158,7 +159,8 @@ public class GlobalSession : NetSession
     }
 
     // The global server's time, the number of servers, the recommended servers and the servers
-    // the account played on last; then the current-server form opens.
+    // the account played on last. It comes before the login's or register's answer, which opens the form
+    // that shows it.
     private void HandleRecommandList(NetPacket packet)
     {
         ServerListConfig config = ServerDataCache.Instance._serverListConfig;
@@ -193,7 +195,6 @@ public class GlobalSession : NetSession
         {
             currentServer = config.loginServerItem[0];
         }
-        MainUILayer.Instance.SwitchForm("ServerLoginForm");
     }
 
     private void HandleServerListResp(NetPacket packet)

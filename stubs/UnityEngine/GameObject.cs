@@ -248,7 +248,7 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (m_Destroyed) return;
-            Missing(methodName, options, this, Deliver(methodName, value));
+            Missing(methodName, options, this, activeInHierarchy && Deliver(methodName, value));
         }
 
         public static GameObject Find(string name)

@@ -142,10 +142,13 @@ public class MainViewTests
         Client.Click(cell + "OnRelease");
         Client.Sent("CMSG_SPELL_CAST(", casts);
         Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 97001u);
+        // The hero rides a steed (field 30), so the mount button shows.
+        MountTests.Ride(9700001);
         int mark = Client.Mark();
         Client.Click("MainView/spellGroupObj/SpellForm/mountSpellCell/OnPressMount");
         Assert.DoesNotContain("You cannot mount while casting.", Client.Shown());
         Assert.NotEmpty(Client.Since(mark, 738));
+        MountTests.Ride(0);
     }
 
     // The joystick: a drag from the main view walks the hero along it, seen from the camera, and sends

@@ -31,6 +31,12 @@ public class MountTests
         Client.Receive(p);
     }
 
+    internal static void Ride(int mountId)
+    {
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)31, (byte)0, (byte)0, (byte)0, (byte)0x40, mountId));
+        Client.Frames(1);
+    }
+
     static NetPacket Result(GAME_OPCODE opcode, uint result)
     {
         NetPacket p = NetPacket.CreateNetPacket((ushort)opcode);

@@ -76,7 +76,8 @@ public class StartTests
         Client.Click("SignInView/OnClickGoback");
         Register(account, "secret");
         Client.Wait("ServerSelector");
-        string server = Hero.MyHero.GlobalServerSession.currentServer.gsName;
+        ServerItem own = (ServerItem)ServerDataCache.Instance._serverListConfig._recommand[0];
+        string server = own.gsName;
         Client.Shows("ServerSelector/m_rec_serverItemGrid/1000/ServerName: " + server);
         // A page of the list with a server under maintenance until tomorrow and one that opens
         // tomorrow: a pick of either says until when and stays in the selector. The server itself
@@ -87,7 +88,6 @@ public class StartTests
         Client.Shows("ServerSelector/m_serverItemGrid/1000/ServerName: " + server);
         DateTime tomorrow = DateTime.Now.AddDays(1);
         uint unix = (uint)DateTimeOffset.Now.AddDays(1).ToUnixTimeSeconds();
-        ServerItem own = Hero.MyHero.GlobalServerSession.currentServer;
         NetPacket page = Packets.Make(GLOBAL_OPCODE.LC_GET_SERVER_LIST_RESP, 0u, 3u, (byte)3,
             2u, 2u, "Closed", "127.0.0.1", (ushort)1, 0u, 0u, unix, 0u, false, 4u, 0u, 0u, false,
             3u, 3u, "Soon", "127.0.0.1", (ushort)1, unix, 0u, 0u, 0u, false, 0u, 0u, 0u, false,
