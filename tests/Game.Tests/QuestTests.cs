@@ -131,6 +131,9 @@ public class QuestTests
     {
         Client.EnterWorld();
         QuestLog main = Hero.MyHero.m_QuestLogs[0];
+        // An accepted quest is walked to only while no other quest is the auto quest; an earlier job's
+        // walk to a quester may have left one.
+        Hero.MyHero.AutoQuestPrototype = null;
         Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
         CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(8, 0, 0), 100);
         Client.Receive(Accept(1001, 0));
