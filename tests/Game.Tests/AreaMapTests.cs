@@ -18,9 +18,11 @@ public class AreaMapTests : IDisposable
         Client.Click("MainView/OnClickWorldMap");
         Client.Shows("WorldMap/title: " + Hero.MyHero.mapName, "WorldMap/currThread: Line 1",
             "areaMapObj/rightGrid/1000/npcTypeName: NPCs");
+        // The world view's level labels stay in the world view.
+        Assert.DoesNotContain("mapLevel", Client.Screen());
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
-        Client.Shows("areaMapObj/tabName: NPCs", "areaMapObj/NPCGrid/1000/name: Smith");
-        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Shows("areaMapObj/tabName: NPCs", "areaMapObj/npcPnl/NPCGrid/1000/name: Smith");
+        Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
         Assert.Equal(1031u, Hero.MyHero.MyMoveToAction.NpcId);
         Assert.False(Client.IsOpen("WorldMap"));
         // A cast from the skill bar breaks the walk off: the map opened then lays no route's dots.
@@ -35,7 +37,7 @@ public class AreaMapTests : IDisposable
         Assert.Empty(Client.Form<Form>("WorldMap").GetComponentInChildren<AreaMapForm>().navPointGo.GetComponentsInChildren<UISprite>(true));
         Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97002u);
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
-        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
         // The map opened on the way to the smith, some 14 m off, lays the route's dots: the map
         // fits its box at a scale that lays a dot every few metres.
         Client.Click("MainView/OnClickWorldMap");
@@ -59,6 +61,19 @@ public class AreaMapTests : IDisposable
         }
         Assert.DoesNotContain("[Exception]", log.ToString());
         Client.Click("WorldMap/OnClickClose");
+        // The Haunted Mine's map opens with no list of Green Valley's.
+        try
+        {
+            DungeonTests.Enter(3, "evilmap", "Haunted Mine");
+            Client.Click("MainView/OnClickWorldMap");
+            Assert.DoesNotContain("NPCGrid", Client.Screen());
+        }
+        finally
+        {
+            Client.Stand();
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
+        }
     }
 
     [Fact]
@@ -67,9 +82,11 @@ public class AreaMapTests : IDisposable
         Client.EnterWorld();
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1001");
-        Client.Shows("areaMapObj/tabName: Monsters", "areaMapObj/monsterGrid/1000/name: Boar(Lv7)");
+        Client.Shows("areaMapObj/tabName: Monsters", "areaMapObj/monsterPnl/monsterGrid/1000/name: Boar(Lv7)");
         Assert.DoesNotContain("monsterGrid/1001/name", Client.Screen());
-        Client.Click("WorldMap/areaMapObj/monsterGrid/1000");
+        // The tab shows its own list alone: the lines' list stays hidden in its tab.
+        Assert.DoesNotContain("threadGrid", Client.Screen());
+        Client.Click("WorldMap/areaMapObj/monsterPnl/monsterGrid/1000");
         Assert.Equal(new UnityEngine.Vector3(20, 0, 20), Hero.MyHero.MyMoveToAction.destPosition);
         Assert.False(Client.IsOpen("WorldMap"));
     }
@@ -83,7 +100,7 @@ public class AreaMapTests : IDisposable
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
         Hero.MyHero.MyMoveToAction.NpcId = 0;
-        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
         Client.Shows("You are following the leader.");
         Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
         Packets.Receive((GAME_OPCODE)OpCode.SMSG_START_FOLLOW_TARGET, (uint)PlayerMoveState.MOVE_FREE);

@@ -39,7 +39,8 @@ public class DataTableTests
     {
         Client.EnterWorld();
         Client.Click("MainView/OnClickWorldMap");
-        Client.Shows("areaMapObj/threadGrid/1000/name: Line 1", "areaMapObj/threadGrid/1002/name: Line 3");
+        Client.Click("WorldMap/areaMapObj/rightGrid/1002");
+        Client.Shows("areaMapObj/threadPnl/threadGrid/1000/name: Line 1", "areaMapObj/threadPnl/threadGrid/1002/name: Line 3");
         Client.CloseAll();
     }
 
