@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 using ZalleVik;
 
@@ -15,6 +16,8 @@ public class AreaMapTests : IDisposable
     public void TheAreaMapListsTheNpcsAndWalksToOne()
     {
         Client.EnterWorld();
+        // The server puts the hero where the map enters him, some 14 m from the smith.
+        Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, 0f, 0f, -1f, 0f);
         Client.Click("MainView/OnClickWorldMap");
         Client.Shows("WorldMap/title: " + Hero.MyHero.mapName, "WorldMap/currThread: Line 1",
             "areaMapObj/rightGrid/1000/npcTypeName: NPCs");
@@ -61,12 +64,32 @@ public class AreaMapTests : IDisposable
         }
         Assert.DoesNotContain("[Exception]", log.ToString());
         Client.Click("WorldMap/OnClickClose");
-        // The Haunted Mine's map opens with no list of Green Valley's.
+        // The Haunted Mine's map opens with no list of Green Valley's, and its route dots keep to the
+        // path where the map is drawn at 0.9375: the walk from a spot the server puts the hero on, far
+        // off the map's centre, to the ghost.
         try
         {
             DungeonTests.Enter(3, "evilmap", "Haunted Mine");
+            Vector3 from = new Vector3(-60, 0, 60);
+            Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, from.x, from.y, from.z, 0f);
             Client.Click("MainView/OnClickWorldMap");
             Assert.DoesNotContain("NPCGrid", Client.Screen());
+            Client.Click("WorldMap/areaMapObj/rightGrid/1000");
+            Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Frames(20);
+            AreaMapForm map = Client.Form<Form>("WorldMap").GetComponentInChildren<AreaMapForm>();
+            Assert.True(map.mapTexture.transform.localScale.x < 1);
+            Vector3 a = MiniMapTable.Instance.GetFlagLocationPosition(from, 0), b = MiniMapTable.Instance.GetFlagLocationPosition(new Vector3(5, 0, 5), 0);
+            UISprite[] dots = map.navPointGo.GetComponentsInChildren<UISprite>();
+            Assert.NotEmpty(dots);
+            foreach (UISprite dot in dots)
+            {
+                Vector3 p = map.mapTexture.transform.InverseTransformPoint(dot.transform.position);
+                p.z = 0;
+                float t = Mathf.Clamp01(Vector3.Dot(p - a, b - a) / (b - a).sqrMagnitude);
+                Assert.True((a + (b - a) * t - p).magnitude < 0.5f, "a dot off the path at " + p);
+            }
         }
         finally
         {
