@@ -99,6 +99,32 @@ public class AreaMapTests : IDisposable
         }
     }
 
+    // A glade's button on the world view walks to its travel point: in the Quiet Glade at its level,
+    // to 205824, the point of map 201 in areatrigger_object_prototype.
+    [Fact]
+    public void AGladesButtonWalksToItsPoint()
+    {
+        Client.EnterWorld();
+        try
+        {
+            DungeonTests.Enter(201, "quietglade", "Quiet Glade");
+            Client.Level(30);
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickYiQiZhiChuan");
+            Assert.False(Client.IsOpen("WorldMap"));
+            Assert.Equal(205824u, Hero.MyHero.MyMoveToAction.NpcId);
+            Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the walk did not end:\n" + Client.Screen());
+            Assert.True(Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(0, 0, 16)) < Hero.NPC_TALK_DISTANCE + 0.5f);
+        }
+        finally
+        {
+            Client.Level(1);
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
+        }
+    }
+
     [Fact]
     public void MonstersAreListedOnceAWalkerWalksToTheirSpawn()
     {
