@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 using ZalleVik;
 
@@ -15,12 +16,16 @@ public class AreaMapTests : IDisposable
     public void TheAreaMapListsTheNpcsAndWalksToOne()
     {
         Client.EnterWorld();
+        // The server puts the hero where the map enters him, some 14 m from the smith.
+        Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, 0f, 0f, -1f, 0f);
         Client.Click("MainView/OnClickWorldMap");
         Client.Shows("WorldMap/title: " + Hero.MyHero.mapName, "WorldMap/currThread: Line 1",
             "areaMapObj/rightGrid/1000/npcTypeName: NPCs");
+        // The world view's level labels stay in the world view.
+        Assert.DoesNotContain("mapLevel", Client.Screen());
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
-        Client.Shows("areaMapObj/tabName: NPCs", "areaMapObj/NPCGrid/1000/name: Smith");
-        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Shows("areaMapObj/tabName: NPCs", "areaMapObj/npcPnl/NPCGrid/1000/name: Smith");
+        Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
         Assert.Equal(1031u, Hero.MyHero.MyMoveToAction.NpcId);
         Assert.False(Client.IsOpen("WorldMap"));
         // A cast from the skill bar breaks the walk off: the map opened then lays no route's dots.
@@ -35,7 +40,7 @@ public class AreaMapTests : IDisposable
         Assert.Empty(Client.Form<Form>("WorldMap").GetComponentInChildren<AreaMapForm>().navPointGo.GetComponentsInChildren<UISprite>(true));
         Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97002u);
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
-        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
         // The map opened on the way to the smith, some 14 m off, lays the route's dots: the map
         // fits its box at a scale that lays a dot every few metres.
         Client.Click("MainView/OnClickWorldMap");
@@ -59,6 +64,65 @@ public class AreaMapTests : IDisposable
         }
         Assert.DoesNotContain("[Exception]", log.ToString());
         Client.Click("WorldMap/OnClickClose");
+        // The Haunted Mine's map opens with no list of Green Valley's, and its route dots keep to the
+        // path where the map is drawn at 0.9375: the walk from a spot the server puts the hero on, far
+        // off the map's centre, to the ghost.
+        try
+        {
+            DungeonTests.Enter(3, "evilmap", "Haunted Mine");
+            Vector3 from = new Vector3(-60, 0, 60);
+            Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, from.x, from.y, from.z, 0f);
+            Client.Click("MainView/OnClickWorldMap");
+            Assert.DoesNotContain("NPCGrid", Client.Screen());
+            Client.Click("WorldMap/areaMapObj/rightGrid/1000");
+            Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Frames(20);
+            AreaMapForm map = Client.Form<Form>("WorldMap").GetComponentInChildren<AreaMapForm>();
+            Assert.True(map.mapTexture.transform.localScale.x < 1);
+            Vector3 a = MiniMapTable.Instance.GetFlagLocationPosition(from, 0), b = MiniMapTable.Instance.GetFlagLocationPosition(new Vector3(5, 0, 5), 0);
+            UISprite[] dots = map.navPointGo.GetComponentsInChildren<UISprite>();
+            Assert.NotEmpty(dots);
+            foreach (UISprite dot in dots)
+            {
+                Vector3 p = map.mapTexture.transform.InverseTransformPoint(dot.transform.position);
+                p.z = 0;
+                float t = Mathf.Clamp01(Vector3.Dot(p - a, b - a) / (b - a).sqrMagnitude);
+                Assert.True((a + (b - a) * t - p).magnitude < 0.5f, "a dot off the path at " + p);
+            }
+        }
+        finally
+        {
+            Client.Stand();
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
+        }
+    }
+
+    // A glade's button on the world view walks to its travel point: in the Quiet Glade at its level,
+    // to 205824, the point of map 201 in areatrigger_object_prototype.
+    [Fact]
+    public void AGladesButtonWalksToItsPoint()
+    {
+        Client.EnterWorld();
+        try
+        {
+            DungeonTests.Enter(201, "quietglade", "Quiet Glade");
+            Client.Level(30);
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickYiQiZhiChuan");
+            Assert.False(Client.IsOpen("WorldMap"));
+            Assert.Equal(205824u, Hero.MyHero.MyMoveToAction.NpcId);
+            Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the walk did not end:\n" + Client.Screen());
+            Assert.True(Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(0, 0, 16)) < Hero.NPC_TALK_DISTANCE + 0.5f);
+        }
+        finally
+        {
+            Client.Level(1);
+            DungeonTests.Enter(1, "map01", "Green Valley");
+            Hero.MyHero.IsAutoAction = false;
+        }
     }
 
     [Fact]
@@ -67,9 +131,11 @@ public class AreaMapTests : IDisposable
         Client.EnterWorld();
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1001");
-        Client.Shows("areaMapObj/tabName: Monsters", "areaMapObj/monsterGrid/1000/name: Boar(Lv7)");
+        Client.Shows("areaMapObj/tabName: Monsters", "areaMapObj/monsterPnl/monsterGrid/1000/name: Boar(Lv7)");
         Assert.DoesNotContain("monsterGrid/1001/name", Client.Screen());
-        Client.Click("WorldMap/areaMapObj/monsterGrid/1000");
+        // The tab shows its own list alone: the lines' list stays hidden in its tab.
+        Assert.DoesNotContain("threadGrid", Client.Screen());
+        Client.Click("WorldMap/areaMapObj/monsterPnl/monsterGrid/1000");
         Assert.Equal(new UnityEngine.Vector3(20, 0, 20), Hero.MyHero.MyMoveToAction.destPosition);
         Assert.False(Client.IsOpen("WorldMap"));
     }
@@ -83,7 +149,7 @@ public class AreaMapTests : IDisposable
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
         Hero.MyHero.MyMoveToAction.NpcId = 0;
-        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
         Client.Shows("You are following the leader.");
         Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
         Packets.Receive((GAME_OPCODE)OpCode.SMSG_START_FOLLOW_TARGET, (uint)PlayerMoveState.MOVE_FREE);
