@@ -129,6 +129,9 @@ public class AreaMapTests : IDisposable
     public void MonstersAreListedOnceAWalkerWalksToTheirSpawn()
     {
         Client.EnterWorld();
+        // The server puts the hero where the map enters him, away from the boars' spawn that an earlier
+        // job may have walked him to.
+        Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, 0f, 0f, -1f, 0f);
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1001");
         Client.Shows("areaMapObj/tabName: Monsters", "areaMapObj/monsterPnl/monsterGrid/1000/name: Boar(Lv7)");
@@ -167,7 +170,7 @@ public class AreaMapTests : IDisposable
         Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, 0f, 0f, -1f, 0f);
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
-        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
         Client.Click("MainView/OnClickWorldMap");
         UISprite[] flags = Client.Form<Form>("WorldMap").GetComponentInChildren<AreaMapForm>().mapTexture.GetComponentsInChildren<UISprite>();
         UISprite hero = Array.Find(flags, f => f.spriteName == "player");

@@ -194,7 +194,7 @@ public class MainViewTests
         // A drag breaks off a walk to the smith, who can then be picked again.
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1000");
-        Client.Click("WorldMap/areaMapObj/NPCGrid/1000");
+        Client.Click("WorldMap/areaMapObj/npcPnl/NPCGrid/1000");
         Client.Drag(0, 60, 1);
         Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
     }
@@ -215,7 +215,7 @@ public class MainViewTests
             Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
             Client.Click("MainView/OnClickWorldMap");
             Client.Click("WorldMap/areaMapObj/rightGrid/1001");
-            Client.Click("WorldMap/areaMapObj/monsterGrid/1000");
+            Client.Click("WorldMap/areaMapObj/monsterPnl/monsterGrid/1000");
             Assert.True(Client.RunUntil(() => (Hero.MyHero.Controller.PositionReal - new Vector3(20, 0, 20)).magnitude < 1, 20),
                 "the hero is at " + Hero.MyHero.Controller.PositionReal);
         }
