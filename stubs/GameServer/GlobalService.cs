@@ -106,8 +106,9 @@ public class GlobalService : Service
     // GlobalSession.SendAccountLogin: name, password, dll version. The answer is GL_AccountLogin_Resp: the
     // code, and on success the account id, the gem count and the character count; before it, a login gets
     // the recommended list, as a register does: the server time, the server count, the recommended servers
-    // and the servers played on last, each list a byte count and ServerItems. An account that has not played yet gets
-    // one empty entry (logic id 0) as its last server, which makes ServerLoginForm take the recommended one.
+    // and the servers played on last, each list a byte count and ServerItems. An account that has not played
+    // yet gets one empty entry (logic id 0) as its last server, which makes ServerLoginForm take the
+    // recommended one.
     private void Login(Connection connection, Packet packet)
     {
         string name = packet.Str("username");
