@@ -18,7 +18,8 @@
 // element I of an array; or sets a string, number or enum field to that value; "child/path/size = x y z" sizes
 // the box collider there); "child/path/field = none"
 // leaves the field unassigned, "child/path/field = ." points it at the root; where that path already holds an
-// object with the field's type, the field refers to it (an input's label that its form reads too). A line
+// object with the field's type (any object, for a GameObject field), the field refers to it (an input's label
+// that its form reads too). A line
 // "child/path/onChange = Method" adds to that event list (onChange, onSubmit, ...) a call of the method on the
 // nearest component up the path that has it, the form, as a saved prefab's event entry does.
 using System;
@@ -241,7 +242,7 @@ namespace UnityEngine
                 GameObject go = value is GameObject ? (GameObject)value : value is Component ? ((Component)value).gameObject : null;
                 if (go == null) continue;
                 Transform there = root.transform.Find(to);
-                Component same = there != null && index < 0 && value is Component ? there.gameObject.GetComponent(f.FieldType) : null;
+                Object same = there == null || index >= 0 ? null : value is Component ? (Object)there.gameObject.GetComponent(f.FieldType) : there.gameObject;
                 if (same != null && same != value)
                 {
                     f.SetValue(c, same);

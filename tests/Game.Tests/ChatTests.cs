@@ -206,10 +206,11 @@ public class ChatTests
         }
     }
 
-    // A line's item link asks the server for the item, its NPC link walks to the NPC and talks to him;
-    // an emote and an item of the bag go into the input and are sent with the line.
+    // A line's item link asks the server for the item, its player link opens the sender's menu, its NPC
+    // link walks to the NPC and talks to him; an emote and an item of the bag go into the input and are
+    // sent with the line.
     [Fact]
-    public void ALinesItemOrNpcLinkIsTappedAndAnEmoteOrABagItemGoesIntoTheLine()
+    public void ALinesItemPlayerOrNpcLinkIsTappedAndAnEmoteOrABagItemGoesIntoTheLine()
     {
         ChatForm chat = OpenChat(1);
         try
@@ -217,7 +218,8 @@ public class ChatTests
             Items.Bag(1, Items.Potion, ItemDef.BAG_SLOT_START, 3);
             Client.Click("ChatForm/OnClickTeam");
             ulong item = ObjectDef.MAKE_GUID(6, 4242);
-            Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", 77, "[url=" + item + "][A335EE][Jade Charm][-][/url] or ask [url=npc_1025][Elder][/url]"));
+            ulong bob = ObjectDef.MAKE_GUID(2058, 77);
+            Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", bob, "[url=" + item + "][A335EE][Jade Charm][-][/url] from [url=" + bob + "][Bob][/url] or ask [url=npc_1025][Elder][/url]"));
             Client.Frames(4);
             UILabel line = chat.mainChatMsgGrid.GetComponentsInChildren<ChatItemSlot>().Single(r => r.msg.text.Contains("Jade Charm")).msg;
             int asked = Client.Count("CMSG_ITEM_GET_INFO(");
@@ -234,6 +236,10 @@ public class ChatTests
             Assert.Equal("#f01[Red Potion]", chat.m_input_chat.value);
             Client.Click("ChatForm/OnClickSendMsg");
             Assert.True(Client.RunUntil(() => Client.ServerLog.Contains(Packets.Hex("#f01[url=1][")), 10), Client.ServerLog);
+
+            Tap(line, "Bob");
+            Client.Wait("PlayerMenuForm");
+            Client.Shows("PlayerMenuForm/lblName: Bob");
 
             NpcTests.SpawnElder();
             int talks = Client.Count("CMSG_QUEST_GET_QUESTS");
