@@ -60,7 +60,14 @@ public class LocatableController : MonoBehaviour
     public Quaternion RotationReal
     {
         get { return transform.rotation; }
-        set { transform.rotation = value; }
+        set
+        {
+            transform.rotation = value;
+            if (MiniMapTable.Instance != null)
+            {
+                MiniMapTable.Instance.UpdateLocatable(this);
+            }
+        }
     }
 
     public bool IsLogicActive

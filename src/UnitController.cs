@@ -245,7 +245,7 @@ public class UnitController : LocatableController
 
     public void SetDirection(Quaternion rotation, bool immediately)
     {
-        transform.rotation = rotation;
+        RotationReal = rotation;
     }
 
     public void SetDirection(Vector3 direction, bool immediately)
@@ -253,7 +253,7 @@ public class UnitController : LocatableController
         direction.y = 0f;
         if (direction.sqrMagnitude > 0.0001f)
         {
-            transform.rotation = Quaternion.LookRotation(direction);
+            RotationReal = Quaternion.LookRotation(direction);
         }
     }
 

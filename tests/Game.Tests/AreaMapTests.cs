@@ -160,8 +160,8 @@ public class AreaMapTests : IDisposable
         TeamTests.LeaveTeam();
     }
 
-    // The area map shows the NPCs' flags and the hero's arrow, which walks with him and goes where
-    // the server puts him; the radar shows the arrow too.
+    // The area map shows the NPCs' flags and the hero's arrow, which walks with him and goes and turns
+    // where the server puts him; the radar shows the arrow too.
     [Fact]
     public void TheHerosFlagSitsAtHisPlaceOnTheAreaMap()
     {
@@ -188,8 +188,10 @@ public class AreaMapTests : IDisposable
         };
         Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the hero did not reach the smith:\n" + Client.Screen());
         Assert.Equal("", miss());
-        Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, home.x, home.y, home.z, 0f);
+        // Put back facing 270, the arrow turns with him at once.
+        Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, home.x, home.y, home.z, 270f);
         Assert.Equal("", miss());
+        Assert.Equal(90f, hero.transform.localEulerAngles.z, 1);
         Client.CloseAll();
     }
 }
