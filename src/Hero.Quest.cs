@@ -314,7 +314,6 @@ public partial class Hero
         {
             return;
         }
-        Controller.m_PlayerAIController.ProcessMoveBegin();
         m_moveToAction.destPosition = position;
         m_moveToAction.destRadius = radius;
         m_moveToAction.autoTargetMapID = mapId;
@@ -323,6 +322,7 @@ public partial class Hero
 
         if (mapId == 0 || mapInfo == null || mapId == mapInfo.id)
         {
+            Controller.m_PlayerAIController.ProcessMoveBegin();
             Controller.m_MovementComponent.AutoFindWay(position, radius, OnMoveFinished);
             return;
         }
@@ -336,6 +336,7 @@ public partial class Hero
         m_moveToAction.m_curTeleporterList = road;
         m_moveToAction.autoWayFindTeleporter = road[0].id;
         m_autoWayPending = true;
+        Controller.m_PlayerAIController.ProcessMoveBegin();
         Controller.m_MovementComponent.AutoFindWay(new Vector3(road[0].x, road[0].y, road[0].z), 0f, OnMoveFinished);
     }
 

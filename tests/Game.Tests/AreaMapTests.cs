@@ -99,21 +99,25 @@ public class AreaMapTests : IDisposable
         }
     }
 
-    // A glade's button on the world view walks to its travel point: in the Quiet Glade at its level,
-    // to 205824, the point of map 201 in areatrigger_object_prototype.
+    // A glade's button on the world view walks to its travel point: from Green Valley at the glade's
+    // level to the Quiet Glade's door (teleport_prototype 102), and once the server has taken the hero
+    // through, on to 205824, the point of map 201 in areatrigger_object_prototype.
     [Fact]
     public void AGladesButtonWalksToItsPoint()
     {
         Client.EnterWorld();
         try
         {
-            DungeonTests.Enter(201, "quietglade", "Quiet Glade");
             Client.Level(30);
+            int stops = Client.Count("CMSG_MOVE_STOP");
             Client.Click("MainView/OnClickWorldMap");
             Client.Click("WorldMap/OnClickWorldMap");
             Client.Click("WorldMap/OnClickYiQiZhiChuan");
             Assert.False(Client.IsOpen("WorldMap"));
             Assert.Equal(205824u, Hero.MyHero.MyMoveToAction.NpcId);
+            Assert.True(Client.RunUntil(() => Client.Count("CMSG_MOVE_STOP") > stops, 30), "the walk did not end:\n" + Client.Screen());
+            Assert.True(Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(-30, 0, 30)) < 0.5f);
+            DungeonTests.Enter(201, "quietglade", "Quiet Glade");
             Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the walk did not end:\n" + Client.Screen());
             Assert.True(Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(0, 0, 16)) < Hero.NPC_TALK_DISTANCE + 0.5f);
         }
