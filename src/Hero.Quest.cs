@@ -299,15 +299,27 @@ public partial class Hero
         m_autoWayPending = false;
     }
 
+    // A walk to a door keeps its road for ContinueAutoWay, whether it reaches the door or the map
+    // entry stops it; broken off on its own map (a drag), it ends as a walk there ends.
     public void OnMoveFinished(bool isReach)
     {
         Controller.m_PlayerAIController.ProcessMoveEnd();
+        List<TeleportPrototype> road = m_moveToAction.m_curTeleporterList;
+        if (m_autoWayPending && road != null)
+        {
+            if (!isReach && mapInfo != null && mapInfo.id == road[0].mapId)
+            {
+                CleanAutoWayInfo();
+                Controller.EndAutoAction();
+            }
+            return;
+        }
         m_moveToAction.OnMoveFinished(isReach);
     }
 
     // On another map the hero walks to the first teleporter of the road there; the walk is taken
-    // up again when the next map has loaded (ContinueAutoWay). Auto-fight lets such a walk go as it
-    // lets a move by hand, and its end (OnMoveFinished) keeps or clears the combat spot.
+    // up again when the map that door leads to has loaded (ContinueAutoWay). Auto-fight lets such a
+    // walk go as it lets a move by hand, and its end (OnMoveFinished) keeps or clears the combat spot.
     private void GoToPosition(uint mapId, Vector3 position, float radius)
     {
         if (Controller == null)
@@ -322,8 +334,7 @@ public partial class Hero
 
         if (mapId == 0 || mapInfo == null || mapId == mapInfo.id)
         {
-            Controller.m_PlayerAIController.ProcessMoveBegin();
-            Controller.m_MovementComponent.AutoFindWay(position, radius, OnMoveFinished);
+            FindWay(position, radius);
             return;
         }
 
@@ -336,8 +347,18 @@ public partial class Hero
         m_moveToAction.m_curTeleporterList = road;
         m_moveToAction.autoWayFindTeleporter = road[0].id;
         m_autoWayPending = true;
-        Controller.m_PlayerAIController.ProcessMoveBegin();
-        Controller.m_MovementComponent.AutoFindWay(new Vector3(road[0].x, road[0].y, road[0].z), 0f, OnMoveFinished);
+        FindWay(new Vector3(road[0].x, road[0].y, road[0].z), 0f);
+    }
+
+    // The AI pauses only for a walk that runs: the movement can refuse it, or find the hero there
+    // already and end it at once.
+    private void FindWay(Vector3 position, float radius)
+    {
+        MovementComponent movement = Controller.m_MovementComponent;
+        if (movement.AutoFindWay(position, radius, OnMoveFinished) && movement.m_eMoveMethod == MovementComponent.MOVE_MEHTOD.CHAR_NAV)
+        {
+            Controller.m_PlayerAIController.ProcessMoveBegin();
+        }
     }
 
     public void ContinueAutoWay()
@@ -348,6 +369,11 @@ public partial class Hero
         }
         m_autoWayPending = false;
         MoveToAction action = m_moveToAction;
+        if (action.m_curTeleporterList != null && action.m_curTeleporterList[0].target_mapid != mapInfo.id)
+        {
+            CleanAutoWayInfo();
+            return;
+        }
         if (action.NpcId != 0)
         {
             AutoWayToNpc(action.NpcId, action.questPrototype, action.moveType, action.paramaction);

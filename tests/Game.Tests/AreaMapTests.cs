@@ -101,7 +101,8 @@ public class AreaMapTests : IDisposable
 
     // A glade's button on the world view walks to its travel point: from Green Valley at the glade's
     // level to the Quiet Glade's door (teleport_prototype 102), and once the server has taken the hero
-    // through, on to 205824, the point of map 201 in areatrigger_object_prototype.
+    // through, as he steps into the door a metre short of its point, on to 205824, the point of map 201
+    // in areatrigger_object_prototype.
     [Fact]
     public void AGladesButtonWalksToItsPoint()
     {
@@ -109,14 +110,13 @@ public class AreaMapTests : IDisposable
         try
         {
             Client.Level(30);
-            int stops = Client.Count("CMSG_MOVE_STOP");
             Client.Click("MainView/OnClickWorldMap");
             Client.Click("WorldMap/OnClickWorldMap");
             Client.Click("WorldMap/OnClickYiQiZhiChuan");
             Assert.False(Client.IsOpen("WorldMap"));
             Assert.Equal(205824u, Hero.MyHero.MyMoveToAction.NpcId);
-            Assert.True(Client.RunUntil(() => Client.Count("CMSG_MOVE_STOP") > stops, 30), "the walk did not end:\n" + Client.Screen());
-            Assert.True(Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(-30, 0, 30)) < 0.5f);
+            Assert.True(Client.RunUntil(() => Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(-30, 0, 30)) < 1, 30), "the hero did not near the door:\n" + Client.Screen());
+            Assert.Equal(MovementComponent.MOVE_MEHTOD.CHAR_NAV, Hero.MyHero.Controller.m_MovementComponent.m_eMoveMethod);
             DungeonTests.Enter(201, "quietglade", "Quiet Glade");
             Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the walk did not end:\n" + Client.Screen());
             Assert.True(Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(0, 0, 16)) < Hero.NPC_TALK_DISTANCE + 0.5f);
@@ -162,6 +162,61 @@ public class AreaMapTests : IDisposable
         Packets.Receive((GAME_OPCODE)OpCode.SMSG_START_FOLLOW_TARGET, (uint)PlayerMoveState.MOVE_FREE);
         Client.Click("WorldMap/OnClickClose");
         TeamTests.LeaveTeam();
+    }
+
+    // The hero's safe-area value (unit field 21), as the server's value update sets it.
+    static void SafeArea(uint value)
+    {
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)22, (byte)0, (byte)0, (byte)32, value));
+    }
+
+    // A drag that breaks off a walk to a glade's door ends it: the glade's entry then walks the hero
+    // nowhere. A walk that the movement refuses ("You cannot move now.") leaves the AI unpaused. A walk
+    // to a door that the hero leaves for a map other than the door's (the Wolf Den) is dropped there.
+    [Fact]
+    public void AWalkToADoorEndsOnADragOrAnotherMapAndARefusedWalkLeavesTheAiAsItWas()
+    {
+        Client.EnterWorld();
+        MovementComponent movement = Hero.MyHero.Controller.m_MovementComponent;
+        try
+        {
+            Client.Level(45);
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickHeiAnDiGong");
+            Client.Frames(10);
+            Client.Drag(0, 60, 1);
+            Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
+            DungeonTests.Enter(202, "mistyhollow", "Misty Hollow");
+            Client.Frames(30);
+            Assert.Equal(MovementComponent.MOVE_MEHTOD.CHAR_CONTROL, movement.m_eMoveMethod);
+
+            SafeArea(2);
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickCity");
+            Assert.Contains("You cannot move now.", Client.Shown());
+            Assert.False(Hero.MyHero.Controller.m_PlayerAIController.IsInManulOp);
+
+            SafeArea(0);
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickCity");
+            Assert.Equal(MovementComponent.MOVE_MEHTOD.CHAR_NAV, movement.m_eMoveMethod);
+            DungeonTests.Enter(9011, "wolfden", "Wolf Den");
+            Client.Frames(30);
+            Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
+            Assert.Equal(MovementComponent.MOVE_MEHTOD.CHAR_CONTROL, movement.m_eMoveMethod);
+        }
+        finally
+        {
+            SafeArea(0);
+            Client.Level(1);
+            if (Hero.MyHero.mapInfo.id != 1)
+            {
+                DungeonTests.Enter(1, "map01", "Green Valley");
+            }
+        }
     }
 
     // The area map shows the NPCs' flags and the hero's arrow, which walks with him and goes and turns
