@@ -129,6 +129,37 @@ public class AreaMapTests : IDisposable
         }
     }
 
+    // The City's button in the guild hall (map 8, where the guild's enter button takes the hero) closes
+    // the map and walks to the hall's door to Green Valley (teleport_prototype 801), logging no exception.
+    [Fact]
+    public void TheCitysButtonInTheGuildHallWalksToItsDoor()
+    {
+        Client.EnterWorld();
+        PvpNet.JoinGuild(3, 3);
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        try
+        {
+            GuildShopTests.EnterGuildMap();
+            int stops = Client.Count("CMSG_MOVE_STOP");
+            Client.Click("MainView/OnClickWorldMap");
+            Client.Click("WorldMap/OnClickWorldMap");
+            Console.SetOut(log);
+            Client.Click("WorldMap/OnClickCity");
+            Console.SetOut(console);
+            Assert.DoesNotContain("[Exception]", log.ToString());
+            Assert.False(Client.IsOpen("WorldMap"));
+            Assert.True(Client.RunUntil(() => Client.Count("CMSG_MOVE_STOP") > stops, 30), "the walk did not end:\n" + Client.Screen());
+            Assert.True(Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(0, 0, -16)) < 0.5f);
+        }
+        finally
+        {
+            Console.SetOut(console);
+            GuildShopTests.LeaveSteward();
+            Hero.MyHero.IsAutoAction = false;
+        }
+    }
+
     [Fact]
     public void MonstersAreListedOnceAWalkerWalksToTheirSpawn()
     {
