@@ -75,6 +75,7 @@ class GangListView : TableForm
         if (selected != null)
         {
             curSlot = (GangItemSlot)selected;
+            SelectGang = curSlot.pItem;
             ShowRightInfo();
         }
     }

@@ -62,7 +62,7 @@ public class GuildTests : IDisposable
     }
 
     [Fact]
-    public void AGuildlessHeroPicksAGuildFromTheListAndAppliesToJoinIt()
+    public void AGuildlessHeroPicksAGuildFromTheListAndAppliesToJoinItOrVisitsIt()
     {
         OpenGuildList(PvpNet.Gang(7, "Wolves", 3, "Ann", 10), PvpNet.Gang(8, "Bears", 5, "Bob", 20));
         string screen = Client.Screen();
@@ -77,6 +77,22 @@ public class GuildTests : IDisposable
         PvpNet.Receive(MSG_ID.MSG_GANG_ADDREQUEST_RESP, (uint)ErrorCode.ERR_SUCCESS, 8u);
         Assert.True(Client.Screen().Contains("Your application has been sent."), Client.Screen());
         Assert.True(Hero.MyHero.HasApplyGangId(8));
+
+        // The visit button takes the hero into the map of the guild picked in the list, not of the first row.
+        Client.Click("GangJoinForm/Scroll/GangGrid/1001");
+        Client.Shows("GangJoinForm/lbl_name: Wolves");
+        int visits = Client.Count("CMSG_GANG_ENTER_MAPINSTANCE");
+        Client.Click("GangJoinForm/OnClickEnterMapInstance");
+        try
+        {
+            Client.Sent("CMSG_GANG_ENTER_MAPINSTANCE", visits);
+            Assert.Contains("gang=7 ", Client.Last("CMSG_GANG_ENTER_MAPINSTANCE"));
+            Assert.True(Client.RunUntil(() => Hero.MyHero.mapInfo.id == 8 && !Client.IsOpen("LoadingForm"), 30), Client.Screen());
+        }
+        finally
+        {
+            GuildShopTests.LeaveSteward();
+        }
     }
 
     [Fact]
