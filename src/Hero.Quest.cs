@@ -307,7 +307,7 @@ public partial class Hero
         List<TeleportPrototype> road = m_moveToAction.m_curTeleporterList;
         if (m_autoWayPending && road != null)
         {
-            if (!isReach && mapInfo != null && mapInfo.id == road[0].mapId)
+            if (!isReach && mapInfo.id == road[0].mapId)
             {
                 CleanAutoWayInfo();
                 Controller.EndAutoAction();
