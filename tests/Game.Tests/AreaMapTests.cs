@@ -247,6 +247,7 @@ public class AreaMapTests : IDisposable
             {
                 DungeonTests.Enter(1, "map01", "Green Valley");
             }
+            Hero.MyHero.IsAutoAction = false;
         }
     }
 
