@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using ZalleVik;
@@ -50,19 +49,11 @@ public class AreaMapTests : IDisposable
         // exception in the engine's log.
         Assert.True(Client.RunUntil(() => Hero.MyHero.MyMoveToAction.NpcId == 0, 30), "the hero did not reach the smith:\n" + Client.Screen());
         Client.CloseAll();
-        StringWriter log = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(log);
-        try
+        Assert.DoesNotContain("[Exception]", MainViewTests.Logged(() =>
         {
             Client.Click("MainView/OnClickWorldMap");
             Client.Frames(20);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.DoesNotContain("[Exception]", log.ToString());
+        }));
         Client.Click("WorldMap/OnClickClose");
         // The Haunted Mine's map opens with no list of Green Valley's, and its route dots keep to the
         // path where the map is drawn at 0.9375: the walk from a spot the server puts the hero on, far
@@ -136,25 +127,19 @@ public class AreaMapTests : IDisposable
     {
         Client.EnterWorld();
         PvpNet.JoinGuild(3, 3);
-        StringWriter log = new StringWriter();
-        TextWriter console = Console.Out;
         try
         {
             GuildShopTests.EnterGuildMap();
             int stops = Client.Count("CMSG_MOVE_STOP");
             Client.Click("MainView/OnClickWorldMap");
             Client.Click("WorldMap/OnClickWorldMap");
-            Console.SetOut(log);
-            Client.Click("WorldMap/OnClickCity");
-            Console.SetOut(console);
-            Assert.DoesNotContain("[Exception]", log.ToString());
+            Assert.DoesNotContain("[Exception]", MainViewTests.Logged(() => Client.Click("WorldMap/OnClickCity")));
             Assert.False(Client.IsOpen("WorldMap"));
             Assert.True(Client.RunUntil(() => Client.Count("CMSG_MOVE_STOP") > stops, 30), "the walk did not end:\n" + Client.Screen());
             Assert.True(Vector3.Distance(Hero.MyHero.Controller.PositionReal, new Vector3(0, 0, -16)) < 0.5f);
         }
         finally
         {
-            Console.SetOut(console);
             GuildShopTests.LeaveSteward();
             Hero.MyHero.IsAutoAction = false;
         }

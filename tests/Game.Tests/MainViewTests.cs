@@ -9,7 +9,7 @@ using Xunit;
 public class MainViewTests
 {
     // What the engine logs (Debug writes to the console) while the action runs.
-    static string Logged(Action action)
+    internal static string Logged(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter log = new StringWriter();
