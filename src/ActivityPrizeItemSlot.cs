@@ -66,7 +66,7 @@ public class ActivityPrizeItemSlot : UIItemSlot
                     break;
                 }
             }
-            if (playerName != null)
+            if (playerName != null && _activity != null)
             {
                 // Show types 15 and 16 are ranking prizes. nIndex is the rank minus one, the top
                 // three get a medal sprite, and the winner name comes from rank lists 13 and 12
