@@ -51,17 +51,17 @@ public class ActivityRewardTips : Form
         ItemPrototype tempItem;
         int i = 0;
         // boxNum is 1-based: box 1 reads GtpList[0] and box 2 reads GtpList[1]. The loop always
-        // makes six passes; k only counts them.
+        // makes six passes; k - j*6 is the prize index within the box.
         int j = (int)boxNum - 1;
         AttrRandPair attrData = new AttrRandPair();
         for(int k = j*6; k < (j+1)*6; k++)
         {
             // i advances only when the item id has a prototype, so found prizes pack into the
             // lowest slots of attrData.
-            if(ItemPrototype.mTemplateList.TryGetValue(GtpList[j]._itemId[i], out tempItem))
+            if(ItemPrototype.mTemplateList.TryGetValue(GtpList[j]._itemId[k - j*6], out tempItem))
             {
                 attrData.itemName[i] = DataManager.GetStringLangById(tempItem.nameId);
-                attrData.itemNum[i] = GtpList[j]._itemNum[i];
+                attrData.itemNum[i] = GtpList[j]._itemNum[k - j*6];
                 attrData.itemQuality[i] = tempItem.quality;
                 i++;
             }
