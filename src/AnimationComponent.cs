@@ -340,9 +340,10 @@ public class AnimationComponent : MonoBehaviour
         {
             m_animation = this.gameObject.GetComponentInChildren<Animation>();
         }
-        // Each call adds the handler again, so events dispatch once per ReInit plus Awake.
+        // The handler is removed before being added, so events dispatch once however often this runs.
         if (m_animEventDispatcher != null)
         {
+            m_animEventDispatcher.OnEvent -= DispatchAnimEvent;
             m_animEventDispatcher.OnEvent += DispatchAnimEvent;
         }
 
@@ -487,7 +488,7 @@ public class AnimationComponent : MonoBehaviour
         {
             if (state == STATE_ID.ACTION_STATE_IDLE)
             {
-                if (m_curState != STATE_ID.ACTION_STATE_IDLE)
+                if (m_curState != STATE_ID.ACTION_STATE_IDLE && !IsStateLevelBlocked())
                 {
                     int RelaxTimer = Random.Range(15, 25);
                     StopCoroutine("WaitPlayRelax");
