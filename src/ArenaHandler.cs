@@ -434,7 +434,7 @@ public class ArenaHandler{
 		GladiatorInfo myCell = MyHero.m_Arena.FindGladiator(playerGuid);
 		// A count of 1 shows nothing; only streaks of two or more are announced. The big kill form
 		// is pushed only when the killer is the local hero.
-		if(num > 1)
+		if(num > 1 && myCell != null)
 		{
 			
 			string hint = string.Format(DataManager.GetStringLangById(400000204), myCell.name, num);
@@ -932,7 +932,7 @@ public class ArenaHandler{
 			
 			packet.Read(out Hero.MyHero.m_AsyncSmash.wincount);
 			
-			thisScore = selfScore - Hero.MyHero.m_AsyncSmash.asyncscore;
+			thisScore = selfScore > Hero.MyHero.m_AsyncSmash.asyncscore ? selfScore - Hero.MyHero.m_AsyncSmash.asyncscore : 0;
 			Hero.MyHero.m_AsyncSmash.asyncscore = selfScore;
 
 			fightRecord.isWin = false;
