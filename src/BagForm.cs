@@ -637,6 +637,7 @@ public class BagForm : TableForm
         {
             scollView.ResetPosition();
             isItemCheck = false;
+            lastType = currType;
         }
         m_bagItemList.Clear();
         for (uint i = 20; i < 20 + Hero.MyHero.GetItemStorage().GetBagCapacity(); i++)
@@ -1340,8 +1341,7 @@ public class BagForm : TableForm
     }
     private bool isEquipedItem = true;
     /// <summary>
-    /// A pair where either side has star id 1 compares as equal. Only pairs both above 1 are
-    /// ordered by id.
+    /// Pairs are ordered by ascending star id.
     /// </summary>
     int SortEquips(UIItemData m_a, UIItemData m_b)
     {
@@ -1365,7 +1365,7 @@ public class BagForm : TableForm
         }
         else
         {
-            return 0;
+            return a.currenetStar.id.CompareTo(b.currenetStar.id);
         }
     }
 
