@@ -61,10 +61,18 @@ public class BiaoJuView : Form
         ComputeBiaoJuLevel();
         int currExp = Hero.MyHero.selfValueMaskObject.GetI32Value((int)EntityFieldsValue.CHARACTEREFV_BIAOJUEXP);
         // Progress is measured within the current level: with level thresholds of 100 and 300 and
-        // 160 experience, the bar is at 0.3 and reads "60/200". This assumes ComputeBiaoJuLevel
-        // has set both levels.
-        m_Slider.value = (currExp - (int)curBiaoJuLevel.exp)*1.0f/(nextBiaoJuLevel.exp-curBiaoJuLevel.exp);
-        m_SliderLable.text = string.Format("{0}/{1}", currExp - (int)curBiaoJuLevel.exp, nextBiaoJuLevel.exp - (int)curBiaoJuLevel.exp);
+        // 160 experience, the bar is at 0.3 and reads "60/200". At the top level there is no next
+        // level and the bar is full.
+        if (nextBiaoJuLevel != null)
+        {
+            m_Slider.value = (currExp - (int)curBiaoJuLevel.exp)*1.0f/(nextBiaoJuLevel.exp-curBiaoJuLevel.exp);
+            m_SliderLable.text = string.Format("{0}/{1}", currExp - (int)curBiaoJuLevel.exp, nextBiaoJuLevel.exp - (int)curBiaoJuLevel.exp);
+        }
+        else
+        {
+            m_Slider.value = 1f;
+            m_SliderLable.text = string.Format("{0}", currExp - (int)curBiaoJuLevel.exp);
+        }
         m_level.text = string.Format(DataManager.GetStringLangById(510000540), (int)curBiaoJuLevel.id);
         if (Hero.MyHero.m_biaojuMan.biaoJuPrototype != null)
         {
@@ -202,7 +210,8 @@ public class BiaoJuView : Form
 
     void OnNavToBiaoJuResultNpc(MessageBox messageBox)
     {
-        Hero.MyHero.AutoWayToNpc(Hero.MyHero.m_biaojuMan.biaoJuPrototype._targetNpcId);
+        if (Hero.MyHero.m_biaojuMan.biaoJuPrototype != null)
+            Hero.MyHero.AutoWayToNpc(Hero.MyHero.m_biaojuMan.biaoJuPrototype._targetNpcId);
         this.SafeClose();
     }
     void OnClickRule()
@@ -262,11 +271,12 @@ public class BiaoJuView : Form
     /// <summary>
     /// Walks the level table in its enumeration order and assumes the thresholds rise. The last
     /// level not above the current experience becomes current and the first level above it becomes
-    /// next. At the top level, next stays at whatever it was before.
+    /// next. At the top level, next is null.
     /// </summary>
     void ComputeBiaoJuLevel()
     {
         int currExp = Hero.MyHero.selfValueMaskObject.GetI32Value((int)EntityFieldsValue.CHARACTEREFV_BIAOJUEXP);
+        nextBiaoJuLevel = null;
         foreach (System.Collections.Generic.KeyValuePair<uint, BiaoJuLevel> pair in BiaoJuLevel.mTemplateList)
         {
             if (pair.Value.exp <= currExp)
