@@ -427,6 +427,7 @@ public class CameraController : CameraBaseController
         // The boss shot is placed from the fixed original direction, 2 units above the boss, at
         // the current camera distance.
         m_CurCamPos = creatureController.PositionReal + new Vector3(0,2.0f,0) - (m_CameraDistance * m_OriginalDirection);
+        SetCameraPos(m_CurCamPos);
         StartCoroutine( CameraBossBegin(creatureController));
 
     }
