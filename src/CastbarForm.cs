@@ -199,9 +199,9 @@ public class CastbarForm : Form
             NGUITools.SetActive(_Progress, false);
             NGUITools.SetActive(_QuestSpell, true);
             TargetOpenType = OpenType.Quest_Hint_Type;
-            // The quest id is stored as the target guid, so the BeginShowProgressBar calls below
+            // The target guid is stored first, so the BeginShowProgressBar calls below
             // pass the same value and are not cancelled.
-            _targetGuid = questId;
+            _targetGuid = targetGuid;
             _pQuestLog = Hero.MyHero.GetQuestLogById(questId);
 			if (QuestPrototype.mTemplateList.TryGetValue(questId, out _questProto))
             {
