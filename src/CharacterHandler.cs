@@ -166,7 +166,7 @@ public class CharacterHandler
             Hero.MyHero.oldMapInfo = Hero.MyHero.mapInfo;
             MapInfo newMap;
             // If the map id is unknown, mapInfo becomes null, and the maptype checks further down
-            // then dereference null.
+            // are then skipped.
             if (!MapInfo.mTemplateList.TryGetValue((uint)guid.MAPID, out newMap))
             {
                 Debuger.Log("Error");
@@ -193,7 +193,10 @@ public class CharacterHandler
         }
 
         // 处理 bf自动挂机
-        if (Hero.MyHero.mapInfo.maptype == 3) // 战场地图
+        if (Hero.MyHero.mapInfo == null)
+        {
+        }
+        else if (Hero.MyHero.mapInfo.maptype == 3) // 战场地图
         {
             Hero.MyHero.IsAutoAction = false;
         }
