@@ -148,6 +148,11 @@ public class ServerItem : UIItemData
 
     public ServerItem(ref ServerItem info)
     {
+        this.gsLogicId = info.gsLogicId;
+        this.gsPhyId = info.gsPhyId;
+        this.serverbuildversion = info.serverbuildversion;
+        this.gsRecommand = info.gsRecommand;
+        this.gsMaxPlayer = info.gsMaxPlayer;
         this.gsName = info.gsName;
         this.gsIp = info.gsIp;
         this.gsListenPort = info.gsListenPort;
