@@ -728,11 +728,12 @@ public class ChatForm : ZalleVik.Form
         m_Msg = m_input_chat.value;
 
         string[] playSound = m_input_chat.value.Split(' ');
+        float playVolume;
         // Input of the form "play <clip> <volume>" plays a sound locally and is never sent.
-        // float.Parse throws on a volume that is not a number.
-        if (playSound != null && playSound.Length == 3 && playSound[0] == "play" && playSound[1].Length > 1 && playSound[2].Length > 0)
+        // Text whose volume is not a number is sent as ordinary chat.
+        if (playSound != null && playSound.Length == 3 && playSound[0] == "play" && playSound[1].Length > 1 && playSound[2].Length > 0 && float.TryParse(playSound[2], out playVolume))
         {
-            AudioController.Play(playSound[1], float.Parse(playSound[2]));
+            AudioController.Play(playSound[1], playVolume);
             return;
         }
 
