@@ -21,6 +21,7 @@ public class CinematicChatForm : Form
 #region ==============================vars
 	[HideInInspector]
 	public OnSkipCallBack 		_SkipCallBack;
+	private Coroutine			_CloseCoroutine;
 #endregion ==========================vars
 #region ==============================base
 	public override FormType GetFormType()
@@ -112,7 +113,11 @@ public class CinematicChatForm : Form
 
 		// showTime is in whole seconds; with the default of 2, the panel hides two seconds after
 		// this call.
-		StartCoroutine(WaitCloseDailog(showTime));
+		if (null != _CloseCoroutine)
+		{
+			StopCoroutine(_CloseCoroutine);
+		}
+		_CloseCoroutine = StartCoroutine(WaitCloseDailog(showTime));
 	}
 
 	IEnumerator WaitCloseDailog(int waitTime)
