@@ -39,6 +39,10 @@ public class CircularBuffer
     /// </summary>
     public int GetCWsize()
     {
+        if (Wpos == -1)
+        {
+            return 0;
+        }
         if (Wpos < Rpos)
         {
             return Rpos - Wpos;
