@@ -107,6 +107,7 @@ public class ClientSocket
 
         System.Net.Sockets.AddressFamily mAddrFamily = System.Net.Sockets.AddressFamily.InterNetwork;
 
+        m_IpAddress = null;
         try
         {
             m_IpAddress = IPAddress.Parse(Address);
@@ -526,7 +527,7 @@ public class ClientSocket
             AppGame.Instance.m_byteDirWrite.Add(packet.OpCode, (packet.Content == null ? 0 : packet.Content.Length) + PACKET_HEADER_SIZE);
         }
 
-        OUTPACKET_RESULT err = _OutPacket(packet.OpCode, packet.Content);
+        OUTPACKET_RESULT err = m_sendQueue.Count > 0 ? OUTPACKET_RESULT.OUTPACKET_RESULT_NO_ROOM_IN_BUFFER : _OutPacket(packet.OpCode, packet.Content);
         if (err != OUTPACKET_RESULT.OUTPACKET_RESULT_SUCCESS)
         {
             Queue<NetPacket> sendQueue = m_sendQueue;
