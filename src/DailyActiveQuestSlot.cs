@@ -139,15 +139,17 @@ public class DailyActiveQuestSlot : UIItemSlot
 			if (data.ggtype == 30)
 			{
 				TimeAndMax info;
-				// Without a timing entry for key 35 the method returns here, so the head flag,
-				// icon, labels and button keep the values from this slot's previous item.
+				// Without a timing entry for key 35 the double marker is hidden.
 				if (!Hero.MyHero.m_MapInstanceTime.TryGetValue(35, out info))
 				{
-					return;
+					go_IsDouble.SetActive(false);
 				}
-				uint raceTime = info._time;
-				// The double marker is on only while the stored time is below 20.
-				go_IsDouble.SetActive(raceTime < 20);
+				else
+				{
+					uint raceTime = info._time;
+					// The double marker is on only while the stored time is below 20.
+					go_IsDouble.SetActive(raceTime < 20);
+				}
 			}
 			else
 			{
@@ -184,7 +186,7 @@ public class DailyActiveQuestSlot : UIItemSlot
 				if (!ResourceTextureInfo.mTemplateList.TryGetValue(data.iconid, out tex))
 				{
 					Debuger.Log("ResourceTextureInfo can not find  iconid " + data.iconid);
-					// Returning here also leaves the name, counters and button from the previous
+					// Returning here leaves the name, counters and button from the previous
 					// item.
 					return;
 				}
