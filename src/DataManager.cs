@@ -1737,9 +1737,13 @@ public class DataManager
 
     static bool searchMap(uint nCurMapID, uint nTargetMapID, List<TeleportPrototype> tempList, ref List<TeleportPrototype> resultList)                             // 类邮资运算
     {
-        // Both ids are looked up with the indexer, so they must be maps that own a teleporter.
-        int row = mapIdIndex[nCurMapID];
-        int col = mapIdIndex[nTargetMapID];
+        // A map that owns no teleporter has no index, so there is no route and the list stays empty.
+        int row;
+        int col;
+        if (!mapIdIndex.TryGetValue(nCurMapID, out row) || !mapIdIndex.TryGetValue(nTargetMapID, out col))
+        {
+            return false;
+        }
 
         // Walks first hops until the target row is reached. It returns false with an empty list
         // when there is no route.
@@ -2799,7 +2803,7 @@ public class DataManager
                     return string.Format(str, questProto.condition_id);
                 }
             default:
-                return string.Format(str, questProto.condition_num);
+                return string.Empty;
         }
     }
 
