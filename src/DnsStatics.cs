@@ -28,7 +28,7 @@ public static class DnsStatics
                 if (AddressFamily.InterNetwork == ip.AddressFamily)
                 {
                     // Keeps the first IPv4 address; if none exists the entry stays null.
-                    _DnsStatics[sDNS] = ip;
+                    lock (_DnsStatics) { _DnsStatics[sDNS] = ip; }
                     break;
                 }
             }
@@ -36,7 +36,7 @@ public static class DnsStatics
         catch (Exception)
         {
             // Dropping the entry on failure lets a later GetDnsIp start a new lookup.
-            _DnsStatics.Remove(sDNS);
+            lock (_DnsStatics) { _DnsStatics.Remove(sDNS); }
         }
     }
     /// <summary>
@@ -45,12 +45,15 @@ public static class DnsStatics
     /// <param name="dns"></param>
     static public void AddDnsResolve(string dns)
     {
-        if (!_DnsStatics.ContainsKey(dns))
+        lock (_DnsStatics)
         {
-            // The null placeholder marks a lookup in progress so repeated calls do not start
-            // duplicates.
-            _DnsStatics.Add(dns, null);
-            Dns.BeginGetHostEntry(dns, new AsyncCallback(GetHostEntryCallback), dns);
+            if (!_DnsStatics.ContainsKey(dns))
+            {
+                // The null placeholder marks a lookup in progress so repeated calls do not start
+                // duplicates.
+                _DnsStatics.Add(dns, null);
+                Dns.BeginGetHostEntry(dns, new AsyncCallback(GetHostEntryCallback), dns);
+            }
         }
     }
     /// <summary>
@@ -63,7 +66,9 @@ public static class DnsStatics
         IPAddress ret = null;
         // A stored null means the lookup is pending or found no IPv4 address, so AddDnsResolve
         // runs, but it starts nothing while the key exists.
-        if (_DnsStatics.TryGetValue(dns, out ret) && ret != null)
+        bool found;
+        lock (_DnsStatics) { found = _DnsStatics.TryGetValue(dns, out ret); }
+        if (found && ret != null)
         {
         }
         else
