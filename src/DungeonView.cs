@@ -83,6 +83,11 @@ public class DungeonView : Form
                 m_index++;
             }
         }
+        // A hero past the last dungeon that can be shown opens on that one.
+        if (m_index > MapLevel.mTemplateList.Count - 4)
+        {
+            m_index = MapLevel.mTemplateList.Count - 4;
+        }
         // The hero is below every dungeon, so fall back to the first one.
         if (m_index < 0)
         {
@@ -208,12 +213,17 @@ public class DungeonView : Form
             return;
         }
 
-        // The cooldown is stamped before the slot lookup, so an invite that fails afterwards still
-        // starts the cooldown.
+        InstanceItemSlot slot = m_grid_Instance.GetComponentInChildren<InstanceItemSlot>();
+        if (slot == null)
+        {
+            return;
+        }
+
+        // The cooldown is stamped after the slot lookup, so an invite with no slot does not
+        // start the cooldown.
         m_lastSendInviteTime = now;
         HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(40000097), true);
 
-        InstanceItemSlot slot = m_grid_Instance.GetComponentInChildren<InstanceItemSlot>();
         if (slot != null)
         {
             m_SelectDungeonId = slot.m_SelectDungeonId;
@@ -221,7 +231,7 @@ public class DungeonView : Form
         // 队伍副本邀请，添加发送聊天链接
         string str = "map" + Hero.MyHero.Guid;
         // The chat link id is "map" plus the hero guid, and the dungeon name is colored FFFF7F.
-        // This dereferences slot even when GetComponentInChildren returned null.
+        // slot is known to be non-null here.
         string txt = string.Format("[url={0}][{1}]【{2}】[-][/url]{3}",str,"FFFF7F",slot.m_MapLevel.maplevelname, DataManager.GetStringLangById(510000613));
         GameSession.Instance.m_ChatSocialHandler.SendChatMessage(ChatDef.MessageType.tServer, 0, txt);
     }
