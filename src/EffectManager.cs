@@ -633,6 +633,7 @@ public class EffectManager : MonoBehaviour
         {
             effectProxy = effectList[effectList.Count - 1];
             effectList.RemoveAt(effectList.Count - 1);
+            effectProxy.playSpeed = 1;
         }
 
         if (effectProxy == null)
