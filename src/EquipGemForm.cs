@@ -382,11 +382,10 @@ public class EquipGemForm : ZalleVik.TableForm
                 else
                 {
                     // calType 0 is a flat value; otherwise stored in hundredths and shown as a
-                    // percentage, e.g. 250 shown as 2. AttrType is computed but the raw attrVal is
-                    // what gets shown.
+                    // percentage, e.g. 250 shown as 2. AttrType is the value that gets shown.
                     string AttrType =attrCal[i]==0?attrVal[i].ToString() :((uint)((float)attrVal[i]/100)).ToString();
                     gemAttrDesc += (i == 0 ? string.Empty : "  ") + UnitDef.FIGHT_ATTRIBUTES[attrId[i]]
-                        + (attrCal[i]==0?"+":"*") + attrVal[i].ToString()+ (attrCal[i] == 0?"":"%");
+                        + (attrCal[i]==0?"+":"*") + AttrType+ (attrCal[i] == 0?"":"%");
                 }
             }
             // Closes the NGUI colour tag opened by the localized header.
