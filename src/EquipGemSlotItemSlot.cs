@@ -64,6 +64,7 @@ public class EquipGemSlotItemSlot : ZalleVik.UIItemSlot
                 iconNone.gameObject.SetActive(false);
                 toggleCheck.enabled = true;
                 gameObject.GetComponent<BoxCollider>().enabled = true;
+                iconQuality.gameObject.SetActive(true);
                 DataManager.GetItemQualitySprite(gemId,iconQuality);
             }
         }
