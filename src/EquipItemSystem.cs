@@ -69,10 +69,10 @@ public class EquipItemSystem : TableForm
         Item pItem1 = (Item)item1 ;
         Item pItem2 = (Item)item2 ;
         //穿在body上装备排sort在第一位
-        if (Hero.MyHero.GetItemStorage().IsWear(pItem1))
-            return -n;
-        if (Hero.MyHero.GetItemStorage().IsWear(pItem2))
-            return n;
+        bool wear1 = Hero.MyHero.GetItemStorage().IsWear(pItem1);
+        bool wear2 = Hero.MyHero.GetItemStorage().IsWear(pItem2);
+        if (wear1 != wear2)
+            return wear1 ? -n : n;
         if (pItem1.GetEquip().part < pItem2.GetEquip().part)
         {
             return -1;
