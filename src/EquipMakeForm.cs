@@ -148,7 +148,7 @@ public class EquipMakeForm : TableForm
 
         for (int i = 0; i < blueprintGrades.Length; i++)
         {
-            EquipStrengthItemSlot[] equipSlots = blueprintGrades[i].blueprintGrid.GetComponentsInChildren<EquipStrengthItemSlot>();
+            EquipStrengthItemSlot[] equipSlots = blueprintGrades[i].blueprintGrid.GetComponentsInChildren<EquipStrengthItemSlot>(true);
             for (int j = 0; j < equipSlots.Length; j++)
             {
                 if (equipSlots[j]._Item != null && equipSlots[j]._Item.m_pProto.level == level)
