@@ -269,7 +269,7 @@ public class EquipQualityWashForm : TableForm
         if (autoBuy == 0)
         {
             uint num = Hero.MyHero.GetItemStorage().GetItemCount(equip.qualityattwashconsumeid, false);
-            if (num < equip.qualityattwashconsumenum * m_cousumenum || !m_bLockneedFull)
+            if (num < equip.qualityattwashconsumenum * m_coefficient || !m_bLockneedFull)
             {
                 HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510000752), true);
                 return;
