@@ -72,6 +72,7 @@ public class EquipSoulUnLockForm : TableForm
 		this.equipItemGrid._OnSelect +=new UIItemGrid.OnSelect(this.ChangeSelect);
 		Hero.MyHero.onAttrDataChanged +=new BitMaskObject.OnAttrDataChanged(this.myOnAtrDataChanged);
 		this.toggleFirst.value = true;
+		ItemSoul.mTemplateList.TryGetValue(1u, out this.itemSoul);
 		this.PrepareEquipItemData(true);
 		base.Dirty(true);
 	}
@@ -85,7 +86,7 @@ public class EquipSoulUnLockForm : TableForm
 
 	/// <summary>
 	/// Only items of proto type 11 whose quality equals the loaded soul template's quality are
-	/// listed. This returns false until OnReset has loaded itemSoul, so a list built before that is
+	/// listed. This returns false until itemSoul has been loaded, so a list built before that is
 	/// empty.
 	/// </summary>
 	private bool CheckItem(Item pItem)
