@@ -192,13 +192,15 @@ public class FashionComponet : MonoBehaviour {
             yield return new WaitForSeconds(0.0f);
         }
         // The bone is matched by a name that contains this text. If no such bone is found the
-        // coroutine stops, the IsLoadingHair bit set by SetHair stays set, and m_bIsLoadingHair
-        // stays true.
+        // coroutine stops after clearing m_bIsLoadingHair and the IsLoadingHair bit set by
+        // SetHair.
         string str = "Bip001 Head";
         m_hairId = hair;
         GameObject parentObject = UnityHelper.FindContain(m_Root, str);
         if (parentObject == null)
         {
+            m_bIsLoadingHair = false;
+            AddLoadingFlag(LoadingFlag.IsLoadingHair, false);
             yield break;
         }
         AddLoadingFlag(LoadingFlag.IsLoadingHair, true);
@@ -776,7 +778,7 @@ public class FashionComponet : MonoBehaviour {
     }
 
     /// <summary>
-    /// Id 0 completes at once with a null body but leaves m_bodyId unchanged. Requesting the
+    /// Id 0 completes at once with a null body and resets m_bodyId to 0. Requesting the
     /// current id returns without loading and without calling callBack, which was already stored.
     /// </summary>
     public void SetBody(uint body, LoadFinishedCallback callBack = null, bool isLow = false)
@@ -785,6 +787,7 @@ public class FashionComponet : MonoBehaviour {
 
         if (body == 0)
         {
+            m_bodyId = 0;
             LoadBodyComplete(null, null);
             return;
         }
@@ -882,6 +885,7 @@ public class FashionComponet : MonoBehaviour {
         GameObject parentObject = UnityHelper.FindContain(m_Body, m_weaponParent);
         if (parentObject == null)
         {
+            AddLoadingFlag(LoadingFlag.IsLoadingWeapon, false);
             yield break;
         }
         AddLoadingFlag(LoadingFlag.IsLoadingWeapon, true);
