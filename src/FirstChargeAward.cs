@@ -155,14 +155,14 @@ public class FirstChargeAward : TableForm
 		// A charge time of 0 means no first purchase has been made, and the button stays enabled.
 		if(Hero.MyHero.m_chargeBenefitTime > 0)
         {
-			if(benefitInfo.hadGet == true)
+			if(benefitInfo != null && benefitInfo.hadGet == true)
 			{
                 iconBtnLable.text = DataManager.GetCommomState(StateName.eHasReceive);
                 // Color takes components from 0 to 1, so 255 reaches the top of the range.
                 iconBtnBG.color = new Color(0, 0, 0, 255);
 				m_confirm.GetComponent<UIButtonScale>().enabled = false;
 			}
-            else if (benefitInfo.CanGet == true)
+            else if (benefitInfo != null && benefitInfo.CanGet == true)
 			{
                 iconBtnLable.text = DataManager.GetCommandName(CommandName.eReceive);
                 iconBtnBG.color = new Color(255, 255, 255, 255);
