@@ -37,7 +37,7 @@ public class FirstChargeAwardSlot : UIItemSlot {
 				DataManager.GetItemQualitySprite(id, iconQuality);
 			} break;
 			case FirstChargeAwardItemData.E_FIRSTCHARGEAWARD_TYPE.E_FIRSTCHARGEAWARD_MONEY:{
-				uint moneyType = (uint)aData.m_data;
+				uint moneyType = System.Convert.ToUInt32(aData.m_data);
 				// Money types other than 1, 2 and 3 keep whatever sprite the icon already had.
 				switch (moneyType){
 				case 1:
