@@ -107,6 +107,7 @@ public class FreightView : TableForm
         else
         {
             btn.gameObject.SetActive(false);
+            CancelInvoke("ShowTime");
             lblinfo[0].text = string.Empty;
             lblinfo[2].text = string.Empty;
         }
