@@ -242,6 +242,7 @@ public class FriendForm : TableForm
                     lbl_lastOnlineTime.text = string.Empty;
                 }
                 lbl_curPlayerName.text = string.Format(DataManager.GetStringLangById(98335148u), data.m_strName);
+                intimacylvl.gameObject.SetActive(true);
                 SocialItemData sdata = Hero.MyHero.m_Social.GetFriendItem(data.m_socialGuid);
                 if (sdata != null)
                 {
@@ -376,11 +377,12 @@ public class FriendForm : TableForm
             return;
 
         // Input of the form "play <name> <volume>" plays a sound instead of sending anything.
-        // float.Parse throws if the volume is not a number.
+        // Input whose volume is not a number is sent as ordinary text.
         string[] msgs = m_input_chat.value.Split(' ');
-        if (msgs != null && msgs.Length == 3 && msgs[0] == "play" && msgs[1].Length > 1 && msgs[2].Length > 0)
+        float volume;
+        if (msgs != null && msgs.Length == 3 && msgs[0] == "play" && msgs[1].Length > 1 && msgs[2].Length > 0 && float.TryParse(msgs[2], out volume))
         {
-            AudioController.Play(msgs[1], float.Parse(msgs[2]));
+            AudioController.Play(msgs[1], volume);
             return;
         }
         // mRealWhisperSendString keeps the markup form of inserted items. Only the text typed
@@ -732,7 +734,8 @@ public class FriendForm : TableForm
     }
     void OnClickShowAttr()
     {
-        GameSession.Instance.m_CharacterHandler.SendCheckOtherPlayer(Hero.MyHero.GuidLow);
+        SocialItemData socialinfo = selectData as SocialItemData;
+        GameSession.Instance.m_CharacterHandler.SendCheckOtherPlayer(socialinfo != null ? socialinfo.m_socialGuid : Hero.MyHero.GuidLow);
     }
 
 
