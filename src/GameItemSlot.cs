@@ -895,7 +895,7 @@ public class GameSelectItemSlot : ZalleVik.UIItemSlot
 
         if (m_Item != null)
         {
-            if (m_lblName != null)
+            if (m_lblName != null && m_Item.pItem != null)
             {
                 m_lblName.color = DataManager.GetItemQualityTextColor(m_Item.pItem.m_pProto.quality);
 
@@ -950,7 +950,7 @@ public class GameSelectItemSlot : ZalleVik.UIItemSlot
                     m_lblNumber.text = string.Empty;
                 }
             }
-            if (m_imgItemQuality != null)
+            if (m_imgItemQuality != null && m_Item.pItem != null)
             {
                 DataManager.GetItemQualitySprite(m_Item.pItem.GetItemId(), m_imgItemQuality);
             }
