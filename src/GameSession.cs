@@ -1072,12 +1072,13 @@ public class GameSession : NetSession
             case 108:
                 {
 
-                    // The box created here is not pushed onto any layer.
+                    // The box created here is pushed onto the waiting layer.
                     Hero.MyHero.GameServerSession.StopSession();
-                    MessageManager.Instance.CreateMsgBox(
+                    MessageBox box = MessageManager.Instance.CreateMsgBox(
                         DataManager.GetStringLangById(400000652), 
                         DataManager.GetCommandName(CommandName.eOK),
                         new Response(ExitGame), false);
+                    WaitingUILayer.Instance.PushForm(box);
                 }
                 break;
             case 111:
