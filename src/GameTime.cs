@@ -29,6 +29,7 @@ public class GameTime
             if (_currentServerTicketCount != GameLogicAPI.getCurrentServerTicketCount())
             {
                 _currentServerTicketCount = GameLogicAPI.getCurrentServerTicketCount();
+                _currentServerTime = CalculateLocalTime(_currentServerTicketCount);
             }
             return _currentServerTime;
         }
