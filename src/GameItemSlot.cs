@@ -624,7 +624,7 @@ public class GameItemSlotInChatTip : GameItemSlot
         if (!string.IsNullOrEmpty(RealSendString) && !string.Equals(NGUIText.StripSymbols(RealSendString), input.value))
         {
             var add = input.value.Replace(NGUIText.StripSymbols(RealSendString), string.Empty);
-            RealSendString += add;
+            RealSendString += add + InsertItemString;
         }
         else if (string.IsNullOrEmpty(RealSendString))
         {

@@ -1914,7 +1914,7 @@ public class GameTipItem : Form
         if (!string.IsNullOrEmpty(RealSendString) && !string.Equals(NGUIText.StripSymbols(RealSendString), input.value))
         {
             string str = input.value.Replace(NGUIText.StripSymbols(RealSendString), string.Empty);
-            RealSendString += str;
+            RealSendString += str + InsertItemString;
         }
         else if (string.IsNullOrEmpty(RealSendString))
         {
@@ -1941,8 +1941,8 @@ public class GameTipItem : Form
     }
 
     /// <summary>
-    /// Quality 4 and above asks before selling, and ConfirmSellMsg sends the sale. The tip closes
-    /// straight away in both cases.
+    /// Quality 4 and above asks before selling, and ConfirmSellMsg sends the sale and closes the tip;
+    /// otherwise the tip closes straight away.
     /// </summary>
     void OnClickRecoveryItem()
     {
@@ -1962,7 +1962,8 @@ public class GameTipItem : Form
     }
 
     /// <summary>
-    /// This reads m_Item after the tip has already been closed by OnClickRecoveryItem.
+    /// The tip is still open under the message box, as OnClickRecoveryItem's close finds the box on
+    /// top, so m_Item is still set.
     /// </summary>
     void ConfirmSellMsg(MessageBox messageBox)
     {
