@@ -22,6 +22,7 @@ public class GangBossClearForm : TableForm
 		base.OnReset();
 		// Clear first so repeated resets do not append duplicate rows.
 		playerData.Clear();
+		myData = null;
 		foreach(KeyValuePair<uint,UIItemData> kv in GameSession.Instance.gangClearRank.playerInfo)
 		{
 			playerData.Add(kv.Value);
@@ -33,14 +34,14 @@ public class GangBossClearForm : TableForm
 		// Scroll back to the start after the rows are replaced.
 		sc.ResetPosition();
 		
-		// The local player must appear in the rank list, or myData keeps its earlier value.
-		lbl_rank.text = myData.rank.ToString();
+		// The local player may be missing from the rank list; its own fields are then left blank.
+		lbl_rank.text = myData != null ? myData.rank.ToString() : string.Empty;
 		lbl_level.text = Hero.MyHero.Level.ToString();
 		sp_icon.atlas = IconSet.Instance.GetPlayerHeadIconAtlas();
 		sp_icon.spriteName = IconSet.Instance.GetPlayerHeadIconByClass(Hero.MyHero.Class);
 		lbl_fight.text = Hero.MyHero.m_Fighting.ToString();
-		lbl_rward.text = myData.reward.ToString();
-		lbl_maxRank.text = myData.selfRank.ToString();
+		lbl_rward.text = myData != null ? myData.reward.ToString() : string.Empty;
+		lbl_maxRank.text = myData != null ? myData.selfRank.ToString() : string.Empty;
 	}
 	public override FormType GetFormType()
 	{
