@@ -115,6 +115,11 @@ public class GangBuildBossRewardForm : TableForm
 					break;
 				}
 			}
+			if (arenaReward == null)
+			{
+				this.rankReward.DataProvider = list4;
+				return;
+			}
 			UIGameItemData uIGameItemData3 = new UIGameItemData();
 			uIGameItemData3.currencyType = (CurrencyType)arenaReward.moneytype;
 			uIGameItemData3.number = arenaReward.money;
