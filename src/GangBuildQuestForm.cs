@@ -129,7 +129,10 @@ public class GangBuildQuestForm : TableForm {
 				// in the chain.
 				QuestPrototype temp = data;
 				while (temp.next_quest_id != 0) {
-					QuestPrototype.mTemplateList.TryGetValue(temp.next_quest_id , out temp);
+					QuestPrototype next = null;
+					if (!QuestPrototype.mTemplateList.TryGetValue(temp.next_quest_id , out next))
+						break;
+					temp = next;
 				}
 
 				info.rewardList = DataManager.GetQuestRewardItem (temp.Id , triggerScale);
