@@ -37,8 +37,8 @@ public class GangFightDeclareItemSlot : UIItemSlot
                 {
                     flagObj.spriteName = "zd_camp_2";
                 }
-                // timeGauntlet is only set in the two branches above, so a recycled slot may keep
-                // an older value.
+                // timeGauntlet is set in every branch, so a recycled slot does not keep an older
+                // value.
                 timeGauntlet = gauntletInfo.time;
 
                 if (btnSpr != null)
@@ -72,6 +72,21 @@ public class GangFightDeclareItemSlot : UIItemSlot
             }
             else
             {
+                if (flagObj != null)
+                {
+                    flagObj.spriteName = string.Empty;
+                }
+                timeGauntlet = 0;
+                if (time != null)
+                {
+                    time.text = string.Empty;
+                }
+
+                if (btnSpr != null)
+                {
+                    btnSpr.gameObject.SetActive(false);
+                }
+
                 if (btnGauntlet != null)
                 {
                     btnGauntlet.SetActive(true);
