@@ -218,9 +218,9 @@ public class GangHallView : TableForm
 		}
 		else
 		{
-			// With no guild the impeach button is hidden, but RefreshMaxLabel below still reads
-			// m_gang.
+			// With no guild the impeach button is hidden and the max label is left as it was.
 			changeGangObj.SetActive(false);
+			return;
 		}
 
 		RefreshMaxLabel();
