@@ -180,9 +180,11 @@ public class GangHandler
     {
         int num;
         recvPacket.Read(out num);
-        // The list is cleared before the null check on MainView below, so that check does not
-        // guard this line.
-        MainView.Instance.m_GangBossRankList.Clear();
+        // The list is cleared only when MainView exists; the packet is still read in full.
+        if (MainView.Instance != null)
+        {
+            MainView.Instance.m_GangBossRankList.Clear();
+        }
         for (int i = 0; i < num; i++)
         {
             var data = new GangBossDamageRankData();
@@ -199,7 +201,10 @@ public class GangHandler
         var data1 = new GangBossDamageRankData();
         recvPacket.Read(out data1.m_Damage);
         recvPacket.Read(out data1.m_rank);
-        MainView.Instance.m_MyHeroGangBossRankData = data1;
+        if (MainView.Instance != null)
+        {
+            MainView.Instance.m_MyHeroGangBossRankData = data1;
+        }
         MPEventManager.Instance.AddNewEvent(MPETypes.GANGBOSSDAMAGERANK);
     }
     public void HandleExitManorResp(NetPacket recvPacket)
@@ -224,13 +229,12 @@ public class GangHandler
      {
          uint errorCode;
          recvPacket.Read(out errorCode);
-         // Only ERR_GANG_NOT_FIND leads to a manor refresh. Every other code, including success,
-         // shows the generic message.
+         // Only success leads to a manor refresh. Every other code shows the generic message.
          if (errorCode == (uint)ErrorCode.ERR_MANOR_LEADER_MAX)
          {
              HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98800009), true);
          }
-         else if (errorCode != (uint)ErrorCode.ERR_GANG_NOT_FIND)
+         else if (errorCode != (uint)ErrorCode.ERR_SUCCESS)
          {
              HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000029), true);
          }
