@@ -75,6 +75,12 @@ public class GangLevelUpNeedItem : ZalleVik.UIItemSlot {
             if (m_lblNumber != null) {
                 uint haveNum = Hero.MyHero.m_gang.GetItemCount(m_item.m_pProto.itemId);
 
+                if (uiItem == null) {
+                    m_lblNumber.color = Color.white;
+                    m_lblNumber.text = haveNum.ToString();
+                    return;
+                }
+
                 if (haveNum < uiItem.number) {
                     m_lblNumber.color = Color.red;
                 }
