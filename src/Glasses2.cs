@@ -69,10 +69,10 @@ public class Glasses2 : MonoBehaviour {
 		{
 			m_fAlpha = 1;
 		}
-		else if(m_CurTime > m_FixTime + VAILDTIME)
+		else if(m_CurTime <= m_FixTime + VAILDTIME + 0.5f)
 		{
 			// Fade-out; e.g. fixTime 1 and curTime 1.75 give alpha 0.5. Once past fixTime + 1 the
-			// alpha goes negative, since the next branch can never be reached.
+			// next branch holds alpha at 0.
 			m_fAlpha = (m_FixTime + VAILDTIME + 0.5f - m_CurTime) / VAILDTIME;
 
 		}
