@@ -656,6 +656,7 @@ public class GoldShopBuyView : ZalleVik.TableForm
             mSelectType = null;
             itemTypeGrid.Reposition();
         }
+        mSelectType = null;
         searchObj.SetActive(true);
         searchPreviewObj.SetActive(false);
         ItemOperationObj.SetActive(false);
