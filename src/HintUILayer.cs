@@ -180,13 +180,12 @@ public class HintUILayer : UILayerStack
                 if (m_data.Count != 2) {
                     m_data.Add(data);
                 } else {
-                    // Only the first item of a later list is merged here; the rest of that list is
-                    // dropped.
-                    m_data[1].Add(data[0]);
+                    // A later list is merged whole into the queued batch here.
+                    m_data[1].AddRange(data);
                 }
             } else {
                 //如果没有触发，就把他插入到第一条数据中
-                m_data[0].Add(data[0]);
+                m_data[0].AddRange(data);
             }
         }
 
