@@ -1296,9 +1296,10 @@ public class Item : UIItemData
         }
 
         // 使用方法
-        if (pProto.useDesc != 0)
+        StringLang pUseLang;
+        if (pProto.useDesc != 0 && StringLang.mTemplateList.TryGetValue(pProto.useDesc, out pUseLang))
         {
-            sb.AppendLine(string.Format("[FFFF99]{0}:[-]{1}", DataManager.GetCommomState(StateName.eBuyCod), pProto.useDesc));
+            sb.AppendLine(string.Format("[FFFF99]{0}:[-]{1}", DataManager.GetCommomState(StateName.eBuyCod), pUseLang.text[0]));
         }
 
         // 简单描述
