@@ -162,6 +162,7 @@ public class ItemExchangeForm : TableForm
 			// Writing input.value re-enters this handler; the clamped value is already in range,
 			// so the second pass leaves it unchanged.
 			input.value = resultNum.ToString();
+			RefreshNeedItems();
 
 			isCloseSlider = true;
 			
@@ -203,6 +204,7 @@ public class ItemExchangeForm : TableForm
 			resultNum = 1;
 		}
 		
+		RefreshNeedItems();
 		isCloseInput = true;
 		
 		input.value = resultNum.ToString();
