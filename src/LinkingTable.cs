@@ -87,6 +87,8 @@ public class ResourceManager : MonoBehaviour {
     void OnDestroy()
     {
         
+        if (mInstance != this)
+            return;
         // Coroutines stop with the object, so any loads still counted would never decrement.
         ms_loadStatus = 0;//強制重置status
         mInstance = null;
@@ -190,7 +192,7 @@ public class ResourceManager : MonoBehaviour {
         _e.parentGameObject = parentGO;
         _e._callBack = _callBack;
 
-        LoadObjectBundle(prefabPath, prefabPath, _e);
+        LoadObjectBundle(prefabPath, System.IO.Path.GetFileNameWithoutExtension(prefabPath), _e);
     }
 
 
@@ -234,7 +236,7 @@ public class ResourceManager : MonoBehaviour {
 
 	public void UnLoadLoadingTexture(int loadid)
 	{
-		string path = string.Format("Texture/load/loading{0}", loadid);
+		string path = string.Format("Texture/load/loading{0}{1}", loadid, DataManager.Instance.lang);
 		ResourceManager.Instance.UnLoadObjectBundle(path,true);
 	}
 
