@@ -122,9 +122,10 @@ public class LoadComplete
         {
             Hero.MyHero.isNeedPieceMode = false;
         }
-        // Controller is dereferenced without a null check here, unlike the check near the top of
+        // Controller is null-checked here, like the check near the top of
         // the method.
-        Hero.MyHero.Controller.SceneLoadFinished();
+        if (Hero.MyHero.Controller != null)
+            Hero.MyHero.Controller.SceneLoadFinished();
         MapInstanceAttr mapinstance;
         if (MapInstanceAttr.mTemplateList.TryGetValue(Hero.MyHero.mapInfo.id,out mapinstance ))
         {
@@ -157,12 +158,16 @@ public class LoadComplete
         }
         else if (Hero.MyHero.mapInfo.maptype == (uint)ENUM_MAPTYPE.MAPTYPE_SILVER_COIN_MAP_TYPE && Hero.MyHero.mapInfo.subType == (uint)ENUM_SILVER_COIN_DUPLICATE_TYPE.SILVER_COIN_MAP_TYPE_10017)
         {
-            MainView.Instance.talouBtn.SetActive(true);
-            MainView.Instance.type = FAQTYPE.fbld;
+            if (MainView.Instance != null)
+            {
+                MainView.Instance.talouBtn.SetActive(true);
+                MainView.Instance.type = FAQTYPE.fbld;
+            }
         }
         else
         {
-            MainView.Instance.talouBtn.SetActive(false);
+            if (MainView.Instance != null)
+                MainView.Instance.talouBtn.SetActive(false);
         }
         if (Hero.MyHero != null)
         {
