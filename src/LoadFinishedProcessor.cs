@@ -367,12 +367,12 @@ public class LoadFinishedDrawModel : LoadFinishedProcessor
     }
 
     /// <summary>
-    /// The prefab must be loaded before the camera can be placed. No null check is made on it here,
-    /// unlike the other processors.
+    /// The prefab must be loaded before the camera can be placed. A null prefab is ignored here,
+    /// as in the other processors.
     /// </summary>
     public override void OnLoadAssetFinished(UnityEngine.Object prefabObject)
     {
-        if (parentGameObject == null)
+        if (parentGameObject == null || prefabObject == null)
         {
             return;
         }
