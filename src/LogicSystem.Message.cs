@@ -102,13 +102,13 @@ public class MessageBox : AnimationForm {
         {
             OnClickClose();        
         }
-        if (cancelBtn == null)
+        if (cancelBtn == null && okBtn == null)
         {
             return ;
         }
         // A Response in param[2] means the timeout runs that action, so the countdown shows on the
-        // OK button; otherwise it shows on cancel.
-        if (okBtn != null && param.Length >= 3 && param[2] is Response)
+        // OK button, as it does when there is no cancel button; otherwise it shows on cancel.
+        if (okBtn != null && (cancelBtn == null || (param.Length >= 3 && param[2] is Response)))
         {
             okBtn.SetTimeDiff(timediff, false);
         }
