@@ -296,8 +296,7 @@ public class MailHandler
 
         if (result == 0)
         {
-            // These values are read only to consume the payload; only slot 0 is cleared, matching
-            // single-attachment claims.
+            // The slot whose attachment matches the claimed guid is cleared; other slots are kept.
             UInt32 mail_id;
             UInt32 attach_guid;
             UInt32 attach_entry;
@@ -306,11 +305,16 @@ public class MailHandler
             recvPacket.Read(out attach_guid);
             recvPacket.Read(out attach_entry);
             
-            mContent.has_items = 0;
-            mContent.attach[0] = 0;
-            mContent.attach_slot[0] = 0;
-            mContent.attach_type[0] = 0;
-            mContent.attach_num[0] = 0;
+            for (int i = 0; i < MailDef.MAX_ATTACH_NUM; i++)
+            {
+                if (mContent.attach[i] != attach_guid) continue;
+                mContent.has_items--;
+                mContent.attach[i] = 0;
+                mContent.attach_slot[i] = 0;
+                mContent.attach_type[i] = 0;
+                mContent.attach_num[i] = 0;
+                break;
+            }
         }
         else if (result == 526)
         {
