@@ -3414,7 +3414,6 @@ public class MainView : SpellContainerDirForm
                 items.Add(kv.Value);
             }
             uint seleId = 0;
-            bool isExit = false;
             List<ItemPrototype> itemProTem = new List<ItemPrototype>();
             if (items.Count != 0)
             {
@@ -3428,38 +3427,19 @@ public class MainView : SpellContainerDirForm
                 }
             }
           
-            // This is meant to pick the held medicine with the lowest levelLimit. When two have
-            // equal limits, neither branch fires.
+            // This picks the held medicine with the lowest levelLimit. When two have equal
+            // limits, the first one listed is kept.
             if (itemProTem.Count >= 2)
             {
-                for (int i = 0; i < itemProTem.Count; i++)
+                ItemPrototype lowest = itemProTem[0];
+                for (int i = 1; i < itemProTem.Count; i++)
                 {
-                    if (isExit == true)
+                    if (itemProTem[i].levelLimit < lowest.levelLimit)
                     {
-                        break;
+                        lowest = itemProTem[i];
                     }
-                    for (int j = i + 1; j < itemProTem.Count; j++)
-                    {
-                        if (itemProTem[i].levelLimit < itemProTem[j].levelLimit)
-                        {
-                            seleId = itemProTem[i].itemId;
-                            if (j == itemProTem.Count - 1 && seleId == itemProTem[0].itemId)
-                            {
-                                isExit = true;
-                            }
-                        }
-                        else if (itemProTem[i].levelLimit > itemProTem[j].levelLimit)
-                        {
-                            // Setting i to j and breaking restarts the outer loop at j + 1,
-                            // because the loop still adds one to i, so a lower candidate is not
-                            // compared with the entries between.
-                            i = j;
-                            seleId = itemProTem[j].itemId;
-                            break;
-                        }
-                    }
-                  
                 }
+                seleId = lowest.itemId;
                 Hero.MyHero.GameServerSession.SendMedicineSetting(seleId, mpMedicineId);
             }
             
