@@ -1731,12 +1731,12 @@ public class MainView : SpellContainerDirForm
                     SetRedTip();
                     Item m_flask = Hero.MyHero.GetItemStorage().GetItem(7);
                     // Auto-equip of a blood item, applied when the setting is on and the flask
-                    // slot is empty or its miscvalue is at most 0. Candidates are sorted by
+                    // slot is empty or its remaining count is at most 0. Candidates are sorted by
                     // levelLimit, ascending. Only type 11 subtype 7 items that are held in the bag
                     // qualify, and the first one is equipped.
                     if (GameSetting.Instance.isSetsq)
                     {
-                        if (m_flask == null || m_flask.m_pProto.miscvalue <= 0)
+                        if (m_flask == null || m_flask.m_starLevel <= 0)
                         {
                             List<UIItemData> items = new List<UIItemData>();
                             foreach (var kv in ItemPrototype.mTemplateBloodDic)

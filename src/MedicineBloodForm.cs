@@ -40,7 +40,7 @@ public class MedicineBloodForm : TableForm
             Item item = Hero.MyHero.GetItemStorage().GetItem(7);
             if (GameSetting.Instance.isSetsq)
             {
-                if (item == null || item.m_pProto.miscvalue <= 0)
+                if (item == null || item.m_starLevel <= 0)
                 {
                     //获取血瓶列表按等级从低到高排序 装备第一个可用血瓶
                     List<UIItemData> data = new List<UIItemData>();
