@@ -225,8 +225,12 @@ public class MiniMapTable : MonoBehaviour
             return;
         }
 
-        // A failed lookup leaves mapBound null, and the next line would then throw.
-        MapSceneBound.mTemplateList.TryGetValue(Hero.MyHero.mapInfo.sceneId, out mapBound);
+        // A failed lookup leaves mapBound null, so the radar is left without a texture.
+        if (!MapSceneBound.mTemplateList.TryGetValue(Hero.MyHero.mapInfo.sceneId, out mapBound))
+        {
+            MainView.Instance._mapMainInfo.radarMap.mainTexture = null;
+            return;
+        }
         minVector.x = mapBound.minX;
         minVector.y = mapBound.minY;
         minVector.z = mapBound.minZ;
@@ -550,10 +554,9 @@ public class MiniMapTable : MonoBehaviour
                         {
                             sprct.spriteName = "otherPlayer";
                         }
-                        // Only the first matching non-hero player's sprite is refreshed before
-                        // returning.
-                        enumerator.Dispose();
-                        return;
+                        // Only the first matching sprite for this player is refreshed before
+                        // moving on to the next player.
+                        break;
                     }
                 }
             }
