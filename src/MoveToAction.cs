@@ -104,10 +104,11 @@ public class MoveToAction
                         // >> 10 gives 11.
                         uint challengeId = this.questPrototype.pHelpPoint.targetMapid >> 10;
                         // Clean wipes this same object when it is the hero's current action, so
-                        // questPrototype is re-set right after and nothing below may read other
-                        // fields of this.
+                        // questPrototype is kept in a local and re-set right after, and nothing
+                        // below may read other fields of this.
+                        QuestPrototype quest = this.questPrototype;
                         Hero.MyHero.MyMoveToAction.Clean();
-                        Hero.MyHero.MyMoveToAction.questPrototype = this.questPrototype;
+                        Hero.MyHero.MyMoveToAction.questPrototype = quest;
                         Hero.MyHero.MyMoveToAction.moveType = MoveToAction.MoveToType.MOVE_TO_CHANGEMAP_AND_QUEST;
                         Hero.MyHero.GameServerSession.m_TeamHandler.SendOneCanChallenge(challengeId);
                         // Returns before the final CleanAutoWayInfo so the stored change-map state
@@ -263,9 +264,12 @@ public class MoveToAction
                 {
                     if (this.questPrototype.condition_type == 18U || this.questPrototype.condition_type == 7U)
                     {
-                        // questLog is used without a null check, so this case assumes the quest is
-                        // still in the hero's log.
+                        // Nothing is started when the quest is no longer in the hero's log.
                         QuestLog questLog = Hero.MyHero.GetQuestLogByEntry(this.questPrototype.Id);
+                        if (questLog == null)
+                        {
+                            break;
+                        }
                         AutoAction autoAction = new AutoAction();
                         autoAction.autoActionType = AutoAction.Auto_Action_Type.EXE_QUEST;
                         autoAction.questProto = this.questPrototype;
