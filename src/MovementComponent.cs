@@ -410,8 +410,9 @@ public class MovementComponent : MonoBehaviour
 
             if(_MoveFinishedSuccessMove != null)
             {
-                _MoveFinishedSuccessMove(isFinished);
+                OnFinishedMove callback = _MoveFinishedSuccessMove;
                 _MoveFinishedSuccessMove = null;
+                callback(isFinished);
             }
         }
     }
