@@ -117,6 +117,10 @@ public class MovementHandler
 	/// </summary>
 	void HandleTeamFollowPos(NetPacket recvPacket)
 	{
+		if (MyHero.Controller == null || MyHero.Controller.m_TeamFollowTargetComponent == null)
+		{
+			return;
+		}
 		NetPacket innerPacket;
 		recvPacket.Read(out innerPacket);
 		TeamFollowTargetComponent target = MyHero.Controller.m_TeamFollowTargetComponent;
