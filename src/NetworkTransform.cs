@@ -56,13 +56,13 @@ public class NetworkTransform {
     }
 
     /// <summary>
-    /// The angle difference is signed, so a transform rotated past AngleY never counts as
+    /// The angle difference is unsigned and wrapped at 0/360, so rotation either way counts as
     /// different. Distance and angle share one accuracy threshold.
     /// </summary>
     public bool IsDifferent(Transform transform, float accuracy)
     {
         float dirPos = Vector3.Distance(position, transform.position);
-        float dirAngleY = AngleY - transform.localEulerAngles.y;
+        float dirAngleY = Mathf.Abs(Mathf.DeltaAngle(AngleY, transform.localEulerAngles.y));
         return (dirPos > accuracy) || (dirAngleY > accuracy);
     }
 
