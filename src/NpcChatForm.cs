@@ -240,7 +240,7 @@ public class NpcChatForm : Form
 		
 		if (m_npcChatType == NPC_CHAT_TYPE.NPC_CHAT_LITTLE)
 		{
-			StartCoroutine(ShowLittle());
+			StartCoroutine("ShowLittle");
 			bigFormObj.SetActive(false);
 		}
 		else
@@ -538,7 +538,8 @@ public class NpcChatForm : Form
 
 		if (m_npcChatType == NPC_CHAT_TYPE.NPC_CHAT_LITTLE)
 		{
-			StartCoroutine(ShowLittle());
+			StopCoroutine("ShowLittle");
+			StartCoroutine("ShowLittle");
 		}
 	}
 
