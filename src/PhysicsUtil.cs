@@ -97,9 +97,9 @@ public class PhysicsUtil
                                         Vector3 direction,
                                         float degree = 360f)
     {
-        // Broad-phase box, radius wide per axis. Only enabled batches whose bounds meet it are
+        // Broad-phase box, twice the radius wide per axis. Only enabled batches whose bounds meet it are
         // scanned.
-        Bounds bounds = new Bounds(center,new Vector3(radius,radius,radius));
+        Bounds bounds = new Bounds(center,new Vector3(radius,radius,radius) * 2f);
         for (int i = 0; i < GrassManager.Instance.staticBathcManagers.Count; i++)
         {
             var staticBatch = GrassManager.Instance.staticBathcManagers[i];            
@@ -157,8 +157,12 @@ public class PhysicsUtil
         Vector3 max = size * 0.5f;
         AABB aabb = new AABB(min,max);
         OBB obb = new OBB(m44, aabb);
-        // World-aligned broad phase, not rotated with the box.
-        Bounds bounds = new Bounds(center,size);
+        // World-aligned broad phase that encloses the rotated box.
+        Vector3 worldSize = new Vector3(
+            Mathf.Abs(m44.m00) * size.x + Mathf.Abs(m44.m10) * size.y + Mathf.Abs(m44.m20) * size.z,
+            Mathf.Abs(m44.m01) * size.x + Mathf.Abs(m44.m11) * size.y + Mathf.Abs(m44.m21) * size.z,
+            Mathf.Abs(m44.m02) * size.x + Mathf.Abs(m44.m12) * size.y + Mathf.Abs(m44.m22) * size.z);
+        Bounds bounds = new Bounds(center,worldSize);
 
         for (int i = 0; i < GrassManager.Instance.staticBathcManagers.Count; i++)
         {
