@@ -821,10 +821,10 @@ public class PlayerAIController
             {
                 Vector3 positionReal = unitController.PositionReal;
                 // Stops 2.5 units short of the attack radius; a negative result is replaced by
-                // 2.5.
+                // 0.
                 float num = autoAction.combatAttackRadius - 2.5f;
                 if (num < 0)
-                    num = 2.5f;
+                    num = 0f;
                 autoAction.m_autoActionStep = AutoAction.Auto_Action_Step.Step_Find_Way;
                 m_PlayerController.MoveToTarget(positionReal, num, new MovementComponent.OnFinishedMove(this.OnAttackMoveFinished));
             }
