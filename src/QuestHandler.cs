@@ -230,9 +230,9 @@ public class QuestHandler
         if (questsCount > 1)
         {
             int inprogrescontentindex = -1;
-            // Loops up to questsCount rather than the capped 4, so a count above 4 indexes past
-            // the entries filled by this packet.
-            for (int index = 0; index < questsCount; ++index)
+            // Loops up to the same cap of 4 as the read loop, so only entries filled by this
+            // packet are examined.
+            for (int index = 0; index < Math.Min((int)questsCount, 4); ++index)
             {
                 QuestLog qlog = Hero.MyHero.GetQuestLogById(ServerDataCache.Instance._npcDialogQuestList.questList[index].questId);
                 if (qlog != null)
@@ -589,7 +589,7 @@ public class QuestHandler
                 if (questProto.next_quest_id == 0)
                 {
                     MyHero.gangQuestFinishedCount++;
-                    if (Hero.MyHero.gangQuestList != null
+                    if (Hero.MyHero.gangQuestList != null && gangQuestIndex != -1
                         && Hero.MyHero.gangQuestList.Count > gangQuestIndex
                         && Hero.MyHero.gangQuestList[gangQuestIndex].questid == (ushort)questId)
                     {
@@ -598,7 +598,7 @@ public class QuestHandler
                 }
                 else
                 {
-                    if (Hero.MyHero.gangQuestList != null
+                    if (Hero.MyHero.gangQuestList != null && gangQuestIndex != -1
                         && Hero.MyHero.gangQuestList.Count > gangQuestIndex
                         && Hero.MyHero.gangQuestList[gangQuestIndex].questid == (ushort)questId)
                     {
