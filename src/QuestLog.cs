@@ -925,11 +925,15 @@ public class QuestLog : ZalleVik.UIItemData
                     }
 				}
 
-				// If the scan ran past the siblings, beginQuestId is not advanced and the same
-				// step repeats on the next pass.
+				// If the scan ran past the siblings, no variant allows the hero's class and the
+				// chain cannot be followed.
 				if (proto.previous_quest_id == beginQuestId)
 				{
                     beginQuestId = proto.Id;
+				}
+				else
+				{
+					return 0;
 				}
 			}
 			else
