@@ -175,7 +175,7 @@ public class QuestView : TableForm
                         if (nextProto.required_class != 0)
                         {
                             uint nextQuest = nextProto.Id;
-                            while (nextProto.previous_quest_id == finalQuest && (nextProto.required_class & (uint)Hero.MyHero.Class) == 0)
+                            while (nextProto != null && nextProto.previous_quest_id == finalQuest && (nextProto.required_class & (uint)Hero.MyHero.Class) == 0)
                             {
                                 QuestPrototype.mTemplateList.TryGetValue(++nextQuest, out nextProto);
                             }
@@ -184,7 +184,7 @@ public class QuestView : TableForm
                         // The follow-up is offered only while it still chains from finalQuest and
                         // is not held as an accepted log. Quests with reward_quest set are left
                         // out.
-                        if (nextProto.previous_quest_id == finalQuest && (Hero.MyHero.GetQuestLogById(nextProto.Id) == null || Hero.MyHero.GetQuestLogById(nextProto.Id).GetSlot() == 224))
+                        if (nextProto != null && nextProto.previous_quest_id == finalQuest && (Hero.MyHero.GetQuestLogById(nextProto.Id) == null || Hero.MyHero.GetQuestLogById(nextProto.Id).GetSlot() == 224))
                         {
                             if (nextProto != null && nextProto.reward_quest == 0)
                             {
