@@ -103,8 +103,8 @@ public class ResUpdateManager : MonoBehaviour {
 			{
 				string resflag=sr.ReadLine();
 				Debuger.Log("resflag:"+resflag);
-				string[] str=resflag.Split('|');
-				if(str.Length>=2)
+				string[] str=(resflag??"").Split('|');
+				if(str.Length>=3)
 				{
 					m_LocalRes.isFullPackage=int.Parse(str[0]);
 					m_LocalRes.resVersionNum=int.Parse(str[1]);
@@ -118,6 +118,8 @@ public class ResUpdateManager : MonoBehaviour {
 					}
 				}
 				else{
+					sr.Close();
+					fileStream.Close();
 					//从资源包中读取
 					InitResConfigFromBuildIn();
 				}
