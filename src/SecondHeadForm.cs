@@ -247,7 +247,7 @@ public class SecondHeadForm : Form
                 }
 
                 // Refreshes the health display once right after the labels are set.
-                AttrChange((uint)(UNIT_FIELD_ID.UNIT_FIELD_HP));
+                PlayerAttrChange((uint)(UNIT_FIELD_ID.UNIT_FIELD_HP));
             }
         }
         else if (interGo != null)
@@ -410,7 +410,7 @@ public class SecondHeadForm : Form
 		    // never exceeds "x" + lv.
 		    if (nowhp == lv) { nowhp = lv - 1; }
 		    _bossBloodInfo.bossBloodNum.text = "x" + (nowhp + 1).ToString();
-		    _bossBloodInfo.m_BossBlood.value1 = (float)(hp - nowhp * num) * 1.0f / ((float)num * 1.0f);
+		    _bossBloodInfo.m_BossBlood.value = (float)(hp - nowhp * num) * 1.0f / ((float)num * 1.0f);
 			// bloodColor is indexed up to nowhp+1, so it needs at least lv+1 entries, 9 for the
 			// 8-segment case.
 			_bossBloodInfo.m_BossBlood.foregroundWidget.color = _bossBloodInfo.bloodColor[nowhp+1];
