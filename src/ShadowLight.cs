@@ -50,13 +50,13 @@ public class ShadowLight : MonoBehaviour
     }
 
     /// <summary>
-    /// Does nothing once the light camera exists, so texture and camera are set up a single time.
+    /// Creates the light camera a single time; the depth texture follows the current shadow setting.
     /// </summary>
     void ConfigShadowLightTexture()
     {
         directionLights = this.GetComponent<Light>();
 
-        if (null == directionLights || null != m_lightCamera)
+        if (null == directionLights)
             return;
 
         if (null == m_DepthRenderTexture && IsEanbleShadow)
@@ -74,7 +74,10 @@ public class ShadowLight : MonoBehaviour
         }
         // Unity's own shadows are turned off for this light in favour of the depth map.
         directionLights.shadows = LightShadows.None;
-        m_lightCamera = CreateCameraDirectionLight(directionLights);
+        if (null == m_lightCamera)
+            m_lightCamera = CreateCameraDirectionLight(directionLights);
+        else
+            m_lightCamera.targetTexture = m_DepthRenderTexture;
 
         // When shadows are off this publishes a null texture.
         Shader.SetGlobalTexture("_ShaderDepthMap", m_DepthRenderTexture);
