@@ -165,7 +165,7 @@ public class ShowPKForm : TableForm
         else
         {
             // Queue mode asks the server to join, then refreshes the remaining time every second
-            // until EnsureQuit cancels it.
+            // until EnsureQuit or closing the form cancels it.
             Hero.MyHero.GameServerSession.m_ArenaHandler.SendJueDouChang();
             fightObj.SetActive(false);
             matchObj.SetActive(true);
@@ -179,9 +179,9 @@ public class ShowPKForm : TableForm
     public GameObject DrawPlayerModel(UITexture m_tex_model,FashionComponet m_FashionComponet, FashionComponet.LoadFinishedCallback fun, uint body, uint hair, uint weapon)
     {
         GameObject obj;
-        // The avatar and camera always come from the local hero's class, even when drawing the
-        // enemy; only the outfit differs.
-        var cl = Hero.MyHero.GetI32Value(16u);
+        // The avatar and camera come from the enemy's class when drawing the enemy, otherwise
+        // from the local hero's class.
+        var cl = m_tex_model == m_tex_model_EnemyHero ? (int)enemyClass : Hero.MyHero.GetI32Value(16u);
         string avatarPath = DataManager.GetPlayerAvatarPath((PlayerClass)cl);
         int Camindex = DataManager.GetPlayerCameraIndex((PlayerClass)cl);
         obj = FormManager.DrawModel(this, m_tex_model, avatarPath, null, -1);
@@ -304,6 +304,7 @@ public class ShowPKForm : TableForm
     protected override void OnClose()
     {
         Instance = null;
+        CancelInvoke("ShowTime");
         base.OnClose();
         if (MineHeroObj != null)
         {
