@@ -27,6 +27,7 @@ public class ShowPlayerInfo : MonoBehaviour {
         }
         else
         {
+            m_GangName.gameObject.transform.parent.gameObject.SetActive(true);
             m_GangName.text = Hero.MyHero.GangName.ToString();
             DataManager.SetGangIconByIndex(Hero.MyHero.m_gang.m_gangInfo.gangicon, m_GangSprite);
         }
@@ -46,6 +47,7 @@ public class ShowPlayerInfo : MonoBehaviour {
         }
         else
         {
+            m_GangName.gameObject.transform.parent.gameObject.SetActive(true);
             m_GangName.text = temp.rankItem.str[1].ToString();
         }
         m_ClassName.text = DataManager.GetPlayerClassById(temp.rankItem.data[2]);
@@ -62,6 +64,7 @@ public class ShowPlayerInfo : MonoBehaviour {
         }
         else
         {
+            m_GangName.gameObject.transform.parent.gameObject.SetActive(true);
             m_GangName.text = asyncSmash.arenaenemygangName;
         }
         m_ClassName.text = DataManager.GetPlayerClassById(asyncSmash.arenaenemyclass);
