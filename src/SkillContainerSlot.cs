@@ -39,9 +39,9 @@ public class SkillContainerSlot : UIItemSlot
             return;
         }
 
-		// This check guards against nIndex reaching past the list only; the lookup further down
-		// uses 1 + nIndex.
-		if(Hero.MyHero.m_EquipSpells.Count <= nIndex) 
+		// This check guards against 1 + nIndex reaching past the list, matching the lookup further
+		// down.
+		if(Hero.MyHero.m_EquipSpells.Count <= 1 + nIndex) 
 		{
 			return;
 		}
