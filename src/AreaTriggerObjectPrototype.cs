@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CSVHelper;
 
 public class AreaTriggerObjectPrototype
@@ -21,9 +22,9 @@ public class AreaTriggerObjectPrototype
         AreaTriggerObjectPrototype temp = new AreaTriggerObjectPrototype();
         int colIdx = 0;
         uint.TryParse(rowData[colIdx++], out temp.id);
-        float.TryParse(rowData[colIdx++], out temp.x);
-        float.TryParse(rowData[colIdx++], out temp.y);
-        float.TryParse(rowData[colIdx++], out temp.z);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.x);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.y);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.z);
         mTemplateList[temp.id] = temp;
     }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 // Where the hero appears on a map.
 public class BornPoint
@@ -21,9 +22,9 @@ public class BornPoint
         BornPoint template = new BornPoint();
         int index = 0;
         uint.TryParse(row[index++], out template.id);
-        float.TryParse(row[index++], out template.x);
-        float.TryParse(row[index++], out template.y);
-        float.TryParse(row[index++], out template.z);
+        float.TryParse(row[index++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out template.x);
+        float.TryParse(row[index++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out template.y);
+        float.TryParse(row[index++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out template.z);
         mTemplateList[template.id] = template;
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class CutSceneData
 {
@@ -9,7 +10,7 @@ public class CutSceneData
     }
 
     /// <summary>
-    /// Nine columns. Positions and orientation use the current culture's decimal separator.
+    /// Nine columns.
     /// </summary>
     public static void CreateFromCsvRow(CSVHelper.CsvRow csvRow)
     {
@@ -22,10 +23,10 @@ public class CutSceneData
 
         uint.TryParse(s[i++], out data.id);
         uint.TryParse(s[i++], out data.mapid);
-	    float.TryParse(s[i++], out data.posX);
-        float.TryParse(s[i++], out data.posY);
-        float.TryParse(s[i++], out data.posZ);
-        float.TryParse(s[i++], out data.oritationY);
+	    float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out data.posX);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out data.posY);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out data.posZ);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out data.oritationY);
         // bool.TryParse accepts only "true" or "false" in any case; "1" or "0" fails and gives
         // false.
         bool.TryParse(s[i++], out data.isaffectCamera);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CSVHelper;
 
 public class HelpPoint
@@ -27,10 +28,10 @@ public class HelpPoint
         int colIdx = 0;
         uint.TryParse(rowData[colIdx++], out temp.id);
         uint.TryParse(rowData[colIdx++], out temp.mapid);
-        float.TryParse(rowData[colIdx++], out temp.x);
-        float.TryParse(rowData[colIdx++], out temp.y);
-        float.TryParse(rowData[colIdx++], out temp.z);
-        float.TryParse(rowData[colIdx++], out temp.o);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.x);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.y);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.z);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.o);
         uint.TryParse(rowData[colIdx++], out temp.helpType);
         uint.TryParse(rowData[colIdx++], out temp.targetMapid);
         uint.TryParse(rowData[colIdx++], out temp.questId);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// One pet definition from item_pet, keyed by itemid.
@@ -70,8 +71,8 @@ public class ItemPet
         // Locals start at 0, so a failed parse falls into the default branch below.
         float petScale = 0;
         float petHeight = 0;
-        float.TryParse(row[index++], out petScale);
-        float.TryParse(row[index++], out petHeight);
+        float.TryParse(row[index++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out petScale);
+        float.TryParse(row[index++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out petHeight);
         // The sheet stores scale in hundredths, so 150 becomes 1.5. A blank or 0 cell means
         // default scale 1.0 rather than an invisible model.
         if (petScale != 0f)

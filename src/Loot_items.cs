@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CSVHelper;
 
 public class Loot_items
@@ -23,7 +24,7 @@ public class Loot_items
         uint.TryParse(rowData[colIdx++], out temp.id);
         uint.TryParse(rowData[colIdx++], out temp.groupId);
         uint.TryParse(rowData[colIdx++], out temp.lootItemid);
-        float.TryParse(rowData[colIdx++], out temp.chance);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.chance);
         mTemplateList[temp.id] = temp;
     }
 

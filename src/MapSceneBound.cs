@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CSVHelper;
 
 public class MapSceneBound
@@ -24,12 +25,12 @@ public class MapSceneBound
         MapSceneBound temp = new MapSceneBound();
         int colIdx = 0;
         uint.TryParse(rowData[colIdx++], out temp.id);
-        float.TryParse(rowData[colIdx++], out temp.minX);
-        float.TryParse(rowData[colIdx++], out temp.minY);
-        float.TryParse(rowData[colIdx++], out temp.minZ);
-        float.TryParse(rowData[colIdx++], out temp.maxX);
-        float.TryParse(rowData[colIdx++], out temp.maxY);
-        float.TryParse(rowData[colIdx++], out temp.maxZ);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.minX);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.minY);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.minZ);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.maxX);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.maxY);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.maxZ);
         mTemplateList[temp.id] = temp;
     }
 

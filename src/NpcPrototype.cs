@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CSVHelper;
 
 public class NpcPrototype
@@ -43,9 +44,9 @@ public class NpcPrototype
         uint.TryParse(rowData[colIdx++], out temp.funcNameId);
         uint.TryParse(rowData[colIdx++], out temp.isActive);
         uint.TryParse(rowData[colIdx++], out temp.mapId);
-        float.TryParse(rowData[colIdx++], out temp.x);
-        float.TryParse(rowData[colIdx++], out temp.y);
-        float.TryParse(rowData[colIdx++], out temp.z);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.x);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.y);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.z);
         temp.sound = rowData[colIdx++];
         uint.TryParse(rowData[colIdx++], out temp.Chat_menu);
         temp.funGuide = rowData[colIdx++];

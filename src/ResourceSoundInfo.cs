@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CSVHelper;
 
 public class ResourceSoundInfo
@@ -27,9 +28,9 @@ public class ResourceSoundInfo
         uint.TryParse(rowData[colIdx++], out temp.type);
         uint.TryParse(rowData[colIdx++], out temp.mapId);
         temp.path = rowData[colIdx++];
-        float.TryParse(rowData[colIdx++], out temp.x);
-        float.TryParse(rowData[colIdx++], out temp.y);
-        float.TryParse(rowData[colIdx++], out temp.z);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.x);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.y);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.z);
         mTemplateList[temp.id] = temp;
     }
 

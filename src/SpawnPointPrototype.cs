@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 // 静态刷新场景生物与物件的数据静态对应表(客户端专用, 暂时没有群怪类型)
 public class SpawnPointPrototype
@@ -37,24 +38,24 @@ public class SpawnPointPrototype
 
         uint.TryParse(s[i++], out proto.id);
         uint.TryParse(s[i++], out proto.mapId);
-        // float.TryParse uses the current culture. Under a comma-decimal culture "1.5" fails and
-        // the value stays 0.
-        float.TryParse(s[i++], out proto.x);
-        float.TryParse(s[i++], out proto.y);
-        float.TryParse(s[i++], out proto.z);
-        float.TryParse(s[i++], out proto.o);
+        // Floats are parsed with the invariant culture, so "1.5" reads the same under any
+        // current culture.
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out proto.x);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out proto.y);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out proto.z);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out proto.o);
         byte.TryParse(s[i++], out proto.spawnType);
         uint.TryParse(s[i++], out proto.templateId);
         uint.TryParse(s[i++], out proto.count);
-        float.TryParse(s[i++], out proto.refreshTime);
-        float.TryParse(s[i++], out proto.refreshTimeMax);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out proto.refreshTime);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out proto.refreshTimeMax);
         byte.TryParse(s[i++], out proto.isactive);
         uint.TryParse(s[i++], out proto.switchid);
         uint.TryParse(s[i++], out proto.wildBoss);
         proto.time =s[i++];
         uint.TryParse(s[i++], out proto.scriptId);
         uint.TryParse(s[i++], out proto.patrolrange);
-        float.TryParse(s[i++], out proto.scale);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out proto.scale);
         uint.TryParse(s[i++], out proto.color);
         proto.refreshTimeQuick = s[i++];
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CSVHelper;
 using ZalleVik;
 
@@ -68,7 +69,7 @@ public class Struct_ModuleConfig : UIItemData
         foreach (string part in column.Split('|'))
         {
             float value;
-            float.TryParse(part, out value);
+            float.TryParse(part, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
             times.Add(value);
         }
         return times;

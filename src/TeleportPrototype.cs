@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using CSVHelper;
 
 public class TeleportPrototype
@@ -27,9 +28,9 @@ public class TeleportPrototype
         uint.TryParse(rowData[colIdx++], out temp.id);
         uint.TryParse(rowData[colIdx++], out temp.nameId);
         uint.TryParse(rowData[colIdx++], out temp.mapId);
-        float.TryParse(rowData[colIdx++], out temp.x);
-        float.TryParse(rowData[colIdx++], out temp.y);
-        float.TryParse(rowData[colIdx++], out temp.z);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.x);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.y);
+        float.TryParse(rowData[colIdx++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.z);
         uint.TryParse(rowData[colIdx++], out temp.target_mapid);
         uint.TryParse(rowData[colIdx++], out temp.isactive);
         mTemplateList[temp.id] = temp;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AnimationData
 {
@@ -16,9 +17,7 @@ public class AnimationData
         // is_loop is read as a number, so a cell holding "true" fails and gives 0.
         uint.TryParse(s[i++], out temp.is_loop);
         temp.des = s[i++];
-        // blendTime is parsed with the current culture; under a comma-decimal culture "0.2" fails
-        // and gives 0.
-        float.TryParse(s[i++], out temp.blendTime);
+        float.TryParse(s[i++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out temp.blendTime);
 
         mTemplateList.Add(temp);
     }
