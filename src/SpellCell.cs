@@ -285,8 +285,8 @@ public class SpellCell : DirtyNode
 		}
 		
 		CoolDown cool;
-		// The cast is sent only when GetCoolDownSpell returns true for the potion's spell.
-		if (CoolDownMgr.Instance.GetCoolDownSpell(item.m_pProto.spellId, out cool))
+		// The cast is sent only when GetCoolDownSpell returns false for the potion's spell.
+		if (!CoolDownMgr.Instance.GetCoolDownSpell(item.m_pProto.spellId, out cool))
 		{
 			SpellId = item.m_pProto.spellId;
 
@@ -323,7 +323,7 @@ public class SpellCell : DirtyNode
 				Cover.fillAmount = (float)cd.m_nDeltaTime / cd.m_nTime;
                 if(lblNum != null)
                 {
-                    uint itmid = (uint)Hero.MyHero.selfValueMaskObject.GetI32Value((uint)valueMaskDef.CDOBJ_FAST_MEDICINE);
+                    uint itmid = (slotId >= 6 && slotId <= 8) ? itemId : (uint)Hero.MyHero.selfValueMaskObject.GetI32Value((uint)valueMaskDef.CDOBJ_FAST_MEDICINE);
                     if (itmid != 0)
                     {
                         lblNum.text = Hero.MyHero.GetItemStorage().GetItemCount(itmid).ToString();
