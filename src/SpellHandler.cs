@@ -934,7 +934,7 @@ public class SpellHandler
 		uint value2 = 0u;
 		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
 		PlayerController playerController = null;
-		if (AppGame.Instance.GetGameObject(value) != null)
+		if (AppGame.Instance.GetGameObject(value) != null && value == MyController.MyGuid)
 		{
 			playerController = AppGame.Instance.GetGameObject(value).GetComponent<PlayerController>();
 		}
@@ -1252,6 +1252,10 @@ public class SpellHandler
 			{
 				string[] array = value5.animIdGo.Split('-');
 				SpellEffectMgr.Instance.AddSpellEffect(value2, value, array[0], value5.sfxGo, 1);
+			}
+			for (int k = 0; k < value3; k++)
+			{
+				recvPacket.Read(out ulong _);
 			}
 		}
 		else
