@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using System.Collections.Generic;
 using ZalleVik;
@@ -127,8 +128,7 @@ public class EffectEventDelegate
     }
 
     /// <summary>
-    /// Format name|value|length|time. float.Parse uses the current culture, and malformed text
-    /// throws out of ParseEvent.
+    /// Format name|value|length|time. Malformed text throws out of ParseEvent.
     /// </summary>
     public static void ParseRadialBlurEffect(AnimEventDispatcher holder, string[] commands)
     {
@@ -138,9 +138,9 @@ public class EffectEventDelegate
 
             if (camController != null)
             {
-                float value = float.Parse(commands[1]);
-                float length = float.Parse(commands[2]);
-                float time = float.Parse(commands[3]);
+                float value = float.Parse(commands[1], CultureInfo.InvariantCulture);
+                float length = float.Parse(commands[2], CultureInfo.InvariantCulture);
+                float time = float.Parse(commands[3], CultureInfo.InvariantCulture);
                 camController.RadialBlurEffect(value, length, time);
             }
         }
@@ -154,7 +154,7 @@ public class EffectEventDelegate
 
             if (camController != null)
             {
-                float length = float.Parse(commands[1]);
+                float length = float.Parse(commands[1], CultureInfo.InvariantCulture);
                 camController.FireEffect(length);
             }
         }
@@ -168,7 +168,7 @@ public class EffectEventDelegate
 
             if (camController != null)
             {
-                float value = float.Parse(commands[2]);
+                float value = float.Parse(commands[2], CultureInfo.InvariantCulture);
                 camController.Glasses2Effect(commands[1], value);
             }
         }
@@ -182,7 +182,7 @@ public class EffectEventDelegate
 
             if (camController != null)
             {
-                float value = float.Parse(commands[2]);
+                float value = float.Parse(commands[2], CultureInfo.InvariantCulture);
                 camController.GlassesEffect(commands[1], value);
             }
         }
@@ -270,7 +270,7 @@ public class EffectEventDelegate
 
             if (commands.Length >= 2)
             {
-                float value = float.Parse(commands[1]);
+                float value = float.Parse(commands[1], CultureInfo.InvariantCulture);
                 if (value != 0)
                 {
                     pc.PreventMove(value);
@@ -321,9 +321,9 @@ public class EffectEventDelegate
             }
         }
 
-        float swing = float.Parse(commands[1]);
+        float swing = float.Parse(commands[1], CultureInfo.InvariantCulture);
         int count = int.Parse(commands[2]);
-        float time = float.Parse(commands[3]);
+        float time = float.Parse(commands[3], CultureInfo.InvariantCulture);
 
         int direction = int.Parse(commands[4]);
 
@@ -514,7 +514,7 @@ public class EffectEventDelegate
             return;
         }
 
-        float motionTime = float.Parse(param[1]);
+        float motionTime = float.Parse(param[1], CultureInfo.InvariantCulture);
         uint index = uint.Parse(param[2]);
 
         PlayerController pc = holder.loctableController as PlayerController;
@@ -539,7 +539,7 @@ public class EffectEventDelegate
         {
             return;
         }
-        float maxTime = float.Parse(param[1]);
+        float maxTime = float.Parse(param[1], CultureInfo.InvariantCulture);
 
         PlayerController pc = holder.loctableController as PlayerController;
         // Also allowed when a combo direction was set manually, even if CanAnimMotion is false.
@@ -571,10 +571,10 @@ public class EffectEventDelegate
         if (param.Length >= 6)
         {
             int type = int.Parse(param[1]);
-            float dirType = float.Parse(param[2]);
-            float degree = float.Parse(param[3]);
-            float radius = float.Parse(param[4]);
-            float strength = float.Parse(param[5]);
+            float dirType = float.Parse(param[2], CultureInfo.InvariantCulture);
+            float degree = float.Parse(param[3], CultureInfo.InvariantCulture);
+            float radius = float.Parse(param[4], CultureInfo.InvariantCulture);
+            float strength = float.Parse(param[5], CultureInfo.InvariantCulture);
 
             ForceSource source = new ForceSource();
             source.rangeType = (RangeType)type;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class SpellHint
@@ -37,7 +38,7 @@ public class SpellHint
                 EffectManager.Instance.RemoveEffect(m_HintHandle);
 
                 // 获取特效缩放比例
-                Vector3 scale = new Vector3(float.Parse(hintSfxPrefab[1]), float.Parse(hintSfxPrefab[2]), float.Parse(hintSfxPrefab[3]));
+                Vector3 scale = new Vector3(float.Parse(hintSfxPrefab[1], CultureInfo.InvariantCulture), float.Parse(hintSfxPrefab[2], CultureInfo.InvariantCulture), float.Parse(hintSfxPrefab[3], CultureInfo.InvariantCulture));
 
                 m_HintHandle = EffectManager.Instance.PlayEffect(playerController, hintSfxPrefab[0], playerController.gameObject, false,
                                                                  playerController.gameObject.transform.position, Quaternion.identity, scale,
@@ -59,7 +60,7 @@ public class SpellHint
                     if (hintBgSfxPrefab.Length >= 4)
                     {
                         // 获取特效缩放比例
-                        Vector3 bgScale = new Vector3(float.Parse(hintBgSfxPrefab[1]), float.Parse(hintBgSfxPrefab[2]), float.Parse(hintBgSfxPrefab[3]));
+                        Vector3 bgScale = new Vector3(float.Parse(hintBgSfxPrefab[1], CultureInfo.InvariantCulture), float.Parse(hintBgSfxPrefab[2], CultureInfo.InvariantCulture), float.Parse(hintBgSfxPrefab[3], CultureInfo.InvariantCulture));
 
                         // The background effect is replaced only when hintbgsfx is valid;
                         // otherwise the earlier background effect stays.
