@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using ZalleVik;
 
@@ -154,9 +155,9 @@ public class Spell_Effect
         uint.TryParse(arrStr[index++], out info.dmgType);
         uint.TryParse(arrStr[index++], out info.calType2);
 
-        // float.TryParse uses the current culture, so the decimal separator follows the device
-        // locale.
-        float.TryParse(arrStr[index++], out info.baseValue);
+        // float.TryParse uses the invariant culture, so the decimal separator does not depend on
+        // the device locale.
+        float.TryParse(arrStr[index++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out info.baseValue);
         uint.TryParse(arrStr[index++], out info.miscValue);
         uint.TryParse(arrStr[index++], out info.maxDamage);
         uint.TryParse(arrStr[index++], out info.minDamage);
@@ -172,7 +173,7 @@ public class Spell_Effect
         // affectedGroups is a ulong so that it can hold 64 flag bits.
         ulong.TryParse(arrStr[index++], out info.affectedGroups);
         uint.TryParse(arrStr[index++], out info.saveType);
-        float.TryParse(arrStr[index++], out info.baseValue2);
+        float.TryParse(arrStr[index++], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out info.baseValue2);
         uint.TryParse(arrStr[index++], out info.miscValue2);
         uint.TryParse(arrStr[index++], out info.buffname);
         uint.TryParse(arrStr[index++], out info.buffdes);
