@@ -249,8 +249,8 @@ public class SpellPrototype
         uint.TryParse(arrStr[index++], out info.requireLevel);
         uint.TryParse(arrStr[index++], out info.duration);
         uint.TryParse(arrStr[index++], out info.amplitude);
-        // Parsed using the current culture.
-        float.TryParse(arrStr[index++], out info.speed);
+        // Parsed using the invariant culture.
+        float.TryParse(arrStr[index++], System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out info.speed);
         uint.TryParse(arrStr[index++], out info.isAssistSpell);
 
         uint.TryParse(arrStr[index++], out info.castId);
