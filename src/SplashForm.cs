@@ -25,6 +25,7 @@ public class SplashForm : Form
     float m_curTime;
     int m_curSplashId;
     bool m_loadFinish = false;
+    bool m_channelSelected = false;
 
     Camera oldCamera;
     CameraClearFlags oldCleanFlags;
@@ -49,8 +50,8 @@ public class SplashForm : Form
         oldCamera.clearFlags = CameraClearFlags.Color;
 
         DataManager.Instance.LoadLangStr();
-        // Starts the async load before the channel selection. The coroutine overwrites
-        // m_TexSplashs once loading finishes.
+        // Starts the async load before the channel selection. Once loading finishes the coroutine
+        // sets m_TexSplashs, unless a channel splash was selected.
         StartCoroutine(LoadPng());
         base.OnOpen();
         using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
@@ -63,6 +64,7 @@ public class SplashForm : Form
                 string[] strs = package_name.Split('|');
                 if (strs.Length > 4)
                 {
+                    m_channelSelected = true;
                     string tmp = strs[4];
 					if (tmp.Contains("rxxj.anzhi"))
                     {   
@@ -107,8 +109,8 @@ public class SplashForm : Form
     }
 
     /// <summary>
-    /// If loading splash.png fails, only texture 0 is shown. If it succeeds, the downloaded image
-    /// plays first and texture 0 second.
+    /// A selected channel splash is kept. Otherwise, if loading splash.png fails, only texture 0 is
+    /// shown; if it succeeds, the downloaded image plays first and texture 0 second.
     /// </summary>
     public IEnumerator LoadPng()
     {
@@ -116,6 +118,12 @@ public class SplashForm : Form
         string filePath = ResourcePath.GetRawFilePath() + "splash.png";
         WWW www = new WWW(filePath);
         yield return www;
+        if (m_channelSelected)
+        {
+            m_loadFinish = true;
+            ShowNextSplash();
+            yield break;
+        }
         if (!string.IsNullOrEmpty(www.error))
         {
             Debuger.Log("load splash error:" + www.error);
