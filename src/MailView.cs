@@ -1112,7 +1112,7 @@ public class MailView : TableForm
     {
         if (selectData != null)
         {
-            lbl_curPlayerName.text = string.Format(selectData.m_strName);
+            lbl_curPlayerName.text = selectData.m_strName;
         }
         else
         {

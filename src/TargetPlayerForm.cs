@@ -110,7 +110,7 @@ public class TargetPlayerForm : TableForm
 
 
         // An empty gang name shows language string 520000520 instead.
-        lbl_mGang.text = ServerDataCache.Instance._playerOtherCheckInfo.gangName == string.Empty ? DataManager.GetStringLangById(520000520) : string.Format(ServerDataCache.Instance._playerOtherCheckInfo.gangName);
+        lbl_mGang.text = ServerDataCache.Instance._playerOtherCheckInfo.gangName == string.Empty ? DataManager.GetStringLangById(520000520) : ServerDataCache.Instance._playerOtherCheckInfo.gangName;
     }
     /**获取所有人物属性值*/
     private void PrepareAttrData()
