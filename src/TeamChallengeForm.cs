@@ -123,16 +123,17 @@ public class TeamChallengeForm : TableForm
             {
                 TimeAndMax tmTemp;
                 // With no entry for this map type, the label keeps the text it already had.
-                if (Hero.MyHero.m_MapInstanceTime.TryGetValue((int)TeamHallForm.curSelectMapType, out tmTemp))
+                bool hasTime = Hero.MyHero.m_MapInstanceTime.TryGetValue((int)TeamHallForm.curSelectMapType, out tmTemp);
+                if (hasTime)
                 {
                     lbl_time.text = string.Format(DataManager.GetStringLangById(510001146), tmTemp._maxTime);
                 }
                 // Map types 33 and 24 replace the generic attempt text with their own format.
-                if (TeamHallForm.curSelectMapType == 33)
+                if (hasTime && TeamHallForm.curSelectMapType == 33)
                 {
                     lbl_time.text = string.Format(DataManager.GetStringLangById(510001147), tmTemp._maxTime);
                 }
-                if (TeamHallForm.curSelectMapType == 24)
+                if (hasTime && TeamHallForm.curSelectMapType == 24)
                 {
                     lbl_time.text = string.Format(DataManager.GetStringLangById(40052), tmTemp._maxTime);
                 }
