@@ -533,8 +533,8 @@ public class TeamHandler
       
 
 	/// <summary>
-	/// Every client that receives the result sends a team chat line and a remove request for the
-	/// voted player, whether or not the vote passed.
+	/// Every client that receives the result sends a team chat line, and a remove request for the
+	/// voted player only when the vote passed.
 	/// </summary>
 	private void Handle_RAID_VOTE_Result_Resp(NetPacket recvPacket)
 	{
@@ -556,10 +556,13 @@ public class TeamHandler
 		}
 		GameSession.Instance.m_ChatSocialHandler.SendChatMessage(ChatDef.MessageType.tTeam,0,content);
        
-		NetPacket packet = NetPacket.CreateNetPacket((uint)OpCode.CMSG_TEAM_REMOVE_MEMBER);
-        packet.InitMemory(256);
-        packet.Write(kikedGuid);
-        m_GameSession.SendPacket(packet);
+		if(succ)
+		{
+			NetPacket packet = NetPacket.CreateNetPacket((uint)OpCode.CMSG_TEAM_REMOVE_MEMBER);
+            packet.InitMemory(256);
+            packet.Write(kikedGuid);
+            m_GameSession.SendPacket(packet);
+		}
 	}
 
     private void HandleRaidBaseResp(NetPacket recvPacket)
@@ -1558,7 +1561,7 @@ public class TeamHandler
                 global::ZalleVik.MainUILayer.Instance.PushFormOne(global::ZalleVik.FormType.FORM_TYPE_NEW_MY_TEAM);
             break;
             // On this path matching is cancelled and the match flags on the open forms are hidden.
-            // TeamHallForm.Instance and allItemInfo[0] are used without checks.
+            // allItemInfo[0] is used without a check.
             case (int)TeamDef.TEAMCREATERES.TEAM_CREATE_REASON_QUIT:
               
                 HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97400002), true);
@@ -1580,7 +1583,10 @@ public class TeamHandler
                     }
 
 
-                    TeamHallForm.Instance.allItemInfo[0].allMatchFlag.SetActive(m_isMathing);
+                    if (TeamHallForm.Instance != null)
+                    {
+                        TeamHallForm.Instance.allItemInfo[0].allMatchFlag.SetActive(m_isMathing);
+                    }
                 }
                 break;
         }
