@@ -62,6 +62,7 @@ public class TerritoryInfoItemSlot : UIItemSlot
 					// startOpenTime holds hours.minutes as a decimal, so 20.30 gives 20:30 after
 					// the fraction is multiplied by 100.
 					fightInfo.text = string.Format("{0}{1:D2}:{2:D2}", DataManager.GetWeekStr((WeekName)index), (int)module.startOpenTime[0], Mathf.RoundToInt((module.startOpenTime[0] - (int)module.startOpenTime[0]) * 100));
+					fightInfo.gameObject.SetActive(true);
 				}
             }
             else if(MainMenu.mInstance.isActiveStart)
