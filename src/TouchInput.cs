@@ -244,12 +244,12 @@ public class TouchInput
                 if (nowTouch.phase == TouchPhase.Ended || nowTouch.phase == TouchPhase.Canceled)
                 {
                     // When the first finger lifts, the second becomes the first, and its last
-                    // position is overwritten with the lifted finger's position. The next pan
+                    // position is set to its own current position. The next pan
                     // delta is therefore measured from there.
                     if (m_MouseId1.fingerId == nowTouch.fingerId)
                     {
                         m_MouseId1 = m_MouseId2;
-                        m_MouseId1.lastPos = m_MouseId1.nowPos = nowTouch.position;
+                        m_MouseId1.lastPos = m_MouseId1.nowPos;
                         m_MouseId2 = InValidTouchRecord;
                     }
                     else
