@@ -18,7 +18,7 @@ public class TowerItemSlot : ZalleVik.UIItemSlot
     void Awake()
     {
         // This is subscribed once for the slot's lifetime, while the creature HP handler is tied
-        // to the first data only; OnDestroy removes both.
+        // to the current data; OnDestroy removes both.
         MPEventManager.Instance.onMPEvent += OnMPEEventChange;
 
         hasRegister = false;
@@ -27,6 +27,12 @@ public class TowerItemSlot : ZalleVik.UIItemSlot
     protected override void OnReset()
     {
         base.OnReset();
+        if (hasRegister)
+        {
+            hasRegister = false;
+            if (data != null && data.creatureController != null)
+                data.creatureController.m_Creature.onAttrDataChanged -= AttrChange;
+        }
         // The data may be null here, but CanSelect below reads data.creatureController without a
         // null check, so a slot is expected to be reset only with data.
         data = this.GetItemData<TowerData>();
@@ -58,8 +64,8 @@ public class TowerItemSlot : ZalleVik.UIItemSlot
                     isDestroyed.SetActive(true);
                 }
 
-                // Only the first creature ever shown gets the handler. If a pooled slot is later
-                // reset onto a different creature, HP updates still come from the first one.
+                // The handler of the previous creature is removed at the start of OnReset, so
+                // HP updates come from the creature currently shown.
                 if (!hasRegister)
                 {
                     hasRegister = true;
