@@ -568,8 +568,8 @@ public class TutorialComponent: MonoBehaviour
 
         GameObject goRoot = FormManager.Instance.QueryRoot();
 
-        // Commands split by '&' hold one entry per class in the order shown, so index 3 is read
-        // once three or more parts exist.
+        // Commands split by '&' hold one entry per class in the order shown; index 3 is read
+        // only when four or more parts exist.
         string [] commands = tutorialPrototyp.command.Split('&');
 
         if (commands.Length >= 3)
@@ -588,7 +588,7 @@ public class TutorialComponent: MonoBehaviour
           {
               return PraseCommand(tutorialPrototyp, commands[2], goRoot);
           }
-          else if(cls == PlayerClass.CLASS_FASHI)
+          else if(cls == PlayerClass.CLASS_FASHI && commands.Length > 3)
           {
               return PraseCommand(tutorialPrototyp, commands[3], goRoot);
           }
@@ -628,6 +628,7 @@ public class TutorialComponent: MonoBehaviour
 
     void TutorialDialogEnd(ulong npcGuid,uint questId,uint chatMenuId)
     {
+        IsInTutorial = false;
 
         SendCurTutorialComplete();
     }
