@@ -60,7 +60,7 @@ public class Unit : Locatable
     {
         get
         {
-            return GetF32Value((int)ObjectDef.UnitField.OBJ_UINT_BASE_ATK_RANGE);
+            return GetU32Value((int)ObjectDef.UnitField.OBJ_UINT_BASE_ATK_RANGE);
         }
     }
 
