@@ -316,7 +316,7 @@ public class UnitIcon : MonoBehaviour {
                 ReCaculateHeight();
                 needDirtyPos = true;
             }
-            SubMenu.worldBossTimer -= Time.deltaTime;
+            SubMenu.worldBossTimer -= 1f;
             m_bossTime.text = string.Format(DataManager.GetStringLangById(98337008), Convert.ToInt32(SubMenu.worldBossTimer).ToString());
         } else {
             if (m_bossTime.gameObject.activeSelf) {
@@ -566,6 +566,7 @@ public class UnitIcon : MonoBehaviour {
             int lo_pkMask = (int)m_LocatableController._locatable.GetI32Value((uint)ValueObjectDef.A_I32_BATTLE_MASK);
             int lo_pkType = Hero.MyHero.GetI32Value((uint)ValueObjectDef.A_I32_PK_MODE);
             if (lo_pkType == (int)Gift.BATTLE_MASK.ARMY_BATTLE_VALIDE) {
+                m_Hp.color = Color.red;
                 if ((Gift.BATTLE_MASK_COMR.ARMY_BATTLE_TEAM & lo_pkMask) != 0) {
                     if (Hero.MyHero.m_Team != null && Hero.MyHero.m_Team.m_members.ContainsKey(target_player.Guid)) {
                         m_Hp.color = Color.green;
@@ -576,7 +577,6 @@ public class UnitIcon : MonoBehaviour {
                         m_Hp.color = Color.green;
                     }
                 }
-                m_Hp.color = Color.red;
             } else if (lo_pkType == (int)Gift.BATTLE_MASK.SIGN_BATTLE_VALIDE) {
                 if ((Gift.BATTLE_MASK_COMR.SIGN_BATTLE_TEAM & lo_pkMask) != 0) {
                     if (Hero.MyHero.m_Team != null && Hero.MyHero.m_Team.m_members.ContainsKey(m_LocatableController.MyGuid)) {
