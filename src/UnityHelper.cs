@@ -466,7 +466,7 @@ public class UnityHelper
             // GlobalServerTimeZone is taken as seconds east of UTC. This line replaces the
             // client's own offset with the server's, so later conversions show server wall-clock
             // time. For example, with a server at 28800 and a client at 3600, the result is 8:00.
-            int timeminus = (int)AppGame.Instance.GlobalServerTimeZone - (m_TimeZoneDataTime.Hour * 3600 + m_TimeZoneDataTime.Minute * 60);
+            int timeminus = (int)AppGame.Instance.GlobalServerTimeZone - (int)(m_TimeZoneDataTime - new DateTime(1970, 1, 1)).TotalSeconds;
             m_TimeZoneDataTime = m_TimeZoneDataTime.AddSeconds(timeminus); 
         }
         return m_TimeZoneDataTime;
@@ -712,15 +712,15 @@ public class UnityHelper
                 return false;
             }
 
-            // Passing both the level and the quest checks returns true here. The gang and team
-            // checks below are reached only by a path the earlier returns have already covered.
+            // Passing both the level and the quest checks returns true here, unless a gang or a
+            // team is required. Those requirements are checked below.
             if (config.needQuestId != 0 && Hero.MyHero.HasFinishQuest(config.needQuestId)
-                 && Hero.MyHero.GetLevel() >= config.minLv)
+                 && Hero.MyHero.GetLevel() >= config.minLv && !config.needGang && !config.needTeam)
             {
                 return true;
             }
 
-            if (config.needQuestId == 0 && Hero.MyHero.GetLevel() >= config.minLv)
+            if (config.needQuestId == 0 && Hero.MyHero.GetLevel() >= config.minLv && !config.needGang && !config.needTeam)
             {
                 return true;
             }
@@ -751,6 +751,7 @@ public class UnityHelper
                     return false;
                 }
             }
+            return true;
         }
         // An unknown module id does not pass here. This differs from CheckTeamLevel and
         // CheckCanEnterByOpenTime, where it does.
