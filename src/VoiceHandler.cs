@@ -243,16 +243,18 @@ class VoiceHandler : MonoBehaviour {
                         result = result.Substring(0,result.Length-1);
                     }
                     Debuger.Log(result);
-                    // This splitter only handles a flat object: no nesting, and no commas, colons
-                    // or spaces inside keys or values. A value like "a:b" splits into three parts
-                    // and is dropped.
+                    // This splitter only handles a flat object: no nesting, and no commas inside
+                    // keys or values. A pair splits at its first colon, and whitespace around keys
+                    // and values is trimmed.
                     string[] pairs = result.Split(',');  
                     Dictionary<string, string> rdata = new Dictionary<string, string>();  
                     for (int i = 0; i < pairs.Length; i++)  
                     {  
-                        string[] pair = pairs[i].Split(':');  
+                        string[] pair = pairs[i].Split(new char[] { ':' }, 2);  
                         if (pair.Length == 2)  
                         {  
+                            pair[0] = pair[0].Trim();
+                            pair[1] = pair[1].Trim();
                             string key = string.Empty;  
                             // Keys of two characters or fewer, quotes included, are stored under
                             // the empty key. A quoted key loses its first and last character.
@@ -284,7 +286,7 @@ class VoiceHandler : MonoBehaviour {
                         }  
                     }
 
-                    // Whitespace is not trimmed, so {"status": 200,...} gives " 200" and fails.
+                    // Whitespace is trimmed, so {"status": 200,...} reads as 200.
                     // Example: {"status":200,"roomId":"r1","x":1} sets the channel to r1.
                     if (rdata.Count>2 && rdata.ContainsKey("status") && rdata["status"] == "200" && rdata.ContainsKey("roomId"))
                     {
