@@ -237,9 +237,11 @@ namespace ZalleVik
 
             foreach (var anim in mAnimList)
             {
-                if (anim.animGameObj.GetComponent<TweenPosition>())
+                TweenPosition tween = anim.animGameObj.GetComponent<TweenPosition>();
+                if (tween || anim.animGameObj.transform.localPosition == anim.animFromPos)
                 {
-                    anim.animGameObj.GetComponent<TweenPosition>().enabled = false;
+                    if (tween)
+                        tween.enabled = false;
                     anim.animGameObj.transform.localPosition = anim.AnimToPos;
                 }
             }
