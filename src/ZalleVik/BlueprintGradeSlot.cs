@@ -76,6 +76,8 @@ namespace ZalleVik
         {
             Item i1 = (Item)item1;
             Item i2 = (Item)item2;
+            if (i1.GetBlueprint().part == i2.GetBlueprint().part)
+                return 0;
             if (i2.GetBlueprint().part == 2)
                 return 1;
             if (i1.GetBlueprint().part == 2)
