@@ -387,12 +387,13 @@ namespace ZalleVik
             }
             else
             {
-                // Offsets are added to the panels' current values, so changing from one non-zero
-                // depth to another adds to the old offset instead of replacing it.
+                // Offsets are applied relative to the current depth, so changing from one non-zero
+                // depth to another replaces the old offset.
+                int delta = depth - m_depth;
                 for (int j = 0; j < panels.Length; j++)
                 {
-                    panels[j].gameObject.transform.position = panels[j].gameObject.transform.position + depth * 0.1f * Vector3.forward;//修正层级问题
-                    panels[j].depth = panels[j].depth + depth * 100 + baseDepth;
+                    panels[j].gameObject.transform.position = panels[j].gameObject.transform.position + delta * 0.1f * Vector3.forward;//修正层级问题
+                    panels[j].depth = panels[j].depth + delta * 100 + (m_depth == 0 ? baseDepth : 0);
                 }
             }
             m_depth = depth;
