@@ -187,7 +187,10 @@ namespace ZalleVik
 			if(mTableSubFormElement.Count > 0)
 			{
                 // Stored for Update's switch, not applied straight away.
-                SetNextTable(mTableSubFormElement[autoTableSubFormIndex].prefrabName);
+                string keyname = mTableSubFormElement[autoTableSubFormIndex].prefrabName;
+                if (mTableSubFormElement[autoTableSubFormIndex].id != 0)
+                    keyname += mTableSubFormElement[autoTableSubFormIndex].id;
+                SetNextTable(keyname);
 			}
 
             RepositionBtn();
@@ -249,15 +252,14 @@ namespace ZalleVik
 		//添加子界面，把item.form的parant设置为当前界面的Form 
 		private void AddChild(TableSubFormElement item, bool bNewPos = true)
 		{
-			// This checks the bare prefrabName, but the key used below may have the id added, so a
-			// tab with a nonzero id can pass this check every time.
-			if(!mChildren.ContainsKey(item.prefrabName))
+			// This checks the same key that is added below, with the id appended when it is nonzero.
+            string zuizhong = item.prefrabName;
+			if (item.id != 0)
+			    zuizhong+= item.id;
+			if(!mChildren.ContainsKey(zuizhong))
 			{
 				item.form.Parent = this;
 				item.form.KeyName = item.prefrabName;
-                string zuizhong = item.prefrabName;
-				if (item.id != 0)
-				    zuizhong+= item.id;
 				mChildren.Add(zuizhong, item);
                 if (bNewPos)
                 {
@@ -289,7 +291,10 @@ namespace ZalleVik
 
         public void SetNextTableId(int formid)
         {
-            SetNextTable(mTableSubFormElement[formid].prefrabName, true);
+            string keyname = mTableSubFormElement[formid].prefrabName;
+            if (mTableSubFormElement[formid].id != 0)
+                keyname += mTableSubFormElement[formid].id;
+            SetNextTable(keyname, true);
         }
 
 		//设置下一个子界面
