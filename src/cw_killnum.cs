@@ -281,10 +281,9 @@ public class MyStudentView : TableForm
             MessageManager.Instance.PopMsgBox(DataManager.GetStringLangById(tip),
             DataManager.GetCommandName(CommandName.eOK), (box) =>
             {
-                // The guid is read again from the selection when OK is pressed, not from da. If
-                // the selection changed while the box was open, the newly selected apprentice is
-                // dismissed.
-                GameSession.Instance.m_masterHandler.SendMasterTermiateApprentice(this.gridstudent.SelectItem.GetItemData<ApprenticeInfo>().guid);
+                // The guid is taken from da, the apprentice the warning was shown for, even if
+                // the selection changed while the box was open.
+                GameSession.Instance.m_masterHandler.SendMasterTermiateApprentice(da.guid);
             }, DataManager.GetCommandName(CommandName.eCancel), null);
         }
         else
