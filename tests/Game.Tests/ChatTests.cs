@@ -59,6 +59,9 @@ public class ChatTests
             Client.Shows("input ChatForm/bottomPart1/m_input_chat");
             Send("hello team");
             Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_CHAT_MESSAGE") && Client.ServerLog.Contains(Packets.Hex("hello team")), 10), Client.ServerLog);
+            // Three words after "play" with no volume number are a line like any other.
+            Send("play the game");
+            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains(Packets.Hex("play the game")), 10), Client.ServerLog);
             Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", 77, "hi there"));
             Client.Frames(4);
             string screen = Client.Screen();
