@@ -85,4 +85,21 @@ public class EscortTests : IDisposable
         Assert.False(Client.IsOpen("BiaoJuTips"));
         Assert.Equal("You are not escorting a cart.", Client.Hint(true));
     }
+
+    // At the top escort level (600 experience, biaoju_level) there is no next level: the bar is full.
+    [Fact]
+    public void AtTheTopEscortLevelTheBarIsFull()
+    {
+        Client.SelfValue((uint)EntityFieldsValue.CHARACTEREFV_BIAOJUEXP, 700);
+        try
+        {
+            OpenFromMaster();
+            Client.Shows("BiaoJu/m_level: Escort Lv.4", "m_SliderLable: 100\n");
+            Assert.Equal(1f, Client.Form<BiaoJuView>("BiaoJu").m_Slider.value);
+        }
+        finally
+        {
+            Client.SelfValue((uint)EntityFieldsValue.CHARACTEREFV_BIAOJUEXP, 0);
+        }
+    }
 }
