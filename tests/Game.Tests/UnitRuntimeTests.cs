@@ -269,6 +269,11 @@ public class UnitRuntimeTests
         Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, 0f, 0f, 0f, 0f, 100, 0);
         Assert.False(bar._QuestSpell.activeSelf);
         Assert.False(bar.IsShow());
+        // The server's hide for the target it showed the button for takes the button away too.
+        Packets.Receive(NetPacketType.SER_SHOW_QUEST_ITEM, true, 1002u, 0u, 77UL);
+        Assert.True(bar._QuestSpell.activeSelf);
+        Packets.Receive(NetPacketType.SER_SHOW_QUEST_ITEM, false, 1002u, 0u, 77UL);
+        Assert.False(bar._QuestSpell.activeSelf);
         QuestTests.Drop(1002);
     }
 }
