@@ -224,10 +224,17 @@ public class BagTests
         OpenBag();
         try
         {
+            // A look at the equipment tab first, and an item that comes in while the sale is picked,
+            // leave the sale to confirm.
+            Client.Click("NewInventoryView/OnClickEquipItem");
+            Client.Click("NewInventoryView/OnClickDisAllItem");
             Client.Click("NewInventoryView/OnClickEnterSellView");
             Client.Click("NewInventoryView/goSellView/sell_rightGrid/1001/OnClickAddSell");
             Client.Type("SplitNumForm/input", "3");
             Client.Click("SplitNumForm/OnClickConfirm");
+            NetPacket create = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+            Items.Write(create, ObjectDef.MAKE_GUID(6, 904), Items.Elixir, 23, 1, 0);
+            Client.Receive(create);
             string screen = Client.Screen();
             Assert.Contains("goSellView/sell_centerGrid/1000/m_lblNumber: 3", screen);
             Assert.Contains("goSellView/sell_rightGrid/1001/m_lblName: Red Potion", screen);
