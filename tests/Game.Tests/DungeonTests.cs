@@ -148,7 +148,8 @@ public class DungeonTests
     }
 
     // map_level: the dungeons are paged through, one at a time, from the last one the hero's level opens; one above
-    // it refuses the challenge; the table's last three rows (dungeons beyond the top level) are never shown.
+    // it refuses the challenge; the table's last three rows (dungeons beyond the top level) are never shown: a hero of
+    // their levels opens on the last dungeon shown, and the back arrow leads to the one before it.
     [Fact]
     public void TheDungeonsArePagedFromTheHerosAndOneAboveTheHerosLevelIsRefused()
     {
@@ -174,6 +175,12 @@ public class DungeonTests
         Client.Level(100);
         OpenDungeons();
         Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Sky Tower (Lv 70)");
+        CloseAll();
+        Client.Level(120);
+        OpenDungeons();
+        Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Sky Tower (Lv 70)");
+        Client.Click("JihadView/OnClickPre");
+        Client.Shows("JihadView/m_grid_Instance/1000/lbl_dungeonName: Frost Hall (Lv 60)");
         CloseAll();
     }
 
