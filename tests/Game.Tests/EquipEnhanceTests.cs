@@ -153,7 +153,8 @@ public class EquipEnhanceTests
 
     // The quality wash lists the gear's quality attributes (sources 33 on) with their range in its group
     // (item_attr_active 1); a lock doubles the stones and adds the locked attribute's own cost, the wash
-    // sends the locked source, and the server's update of the gear shows the new roll.
+    // is refused while the doubled stones are missing, then sends the locked source, and the server's
+    // update of the gear shows the new roll.
     [Fact]
     public void TheQualityWashListsTheGearsAttributesAndSendsTheLockedOne()
     {
@@ -170,6 +171,12 @@ public class EquipEnhanceTests
                 Rows + "1001/name: Physical Defence:", "EquipQualityWashForm/needItemGrid/1000/m_lblNumber: 5/1");
             Client.Click(Rows + "1001/OnClickLock");
             Client.Shows("EquipQualityWashForm/needItemGrid/1000/m_lblNumber: 5/1", "EquipQualityWashForm/needItemGrid/1001/m_lblNumber: 5/2");
+            Packets.Receive(Opcodes.SMSG_ITEM_UPDATE_COUNT_RESP, 20u, 904UL, 1u);
+            int washes = Client.Count("CMSG_ITEM_QUALITY_ATT_WASH(");
+            Client.Click("EquipQualityWashForm/OnClickWash");
+            Assert.Equal("Not enough materials.", Client.Hint(true));
+            Assert.Equal(washes, Client.Count("CMSG_ITEM_QUALITY_ATT_WASH("));
+            Packets.Receive(Opcodes.SMSG_ITEM_UPDATE_COUNT_RESP, 20u, 904UL, 5u);
             Client.Click("EquipQualityWashForm/OnClickWash");
             Assert.EndsWith("02000000" + "00000000" + "01000000" + "22000000", Client.Last("CMSG_ITEM_QUALITY_ATT_WASH("));
             QualityFang(95);
