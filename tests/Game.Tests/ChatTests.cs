@@ -210,8 +210,8 @@ public class ChatTests
     }
 
     // A line's item link asks the server for the item, its player link opens the sender's menu, its NPC
-    // link walks to the NPC and talks to him; an emote and an item of the bag go into the input and are
-    // sent with the line.
+    // link walks to the NPC and talks to him, and in the Wolf Den, a map with no door, walks nowhere; an
+    // emote and an item of the bag go into the input and are sent with the line.
     [Fact]
     public void ALinesItemPlayerOrNpcLinkIsTappedAndAnEmoteOrABagItemGoesIntoTheLine()
     {
@@ -249,11 +249,26 @@ public class ChatTests
             Tap(line, "Elder");
             Assert.False(Client.IsOpen("ChatForm"));
             Client.Sent("CMSG_QUEST_GET_QUESTS", talks);
+
+            Client.CloseAll();
+            DungeonTests.Enter(9011, "wolfden", "Wolf Den");
+            Client.Click("MainView/ChatMini/OnClickChat");
+            Client.Wait("ChatForm");
+            Client.Click("ChatForm/OnClickTeam");
+            Client.Frames(4);
+            line = chat.mainChatMsgGrid.GetComponentsInChildren<ChatItemSlot>().Single(r => r.msg.text.Contains("Jade Charm")).msg;
+            Assert.DoesNotContain("[Exception]", MainViewTests.Logged(() => Tap(line, "Elder")));
+            Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
         }
         finally
         {
             Client.CloseAll();
             Client.Stand();
+            if (Hero.MyHero.mapInfo.id != 1)
+            {
+                DungeonTests.Enter(1, "map01", "Green Valley");
+                Hero.MyHero.IsAutoAction = false;
+            }
             new NpcTests().Dispose();
         }
     }
