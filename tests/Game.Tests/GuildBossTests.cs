@@ -81,6 +81,14 @@ public class GuildBossTests : IDisposable
             "GangBossClearForm/lbl_rank: 2", "GangBossClearForm/lbl_rward: 200");
         Client.CloseAll();
 
+        // A defeat without the hero lists the others and leaves the hero's own rank and prize blank.
+        Packets.Receive(GAME_OPCODE.SMSG_GANG_BOSS_DEFATED, (byte)1, (byte)1, 99u, "Ann", 40u, 1u, 9000u, 300u, 1u, 12u);
+        Client.Wait("GangBossClearForm");
+        Client.Shows("sc/playerGrid/1000/lbl_name: Ann");
+        Assert.DoesNotContain("GangBossClearForm/lbl_rank:", Client.Screen());
+        Assert.DoesNotContain("GangBossClearForm/lbl_rward:", Client.Screen());
+        Client.CloseAll();
+
         // In the hero's own guild map (map_info 8, the guild's instance), at difficulty 2: rank 3 takes
         // the ranks 2-3 prize of gang_boss_reward 2 (arena_reward type 102).
         object[] gang = PvpNet.Gang(7, "Wolves", 3, "Ann", 1);
