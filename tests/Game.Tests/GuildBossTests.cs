@@ -101,6 +101,13 @@ public class GuildBossTests : IDisposable
             Client.Wait("GangBuildBossRewardForm");
             Client.Shows("GangBuildBossRewardForm/hurtRank: 3", "rankReward/1000/m_lblName: Guild contribution", "rankReward/1000/m_lblNumber: 600",
                 "rankReward/1001/m_lblName: Star Shard", "rankReward/1001/m_lblNumber: 4");
+            Client.CloseAll();
+
+            // Rank 11 is past the last prize (ranks 4-10): the form shows the rank and no prize.
+            PvpNet.Receive(MSG_ID.MSG_GANG_GET_BOSS_RESP, true, true, 11);
+            Client.Wait("GangBuildBossRewardForm");
+            Client.Shows("GangBuildBossRewardForm/hurtRank: 11");
+            Assert.DoesNotContain("rankReward/1000", Client.Screen());
         }
         finally
         {
