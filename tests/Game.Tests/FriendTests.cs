@@ -43,6 +43,7 @@ public class FriendTests
         Assert.Contains("leftGrid/1003/lbl_name: New group", screen);
         Assert.Contains("leftGrid/1000/grid/1000/lbl_name: Ann", screen);
         Assert.Contains("FriendForm/lbl_curPlayerName: Ann", screen);
+        Assert.Contains("FriendForm/intimacylvl: Intimacy 12", screen);
         Client.Click("FriendForm/leftGrid/1001");
         screen = Client.Screen();
         Assert.Contains("leftGrid/1001/grid/1000/lbl_name: Bea", screen);
