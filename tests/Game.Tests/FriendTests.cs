@@ -44,6 +44,9 @@ public class FriendTests
         Assert.Contains("leftGrid/1000/grid/1000/lbl_name: Ann", screen);
         Assert.Contains("FriendForm/lbl_curPlayerName: Ann", screen);
         Assert.Contains("FriendForm/intimacylvl: Intimacy 12", screen);
+        int mark = Client.Mark();
+        Client.Click("FriendForm/OnClickShowAttr");
+        Assert.Contains("bytes: f5010000", Client.Since(mark, (int)GAME_OPCODE.CMSG_CHARACTER_OTHER_INFO));
         Client.Click("FriendForm/leftGrid/1001");
         screen = Client.Screen();
         Assert.Contains("leftGrid/1001/grid/1000/lbl_name: Bea", screen);
