@@ -237,8 +237,15 @@ public class ChatTests
             Client.Wait("GameTips");
             Client.Click("GameTips/OnShow");
             Assert.Equal("#f01[Red Potion]", chat.m_input_chat.value);
+            Client.Type("ChatForm/bottomPart1/m_input_chat", "#f01[Red Potion] or");
+            Client.Click("ChatForm/OnClickShowBag");
+            Client.Click("ChatForm/insertGrid/1000");
+            Client.Wait("GameTips");
+            Client.Click("GameTips/OnShow");
+            Assert.Equal("#f01[Red Potion] or[Red Potion]", chat.m_input_chat.value);
             Client.Click("ChatForm/OnClickSendMsg");
             Assert.True(Client.RunUntil(() => Client.ServerLog.Contains(Packets.Hex("#f01[url=1][")), 10), Client.ServerLog);
+            Assert.Contains(Packets.Hex(" or[url=1]["), Client.ServerLog);
 
             Tap(line, "Bob");
             Client.Wait("PlayerMenuForm");
