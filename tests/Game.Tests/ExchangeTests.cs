@@ -51,6 +51,8 @@ public class ExchangeTests : IDisposable
         Assert.Contains("gridGoldExNeed/1000/m_lblNumber: 1000/100", Client.Screen());
         Assert.Contains("gridGoldExNeed/1001/m_lblNumber: 5/2", Client.Screen());
         Client.Type("ItemExchangeForm/input", "2");
+        Assert.Contains("gridGoldExNeed/1000/m_lblNumber: 1000/200", Client.Screen());
+        Assert.Contains("gridGoldExNeed/1001/m_lblNumber: 5/4", Client.Screen());
         int asks = Client.Count("CMSG_MONEY_EXCHANGE");
         Client.Click("ItemExchangeForm/OnClickGoldExchang");
         Client.Sent("CMSG_MONEY_EXCHANGE", asks);
