@@ -53,6 +53,11 @@ public class RewardTests
         Packets.Receive(MSG_ID.MSG_FILL_GANGGOODS_RESP, 0u);
         Client.Shows("BubblingBox/tipsLabel: Goods delivered.");
         Assert.DoesNotContain("Healing Draught×2", Client.Screen());
+
+        // Two boxes opened at once: the gain tips show every item of both, the second box's last too.
+        Packets.Receive(Opcodes.SMSG_USE_ITEMBOX, 500u, (byte)0, (byte)2, 942001u, 1u, Items.Potion, 2u);
+        Packets.Receive(Opcodes.SMSG_USE_ITEMBOX, 500u, (byte)0, (byte)2, Items.Elixir, 3u, Items.Sword, 4u);
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("lbltipsExt: Iron Sword×4"), 10), Client.Screen());
     }
 
     [Theory]
