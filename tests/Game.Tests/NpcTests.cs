@@ -281,6 +281,13 @@ public class NpcTests : IDisposable
         Client.Click("NpcChatForm/OnClickNext");
         Assert.False(Client.IsOpen("NpcChatForm"));
         Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_GOSSIP_END"), 10), Client.ServerLog);
+
+        // A quest that needs no click on the NPC (1001) gets the little chat, which plays each line on its own.
+        Client.Receive(Gossip(5002, 1001));
+        Client.Wait("NpcChatForm");
+        Client.Shows("NpcChatForm/leftDailog0: You drove off the wolves. The village owes you.");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("rightDailog0: I only did what was needed."), 10), Client.Screen());
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("NpcChatForm"), 30), Client.Screen());
     }
 
     [Fact]
