@@ -262,6 +262,12 @@ public class NpcTests : IDisposable
         Assert.Contains("NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Farewell", screen);
         Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
         Assert.True(Client.RunUntil(() => !Client.IsOpen("NpcView"), 5), Client.Screen());
+
+        // A list of five quests in progress, one more than the dialog keeps, opens it all the same.
+        uint going = (uint)QUEST_STATUS.QMGR_QUEST_NOT_FINISHED;
+        Packets.Receive(NetPacketType.SER_QUEST_LIST_RESPONSE, Elder, 0, (byte)5, going, 1001u, going, 1003u, going, 1004u, going, 1005u, going, 9801u);
+        Client.Wait("NpcView");
+        Client.CloseAll();
         QuestTests.Drop(1001);
     }
 
