@@ -29,7 +29,7 @@ public class MainViewTests
     // target button picks the nearest unit, a guild boss's golem, whose head shows the boss bar with its
     // segment count, then a wolf, whose head shows its name and no boss bar until the wolf leaves. A
     // shield pops its number over the hero's head. The auto-fight button's label follows each switch, and
-    // auto-fight strikes where the hero enters the world.
+    // auto-fight strikes where the hero enters the world, with a melee attack range too.
     [Fact]
     public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightStrikesWhereTheHeroEnters()
     {
@@ -118,6 +118,23 @@ public class MainViewTests
             UnitRuntimeTests.Remove(prey);
         }
         Client.Shows("MainView/lblGuaJi: Auto Off");
+
+        // A melee attack range (unit field 44) of 2 m, less than the 2.5 m that the walk stops short of it:
+        // the hero still walks up to a wolf and strikes.
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)45, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)16, 2u));
+        Client.Click("MainView/OnClickGuaJi");
+        prey = UnitRuntimeTests.SpawnCreature(entry + new Vector3(6, 0, 0), 100);
+        try
+        {
+            Client.Sent(Packets.Hex(97001, (uint)prey.MyGuid, (uint)(prey.MyGuid >> 32)), 0);
+            Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 97001u);
+        }
+        finally
+        {
+            Client.Click("MainView/OnClickGuaJi");
+            UnitRuntimeTests.Remove(prey);
+            Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)45, (byte)0, (byte)0, (byte)0, (byte)0, (byte)0, (byte)16, 0u));
+        }
     }
 
     // The base attack's cast holds the hero until the server's go (710) and finish (718) end it: then
