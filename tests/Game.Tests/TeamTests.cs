@@ -109,6 +109,13 @@ public class TeamTests
         int mark = Client.Mark();
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains("bytes: 01", Client.Since(mark, (int)OpCode.CMSG_VOTE_REPLY));
+        // Only a vote that passed asks the server to remove the member.
+        mark = Client.Mark();
+        Packets.Receive((GAME_OPCODE)OpCode.SMSG_VOTE_RESULT, "Tom", false, 77ul);
+        Packets.Receive((GAME_OPCODE)OpCode.SMSG_VOTE_RESULT, "Lee", true, 99ul);
+        string removes = Client.Since(mark, (int)OpCode.CMSG_TEAM_REMOVE_MEMBER);
+        Assert.Contains("bytes: 6300000000000000", removes);
+        Assert.DoesNotContain("bytes: 4d00000000000000", removes);
     }
 
     [Fact]
