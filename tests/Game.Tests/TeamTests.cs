@@ -303,6 +303,11 @@ public class TeamTests
             Client.Click("MyTeamForm/OnClickChange");
             Client.Frames(2);
             Client.Shows("TeamHallForm/lbl_title: Change goal");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1002");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1002/grid/1001");
+            Client.Frames(2);
+            // The server has sent no attempts for the rift (map type 33): its level and hours still show.
+            Client.Shows("TeamChallengeForm/lbl_levelEnter: Level 30+", "TeamChallengeForm/lbl_open: Every day (all day)");
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004");
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004/grid/1000");
             Client.Frames(2);
