@@ -191,7 +191,8 @@ public class UnitRuntimeTests
         return p;
     }
 
-    // MovementHandler's notices of another player's walk: its start with the path, then its end.
+    // MovementHandler's notices of another player's walk: its start with the path, then its end. His
+    // stun holds him alone: the hero, mounted, is not taken off his mount.
     [Fact]
     public void AnotherPlayersWalkFollowsItsPathAndItsEndSnapsIt()
     {
@@ -213,6 +214,14 @@ public class UnitRuntimeTests
         end.Write(new Vector3(6, 0, 1));
         Client.Receive(end);
         Assert.Equal(new Vector3(6, 0, 1), passer.PositionReal);
+
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)24, (byte)0, (byte)0, (byte)0x80, 1));
+        int dismounts = Client.Count("(739) ");
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_STUN_START, passer.MyGuid, 1000u);
+        Assert.Equal(STATE_ID.ACTION_STATE_STUN, passer.m_AnimationComponent.GetCurState());
+        Assert.Equal(dismounts, Client.Count("(739) "));
+        Packets.Receive(GAME_OPCODE.SMSG_SPELL_STUN_END, passer.MyGuid);
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)24, (byte)0, (byte)0, (byte)0x80, 0));
         Remove(passer);
     }
 
