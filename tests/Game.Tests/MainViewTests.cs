@@ -75,6 +75,13 @@ public class MainViewTests
             Client.Receive(UnitRuntimeTests.Hit(wolf.MyGuid, -20, 40));
             Assert.True(plate.m_sliderHp.gameObject.activeSelf);
             Assert.Equal(0.4f, plate.m_sliderHp.value, 3);
+
+            // Healed while the wolf is the target, the golem fills his top segment when he is picked again.
+            Client.Receive(UnitRuntimeTests.Hit(golem.MyGuid, 60, 100));
+            Client.Click("MainView/OnClickSwitchTarget");
+            Client.Frames(1);
+            Client.Shows("bossBloodNum: x8");
+            Assert.Equal(1f, SecondHeadForm.Instance._bossBloodInfo.m_BossBlood.value, 3);
         }
         finally
         {
