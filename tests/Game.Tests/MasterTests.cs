@@ -44,6 +44,10 @@ public class MasterTests
 
         Client.Click("MyStudentView/OnClickTeminate");
         Assert.Contains("Dismiss this apprentice?", Client.Screen());
+        // A new apprentice, listed first, arrives while the box is open: OK still dismisses Kid.
+        head[11] = 2;
+        Packets.Receive(GAME_OPCODE.SMSG_MASTER_MYAPPRENTICE_INFO_RESP, head, Apprentice(805, "Ann", 20, true), kid);
+        Client.Shows("lblstudentName: Ann");
         mark = Client.Mark();
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains("bytes: 2103000000000000", Client.Since(mark, (int)GAME_OPCODE.CMSG_MASTER_TERMIATE_APPRENTICE));
