@@ -1731,12 +1731,12 @@ public class MainView : SpellContainerDirForm
                     SetRedTip();
                     Item m_flask = Hero.MyHero.GetItemStorage().GetItem(7);
                     // Auto-equip of a blood item, applied when the setting is on and the flask
-                    // slot is empty or its miscvalue is at most 0. Candidates are sorted by
+                    // slot is empty or its remaining count is at most 0. Candidates are sorted by
                     // levelLimit, ascending. Only type 11 subtype 7 items that are held in the bag
                     // qualify, and the first one is equipped.
                     if (GameSetting.Instance.isSetsq)
                     {
-                        if (m_flask == null || m_flask.m_pProto.miscvalue <= 0)
+                        if (m_flask == null || m_flask.m_starLevel <= 0)
                         {
                             List<UIItemData> items = new List<UIItemData>();
                             foreach (var kv in ItemPrototype.mTemplateBloodDic)
@@ -3414,7 +3414,6 @@ public class MainView : SpellContainerDirForm
                 items.Add(kv.Value);
             }
             uint seleId = 0;
-            bool isExit = false;
             List<ItemPrototype> itemProTem = new List<ItemPrototype>();
             if (items.Count != 0)
             {
@@ -3428,38 +3427,19 @@ public class MainView : SpellContainerDirForm
                 }
             }
           
-            // This is meant to pick the held medicine with the lowest levelLimit. When two have
-            // equal limits, neither branch fires.
+            // This picks the held medicine with the lowest levelLimit. When two have equal
+            // limits, the first one listed is kept.
             if (itemProTem.Count >= 2)
             {
-                for (int i = 0; i < itemProTem.Count; i++)
+                ItemPrototype lowest = itemProTem[0];
+                for (int i = 1; i < itemProTem.Count; i++)
                 {
-                    if (isExit == true)
+                    if (itemProTem[i].levelLimit < lowest.levelLimit)
                     {
-                        break;
+                        lowest = itemProTem[i];
                     }
-                    for (int j = i + 1; j < itemProTem.Count; j++)
-                    {
-                        if (itemProTem[i].levelLimit < itemProTem[j].levelLimit)
-                        {
-                            seleId = itemProTem[i].itemId;
-                            if (j == itemProTem.Count - 1 && seleId == itemProTem[0].itemId)
-                            {
-                                isExit = true;
-                            }
-                        }
-                        else if (itemProTem[i].levelLimit > itemProTem[j].levelLimit)
-                        {
-                            // Setting i to j and breaking restarts the outer loop at j + 1,
-                            // because the loop still adds one to i, so a lower candidate is not
-                            // compared with the entries between.
-                            i = j;
-                            seleId = itemProTem[j].itemId;
-                            break;
-                        }
-                    }
-                  
                 }
+                seleId = lowest.itemId;
                 Hero.MyHero.GameServerSession.SendMedicineSetting(seleId, mpMedicineId);
             }
             

@@ -59,6 +59,9 @@ public class ChatTests
             Client.Shows("input ChatForm/bottomPart1/m_input_chat");
             Send("hello team");
             Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_CHAT_MESSAGE") && Client.ServerLog.Contains(Packets.Hex("hello team")), 10), Client.ServerLog);
+            // Three words after "play" with no volume number are a line like any other.
+            Send("play the game");
+            Assert.True(Client.RunUntil(() => Client.ServerLog.Contains(Packets.Hex("play the game")), 10), Client.ServerLog);
             Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", 77, "hi there"));
             Client.Frames(4);
             string screen = Client.Screen();
@@ -207,8 +210,8 @@ public class ChatTests
     }
 
     // A line's item link asks the server for the item, its player link opens the sender's menu, its NPC
-    // link walks to the NPC and talks to him; an emote and an item of the bag go into the input and are
-    // sent with the line.
+    // link walks to the NPC and talks to him, and in the Wolf Den, a map with no door, walks nowhere; an
+    // emote and an item of the bag go into the input and are sent with the line.
     [Fact]
     public void ALinesItemPlayerOrNpcLinkIsTappedAndAnEmoteOrABagItemGoesIntoTheLine()
     {
@@ -234,8 +237,15 @@ public class ChatTests
             Client.Wait("GameTips");
             Client.Click("GameTips/OnShow");
             Assert.Equal("#f01[Red Potion]", chat.m_input_chat.value);
+            Client.Type("ChatForm/bottomPart1/m_input_chat", "#f01[Red Potion] or");
+            Client.Click("ChatForm/OnClickShowBag");
+            Client.Click("ChatForm/insertGrid/1000");
+            Client.Wait("GameTips");
+            Client.Click("GameTips/OnShow");
+            Assert.Equal("#f01[Red Potion] or[Red Potion]", chat.m_input_chat.value);
             Client.Click("ChatForm/OnClickSendMsg");
             Assert.True(Client.RunUntil(() => Client.ServerLog.Contains(Packets.Hex("#f01[url=1][")), 10), Client.ServerLog);
+            Assert.Contains(Packets.Hex(" or[url=1]["), Client.ServerLog);
 
             Tap(line, "Bob");
             Client.Wait("PlayerMenuForm");
@@ -246,11 +256,26 @@ public class ChatTests
             Tap(line, "Elder");
             Assert.False(Client.IsOpen("ChatForm"));
             Client.Sent("CMSG_QUEST_GET_QUESTS", talks);
+
+            Client.CloseAll();
+            DungeonTests.Enter(9011, "wolfden", "Wolf Den");
+            Client.Click("MainView/ChatMini/OnClickChat");
+            Client.Wait("ChatForm");
+            Client.Click("ChatForm/OnClickTeam");
+            Client.Frames(4);
+            line = chat.mainChatMsgGrid.GetComponentsInChildren<ChatItemSlot>().Single(r => r.msg.text.Contains("Jade Charm")).msg;
+            Assert.DoesNotContain("[Exception]", MainViewTests.Logged(() => Tap(line, "Elder")));
+            Assert.Equal(0u, Hero.MyHero.MyMoveToAction.NpcId);
         }
         finally
         {
             Client.CloseAll();
             Client.Stand();
+            if (Hero.MyHero.mapInfo.id != 1)
+            {
+                DungeonTests.Enter(1, "map01", "Green Valley");
+                Hero.MyHero.IsAutoAction = false;
+            }
             new NpcTests().Dispose();
         }
     }

@@ -262,6 +262,12 @@ public class NpcTests : IDisposable
         Assert.Contains("NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Farewell", screen);
         Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
         Assert.True(Client.RunUntil(() => !Client.IsOpen("NpcView"), 5), Client.Screen());
+
+        // A list of five quests in progress, one more than the dialog keeps, opens it all the same.
+        uint going = (uint)QUEST_STATUS.QMGR_QUEST_NOT_FINISHED;
+        Packets.Receive(NetPacketType.SER_QUEST_LIST_RESPONSE, Elder, 0, (byte)5, going, 1001u, going, 1003u, going, 1004u, going, 1005u, going, 9801u);
+        Client.Wait("NpcView");
+        Client.CloseAll();
         QuestTests.Drop(1001);
     }
 
@@ -281,6 +287,13 @@ public class NpcTests : IDisposable
         Client.Click("NpcChatForm/OnClickNext");
         Assert.False(Client.IsOpen("NpcChatForm"));
         Assert.True(Client.RunUntil(() => Client.ServerLog.Contains("CMSG_GOSSIP_END"), 10), Client.ServerLog);
+
+        // A quest that needs no click on the NPC (1001) gets the little chat, which plays each line on its own.
+        Client.Receive(Gossip(5002, 1001));
+        Client.Wait("NpcChatForm");
+        Client.Shows("NpcChatForm/leftDailog0: You drove off the wolves. The village owes you.");
+        Assert.True(Client.RunUntil(() => Client.Screen().Contains("rightDailog0: I only did what was needed."), 10), Client.Screen());
+        Assert.True(Client.RunUntil(() => !Client.IsOpen("NpcChatForm"), 30), Client.Screen());
     }
 
     [Fact]

@@ -109,6 +109,13 @@ public class TeamTests
         int mark = Client.Mark();
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Contains("bytes: 01", Client.Since(mark, (int)OpCode.CMSG_VOTE_REPLY));
+        // Only a vote that passed asks the server to remove the member.
+        mark = Client.Mark();
+        Packets.Receive((GAME_OPCODE)OpCode.SMSG_VOTE_RESULT, "Tom", false, 77ul);
+        Packets.Receive((GAME_OPCODE)OpCode.SMSG_VOTE_RESULT, "Lee", true, 99ul);
+        string removes = Client.Since(mark, (int)OpCode.CMSG_TEAM_REMOVE_MEMBER);
+        Assert.Contains("bytes: 6300000000000000", removes);
+        Assert.DoesNotContain("bytes: 4d00000000000000", removes);
     }
 
     [Fact]
@@ -296,6 +303,11 @@ public class TeamTests
             Client.Click("MyTeamForm/OnClickChange");
             Client.Frames(2);
             Client.Shows("TeamHallForm/lbl_title: Change goal");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1002");
+            Client.Click("TeamHallForm/leftScoll/leftGrid/1002/grid/1001");
+            Client.Frames(2);
+            // The server has sent no attempts for the rift (map type 33): its level and hours still show.
+            Client.Shows("TeamChallengeForm/lbl_levelEnter: Level 30+", "TeamChallengeForm/lbl_open: Every day (all day)");
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004");
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004/grid/1000");
             Client.Frames(2);
