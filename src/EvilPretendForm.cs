@@ -164,7 +164,7 @@ public class EvilPretendForm : TableForm
         List<UIItemData> _datas = new List<UIItemData>();
         foreach (KeyValuePair<uint, MapInfo> kv in MapInfo.mTemplateList)
         {
-            if (kv.Value.maptype == (uint)B2.EMapType.NpcFuncMap && kv.Value.subType == (uint)B2.EMapSubType.EvilPretendPKMap)
+            if (kv.Value.maptype == (uint)MapDefine.EMapType.NpcFuncMap && kv.Value.subType == (uint)MapDefine.EMapSubType.EvilPretendPKMap)
             {
                 _datas.Add(kv.Value);
             }

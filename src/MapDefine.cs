@@ -1,5 +1,5 @@
 // Map type and sub type of the evil-pretend PK map (see MapType, MapSubType).
-public static class B2
+public static class MapDefine
 {
     public enum EMapType
     {
