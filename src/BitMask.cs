@@ -57,19 +57,19 @@ public class BitMask
 
     public bool IsDirty(uint nPos)
     {
-        uint num = nPos >> 3;
-        uint num2 = nPos & 7;
+        uint byteIndex = nPos >> 3;
+        uint bit = nPos & 7;
         // Mask for the bit within its byte, e.g. position 11 gives byte 1 and mask 8.
-        byte num3 = (byte) Math.Pow(2.0, (double) num2);
-        return ((this.m_bitMask[num] & num3) != 0);
+        byte mask = (byte) Math.Pow(2.0, (double) bit);
+        return ((this.m_bitMask[byteIndex] & mask) != 0);
     }
 
     public void SetDirty(uint nPos)
     {
-        uint num = nPos >> 3;
-        uint num2 = nPos & 7;
-        byte num3 = (byte) Math.Pow(2.0, (double) num2);
-        this.m_bitMask[num] |= num3;
+        uint byteIndex = nPos >> 3;
+        uint bit = nPos & 7;
+        byte mask = (byte) Math.Pow(2.0, (double) bit);
+        this.m_bitMask[byteIndex] |= mask;
     }
 
     public void Reset()
