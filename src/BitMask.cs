@@ -60,7 +60,7 @@ public class BitMask
         uint byteIndex = nPos >> 3;
         uint bit = nPos & 7;
         // Mask for the bit within its byte, e.g. position 11 gives byte 1 and mask 8.
-        byte mask = (byte) Math.Pow(2.0, (double) bit);
+        byte mask = (byte) Math.Pow(2.0, bit);
         return ((this.m_bitMask[byteIndex] & mask) != 0);
     }
 
@@ -68,7 +68,7 @@ public class BitMask
     {
         uint byteIndex = nPos >> 3;
         uint bit = nPos & 7;
-        byte mask = (byte) Math.Pow(2.0, (double) bit);
+        byte mask = (byte) Math.Pow(2.0, bit);
         this.m_bitMask[byteIndex] |= mask;
     }
 
