@@ -145,12 +145,12 @@ public class AreaMapForm : ZalleVik.Form
                 // error.
                 if (SpawnPointPrototype.mSpawnPointsContactMap.ContainsKey(Hero.MyHero.mapInfo.id))
                 {
-                    List<uint> list2 = SpawnPointPrototype.mSpawnPointsContactMap[Hero.MyHero.mapInfo.id];
-                    for (int i = 0; i < list2.Count; i++)
+                    List<uint> spawnPointIds = SpawnPointPrototype.mSpawnPointsContactMap[Hero.MyHero.mapInfo.id];
+                    for (int i = 0; i < spawnPointIds.Count; i++)
                     {
-                        uint num = list2[i];
+                        uint spawnPointId = spawnPointIds[i];
                         SpawnPointPrototype spawnPointPrototype = null;
-                        if (SpawnPointPrototype.mTemplateList.TryGetValue(num, out spawnPointPrototype))
+                        if (SpawnPointPrototype.mTemplateList.TryGetValue(spawnPointId, out spawnPointPrototype))
                         {
                             if (spawnPointPrototype.isactive != 0)
                             {
@@ -160,35 +160,35 @@ public class AreaMapForm : ZalleVik.Form
                                     // Only creatures of type 0 are listed.
                                     if (creaturePrototype.CreatureType == 0u)
                                     {
-                                        NpcMapData npcMapData2 = new NpcMapData(string.Empty, string.Empty);
-                                        npcMapData2.objType = type;
-                                        npcMapData2.gmapId = spawnPointPrototype.id;
+                                        NpcMapData monsterData = new NpcMapData(string.Empty, string.Empty);
+                                        monsterData.objType = type;
+                                        monsterData.gmapId = spawnPointPrototype.id;
                                         // Example: name "Wolf", level label "Lv" and level 12 give
                                         // "Wolf(Lv12)".
-                                        npcMapData2.name = string.Format("{0}({1}{2})", DataManager.GetStringLangById(creaturePrototype.NameId), DataManager.GetStringLangById(40051u), creaturePrototype.Level);
+                                        monsterData.name = string.Format("{0}({1}{2})", DataManager.GetStringLangById(creaturePrototype.NameId), DataManager.GetStringLangById(40051u), creaturePrototype.Level);
                                         // Monsters are deduplicated by their display text. Only
                                         // the first spawn point with a given name and level is
                                         // kept, so clicking moves to that spawn's position.
-                                        bool flag = false;
-                                        using (List<UIItemData>.Enumerator enumerator2 = list.GetEnumerator())
+                                        bool alreadyListed = false;
+                                        using (List<UIItemData>.Enumerator listedEnumerator = list.GetEnumerator())
                                         {
-                                            while (enumerator2.MoveNext())
+                                            while (listedEnumerator.MoveNext())
                                             {
-                                                UIItemData current2 = enumerator2.Current;
+                                                UIItemData listedItem = listedEnumerator.Current;
                                                 // Every entry in the list is an NpcMapData, so this
                                                 // cast does not give null here.
-                                                NpcMapData npcMapData3 = current2 as NpcMapData;
-                                                if (npcMapData3.name == npcMapData2.name)
+                                                NpcMapData listedData = listedItem as NpcMapData;
+                                                if (listedData.name == monsterData.name)
                                                 {
-                                                    flag = true;
+                                                    alreadyListed = true;
                                                     break;
                                                 }
                                             }
                                         }
-                                        if (!flag)
+                                        if (!alreadyListed)
                                         {
-                                            npcMapData2.position = new Vector3(spawnPointPrototype.x, spawnPointPrototype.y, spawnPointPrototype.z);
-                                            list.Add(npcMapData2);
+                                            monsterData.position = new Vector3(spawnPointPrototype.x, spawnPointPrototype.y, spawnPointPrototype.z);
+                                            list.Add(monsterData);
                                         }
                                     }
                                 }
@@ -211,23 +211,23 @@ public class AreaMapForm : ZalleVik.Form
                     // This tab builds the list but never assigns it to a grid and does not switch
                     // panels.
                     type = ObjectDef.OBJECT_TYPE.TYPE_TELEPORTOBJECT;
-                    using (Dictionary<uint, TeleportPrototype>.Enumerator enumerator3 = TeleportPrototype.mTemplateList.GetEnumerator())
+                    using (Dictionary<uint, TeleportPrototype>.Enumerator teleportEnumerator = TeleportPrototype.mTemplateList.GetEnumerator())
                     {
-                        while (enumerator3.MoveNext())
+                        while (teleportEnumerator.MoveNext())
                         {
-                            KeyValuePair<uint, TeleportPrototype> current3 = enumerator3.Current;
-                            if (current3.Value.mapId == Hero.MyHero.mapInfo.id && current3.Value.isactive != 0u)
+                            KeyValuePair<uint, TeleportPrototype> teleport = teleportEnumerator.Current;
+                            if (teleport.Value.mapId == Hero.MyHero.mapInfo.id && teleport.Value.isactive != 0u)
                             {
-                                NpcMapData npcMapData4 = new NpcMapData(string.Empty, string.Empty);
-                                npcMapData4.objType = type;
-                                npcMapData4.gmapId = current3.Value.id;
+                                NpcMapData teleportData = new NpcMapData(string.Empty, string.Empty);
+                                teleportData.objType = type;
+                                teleportData.gmapId = teleport.Value.id;
                                 // A name id of 0 leaves the name empty.
-                                if (current3.Value.nameId != 0u)
+                                if (teleport.Value.nameId != 0u)
                                 {
-                                    npcMapData4.name = DataManager.GetStringLangById(current3.Value.nameId);
+                                    teleportData.name = DataManager.GetStringLangById(teleport.Value.nameId);
                                 }
-                                npcMapData4.position = new Vector3(current3.Value.x, current3.Value.y, current3.Value.z);
-                                list.Add(npcMapData4);
+                                teleportData.position = new Vector3(teleport.Value.x, teleport.Value.y, teleport.Value.z);
+                                list.Add(teleportData);
                             }
                         }
                         break;
@@ -256,10 +256,10 @@ public class AreaMapForm : ZalleVik.Form
         this.mapTexture.mainTexture = Hero.MyHero.MapTextures;
         // If the hero is nav-moving along a path with corners, the target marker is placed on the
         // last corner, the destination.
-        int num = Hero.MyHero.Controller.m_MovementComponent.m_NavPath.corners.Length;
-        if (Hero.MyHero.Controller.m_MovementComponent.m_eMoveMethod == MovementComponent.MOVE_MEHTOD.CHAR_NAV && num > 0)
+        int cornerCount = Hero.MyHero.Controller.m_MovementComponent.m_NavPath.corners.Length;
+        if (Hero.MyHero.Controller.m_MovementComponent.m_eMoveMethod == MovementComponent.MOVE_MEHTOD.CHAR_NAV && cornerCount > 0)
         {
-            Vector3 position = Hero.MyHero.Controller.m_MovementComponent.m_NavPath.corners[num - 1];
+            Vector3 position = Hero.MyHero.Controller.m_MovementComponent.m_NavPath.corners[cornerCount - 1];
             this._mousePoint.transform.localPosition = MiniMapTable.Instance.GetFlagLocationPosition(position, this._mousePoint.transform.localPosition.z);
             NGUITools.SetActive(this._mousePoint, true);
         }
@@ -267,27 +267,27 @@ public class AreaMapForm : ZalleVik.Form
         {
             NGUITools.SetActive(this._mousePoint, false);
         }
-        float num2 = this.boxCollider2d.size.x;
-        float num3 = this.boxCollider2d.size.y;
+        float colliderWidth = this.boxCollider2d.size.x;
+        float colliderHeight = this.boxCollider2d.size.y;
         Quaternion rotation = MiniMapTable.Instance.m_texQuat;
         this.mapTexture.width = MiniMapTable.Instance.RawTextureWidth;
         this.mapTexture.height = MiniMapTable.Instance.RawTextureHeight;
         this.mapTexture.gameObject.transform.localRotation = rotation;
         // Texture size is rotated back into the collider's frame before being compared with the
         // collider size.
-        Vector3 vector = Quaternion.Inverse(rotation) * new Vector2((float)this.mapTexture.width, (float)this.mapTexture.height);
+        Vector3 rotatedSize = Quaternion.Inverse(rotation) * new Vector2((float)this.mapTexture.width, (float)this.mapTexture.height);
         this._Scale = 1f;
         // Scale only shrinks the map to fit, never enlarges it. Example: a rotated width of 2048
         // against a collider width of 1024 gives 0.5; the height check can only lower it further.
-        if (Mathf.Abs(vector.x) > num2)
+        if (Mathf.Abs(rotatedSize.x) > colliderWidth)
         {
-            this._Scale = num2 * 1f / Mathf.Abs(vector.x);
+            this._Scale = colliderWidth * 1f / Mathf.Abs(rotatedSize.x);
         }
         // This tests the signed y, unlike the abs used for x, so a negative rotated height skips
         // the height limit.
-        if (vector.y > num3)
+        if (rotatedSize.y > colliderHeight)
         {
-            this._Scale = Mathf.Min(this._Scale, num3 / Mathf.Abs(vector.y));
+            this._Scale = Mathf.Min(this._Scale, colliderHeight / Mathf.Abs(rotatedSize.y));
         }
         this.mapTexture.transform.localScale = new Vector3(this._Scale, this._Scale, 1f);
         // Old flags are dropped and rebuilt from MiniMapTable's current flag set. The hero flag is
@@ -381,22 +381,22 @@ public class AreaMapForm : ZalleVik.Form
     /// </summary>
     private void ShowNavPoint(Vector3 pos1, Vector3 pos2, ref Vector3 lastPoint, ref int index, ref float dst)
     {
-        Vector3 vector = pos2 - pos1;
-        vector.y = 0f;
-        float magnitude = vector.magnitude;
+        Vector3 direction = pos2 - pos1;
+        direction.y = 0f;
+        float magnitude = direction.magnitude;
         magnitude += dst;
-        vector.Normalize();
-        float num = 3f / this.mapTexture.transform.localScale.x;
-        int num2 = (int)(magnitude / num);
-        for (int i = 0; i <= num2; i++)
+        direction.Normalize();
+        float spacing = 3f / this.mapTexture.transform.localScale.x;
+        int stepCount = (int)(magnitude / spacing);
+        for (int i = 0; i <= stepCount; i++)
         {
             if (i == 0)
             {
-                lastPoint = pos1 + vector * (num - dst);
+                lastPoint = pos1 + direction * (spacing - dst);
             }
             else
             {
-                lastPoint += vector * num;
+                lastPoint += direction * spacing;
             }
             // Dots below _navPointShowId were placed on an earlier call and are only counted, not
             // moved.
@@ -423,7 +423,7 @@ public class AreaMapForm : ZalleVik.Form
             }
             index++;
         }
-        dst = magnitude - (float)num2 * num;
+        dst = magnitude - (float)stepCount * spacing;
     }
     /// <summary>
     /// Walks the remaining path backwards from its end to the current waypoint, then to the hero,
@@ -438,19 +438,19 @@ public class AreaMapForm : ZalleVik.Form
             return;
         }
         int i = 0;
-        float num = 0f;
-        Vector3 pos = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath[count - 1];
+        float leftover = 0f;
+        Vector3 lastPoint = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath[count - 1];
         int j = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath.Count - 1;
         while (j > Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_pathWayId)
         {
-            Vector3 pos2 = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath[j];
-            Vector3 pos3 = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath[j - 1];
-            this.ShowNavPoint(pos2, pos3, ref pos, ref i, ref num);
+            Vector3 segmentStart = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath[j];
+            Vector3 segmentEnd = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath[j - 1];
+            this.ShowNavPoint(segmentStart, segmentEnd, ref lastPoint, ref i, ref leftover);
             j--;
         }
-        Vector3 pos4 = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath[Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_pathWayId];
+        Vector3 wayPoint = Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_movePath[Hero.MyHero.Controller.m_PathMoveComponent._PathMoveAlgor.m_pathWayId];
         Vector3 positionReal = Hero.MyHero.Controller.PositionReal;
-        this.ShowNavPoint(pos4, positionReal, ref pos, ref i, ref num);
+        this.ShowNavPoint(wayPoint, positionReal, ref lastPoint, ref i, ref leftover);
         // When dots were laid, the last one, nearest the hero, is hidden as well as any stale dots
         // beyond the new count.
         if (i - 1 >= 0)
