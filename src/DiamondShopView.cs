@@ -482,65 +482,65 @@ public class DiamondShopView : ZalleVik.TableForm
             return;
         }
 
-        int num;
-        if (int.TryParse(itemChangeNum.value.Trim(), out num))
+        int quantity;
+        if (int.TryParse(itemChangeNum.value.Trim(), out quantity))
         {
             if (selectSaleItem != null && SelectBuyOrSaleItem != null)
             {
-                uint bnum = selectSaleItem.GetOverlap();
+                uint stackSize = selectSaleItem.GetOverlap();
                 // Clamps the quantity to the range 1 to the stack size (GetOverlap) and writes the
                 // clamped value back into the field.
-                if (num <= 0)
+                if (quantity <= 0)
                 {
-                    num = 1;
-                    itemChangeNum.OnValueChangeWithoutCallFunc(num.ToString());
+                    quantity = 1;
+                    itemChangeNum.OnValueChangeWithoutCallFunc(quantity.ToString());
                 }
-                else if (num > bnum)
+                else if (quantity > stackSize)
                 {
-                    num = (int)bnum;
-                    itemChangeNum.OnValueChangeWithoutCallFunc(num.ToString());
+                    quantity = (int)stackSize;
+                    itemChangeNum.OnValueChangeWithoutCallFunc(quantity.ToString());
                 }
-                ChangInput(num);
-                itemCurPrice.text = (num * SelectBuyOrSaleItem.price).ToString();
+                ChangInput(quantity);
+                itemCurPrice.text = (quantity * SelectBuyOrSaleItem.price).ToString();
             }
         }
     }
 
     public void OnClickAdd()
     {
-        int num;
-        if (int.TryParse(itemChangeNum.value.Trim(), out num))
+        int quantity;
+        if (int.TryParse(itemChangeNum.value.Trim(), out quantity))
         {
             if (selectSaleItem != null && SelectBuyOrSaleItem != null)
             {
                 // The upper bound is the selected stack's size. OnClickReduce stops at 1.
-                if (num >= selectSaleItem.GetOverlap())
+                if (quantity >= selectSaleItem.GetOverlap())
                 {
                     return;
                 }
-                num += 1;
-                itemChangeNum.OnValueChangeWithoutCallFunc(num.ToString());
-                ChangInput(num);
-                itemCurPrice.text = (num * SelectBuyOrSaleItem.price).ToString();
+                quantity += 1;
+                itemChangeNum.OnValueChangeWithoutCallFunc(quantity.ToString());
+                ChangInput(quantity);
+                itemCurPrice.text = (quantity * SelectBuyOrSaleItem.price).ToString();
             }
         }
     }
 
     public void OnClickReduce()
     {
-        int num;
-        if (int.TryParse(itemChangeNum.value.Trim(), out num))
+        int quantity;
+        if (int.TryParse(itemChangeNum.value.Trim(), out quantity))
         {
             if (selectSaleItem != null && SelectBuyOrSaleItem != null)
             {
-                if (num <= 1)
+                if (quantity <= 1)
                 {
                     return;
                 }
-                num -= 1;
-                itemChangeNum.OnValueChangeWithoutCallFunc(num.ToString());
-                ChangInput(num);
-                itemCurPrice.text = (num * SelectBuyOrSaleItem.price).ToString();
+                quantity -= 1;
+                itemChangeNum.OnValueChangeWithoutCallFunc(quantity.ToString());
+                ChangInput(quantity);
+                itemCurPrice.text = (quantity * SelectBuyOrSaleItem.price).ToString();
             }
         }
     }
@@ -564,16 +564,16 @@ public class DiamondShopView : ZalleVik.TableForm
             return;
         }
 
-        int num;
-        if (int.TryParse(itemChangeNum.value.Trim(), out num))
+        int quantity;
+        if (int.TryParse(itemChangeNum.value.Trim(), out quantity))
         {
-            Hero.MyHero.GameServerSession.m_ItemHandler.SendShopDiamondSell(selectSaleItem.GetSlot(), (uint)num);
+            Hero.MyHero.GameServerSession.m_ItemHandler.SendShopDiamondSell(selectSaleItem.GetSlot(), (uint)quantity);
         }
     }
 
-    private void ChangInput(int num)
+    private void ChangInput(int quantity)
     {
-        if (num == 1)
+        if (quantity == 1)
         {
         }
     }
