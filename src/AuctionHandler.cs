@@ -826,13 +826,13 @@ public class AuctionHandler
 
     public void HandleGetLogResp(NetPacket recvPacket)
     {
-        UInt32 num;
-        recvPacket.Read(out num);
+        UInt32 logCount;
+        recvPacket.Read(out logCount);
 
         // Replaces the whole log; HandleGetLogUpdate later appends single entries to the same
         // list.
         tradelst.Clear();
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < logCount; i++)
         {
             TradeLog log = new TradeLog();
 
