@@ -141,25 +141,25 @@ public class ActivityUseForm : TableForm
 			return;
 		}
 
-		int num;
+		int typedCount;
 		// Text that fails to parse gives 0, which is clamped up to 1.
-		int.TryParse(input.value, out num);
+		int.TryParse(input.value, out typedCount);
 
 		if (itemData != null || currencyType != CurrencyType.eNotCurrency)
 		{
 			uint max = maxNum > 1 ? maxNum : 1;
 
-			if (num <= 1)
+			if (typedCount <= 1)
 			{
 				resultNum = 1;
 			}
-			else if (num >= max)
+			else if (typedCount >= max)
 			{
 				resultNum = max;
 			}
 			else
 			{
-				resultNum = (uint)num;
+				resultNum = (uint)typedCount;
 			}
 			input.value = resultNum.ToString();
 

@@ -78,10 +78,10 @@ public class BatchUseForm : ZalleVik.TableForm
     }
     void SetResidueItem()
     {
-        // Both values are unsigned, so num is never below zero and this test only matches an exact
+        // Both values are unsigned, so leftCount is never below zero and this test only matches an exact
         // zero.
-        uint num = itemData.GetOverlap() - resultNum;
-        if(num <=0)
+        uint leftCount = itemData.GetOverlap() - resultNum;
+        if(leftCount <=0)
         {
             if( BagForm.Instance.sell_rightList.Contains(itemData))
             {
@@ -139,24 +139,24 @@ public class BatchUseForm : ZalleVik.TableForm
             isCloseInput = false;
             return;
         }
-        int num;
-        int.TryParse(input.value, out num);
+        int typedCount;
+        int.TryParse(input.value, out typedCount);
         if (itemData != null)
         {
             uint max = itemData.GetOverlap() > 1 ? itemData.GetOverlap() : 1;
             // Clamps the typed number to 1..stack size; text that fails to parse reads as 0 and so
             // becomes 1.
-            if (num<= 1)
+            if (typedCount<= 1)
             {
                 resultNum = 1;
             }
-            else if (num >= max)
+            else if (typedCount >= max)
             {
                 resultNum = max;
             }
             else
             {
-                resultNum = (uint)num;
+                resultNum = (uint)typedCount;
             }
             input.value = resultNum.ToString();
             isCloseSlider = true;

@@ -341,20 +341,20 @@ public class BuyForm : TableForm
                 isCloseInput = false;
                 return;
             }
-            int num;
-            // Unparsable text leaves num at 0, which the next check clamps to 1.
-            int.TryParse(BuyNUM.value, out num);
-            if (num <= 1)
+            int typedCount;
+            // Unparsable text leaves typedCount at 0, which the next check clamps to 1.
+            int.TryParse(BuyNUM.value, out typedCount);
+            if (typedCount <= 1)
             {
                 m_buyNum = 1;
             }
-            else if (num >= maxCount)
+            else if (typedCount >= maxCount)
             {
                 m_buyNum = maxCount;
             }
             else
             {
-                m_buyNum = num;
+                m_buyNum = typedCount;
             }
             ShowMoney(m_buyNum, false);
             isCloseSlider = true;
