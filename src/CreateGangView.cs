@@ -101,15 +101,15 @@ internal class CreateGangView : ZalleVik.TableForm
             }
 
             //字符不合法
-            string tmp = Regex.Replace(GangName.value, "[a-z]", string.Empty);
-            string tmp1 = Regex.Replace(tmp, "[A-Z]", string.Empty);
-            string tmp2 = Regex.Replace(tmp1, "[0-9]", string.Empty);
-            string tmp3 = Regex.Replace(tmp2, "[一-龥]", string.Empty);
-            string tmp4 = Regex.Replace(tmp3, "[가-\uD7FF]", string.Empty);
+            string withoutLower = Regex.Replace(GangName.value, "[a-z]", string.Empty);
+            string withoutLetters = Regex.Replace(withoutLower, "[A-Z]", string.Empty);
+            string withoutDigits = Regex.Replace(withoutLetters, "[0-9]", string.Empty);
+            string withoutHanzi = Regex.Replace(withoutDigits, "[一-龥]", string.Empty);
+            string leftover = Regex.Replace(withoutHanzi, "[가-\uD7FF]", string.Empty);
 
             // Anything left after stripping ASCII letters, digits, the 一–龥 range and 가 up to
             // U+D7FF rejects the name, so spaces and punctuation are refused too.
-            if (tmp4 != string.Empty)
+            if (leftover != string.Empty)
             {
                 HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000361), true);
                 return;
