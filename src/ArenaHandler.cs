@@ -427,22 +427,22 @@ public class ArenaHandler{
 	private void HandelArenaKill(NetPacket pack)
 	{
 		ulong playerGuid = 0;
-		uint num = 0;
+		uint killCount = 0;
 		pack.Read(out playerGuid);
-		pack.Read(out num);
+		pack.Read(out killCount);
 		
 		GladiatorInfo myCell = MyHero.m_Arena.FindGladiator(playerGuid);
 		// A count of 1 shows nothing; only streaks of two or more are announced. The big kill form
 		// is pushed only when the killer is the local hero.
-		if(num > 1 && myCell != null)
+		if(killCount > 1 && myCell != null)
 		{
 			
-			string hint = string.Format(DataManager.GetStringLangById(400000204), myCell.name, num);
+			string hint = string.Format(DataManager.GetStringLangById(400000204), myCell.name, killCount);
 			HintUILayer.Instance.PopMsgBox(hint, true);
 			if(myCell.guid == Hero.MyHero.Guid)
 			{
 				KillHintForm kill=(KillHintForm)(ZalleVik.MainUILayer.Instance.PushForm("KillHintForm"));
-				kill.SetHint(num, 2);
+				kill.SetHint(killCount, 2);
 			}
 		}
 	}
