@@ -564,7 +564,7 @@ public class BagForm : TableForm
     /// </summary>
     public static uint PrepareItemNumData(ItemPrototype.PageClass pageType,bool bbind = false)
     {
-        uint num = 0;
+        uint itemCount = 0;
         if (Hero.MyHero != null && Hero.MyHero.GetItemStorage() != null)
         {
             for (uint i = 20; i < 20 + Hero.MyHero.GetItemStorage().GetBagCapacity(); i++)
@@ -582,12 +582,12 @@ public class BagForm : TableForm
 
                     if (pageType == Item.GetPageClass((ItemPrototype._CLASS)item.m_pProto.type, (ItemPrototype._SUB_CLASS)item.m_pProto.subType))
                     {
-                        num++;
+                        itemCount++;
                     }
                 }
             }
         }
-        return num;
+        return itemCount;
     }
     /// <summary>
     /// Like PrepareItemNumData, but it only counts items of quality 4 or higher. Bound items are
@@ -595,7 +595,7 @@ public class BagForm : TableForm
     /// </summary>
     public static uint PrepareItemNumDataByPurpleAbove(ItemPrototype.PageClass pageType, bool bbind = false)
     {
-        uint num = 0;
+        uint itemCount = 0;
         if (Hero.MyHero != null && Hero.MyHero.GetItemStorage() != null)
         {
             for (uint i = 20; i < 20 + Hero.MyHero.GetItemStorage().GetBagCapacity(); i++)
@@ -613,12 +613,12 @@ public class BagForm : TableForm
 
                     if (pageType == Item.GetPageClass((ItemPrototype._CLASS)item.m_pProto.type, (ItemPrototype._SUB_CLASS)item.m_pProto.subType) && item.m_pProto.quality >= 4 && !item.IsBinded())
                     {
-                        num++;
+                        itemCount++;
                     }
                 }
             }
         }
-        return num;
+        return itemCount;
     }
 
     /// <summary>
