@@ -70,16 +70,16 @@ public class ConfigPerformancetable : ZalleVik.TableForm
     {
         // Bit 0x1 hides players outside your guild and 0x2 hides strangers. The same flag is
         // applied locally and sent to the server.
-        uint flag = 0;
+        uint shieldFlags = 0;
 
         if (GameSetting.Instance.m_blockdisplaynotsamegang)
-            flag |= 0x1;
+            shieldFlags |= 0x1;
 
         if (GameSetting.Instance.m_blockdisplaystranger)
-            flag |= 0x2;
+            shieldFlags |= 0x2;
 
-        AppGame.Instance.ShieldPlayer(flag);
-        GameSession.Instance.SendShieldSetting(flag);
+        AppGame.Instance.ShieldPlayer(shieldFlags);
+        GameSession.Instance.SendShieldSetting(shieldFlags);
 
         if (m_displayPlayerCountChanged)
         {
