@@ -14,7 +14,7 @@ public class CameraViewSelect : Form
     /// Preview textures are numbered from this offset, so texts[0] loads preview4, texts[1]
     /// preview5 and so on.
     /// </summary>
-    int num = 4;
+    int previewOffset = 4;
     protected override void OnOpen()
     {
         base.OnOpen();
@@ -22,7 +22,7 @@ public class CameraViewSelect : Form
         for (int i = 0; i < texts.Length; i++)
         {
             // The path must match the one built in OnClose, or the bundle is never unloaded.
-            string path = string.Format("Texture/preview{0}", num + i);
+            string path = string.Format("Texture/preview{0}", previewOffset + i);
             LoadFinishedUITexture formTexture = new LoadFinishedUITexture();
             formTexture._holder = gameObject;
             formTexture._uiTexture = texts[i];
@@ -63,7 +63,7 @@ public class CameraViewSelect : Form
         {
             // Same path scheme as OnOpen; the texture is cleared as well so the widget holds no
             // reference to the unloaded bundle.
-            string path = string.Format("Texture/preview{0}", num + i);
+            string path = string.Format("Texture/preview{0}", previewOffset + i);
             ResourceManager.Instance.UnLoadObjectBundle(path,true);
             texts[i].mainTexture = null;
         }
