@@ -82,12 +82,12 @@ public class AsyncArenaRandSlot : UIItemSlot
             this.lblName.text = this.data.rankItem.str[0];
             this.lblLevel.text = this.data.rankItem.data[3].ToString();
             this.lblRanking.text = (this.data.rankItem.data[0] == 0) ? DataManager.GetStringLangById(510001464) : this.data.rankItem.data[0].ToString();
-            int num = (int) Arena.WIN_ASYNC_ARENA_SCORE;
-            num *= (this.data.rankItem.data[6] == 0) ? 1 : 2;
+            int pvpScore = (int) Arena.WIN_ASYNC_ARENA_SCORE;
+            pvpScore *= (this.data.rankItem.data[6] == 0) ? 1 : 2;
             // Adds a win-streak bonus of ((s+1)/1.38)^2, with s capped at 10 and truncated: streak
             // 2 gives 9/1.9044, so 4; streak 10 and up gives 63.
-            num += (int) ((((Mathf.Min((float) MyHero.m_AsyncSmash.contiwincount, 10f) + 1f) / 1.38f) * (Mathf.Min((float) MyHero.m_AsyncSmash.contiwincount, 10f) + 1f)) / 1.38f);
-            this.lblPvpScore.text = num.ToString();
+            pvpScore += (int) ((((Mathf.Min((float) MyHero.m_AsyncSmash.contiwincount, 10f) + 1f) / 1.38f) * (Mathf.Min((float) MyHero.m_AsyncSmash.contiwincount, 10f) + 1f)) / 1.38f);
+            this.lblPvpScore.text = pvpScore.ToString();
             this.lblFightValue.text = this.data.rankItem.data[5].ToString();
             if (!this.data.isFight)
             {
