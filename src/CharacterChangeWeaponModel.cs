@@ -90,9 +90,9 @@ public class CharacterChangeWeaponModel : MonoBehaviour
 
             if (modelEffect != null)
             {
-                GameObject obj2 = GameObject.Instantiate(modelEffect) as GameObject;
-                obj2.transform.parent = go.transform;
-                obj2.transform.localPosition = new Vector3(0, -0.1f, -0.25f);
+                GameObject effectObject = GameObject.Instantiate(modelEffect) as GameObject;
+                effectObject.transform.parent = go.transform;
+                effectObject.transform.localPosition = new Vector3(0, -0.1f, -0.25f);
             }
         }
         // Hidden until the body load callback reports the model is ready.
