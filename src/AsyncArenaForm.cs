@@ -235,17 +235,17 @@ public class AsyncArenaForm : TableForm
     {
         // A paid refresh asks for confirmation only when an opponent is still unfought. With a
         // null cache nothing is sent.
-        bool flag = true;
+        bool allFought = true;
         if (MyHero._asyncRandListCache != null)
         {
             foreach (FightRandItem item in MyHero._asyncRandListCache)
             {
                 if (!item.isFight)
                 {
-                    flag = false;
+                    allFought = false;
                 }
             }
-            if (!flag)
+            if (!allFought)
             {
                 Struct_ModuleConfig store;
                 // If config 0x4a is missing, the confirmation never shows and no refresh is sent.
