@@ -31,17 +31,17 @@ public class ActivityItemSlot : UIItemSlot
     private int GetActivityPrizeNum(Activity act)
     {
         // Counts claimable prizes (state 2), and only for real activities.
-        int num = 0;
+        int claimableCount = 0;
         if (act.IsRealActivity())
         {
             for (int i = 0; i < act.mPrizes.Count; i++)
             {
                 if ((act.mPrizes[i] as ActPrize).mState == 2)
                 {
-                    num++;
+                    claimableCount++;
                 }
             }
         }
-        return num;
+        return claimableCount;
     }
 }
