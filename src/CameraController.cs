@@ -249,9 +249,9 @@ public class CameraController : CameraBaseController
 
         // Maps the zoom range to 0..1: (scale - 0.2) / 1.3, since max 1.5 minus min 0.2 is 1.3.
         // Example: scale 0.85 gives 0.5, halfway between the low and high direction and offset.
-        float tmp = (AppGame.Instance.m_CameraScale - minCameraScale) / 1.3f;//当镜头缩放时，目标需要跟随的方向和距离要随着拉升而高低变化
-        m_targetDirection = Vector3.Lerp(m_targetDirection_Low, m_targetDirection_High, tmp);
-        m_targetOffset = Vector3.Lerp(m_targetOffset_Low, m_targetOffset_High, tmp);
+        float zoomRatio = (AppGame.Instance.m_CameraScale - minCameraScale) / 1.3f;//当镜头缩放时，目标需要跟随的方向和距离要随着拉升而高低变化
+        m_targetDirection = Vector3.Lerp(m_targetDirection_Low, m_targetDirection_High, zoomRatio);
+        m_targetOffset = Vector3.Lerp(m_targetOffset_Low, m_targetOffset_High, zoomRatio);
 
         // While a timed direction change is running, the new direction is left to
         // UpdateCameraDirection so the lerp is not cut off.
@@ -606,8 +606,8 @@ public class CameraController : CameraBaseController
 
         // Only zoom values from 1.0 to 1.5 tilt the direction; anything below 1.0 is raised to 1.0
         // and gives t = 0 (the low direction). Example: scale 1.25 gives (1.25 - 1.0) / 0.5 = 0.5.
-        float tmp = (scale - minscale) / (maxCameraScale - minscale);
-        m_targetDirection = Vector3.Lerp(m_targetDirection_Low, m_targetDirection_High, tmp);
+        float zoomRatio = (scale - minscale) / (maxCameraScale - minscale);
+        m_targetDirection = Vector3.Lerp(m_targetDirection_Low, m_targetDirection_High, zoomRatio);
 
         // A zero total time would divide by zero, so the direction is left unchanged.
         if (m_DirLerpTotalTime != 0.0f)
@@ -964,14 +964,14 @@ public class CameraController : CameraBaseController
 		}
         else 
         {
-            Vector3 tmp1 = TopPos - tmprot * Vector3.forward * finalDist;
+            Vector3 plannedCameraPos = TopPos - tmprot * Vector3.forward * finalDist;
             // The camera would sink below the hero's feet, so the distance is scaled to keep a
             // 2-unit drop. Example: TopPos.y = 12, planned camera y = 7 and distance 10 give 2 / 5
             // * 10 = 4.
-            if (tmp1.y < m_FollowLoctableController.transform.position.y) 
+            if (plannedCameraPos.y < m_FollowLoctableController.transform.position.y) 
             {
                 m_SmoothDis = 0;
-                finalDist = 2.0f/(TopPos.y-tmp1.y) * finalDist;
+                finalDist = 2.0f/(TopPos.y-plannedCameraPos.y) * finalDist;
             }
         }
 
