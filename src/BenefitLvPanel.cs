@@ -76,12 +76,12 @@ public class BenefitLvPanel : DirtyNode
     void CenterOn(Transform target)
     {
         Vector3[] corners = mScrollView.panel.worldCorners;
-        Vector3 vector = (corners[2] + corners[0]) * 0.5f;
+        Vector3 panelCenter = (corners[2] + corners[0]) * 0.5f;
 
         Transform pan = mScrollView.panel.cachedTransform;
-        Vector3 vectorDelta = pan.InverseTransformPoint(target.position);
-        Vector3 vectorDelta2 = pan.InverseTransformPoint(vector);
-        Vector3 delta = vectorDelta - vectorDelta2;
+        Vector3 targetLocal = pan.InverseTransformPoint(target.position);
+        Vector3 centerLocal = pan.InverseTransformPoint(panelCenter);
+        Vector3 delta = targetLocal - centerLocal;
 
         Vector3 vt = pan.localPosition - delta;
         Transform trans = mScrollView.transform;
@@ -98,12 +98,12 @@ public class BenefitLvPanel : DirtyNode
     void ScrollCenterOn(Transform target)
     {
         Vector3[] corners = mScrollView.panel.worldCorners;
-        Vector3 vector = (corners[2] + corners[0]) * 0.5f;
+        Vector3 panelCenter = (corners[2] + corners[0]) * 0.5f;
 
         Transform pan = mScrollView.panel.cachedTransform;
-        Vector3 vectorDelta = pan.InverseTransformPoint(target.position);
-        Vector3 vectorDelta2 = pan.InverseTransformPoint(vector);
-        Vector3 delta = vectorDelta - vectorDelta2;
+        Vector3 targetLocal = pan.InverseTransformPoint(target.position);
+        Vector3 centerLocal = pan.InverseTransformPoint(panelCenter);
+        Vector3 delta = targetLocal - centerLocal;
 
         SpringPanel.Begin(mScrollView.panel.cachedGameObject, pan.localPosition - delta, 5);
     }
