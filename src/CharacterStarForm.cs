@@ -577,9 +577,9 @@ public class CharacterStarForm : TableForm
         // for null here.
         if (currSelectEquip == null)
         {
-            List<UIItemData> mDataProvider1 = perLevelUpGrid.DataProvider;
-            mDataProvider1.Clear();
-            perLevelUpGrid.DataProvider = mDataProvider1;
+            List<UIItemData> dataProvider = perLevelUpGrid.DataProvider;
+            dataProvider.Clear();
+            perLevelUpGrid.DataProvider = dataProvider;
             _selectCurrCharacterPerLevelSot = null;
             ShowPerfectDegree();
             return;
