@@ -46,19 +46,19 @@ public class AutoBoxClider : MonoBehaviour
 
     Vector4 CalcBcArea()
     {
-        Vector4 v42 = new Vector4(bc.center.x - bc.size.x / 2, bc.center.y - bc.size.y / 2, bc.center.x + bc.size.x / 2, bc.center.y + bc.size.y / 2);
-        Vector3 v31 = this.transform.TransformPoint(new Vector3(v42.x, v42.y));
-        Vector3 v32 = this.transform.TransformPoint(new Vector3(v42.z, v42.w));
-        return new Vector4(v31.x, v31.y, v32.x, v32.y);
+        Vector4 localRect = new Vector4(bc.center.x - bc.size.x / 2, bc.center.y - bc.size.y / 2, bc.center.x + bc.size.x / 2, bc.center.y + bc.size.y / 2);
+        Vector3 worldMin = this.transform.TransformPoint(new Vector3(localRect.x, localRect.y));
+        Vector3 worldMax = this.transform.TransformPoint(new Vector3(localRect.z, localRect.w));
+        return new Vector4(worldMin.x, worldMin.y, worldMax.x, worldMax.y);
     }
 
     Vector4 CalcClipArea()
     {
         Vector4 finalClipRegion = m_targetPanel.finalClipRegion;
-        Vector4 v42 = new Vector4(finalClipRegion.x - finalClipRegion.z / 2f, finalClipRegion.y - finalClipRegion.w / 2f, finalClipRegion.x + finalClipRegion.z / 2f, finalClipRegion.y + finalClipRegion.w / 2f);
-        Vector3 v31 = m_targetPanel.transform.TransformPoint(new Vector3(v42.x, v42.y));
-        Vector3 vectorout = m_targetPanel.transform.TransformPoint(new Vector3(v42.z, v42.w));
-        return new Vector4(v31.x, v31.y, vectorout.x, vectorout.y);
+        Vector4 localRect = new Vector4(finalClipRegion.x - finalClipRegion.z / 2f, finalClipRegion.y - finalClipRegion.w / 2f, finalClipRegion.x + finalClipRegion.z / 2f, finalClipRegion.y + finalClipRegion.w / 2f);
+        Vector3 worldMin = m_targetPanel.transform.TransformPoint(new Vector3(localRect.x, localRect.y));
+        Vector3 worldMax = m_targetPanel.transform.TransformPoint(new Vector3(localRect.z, localRect.w));
+        return new Vector4(worldMin.x, worldMin.y, worldMax.x, worldMax.y);
     }
 
     void Clip()
