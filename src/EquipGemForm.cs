@@ -699,12 +699,12 @@ public class EquipGemForm : ZalleVik.TableForm
         if (m_selectInlayItem != null && m_selectMateralItem != null)
         {
             int replaceId = -1;
-            ItemGem iggem1;
+            ItemGem materialGem;
             // Arguments are passed as the inlaid gem then the chosen bag gem; blocked only when
             // sockets already duplicate the bag gem's attribute.
             if (!IsCanReplace(m_selectInlayItem.m_SelectItem.id, m_selectMateralItem.GetItemId(), out replaceId)
-                && ItemGem.mTemplateList.TryGetValue(m_selectMateralItem.m_pProto.itemId, out iggem1)
-                && iggem1.attrid == replaceId)
+                && ItemGem.mTemplateList.TryGetValue(m_selectMateralItem.m_pProto.itemId, out materialGem)
+                && materialGem.attrid == replaceId)
             {
                 HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(336)/*"不能同时拥有相同类型的宝石！"*/, true);
                 return;
@@ -712,14 +712,14 @@ public class EquipGemForm : ZalleVik.TableForm
             if (m_selectInlayItem.m_SelectItem.id != 0)
             {
                 //要镶嵌的
-                ItemPrototype iggem4;
-                ItemPrototype.mTemplateList.TryGetValue(m_selectMateralItem.GetItemId(), out iggem4);
+                ItemPrototype newGem;
+                ItemPrototype.mTemplateList.TryGetValue(m_selectMateralItem.GetItemId(), out newGem);
                 //已镶嵌
-                ItemPrototype iggem2;
-                ItemPrototype.mTemplateList.TryGetValue(m_selectInlayItem.m_SelectItem.id, out iggem2);
+                ItemPrototype inlaidGem;
+                ItemPrototype.mTemplateList.TryGetValue(m_selectInlayItem.m_SelectItem.id, out inlaidGem);
                 // Lookups are not checked; an id missing from ItemPrototype leaves null and this
                 // compare throws.
-                if (iggem4.level <= iggem2.level)
+                if (newGem.level <= inlaidGem.level)
                 {
                     HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510000732)/*"只能镶嵌更高级的宝石！"*/, true);
                     return;
