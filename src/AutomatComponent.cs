@@ -240,25 +240,25 @@ public class AutomatComponent : MonoBehaviour
 				Transition t = state.m_arrayTransitions[ i ];
 
 				AutomatToken token = Execute( t.m_condition );
-				AutomatState result2 = null;
+				AutomatState targetState = null;
 				
 				int intval = ( token.IsValid() ) ? ( token.IsNumber() ? (int)token.number : token.Integer ) : 0;
 				
 				if ( resintval == intval )
 				{
-					result2 = t.m_target;
+					targetState = t.m_target;
 					// Junction and decision states are never stopped on; they are resolved at once
 					// to a real target, and a dead end makes the search go on with the next
 					// transition.
-					if( result2.m_bJunctionState || result2.m_bDecisionState )
+					if( targetState.m_bJunctionState || targetState.m_bDecisionState )
 					{
-						result2 = this.CheckTransitions( result2 );
+						targetState = this.CheckTransitions( targetState );
 					}
 				}
 				
-				if( result2 != null )
+				if( targetState != null )
 				{
-					return result2;
+					return targetState;
 				}
 			}
 		}
