@@ -23,7 +23,7 @@ public class ArenaDetailMineSlot : UIItemSlot
             // places in the format arguments between the two branches.
             if (record.positive)
             {
-                string str3 = DataManager.GetStringLangById(510001440);
+                string rankText = DataManager.GetStringLangById(510001440);
                 if (record.isWin)
                 {
                     // A rank of 0 means unranked; a won challenge only claims the target's old
@@ -32,20 +32,20 @@ public class ArenaDetailMineSlot : UIItemSlot
                     {
                         if (record.selfOldRank == 0)
                         {
-                            str3 = string.Format(DataManager.GetStringLangById(510001441), record.targetOldRank);
+                            rankText = string.Format(DataManager.GetStringLangById(510001441), record.targetOldRank);
                         }
                         else if (record.targetOldRank < record.selfOldRank)
                         {
-                            str3 = string.Format(DataManager.GetStringLangById(510001441), record.targetOldRank);
+                            rankText = string.Format(DataManager.GetStringLangById(510001441), record.targetOldRank);
                         }
                     }
                     // Both unranked: the new rank shown is maxRank rather than either old rank.
                     if ((record.selfOldRank == 0) && (record.targetOldRank == 0))
                     {
-                        str3 = string.Format(DataManager.GetStringLangById(510001441), record.maxRank);
+                        rankText = string.Format(DataManager.GetStringLangById(510001441), record.maxRank);
                     }
                 }
-                ret = string.Format(DataManager.GetStringLangById(510001442), new object[] { record.selfOldRank == 0 ? DataManager.GetStringLangById(510001443) : string.Format(DataManager.GetStringLangById(510001444), record.selfOldRank), record.playerName, record.targetOldRank == 0 ? DataManager.GetStringLangById(510001443) : string.Format(DataManager.GetStringLangById(510001444), record.targetOldRank), record.isWin ? DataManager.GetStringLangById(510001446) : DataManager.GetStringLangById(510001447), str3 });
+                ret = string.Format(DataManager.GetStringLangById(510001442), new object[] { record.selfOldRank == 0 ? DataManager.GetStringLangById(510001443) : string.Format(DataManager.GetStringLangById(510001444), record.selfOldRank), record.playerName, record.targetOldRank == 0 ? DataManager.GetStringLangById(510001443) : string.Format(DataManager.GetStringLangById(510001444), record.targetOldRank), record.isWin ? DataManager.GetStringLangById(510001446) : DataManager.GetStringLangById(510001447), rankText });
             }
             else
             {
