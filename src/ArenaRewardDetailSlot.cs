@@ -24,20 +24,20 @@ public class ArenaRewardDetailSlot : UIItemSlot
             // shows an open-ended label.
             if (((long)itemData.id) < ((long)ArenaReward.mTemplateList.Count))
             {
-                ArenaReward reward2 = ArenaReward.mTemplateList[(int)itemData.id];
+                ArenaReward nextReward = ArenaReward.mTemplateList[(int)itemData.id];
                 // Next threshold one above this one means the tier covers a single score, e.g. 10
                 // and 11 gives just 10.
-                if (reward.needScore == (reward2.needScore - 1))
+                if (reward.needScore == (nextReward.needScore - 1))
                 {
                     this.name.text = string.Format(DataManager.GetStringLangById(510001556), reward.needScore);
                 }
-                else if (((int)reward2.type) != itemData.curVal)
+                else if (((int)nextReward.type) != itemData.curVal)
                 {
                     this.name.text = string.Format(DataManager.GetStringLangById(510001557), reward.needScore);
                 }
                 else
                 {
-                    this.name.text = string.Format(DataManager.GetStringLangById(510001558), reward.needScore, reward2.needScore - 1);
+                    this.name.text = string.Format(DataManager.GetStringLangById(510001558), reward.needScore, nextReward.needScore - 1);
                 }
             }
             else
@@ -70,11 +70,11 @@ public class ArenaRewardDetailSlot : UIItemSlot
             // Currency is appended after items and only when non-zero.
             if (reward.money > 0)
             {
-                UIGameItemData data2 = new UIGameItemData {
+                UIGameItemData moneyData = new UIGameItemData {
                     currencyType = (CurrencyType)reward.moneytype,
                     number = reward.money
                 };
-                dataProvider.Add(data2);
+                dataProvider.Add(moneyData);
             }
             this.rewardGrid.DataProvider = dataProvider;
         }
