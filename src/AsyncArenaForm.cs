@@ -176,10 +176,10 @@ public class AsyncArenaForm : TableForm
             dataProvider.Add(data);
             for (int i = 0; i < reward.itemid.Length; i++)
             {
-                UIGameItemData data2 = Item.CreateGameItemData((uint)reward.itemid[i], (uint)reward.itemcount[i]);
-                if (data2 != null)
+                UIGameItemData itemData = Item.CreateGameItemData((uint)reward.itemid[i], (uint)reward.itemcount[i]);
+                if (itemData != null)
                 {
-                    dataProvider.Add(data2);
+                    dataProvider.Add(itemData);
                 }
             }
             this.rewardGrid.DataProvider = dataProvider;
