@@ -68,9 +68,9 @@ public class ChangeClassModel :MonoBehaviour
 
 			if (modelEffect != null)
 			{
-				GameObject go1 = GameObject.Instantiate(modelEffect) as GameObject;
-				go1.transform.parent = go.transform;
-				go1.transform.localPosition = new Vector3(0, -0.1f, -0.25f); ;
+				GameObject effectObject = GameObject.Instantiate(modelEffect) as GameObject;
+				effectObject.transform.parent = go.transform;
+				effectObject.transform.localPosition = new Vector3(0, -0.1f, -0.25f); ;
 			}
 
 			PanelWithMouse mouse = m_tex_model.gameObject.GetComponent<PanelWithMouse>();
