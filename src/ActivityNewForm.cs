@@ -220,14 +220,14 @@ public class AchievementSubtypeSlot : UIItemSlot
         bool have = false;
 
         List<UIItemData> lst = new List<UIItemData>();
-        Dictionary<uint, List<AchievementProto>>.Enumerator e1 = AchievementProto.achievementTypeDic[AchievementNewForm.Instance.selectAchievementType].GetEnumerator();
+        Dictionary<uint, List<AchievementProto>>.Enumerator groupEnumerator = AchievementProto.achievementTypeDic[AchievementNewForm.Instance.selectAchievementType].GetEnumerator();
         // Moves the enumerator forward to the nIndex-th subtype group, so the slot index has to
         // match the dictionary's enumeration order. The loop body is empty on purpose.
-        for (int i = nIndex; e1.MoveNext() && i > 0; i--);
+        for (int i = nIndex; groupEnumerator.MoveNext() && i > 0; i--);
 
-        for (int k = 0; k < e1.Current.Value.Count; k++)
+        for (int k = 0; k < groupEnumerator.Current.Value.Count; k++)
         {
-            AchievementProto proto = e1.Current.Value[k];
+            AchievementProto proto = groupEnumerator.Current.Value[k];
             if (!have)
             {
                 have = true;
@@ -249,7 +249,7 @@ public class AchievementSubtypeSlot : UIItemSlot
                 }
             }
         }
-        e1.Dispose();
+        groupEnumerator.Dispose();
 
         // A subtype with no matching achievements hides its whole slot instead of showing an empty
         // grid.
