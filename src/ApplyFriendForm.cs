@@ -87,7 +87,7 @@ public class ApplyFriendForm : TableForm
         {
             // Each request is sent as its own message; the list is cleared only after all sends,
             // so the loop reads a stable count.
-            Hero.MyHero.GameServerSession.m_ChatSocialHandler.SendSocialAdd(ObjectDef.MAKE_GUID(2058, (Hero.MyHero.m_Social.friendBeAddList[i] as SocialItemData).m_socialGuid), (byte)0);
+            Hero.MyHero.GameServerSession.m_ChatSocialHandler.SendSocialAdd(ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, (Hero.MyHero.m_Social.friendBeAddList[i] as SocialItemData).m_socialGuid), (byte)0);
         }
         Hero.MyHero.m_Social.friendBeAddList.Clear();
         Dirty(true);

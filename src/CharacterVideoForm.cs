@@ -88,9 +88,9 @@ public class CharacterVideoForm : Form
 
     private void OnFinished()
     {
-        // Builds the selected character's full guid from the 2058 high part and its low guid, then
+        // Builds the selected character's full guid from the TYPE_PLAYER high part and its low guid, then
         // enters the game; a click skips the video the same way.
-        ulong guid = ObjectDef.MAKE_GUID(2058, Hero.MyHero.selectGUID);
+        ulong guid = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, Hero.MyHero.selectGUID);
         Hero.MyHero.GameServerSession.m_CharacterHandler.SendSelectCharacter(guid, false);
     }
 
