@@ -60,7 +60,7 @@ public class EquipItemSystem : TableForm
     /// <summary>
     /// Comparison used by PrepareEquipItemData. Items the hero is wearing come first. Among the
     /// rest, a lower equip part comes first. Within the same part, items whose hero type limit
-    /// shares a bit with the hero's value 16 come before items that share none. When neither of the
+    /// shares a bit with the hero's class come before items that share none. When neither of the
     /// two shares a bit, the larger limit comes first.
     /// </summary>
     public static int SortCompare(UIItemData item1, UIItemData item2)
@@ -81,12 +81,12 @@ public class EquipItemSystem : TableForm
         {
             // Both items match the hero's bits, so they are treated as equal whatever their limits
             // are.
-            if ((pItem1.GetHeroTypeLimit() & Hero.MyHero.GetI32Value(16u)) != 0 && (pItem2.GetHeroTypeLimit() & Hero.MyHero.GetI32Value(16u)) != 0)
+            if ((pItem1.GetHeroTypeLimit() & Hero.MyHero.GetI32Value((uint)HeroField.eAttrField_PLAYER_CLASS)) != 0 && (pItem2.GetHeroTypeLimit() & Hero.MyHero.GetI32Value((uint)HeroField.eAttrField_PLAYER_CLASS)) != 0)
                 return 0;
-            if ((pItem1.GetHeroTypeLimit() & Hero.MyHero.GetI32Value(16u)) != 0 && (pItem2.GetHeroTypeLimit() & Hero.MyHero.GetI32Value(16u)) == 0)
+            if ((pItem1.GetHeroTypeLimit() & Hero.MyHero.GetI32Value((uint)HeroField.eAttrField_PLAYER_CLASS)) != 0 && (pItem2.GetHeroTypeLimit() & Hero.MyHero.GetI32Value((uint)HeroField.eAttrField_PLAYER_CLASS)) == 0)
                 return -1;
 
-            if ((pItem1.GetHeroTypeLimit() & Hero.MyHero.GetI32Value(16u)) == 0 && (pItem2.GetHeroTypeLimit() & Hero.MyHero.GetI32Value(16u)) != 0)
+            if ((pItem1.GetHeroTypeLimit() & Hero.MyHero.GetI32Value((uint)HeroField.eAttrField_PLAYER_CLASS)) == 0 && (pItem2.GetHeroTypeLimit() & Hero.MyHero.GetI32Value((uint)HeroField.eAttrField_PLAYER_CLASS)) != 0)
                 return 1;
             if (pItem1.GetHeroTypeLimit() > pItem2.GetHeroTypeLimit())
                 return -1;
