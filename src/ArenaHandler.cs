@@ -292,7 +292,7 @@ public class ArenaHandler{
 			string msg = DataManager.GetStringLangById(400000368);
 			// The sender's guid is rebuilt from the low target id and a fixed high part, so the
 			// chat line can refer to that player.
-			Hero.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage(3, name, ObjectDef.MAKE_GUID(2058u, targetId), msg, 0L , 0, null, 0, 0);
+			Hero.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage(3, name, ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, targetId), msg, 0L , 0, null, 0, 0);
 			MyHero.m_Arena.arenaType = ArenaType.eArenaCount;
 		}
 
