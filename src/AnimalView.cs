@@ -427,7 +427,7 @@ public class AnimalView : ZalleVik.TableForm {
         curGameMoneyData.currencyType = CurrencyType.eBindGold;
         // The wash cost shown here is a fixed 100 bound gold. OnClickWash checks the same 100
         // before sending the request, so the two numbers must change together.
-        curGameMoneyData.number = (uint)100;
+        curGameMoneyData.number = 100u;
         curGameMoneyData.bConsume = true;
         lstCost.Add(curGameMoneyData);
         this.needWashGrid.DataProvider = lstCost;

@@ -103,7 +103,7 @@ public class CharacterAdditionView : TableForm
             }
             else
             {
-                tempLevel = (uint)0;
+                tempLevel = 0u;
             }
         }
 
