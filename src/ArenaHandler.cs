@@ -348,7 +348,7 @@ public class ArenaHandler{
 		    pack.Read(out time);
 		    // The server sends milliseconds. Dividing by 1000 stores seconds, for example 2500
 		    // becomes 2.5.
-		    MyHero.m_Arena.countDown = (float)time/(float)1000;
+		    MyHero.m_Arena.countDown = (float)time/1000f;
 			MPEventManager.Instance.AddNewEvent(MPETypes.ARENA_TIME_UPDATE);
 		}
 	}

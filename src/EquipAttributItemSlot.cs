@@ -151,15 +151,15 @@ public class EquipAttributItemSlot : UIItemSlot
                     // only m_lblAddValue1 must not reach it.
                     if (data.curVal != 0 && data.addValue != 0)
                     {
-                        lblAddValue.text = string.Format("{0} *{1}%[-]", data.curVal, (float)data.addValue / (float)100);
+                        lblAddValue.text = string.Format("{0} *{1}%[-]", data.curVal, (float)data.addValue / 100f);
                     }
                     else if (data.curVal == 0 && data.addValue != 0)
                     {
-                        lblAddValue.text = string.Format("+{0}%[-]", (float)data.addValue / (float)100);
+                        lblAddValue.text = string.Format("+{0}%[-]", (float)data.addValue / 100f);
                     }
                     else if (data.curVal != 0 && data.addValue == 0)
                     {
-                        lblAddValue.text = string.Format("{0}%", (float)data.curVal / (float)100);
+                        lblAddValue.text = string.Format("{0}%", (float)data.curVal / 100f);
                     }
                     else
                     {
@@ -179,7 +179,7 @@ public class EquipAttributItemSlot : UIItemSlot
                 }
                 else
                 {
-                    lblAddValue.text = string.Format("{0}%", (float)data.curVal / (float)100);
+                    lblAddValue.text = string.Format("{0}%", (float)data.curVal / 100f);
                 }
  
                 ItemActiveAttr templete = null;
