@@ -2688,7 +2688,7 @@ public class DataManager
         {
             case QUEST_CONDITION_TYPE.QUEST_CONDITION_TYPE_SLAY:
                 {
-                    str = GetStringLangById((uint)20000200);
+                    str = GetStringLangById(20000200u);
                     return string.Format(str, GetCreatureName(questProto.condition_id), questProto.condition_num);
                 }
             case QUEST_CONDITION_TYPE.QUEST_CONDITION_TYPE_LOOT:
@@ -3006,7 +3006,7 @@ public class DataManager
         // at 30000250 plus the enum value.
         if (comType < CommandName.eOK && comType >= CommandName.eBackTown)
         {
-            return GetStringLangById((uint)30000250 + (uint)comType);
+            return GetStringLangById(30000250u + (uint)comType);
         }
 
         switch (comType)
@@ -3249,7 +3249,7 @@ public class DataManager
         // switch below is only reached for the remaining values.
         if (bindType < ItemPrototype.ITEM_BIND_TYPE.IBT_NONEATALL && bindType >= ItemPrototype.ITEM_BIND_TYPE.IBT_NONE)
         {
-            return GetStringLangById((uint)30000350 + (uint)bindType);
+            return GetStringLangById(30000350u + (uint)bindType);
         }
 
         switch (bindType)
