@@ -461,7 +461,7 @@ public class CharacterHandler
         NetPacket packet = NetPacket.CreateNetPacket((ushort)Command.CS_PUSHINFO_ID);
         packet.InitMemory(256);
         packet.Write((string)clientId);
-        packet.Write((string)"android");
+        packet.Write("android");
         packet.Write((string)devToken);
         m_GameSession.SendPacket(packet);
     }
