@@ -50,9 +50,9 @@ public class AnimalInfoSlot : UIItemSlot
 		if(AnimalView.Instance != null)
 		{
 			// Form 0 records which slot was picked; form 1 opens the wash tip for this spell.
-			if((int)AnimalView.Instance.currentForm == 0)
+			if(AnimalView.Instance.currentForm == 0)
 				AnimalView.Instance.gridUpIndex = nIndex;
-			else if((int)AnimalView.Instance.currentForm == 1)
+			else if(AnimalView.Instance.currentForm == 1)
 			{
 				AnimalView.Instance.gameTipsWash.SetActive(true);
 				AnimalView.Instance.SetWashTip(spellAttr.id, spellAttr.isMain);

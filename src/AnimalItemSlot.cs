@@ -28,7 +28,7 @@ public class AnimalItemSlot : UIItemSlot
 
 	public override void OnClickItem()
 	{
-		if(AnimalView.Instance != null && (int)AnimalView.Instance.currentForm == 0)
+		if(AnimalView.Instance != null && AnimalView.Instance.currentForm == 0)
 			AnimalView.Instance.gridUpIndex = 0;
 		base.OnClickItem();
 	}
