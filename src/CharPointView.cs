@@ -52,7 +52,7 @@ public class CharPointView : ZalleVik.TableForm
         if (this.gameObject.activeSelf == false)
             return;
 
-        if ((MPETypes)args.Type == MPETypes.MASTERUPDATE)
+        if (args.Type == MPETypes.MASTERUPDATE)
         {
             Dirty(true);
         }
