@@ -365,7 +365,7 @@ public class CharacterHandler
         NetPacket packet = NetPacket.CreateNetPacket((ushort)Command.CS_CHARACTER_CREATEREQ_ID);
         packet.Write(name);
         packet.Write(charClass);
-        packet.Write((uint)race);
+        packet.Write(race);
         packet.Write(AppGame.Instance.channelType);
         m_GameSession.SendPacket(packet);
     }
@@ -460,9 +460,9 @@ public class CharacterHandler
     {
         NetPacket packet = NetPacket.CreateNetPacket((ushort)Command.CS_PUSHINFO_ID);
         packet.InitMemory(256);
-        packet.Write((string)clientId);
+        packet.Write(clientId);
         packet.Write("android");
-        packet.Write((string)devToken);
+        packet.Write(devToken);
         m_GameSession.SendPacket(packet);
     }
 
@@ -471,7 +471,7 @@ public class CharacterHandler
     {
         NetPacket packet = NetPacket.CreateNetPacket((ushort)Command.CS_CHARACTER_CHECK_OTHER_PLAYER);
         packet.InitMemory(256);
-        packet.Write((uint)playerId);
+        packet.Write(playerId);
         m_GameSession.SendPacket(packet);
     }
 
