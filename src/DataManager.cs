@@ -1928,8 +1928,7 @@ public class DataManager
             }
             else
             {
-                string str = GetStringLangById(20000370);
-                return string.Format(str, mapId.ToString());
+                return string.Format(GetStringLangById(20000370), mapId.ToString());
             }
         }
 
@@ -2191,8 +2190,7 @@ public class DataManager
 
     public static string GetPlayerAvatarPath(PlayerClass class_id)
     {
-        string temp = ResourcePath.PlayerDir + GetPlayerAvatarName(class_id);
-        return temp;
+        return ResourcePath.PlayerDir + GetPlayerAvatarName(class_id);
     }
 
     public static string GetAssetPathById(uint modelId)
@@ -2449,16 +2447,14 @@ public class DataManager
             {//需要通关的前置副本
                 if (temp.mapdiff == 4)
                 {//简单
-                    string str = GetStringLangById(30000004);
-                    return string.Format(str, temp.needMapPoint.ToString());
+                    return string.Format(GetStringLangById(30000004), temp.needMapPoint.ToString());
                 }
                 else if (temp.mapdiff == 1)
                 {//英雄
                     MapLevel lvData;
                     if (MapLevel.mTemplateList.TryGetValue(temp.maplevel, out lvData))
                     {
-                        string str = GetStringLangById(30000005);
-                        return string.Format(str, lvData.minrequiredlevel.ToString());
+                        return string.Format(GetStringLangById(30000005), lvData.minrequiredlevel.ToString());
                     }
                 }
             }
@@ -2467,8 +2463,7 @@ public class DataManager
                 MapInfo info;
                 if (MapInfo.mTemplateList.TryGetValue(temp.needfnishinstanceid, out info))
                 {
-                    string str = GetStringLangById(30000006);
-                    return string.Format(str, info.name);
+                    return string.Format(GetStringLangById(30000006), info.name);
                 }
             }
         }
