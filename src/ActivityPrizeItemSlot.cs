@@ -112,8 +112,7 @@ public class ActivityPrizeItemSlot : UIItemSlot
             }
             if (rankDes != null)
             {
-                string tmp = mActPrize.mDes.Replace("\\n", "\n");
-                rankDes.text = tmp;
+                rankDes.text = mActPrize.mDes.Replace("\\n", "\n");
             }
             if (lblpro != null && _activity != null)
             {

@@ -105,8 +105,7 @@ public class BatchUseForm : ZalleVik.TableForm
         if (itemData!=null)
         {
             uint itemId = itemData.GetItemId();
-            uint num = itemData.GetOverlap();
-            Show(itemId, num);
+            Show(itemId, itemData.GetOverlap());
             uint max = itemData.GetOverlap() > 1 ? itemData.GetOverlap() : 1;
             ResetInput();
         }

@@ -964,8 +964,7 @@ public class CharacterHandler
         }
         else if (opCode == (uint)CreateChariotResult.CREATE_CHARIOT_TIME_DONT_ARRIVE)
         {
-            uint temp = nTime / 1000;
-            HintUILayer.Instance.PopMsgBox(string.Format(DataManager.GetStringLangById(520000584), temp), true);
+            HintUILayer.Instance.PopMsgBox(string.Format(DataManager.GetStringLangById(520000584), nTime / 1000), true);
         }
     }
 
