@@ -449,8 +449,7 @@ public class BiaojuHandler
 
             // The cast lasts 4 * 1000 = 4000 ms. Auto-way info is cleared only when the cast bar
             // accepts the teleport.
-            bool ret = castbarForm.ShowTeleportMap(true, instance_id, 4 * 1000, 98321029);
-            if (ret)
+            if (castbarForm.ShowTeleportMap(true, instance_id, 4 * 1000, 98321029))
             {
                 Hero.MyHero.CleanAutoWayInfo();
             }

@@ -617,8 +617,7 @@ public class EffectEventDelegate
             {
                 uint guid = uint.Parse(param[1]);
                 HelpPoint helpPoint = null;
-                bool result = HelpPoint.mTemplateList.TryGetValue(guid, out helpPoint);
-                if (result)
+                if (HelpPoint.mTemplateList.TryGetValue(guid, out helpPoint))
                 {
                     Hero.MyHero.Controller.PositionReal = new Vector3(helpPoint.x, helpPoint.y, helpPoint.z);
                     // AngleAxis takes degrees, so o is a yaw in degrees about world up.
