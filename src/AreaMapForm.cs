@@ -105,29 +105,29 @@ public class AreaMapForm : ZalleVik.Form
                 this.threadPnl.SetActive(false);
                 this.tabName.text = DataManager.GetStringLangById(520000472u);
                 type = ObjectDef.OBJECT_TYPE.TYPE_NPC;
-                using (Dictionary<uint, NpcPrototype>.Enumerator enumerator = NpcPrototype.mTemplateList.GetEnumerator())
+                using (Dictionary<uint, NpcPrototype>.Enumerator npcEnumerator = NpcPrototype.mTemplateList.GetEnumerator())
                 {
-                    while (enumerator.MoveNext())
+                    while (npcEnumerator.MoveNext())
                     {
-                        KeyValuePair<uint, NpcPrototype> current = enumerator.Current;
+                        KeyValuePair<uint, NpcPrototype> npc = npcEnumerator.Current;
                         // Only NPCs on the hero's map that have a model, are active and have a
                         // function name are listed.
-                        if (current.Value.mapId == Hero.MyHero.mapInfo.id && current.Value.ModelID != 0u && current.Value.isActive != 0 && current.Value.funcNameId != 0u)
+                        if (npc.Value.mapId == Hero.MyHero.mapInfo.id && npc.Value.ModelID != 0u && npc.Value.isActive != 0 && npc.Value.funcNameId != 0u)
                         {
                             NpcMapData npcMapData = new NpcMapData(string.Empty, string.Empty);
                             npcMapData.objType = type;
-                            npcMapData.gmapId = current.Value.id;
+                            npcMapData.gmapId = npc.Value.id;
                             // A name id of 0 means no localized name, so the raw Name is used
                             // instead.
-                            if (current.Value.NameId != 0u)
+                            if (npc.Value.NameId != 0u)
                             {
-                                npcMapData.name = DataManager.GetStringLangById(current.Value.NameId);
+                                npcMapData.name = DataManager.GetStringLangById(npc.Value.NameId);
                             }
                             else
                             {
-                                npcMapData.name = current.Value.Name;
+                                npcMapData.name = npc.Value.Name;
                             }
-                            npcMapData.position = new Vector3(current.Value.x, current.Value.y, current.Value.z);
+                            npcMapData.position = new Vector3(npc.Value.x, npc.Value.y, npc.Value.z);
                             list.Add(npcMapData);
                         }
                     }
@@ -298,13 +298,13 @@ public class AreaMapForm : ZalleVik.Form
         }
         this.m_Flags.Clear();
         this.m_HeroFlag = null;
-        foreach (KeyValuePair<LocatableController, UISprite> current in MiniMapTable.Instance.m_FlagIconDir)
+        foreach (KeyValuePair<LocatableController, UISprite> flagEntry in MiniMapTable.Instance.m_FlagIconDir)
         {
-            UISprite uISprite = MiniMapTable.Instance.CreateUIFlag(current.Key, this.mapTexture);
-            this.m_Flags.Add(uISprite);
-            if (current.Key == Hero.MyHero.Controller)
+            UISprite flagSprite = MiniMapTable.Instance.CreateUIFlag(flagEntry.Key, this.mapTexture);
+            this.m_Flags.Add(flagSprite);
+            if (flagEntry.Key == Hero.MyHero.Controller)
             {
-                this.m_HeroFlag = uISprite;
+                this.m_HeroFlag = flagSprite;
                 this.UpdateHeroIconFlag();
             }
         }
@@ -405,12 +405,12 @@ public class AreaMapForm : ZalleVik.Form
                 // The dot pool only grows; new dots are created on demand and reused afterwards.
                 if (index >= this.lstPath.Count)
                 {
-                    UISprite uISprite = NGUITools.AddSprite(this.navPointGo, IconSet.Instance.GetFlagIconAtlas(), "point");
-                    uISprite.height = 10;
-                    uISprite.width = 10;
-                    uISprite.depth = 20;
-                    uISprite.color = Color.white;
-                    this.lstPath.Add(uISprite);
+                    UISprite dot = NGUITools.AddSprite(this.navPointGo, IconSet.Instance.GetFlagIconAtlas(), "point");
+                    dot.height = 10;
+                    dot.width = 10;
+                    dot.depth = 20;
+                    dot.color = Color.white;
+                    this.lstPath.Add(dot);
                     this.lstPath[index].gameObject.transform.localPosition = MiniMapTable.Instance.GetFlagLocationPosition(lastPoint, lastPoint.z);
                     this.lstPath[index].gameObject.SetActive(true);
                 }
