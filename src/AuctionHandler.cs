@@ -368,14 +368,14 @@ public class AuctionHandler
         recvPacket.Read(out errCode);
         UInt32 item;
         recvPacket.Read(out item);
-        UInt32 num;
-        recvPacket.Read(out num);
+        UInt32 itemCount;
+        recvPacket.Read(out itemCount);
 
-        // errCode, item and num are always read, even on failure, because they sit in fixed
+        // errCode, item and itemCount are always read, even on failure, because they sit in fixed
         // positions in the reply.
         if (errMsgType == 1800)    //AEM_SUCCEED
         {
-			GameSession.Instance.m_ChatSocialHandler.ShowChatMessage(6, string.Empty, MyHero.Guid,string.Format(DataManager.GetStringLangById(400000369), num.ToString(), DataManager.GetItemName(item)));
+			GameSession.Instance.m_ChatSocialHandler.ShowChatMessage(6, string.Empty, MyHero.Guid,string.Format(DataManager.GetStringLangById(400000369), itemCount.ToString(), DataManager.GetItemName(item)));
 			
             // An item id of 0 marks a silver listing rather than an item, which raises a different
             // event.
@@ -517,14 +517,14 @@ public class AuctionHandler
         recvPacket.Read(out errMsgType);
         if (errMsgType == 1800)    //AEM_SUCCEED
         {
-            UInt32 itemid,num;
-            // On success the server sends num before itemid; the read order here must follow that.
-            recvPacket.Read(out num);
+            UInt32 itemid,itemCount;
+            // On success the server sends itemCount before itemid; the read order here must follow that.
+            recvPacket.Read(out itemCount);
             recvPacket.Read(out itemid);
             UInt32 money;
             recvPacket.Read(out money);
 
-            String msg = string.Format(DataManager.GetStringLangById(98316023), num, DataManager.GetItemName(itemid), money);
+            String msg = string.Format(DataManager.GetStringLangById(98316023), itemCount, DataManager.GetItemName(itemid), money);
             HintUILayer.Instance.PopMsgBox(msg, true);
             MPEventManager.Instance.AddNewEvent(MPETypes.AUCTION_BUY_SUCC);
         }
