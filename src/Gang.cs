@@ -78,9 +78,9 @@ public class Gang
 		Gang.ReadGangInfo(pack, ref this.m_gangInfo);
 		if (pack.CanRead())
 		{
-			int num = 0;
-			pack.Read(out num);
-			for (int i = 0; i < num; i++)
+			int memberCount = 0;
+			pack.Read(out memberCount);
+			for (int i = 0; i < memberCount; i++)
 			{
 				this.ReadGangMember(pack);
 			}
@@ -105,15 +105,15 @@ public class Gang
 	public uint GetTitileNum(GANG_TITLE_TYPE title)
 	{
 		// Counts members whose raw title byte maps to the given title.
-		uint num = 0u;
+		uint count = 0u;
 		foreach (KeyValuePair<uint, GangMember> current in this.m_members)
 		{
 			if (Gang.GetTitle(current.Value.title) == title)
 			{
-				num += 1u;
+				count += 1u;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static void ReadGangInfo(NetPacket pack, ref GangInformation gangInfo)
@@ -140,11 +140,11 @@ public class Gang
 		// of adding to them.
 		gangInfo.gauntletInfo.Clear();
 		gangInfo.gauntletedInfo.Clear();
-		string[] array = gangInfo.gauntlet.Split(new char[]
+		string[] gauntletEntries = gangInfo.gauntlet.Split(new char[]
 		{
 			'|'
 		});
-		string[] array2 = gangInfo.gauntleted.Split(new char[]
+		string[] gauntletedEntries = gangInfo.gauntleted.Split(new char[]
 		{
 			'|'
 		});
@@ -152,44 +152,44 @@ public class Gang
 		// pieces and pieces without exactly three parts are skipped. A non-numeric number leaves 0
 		// through TryParse. Example: "12:3:abc|" gives one entry keyed 12 with values 12, 3 and
 		// "abc".
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < gauntletEntries.Length; i++)
 		{
-			if (!(array[i] == null) && !(array[i] == string.Empty))
+			if (!(gauntletEntries[i] == null) && !(gauntletEntries[i] == string.Empty))
 			{
-				string[] array3 = array[i].Split(new char[]
+				string[] gauntletFields = gauntletEntries[i].Split(new char[]
 				{
 					':'
 				});
-				if (array3.Length == 3)
+				if (gauntletFields.Length == 3)
 				{
-					uint[] array4 = new uint[2];
+					uint[] gauntletNumbers = new uint[2];
 					for (int j = 0; j < 2; j++)
 					{
-						uint.TryParse(array3[j], out array4[j]);
+						uint.TryParse(gauntletFields[j], out gauntletNumbers[j]);
 					}
-					GangGauntInfo gangGauntInfo = new GangGauntInfo(array4[0], array4[1], array3[2]);
+					GangGauntInfo gangGauntInfo = new GangGauntInfo(gauntletNumbers[0], gauntletNumbers[1], gauntletFields[2]);
 					// Dictionary.Add throws if the same first number appears twice in one string.
-					gangInfo.gauntletInfo.Add(array4[0], gangGauntInfo);
+					gangInfo.gauntletInfo.Add(gauntletNumbers[0], gangGauntInfo);
 				}
 			}
 		}
-		for (int k = 0; k < array2.Length; k++)
+		for (int k = 0; k < gauntletedEntries.Length; k++)
 		{
-			if (!(array2[k] == null) && !(array2[k] == string.Empty))
+			if (!(gauntletedEntries[k] == null) && !(gauntletedEntries[k] == string.Empty))
 			{
-				string[] array5 = array2[k].Split(new char[]
+				string[] gauntletedFields = gauntletedEntries[k].Split(new char[]
 				{
 					':'
 				});
-				if (array5.Length == 3)
+				if (gauntletedFields.Length == 3)
 				{
-					uint[] array6 = new uint[2];
+					uint[] gauntletedNumbers = new uint[2];
 					for (int l = 0; l < 2; l++)
 					{
-						uint.TryParse(array5[l], out array6[l]);
+						uint.TryParse(gauntletedFields[l], out gauntletedNumbers[l]);
 					}
-					GangGauntInfo gangGauntInfo2 = new GangGauntInfo(array6[0], array6[1], array5[2]);
-					gangInfo.gauntletedInfo.Add(array6[0], gangGauntInfo2);
+					GangGauntInfo gangGauntInfo2 = new GangGauntInfo(gauntletedNumbers[0], gauntletedNumbers[1], gauntletedFields[2]);
+					gangInfo.gauntletedInfo.Add(gauntletedNumbers[0], gangGauntInfo2);
 				}
 			}
 		}
@@ -208,16 +208,16 @@ public class Gang
 			pack.Read(out gangInfo.lastFiDonateTime);
 			pack.Read(out gangInfo.FiDonateCount);
 			List<uint> list = new List<uint>();
-			string[] array7 = gangInfo.spells.Split(new char[]
+			string[] spellIds = gangInfo.spells.Split(new char[]
 			{
 				'|'
 			});
 			// Every '|' piece is kept, even one that does not parse, which adds a 0. GetGangSpell
 			// ignores ids that are not in the template list.
-			for (int m = 0; m < array7.Length; m++)
+			for (int m = 0; m < spellIds.Length; m++)
 			{
 				uint item = 0u;
-				uint.TryParse(array7[m], out item);
+				uint.TryParse(spellIds[m], out item);
 				list.Add(item);
 			}
 			Gang.GetGangSpell(gangInfo.m_GangSpell, list, Spell_Learn.SPELL_LEARN_TYPE.eGangPlayerSpell);
@@ -251,18 +251,18 @@ public class Gang
 		}
 		for (int i = 0; i < learnSpell.Count; i++)
 		{
-			uint num = learnSpell[i];
+			uint spellId = learnSpell[i];
 			Spell_Learn spell_Learn = null;
-			if (Spell_Learn.mTemplateList.TryGetValue(num, out spell_Learn) && dictionary.ContainsKey(spell_Learn.spellGroup))
+			if (Spell_Learn.mTemplateList.TryGetValue(spellId, out spell_Learn) && dictionary.ContainsKey(spell_Learn.spellGroup))
 			{
 				AttrRandPair attrRandPair2 = new AttrRandPair();
-				attrRandPair2.id = num;
+				attrRandPair2.id = spellId;
 				dictionary[spell_Learn.spellGroup] = attrRandPair2;
 			}
 		}
-		foreach (KeyValuePair<uint, AttrRandPair> current2 in dictionary)
+		foreach (KeyValuePair<uint, AttrRandPair> entry in dictionary)
 		{
-			lstspell.Add(current2.Value);
+			lstspell.Add(entry.Value);
 		}
 	}
 
@@ -274,15 +274,15 @@ public class Gang
 	/// </summary>
 	public uint ReadGangMember(NetPacket pack)
 	{
-		uint num = 0u;
-		pack.Read(out num);
+		uint playerId = 0u;
+		pack.Read(out playerId);
 		GangMember gangMember = null;
-		bool flag = this.m_members.TryGetValue(num, out gangMember);
+		bool known = this.m_members.TryGetValue(playerId, out gangMember);
 		if (gangMember == null)
 		{
 			gangMember = new GangMember();
 		}
-		gangMember.playerId = num;
+		gangMember.playerId = playerId;
 		pack.Read(out gangMember.playerName);
 		pack.Read(out gangMember.title);
 		pack.Read(out gangMember.contribute);
@@ -295,20 +295,20 @@ public class Gang
 		{
 			pack.Read(out gangMember.lastOnlineTime);
 		}
-		if (!flag)
+		if (!known)
 		{
-			this.m_members.Add(num, gangMember);
+			this.m_members.Add(playerId, gangMember);
 		}
 		MPEventManager.Instance.AddNewEvent(MPETypes.SHOP_UPDATE_NOTLIMIT);
-		return num;
+		return playerId;
 	}
 
 	public void ProcessGangMsg(NetPacket pack)
 	{
-		uint num;
-		pack.Read(out num);
+		uint msgType;
+		pack.Read(out msgType);
 		string text = null;
-		switch (num)
+		switch (msgType)
 		{
 		case 0u:
 		{
@@ -393,11 +393,11 @@ public class Gang
 			pack.Read(out num3);
 			string str7;
 			pack.Read(out str7);
-			byte b;
-			pack.Read(out b);
+			byte itemCount;
+			pack.Read(out itemCount);
 			// The item count is a single byte, so at most 255 pairs are read. This case sets no
 			// text, so no chat line is produced.
-			for (int i = 0; i < (int)b; i++)
+			for (int i = 0; i < (int)itemCount; i++)
 			{
 				uint itemId;
 				pack.Read(out itemId);
@@ -434,7 +434,7 @@ public class Gang
 				this.m_GangMsg.RemoveRange(0, this.m_GangMsg.Count - 30);
 			}
 			// Type 6 notices go to chat channel 6, and all other types go to channel 4.
-			if (num == 6u)
+			if (msgType == 6u)
 			{
 				this.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage(6, string.Empty, 0uL, text, 0uL, 0, null, 0u, 0u);
 			}
@@ -560,7 +560,7 @@ public class Gang
 
 	public void AddGangDonateItem(uint itemId, uint itemNum)
 	{
-		bool flag = false;
+		bool found = false;
 		// Donated items live only in the last five slots of m_gangItems. Earlier slots are never
 		// read or written here. An existing slot with the same item is added to first. Otherwise
 		// the first empty slot among the five is used, and if all five are full the donation is
@@ -570,11 +570,11 @@ public class Gang
 			if (this.m_gangItems[i] != null && this.m_gangItems[i].itemId == itemId)
 			{
 				this.m_gangItems[i].itemNum += itemNum;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			for (int j = GangItem.MAX_GANG_ITEMS - 5; j < GangItem.MAX_GANG_ITEMS; j++)
 			{
@@ -610,17 +610,17 @@ public class Gang
 	/// </summary>
 	public void SetItemCount(uint itemId, uint itemNum)
 	{
-		bool flag = false;
+		bool found = false;
 		for (int i = GangItem.MAX_GANG_ITEMS - 5; i < GangItem.MAX_GANG_ITEMS; i++)
 		{
 			if (this.m_gangItems[i] != null && this.m_gangItems[i].itemId == itemId)
 			{
 				this.m_gangItems[i].itemNum = itemNum;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			for (int j = GangItem.MAX_GANG_ITEMS - 5; j < GangItem.MAX_GANG_ITEMS; j++)
 			{
@@ -642,12 +642,12 @@ public class Gang
 	/// </summary>
 	public uint GetFight()
 	{
-		uint num = 0u;
+		uint total = 0u;
 		foreach (KeyValuePair<uint, GangMember> current in this.m_members)
 		{
-			num += current.Value.lastFighting;
+			total += current.Value.lastFighting;
 		}
-		return num;
+		return total;
 	}
 
 	public bool HasPlayer(uint playerId)
@@ -669,14 +669,14 @@ public class Gang
 
 	public int GetOnlineNum()
 	{
-		int num = 0;
+		int onlineCount = 0;
 		using (Dictionary<uint, GangMember>.Enumerator enumerator = this.m_members.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				num += (enumerator.Current.Value.isOnline ? 1 : 0);
+				onlineCount += (enumerator.Current.Value.isOnline ? 1 : 0);
 			}
 		}
-		return num;
+		return onlineCount;
 	}
 }
