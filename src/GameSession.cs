@@ -549,9 +549,9 @@ public class GameSession : NetSession
     {
         ServerDataCache.Instance.one_treasureCache.Clear();
         ServerDataCache.Instance.mul_treasureCache.Clear();
-        uint num = 0;
-        recvPacket.Read(out num);
-        for (int i = 0; i < num; i++)
+        uint treasureCount = 0;
+        recvPacket.Read(out treasureCount);
+        for (int i = 0; i < treasureCount; i++)
         {
             Treasure treasure = new Treasure();
             treasure.PacketTo(recvPacket);
@@ -1809,18 +1809,18 @@ public class GameSession : NetSession
     {
         int type;
         recvPacket.Read(out type);
-        int num;
-        recvPacket.Read(out num);
+        int amount;
+        recvPacket.Read(out amount);
         string chatinfo = null;
         string msg = DataManager.GetCurrencyTypeName((CurrencyType)type);
 
-        if (num < 0)
+        if (amount < 0)
         {
-            num = -num;
-            chatinfo = string.Format(DataManager.GetStringLangById(400000662), num, msg);
+            amount = -amount;
+            chatinfo = string.Format(DataManager.GetStringLangById(400000662), amount, msg);
         }
         else
-            chatinfo = string.Format(DataManager.GetStringLangById(400000663), num, msg);
+            chatinfo = string.Format(DataManager.GetStringLangById(400000663), amount, msg);
 
 
         m_ChatSocialHandler.ShowChatMessage((byte)CHAT_TYPE.CHAT_MSG_SUCC_NOTIFY, string.Empty, MyHero.Guid, chatinfo, 0, 0, null, 0);
@@ -4161,10 +4161,10 @@ public class GameSession : NetSession
     /// </summary>
     void HandleEpicInfoResp(NetPacket packet)
     {
-        uint num;
-        packet.Read(out num);
+        uint chapterCount;
+        packet.Read(out chapterCount);
         chapterState.Clear();
-        for (int i = 0; i < num; ++i)
+        for (int i = 0; i < chapterCount; ++i)
         {
             uint chapter;
             packet.Read(out chapter);
@@ -4187,9 +4187,9 @@ public class GameSession : NetSession
     void HandleInsRewardGetResp(NetPacket packet)
     {
         insRewardId.Clear();
-        uint num;
-        packet.Read(out num);
-        for (int i = 0; i < num; ++i)
+        uint rewardCount;
+        packet.Read(out rewardCount);
+        for (int i = 0; i < rewardCount; ++i)
         {
             uint id;
             packet.Read(out id);
@@ -4563,16 +4563,16 @@ public class GameSession : NetSession
     /// </summary>
     void HandleStartSlowMotion(NetPacket recvPacket)
     {
-        SlowMotion component = Camera.main.GetComponent<SlowMotion>();
-        if (component == null)
+        SlowMotion slowMotion = Camera.main.GetComponent<SlowMotion>();
+        if (slowMotion == null)
         {
-            component = Camera.main.gameObject.AddComponent<SlowMotion>();
+            slowMotion = Camera.main.gameObject.AddComponent<SlowMotion>();
         }
         uint time;
         uint percent;
         recvPacket.Read(out percent);
         recvPacket.Read(out time);
-        component.StartSlowMotion(percent, time, true);
+        slowMotion.StartSlowMotion(percent, time, true);
     }
 
     public void SendQuestTeamEnterGhost()
