@@ -424,8 +424,7 @@ public class GameSession : NetSession
             reward.Add(Item.CreateGameItemDataMoney((CurrencyType)id, num));
         else
         {
-            UIGameItemData temp = Item.CreateGameItemData(id, num);
-            reward.Add(temp);
+            reward.Add(Item.CreateGameItemData(id, num));
         }
         HintUILayer.Instance.PopMsgBox(reward);
     }
