@@ -177,14 +177,14 @@ public class GangHandler
     }
     public void HandleGangBossDamageRank(NetPacket recvPacket)
     {
-        int num;
-        recvPacket.Read(out num);
+        int rankCount;
+        recvPacket.Read(out rankCount);
         // The list is cleared only when MainView exists; the packet is still read in full.
         if (MainView.Instance != null)
         {
             MainView.Instance.m_GangBossRankList.Clear();
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < rankCount; i++)
         {
             var data = new GangBossDamageRankData();
             recvPacket.Read(out data.m_PlayerName);
@@ -637,9 +637,9 @@ public class GangHandler
                     // time is taken as seconds. Only the hours and minutes parts are shown, so a
                     // wait of a day or more loses its whole days.
                     TimeSpan ts = new TimeSpan(0, 0, (int)time);
-                    string str = DataManager.GetStringLangById(520000013);
-                    string str2 = string.Format(str, ts.Hours, ts.Minutes);
-                    HintUILayer.Instance.PopMsgBox(str2, true);
+                    string format = DataManager.GetStringLangById(520000013);
+                    string message = string.Format(format, ts.Hours, ts.Minutes);
+                    HintUILayer.Instance.PopMsgBox(message, true);
                 }
                 break;
             case ErrorCode.ERR_GANG_FULL:
@@ -717,9 +717,9 @@ public class GangHandler
                     uint time = 0;
                     recvPacket.Read(out time);
                     TimeSpan ts = new TimeSpan(0, 0, (int)time);
-                    string str = DataManager.GetStringLangById(400000430);
-                    string str2 = string.Format(str, ts.Hours, ts.Minutes);
-                    HintUILayer.Instance.PopMsgBox(str2, true);
+                    string format = DataManager.GetStringLangById(400000430);
+                    string message = string.Format(format, ts.Hours, ts.Minutes);
+                    HintUILayer.Instance.PopMsgBox(message, true);
                 }
                 break;
         }
@@ -826,9 +826,9 @@ public class GangHandler
                     uint time = 0;
                     recvPacket.Read(out time);
                     TimeSpan ts = new TimeSpan(0, 0, (int)time);
-                    string str = DataManager.GetStringLangById(400000426);
-                    string str2 = string.Format(str, ts.Hours, ts.Minutes);
-                    HintUILayer.Instance.PopMsgBox(str2, true);
+                    string format = DataManager.GetStringLangById(400000426);
+                    string message = string.Format(format, ts.Hours, ts.Minutes);
+                    HintUILayer.Instance.PopMsgBox(message, true);
                 }
                 break;
         }
@@ -930,9 +930,9 @@ public class GangHandler
                     uint time;
                     recvPacket.Read(out time);
                     TimeSpan ts = new TimeSpan(0, 0, (int)time);
-                    string str = DataManager.GetStringLangById(400000268);
-                    string str2 = string.Format(str, ts.Hours, ts.Minutes);
-                    HintUILayer.Instance.PopMsgBox(str2, true);
+                    string format = DataManager.GetStringLangById(400000268);
+                    string message = string.Format(format, ts.Hours, ts.Minutes);
+                    HintUILayer.Instance.PopMsgBox(message, true);
                 }
                 break;
             case ErrorCode.ERR_GANG_CREATE_TIME_ERR:
@@ -940,9 +940,9 @@ public class GangHandler
                     uint time;
                     recvPacket.Read(out time);
                     TimeSpan ts = new TimeSpan(0, 0, (int)time);
-                    string str = DataManager.GetStringLangById(97100230);
-                    string str2 = string.Format(str, ts.Hours, ts.Minutes);
-                    HintUILayer.Instance.PopMsgBox(str2, true);
+                    string format = DataManager.GetStringLangById(97100230);
+                    string message = string.Format(format, ts.Hours, ts.Minutes);
+                    HintUILayer.Instance.PopMsgBox(message, true);
                 }
                 break;
         }
@@ -979,9 +979,9 @@ public class GangHandler
     private void HandleGangList(NetPacket recvPacket)
     {
         uint filter;
-        byte num = 0;
+        byte gangCount = 0;
         recvPacket.Read(out filter);
-        recvPacket.Read(out num);
+        recvPacket.Read(out gangCount);
         
         bool Gauntlet = false;
         // A reply counts as a gauntlet list if either gauntlet filter bit is set. Only the list
@@ -996,7 +996,7 @@ public class GangHandler
             ServerDataCache.Instance._gangGauntletList.Clear();
         else
             ServerDataCache.Instance._gangInfoList.Clear();
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < gangCount; i++)
         {
             GangInformation info = new GangInformation();
             Gang.ReadGangInfo(recvPacket, ref info);
@@ -1665,11 +1665,11 @@ public class GangHandler
     {
         uint id;
         recvPacket.Read(out id);
-        string str = DataManager.GetStringLangById(id);
+        string message = DataManager.GetStringLangById(id);
 
         ScrollingNewsForm news = HintUILayer.Instance.GetScrollingForm();
-        news.PushMessage(str);
-        GameSession.Instance.m_ChatSocialHandler.ShowChatMessage((byte)CHAT_TYPE.CHAT_TYPE_SYSTEM, string.Empty, MyHero.Guid, str, 0, 0, null, 0,0);
+        news.PushMessage(message);
+        GameSession.Instance.m_ChatSocialHandler.ShowChatMessage((byte)CHAT_TYPE.CHAT_TYPE_SYSTEM, string.Empty, MyHero.Guid, message, 0, 0, null, 0,0);
         // Only this message id also offers entry to the gang instance, and only from wild, town or
         // build maps.
         if (id == 400000880)
@@ -1887,14 +1887,14 @@ public class GangHandler
     }
     private void HandleGangDeleteResp(NetPacket packet)
     {
-        byte num = 0;
-        packet.Read(out num);
+        byte slotCount = 0;
+        packet.Read(out slotCount);
         uint playerId;
         packet.Read(out playerId);
         string playerName;
         packet.Read(out playerName);
         // Slots are read after the player fields; the server's order must match.
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < slotCount; i++)
         {
             uint slot = 0;
             packet.Read(out slot);
@@ -1931,9 +1931,9 @@ public class GangHandler
     {
         uint slot = 0;
         packet.Read(out slot);
-        uint num = 0;
-        packet.Read(out num);
-        Hero.MyHero.m_gang.SetItemCount(slot, num);
+        uint itemNum = 0;
+        packet.Read(out itemNum);
+        Hero.MyHero.m_gang.SetItemCount(slot, itemNum);
     }
 
     public void SendGangGoodsActive()
@@ -2066,22 +2066,22 @@ public class GangHandler
         FreightData data1 = (FreightData)d1;
         FreightData data2 = (FreightData)d2;
 
-        uint i1 = 10;
-        uint i2 = 10;
+        uint key1 = 10;
+        uint key2 = 10;
 
         uint addValue = (uint)(data1.num >= data1.maxNum ? 200 : 0);
         // The state term dominates the key: state 0 adds 1000, state 1 adds 0. A state above 1
         // wraps the uint subtraction to a huge value, so that entry sorts first. Having enough
         // items adds 200, and the id breaks ties. For example, state 0, full, id 5 gives
         // 10+1000+200+5 = 1215.
-        i1 += (1 - data1.state) * 1000 + addValue + data1.id;
+        key1 += (1 - data1.state) * 1000 + addValue + data1.id;
 
         addValue = (uint)(data2.num >= data2.maxNum ? 200 : 0);
-        i2 += (1 - data2.state) * 1000 + addValue + data2.id;
+        key2 += (1 - data2.state) * 1000 + addValue + data2.id;
 
         // Larger keys come first, so the list sorts in descending order of key.
-        if (i1 > i2) return -1;
-        else if (i1 < i2) return 1;
+        if (key1 > key2) return -1;
+        else if (key1 < key2) return 1;
         return 0;
     }
 
