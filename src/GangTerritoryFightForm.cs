@@ -554,7 +554,7 @@ public class GangTerritoryFightForm : TableForm
 		// Cancelling first keeps exactly one repeating SetTime running, since this is re-entered
 		// from SetTime itself when the countdown reaches zero.
 		CancelInvoke("SetTime");
-		int a = 0;
+		int secondsLeft = 0;
 		DateTime dateTime = UnityHelper.ConvertIntDatetime(Hero.MyHero.GameServerTime);
 		// Scans the next seven days starting today, and on each day the modules from CROSS_SIGNUP
 		// up to 71 in order. Bit n of week marks weekday n, counted like DateTime.DayOfWeek. The
@@ -563,26 +563,26 @@ public class GangTerritoryFightForm : TableForm
 		// until it closes.
 		for (int i = 0; i < 7; i++)
 		{
-			int num = ((int)dateTime.DayOfWeek + i) % 7;
+			int weekday = ((int)dateTime.DayOfWeek + i) % 7;
 			for (activeType = Struct_ModuleConfig.EModule.CROSS_SIGNUP; (int)activeType <= 71; activeType++)
 			{
-				if (Struct_ModuleConfig.mTemplateList.TryGetValue((int)activeType, out var value) && (value.week & (1 << num)) != 0)
+				if (Struct_ModuleConfig.mTemplateList.TryGetValue((int)activeType, out var value) && (value.week & (1 << weekday)) != 0)
 				{
 					// Day offset from today, wrapped into 0..6, so a match found on a later day
 					// adds whole days of 86400 seconds.
-					int num2 = num - (int)dateTime.DayOfWeek;
-					if (num2 < 0)
+					int dayOffset = weekday - (int)dateTime.DayOfWeek;
+					if (dayOffset < 0)
 					{
-						num2 += 7;
+						dayOffset += 7;
 					}
-					a = GetTimeDiff(value.startOpenTime[0], dateTime) + 86400 * num2;
-					if (a > 0)
+					secondsLeft = GetTimeDiff(value.startOpenTime[0], dateTime) + 86400 * dayOffset;
+					if (secondsLeft > 0)
 					{
 						isActiveStart = false;
 						break;
 					}
-					a = GetTimeDiff(value.endCloseTime[0], dateTime) + 86400 * num2;
-					if (a > 0)
+					secondsLeft = GetTimeDiff(value.endCloseTime[0], dateTime) + 86400 * dayOffset;
+					if (secondsLeft > 0)
 					{
 						isActiveStart = true;
 						break;
@@ -591,7 +591,7 @@ public class GangTerritoryFightForm : TableForm
 			}
 			// The inner break only leaves the module loop; this stops the day loop once a positive
 			// remaining time was found.
-			if (a > 0)
+			if (secondsLeft > 0)
 			{
 				break;
 			}
@@ -611,9 +611,9 @@ public class GangTerritoryFightForm : TableForm
 				timeRemain.text = string.Format(DataManager.GetStringLangById(510001404u), DataManager.GetWeekStr((WeekName)j), (int)value2.startOpenTime[0], (int)((value2.startOpenTime[0] - (float)(int)value2.startOpenTime[0]) * 100f));
 			}
 		}
-		// If no phase was found, a is zero or negative, so the next tick reaches zero again and
+		// If no phase was found, secondsLeft is zero or negative, so the next tick reaches zero again and
 		// repeats this scan.
-		_timeRemain = a;
+		_timeRemain = secondsLeft;
 		InvokeRepeating("SetTime", 0f, 1f);
 		RefreshMapData();
 	}
@@ -788,21 +788,21 @@ public class GangTerritoryFightForm : TableForm
 
 	private void OnClickLeftFight()
 	{
-		uint num = 0u;
+		uint manorId = 0u;
 		foreach (KeyValuePair<uint, ManorBattleVS> manorBattle in Hero.MyHero.GameServerSession.m_GangHandler.manorBattleDic)
 		{
 			// Picks the nearest lower territory id among the same battles the left arrow counts; 0
 			// means none was found and nothing changes.
-			if (manorBattle.Value._battleTimeIdx + 66 == (uint)activeType && manorBattle.Value._result._winner._gsId == 0 && manorBattle.Value._result._winner._gangId == 0 && manorBattle.Value._attacker._globalGangId._gsId != 0 && manorBattle.Value._attacker._globalGangId._gangId != 0 && manorBattle.Value._defender._globalGangId._gsId != 0 && manorBattle.Value._defender._globalGangId._gangId != 0 && manorBattle.Key < selectFightManor && manorBattle.Key > num)
+			if (manorBattle.Value._battleTimeIdx + 66 == (uint)activeType && manorBattle.Value._result._winner._gsId == 0 && manorBattle.Value._result._winner._gangId == 0 && manorBattle.Value._attacker._globalGangId._gsId != 0 && manorBattle.Value._attacker._globalGangId._gangId != 0 && manorBattle.Value._defender._globalGangId._gsId != 0 && manorBattle.Value._defender._globalGangId._gangId != 0 && manorBattle.Key < selectFightManor && manorBattle.Key > manorId)
 			{
-				num = manorBattle.Key;
+				manorId = manorBattle.Key;
 			}
 		}
-		if (num == 0)
+		if (manorId == 0)
 		{
 			return;
 		}
-		selectFightManor = num;
+		selectFightManor = manorId;
 		RefreshFightStartData();
 	}
 
@@ -810,19 +810,19 @@ public class GangTerritoryFightForm : TableForm
 	{
 		// 65535 acts as "none found", so territory ids at or above it are never reached by the
 		// right arrow.
-		uint num = 65535u;
+		uint manorId = 65535u;
 		foreach (KeyValuePair<uint, ManorBattleVS> manorBattle in Hero.MyHero.GameServerSession.m_GangHandler.manorBattleDic)
 		{
-			if (manorBattle.Value._battleTimeIdx + 66 == (uint)activeType && manorBattle.Value._result._winner._gsId == 0 && manorBattle.Value._result._winner._gangId == 0 && manorBattle.Value._attacker._globalGangId._gsId != 0 && manorBattle.Value._attacker._globalGangId._gangId != 0 && manorBattle.Value._defender._globalGangId._gsId != 0 && manorBattle.Value._defender._globalGangId._gangId != 0 && manorBattle.Key > selectFightManor && manorBattle.Key < num)
+			if (manorBattle.Value._battleTimeIdx + 66 == (uint)activeType && manorBattle.Value._result._winner._gsId == 0 && manorBattle.Value._result._winner._gangId == 0 && manorBattle.Value._attacker._globalGangId._gsId != 0 && manorBattle.Value._attacker._globalGangId._gangId != 0 && manorBattle.Value._defender._globalGangId._gsId != 0 && manorBattle.Value._defender._globalGangId._gangId != 0 && manorBattle.Key > selectFightManor && manorBattle.Key < manorId)
 			{
-				num = manorBattle.Key;
+				manorId = manorBattle.Key;
 			}
 		}
-		if (num == 65535)
+		if (manorId == 65535)
 		{
 			return;
 		}
-		selectFightManor = num;
+		selectFightManor = manorId;
 		RefreshFightStartData();
 	}
 
