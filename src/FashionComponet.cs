@@ -194,9 +194,9 @@ public class FashionComponet : MonoBehaviour {
         // The bone is matched by a name that contains this text. If no such bone is found the
         // coroutine stops after clearing m_bIsLoadingHair and the IsLoadingHair bit set by
         // SetHair.
-        string str = "Bip001 Head";
+        string boneName = "Bip001 Head";
         m_hairId = hair;
-        GameObject parentObject = UnityHelper.FindContain(m_Root, str);
+        GameObject parentObject = UnityHelper.FindContain(m_Root, boneName);
         if (parentObject == null)
         {
             m_bIsLoadingHair = false;
