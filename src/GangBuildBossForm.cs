@@ -83,18 +83,18 @@ public class GangBuildBossForm : TableForm
 		// Kept hidden until LoadFinished runs, so a missing or failed model leaves the preview
 		// empty.
 		this.bossModel.gameObject.SetActive(false);
-		string text = null;
+		string modelPath = null;
 		CreaturePrototype creaturePrototype;
 		if (CreaturePrototype.mTemplateDir.TryGetValue(this.selectBossDiff.bossId, out creaturePrototype))
 		{
-			text = DataManager.GetAssetPathById(creaturePrototype.ModelID);
+			modelPath = DataManager.GetAssetPathById(creaturePrototype.ModelID);
 		}
 		// No prototype for the boss id, or no asset path, means no model is drawn.
-		if (string.IsNullOrEmpty(text))
+		if (string.IsNullOrEmpty(modelPath))
 		{
 			return;
 		}
-		this.bossGo = FormManager.DrawModel(this, this.bossModel, text, new LoadFinishedProcessor.LoadFinishedCallback(this.LoadFinished), -1);
+		this.bossGo = FormManager.DrawModel(this, this.bossModel, modelPath, new LoadFinishedProcessor.LoadFinishedCallback(this.LoadFinished), -1);
 		if (this.bossGo != null)
 		{
 			NGUITools.SetLayer(this.bossGo, LayerMask.NameToLayer("EffectLayer"));
@@ -203,12 +203,12 @@ public class GangBuildBossForm : TableForm
 	private void OnClickUpdate()
 	{
 		// A result of 0 means no matching guild building NPC, so there is nowhere to walk to.
-		int num = DataManager.GetNpcGangBuildBySubType(1u, 0);
-		if (num == 0)
+		int npcId = DataManager.GetNpcGangBuildBySubType(1u, 0);
+		if (npcId == 0)
 		{
 			return;
 		}
-		Hero.MyHero.AutoWayToGangNpc(Hero.MyHero.m_gang.m_gangInfo.Id, (uint)num, MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, 3u);
+		Hero.MyHero.AutoWayToGangNpc(Hero.MyHero.m_gang.m_gangInfo.Id, (uint)npcId, MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, 3u);
 		MainUILayer.Instance.PopAllFormInShowUntilType(FormType.FORM_TYPE_MAINVIEW);
 	}
 
@@ -233,13 +233,13 @@ public class GangBuildBossForm : TableForm
 		DateTime dateTime = UnityHelper.ConvertIntDatetime(Hero.MyHero.GameServerTime);
 		// startOpenTime holds hour.minute as a decimal, e.g. 20.30 gives hour 20 and minute 30;
 		// rounding after scaling avoids 29 from float error.
-		int num = (int)struct_ModuleConfig.startOpenTime[0];
-		int num2 = Mathf.RoundToInt(struct_ModuleConfig.startOpenTime[0] * 100f) % 100;
-		DateTime dateTime2 = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, num, num2, 0);
-		TimeSpan timeSpan = dateTime - dateTime2;
+		int startHour = (int)struct_ModuleConfig.startOpenTime[0];
+		int startMinute = Mathf.RoundToInt(struct_ModuleConfig.startOpenTime[0] * 100f) % 100;
+		DateTime startTime = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, startHour, startMinute, 0);
+		TimeSpan sinceStart = dateTime - startTime;
 		// True only in the 300 seconds up to and including the start time on the current server
 		// day.
-		return timeSpan.TotalSeconds <= 0.0 && timeSpan.TotalSeconds >= -300.0;
+		return sinceStart.TotalSeconds <= 0.0 && sinceStart.TotalSeconds >= -300.0;
 	}
 
 	public GameGuiderData GetDailyQuestListByAwardType(GG_EverydayMustDo.AwardType awardType)
@@ -257,10 +257,10 @@ public class GangBuildBossForm : TableForm
 			{
 				// awardtype is a '|' separated list of flag numbers; uint.Parse throws on an empty
 				// or non-numeric entry.
-				string[] array = gameGuiderData.awardtype.Split(new char[]{ '|' });
-				for (int j = 0; j < array.Length; j++)
+				string[] awardFlags = gameGuiderData.awardtype.Split(new char[]{ '|' });
+				for (int j = 0; j < awardFlags.Length; j++)
 				{
-					if ((uint.Parse(array[j]) & (uint)awardType) != 0u)
+					if ((uint.Parse(awardFlags[j]) & (uint)awardType) != 0u)
 					{
 						list.Add(gameGuiderData);
 						break;
@@ -377,50 +377,50 @@ public class GangBuildBossForm : TableForm
 		GangBossReward gangBossReward;
 		if (GangBossReward.mTemplateList.TryGetValue(diffId, out gangBossReward))
 		{
-			List<UIItemData> list = new List<UIItemData>();
+			List<UIItemData> killRewards = new List<UIItemData>();
 			UIGameItemData uIGameItemData = Item.CreateGameItemData(gangBossReward.killReward, 1u);
 			if (uIGameItemData != null)
 			{
-				list.Add(uIGameItemData);
+				killRewards.Add(uIGameItemData);
 			}
-			this.rewardCheckBaseGrid.DataProvider = list;
-			List<UIItemData> list2 = new List<UIItemData>();
-			int num = 0;
+			this.rewardCheckBaseGrid.DataProvider = killRewards;
+			List<UIItemData> rankRewards = new List<UIItemData>();
+			int rankRewardType = 0;
 			// rankReward must parse as an integer ArenaReward type; otherwise the rank grid is
 			// cleared.
-			if (int.TryParse(gangBossReward.rankReward, out num))
+			if (int.TryParse(gangBossReward.rankReward, out rankRewardType))
 			{
 				for (int i = 0; i < ArenaReward.mTemplateList.Count; i++)
 				{
-					if ((long)ArenaReward.mTemplateList[i].type == (long)num)
+					if ((long)ArenaReward.mTemplateList[i].type == (long)rankRewardType)
 					{
-						list2.Add(ArenaReward.mTemplateList[i]);
+						rankRewards.Add(ArenaReward.mTemplateList[i]);
 					}
 				}
 				// Ascending by needScore, so each tier's range begins right after the previous
 				// one.
-				list2.Sort(new Comparison<UIItemData>(this.ArenaSmashSort));
-				if (list2.Count > 0)
+				rankRewards.Sort(new Comparison<UIItemData>(this.ArenaSmashSort));
+				if (rankRewards.Count > 0)
 				{
-					((ArenaReward)list2[0]).needScoreStr = ((ArenaReward)list2[0]).needScore.ToString();
+					((ArenaReward)rankRewards[0]).needScoreStr = ((ArenaReward)rankRewards[0]).needScore.ToString();
 				}
 				// Ranges for later tiers: needScores 3 then 10 give "4-10"; a gap of 1 or less
 				// shows just the one number.
-				for (int j = 1; j < list2.Count; j++)
+				for (int j = 1; j < rankRewards.Count; j++)
 				{
-					ArenaReward arenaReward = list2[j - 1] as ArenaReward;
-					ArenaReward arenaReward2 = list2[j] as ArenaReward;
-					if (arenaReward2.needScore - arenaReward.needScore > 1u)
+					ArenaReward prevReward = rankRewards[j - 1] as ArenaReward;
+					ArenaReward reward = rankRewards[j] as ArenaReward;
+					if (reward.needScore - prevReward.needScore > 1u)
 					{
-						arenaReward2.needScoreStr = arenaReward.needScore + 1u + "-" + arenaReward2.needScore;
+						reward.needScoreStr = prevReward.needScore + 1u + "-" + reward.needScore;
 					}
 					else
 					{
-						arenaReward2.needScoreStr = arenaReward2.needScore.ToString();
+						reward.needScoreStr = reward.needScore.ToString();
 					}
 				}
 			}
-			this.rewardCheckRankGrid.DataProvider = list2;
+			this.rewardCheckRankGrid.DataProvider = rankRewards;
 		}
 	}
 
