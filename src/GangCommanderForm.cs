@@ -67,10 +67,10 @@ public class GangCommanderForm : TableForm
                     this.mSelectTeam = null;
                 }
             }
-            TowerItemSlot[] componentsInChildren = this.towerGrid.GetComponentsInChildren<TowerItemSlot>();
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            TowerItemSlot[] towerSlots = this.towerGrid.GetComponentsInChildren<TowerItemSlot>();
+            for (int i = 0; i < towerSlots.Length; i++)
             {
-                componentsInChildren[i].CanSelect();
+                towerSlots[i].CanSelect();
             }
         }
     }
@@ -105,20 +105,20 @@ public class GangCommanderForm : TableForm
                 this.mSelectTeam = value;
                 this.mSelectTeam.IsSelected = true;
                 this.OperationFlag = GangCommanderForm.OperationFlagType.TypeTeamOrder;
-                BoxCollider component = base.gameObject.GetComponent<BoxCollider>();
-                BoxCollider component2 = this.mSelectTeam.GetComponent<BoxCollider>();
-                BoxCollider[] componentsInChildren = this.towerGrid.GetComponentsInChildren<BoxCollider>();
+                BoxCollider formCollider = base.gameObject.GetComponent<BoxCollider>();
+                BoxCollider teamCollider = this.mSelectTeam.GetComponent<BoxCollider>();
+                BoxCollider[] towerColliders = this.towerGrid.GetComponentsInChildren<BoxCollider>();
                 // Every collider under the form is disabled except the form's own, the selected
                 // team slot, the exit button and the tower slots. Kept ones are nulled in
                 // _colliders, so RestoreColliders re-enables only what was disabled here.
                 this._colliders = base.gameObject.GetComponentsInChildren<BoxCollider>();
                 for (int i = 0; i < this._colliders.Length; i++)
                 {
-                    if (this._colliders[i].GetInstanceID() == component.GetInstanceID())
+                    if (this._colliders[i].GetInstanceID() == formCollider.GetInstanceID())
                     {
                         this._colliders[i] = null;
                     }
-                    else if (this._colliders[i].GetInstanceID() == component2.GetInstanceID())
+                    else if (this._colliders[i].GetInstanceID() == teamCollider.GetInstanceID())
                     {
                         this._colliders[i] = null;
                     }
@@ -128,9 +128,9 @@ public class GangCommanderForm : TableForm
                     }
                     else
                     {
-                        for (int j = 0; j < componentsInChildren.Length; j++)
+                        for (int j = 0; j < towerColliders.Length; j++)
                         {
-                            if (this._colliders[i].GetInstanceID() == componentsInChildren[j].GetInstanceID())
+                            if (this._colliders[i].GetInstanceID() == towerColliders[j].GetInstanceID())
                             {
                                 this._colliders[i] = null;
                                 break;
@@ -224,29 +224,29 @@ public class GangCommanderForm : TableForm
     /// </summary>
     private void RefreshTowers()
     {
-        List<UIItemData> list = new List<UIItemData>();
+        List<UIItemData> towers = new List<UIItemData>();
         foreach (KeyValuePair<ulong, LocatableController> current in AppGame.Instance.m_CreatureDir)
         {
-            CreatureController component = current.Value.GetComponent<CreatureController>();
-            if (component.m_Creature.m_CreatureProto.CreatureType == 12u || component.m_Creature.m_CreatureProto.CreatureType == 11u || component.m_Creature.m_CreatureProto.CreatureType == 13u)
+            CreatureController creatureController = current.Value.GetComponent<CreatureController>();
+            if (creatureController.m_Creature.m_CreatureProto.CreatureType == 12u || creatureController.m_Creature.m_CreatureProto.CreatureType == 11u || creatureController.m_Creature.m_CreatureProto.CreatureType == 13u)
             {
-                int i32Value = component.m_Creature.GetI32Value(12u);
-                if (component.m_Creature.m_CreatureProto.CreatureType == 12u && this.m_crossHeroCol != i32Value)
+                int i32Value = creatureController.m_Creature.GetI32Value(12u);
+                if (creatureController.m_Creature.m_CreatureProto.CreatureType == 12u && this.m_crossHeroCol != i32Value)
                 {
-                    if (this.IsChariotCanSee(component.transform.position))
+                    if (this.IsChariotCanSee(creatureController.transform.position))
                     {
                         TowerData towerData = new TowerData();
-                        towerData.creatureController = component;
+                        towerData.creatureController = creatureController;
                         towerData.bMine = false;
-                        list.Add(towerData);
+                        towers.Add(towerData);
                     }
                 }
                 else
                 {
                     TowerData towerData2 = new TowerData();
-                    towerData2.creatureController = component;
+                    towerData2.creatureController = creatureController;
                     towerData2.bMine = (this.m_crossHeroCol == i32Value);
-                    list.Add(towerData2);
+                    towers.Add(towerData2);
                 }
             }
         }
@@ -259,15 +259,15 @@ public class GangCommanderForm : TableForm
             towerData3.bMine = true;
             towerData3.bIsLeader = true;
             towerData3.bmyTeam = true;
-            list.Add(towerData3);
-            foreach (BaseCommanderInfo.BattleTeam current2 in this.commanderInfo._teams)
+            towers.Add(towerData3);
+            foreach (BaseCommanderInfo.BattleTeam team in this.commanderInfo._teams)
             {
-                if (current2._members.Count > 0)
+                if (team._members.Count > 0)
                 {
-                    for (int j = 0; j < current2._members.Count; j++)
+                    for (int j = 0; j < team._members.Count; j++)
                     {
                         LocatableController locatableController;
-                        if (AppGame.Instance.m_PlayersDir.TryGetValue(ObjectDef.MAKE_GUID(2058u, current2._members[j]._guid), out locatableController))
+                        if (AppGame.Instance.m_PlayersDir.TryGetValue(ObjectDef.MAKE_GUID(2058u, team._members[j]._guid), out locatableController))
                         {
                             PlayerController playerController = locatableController as PlayerController;
                             if (playerController != null)
@@ -277,14 +277,14 @@ public class GangCommanderForm : TableForm
                                 towerData3.bMine = true;
                                 towerData3.bIsLeader = false;
                                 towerData3.bmyTeam = true;
-                                list.Add(towerData3);
+                                towers.Add(towerData3);
                             }
                         }
                     }
                 }
             }
         }
-        this.towerGrid.DataProvider = list;
+        this.towerGrid.DataProvider = towers;
     }
 
     /// <summary>
@@ -295,8 +295,8 @@ public class GangCommanderForm : TableForm
     {
         foreach (CreatureController current in this.m_myTower)
         {
-            Vector3 vector = current.transform.position - pos;
-            if (vector.sqrMagnitude < 900f)
+            Vector3 offset = current.transform.position - pos;
+            if (offset.sqrMagnitude < 900f)
             {
                 return true;
             }
@@ -309,13 +309,13 @@ public class GangCommanderForm : TableForm
         this.m_myTower.Clear();
         foreach (KeyValuePair<ulong, LocatableController> current in AppGame.Instance.m_CreatureDir)
         {
-            CreatureController component = current.Value.GetComponent<CreatureController>();
-            if (component.m_Creature.m_CreatureProto.CreatureType == 11u)
+            CreatureController creatureController = current.Value.GetComponent<CreatureController>();
+            if (creatureController.m_Creature.m_CreatureProto.CreatureType == 11u)
             {
-                int i32Value = component.m_Creature.GetI32Value(12u);
+                int i32Value = creatureController.m_Creature.GetI32Value(12u);
                 if (this.m_crossHeroCol == i32Value)
                 {
-                    this.m_myTower.Add(component);
+                    this.m_myTower.Add(creatureController);
                 }
             }
         }
@@ -489,26 +489,26 @@ public class GangCommanderForm : TableForm
     /// </summary>
     private void OnClickEnsureChange()
     {
-        List<uint> list = new List<uint>();
-        TeamChangeSlot[] componentsInChildren = this.teamChangeGrid.GetComponentsInChildren<TeamChangeSlot>();
-        list.Add((uint)componentsInChildren.Length);
-        for (int i = 0; i < componentsInChildren.Length; i++)
+        List<uint> teamData = new List<uint>();
+        TeamChangeSlot[] teamSlots = this.teamChangeGrid.GetComponentsInChildren<TeamChangeSlot>();
+        teamData.Add((uint)teamSlots.Length);
+        for (int i = 0; i < teamSlots.Length; i++)
         {
-            TeamMemberChangeSlot[] componentsInChildren2 = componentsInChildren[i].GetComponentsInChildren<TeamMemberChangeSlot>();
-            list.Add((uint)componentsInChildren2.Length);
-            for (int j = 0; j < componentsInChildren2.Length; j++)
+            TeamMemberChangeSlot[] memberSlots = teamSlots[i].GetComponentsInChildren<TeamMemberChangeSlot>();
+            teamData.Add((uint)memberSlots.Length);
+            for (int j = 0; j < memberSlots.Length; j++)
             {
-                if (componentsInChildren2[j].Data == null)
+                if (memberSlots[j].Data == null)
                 {
-                    list.Add(0u);
+                    teamData.Add(0u);
                 }
                 else
                 {
-                    list.Add(componentsInChildren2[j].Data._guid);
+                    teamData.Add(memberSlots[j].Data._guid);
                 }
             }
         }
-        Hero.MyHero.GameServerSession.m_cmderHandler.SendUpdateTeam(list);
+        Hero.MyHero.GameServerSession.m_cmderHandler.SendUpdateTeam(teamData);
         this.formName.text = DataManager.GetStringLangById(520000554u);
         this.mapCommandObj.SetActive(true);
         this.teamChangeObj.SetActive(false);
@@ -550,29 +550,29 @@ public class GangCommanderForm : TableForm
         {
             this.OperationFlag = GangCommanderForm.OperationFlagType.TypeFixTower;
             this.crystalTog.value = true;
-            BoxCollider component = base.gameObject.GetComponent<BoxCollider>();
-            BoxCollider component2 = this.crystalTog.GetComponent<BoxCollider>();
-            BoxCollider[] componentsInChildren = this.towerGrid.GetComponentsInChildren<BoxCollider>();
+            BoxCollider formCollider = base.gameObject.GetComponent<BoxCollider>();
+            BoxCollider crystalCollider = this.crystalTog.GetComponent<BoxCollider>();
+            BoxCollider[] towerColliders = this.towerGrid.GetComponentsInChildren<BoxCollider>();
             // Same isolation as team selection, but here the crystal toggle stays clickable
             // instead of a team slot and the exit button.
             this._colliders = base.gameObject.GetComponentsInChildren<BoxCollider>();
             for (int i = 0; i < this._colliders.Length; i++)
             {
-                if (this._colliders[i].GetInstanceID() == component.GetInstanceID())
+                if (this._colliders[i].GetInstanceID() == formCollider.GetInstanceID())
                 {
                     this._colliders[i] = null;
                 }
                 else
                 {
-                    if (this._colliders[i].GetInstanceID() == component2.GetInstanceID())
+                    if (this._colliders[i].GetInstanceID() == crystalCollider.GetInstanceID())
                     {
                         this._colliders[i] = null;
                     }
                     else
                     {
-                        for (int j = 0; j < componentsInChildren.Length; j++)
+                        for (int j = 0; j < towerColliders.Length; j++)
                         {
-                            if (this._colliders[i].GetInstanceID() == componentsInChildren[j].GetInstanceID())
+                            if (this._colliders[i].GetInstanceID() == towerColliders[j].GetInstanceID())
                             {
                                 this._colliders[i] = null;
                                 break;
