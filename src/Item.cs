@@ -399,12 +399,12 @@ public class Item : UIItemData
             for (int k = 0; itemWing != null && k < 7; k++)
             {
                 uint id = itemWing.attid[k];
-                uint value1 = itemWing.attvalue[k];
-                if (value1 == 0)
+                uint attValue = itemWing.attvalue[k];
+                if (attValue == 0)
                 {
                     continue;
                 }
-                attrNum[id] = attrNum[id] + value1;
+                attrNum[id] = attrNum[id] + attValue;
             }
         }
         else
@@ -443,12 +443,12 @@ public class Item : UIItemData
         for (int k = 0; itemWing != null && k < (int)ItemWing.ITEM_WING_ATT_COUNT; k++)
         {
             uint id = itemWing.attid[k];
-            uint value1 = itemWing.attvalue[k];
-            if (value1 == 0)
+            uint attValue = itemWing.attvalue[k];
+            if (attValue == 0)
             {
                 continue;
             }
-            attrNum[id] = attrNum[id] + value1;
+            attrNum[id] = attrNum[id] + attValue;
         }
         return DataManager.GetFighting(attrNum);
     }
@@ -1194,12 +1194,12 @@ public class Item : UIItemData
             for (int k = 0; itemWing != null && k < 7; k++)
             {
                 uint id = itemWing.attid[k];
-                uint value1 = itemWing.attvalue[k];
-                if (value1 == 0)
+                uint attValue = itemWing.attvalue[k];
+                if (attValue == 0)
                 {
                     continue;
                 }
-                baseValue[id] = baseValue[id] + value1;
+                baseValue[id] = baseValue[id] + attValue;
             }
         }
     }
