@@ -72,68 +72,68 @@ public class GangBuildBossRewardForm : TableForm
 			{
 				this.sucObj.SetActive(true);
 				this.defObj.SetActive(false);
-				List<UIItemData> list = new List<UIItemData>();
-				UIGameItemData uIGameItemData = Item.CreateGameItemData(gangBossReward.killReward, 1u);
-				if (uIGameItemData != null)
+				List<UIItemData> killRewards = new List<UIItemData>();
+				UIGameItemData killReward = Item.CreateGameItemData(gangBossReward.killReward, 1u);
+				if (killReward != null)
 				{
-					list.Add(uIGameItemData);
+					killRewards.Add(killReward);
 				}
 			}
 			else
 			{
 				this.sucObj.SetActive(false);
 				this.defObj.SetActive(true);
-				List<UIItemData> list2 = new List<UIItemData>();
-				UIGameItemData uIGameItemData2 = Item.CreateGameItemData(gangBossReward.killReward, 1u);
-				if (uIGameItemData2 != null)
+				List<UIItemData> killRewards = new List<UIItemData>();
+				UIGameItemData killReward = Item.CreateGameItemData(gangBossReward.killReward, 1u);
+				if (killReward != null)
 				{
-					list2.Add(uIGameItemData2);
+					killRewards.Add(killReward);
 				}
 			}
-			List<ArenaReward> list3 = new List<ArenaReward>();
-			List<UIItemData> list4 = new List<UIItemData>();
-			int num = 0;
+			List<ArenaReward> tiers = new List<ArenaReward>();
+			List<UIItemData> rankRewards = new List<UIItemData>();
+			int rankRewardType = 0;
 			// Rank reward types here are 100 plus the difficulty, e.g. difficulty 3 reads type
 			// 103.
-			num = 100 + (int)((ulong)diffId);
+			rankRewardType = 100 + (int)((ulong)diffId);
 			for (int i = 0; i < ArenaReward.mTemplateList.Count; i++)
 			{
-				if ((long)ArenaReward.mTemplateList[i].type == (long)num)
+				if ((long)ArenaReward.mTemplateList[i].type == (long)rankRewardType)
 				{
-					list3.Add(ArenaReward.mTemplateList[i]);
+					tiers.Add(ArenaReward.mTemplateList[i]);
 				}
 			}
-			list3.Sort(new Comparison<ArenaReward>(this.ArenaSmashSort));
+			tiers.Sort(new Comparison<ArenaReward>(this.ArenaSmashSort));
 			ArenaReward arenaReward = null;
-			for (int j = 0; j < list3.Count; j++)
+			for (int j = 0; j < tiers.Count; j++)
 			{
 				// Picks the first tier, lowest needScore up, whose needScore is at least the rank,
 				// so needScore is a rank upper bound.
-				if ((long)list3[j].needScore >= GangBuildBossRewardForm.gangBuildBossRewardData.rank)
+				if ((long)tiers[j].needScore >= GangBuildBossRewardForm.gangBuildBossRewardData.rank)
 				{
-					arenaReward = list3[j];
+					arenaReward = tiers[j];
 					break;
 				}
 			}
 			if (arenaReward == null)
 			{
-				this.rankReward.DataProvider = list4;
+				this.rankReward.DataProvider = rankRewards;
 				return;
 			}
-			UIGameItemData uIGameItemData3 = new UIGameItemData();
-			uIGameItemData3.currencyType = (CurrencyType)arenaReward.moneytype;
-			uIGameItemData3.number = arenaReward.money;
-			list4.Add(uIGameItemData3);
+			UIGameItemData moneyReward = new UIGameItemData();
+			moneyReward.currencyType = (CurrencyType)arenaReward.moneytype;
+			moneyReward.number = arenaReward.money;
+			rankRewards.Add(moneyReward);
 			// itemid and itemcount are read by the same index and must be the same length.
 			for (int k = 0; k < arenaReward.itemid.Length; k++)
 			{
-				UIGameItemData uIGameItemData4 = Item.CreateGameItemData(arenaReward.itemid[k], arenaReward.itemcount[k]);
-				if (uIGameItemData4 != null)
+				UIGameItemData itemReward = Item.CreateGameItemData(arenaReward.itemid[k], arenaReward.itemcount[k]);
+				if (itemReward != null)
 				{
-					list4.Add(uIGameItemData4);
+					rankRewards.Add(itemReward);
 				}
 			}
-			this.rankReward.DataProvider = list4;
+			this.rankReward.DataProvider = rankRewards;
 		}
 	}
 
