@@ -244,11 +244,11 @@ class GangListView : TableForm
     void OnClickSearch()
     {
         //搜索帮派
-        string text = inputName.value.Trim();
+        string searchName = inputName.value.Trim();
         // An empty search restores the cached full list instead of sending a query. It only
         // restores when the current cache has fewer than maxAllCount entries; otherwise it just
         // returns.
-        if (text == "")
+        if (searchName == "")
         {
             
             //查看所有帮派
@@ -265,7 +265,7 @@ class GangListView : TableForm
         // Marks the coming GANG_LIST reply as a search result, so it does not overwrite the cached
         // full list.
         refreshSearchList = true;
-        Hero.MyHero.GameServerSession.m_GangHandler.SendGangList(0, 10, text, eGangListFilter.eTypeApply);
+        Hero.MyHero.GameServerSession.m_GangHandler.SendGangList(0, 10, searchName, eGangListFilter.eTypeApply);
     }
 
     void OnClickJoinGang()
