@@ -123,9 +123,9 @@ public class EquipSoulUnLockForm : TableForm
 			this.m_listEquipItem.Clear();
 			if (isEquip)
 			{
-				for (uint num = 0u; num < 6u; num += 1u)
+				for (uint slot = 0u; slot < 6u; slot += 1u)
 				{
-					Item item = Hero.MyHero.GetItemStorage().GetItem(num);
+					Item item = Hero.MyHero.GetItemStorage().GetItem(slot);
 					if (this.CheckItem(item))
 					{
 						this.m_listEquipItem.Add(item);
@@ -134,12 +134,12 @@ public class EquipSoulUnLockForm : TableForm
 			}
 			else
 			{
-				for (uint num2 = 20u; num2 < 20u + Hero.MyHero.GetItemStorage().GetBagCapacity(); num2 += 1u)
+				for (uint slot = 20u; slot < 20u + Hero.MyHero.GetItemStorage().GetBagCapacity(); slot += 1u)
 				{
-					Item item2 = Hero.MyHero.GetItemStorage().GetItem(num2);
-					if (this.CheckItem(item2))
+					Item item = Hero.MyHero.GetItemStorage().GetItem(slot);
+					if (this.CheckItem(item))
 					{
-						this.m_listEquipItem.Add(item2);
+						this.m_listEquipItem.Add(item);
 					}
 				}
 			}
@@ -179,40 +179,40 @@ public class EquipSoulUnLockForm : TableForm
 			}
 			else if (this._selectItem.m_soulType == 0u)
 			{
-				List<UIItemData> list = new List<UIItemData>();
-				list.Add(Item.CreateGameItemData(this._selectItem.m_pProto.itemId, 1u));
-				this.displayCurrentItemGrid.DataProvider = list;
+				List<UIItemData> currentItems = new List<UIItemData>();
+				currentItems.Add(Item.CreateGameItemData(this._selectItem.m_pProto.itemId, 1u));
+				this.displayCurrentItemGrid.DataProvider = currentItems;
 				this.equipNamePart.text = this._selectItem.GetName();
 				this.equipNamePart.color = DataManager.GetItemQualityTextColor(this._selectItem.GetQuality());
 				this.needFight.text = string.Format(DataManager.GetStringLangById(510000753u), this.itemSoul.fighting);
 				this.needFight.color = Color.white;
-				List<UIItemData> list2 = new List<UIItemData>();
+				List<UIItemData> costs = new List<UIItemData>();
 				// A cost count of 0 means that part of the cost is not charged, so no entry is
 				// added for it.
 				if (this.itemSoul.costmoneycount != 0u)
 				{
-					global::UIGameItemData uIGameItemData = new global::UIGameItemData();
-					uIGameItemData.currencyType = (CurrencyType)this.itemSoul.costmoneytype;
-					uIGameItemData.number = this.itemSoul.costmoneycount;
-					uIGameItemData.bConsume = true;
-					list2.Add(uIGameItemData);
+					global::UIGameItemData moneyCost = new global::UIGameItemData();
+					moneyCost.currencyType = (CurrencyType)this.itemSoul.costmoneytype;
+					moneyCost.number = this.itemSoul.costmoneycount;
+					moneyCost.bConsume = true;
+					costs.Add(moneyCost);
 				}
 				if (this.itemSoul.costitemid != 0u)
 				{
-					global::UIGameItemData uIGameItemData2 = Item.CreateGameItemData(this.itemSoul.costitemid, this.itemSoul.costitemcount);
-					if (uIGameItemData2 != null)
+					global::UIGameItemData itemCost = Item.CreateGameItemData(this.itemSoul.costitemid, this.itemSoul.costitemcount);
+					if (itemCost != null)
 					{
-						uIGameItemData2.bConsume = true;
-						list2.Add(uIGameItemData2);
+						itemCost.bConsume = true;
+						costs.Add(itemCost);
 					}
 				}
-				this.needItemGrid.DataProvider = list2;
+				this.needItemGrid.DataProvider = costs;
 			}
 			else
 			{
-				List<UIItemData> list3 = new List<UIItemData>();
-				list3.Add(Item.CreateGameItemData(this._selectItem.m_pProto.itemId, 1u));
-				this.displayCurrentItemGrid.DataProvider = list3;
+				List<UIItemData> currentItems = new List<UIItemData>();
+				currentItems.Add(Item.CreateGameItemData(this._selectItem.m_pProto.itemId, 1u));
+				this.displayCurrentItemGrid.DataProvider = currentItems;
 				this.equipNamePart.text = string.Format("{0} 【{1}】", this._selectItem.GetName(), DataManager.GetSoulTypeName(this._selectItem.m_soulType));
 				this.equipNamePart.color = DataManager.GetItemQualityTextColor(this._selectItem.GetQuality());
 				Item.ItemActiveAttr itemActiveAttr = null;
