@@ -44,7 +44,7 @@ public class EquipStarNewActiveSlot : UIItemSlot
 			{
 				this.needGrid.gameObject.SetActive(true);
 			}
-			int num = 0;
+			int slotNumber = 0;
 			if (this.tx != null)
 			{
 				this.tx.SetActive(false);
@@ -52,16 +52,16 @@ public class EquipStarNewActiveSlot : UIItemSlot
 			// Slots are named 1000 plus their row index and compared with the same row in oldlist.
 			// The effect plays when the attribute changed, or when this slot's own button sent the
 			// request.
-			if (int.TryParse(base.gameObject.name, out num) && this.tx != null && num - 1000 < EquipStrengthForm.mInstance.oldlist.Count)
+			if (int.TryParse(base.gameObject.name, out slotNumber) && this.tx != null && slotNumber - 1000 < EquipStrengthForm.mInstance.oldlist.Count)
 			{
-				UIStarActiveAttrItemData uIStarActiveAttrItemData = EquipStrengthForm.mInstance.oldlist[num - 1000] as UIStarActiveAttrItemData;
+				UIStarActiveAttrItemData oldRow = EquipStrengthForm.mInstance.oldlist[slotNumber - 1000] as UIStarActiveAttrItemData;
 				// Passing a fresh iterator to StopCoroutine does not stop the effect that is
 				// already running. Hiding tx right afterwards is what ends the visible effect.
 				base.StopCoroutine(this.PlayEffect());
 				this.tx.SetActive(false);
-				if (uIStarActiveAttrItemData != null)
+				if (oldRow != null)
 				{
-					if (!uIStarActiveAttrItemData.isXD(this.data))
+					if (!oldRow.isXD(this.data))
 					{
 						base.StartCoroutine(this.PlayEffect());
 					}
@@ -92,15 +92,15 @@ public class EquipStarNewActiveSlot : UIItemSlot
 				ItemStarActive itemStarActive = null;
 				// Finds the star template for this item and star level. If several match, the last
 				// one in dictionary order wins.
-				using (Dictionary<uint, ItemStarActive>.Enumerator enumerator = ItemStarActive.mTemplateList.GetEnumerator())
+				using (Dictionary<uint, ItemStarActive>.Enumerator starEnumerator = ItemStarActive.mTemplateList.GetEnumerator())
 				{
-					while (enumerator.MoveNext())
+					while (starEnumerator.MoveNext())
 					{
-						if (enumerator.Current.Value.itemid == this.data.item.m_pProto.itemId)
+						if (starEnumerator.Current.Value.itemid == this.data.item.m_pProto.itemId)
 						{
-							if (enumerator.Current.Value.starlevel == (uint)this.data.itemActiveAttr.sourceType)
+							if (starEnumerator.Current.Value.starlevel == (uint)this.data.itemActiveAttr.sourceType)
 							{
-								itemStarActive = enumerator.Current.Value;
+								itemStarActive = starEnumerator.Current.Value;
 							}
 						}
 					}
@@ -110,15 +110,15 @@ public class EquipStarNewActiveSlot : UIItemSlot
 					ItemBlueprintGem itemBlueprintGem = null;
 					// Finds the gem whose quality and type match the star template and this
 					// attribute. The first match is used as the cost item.
-					using (Dictionary<uint, ItemBlueprintGem>.Enumerator enumerator2 = ItemBlueprintGem.mTemplateList.GetEnumerator())
+					using (Dictionary<uint, ItemBlueprintGem>.Enumerator gemEnumerator = ItemBlueprintGem.mTemplateList.GetEnumerator())
 					{
-						while (enumerator2.MoveNext())
+						while (gemEnumerator.MoveNext())
 						{
-							if (enumerator2.Current.Value.quality == itemStarActive.needQuality)
+							if (gemEnumerator.Current.Value.quality == itemStarActive.needQuality)
 							{
-								if (enumerator2.Current.Value.type == this.data.itemActiveAttr.attrid)
+								if (gemEnumerator.Current.Value.type == this.data.itemActiveAttr.attrid)
 								{
-									itemBlueprintGem = enumerator2.Current.Value;
+									itemBlueprintGem = gemEnumerator.Current.Value;
 									break;
 								}
 							}
@@ -137,9 +137,9 @@ public class EquipStarNewActiveSlot : UIItemSlot
 						List<UIItemData> dataArray = new List<UIItemData>();
 						// itemBlueprintGem is used without a null check, so a star template with
 						// no matching gem throws here.
-						global::UIGameItemData uIGameItemData = Item.CreateGameItemData(itemBlueprintGem.itemid, itemStarActive.needItemCountWash);
-						uIGameItemData.bConsume = true;
-						dataArray.Add(uIGameItemData);
+						global::UIGameItemData washCost = Item.CreateGameItemData(itemBlueprintGem.itemid, itemStarActive.needItemCountWash);
+						washCost.bConsume = true;
+						dataArray.Add(washCost);
 						this.needGrid.DataProvider = dataArray;
 						this.lockObj.SetActive(false);
 						this.activeBtn.SetActive(false);
@@ -170,11 +170,11 @@ public class EquipStarNewActiveSlot : UIItemSlot
 						// the template's requirement; below that the row stays locked.
 						if (itemStarActive.needstrengthlevel <= this.data.item.GetEquipStrengthenLevel())
 						{
-							List<UIItemData> dataArray2 = new List<UIItemData>();
-							global::UIGameItemData uIGameItemData2 = Item.CreateGameItemData(itemBlueprintGem.itemid, itemStarActive.needItemCount);
-							uIGameItemData2.bConsume = true;
-							dataArray2.Add(uIGameItemData2);
-							this.needGrid.DataProvider = dataArray2;
+							List<UIItemData> dataArray = new List<UIItemData>();
+							global::UIGameItemData activeCost = Item.CreateGameItemData(itemBlueprintGem.itemid, itemStarActive.needItemCount);
+							activeCost.bConsume = true;
+							dataArray.Add(activeCost);
+							this.needGrid.DataProvider = dataArray;
 							this.lockObj.SetActive(false);
 							this.activeBtn.SetActive(true);
 							this.unlockDesc.text = string.Empty;
