@@ -158,7 +158,7 @@ public class EquipQualityWashForm : TableForm
             return;
         }
 
-        int num = 0;
+        int lockCount = 0;
 
         List<uint> itemIds = new List<uint>();
         List<ZalleVik.UIItemData> listData = new List<UIItemData>();
@@ -169,7 +169,7 @@ public class EquipQualityWashForm : TableForm
         {
             if(slots[i].iconlock.spriteName=="lock")
             {
-                ++num;
+                ++lockCount;
             }
         }
 
@@ -177,12 +177,12 @@ public class EquipQualityWashForm : TableForm
         // 3 per wash with two locks shows 12.
         m_cousumenum = 1;
         m_coefficient = 1;
-        if (num == 1)
+        if (lockCount == 1)
         {
             m_cousumenum = 1;
             m_coefficient = 2;
         }
-        else if(num == 2)
+        else if(lockCount == 2)
         {
             m_cousumenum = 1;
             m_coefficient = 4;
@@ -217,8 +217,8 @@ public class EquipQualityWashForm : TableForm
             uiData.bConsume = true;
             listData.Add(uiData);
 
-            uint num2 = Hero.MyHero.GetItemStorage().GetItemCount(kv.Key, false);
-            if (num2 < kv.Value)
+            uint heldCount = Hero.MyHero.GetItemStorage().GetItemCount(kv.Key, false);
+            if (heldCount < kv.Value)
             {
                 m_bLockneedFull = false;
             }
@@ -258,9 +258,9 @@ public class EquipQualityWashForm : TableForm
         // the screen.
         if (Hero.MyHero.GetMoney(MONEY_TYPE.MT_SILVER) < equip.qualityattwashconsumemoney * m_cousumenum)
         {
-            uint num = (uint)(equip.qualityattwashconsumemoney - Hero.MyHero.GetMoney(MONEY_TYPE.MT_SILVER));
+            uint shortfall = (uint)(equip.qualityattwashconsumemoney - Hero.MyHero.GetMoney(MONEY_TYPE.MT_SILVER));
             BuyForm form = ((BuyForm)MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_BUY));
-            form.Show((uint)CurrencyType.eSilver, (int)SHOP_TYPE.SHOP_GAMEMALL, num); 
+            form.Show((uint)CurrencyType.eSilver, (int)SHOP_TYPE.SHOP_GAMEMALL, shortfall); 
             return;
         }
 
@@ -268,8 +268,8 @@ public class EquipQualityWashForm : TableForm
         // the flag sent below.
         if (autoBuy == 0)
         {
-            uint num = Hero.MyHero.GetItemStorage().GetItemCount(equip.qualityattwashconsumeid, false);
-            if (num < equip.qualityattwashconsumenum * m_coefficient || !m_bLockneedFull)
+            uint heldCount = Hero.MyHero.GetItemStorage().GetItemCount(equip.qualityattwashconsumeid, false);
+            if (heldCount < equip.qualityattwashconsumenum * m_coefficient || !m_bLockneedFull)
             {
                 HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510000752), true);
                 return;
