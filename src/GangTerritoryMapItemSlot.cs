@@ -160,12 +160,12 @@ public class GangTerritoryMapItemSlot : UIItemSlot
             flagCanBuy.SetActive(false);
 
             // 是否是交战的帮派
-            ManorBattleVS obj;
+            ManorBattleVS battle;
             // An ongoing battle needs a real attacker (both ids nonzero) and no winner yet (both
             // winner ids zero).
-            if (Hero.MyHero.GameServerSession.m_GangHandler.manorBattleDic.TryGetValue(dataConfig._id, out obj) &&
-                obj._attacker._globalGangId._gsId != 0 && obj._attacker._globalGangId._gangId != 0 &&
-                obj._result._winner._gsId == 0 && obj._result._winner._gangId == 0)
+            if (Hero.MyHero.GameServerSession.m_GangHandler.manorBattleDic.TryGetValue(dataConfig._id, out battle) &&
+                battle._attacker._globalGangId._gsId != 0 && battle._attacker._globalGangId._gangId != 0 &&
+                battle._result._winner._gsId == 0 && battle._result._winner._gangId == 0)
             {   // 说明是交战帮派
                 fightFlag.gameObject.SetActive(true);
                 // Scale is reset and the pulse tween turned off, so a reused slot does not keep a
@@ -175,10 +175,10 @@ public class GangTerritoryMapItemSlot : UIItemSlot
                 if (ts != null)
                     ts.enabled = false;
                 if (Hero.MyHero.m_gang != null && // 交战的帮派的旗子变成亮白色，否则为暗色
-                      ((obj._attacker._globalGangId._gsId == Hero.MyHero.GameServerSession.GsPhyId &&
-                      obj._attacker._globalGangId._gangId == Hero.MyHero.m_gang.m_gangInfo.Id) ||
-                      (obj._defender._globalGangId._gsId == Hero.MyHero.GameServerSession.GsPhyId &&
-                      obj._defender._globalGangId._gangId == Hero.MyHero.m_gang.m_gangInfo.Id)))
+                      ((battle._attacker._globalGangId._gsId == Hero.MyHero.GameServerSession.GsPhyId &&
+                      battle._attacker._globalGangId._gangId == Hero.MyHero.m_gang.m_gangInfo.Id) ||
+                      (battle._defender._globalGangId._gsId == Hero.MyHero.GameServerSession.GsPhyId &&
+                      battle._defender._globalGangId._gangId == Hero.MyHero.m_gang.m_gangInfo.Id)))
                 {
                     fightFlag.color = Color.white;
                 }
@@ -189,9 +189,9 @@ public class GangTerritoryMapItemSlot : UIItemSlot
                 // The battle time index plus 66 is compared with the active module value, so the
                 // pulse only shows for the battle in the current time window and only when both
                 // sides are present.
-                if (obj._battleTimeIdx + 66u == (uint)GangTerritoryFightForm.Instance.ActiveType &&
-                    obj._attacker._globalGangId._gsId != 0 && obj._attacker._globalGangId._gangId != 0 &&
-                    obj._defender._globalGangId._gsId != 0 && obj._defender._globalGangId._gangId != 0)
+                if (battle._battleTimeIdx + 66u == (uint)GangTerritoryFightForm.Instance.ActiveType &&
+                    battle._attacker._globalGangId._gsId != 0 && battle._attacker._globalGangId._gangId != 0 &&
+                    battle._defender._globalGangId._gsId != 0 && battle._defender._globalGangId._gangId != 0)
                 {
                     // The pulse shows while the battle runs, or in the countdown before it once
                     // the remaining time reaches COUNT_DOWN_TIME or less.
