@@ -58,12 +58,12 @@ public class FirstChargeAward : TableForm
                 }
                 if (pItembox.money[index] != 0)
                 {
-                    FirstChargeAwardItemData item2 = new FirstChargeAwardItemData();
-                    item2.m_type = FirstChargeAwardItemData.E_FIRSTCHARGEAWARD_TYPE.E_FIRSTCHARGEAWARD_MONEY;
+                    FirstChargeAwardItemData moneyItem = new FirstChargeAwardItemData();
+                    moneyItem.m_type = FirstChargeAwardItemData.E_FIRSTCHARGEAWARD_TYPE.E_FIRSTCHARGEAWARD_MONEY;
                     CurrencyType type = (CurrencyType)(pItembox.moneyType[index]);
-                    item2.m_data = (int)type;
-                    item2.m_count = pItembox.money[index];
-                    data.Add(item2);
+                    moneyItem.m_data = (int)type;
+                    moneyItem.m_count = pItembox.money[index];
+                    data.Add(moneyItem);
                 }
             }
             // reward items ( display 6 items )
@@ -71,10 +71,10 @@ public class FirstChargeAward : TableForm
             {
                 if ((pItembox.itemnum[index] != 0) && ItemPrototype.mTemplateList.ContainsKey(pItembox.itemid[index]))
                 {
-                    FirstChargeAwardItemData item3 = new FirstChargeAwardItemData();
-                    item3.m_data = pItembox.itemid[index];
-                    item3.m_count = pItembox.itemnum[index];
-                    data.Add(item3);
+                    FirstChargeAwardItemData rewardItem = new FirstChargeAwardItemData();
+                    rewardItem.m_data = pItembox.itemid[index];
+                    rewardItem.m_count = pItembox.itemnum[index];
+                    data.Add(rewardItem);
                 }
             }
             GridRward.DataProvider = data;
