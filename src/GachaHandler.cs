@@ -257,15 +257,15 @@ public class GachaHandler
     private void HandleBossGachaItemResp(NetPacket packet)
     {
         bossGachaItems.Clear();
-        uint num = 0;
-        packet.Read(out num);
-        for (int i = 0; i < num; i++)
+        uint itemCount = 0;
+        packet.Read(out itemCount);
+        for (int i = 0; i < itemCount; i++)
         {
             uint typeID = 0;
             packet.Read(out typeID);
-            uint num3;
-            packet.Read(out num3);
-            UIGameItemData data = Item.CreateGameItemData(typeID, num3);
+            uint itemNum;
+            packet.Read(out itemNum);
+            UIGameItemData data = Item.CreateGameItemData(typeID, itemNum);
             bossGachaItems.Add(data);
         }
         MPEventManager.Instance.AddNewEvent(MPETypes.BOSS_GACHA_ITEM);
@@ -311,10 +311,10 @@ public class GachaHandler
         uint remainTime;
         packet.Read(out remainTime);
         Hero.MyHero.gachaRemainTime = remainTime * 1.0f;
-        byte num;
-        packet.Read(out num);
+        byte recordCount;
+        packet.Read(out recordCount);
         m_gachaRecordList.Clear();
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < recordCount; i++)
         {
             GachaRecord item = new GachaRecord();
             packet.Read(out item.name);
