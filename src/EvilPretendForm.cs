@@ -109,7 +109,7 @@ public class EvilPretendForm : TableForm
     void SetCurrentTimeState()
     {
         CancelInvoke("SetTime");
-        int num = 0;
+        int secondsLeft = 0;
         System.DateTime nowDateTime = UnityHelper.ConvertIntDatetime(Hero.MyHero.GameServerTime);
         for (int i = 0; i < moduleConfig.startOpenTime.Count; i++)
         {
@@ -119,28 +119,28 @@ public class EvilPretendForm : TableForm
                 continue;
             }
 
-            num = GetTimeDiff(moduleConfig.startOpenTime[i], nowDateTime);
+            secondsLeft = GetTimeDiff(moduleConfig.startOpenTime[i], nowDateTime);
             // The start is still ahead, so the event is closed until then.
-            if (num > 0)
+            if (secondsLeft > 0)
             {
                 isActiveOpen = false;
                 break;
             }
-            num = GetTimeDiff(moduleConfig.endCloseTime[i], nowDateTime);
+            secondsLeft = GetTimeDiff(moduleConfig.endCloseTime[i], nowDateTime);
             // Started but not yet closed, so it is open and counts down to the close.
-            if (num > 0)
+            if (secondsLeft > 0)
             {
                 isActiveOpen = true;
                 break;
             }
         }
-        if (num < 0)
+        if (secondsLeft < 0)
         {
             isActiveOpen = false;
         }
         else
         {
-            _timeRemain = num;
+            _timeRemain = secondsLeft;
             InvokeRepeating("SetTime", 1, 1);
         }
 
