@@ -28,26 +28,26 @@ public class GangRankItemSlot : UIItemSlot
                 this.m_lbl_banghuimingcheng.text = (this.rk.str[0].Length > 6) ? (this.rk.str[0].Substring(0, 6) + "...") : this.rk.str[0];
                 this.m_lbl_dengji.text = this.rk.data[2].ToString();
                 this.m_lbl_zhandouzhi.text = this.rk.data[3].ToString();
-                uint num = this.rk.data[3];
+                uint fightPower = this.rk.data[3];
                 // Thresholds are checked from highest down, so the first match wins. Below the
                 // lowest one the last label is used.
-                if (num >= 0x2dc6c0)
+                if (fightPower >= 0x2dc6c0)
                 {
                     this.lblState.text = DataManager.GetStringLangById(400000755);
                 }
-                else if (num >= 0x200b20)
+                else if (fightPower >= 0x200b20)
                 {
                     this.lblState.text = DataManager.GetStringLangById(400000756);
                 }
-                else if (num >= 0x155cc0)
+                else if (fightPower >= 0x155cc0)
                 {
                     this.lblState.text = DataManager.GetStringLangById(400000757);
                 }
-                else if (num >= 0xdbba0)
+                else if (fightPower >= 0xdbba0)
                 {
                     this.lblState.text = DataManager.GetStringLangById(400000758);
                 }
-                else if (num >= 0x927c0)
+                else if (fightPower >= 0x927c0)
                 {
                     this.lblState.text = DataManager.GetStringLangById(400000759);
                 }
