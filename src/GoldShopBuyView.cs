@@ -684,8 +684,8 @@ public class GoldShopBuyView : ZalleVik.TableForm
         if (ItemPrototype.mTemplateList.TryGetValue(itemId, out itemProto))
         {
             SelectConfigId = itemId;
-            string str = DataManager.GetStringLangById(itemProto.nameId);
-            searchInput.OnValueChangeWithoutCallFunc(str);
+            string itemName = DataManager.GetStringLangById(itemProto.nameId);
+            searchInput.OnValueChangeWithoutCallFunc(itemName);
         }
     }
 
