@@ -137,11 +137,11 @@ public class HyperlinkHelper : MonoBehaviour {
                             if (playerID != Hero.MyHero.Guid)
                             {
                                 m_RequestTeamLeaderId = playerID;
-                                string str = DataManager.GetStringLangById(97100723u);
+                                string message = DataManager.GetStringLangById(97100723u);
                                 // The localized text marks line breaks with a literal "/n", which
                                 // is turned into a real newline here.
-                                str = str.Replace("/n", " \n");
-                                MessageManager.Instance.PopMsgBoxStyleMap(str, DataManager.GetCommandName(CommandName.eCancel), null, DataManager.GetStringLangById(400000819), JoinTeam);
+                                message = message.Replace("/n", " \n");
+                                MessageManager.Instance.PopMsgBoxStyleMap(message, DataManager.GetCommandName(CommandName.eCancel), null, DataManager.GetStringLangById(400000819), JoinTeam);
                             }
                             else
                                 MessageManager.Instance.PopMsgBox(DataManager.GetStringLangById(400000816), DataManager.GetCommandName(CommandName.eOK), null);
