@@ -448,19 +448,19 @@ public class GangHallView : TableForm
 		menuGrid.repositionNow = true;
 		
 		
-		int num = 0;
+		int visibleCount = 0;
 		UIButtonMessage[] buttons = menuGrid.GetComponentsInChildren<UIButtonMessage>();
 		for (int i = 0; i < buttons.Length; ++i)
 		{
 			if (buttons[i] != null && buttons[i].gameObject.activeSelf)
 			{
-				num += 1;
+				visibleCount += 1;
 			}
 		}
 		
 		// The background fits the visible buttons: 388 high for all 8, and 40 less for each hidden
 		// one, e.g. 6 visible gives 388 - 80 = 308.
-		menuBg.SetDimensions(162, 388 - 40 * (8 - num));
+		menuBg.SetDimensions(162, 388 - 40 * (8 - visibleCount));
 	}
 	
 	private void PrepareData()
