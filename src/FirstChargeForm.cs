@@ -321,18 +321,18 @@ public class FirstChargeForm : TableForm
 
                 // Counts only slots with both an id and an amount, e.g. ids {5,0,7} with amounts
                 // {1,3,0} need one free slot.
-                int num = 0;
+                int neededSlots = 0;
                 for (int i = 0; i < itemBoxInfo.itemid.Length; i++)
                 {
                     if (itemBoxInfo.itemid[i] != 0 && itemBoxInfo.itemnum[i] != 0)
                     {
-                        num++;
+                        neededSlots++;
                     }
                 }
 
                 // Checked before sending so the claim is not sent when the bag cannot take every
                 // item.
-                if (Hero.MyHero.GetItemStorage().GetFreeBagNum() < num)
+                if (Hero.MyHero.GetItemStorage().GetFreeBagNum() < neededSlots)
                 {
                     HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98316113), true);
                     return;
