@@ -165,22 +165,22 @@ public class GangBuildDineForm : TableForm
     {
         if (selectDine == null) { return; }
 
-        bool flag = true;
+        bool canContribute = true;
         // A realmaxcount of 0 means no cap, so only a non-zero cap that has been reached disables
         // the button.
         if (selectDine.currcount >= selectDine.realmaxcount && selectDine.realmaxcount != 0)
         {
-            flag = false;
+            canContribute = false;
         }
 
         // Donating is blocked while the feast is running, which is when beginTotemTime is
         // non-zero.
         if (Hero.MyHero.m_gang.m_gangInfo.beginTotemTime != 0)
         {
-            flag = false;
+            canContribute = false;
         }
 
-        UnityHelper.SetBtnState(contributeBtnSpr, flag, false);
+        UnityHelper.SetBtnState(contributeBtnSpr, canContribute, false);
     }
     public void UpdateDonateBtnState()
     {
