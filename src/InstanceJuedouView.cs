@@ -12,7 +12,7 @@ public class InstanceJuedouView : Form
     public GameObject gbSuc;
     public GameObject gbFail;
     private static InstanceJuedouView m_Instance = null;
-    int num;
+    int secondsLeft;
 
     public override FormType GetFormType()
     {
@@ -28,15 +28,15 @@ public class InstanceJuedouView : Form
         base.OnOpen();
         // ShowTime runs immediately, so the labels read 4, 3, 2, 1, 0, and the form closes about 4
         // seconds after opening.
-        num = 5;
+        secondsLeft = 5;
         InvokeRepeating("ShowTime", 0, 1f);
     }
 
     void ShowTime()
     {
-        num--;
-        lblTime.text = string.Format(DataManager.GetStringLangById(98335115), num);
-        if (num == 0)
+        secondsLeft--;
+        lblTime.text = string.Format(DataManager.GetStringLangById(98335115), secondsLeft);
+        if (secondsLeft == 0)
         {
             // Closing first cancels the repeat, so the rest of this block runs only once.
             OnClickClose();
