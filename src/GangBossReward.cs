@@ -45,11 +45,11 @@ public class GangBossReward : UIItemData
         {
             for (int i = 0; i < 7; i++)
             {
-                string[] str = paramArr[i].Split(',');
-                if (str.Length == 2)
+                string[] pair = paramArr[i].Split(',');
+                if (pair.Length == 2)
                 {
-                    uint.TryParse(str[0], out temp.rankRewardId[i]);
-                    uint.TryParse(str[1], out temp.rankRewardNum[i]);
+                    uint.TryParse(pair[0], out temp.rankRewardId[i]);
+                    uint.TryParse(pair[1], out temp.rankRewardNum[i]);
                 }
             }
         }
