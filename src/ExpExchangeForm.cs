@@ -190,11 +190,11 @@ public class ExpExchangeForm :TableForm
             Item itemOwn = Hero.MyHero.GetItemStorage().GetItemById((uint)ITEM_USE_ADDPOINT_ID);
             if (itemOwn != null)
             {
-                uint num = itemOwn.GetOverlap();
-                if (num > 0)
+                uint stackCount = itemOwn.GetOverlap();
+                if (stackCount > 0)
                 {
                     // The whole stack is used in one request.
-                    Hero.MyHero.GameServerSession.m_ItemHandler.SendUseItem(itemOwn.GetSlot(),itemOwn.GetGuid(),null,num);
+                    Hero.MyHero.GameServerSession.m_ItemHandler.SendUseItem(itemOwn.GetSlot(),itemOwn.GetGuid(),null,stackCount);
                 }
             }
         }
