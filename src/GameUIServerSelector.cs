@@ -363,9 +363,9 @@ public class GameUIServerSelector : Form
                     {
                         m_ShowLastServer = false;
                         //上次登录的服务器            
-                        int num = (int)((ServerDataCache.Instance._serverListConfig.loginServerItem[0].gsLogicId - 1) % SERVER_PAGE_NUM);
-                        num = ServerDataCache.Instance._serverListConfig._serverList[m_selectIndex].Count - 1 - num;
-                        m_serverItemGrid.AutoScrollWithContraint(num);
+                        int scrollIndex = (int)((ServerDataCache.Instance._serverListConfig.loginServerItem[0].gsLogicId - 1) % SERVER_PAGE_NUM);
+                        scrollIndex = ServerDataCache.Instance._serverListConfig._serverList[m_selectIndex].Count - 1 - scrollIndex;
+                        m_serverItemGrid.AutoScrollWithContraint(scrollIndex);
                     }
                     ScViewReset();
                     RefreshServerHint();
