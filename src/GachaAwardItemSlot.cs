@@ -345,10 +345,10 @@ public class GachaAwardItemSlot : UIItemSlot
                     // Wings take their strengthen text and icon from the wing table at the current
                     // strengthen level. This overrides the "+level" text set earlier. A missing
                     // row only logs a warning and keeps the previous icon.
-                    uint str = m_item.GetWingStrengLv(m_imgItemQuality);
+                    uint strengthLv = m_item.GetWingStrengLv(m_imgItemQuality);
                     if (m_lblStrenth != null)
                     {
-                        m_lblStrenth.text = (str == 0) ? string.Empty : "+" + str;
+                        m_lblStrenth.text = (strengthLv == 0) ? string.Empty : "+" + strengthLv;
                     }
                     if (m_imgItem != null)
                     {
