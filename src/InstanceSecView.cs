@@ -84,10 +84,10 @@ public class InstanceSecView : TableForm
 
         m_list_Instance.Clear();
 
-        UIScrollView tmp = NGUITools.FindInParents<UIScrollView>(m_grid_Instance.gameObject);
-        if (tmp != null)
+        UIScrollView scrollView = NGUITools.FindInParents<UIScrollView>(m_grid_Instance.gameObject);
+        if (scrollView != null)
         {
-            tmp.SetDragAmount(0, 0, false);
+            scrollView.SetDragAmount(0, 0, false);
         }
 
         // Keeps only the first template row of each sectionId, in template order. With rows of
