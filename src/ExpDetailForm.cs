@@ -51,14 +51,14 @@ public class ExpDetailForm : TableForm
     }
 
     /// <summary>
-    /// Highlights only the index matching num and greys the rest. The detail, selectObjs and
+    /// Highlights only the index matching selectedIndex and greys the rest. The detail, selectObjs and
     /// unselectObjs arrays must be the same length. Text ids run from idx upward, one per tier.
     /// </summary>
-    private void SetLabelColor(int num)
+    private void SetLabelColor(int selectedIndex)
     {
         for (uint i = 0; i < detail.Length; i++)
         {
-            if (i == num)
+            if (i == selectedIndex)
             {
                 detail[i].text = "[7994C1FF]" + DataManager.GetStringLangById(idx + i) + "[-]";
                 selectObjs[i].SetActive(true);
