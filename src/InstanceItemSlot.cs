@@ -114,9 +114,9 @@ public class InstanceItemSlot : UIItemSlot
         ShowInfo(needlessIndex);
     }
 
-    void ShowInfo(int num)
+    void ShowInfo(int diffIndex)
     {
-        MapInstanceAttr mapdata = (MapInstanceAttr)m_mapDiffModeList[num];
+        MapInstanceAttr mapdata = (MapInstanceAttr)m_mapDiffModeList[diffIndex];
         CreaturePrototype cp;
         if(CreaturePrototype.mTemplateDir.TryGetValue(mapdata.keyCreatureId,out cp))
         {
@@ -133,7 +133,7 @@ public class InstanceItemSlot : UIItemSlot
         // Same lock rule as InitTog; the field feeds IsLock(), which DungeonView checks before
         // challenging.
         bLock = !Hero.MyHero.m_mapFinishInstances.ContainsKey(mapdata.needfnishinstanceid);
-        if (num == 0)
+        if (diffIndex == 0)
         {
             // 第一个难度 只检查等级
             bLock = Hero.MyHero.Level < m_MapLevel.minrequiredlevel;
