@@ -198,16 +198,16 @@ public class EquipStarNewActiveSlot : UIItemSlot
 		{
 			// Rows must be activated in order. If the row before this one still shows its active
 			// button, the request is refused.
-			EquipStarNewActiveSlot[] componentsInChildren = base.gameObject.transform.parent.GetComponentsInChildren<EquipStarNewActiveSlot>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			EquipStarNewActiveSlot[] rows = base.gameObject.transform.parent.GetComponentsInChildren<EquipStarNewActiveSlot>();
+			for (int i = 0; i < rows.Length; i++)
 			{
-				if (componentsInChildren[i] == this)
+				if (rows[i] == this)
 				{
 					if (i <= 0)
 					{
 						break;
 					}
-					if (componentsInChildren[i - 1].activeBtn.activeInHierarchy)
+					if (rows[i - 1].activeBtn.activeInHierarchy)
 					{
 						HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000598u), true);
 						return;
