@@ -105,13 +105,13 @@ public class GangBuildBossForm : TableForm
 			// Mouse rotation drives the first child of the loaded model, so the model must have at
 			// least one child.
 			this.bossModel.gameObject.GetComponent<PanelWithMouse>().target = this.bossGo.gameObject.transform.GetChild(0);
-			Animation[] componentsInChildren = this.bossGo.GetComponentsInChildren<Animation>();
-			for (int i = 0; i < componentsInChildren.Length; i++)
+			Animation[] animations = this.bossGo.GetComponentsInChildren<Animation>();
+			for (int i = 0; i < animations.Length; i++)
 			{
 				// Only the first Animation that has an "idle" clip is played.
-				if (componentsInChildren[i].GetClip("idle") != null)
+				if (animations[i].GetClip("idle") != null)
 				{
-					componentsInChildren[i].Play("idle", PlayMode.StopAll);
+					animations[i].Play("idle", PlayMode.StopAll);
 					return;
 				}
 			}
@@ -378,10 +378,10 @@ public class GangBuildBossForm : TableForm
 		if (GangBossReward.mTemplateList.TryGetValue(diffId, out gangBossReward))
 		{
 			List<UIItemData> killRewards = new List<UIItemData>();
-			UIGameItemData uIGameItemData = Item.CreateGameItemData(gangBossReward.killReward, 1u);
-			if (uIGameItemData != null)
+			UIGameItemData killReward = Item.CreateGameItemData(gangBossReward.killReward, 1u);
+			if (killReward != null)
 			{
-				killRewards.Add(uIGameItemData);
+				killRewards.Add(killReward);
 			}
 			this.rewardCheckBaseGrid.DataProvider = killRewards;
 			List<UIItemData> rankRewards = new List<UIItemData>();
