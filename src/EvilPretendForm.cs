@@ -154,8 +154,7 @@ public class EvilPretendForm : TableForm
     /// </summary>
     int GetTimeDiff(float configTime, System.DateTime nowDateTime)
     {
-        int num = (int)configTime * 3600 + (int)((configTime - (int)configTime) * 100 * 60) - (nowDateTime.Hour * 3600 + nowDateTime.Minute * 60 + nowDateTime.Second);
-        return num;
+        return (int)configTime * 3600 + (int)((configTime - (int)configTime) * 100 * 60) - (nowDateTime.Hour * 3600 + nowDateTime.Minute * 60 + nowDateTime.Second);
     }
     void RefreshTips()
     {

@@ -623,8 +623,7 @@ public class GangTerritoryFightForm : TableForm
 		// Config times are hours and minutes packed into a float, the fraction holding minutes as
 		// hundredths. For 20.30 at 19:00:00 this gives 73800 - 68400 = 5400 seconds. A negative
 		// result means the time has already passed today.
-		int num = (int)configTime * 3600 + (int)((configTime - (float)(int)configTime) * 100f * 60f) - (nowDateTime.Hour * 3600 + nowDateTime.Minute * 60 + nowDateTime.Second);
-		return num;
+		return (int)configTime * 3600 + (int)((configTime - (float)(int)configTime) * 100f * 60f) - (nowDateTime.Hour * 3600 + nowDateTime.Minute * 60 + nowDateTime.Second);
 	}
 
 	private void RefreshMapData()
