@@ -783,8 +783,7 @@ public class GameItemSlotTip : GameItemSlot
         }
         if (this.Item.CanEquip())
         {
-            var index = this.Item;
-            BagForm.Instance.sell_centerList.Add(index);
+            BagForm.Instance.sell_centerList.Add(this.Item);
             BagForm.Instance.UpdateSellGrid();
             return;
         }
@@ -807,8 +806,7 @@ public class GameItemSlotTip : GameItemSlot
         }
         else
         {
-            var index = this.Item;
-            BagForm.Instance.sell_centerList.Add(index);
+            BagForm.Instance.sell_centerList.Add(this.Item);
         }
 
         BagForm.Instance.UpdateSellGrid();
@@ -828,8 +826,7 @@ public class GameItemSlotTip : GameItemSlot
     {
         if (this.Item.CanEquip())
         {
-            var index = this.Item;
-            BagForm.Instance.sell_rightList.Add(index);
+            BagForm.Instance.sell_rightList.Add(this.Item);
             return;
         }
 
@@ -851,8 +848,7 @@ public class GameItemSlotTip : GameItemSlot
         }
         else
         {
-            var index = this.Item;
-            BagForm.Instance.sell_rightList.Add(index);
+            BagForm.Instance.sell_rightList.Add(this.Item);
         }
     }
 #endregion
