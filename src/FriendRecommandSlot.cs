@@ -19,9 +19,9 @@ using UnityEngine;
             data = GetItemData<SocialFriendRecommandItem>();
             if (data != null)
             {
-                // The server id is widened into a full guid under the 2058u high part, the same
+                // The server id is widened into a full guid under the TYPE_PLAYER high part, the same
                 // way every social slot builds one for social requests.
-                Guid = ObjectDef.MAKE_GUID(2058u, data.guid);
+                Guid = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, data.guid);
                 lbl_name.text = data.name;
                 lbl_level.text = data.level.ToString();
                 sp_icon.atlas = IconSet.Instance.GetPlayerHeadIconAtlas();

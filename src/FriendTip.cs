@@ -175,7 +175,7 @@ using UnityEngine;
 
                 // Guid is the full id for social and gang requests, and GuidLow the raw id for
                 // team, group and profile requests.
-                Guid = ObjectDef.MAKE_GUID(2058u, data.m_socialGuid);
+                Guid = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, data.m_socialGuid);
 
                 GuidLow = data.m_socialGuid;
 

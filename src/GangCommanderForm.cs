@@ -267,7 +267,7 @@ public class GangCommanderForm : TableForm
                     for (int j = 0; j < team._members.Count; j++)
                     {
                         LocatableController locatableController;
-                        if (AppGame.Instance.m_PlayersDir.TryGetValue(ObjectDef.MAKE_GUID(2058u, team._members[j]._guid), out locatableController))
+                        if (AppGame.Instance.m_PlayersDir.TryGetValue(ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, team._members[j]._guid), out locatableController))
                         {
                             PlayerController playerController = locatableController as PlayerController;
                             if (playerController != null)

@@ -212,12 +212,12 @@ public class InvitePlayerSlot : ZalleVik.UIItemSlot
                 case Invite_Type.Gang:
                     // The guid is built from the guild member's player id and then cast to uint,
                     // keeping only its low 32 bits for the request.
-                    UInt64 guid = ObjectDef.MAKE_GUID(2058u, gangMem.playerId);
+                    UInt64 guid = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, gangMem.playerId);
                     Hero.MyHero.GameServerSession.m_TeamHandler.SendTeamInvite((uint)guid);
                     gangMem.bInvite = true;
                     break;
                 case Invite_Type.Near:
-                    UInt64 guid2 = ObjectDef.MAKE_GUID(2058u, nearMem.lowGuid);
+                    UInt64 guid2 = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, nearMem.lowGuid);
                     Hero.MyHero.GameServerSession.m_TeamHandler.SendTeamInvite((uint)guid2);
                     break;
             }
