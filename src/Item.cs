@@ -396,7 +396,7 @@ public class Item : UIItemData
             // Wings take their attributes from the wing table at the current strengthen level, not
             // from the base, random and extra attributes.
             ItemWing itemWing = ItemWing.GetWing(GetItemId(), GetEquipStrengthenLevel());
-            for (int k = 0; itemWing != null && k < 7; k++)
+            for (int k = 0; itemWing != null && k < (int)ItemWing.ITEM_WING_ATT_COUNT; k++)
             {
                 uint id = itemWing.attid[k];
                 uint attValue = itemWing.attvalue[k];
@@ -1191,7 +1191,7 @@ public class Item : UIItemData
         else
         {
             ItemWing itemWing = ItemWing.GetWing(GetItemId(), GetEquipStrengthenLevel());
-            for (int k = 0; itemWing != null && k < 7; k++)
+            for (int k = 0; itemWing != null && k < (int)ItemWing.ITEM_WING_ATT_COUNT; k++)
             {
                 uint id = itemWing.attid[k];
                 uint attValue = itemWing.attvalue[k];
