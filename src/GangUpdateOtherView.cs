@@ -159,7 +159,7 @@ public class GangUpdateOtherView : TableForm
             bool show = false;
             // The upgrade button only shows within 7 units of this fixed guild NPC; otherwise, or
             // when the NPC isn't loaded, the find-NPC button shows in its place.
-            var npcId = ObjectDef.MAKE_GUID(16386, 8243);
+            var npcId = ObjectDef.MAKE_GUID((uint)eRoleType.Npc, 8243);
             LocatableController ctrl = AppGame.Instance.GetGameObject(npcId);
             if (ctrl == null)
             {
