@@ -91,7 +91,7 @@ public class EquipStrengthItemSlot : UIItemSlot
 			{
 				// m_lblName is used here without a null check, unlike in the other branch.
 				m_lblName.text = string.Format(DataManager.GetStringLangById(510000770), DataManager.GetStringLangById(m_item.m_pProto.nameId), m_item.m_pProto.level);
-				m_lblName.color = new Color(((float)67) / 255, ((float)162) / 255, ((float)216) / 255);
+				m_lblName.color = new Color(67f / 255, 162f / 255, 216f / 255);
 			}
 			else
 			{

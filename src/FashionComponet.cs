@@ -392,7 +392,7 @@ public class FashionComponet : MonoBehaviour {
         
         LocatableController passenger = AppGame.Instance.GetGameObject(ObjectDef.MAKE_GUID((uint)EntityType.TypeId.TYPEID_PASSENGER, guid)) as LocatableController;
         PlayerController playerController = this.GetComponent<PlayerController>();
-        if (passenger != null && playerController != null && playerController.GetLocatable<Unit>().GetI32Value((uint)IDEnumUnit.UNIT_FIELD__LAST_BUS_ROLE_ID) == (int)1u)
+        if (passenger != null && playerController != null && playerController.GetLocatable<Unit>().GetI32Value((uint)IDEnumUnit.UNIT_FIELD__LAST_BUS_ROLE_ID) == 1)
         {
             passenger.transform.parent = m_Root.transform;
             passenger.transform.localPosition = Vector3.zero;

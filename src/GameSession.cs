@@ -654,7 +654,7 @@ public class GameSession : NetSession
     /// </summary>
     void HandleTreasureChangeResp(NetPacket recvPacket)
     {
-        uint result = (uint) 0;
+        uint result = 0;
         recvPacket.Read(out result);
         if (result == 1)
         {
@@ -4898,7 +4898,7 @@ public class GameSession : NetSession
                 int sub = 0;
                 if (DataManager.Instance.GetAchievementIndex(conditionId, ref index, ref sub))
                 {
-                    Hero.MyHero.achievementFlag[index - 1] |= ((uint)1 << sub);
+                    Hero.MyHero.achievementFlag[index - 1] |= (1u << sub);
                 }
             }
 

@@ -150,7 +150,7 @@ public class GangBuildChariotForm : TableForm
         GameSession.Instance.m_CharacterHandler.SendMsgCode(466);
         InitData();
         base.OnOpen();
-        lbltime.text = DataManager.GetStringLangById((uint)98319099);
+        lbltime.text = DataManager.GetStringLangById(98319099u);
         SetButton();
     }
 
@@ -363,7 +363,7 @@ public class GangBuildChariotForm : TableForm
         {
             return;
         }
-        Hero.MyHero.AutoWayToGangNpc(Hero.MyHero.m_gang.m_gangInfo.Id, (uint)npcId, MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, (uint)15);
+        Hero.MyHero.AutoWayToGangNpc(Hero.MyHero.m_gang.m_gangInfo.Id, (uint)npcId, MoveToAction.MoveToType.MOVE_TO_NPC_OPEN_FORM, 15u);
 
         MainUILayer.Instance.PopAllFormInShowUntilType(FormType.FORM_TYPE_MAINVIEW);
 

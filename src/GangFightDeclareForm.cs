@@ -293,7 +293,7 @@ public class GangFightDeclareForm : TableForm
         }
 
         // Name search asks for at most 10 results.
-        Hero.MyHero.GameServerSession.m_GangHandler.SendGangList(0, (byte)10, name, eGangListFilter.eTypeNone);
+        Hero.MyHero.GameServerSession.m_GangHandler.SendGangList(0, 10, name, eGangListFilter.eTypeNone);
     }
 
     //设置战报信息
