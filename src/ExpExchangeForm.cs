@@ -187,7 +187,7 @@ public class ExpExchangeForm :TableForm
         // A SHOP_UPDATE_LIMIT event runs every branch below.
         if (args.Type == MPETypes.ITEMSTORAGE_LOAD || args.Type == MPETypes.SHOP_UPDATE_LIMIT)
         {
-            Item itemOwn = Hero.MyHero.GetItemStorage().GetItemById((uint)ITEM_USE_ADDPOINT_ID);
+            Item itemOwn = Hero.MyHero.GetItemStorage().GetItemById(ITEM_USE_ADDPOINT_ID);
             if (itemOwn != null)
             {
                 uint stackCount = itemOwn.GetOverlap();

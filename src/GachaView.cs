@@ -163,12 +163,12 @@ public class GachaView : TableForm
             mBtnOneText.text = DataManager.GetStringLangById(510000841);
             mBtnOneValue.gameObject.SetActive(true);
             mBtnOneValue.text = mGachaConfigData.m_gachaOneGold.ToString();
-            DataManager.GetIconPathByMoneyType(mBtnOneIcon, (CurrencyType)(uint)mGachaConfigData.m_gachaOneMoneyType);
+            DataManager.GetIconPathByMoneyType(mBtnOneIcon, (CurrencyType)mGachaConfigData.m_gachaOneMoneyType);
 
         }
 
         mBtnTenValue.text = mGachaConfigData.m_gachaTenGold.ToString();
-        DataManager.GetIconPathByMoneyType(mBtnTenIcon, (CurrencyType)(uint)mGachaConfigData.m_gachaTenMoneyType);
+        DataManager.GetIconPathByMoneyType(mBtnTenIcon, (CurrencyType)mGachaConfigData.m_gachaTenMoneyType);
 
         // A closed event only darkens the buttons. Clicks still reach CheckCanGacha, which
         // explains why the spin is refused.
@@ -305,13 +305,13 @@ public class GachaView : TableForm
             // The continue button offers the same spin type, with its price and currency icon.
             mBtnContinueText.text = DataManager.GetStringLangById(510000842);
             mBtnContinueValue.text = mGachaConfigData.m_gachaOneGold.ToString();
-            DataManager.GetIconPathByMoneyType(mBtnContinueIcon, (CurrencyType)(uint)mGachaConfigData.m_gachaOneMoneyType);
+            DataManager.GetIconPathByMoneyType(mBtnContinueIcon, (CurrencyType)mGachaConfigData.m_gachaOneMoneyType);
         }
         else if (curGachaType == E_GACHA_TYPE.E_GACHA_TEN)
         {
             mBtnContinueText.text = DataManager.GetStringLangById(510000843);
             mBtnContinueValue.text = mGachaConfigData.m_gachaTenGold.ToString();
-            DataManager.GetIconPathByMoneyType(mBtnContinueIcon, (CurrencyType)(uint)mGachaConfigData.m_gachaTenMoneyType);
+            DataManager.GetIconPathByMoneyType(mBtnContinueIcon, (CurrencyType)mGachaConfigData.m_gachaTenMoneyType);
         }
         if (curGachaType == E_GACHA_TYPE.E_GACHA_ONE)
         {
@@ -382,7 +382,7 @@ public class GachaView : TableForm
 
         for (int i = 0; i < mGachaConfigData.m_gachaItem.Count; ++i)
         {
-            var item = Item.CreateGameItemData((uint)mGachaConfigData.m_gachaItem[i].m_itemId, mGachaConfigData.m_gachaItem[i].m_count);
+            var item = Item.CreateGameItemData(mGachaConfigData.m_gachaItem[i].m_itemId, mGachaConfigData.m_gachaItem[i].m_count);
             if (item != null)
             {
                 dataProvider.Add(item);
@@ -418,7 +418,7 @@ public class GachaView : TableForm
         int luckyGridId = (int)Hero.MyHero.GameServerSession.m_GachaHandler.gachaLucky._luckyGridId;
         if (luckyGridId < mGachaConfigData.m_gachaItem.Count && luckyGridId >= 0)
         {
-            var item = Item.CreateGameItemData((uint)mGachaConfigData.m_gachaItem[luckyGridId].m_itemId, mGachaConfigData.m_gachaItem[luckyGridId].m_count);
+            var item = Item.CreateGameItemData(mGachaConfigData.m_gachaItem[luckyGridId].m_itemId, mGachaConfigData.m_gachaItem[luckyGridId].m_count);
             if (item != null)
             {
                 dataProvider.Add(item);
@@ -501,7 +501,7 @@ public class GachaView : TableForm
         {
             // A negative itemIdx maps to the first configured item.
             GachaItem config = mGachaConfigData.m_gachaItem[Math.Max(mResultData[i].itemIdx, 0)];
-            UIGameItemData item = Item.CreateGameItemData((uint)config.m_itemId, config.m_count);
+            UIGameItemData item = Item.CreateGameItemData(config.m_itemId, config.m_count);
             if (item != null)
             {
                 dataProvider.Add(item);

@@ -2621,7 +2621,7 @@ public class GameSession : NetSession
     {
         uint titleId;
         recvPacket.Read(out titleId);
-        Hero.MyHero.ChangeTitleId((uint)titleId);
+        Hero.MyHero.ChangeTitleId(titleId);
         Hero.MyHero.LoadFromCharacterStatsPacket(recvPacket);
     }
 
@@ -2665,7 +2665,7 @@ public class GameSession : NetSession
             {
                 return;
             }
-            unit_player.ChangeTitleId((uint)titleId);
+            unit_player.ChangeTitleId(titleId);
         }
     }
 

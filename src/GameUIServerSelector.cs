@@ -315,7 +315,7 @@ public class GameUIServerSelector : Form
             // 3 gives page 0. The same m_selectIndex is read when the list arrives.
             m_selectIndex = Instance._num - index - 1;
 
-            Hero.MyHero.GlobalServerSession.SendGetServerLst((int)m_selectIndex * SERVER_PAGE_NUM);
+            Hero.MyHero.GlobalServerSession.SendGetServerLst(m_selectIndex * SERVER_PAGE_NUM);
         }
         else
         {

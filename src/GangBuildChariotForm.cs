@@ -179,15 +179,15 @@ public class GangBuildChariotForm : TableForm
         }
         else if (timers >= 3600)
         {
-            int hourshow = (int)timers / 3600;
-            int minshow = (int)(timers % 3600) / 60;
-            int secondshow = (int)(timers % 3600) % 60;
+            int hourshow = timers / 3600;
+            int minshow = (timers % 3600) / 60;
+            int secondshow = (timers % 3600) % 60;
             return (CovertNum(hourshow) + ":" + CovertNum(minshow)) + ":" + CovertNum(secondshow);
         }
         else
         {
-            int minshow = (int)(timers % 3600) / 60;
-            int secondshow = (int)(timers % 3600) % 60;
+            int minshow = (timers % 3600) / 60;
+            int secondshow = (timers % 3600) % 60;
             return CovertNum(minshow) + ":" + CovertNum(secondshow);
         }
     }
