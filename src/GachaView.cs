@@ -356,20 +356,20 @@ public class GachaView : TableForm
         resultStage = (uint)args.Params[2];
         mResultData = (List<GachaResult>)args.Params[3];
 
-        uint text = 0;
+        uint textId = 0;
         switch(resultStage)
         {
             case 0:
-                text = 500000220;
+                textId = 500000220;
                 break;
             case 1:
-                text = 500000221;
+                textId = 500000221;
                 break;
             case 2:
-                text = 500000222;
+                textId = 500000222;
                 break;
         }
-        mLuckAddText.text = string.Format(DataManager.GetStringLangById(text), (uint)args.Params[1]);
+        mLuckAddText.text = string.Format(DataManager.GetStringLangById(textId), (uint)args.Params[1]);
     }
 
     List<UIItemData> GetGachaItemList()
