@@ -120,9 +120,9 @@ public class GangBuildBossForm : TableForm
 
 	private void LoadFinished(UnityEngine.Object obj, LoadFinishedProcessor _params)
 	{
-		GameObject gameObject = (GameObject)obj;
+		GameObject loadedObject = (GameObject)obj;
 		// The layer is set again on load completion, for the loaded object.
-		NGUITools.SetLayer(gameObject, LayerMask.NameToLayer("EffectLayer"));
+		NGUITools.SetLayer(loadedObject, LayerMask.NameToLayer("EffectLayer"));
 		this.bossModel.gameObject.SetActive(true);
 	}
 
