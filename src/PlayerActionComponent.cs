@@ -24,8 +24,8 @@ internal class PlayerActionComponent
     /// </summary>
     public static ulong FindTargetByAngle(UnitController targetController, Dictionary<ulong, LocatableController> dir, float maxAngle, Quaternion playerRotation, uint protoId, Vector3 centerPos, float attackDist, bool findRedPlayer = false)
     {
-        float num = attackDist;
-        float num2 = maxAngle;
+        float distLimit = attackDist;
+        float angleLimit = maxAngle;
         ulong result = 0UL;
         Dictionary<ulong, LocatableController>.Enumerator enumerator = dir.GetEnumerator();
         while (enumerator.MoveNext())
@@ -73,13 +73,13 @@ internal class PlayerActionComponent
                 a.y = 0f;
                 a.Normalize();
                 Quaternion to = Quaternion.LookRotation(a);
-                float num3 = Quaternion.Angle(to, playerRotation);
+                float angle = Quaternion.Angle(to, playerRotation);
 
-                if (num3 < num2 && magnitude < num)
+                if (angle < angleLimit && magnitude < distLimit)
                 {
                     // Shrinking the limit to each accepted distance leaves the nearest match as
                     // the result.
-                    num = magnitude;
+                    distLimit = magnitude;
                     result = enumerator.Current.Key;
                 }
             }
@@ -93,8 +93,8 @@ internal class PlayerActionComponent
     /// </summary>
     public static List<LocatableController> FindTargetsNear(UnitController targetController, Dictionary<ulong, LocatableController> dir, float maxAngle, Quaternion playerRotation, uint protoId, float attackDist)
     {
-        float num = attackDist;
-        float num2 = maxAngle;
+        float distLimit = attackDist;
+        float angleLimit = maxAngle;
         List<LocatableController> list = new List<LocatableController>();
         Dictionary<ulong, LocatableController>.Enumerator enumerator = dir.GetEnumerator();
         while (enumerator.MoveNext())
@@ -118,8 +118,8 @@ internal class PlayerActionComponent
                 a.y = 0f;
                 a.Normalize();
                 Quaternion to = Quaternion.LookRotation(a);
-                float num3 = Quaternion.Angle(to, playerRotation);
-                if (num3 < num2 && magnitude < num)
+                float angle = Quaternion.Angle(to, playerRotation);
+                if (angle < angleLimit && magnitude < distLimit)
                 {
                     list.Add(enumerator.Current.Value);
                 }
@@ -134,15 +134,15 @@ internal class PlayerActionComponent
     /// </summary>
     public static int SortTargetsByDis(LocatableController a, LocatableController b)
     {
-        Vector3 a2 = a.transform.position - Hero.MyHero.Controller.gameObject.transform.position;
-        float magnitude = a2.magnitude;
-        Vector3 a3 = b.transform.position - Hero.MyHero.Controller.gameObject.transform.position;
-        float magnitude2 = a3.magnitude;
-        if (magnitude < magnitude2)
+        Vector3 offsetA = a.transform.position - Hero.MyHero.Controller.gameObject.transform.position;
+        float distA = offsetA.magnitude;
+        Vector3 offsetB = b.transform.position - Hero.MyHero.Controller.gameObject.transform.position;
+        float distB = offsetB.magnitude;
+        if (distA < distB)
         {
             return -1;
         }
-        if (magnitude == magnitude2)
+        if (distA == distB)
         {
             return 0;
         }
