@@ -184,19 +184,19 @@ public class NewInvitePlayerView : TableForm
     /// </summary>
     public static int SortCompare(UIItemData item1, UIItemData item2)
     {
-        int num1 = 0;
-        int num2 = 0;
+        int onlineBonus1 = 0;
+        int onlineBonus2 = 0;
         GangMember gangMember1 = (GangMember)item1;
         GangMember gangMember2 = (GangMember)item2;
         if (gangMember1.isOnline)
-            num1 += 100;
+            onlineBonus1 += 100;
         if (gangMember2.isOnline)
-            num2 += 100;
-        int num3 = num1 + (4 - ((int)gangMember1.title & 15));
-        int num4 = num2 + (4 - ((int)gangMember2.title & 15));
-        if (num3 > num4)
+            onlineBonus2 += 100;
+        int score1 = onlineBonus1 + (4 - ((int)gangMember1.title & 15));
+        int score2 = onlineBonus2 + (4 - ((int)gangMember2.title & 15));
+        if (score1 > score2)
             return -1;
-        if (num3 == num4)
+        if (score1 == score2)
             return 0;
         return 1;
     }
