@@ -178,15 +178,15 @@ public class PlayerAIController
                     autoAction.m_EnemyGuid = 0;
                 }
             }
-            LocatableController controller2 = AppGame.Instance.GetGameObjectComponent<LocatableController>(autoAction.targetGuid);
-            if (controller2 != null)
+            LocatableController questTarget = AppGame.Instance.GetGameObjectComponent<LocatableController>(autoAction.targetGuid);
+            if (questTarget != null)
             {
                 // Limits re-pathing to once every 0.8 seconds, and never while a path is already
                 // being followed, so a move in progress is not restarted every frame.
                 if (Time.realtimeSinceStartup - autoAction.m_UpdateTime < 0.8f || m_PlayerController.IsInNav())
                     return;
                 autoAction.m_UpdateTime = Time.realtimeSinceStartup;
-                m_PlayerController.MoveToTarget(controller2.PositionReal, 0.2f);
+                m_PlayerController.MoveToTarget(questTarget.PositionReal, 0.2f);
             }
             return;
         }
@@ -205,21 +205,21 @@ public class PlayerAIController
 			)
             autoAction.combatFindRadius = 100.0f;
 
-        UnitController controller3 = CheckValidTarget();
-        if (controller3 == null && autoAction.targetProtoId != -1)
+        UnitController combatTarget = CheckValidTarget();
+        if (combatTarget == null && autoAction.targetProtoId != -1)
         {
             m_PlayerController.UpdateTarget((uint)autoAction.targetProtoId, autoAction.m_AutoActionBeginPos, autoAction.combatFindRadius);
-            controller3 = CheckValidTarget();
+            combatTarget = CheckValidTarget();
         }
 
-        if (controller3 != null)
+        if (combatTarget != null)
         {
-            UpdateAutoCombat(autoAction, controller3);
+            UpdateAutoCombat(autoAction, combatTarget);
         }
 
         // With no target left and the quest no longer in the log, the quest is treated as done and
         // the action ends.
-        if (m_PlayerController.GetTargetNew() == 0 && controller3 == null)
+        if (m_PlayerController.GetTargetNew() == 0 && combatTarget == null)
         {
             QuestLog questLogById = Hero.MyHero.GetQuestLogById(autoAction.questProto.Id);
             if (questLogById == null)
@@ -822,11 +822,11 @@ public class PlayerAIController
                 Vector3 positionReal = unitController.PositionReal;
                 // Stops 2.5 units short of the attack radius; a negative result is replaced by
                 // 0.
-                float num = autoAction.combatAttackRadius - 2.5f;
-                if (num < 0)
-                    num = 0f;
+                float stopDistance = autoAction.combatAttackRadius - 2.5f;
+                if (stopDistance < 0)
+                    stopDistance = 0f;
                 autoAction.m_autoActionStep = AutoAction.Auto_Action_Step.Step_Find_Way;
-                m_PlayerController.MoveToTarget(positionReal, num, new MovementComponent.OnFinishedMove(this.OnAttackMoveFinished));
+                m_PlayerController.MoveToTarget(positionReal, stopDistance, new MovementComponent.OnFinishedMove(this.OnAttackMoveFinished));
             }
             return true;
         }
@@ -840,9 +840,9 @@ public class PlayerAIController
 
             if (!m_PlayerController.m_SpellSync.m_bIsInComboSpell)
             {
-                Vector3 vector = unitController.PositionReal - m_PlayerController.PositionReal;
-                vector.Normalize();
-                m_PlayerController.SetDirection(vector, true);
+                Vector3 direction = unitController.PositionReal - m_PlayerController.PositionReal;
+                direction.Normalize();
+                m_PlayerController.SetDirection(direction, true);
             }
             bool bMonsterAssult = false;
             // Flag bit 16 of field 11 marks a charge that must not be interrupted, so only slot 0
@@ -850,12 +850,12 @@ public class PlayerAIController
             if (m_PlayerController._locatable.HasOneOfFlag(11, 1 << 16)) //! 怪物冲锋时不能被中断
                 bMonsterAssult = true;
 
-            bool flag = false;
+            bool spellCast = false;
             // Slot 0 is used while spell cooldowns are still running. The rotation is tried at
             // most once per second, and only when no cast or combo is in progress.
             if (m_PlayerController.HasSpellCoolDownComplete() == false || bMonsterAssult)
             {
-                flag = m_PlayerController.TryCastSpellSlot(0);
+                spellCast = m_PlayerController.TryCastSpellSlot(0);
             }
             else if (!m_PlayerController.m_SpellSync.m_bIsInComboSpell && Time.realtimeSinceStartup - autoAction.lastCastTime > 1.0f && !m_PlayerController.IsCastingSpell(true))
             {
@@ -863,13 +863,13 @@ public class PlayerAIController
                 {
                     if (m_PlayerController.TryCastSpellSlot(m_lstSpell[index]))
                     {
-                        flag = true;
+                        spellCast = true;
                         autoAction.lastCastTime = Time.realtimeSinceStartup;
                         break;
                     }
                 }
             }
-            if (flag)
+            if (spellCast)
             {
                 autoAction.m_autoActionStep = AutoAction.Auto_Action_Step.Step_Spell;
             }
@@ -919,9 +919,9 @@ public class PlayerAIController
                 m_PlayerController.MoveToTarget(controller.transform.position, 0.5f, null);
                 return;
             }
-            Vector3 vector = (controller as LocatableController).PositionReal - m_PlayerController.PositionReal;
-            vector.Normalize();
-            m_PlayerController.SetDirection(vector, true);
+            Vector3 direction = (controller as LocatableController).PositionReal - m_PlayerController.PositionReal;
+            direction.Normalize();
+            m_PlayerController.SetDirection(direction, true);
             controller.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
         }
     }
