@@ -567,17 +567,17 @@ public class ItemStorage
     public bool ValidItemIdIsBind(uint itemId)
     {
         //用于判断背包中的物品是否有绑定
-        int num = 0;
+        int boundCount = 0;
         for (uint i = ItemDef.BAG_SLOT_START; i < ItemDef.BAG_SLOT_END; i++)
         {
             Item pItem = GetItem(i);
             if (pItem != null && pItem.GetItemId() == itemId 
              && pItem.IsBinded())
             {
-                num++;
+                boundCount++;
             }
         }
-        return num > 0 ? true : false;
+        return boundCount > 0 ? true : false;
     }
     /// <summary>
     /// Sums stack sizes (overlap) of matching items in the bag whose bind state equals isBind. A
@@ -585,16 +585,16 @@ public class ItemStorage
     /// </summary>
     public int GetItemNum(uint itemId, bool isBind)
     {
-        int num = 0;
+        int totalCount = 0;
         for (uint i = ItemDef.BAG_SLOT_START; i < ItemDef.BAG_SLOT_END; i++)
         {
             Item pItem = GetItem(i);
             if (pItem != null && pItem.GetItemId() == itemId && pItem.IsBinded() == isBind)
             {
-                num += (int)pItem.GetOverlap();
+                totalCount += (int)pItem.GetOverlap();
             }
         }
-        return num;
+        return totalCount;
     }
     // 判断slot属于哪个slot范围
     public bool IsBankSlot(uint slot)
