@@ -135,8 +135,8 @@ public class ItemExchangeForm : TableForm
 			return;
 		}
 		
-		int num;
-		int.TryParse(input.value,out num);
+		int inputNum;
+		int.TryParse(input.value,out inputNum);
 		
 		if(m_exchange != null)
 		{
@@ -144,18 +144,18 @@ public class ItemExchangeForm : TableForm
 			int m = m_exchange.trueCombineNum > 1 ? m_exchange.trueCombineNum : 1;
 
 			//不屬於兌換區間 = 輸入框顯示內容真實的兌換數
-			if (num <= 1)
+			if (inputNum <= 1)
 			{
 				resultNum = 1;
 			}
 			//數量超過上限 = 輸入框顯示兌換數上限
-			else if (num >= m)
+			else if (inputNum >= m)
 			{
 				resultNum = (uint)m;
 			}
 			else
 			{
-				resultNum = (uint)num;
+				resultNum = (uint)inputNum;
 			}
 			
 			
@@ -600,8 +600,8 @@ public class ItemExchangeForm : TableForm
 		}
 		
 		//材料數量不足，打開物品引場
-		uint num = Hero.MyHero.GetItemStorage().GetItemCount(uiItem.srcitemid);
-		if (num < uiItem.srcitemcount * resultNum)
+		uint ownedCount = Hero.MyHero.GetItemStorage().GetItemCount(uiItem.srcitemid);
+		if (ownedCount < uiItem.srcitemcount * resultNum)
 		{
 			ItemGuideView form =  MainUILayer.Instance.PushFormOne("ItemGuideView") as ItemGuideView;
 			form.Show(uiItem.srcitemid);
