@@ -254,9 +254,9 @@ public class LotteryView : TableForm
     /// </summary>
     void RefreshBlessCount()
     {
-        int num = Hero.MyHero.selfValueMaskObject.GetI32Value((uint)eEntityAttr.bless_num);
-        int count1 = num & 0xf;
-        int count2 = (num & 0xf0) >> 4;
+        int blessNum = Hero.MyHero.selfValueMaskObject.GetI32Value((uint)eEntityAttr.bless_num);
+        int count1 = blessNum & 0xf;
+        int count2 = (blessNum & 0xf0) >> 4;
 
         RemainTimes1.text = string.Format(DataManager.GetStringLangById(510000942), 2 - count1, 2);
         RemainTimes2.text = string.Format(DataManager.GetStringLangById(510000942), 2 - count2, 2);
@@ -268,9 +268,9 @@ public class LotteryView : TableForm
     /// </summary>
     public static bool CanLottery()
     {
-        int num = Hero.MyHero.selfValueMaskObject.GetI32Value((uint)eEntityAttr.bless_num);
-        int count1 = num & 0xf;
-        int count2 = (num & 0xf0) >> 4;
+        int blessNum = Hero.MyHero.selfValueMaskObject.GetI32Value((uint)eEntityAttr.bless_num);
+        int count1 = blessNum & 0xf;
+        int count2 = (blessNum & 0xf0) >> 4;
 
         uint l_uItemNumber = Hero.MyHero.GetItemStorage().GetItemCount(10232005, false); ;
         if (count1 == 2 && count2 == 2 && l_uItemNumber == 0)
