@@ -216,9 +216,9 @@ public class MailView : TableForm
             gbNoShow.GetComponentInChildren<UILabel>().text = DataManager.GetStringLangById(510000971);
         }
     }
-    private void ShowNoFriend(int num,string txt)
+    private void ShowNoFriend(int friendCount,string txt)
     {
-        if (num > 0)
+        if (friendCount > 0)
         {
             gbNoShow.SetActive(false);
         }
@@ -680,11 +680,11 @@ public class MailView : TableForm
         }
         if(gridBag.SelectItem != null)
         {
-            uint num = 0;
-            // If the text fails to parse, num stays 0 and the check below rejects it, so empty or
+            uint sendNum = 0;
+            // If the text fails to parse, sendNum stays 0 and the check below rejects it, so empty or
             // non-numeric input is treated the same as zero.
-            uint.TryParse(inputSendNum.value.Trim(),out num);
-            if(num <= 0)
+            uint.TryParse(inputSendNum.value.Trim(),out sendNum);
+            if(sendNum <= 0)
             {
                 HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510000983), true);
 
@@ -694,31 +694,31 @@ public class MailView : TableForm
             UIGameItemData gameItemData = gridBag.SelectItem.GetItemData<UIGameItemData>();
 
             // The requested count cannot exceed the stack size of the selected bag entry.
-            if(num > gameItemData.number)
+            if(sendNum > gameItemData.number)
             {
                 HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510000984), true);
                 return;
             }
 
-            UIGameItemData gameItemData2 = null;
+            UIGameItemData pendingItemData = null;
             // If this bag slot is already pending, only its count is overwritten in place, so one
             // slot never takes up two attachment entries.
             foreach (UIItemData itemData in m_send_List)
             {
-                gameItemData2 = itemData as UIGameItemData;
-                if(gameItemData2 != null && gameItemData2.slotid == gameItemData.slotid)
+                pendingItemData = itemData as UIGameItemData;
+                if(pendingItemData != null && pendingItemData.slotid == gameItemData.slotid)
                 {
-                    gameItemData2.number = num;
+                    pendingItemData.number = sendNum;
                     break;
                 }
-                gameItemData2 = null;
+                pendingItemData = null;
 
             }
-            if(gameItemData2 == null)
+            if(pendingItemData == null)
             {
                 // New pending entries copy GUID and slot from the bag entry, because
                 // OnClickSendMail uses those fields to identify the item for the server.
-                UIGameItemData data = Item.CreateGameItemData(gameItemData.pItem.GetItemId(), (uint)num);
+                UIGameItemData data = Item.CreateGameItemData(gameItemData.pItem.GetItemId(), (uint)sendNum);
                 if(data != null)
                 {
                     data.GUID = gameItemData.GUID;
