@@ -46,14 +46,14 @@ public class PKRuleView : TableForm
         }
         // uint.Parse throws on non-numeric or negative text, so the input field must limit what
         // can be typed.
-        uint num = uint.Parse(input.value);
+        uint pkValue = uint.Parse(input.value);
         // Only 20 to 80 inclusive is sent to the server.
-        if (num < 20 || num > 80)
+        if (pkValue < 20 || pkValue > 80)
         {
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98335202), true);
             return;
         }
-        GameSession.Instance.SendPkFlag(toggle1.value, toggle2.value, num);
+        GameSession.Instance.SendPkFlag(toggle1.value, toggle2.value, pkValue);
         OnClickClose();
     }
 

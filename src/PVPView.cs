@@ -50,9 +50,9 @@ public class PVPView : TableForm
         DateTime dateTime = UnityHelper.ConvertIntDatetime(Hero.MyHero.GameServerTime);
         // Time becomes hour plus minutes over 100, so 14:30 gives 14.3 and 14:05 gives 14.05; the
         // configured start and close times must use this same form.
-        float num = dateTime.Hour + dateTime.Minute / 100f;
+        float currentTime = dateTime.Hour + dateTime.Minute / 100f;
         // Both limits are inclusive; outside them a notice shows and the current tab stays.
-        if (num < struct_ModuleConfig.startOpenTime[0] || num > struct_ModuleConfig.endCloseTime[0])
+        if (currentTime < struct_ModuleConfig.startOpenTime[0] || currentTime > struct_ModuleConfig.endCloseTime[0])
         {
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000206u), true);
             return;
