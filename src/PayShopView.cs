@@ -191,10 +191,10 @@ public class PayShopView : ZalleVik.TableForm
     /// <summary>
     /// The digit 1 sprite is narrower: 14 pixels against 20 for every other digit.
     /// </summary>
-    static int GetNumIconWidth(int num)
+    static int GetNumIconWidth(int digit)
     {
         int iw = 0;
-        switch (num)
+        switch (digit)
         {
             case 1:
                 iw = 14;
@@ -313,9 +313,9 @@ public class PayShopView : ZalleVik.TableForm
         try
         {
             // Non-numeric input throws, the exception is swallowed, and the value stays unchanged.
-            var num = uint.Parse(BuyNUM.value);
-            num += 1;
-            BuyNUM.value = num.ToString();
+            var buyNum = uint.Parse(BuyNUM.value);
+            buyNum += 1;
+            BuyNUM.value = buyNum.ToString();
         }
         catch (Exception)
         {
@@ -346,10 +346,10 @@ public class PayShopView : ZalleVik.TableForm
     {
         try
         {
-            var num = Convert.ToInt32(BuyNUM.value);
+            var buyNum = Convert.ToInt32(BuyNUM.value);
             // Below 6 a message is shown instead of an order. Non-numeric input throws and is
             // swallowed. The buy panel closes in every case.
-            if (num >= 6)
+            if (buyNum >= 6)
             {
                 GameSession.Instance.m_PlayerTradeHandler.SendPlayerGetOrder(goodId);
 
@@ -378,14 +378,14 @@ public class PayShopView : ZalleVik.TableForm
     {
         try
         {
-            var num = uint.Parse(BuyNUM.value);
+            var buyNum = uint.Parse(BuyNUM.value);
             // Never goes below 6.
-            if (num <= 6)
+            if (buyNum <= 6)
             {
                 return;
             }
-            num -= 1;
-            BuyNUM.value = num.ToString();
+            buyNum -= 1;
+            BuyNUM.value = buyNum.ToString();
         }
         catch (Exception)
         {
