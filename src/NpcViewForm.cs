@@ -278,18 +278,18 @@ public class NpcViewForm : SP.Form
 		// Script format: steps are split on '|' and each step on '_' into a verb and arguments.
 		// For example "check_gang|w_FreightView" gives the steps ["check","gang"] and
 		// ["w","FreightView"].
-		string[] temp = txt.Split('|');
+		string[] steps = txt.Split('|');
 		string itemname = string.Empty;
 		if(itemData.bchoose)
 		{
 			itemname = DataManager.GetStringLangById(itemData.chooseNameId);
 		}
-		for(int i = 0; i < temp.Length; i++)
+		for(int i = 0; i < steps.Length; i++)
 		{
-			string[] temp1 = temp[i].Split('_');
-			if(temp1[0].CompareTo("w") == 0)
+			string[] step = steps[i].Split('_');
+			if(step[0].CompareTo("w") == 0)
 			{
-                if (temp1[1] == "WeeklyRewardQuest")
+                if (step[1] == "WeeklyRewardQuest")
                 {
                     // Quest log 100 is the ring quest. If it is absent, an accept is sent. The
                     // second check runs in the same frame, so the hero only walks to the quester
@@ -304,7 +304,7 @@ public class NpcViewForm : SP.Form
                         Hero.MyHero.GoToQuester(Hero.MyHero.m_QuestLogs[100u].m_questProto.Id);
                     }
                 }
-                else if (temp1[1] == "TeamInfoForm")
+                else if (step[1] == "TeamInfoForm")
                 {
 					Hero.MyHero.isTeamGuid = true;
 					form = SP.MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_NEW_TEAM_HALL);
@@ -314,7 +314,7 @@ public class NpcViewForm : SP.Form
 						(form as TeamHallForm).lbl_title.text = DataManager.GetStringLangById(510000463);
 					}
                 }
-				else if(temp1[1] == "FreightView")
+				else if(step[1] == "FreightView")
 				{
 					if (GameSession.Instance.m_GangHandler.m_GanggoodsState == GANGGOODS_STATE.GGS_COMPLETE)
 					{
@@ -323,30 +323,30 @@ public class NpcViewForm : SP.Form
 						// freight run is complete.
 						break;
 					}
-					form = SP.MainUILayer.Instance.PushForm(temp1[1]);
+					form = SP.MainUILayer.Instance.PushForm(step[1]);
 				}
-                else if (temp1[1] == "ShopGemView")
+                else if (step[1] == "ShopGemView")
                 {
                     ShopGemView shopGemView = MainUILayer.Instance.PushForm(FormType.FORM_TYPE_SHOP_PVP_VIEW) as ShopGemView;
                     // The next step is read as this shop's argument and the chain ends here, so
                     // "ShopGemView" must never be the last step.
-                    shopGemView.ProcessFuncOp(temp[i+1], itemData.chooseNameId);
+                    shopGemView.ProcessFuncOp(steps[i+1], itemData.chooseNameId);
                     yield break;
                 }
-                else if (temp1[1] == "ShopPvpView")
+                else if (step[1] == "ShopPvpView")
                 {
                     ShopPvpView shopPvpView = MainUILayer.Instance.PushForm("ShopPvpView") as ShopPvpView;               
                     // As with ShopGemView, the next step is consumed as the argument and no later
                     // step runs.
-                    shopPvpView.ProcessFuncOp(temp[i + 1], itemData.chooseNameId);
+                    shopPvpView.ProcessFuncOp(steps[i + 1], itemData.chooseNameId);
                     yield break;
                 }
 				else
 				{				
-                	form = SP.MainUILayer.Instance.PushForm(temp1[1]);
+                	form = SP.MainUILayer.Instance.PushForm(step[1]);
 				}
 			}
-			else if(temp1[0].CompareTo("c") == 0)
+			else if(step[0].CompareTo("c") == 0)
 			{
 				if(form != null)
 				{
@@ -355,16 +355,16 @@ public class NpcViewForm : SP.Form
 					SP.Form[] subForms = form.gameObject.GetComponentsInChildren<SP.Form>();
 					for(int j = 0; j < subForms.Length; j++)
 					{
-						subForms[j].Invoke(temp1[1], 0);
+						subForms[j].Invoke(step[1], 0);
 					}
 				}
 			}
-			else if(temp1[0].CompareTo("wait") == 0)
+			else if(step[0].CompareTo("wait") == 0)
 			{
 				// The argument is in milliseconds: "wait_500" pauses 0.5 s.
-				yield return new WaitForSeconds(float.Parse(temp1[1])/1000);
+				yield return new WaitForSeconds(float.Parse(step[1])/1000);
 			}
-			else if(temp1[0].CompareTo("fc") == 0)
+			else if(step[0].CompareTo("fc") == 0)
 			{
 				// "fc_<parent>_<childPath>" needs an earlier step to have set form. It clicks on
 				// the first transform named <parent> that has <childPath>. An UIItemSlot is
@@ -372,12 +372,12 @@ public class NpcViewForm : SP.Form
 				Transform[] trans = form.gameObject.GetComponentsInChildren<Transform>();
 				for(int j = 0; j < trans.Length; j++)
 				{
-					if((trans[j]).name.CompareTo(temp1[1]) == 0)
+					if((trans[j]).name.CompareTo(step[1]) == 0)
 					{
-						Transform tmp = trans[j].transform.Find(temp1[2]);
-						if(tmp != null)
+						Transform child = trans[j].transform.Find(step[2]);
+						if(child != null)
 						{
-							GameObject go = tmp.gameObject;
+							GameObject go = child.gameObject;
 							SP.UIItemSlot btn = go.GetComponent<SP.UIItemSlot>();
 							if (btn != null)
 							{
@@ -396,14 +396,14 @@ public class NpcViewForm : SP.Form
 					}
 				}
 			}
-			else if(temp1[0].CompareTo("quest") == 0)
+			else if(step[0].CompareTo("quest") == 0)
 			{
 				NpcController.OpenNpcFunction(m_npc, (NpcPrototype.NPCFlags)(int)m_npc.m_NpcPrototype.NpcType);
 				MainUILayer.Instance.PopForm();
 			}
-			else if(temp1[0].CompareTo("npc") == 0)
+			else if(step[0].CompareTo("npc") == 0)
 			{
-				uint npcId = uint.Parse(temp1[1]);
+				uint npcId = uint.Parse(step[1]);
                 if (Hero.MyHero.mapInfo != null)
                 {
                     // Auto pathing is refused on map types 2 and 3.
@@ -418,9 +418,9 @@ public class NpcViewForm : SP.Form
                     }
                 }
 			}
-			else if(temp1[0].CompareTo("map") == 0)
+			else if(step[0].CompareTo("map") == 0)
 			{
-				ushort mapId = ushort.Parse(temp1[1]);
+				ushort mapId = ushort.Parse(step[1]);
 				// Walks to the first help point listed for the map; if none matches, nothing
 				// happens.
 				foreach(KeyValuePair<uint, HelpPoint> kv in HelpPoint.mTemplateList)
@@ -432,9 +432,9 @@ public class NpcViewForm : SP.Form
 					}
 				}
 			}
-			else if(temp1[0].CompareTo("check") == 0)
+			else if(step[0].CompareTo("check") == 0)
 			{
-				if(temp1[1].CompareTo("gang") == 0)
+				if(step[1].CompareTo("gang") == 0)
 				{
 					// A failed check ends the whole chain. Later steps run only if the hero has a
 					// gang whose info Id equals the hero's UID.
@@ -448,11 +448,11 @@ public class NpcViewForm : SP.Form
 					}
 				}
 			}
-			else if(temp1[0].CompareTo("instance") == 0)
+			else if(step[0].CompareTo("instance") == 0)
 			{
 				// For world boss the step needs two more arguments:
 				// "instance_<type>_<mapId>_<moduleId>".
-				MapInfo.EMAPSUBTYPE instanceType = (MapInfo.EMAPSUBTYPE)(int)uint.Parse(temp1[1]);
+				MapInfo.EMAPSUBTYPE instanceType = (MapInfo.EMAPSUBTYPE)(int)uint.Parse(step[1]);
 				switch(instanceType)
 				{
                 case MapInfo.EMAPSUBTYPE.MST_BLOOD_INS:
@@ -468,57 +468,57 @@ public class NpcViewForm : SP.Form
 					OnClickEnterNine();
 					break;
 				case MapInfo.EMAPSUBTYPE.MST_WORLD_BOSS:
-					OnClickEnterWorldBoss(uint.Parse(temp1[2]), uint.Parse(temp1[3]));
+					OnClickEnterWorldBoss(uint.Parse(step[2]), uint.Parse(step[3]));
 					break;
 				}
 			}
-			else if(temp1[0].CompareTo("ExitInstance") == 0)
+			else if(step[0].CompareTo("ExitInstance") == 0)
 			{
 				OnClickLeaveDungeon();
 			}
-			else if(temp1[0].CompareTo("huoyun") == 0)
+			else if(step[0].CompareTo("huoyun") == 0)
 			{
 				GameSession.Instance.m_GangHandler.SendGangGoodsInfo();
 			}
-			else if(temp1[0].CompareTo("changeclass") == 0)
+			else if(step[0].CompareTo("changeclass") == 0)
 			{
 				CharacterBagForm characterbagform = MainUILayer.Instance.PushFormOne(FormType.FORM_TYPE_CHARACTER_BAG) as CharacterBagForm;
 				characterbagform.OnClickBelieve();
 				form = characterbagform;
 			}
-			else if(temp1[0].CompareTo("close") == 0)
+			else if(step[0].CompareTo("close") == 0)
 			{
 				OnClickClose();
 			}
-			else if(temp1[0].CompareTo("secret") == 0)
+			else if(step[0].CompareTo("secret") == 0)
 			{
 				OnClickSecret();
 			}
-			else if(temp1[0].CompareTo("secretAddTimes") == 0)
+			else if(step[0].CompareTo("secretAddTimes") == 0)
 			{
 				OnClickSecretAddTimes();
 			}
-			else if(temp1[0].CompareTo("bloodAddTimes") == 0)
+			else if(step[0].CompareTo("bloodAddTimes") == 0)
 			{
 				OnClickBloodAddTimes();
 			}
-			else if(temp1[0].CompareTo("ringQuestAddTimes") == 0)
+			else if(step[0].CompareTo("ringQuestAddTimes") == 0)
 			{
 				OnClickRingQuestAddTimes();
 			}
-			else if(temp1[0].CompareTo("baishi") == 0)
+			else if(step[0].CompareTo("baishi") == 0)
 			{
 				MyMasterForm.OnClickMasterlst();
 			}
-			else if(temp1[0].CompareTo("soutu") == 0)
+			else if(step[0].CompareTo("soutu") == 0)
 			{
 				MyStudentView.OnClickShowQuest();
 			}
-			else if(temp1[0].CompareTo("ShareQuest") == 0)
+			else if(step[0].CompareTo("ShareQuest") == 0)
 			{
 				Hero.MyHero.GameServerSession.m_QuestHandler.SendGetStudentQuestInfo();
 			}
-			else if(temp1[0].CompareTo("GiveCristal") == 0)
+			else if(step[0].CompareTo("GiveCristal") == 0)
 			{
 				if(Hero.MyHero.mapInfo.maptype == (int)MapInfo.EMAPTYPE.MAP_LEAGUE_WAR 
 				   && Hero.MyHero.mapInfo.subType == (int)MapInfo.EMAPSUBTYPE.MST_LEAGUE_FIGHTING)
@@ -545,7 +545,7 @@ public class NpcViewForm : SP.Form
 					}
 				}
 			}
-			else if(temp1[0].CompareTo("GuaJiInstance") == 0)
+			else if(step[0].CompareTo("GuaJiInstance") == 0)
 			{
 				// A low free bag count (under 3) only shows a hint. Entry still goes on.
 				if(Hero.MyHero.GetItemStorage().GetFreeBagNum() < 3)
@@ -588,9 +588,9 @@ public class NpcViewForm : SP.Form
 					Hero.MyHero.GameServerSession.SendTeleportGuaJiTeam();
 				}
 			}
-			else if(temp1[0].CompareTo("Faq") == 0)
+			else if(step[0].CompareTo("Faq") == 0)
 			{
-				FAQTYPE type = (FAQTYPE)(int)uint.Parse(temp1[1]);
+				FAQTYPE type = (FAQTYPE)(int)uint.Parse(step[1]);
 				FAQForm faq = (FAQForm)MainUILayer.Instance.PushForm("UIFAQ");
 				faq.ShowDATA(type);
 				// Yields one frame after the FAQ opens.
