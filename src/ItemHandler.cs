@@ -835,18 +835,18 @@ public class ItemHandler
                 if (limitNum > 0)
                 {
                     uint buyindex = 0;
-                    uint num = 0;
+                    uint buynum = 0;
                     for (int i = 0; i < limitNum; i++)
                     {
                         recvPacket.Read(out buyindex);
-                        recvPacket.Read(out num);
+                        recvPacket.Read(out buynum);
                         if (!m_ShopNormalLimitDic.ContainsKey(buyindex))
                         {
-                            m_ShopNormalLimitDic.Add(buyindex, num);
+                            m_ShopNormalLimitDic.Add(buyindex, buynum);
                         }
                         else
                         {
-                            m_ShopNormalLimitDic[buyindex] = num;
+                            m_ShopNormalLimitDic[buyindex] = buynum;
                         }
                     }
                 }
@@ -866,18 +866,18 @@ public class ItemHandler
                 if (limitNum1 > 0)
                 {
                     uint buyindex = 0;
-                    uint num = 0;
+                    uint buynum = 0;
                     for (int i = 0; i < limitNum1; i++)
                     {
                         recvPacket.Read(out buyindex);
-                        recvPacket.Read(out num);
+                        recvPacket.Read(out buynum);
                         if (!m_ShopBindLimitDic.ContainsKey(buyindex))
                         {
-                            m_ShopBindLimitDic.Add(buyindex, num);
+                            m_ShopBindLimitDic.Add(buyindex, buynum);
                         }
                         else
                         {
-                            m_ShopBindLimitDic[buyindex] = num;
+                            m_ShopBindLimitDic[buyindex] = buynum;
                         }
                     }
                 }
@@ -927,18 +927,18 @@ public class ItemHandler
                 if (limitNumvip > 0)
                 {
                     uint buyindex = 0;
-                    uint num = 0;
+                    uint buynum = 0;
                     for (int i = 0; i < limitNumvip; i++)
                     {
                         recvPacket.Read(out buyindex);
-                        recvPacket.Read(out num);
+                        recvPacket.Read(out buynum);
                         if (!m_ShopVipLimitDic.ContainsKey(buyindex))
                         {
-                            m_ShopVipLimitDic.Add(buyindex, num);
+                            m_ShopVipLimitDic.Add(buyindex, buynum);
                         }
                         else
                         {
-                            m_ShopVipLimitDic[buyindex] = num;
+                            m_ShopVipLimitDic[buyindex] = buynum;
                         }
                     }
                 }
@@ -962,18 +962,18 @@ public class ItemHandler
                 if (limitNumgang > 0)
                 {
                     uint buyindex = 0;
-                    uint num = 0;
+                    uint buynum = 0;
                     for (int i = 0; i < limitNumgang; i++)
                     {
                         recvPacket.Read(out buyindex);
-                        recvPacket.Read(out num);
+                        recvPacket.Read(out buynum);
                         if (!m_ShopGangLimitDic.ContainsKey(buyindex))
                         {
-                            m_ShopGangLimitDic.Add(buyindex, num);
+                            m_ShopGangLimitDic.Add(buyindex, buynum);
                         }
                         else
                         {
-                            m_ShopGangLimitDic[buyindex] = num;
+                            m_ShopGangLimitDic[buyindex] = buynum;
                         }
                     }
                 }
@@ -1024,18 +1024,18 @@ public class ItemHandler
                     if (limitNumMystery > 0)
                     {
                         uint buyindex = 0;
-                        uint num = 0;
+                        uint buynum = 0;
                         for (int i = 0; i < limitNumMystery; i++)
                         {
                             recvPacket.Read(out buyindex);
-                            recvPacket.Read(out num);
+                            recvPacket.Read(out buynum);
                             if (!m_ShopMysteryLimitDic.ContainsKey(buyindex))
                             {
-                                m_ShopMysteryLimitDic.Add(buyindex, num);
+                                m_ShopMysteryLimitDic.Add(buyindex, buynum);
                             }
                             else
                             {
-                                m_ShopMysteryLimitDic[buyindex] = num;
+                                m_ShopMysteryLimitDic[buyindex] = buynum;
                             }
                         }
                     }
