@@ -690,7 +690,7 @@ public class ResourceManager : MonoBehaviour {
     /// </summary>
     public UnityEngine.Object GetGui(string name) {
         UnityEngine.Object obj = null;
-        string str = ResourcePath.GuiDir + name;
+        string path = ResourcePath.GuiDir + name;
 
         if (ResourceManager.Instance.IsHasAssetbundle("Gui/gui"))
         {
@@ -700,12 +700,12 @@ public class ResourceManager : MonoBehaviour {
             {
                 return obj;
             }
-            obj = ResourceManager.Instance.GetLoadedObjectBundle("Gui/gui",str);
+            obj = ResourceManager.Instance.GetLoadedObjectBundle("Gui/gui",path);
             m_CommonAsset.Add(name, obj);
         }
         else
         {
-            obj = Resources.Load(str, typeof(GameObject));
+            obj = Resources.Load(path, typeof(GameObject));
         }
         return obj;
     }
@@ -739,8 +739,8 @@ public class ResourceManager : MonoBehaviour {
         }
         else
         {
-            string str = ResourcePath.CSVDir + name;
-            obj = Resources.Load(str);
+            string path = ResourcePath.CSVDir + name;
+            obj = Resources.Load(path);
         }
 
         return obj;
@@ -751,8 +751,8 @@ public class ResourceManager : MonoBehaviour {
     /// </summary>
     public UnityEngine.Object GetBuiltIn(string name, Type systemTypeInstance)
     {
-        string str = "BuiltIn/" + name;
-        return Resources.Load(str, systemTypeInstance);
+        string path = "BuiltIn/" + name;
+        return Resources.Load(path, systemTypeInstance);
     }
 
 
