@@ -3318,9 +3318,9 @@ public class MainView : SpellContainerDirForm
 
     public void PlayDineSFX(uint playerGuid)
     {
-        // The player GUID is rebuilt with high part 2058 to compare it with object GUIDs. The hero
+        // The player GUID is rebuilt with high part TYPE_PLAYER to compare it with object GUIDs. The hero
         // gets the effect and its contribute form is closed.
-        ulong objGuid = ObjectDef.MAKE_GUID(2058, playerGuid);
+        ulong objGuid = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, playerGuid);
         if (objGuid == Hero.MyHero.Guid)
         {
             EffectManager.Instance.PlayEffect(this, "sfx_jisi", Hero.MyHero.Controller.gameObject, true);

@@ -446,7 +446,7 @@ public class MiniMapTable : MonoBehaviour
                     }
                 }
                 break;
-            case 2058:
+            case ObjectDef.TYPE_PLAYER:
                 {
                     spriteName = GetPlayerIconName(locatableController._locatable.Guid);
                 }
@@ -524,7 +524,7 @@ public class MiniMapTable : MonoBehaviour
 
         while (enumerator.MoveNext())
         {
-            if (ObjectDef.IS_KIND_OF(ObjectDef.GET_TYPE(enumerator.Current.Key.MyGuid), 2058u))
+            if (ObjectDef.IS_KIND_OF(ObjectDef.GET_TYPE(enumerator.Current.Key.MyGuid), ObjectDef.TYPE_PLAYER))
             {
                 // Sprite names come from GuidLow, and here the cast keeps only the low 32 bits of
                 // the guid for the match.

@@ -32,7 +32,7 @@ using UnityEngine;
                 {
                     IsCheck = false;
                 }
-                Guid = ObjectDef.MAKE_GUID(2058u, data.m_socialGuid);
+                Guid = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, data.m_socialGuid);
                 GuidLow = data.m_socialGuid;
                 lbl_name.text = data.m_strName;
                 lbl_level.text = data.m_level.ToString();
