@@ -415,12 +415,12 @@ public class MiniMapTable : MonoBehaviour
 
         switch (ObjectDef.GET_TYPE(locatableController._locatable.Guid))
         {
-            case 16386:
+            case (uint)ObjectDef.OBJECT_TYPE.TYPE_NPC:
                 {
                     spriteName = "npc";
                 }
                 break;
-            case 4106:
+            case (uint)ObjectDef.OBJECT_TYPE.TYPE_CREATURE:
                 {
                     Creature creature = locatableController._locatable as Creature;
                     CreaturePrototype crp;

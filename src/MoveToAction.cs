@@ -194,9 +194,9 @@ public class MoveToAction
                     QuestLog questLog = Hero.MyHero.GetQuestLogByEntry(this.questPrototype.Id);
                     if (questLog != null && questLog.Fialed)
                     {
-                        // The guid is built from 16386 and NpcId, so NpcId must hold the id of the
+                        // The guid is built from TYPE_NPC and NpcId, so NpcId must hold the id of the
                         // object the failure is reported to.
-                        Hero.MyHero.GameServerSession.m_QuestHandler.SendQuestFailed(ObjectDef.MAKE_GUID(16386U, this.NpcId), questLog.GetSlot());
+                        Hero.MyHero.GameServerSession.m_QuestHandler.SendQuestFailed(ObjectDef.MAKE_GUID((uint)ObjectDef.OBJECT_TYPE.TYPE_NPC, this.NpcId), questLog.GetSlot());
                     }
                     break;
                 }
@@ -281,11 +281,11 @@ public class MoveToAction
                         if (this.questPrototype.condition_type == 18U)
                         {
                             Hero.MyHero.Controller.ResetTargetNew();
-                            Hero.MyHero.Controller.SetTarget(ObjectDef.MAKE_GUID(4106U, questLog.m_CreateQuestCreatureGuid));
+                            Hero.MyHero.Controller.SetTarget(ObjectDef.MAKE_GUID((uint)ObjectDef.OBJECT_TYPE.TYPE_CREATURE, questLog.m_CreateQuestCreatureGuid));
                         }
                         else
                         {
-                            autoAction.targetGuid = ObjectDef.MAKE_GUID(4106U, questLog.m_CreateQuestCreatureGuid);
+                            autoAction.targetGuid = ObjectDef.MAKE_GUID((uint)ObjectDef.OBJECT_TYPE.TYPE_CREATURE, questLog.m_CreateQuestCreatureGuid);
                         }
                     }
                     break;

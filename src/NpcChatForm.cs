@@ -148,7 +148,7 @@ public class NpcChatForm : Form
 			if (m_questId != 16777215u)
 			{
 				npcController = AppGame.Instance.GetGameObjectComponent<NpcController>
-					(ObjectDef.MAKE_GUID(16386u, m_npcId));
+					(ObjectDef.MAKE_GUID((uint)ObjectDef.OBJECT_TYPE.TYPE_NPC, m_npcId));
 			}		
 		}
 
@@ -585,7 +585,7 @@ public class NpcChatForm : Form
 	{
 		if (_Finished != null)
 		{
-			_Finished(ObjectDef.MAKE_GUID(16386u, m_npcId), m_questId, m_chatId);
+			_Finished(ObjectDef.MAKE_GUID((uint)ObjectDef.OBJECT_TYPE.TYPE_NPC, m_npcId), m_questId, m_chatId);
 		}
 		
 		npcController = null;
