@@ -32,9 +32,9 @@ public class MailHandler
 
 	public void InitHandler()
     {
-		// Registered by raw id; it is assumed to match the mail command that SendRqstMailList
+		// SMSG_MAIL has the number of CMD_MAIL, the mail command that SendRqstMailList
 		// sends.
-		m_GameSession._handles[ 1204 ] += HandleMail;		
+		m_GameSession._handles[ (int)GAME_OPCODE.SMSG_MAIL ] += HandleMail;		
     }
 
 	#region sinder send
