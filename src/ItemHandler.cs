@@ -529,7 +529,7 @@ public class ItemHandler
 
     public void HandleShowMerchandises(NetPacket recvPacket)
     {
-        uint ItemCount = (uint)0;
+        uint ItemCount = 0;
 
         recvPacket.Read(out ItemCount);
 
@@ -919,7 +919,7 @@ public class ItemHandler
                 // update event is raised before the limits are read, so listeners fire while
                 // m_ShopVipLimitDic still holds the old values.
                 recvPacket.Read(out m_GoodsVIPTime);
-                MPEventManager.Instance.AddNewEvent(MPETypes.SHOP_UPDATA,(ulong)2);
+                MPEventManager.Instance.AddNewEvent(MPETypes.SHOP_UPDATA,2);
 
                 uint limitNumvip = 0;
                 recvPacket.Read(out limitNumvip);

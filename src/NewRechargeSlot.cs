@@ -31,7 +31,7 @@ public class NewRechargeSlot : UIItemSlot
 		{
 			// Stays 0 when no cached activity has this tier's id, so progress then reads 0 and
 			// _activity is left as it was.
-			uint curVal= (uint)0;
+			uint curVal= 0;
 			for (int i = 0; i < ServerDataCache.Instance._activityCache.Count; i++)
 			{
 				var activity = ServerDataCache.Instance._activityCache[i] as Activity;
