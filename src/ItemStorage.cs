@@ -764,7 +764,7 @@ public class ItemStorage
             if (item.GetItemId() != itemid)
                 continue;
 
-            totalcount += (uint)(item.GetOverlap() > 0 ? item.GetOverlap() : 1);
+            totalcount += (item.GetOverlap() > 0 ? item.GetOverlap() : 1);
 
         }
         for (uint i = ItemDef.BAG_SLOT_START; i < ItemDef.BAG_SLOT_START + GetBagCapacity(); i++)
@@ -775,7 +775,7 @@ public class ItemStorage
             if (item.GetItemId() != itemid)
                 continue;
 
-            totalcount += (uint)(item.GetOverlap() > 0 ? item.GetOverlap() : 1);
+            totalcount += (item.GetOverlap() > 0 ? item.GetOverlap() : 1);
 
         }
         if (bIncludeBank)
@@ -788,7 +788,7 @@ public class ItemStorage
                 if (item.GetItemId() != itemid)
                     continue;
 
-                totalcount += (uint)(item.GetOverlap() > 0 ? item.GetOverlap() : 1);
+                totalcount += (item.GetOverlap() > 0 ? item.GetOverlap() : 1);
             }
         }
         Debuger.LogError("nCount" + totalcount);
@@ -807,7 +807,7 @@ public class ItemStorage
             if (item.IsBinded() != bBind)
                 continue;
 
-            totalcount += (uint)(item.GetOverlap() > 0 ? item.GetOverlap() : 1); 
+            totalcount += (item.GetOverlap() > 0 ? item.GetOverlap() : 1); 
 
         }
         for (uint i = ItemDef.BAG_SLOT_START; i < ItemDef.BAG_SLOT_START + GetBagCapacity(); i++)
@@ -820,7 +820,7 @@ public class ItemStorage
             if (item.IsBinded() != bBind)
                 continue;
 
-            totalcount += (uint)(item.GetOverlap() > 0 ? item.GetOverlap() : 1);
+            totalcount += (item.GetOverlap() > 0 ? item.GetOverlap() : 1);
         }
         if (bIncludeBank)
         {
@@ -834,7 +834,7 @@ public class ItemStorage
                 if (item.GetItemId() != itemid)
                     continue;
 
-                totalcount += (uint)(item.GetOverlap() > 0 ? item.GetOverlap() : 1);
+                totalcount += (item.GetOverlap() > 0 ? item.GetOverlap() : 1);
             }
         }
         return totalcount;

@@ -526,7 +526,7 @@ public class MailView : TableForm
             {
                 UIGameItemData gameMoneyData = new UIGameItemData();
                 gameMoneyData.currencyType = (CurrencyType)((int)Hero.MyHero.GameServerSession.m_MailHandler.mContent.money[i]);
-                gameMoneyData.number = (uint)Hero.MyHero.GameServerSession.m_MailHandler.mContent.money_num[i];
+                gameMoneyData.number = Hero.MyHero.GameServerSession.m_MailHandler.mContent.money_num[i];
 
                 _itemInfo.Add(gameMoneyData);
             }
@@ -611,7 +611,7 @@ public class MailView : TableForm
                 }
                 if(gameItemData == null)
                 {
-                    uint overlap = (uint)item.GetOverlap();
+                    uint overlap = item.GetOverlap();
                     UIGameItemData data = new UIGameItemData();
                     data.number = overlap;
                     data.pItem = item;
@@ -622,7 +622,7 @@ public class MailView : TableForm
                 }
                 else
                 {
-                    uint overlap = (uint)item.GetOverlap();
+                    uint overlap = item.GetOverlap();
                     // A slot that is already attached stays listed only when part of its stack is
                     // still unassigned. Example: a stack of 10 with 10 attached is hidden; with 3
                     // attached it is listed again, showing the full stack of 10.
@@ -718,7 +718,7 @@ public class MailView : TableForm
             {
                 // New pending entries copy GUID and slot from the bag entry, because
                 // OnClickSendMail uses those fields to identify the item for the server.
-                UIGameItemData data = Item.CreateGameItemData(gameItemData.pItem.GetItemId(), (uint)sendNum);
+                UIGameItemData data = Item.CreateGameItemData(gameItemData.pItem.GetItemId(), sendNum);
                 if(data != null)
                 {
                     data.GUID = gameItemData.GUID;
