@@ -114,8 +114,8 @@ public class LoadComplete
         {
             Hero.MyHero.isNeedPieceMode = true;
             int pkMode = 0;
-            Hero.MyHero.GameServerSession.SendChangePKMode((int)pkMode);
-            Hero.MyHero.SetI32Value(EPlayerFields.PLAYER_FIELD_PKMODE, (int)pkMode);
+            Hero.MyHero.GameServerSession.SendChangePKMode(pkMode);
+            Hero.MyHero.SetI32Value(EPlayerFields.PLAYER_FIELD_PKMODE, pkMode);
             Hero.MyHero.BoardCastAttrDataChanged(EPlayerFields.PLAYER_FIELD_PKMODE, false);
         }
         else

@@ -155,7 +155,7 @@ public class LuanDouSignupView : TableForm
 
     private void ShowTime()
     {
-        TimeSpan span = (TimeSpan) (this.endTime - UnityHelper.ConvertIntDatetime(MyHero.GameServerTime));
+        TimeSpan span = this.endTime - UnityHelper.ConvertIntDatetime(MyHero.GameServerTime);
         if (span.TotalSeconds > 0.0)
         {
             NGUITools.SetActive(this.lblTime.gameObject, true);

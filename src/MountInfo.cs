@@ -685,7 +685,7 @@ public class MountInfo : TableForm
 				if (ip != null)
 				{
                     var items = new List<UIItemData>();
-                    UIGameItemData g = Item.CreateGameItemData(ip.consumeItemId1, ip.consumeItemCount1) as UIGameItemData;
+                    UIGameItemData g = Item.CreateGameItemData(ip.consumeItemId1, ip.consumeItemCount1);
                     if (g != null)
                     {
                         g.bConsume = true;
@@ -714,13 +714,13 @@ public class MountInfo : TableForm
             if (ItemEgg.mTemplateList.TryGetValue(m_selectMount.m_eggId, out ie))
             {
                 var items = new List<UIItemData>();
-                UIGameItemData g = Item.CreateGameItemData(ie.itemid, ie.needEggCount) as UIGameItemData;
+                UIGameItemData g = Item.CreateGameItemData(ie.itemid, ie.needEggCount);
                 if (g != null)
                 {
                     g.bConsume = true;
                     items.Add(g);
                 }
-                g = Item.CreateGameItemData(ie.matitemid, ie.matcount) as UIGameItemData;
+                g = Item.CreateGameItemData(ie.matitemid, ie.matcount);
                 if (g != null)
                 {
                     g.bConsume = true;
@@ -986,7 +986,7 @@ public class MountInfo : TableForm
             StringData _d1 = new StringData();
             _d1.a = UnitDef.FIGHT_ATTRIBUTES[item.Key] + ":";
 
-            int n = (int)(item.Value);
+            int n = item.Value;
             _d1.b =  n.ToString();
             _attrList.Add(_d1);
         }

@@ -31,7 +31,7 @@ using UnityEngine;
 			{
 				Guid = data.fromGuid;
 
-				(lbl_level as UILabel).gameObject.SetActive(true);
+				lbl_level.gameObject.SetActive(true);
 
 				// Messages sent by the hero use the right-hand layout and everyone else's use the
 				// left; the full guid is compared.
@@ -94,7 +94,7 @@ using UnityEngine;
                     SysItemData sysData = new SysItemData();
 
                     lbl_name.text = sysData.name;
-                    (lbl_level as UILabel).gameObject.SetActive(false);
+                    lbl_level.gameObject.SetActive(false);
                     sp_icon.atlas = IconSet.Instance.GetPlayerHeadIconAtlas();
                     sp_icon.spriteName = sysData.iconName;
                     

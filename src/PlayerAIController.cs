@@ -919,7 +919,7 @@ public class PlayerAIController
                 m_PlayerController.MoveToTarget(controller.transform.position, 0.5f, null);
                 return;
             }
-            Vector3 direction = (controller as LocatableController).PositionReal - m_PlayerController.PositionReal;
+            Vector3 direction = controller.PositionReal - m_PlayerController.PositionReal;
             direction.Normalize();
             m_PlayerController.SetDirection(direction, true);
             controller.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -291,7 +291,7 @@ public class PlayerMenuForm : ZalleVik.Form
             return;
         }
 
-        if(Player.GetSex((uint)m_playercls) == Player.GetSex((uint)Hero.MyHero.Class))
+        if(Player.GetSex(m_playercls) == Player.GetSex((uint)Hero.MyHero.Class))
         {
             // 无法邀请性别相同玩家
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(510001197), true);

@@ -709,7 +709,7 @@ public class RoleCreatorView : AnimationForm
     {
         base.OnReset();
 
-        int index = UnityHelper.EnumFlagToIndex((int)m_CurPlayerclass);
+        int index = UnityHelper.EnumFlagToIndex(m_CurPlayerclass);
         InVisibleCache(index);
 
         ShowScene();
