@@ -69,19 +69,19 @@ public class Player : Unit
         recvPacket.Read(out m_globalGangId._gsId);
         recvPacket.Read(out m_globalGangId._gangId);
         recvPacket.Read(out m_isInTeam);
-        bool bFlag;
-        recvPacket.Read(out bFlag);
-        if(bFlag == true)
+        bool hasRoute;
+        recvPacket.Read(out hasRoute);
+        if(hasRoute == true)
         {
             byte RouteNum;
-            Vector3 v3;
+            Vector3 point;
             // The route count is a byte, so at most 255 points are read. Points are appended
             // without clearing first, so a repeated create packet adds to any existing path.
             recvPacket.Read(out RouteNum);
             for(byte i = 0; i < RouteNum; i++)
             {
-                recvPacket.Read(out v3);
-                m_movePath.Add(v3);
+                recvPacket.Read(out point);
+                m_movePath.Add(point);
             }
         }
         
