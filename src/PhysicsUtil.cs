@@ -175,9 +175,9 @@ public class PhysicsUtil
                 var grass = staticBatch._GrassForces[j];     
 
                 // a. Grass的obb是基于world Position,求grass的点在在obb盒子内
-                bool b1 = Overlap_Point_OBB(grass.transform.position, center, obb);   
+                bool inBox = Overlap_Point_OBB(grass.transform.position, center, obb);   
                 // Only Left_Right applies force here; other direction types leave the grass alone.
-                if(b1 && dirType == ForceDirType.Left_Right)
+                if(inBox && dirType == ForceDirType.Left_Right)
                 {
                     Vector3 dir = grass.transform.position - center;
                     /// 坐标转换相关知识
