@@ -118,25 +118,25 @@ public class NewHelpFunctionTypeSlot : UIItemSlot
     IEnumerator OpenForm(string txt)
     {
         Form form = null;
-        string[] temp = txt.Split(new char[] { '|' });
-        for (int i = 0; i < temp.Length; i++)
+        string[] steps = txt.Split(new char[] { '|' });
+        for (int i = 0; i < steps.Length; i++)
         {
-            string[] temp1 = temp[i].Split(new char[] { '_' });
-            if (temp1[0].CompareTo("w") == 0)
+            string[] step = steps[i].Split(new char[] { '_' });
+            if (step[0].CompareTo("w") == 0)
             {
-                form = MainUILayer.Instance.PushForm(temp1[1]);
+                form = MainUILayer.Instance.PushForm(step[1]);
             }
-            else if (temp1[0].CompareTo("c") == 0)
+            else if (step[0].CompareTo("c") == 0)
             {
-                Form[] temp3 = form.gameObject.GetComponentsInChildren<Form>();
-                for (int j = 0; j < temp3.Length; j++)
+                Form[] subForms = form.gameObject.GetComponentsInChildren<Form>();
+                for (int j = 0; j < subForms.Length; j++)
                 {
-                    temp3[j].Invoke(temp1[1], 0.0f);
+                    subForms[j].Invoke(step[1], 0.0f);
                 }
             }
-            else if (temp1[0].CompareTo("wait") == 0)
+            else if (step[0].CompareTo("wait") == 0)
             {
-                yield return new WaitForSeconds(float.Parse(temp1[1]) / 1000.0f);
+                yield return new WaitForSeconds(float.Parse(step[1]) / 1000.0f);
             }
 
             // Yields one frame between steps so each pushed form can initialise before the next
