@@ -49,75 +49,75 @@ public class SpellHandler
 
 	public void InitHandler()
 	{
-		m_GameSession._handles[727] += HandleSpellFightOffStart;
-		m_GameSession._handles[725] += HandleSpellAuraOffset;
-		m_GameSession._handles[726] += HandleSpellAuraOffsetEnd;
-		m_GameSession._handles[728] += HandleSpellFightOffEnd;
-		m_GameSession._handles[729] += HandleSpellSuckStart;
-		m_GameSession._handles[730] += HandleSpellSuckEnd;
-		m_GameSession._handles[731] += HandleSpellAuroState;
-		m_GameSession._handles[732] += HandleSpellAuroState;
-		m_GameSession._handles[735] += HandleSpellAuroState;
-		m_GameSession._handles[736] += HandleSpellAuroState;
-		m_GameSession._handles[733] += HandleSpellAuroState;
-		m_GameSession._handles[734] += HandleSpellAuroState;
-		m_GameSession._handles[700] += HandlePlayerLoadInit;
-		m_GameSession._handles[717] += HandleSpellCastFailed;
-		m_GameSession._handles[713] += HandleSpellInterrupt;
-		m_GameSession._handles[707] += HandleSpellStart;
-		m_GameSession._handles[708] += HandleSpellCharge;
-		m_GameSession._handles[709] += HandleSpellChant;
-		m_GameSession._handles[714] += HandleSpellDelayed;
-		m_GameSession._handles[719] += HandleSpellChannelStart;
-		m_GameSession._handles[720] += HandleSpellChannelUpdate;
-		m_GameSession._handles[718] += HandleSpellFinish;
-		m_GameSession._handles[710] += HandleSpellGo;
-		m_GameSession._handles[711] += HandleSpellGoMissile;
-		m_GameSession._handles[702] += HandleSpellCombo;
-		m_GameSession._handles[715] += HandleSpellCooldown;
-		m_GameSession._handles[723] += HandleSpellEat;
-		m_GameSession._handles[724] += HandleSpellEat;
-		m_GameSession._handles[716] += HandleSpellRemoveCooldown;
-		m_GameSession._handles[508] += HandleSpellDamageLog;
-		m_GameSession._handles[722] += HandleSpellOffsetNew;
-		m_GameSession._handles[512] += HandleSpellActive;
-		m_GameSession._handles[510] += HandleSpellForget;
-		m_GameSession._handles[516] += HandleSpellForgetAll;
-		m_GameSession._handles[522] += HandleSpellEquip;
-		m_GameSession._handles[523] += HandleSpellQueryWord;
-		m_GameSession._handles[737] += HandleSpellCatchMsg;
-		m_GameSession._handles[529] += HandleMountQueryResp;
-		m_GameSession._handles[530] += HandleMountMsgUpdate;
-		m_GameSession._handles[531] += HandleMountDelMount;
-		m_GameSession._handles[533] += HandleMountEquipResp;
-		m_GameSession._handles[537] += HandleMountUnLoadResp;
-		m_GameSession._handles[543] += HandleMountDelResp;
-		m_GameSession._handles[539] += HandleMountObtainResp;
-		m_GameSession._handles[541] += HandleMountTiliLowResp;
-		m_GameSession._handles[576] += HandleTutorialActive;
-		m_GameSession._handles[577] += HandleTutorialEnd;
-		m_GameSession._handles[501] += HandleAuraAdd;
-		m_GameSession._handles[502] += HandleAuraUpdate;
-		m_GameSession._handles[503] += HandleAuraUpdate2;
-		m_GameSession._handles[504] += HandleAuraRemove;
-		m_GameSession._handles[505] += HandleAuraRemoveOneEffect;
-		m_GameSession._handles[518] += HandleSpellQueryResp;
-		m_GameSession._handles[520] += HandleSpellEquipQueryResp;
-		m_GameSession._handles[575] += HandleEggIncubateResp;
-		m_GameSession._handles[535] += HandleMountFeedResp;
-		m_GameSession._handles[565] += HandleMountAddTalentResp;
-		m_GameSession._handles[561] += HandleMountSpellActiveResp;
-		m_GameSession._handles[547] += HandleMountAddExpResp;
-		m_GameSession._handles[563] += HandleUpgradeSpellResp;
-		m_GameSession._handles[557] += HandleSpellWashResp;
-		m_GameSession._handles[559] += HandleSpellWashSaveResp;
-		m_GameSession._handles[545] += HandleMountAddQualityResp;
-		m_GameSession._handles[550] += HandleMountDelAttrResp;
-		m_GameSession._handles[555] += HandleMountWashConfirmResp;
-		m_GameSession._handles[553] += HandleMountWashResp;
-		m_GameSession._handles[548] += HandleMountActiveAttriResp;
-		m_GameSession._handles[567] += HandleMountInviteResp;
-		m_GameSession._handles[2291] += HandleCameraShake;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_FIGHT_OFF_START] += HandleSpellFightOffStart;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET] += HandleSpellAuraOffset;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET_END] += HandleSpellAuraOffsetEnd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_FIGHT_OFF_END] += HandleSpellFightOffEnd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_SUCK_START] += HandleSpellSuckStart;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_SUCK_END] += HandleSpellSuckEnd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_STUN_START] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_STUN_END] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_SLEEP_START] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_SLEEP_END] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_IMMOBILIZE_START] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_IMMOBILIZE_END] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_PLAYER_LOAD_INIT] += HandlePlayerLoadInit;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CAST_FAILED] += HandleSpellCastFailed;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_INTERRUPTE] += HandleSpellInterrupt;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_START] += HandleSpellStart;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CHARGE] += HandleSpellCharge;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CHANT] += HandleSpellChant;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_DELAYED] += HandleSpellDelayed;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CHANNEL_START] += HandleSpellChannelStart;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CHANNEL_UPDATE] += HandleSpellChannelUpdate;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_FINISH] += HandleSpellFinish;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_GO] += HandleSpellGo;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_GO_MISSILE] += HandleSpellGoMissile;
+		m_GameSession._handles[(int)GAME_OPCODE.CMSG_SPELL_COMBO] += HandleSpellCombo;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_COOLDOWN] += HandleSpellCooldown;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_EAT_START] += HandleSpellEat;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_EAT_END] += HandleSpellEat;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_REMOVE_COOLDOWN] += HandleSpellRemoveCooldown;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_LOG] += HandleSpellDamageLog;
+		m_GameSession._handles[(int)GAME_OPCODE.CMSG_SPELL_OFFSET_NEW] += HandleSpellOffsetNew;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_ACTIVE_RESP] += HandleSpellActive;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_FORGET] += HandleSpellForget;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_RESET_ALL_RESP] += HandleSpellForgetAll;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_EQUIP_SAVE_RESP] += HandleSpellEquip;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_QUERY_WORD_RESP] += HandleSpellQueryWord;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CAST_MSG] += HandleSpellCatchMsg;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP] += HandleMountQueryResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE] += HandleMountMsgUpdate;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_DEL_MOUNT_RESP] += HandleMountDelMount;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_EQUIP_RESP] += HandleMountEquipResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_UNLOAD_RESP] += HandleMountUnLoadResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_DEL_RESP] += HandleMountDelResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_OBTAIN_RESP] += HandleMountObtainResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_TILI_LOW_RESP] += HandleMountTiliLowResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_TUTORIAL_ACTIVE] += HandleTutorialActive;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_TUTORIAL_END] += HandleTutorialEnd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_ADD] += HandleAuraAdd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_UPDATE] += HandleAuraUpdate;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_UPDATE2] += HandleAuraUpdate2;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_REMOVE] += HandleAuraRemove;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_REMOVE_ONE] += HandleAuraRemoveOneEffect;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_QUERY_RESP] += HandleSpellQueryResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP] += HandleSpellEquipQueryResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_EGG_INCUBATE_MUTI_RESP] += HandleEggIncubateResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ADD_TILI_RESP] += HandleMountFeedResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ADD_TALENT_RESP] += HandleMountAddTalentResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ACTIVE_SPELL_RESP] += HandleMountSpellActiveResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ADD_EXP_RESP] += HandleMountAddExpResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_UPGRADE_SPELL_RESP] += HandleUpgradeSpellResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_WASH_SPELL_RESP] += HandleSpellWashResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_SAVE_WASH_SPELL_RESP] += HandleSpellWashSaveResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ADD_QUALITY_RESP] += HandleMountAddQualityResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_DEL_ATTR_RESP] += HandleMountDelAttrResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_WASH_COMFIRM_RESP] += HandleMountWashConfirmResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_WASH_ATTR_RESP] += HandleMountWashResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ACTIVE_ATTRI_RESP] += HandleMountActiveAttriResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_INVITE_RESP] += HandleMountInviteResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_CAMERA_SHAKE] += HandleCameraShake;
 	}
 
 	public void SendDisMount(bool playSfx = true)
@@ -132,7 +132,7 @@ public class SpellHandler
 			}
 			Hero.MyHero.SetI32Value(23u, 0);
 			Hero.MyHero.Controller.ResetMount();
-			NetPacket packet = NetPacket.CreateNetPacket(739);
+			NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_DIS_MOUNT);
 			m_GameSession.SendPacket(packet);
 		}
 	}
@@ -143,7 +143,7 @@ public class SpellHandler
 		if (Hero.MyHero.GetI32Value(24u) == 0)
 		{
 			EffectManager.Instance.PlayEffect(MyController, "sfx_58084_ride", Hero.MyHero.Controller.gameObject, false, false, null);
-			NetPacket packet = NetPacket.CreateNetPacket(738);
+			NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CAST_MOUNT);
 			m_GameSession.SendPacket(packet);
 		}
 	}
@@ -241,7 +241,7 @@ public class SpellHandler
 		// The facing update is sent before the cast packet so the server applies the cast with the
 		// current facing.
 		m_GameSession.m_MovementHandler.SendPlayerTurn();
-		NetPacket netPacket = NetPacket.CreateNetPacket(701);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_CAST);
 		netPacket.Write(spellID);
 		netPacket.Write(guid);
 		netPacket.Write(x);
@@ -298,7 +298,7 @@ public class SpellHandler
 
 	public void SendSpellOffectNew(Vector3 targetPos, uint duration, Vector3 dir, float speed, bool back)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(722);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_OFFSET_NEW);
 		netPacket.Write(targetPos);
 		netPacket.Write(duration);
 		netPacket.Write(dir);
@@ -309,19 +309,19 @@ public class SpellHandler
 
 	public void SendDownDBMount()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(570);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_DOUBLE_DOWN);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendSpellCancel()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(704);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_CANCEL);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendSpellPlayerCancel(uint spellId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(705);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_PLAYER_CANCEL);
 		netPacket.Write(spellId);
 		m_GameSession.SendPacket(netPacket);
 	}
@@ -353,7 +353,7 @@ public class SpellHandler
 		if (Spell_Cast.mTemplateList.TryGetValue(value.castId, out value2))
 		{
 			m_GameSession.m_MovementHandler.SendPlayerTurn();
-			NetPacket netPacket = NetPacket.CreateNetPacket(702);
+			NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_COMBO);
 			netPacket.Write(spellId);
 			netPacket.Write(comboIndex);
 			netPacket.Write(guid);
@@ -393,7 +393,7 @@ public class SpellHandler
 
 	public void SendSpellEquipSave(uint type = 0u)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(521);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_EQUIP_SAVE);
 		netPacket.Write(type);
 		// Always sends exactly 16 slots, matching SPELL_EQUIP_COUNT.
 		for (int i = 0; i < 16; i++)
@@ -442,47 +442,47 @@ public class SpellHandler
 
 	public void SendSpellLearnQuery()
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(517);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_QUERY);
 		netPacket.Write(SystemInfo.deviceUniqueIdentifier);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendSpellEquipQuery()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(519);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_EQUIP_QUERY);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendSpellChargeDown(uint spellID)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(703);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_CHARGE_DONE);
 		netPacket.Write(spellID);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendSpellActive(uint spellId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(511);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_ACTIVE);
 		netPacket.Write(spellId);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendGangSpellActive(uint spellId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(1108);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GANG_SPELL_LEARN);
 		netPacket.Write(spellId);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountQuery()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(528);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_QUERY);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendMountEquip(uint mountId, uint nIndex = 0u)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(532);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_EQUIP);
 		netPacket.Write(mountId);
 		netPacket.Write(nIndex);
 		m_GameSession.SendPacket(netPacket);
@@ -490,7 +490,7 @@ public class SpellHandler
 
 	public void SendMountFeed(uint id, int num)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(534);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ADD_TILI);
 		netPacket.Write(id);
 		netPacket.Write(num);
 		m_GameSession.SendPacket(netPacket);
@@ -498,21 +498,21 @@ public class SpellHandler
 
 	public void SendMountDel(uint id)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(542);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_DEL);
 		netPacket.Write(id);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountAddQuality(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(544);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ADD_QUALITY);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountAddExp(uint mountguid, uint[] slotid, uint[] guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(546);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ADD_EXP);
 		// Room is reserved for the variable-length lists. Both lengths are written before either
 		// list.
 		netPacket.InitMemory(1024);
@@ -532,7 +532,7 @@ public class SpellHandler
 
 	public void SendMountAddTalent(uint id, uint autoBuy)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(564);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ADD_TALENT);
 		netPacket.Write(id);
 		netPacket.Write(autoBuy);
 		m_GameSession.SendPacket(netPacket);
@@ -541,7 +541,7 @@ public class SpellHandler
 	public void SendEggIncubate(uint eggId, uint materialId, uint index, uint slotid)
 	{
 		// The wire order is egg, slot, material, index, which differs from the parameter order.
-		NetPacket netPacket = NetPacket.CreateNetPacket(572);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_EGG_INCUBATE);
 		netPacket.Write(eggId);
 		netPacket.Write(slotid);
 		netPacket.Write(materialId);
@@ -551,7 +551,7 @@ public class SpellHandler
 
 	public void SendEggIncubateMuti(uint count, uint autoBuy, uint[] slotid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(574);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_EGG_INCUBATE_MUTI);
 		netPacket.InitMemory(1024);
 		netPacket.Write(count);
 		netPacket.Write(autoBuy);
@@ -565,7 +565,7 @@ public class SpellHandler
 
 	public void SendMountSpellUpgrade(uint guid, uint spellId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(562);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_UPGRADE_SPELL);
 		netPacket.Write(guid);
 		netPacket.Write(spellId);
 		m_GameSession.SendPacket(netPacket);
@@ -573,14 +573,14 @@ public class SpellHandler
 
 	public void SendMountSpellWash(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(556);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_WASH_SPELL);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountSaveSpellWash(uint guid, string spell)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(558);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_SAVE_WASH_SPELL);
 		netPacket.Write(guid);
 		netPacket.Write(spell);
 		m_GameSession.SendPacket(netPacket);
@@ -588,14 +588,14 @@ public class SpellHandler
 
 	public void SendMountWash(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(552);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_WASH_ATTR);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountDelAttr(uint guid, uint index)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(549);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_DEL_ATTR);
 		netPacket.Write(guid);
 		netPacket.Write(index);
 		m_GameSession.SendPacket(netPacket);
@@ -603,7 +603,7 @@ public class SpellHandler
 
 	public void SendMountLock(uint guid, bool block)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(551);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_LOCK);
 		netPacket.Write(guid);
 		netPacket.Write(block);
 		m_GameSession.SendPacket(netPacket);
@@ -611,41 +611,41 @@ public class SpellHandler
 
 	public void SendMountWashConfirm(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(554);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_WASH_COMFIRM);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountSpellActive(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(560);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ACTIVE_SPELL);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountUnload(uint mountId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(536);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_UNLOAD);
 		netPacket.Write(mountId);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendTutorialComplete(uint tutorialId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(578);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TUTORIAL_COMPLETE);
 		netPacket.Write(tutorialId);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendTutorialCompleteAll()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(579);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TUTORIAL_COMPLETE_ALL);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendSpellResetAll()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(515);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_RESET_ALL);
 		m_GameSession.SendPacket(packet);
 	}
 
@@ -1039,9 +1039,9 @@ public class SpellHandler
 		{
 			return;
 		}
-		// This handler is registered for 725, but the 726 branch below is reached only if the same
-		// method is also bound to 726.
-		if (recvPacket.OpCode == 725)
+		// This handler is registered for SMSG_SPELL_AURA_OFFSET, but the SMSG_SPELL_AURA_OFFSET_END
+		// branch below is reached only if the same method is also bound to SMSG_SPELL_AURA_OFFSET_END.
+		if (recvPacket.OpCode == (ushort)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET)
 		{
 			Vector3 value = default(Vector3);
 			recvPacket.Read(out value);
@@ -1059,7 +1059,7 @@ public class SpellHandler
 				}
 			}
 		}
-		else if (recvPacket.OpCode == 726)
+		else if (recvPacket.OpCode == (ushort)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET_END)
 		{
 			gameObjectComponent.m_PathMoveComponent.IsMoveToTargetFinished = true;
 		}
