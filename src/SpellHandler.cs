@@ -161,13 +161,13 @@ public class SpellHandler
 	public void SendSpellCast(uint spellID, ulong guid, float x, float y, float z, bool activeByPress, bool disMount)
 	{
 		SpellSync spellSync = null;
-		SpellPrototype value = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(spellID, out value))
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellID, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value2 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value.castId, out value2))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
@@ -180,7 +180,7 @@ public class SpellHandler
 		{
 			// Spells without type bit 0x400 stop pathing and running before the cast. Spells with
 			// the bit leave movement running.
-			if ((value.spellType & 0x400) == 0)
+			if ((spellProto.spellType & 0x400) == 0)
 			{
 				MyController.m_MovementComponent.StopFindWay();
 				MyController.m_MovementComponent.SetMoveDis(Vector3.zero);
@@ -190,7 +190,7 @@ public class SpellHandler
 		}
 		// Type bit 0x10 skips both the cooldown check and the local freeze, so such spells may be
 		// re-sent at once.
-		if ((value.spellType & 0x10) == 0)
+		if ((spellProto.spellType & 0x10) == 0)
 		{
 			CoolDown outValue;
 			CoolDownMgr.Instance.GetCoolDownSpell(spellID, out outValue);
@@ -213,10 +213,10 @@ public class SpellHandler
 			}
 			return;
 		}
-		HeroCreateInfo value3;
+		HeroCreateInfo createInfo;
 		// The class default spell and spells with attribute 32768 may still be cast while the
 		// locatable flags or the stun, sleep or immobilize states block other spells.
-		if (HeroCreateInfo.mTemplateList.TryGetValue((uint)Hero.MyHero.Class, out value3) && (ulong)spellID != value3.defSpellId && !value.hasAttribute(32768u))
+		if (HeroCreateInfo.mTemplateList.TryGetValue((uint)Hero.MyHero.Class, out createInfo) && (ulong)spellID != createInfo.defSpellId && !spellProto.hasAttribute(32768u))
 		{
 			if (MyController._locatable.HasOneOfFlag(11u, 65602u))
 			{
@@ -227,16 +227,16 @@ public class SpellHandler
 				return;
 			}
 		}
-		if (MyController._locatable.HasOneOfFlag(11u, 131072u) && (value.spellType & 0x40u) > 0)
+		if (MyController._locatable.HasOneOfFlag(11u, 131072u) && (spellProto.spellType & 0x40u) > 0)
 		{
 			return;
 		}
 		MyController.SetIsCastSpell(true, spellID);
-		if ((value.spellType & 0x10) == 0)
+		if ((spellProto.spellType & 0x10) == 0)
 		{
 			// The local freeze lasts the cast table's goTime in milliseconds: 500 ms gives a 0.5 s
 			// freeze, which stops the same spell being re-sent before the server answers.
-			spellSync.AddSpellFreeze((int)spellID, (float)value2.goTime / 1000f);
+			spellSync.AddSpellFreeze((int)spellID, (float)spellCast.goTime / 1000f);
 		}
 		// The facing update is sent before the cast packet so the server applies the cast with the
 		// current facing.
@@ -256,44 +256,44 @@ public class SpellHandler
 		{
 			SendDisMount();
 		}
-		if ((value.spellType & 1) == 0)
+		if ((spellProto.spellType & 1) == 0)
 		{
 			return;
 		}
 		// animIdGo is read as "anim-effectId&delayMs|..."; only the first '|' segment is used for
 		// a normal cast. For example "atk01-3005&200" plays atk01 and parses effect 3005 after 0.2
 		// s.
-		string[] array = value2.animIdGo.Split('|');
-		string[] array2 = array[0].Split('-');
-		if (array2.Length >= 2)
+		string[] segments = spellCast.animIdGo.Split('|');
+		string[] animParts = segments[0].Split('-');
+		if (animParts.Length >= 2)
 		{
-			string[] array3 = array2[1].Split('&');
-			uint key = uint.Parse(array3[0]);
-			float num = 0f;
-			if (array3.Length > 1)
+			string[] effectParts = animParts[1].Split('&');
+			uint key = uint.Parse(effectParts[0]);
+			float delayMs = 0f;
+			if (effectParts.Length > 1)
 			{
-				num = float.Parse(array3[1]);
+				delayMs = float.Parse(effectParts[1]);
 			}
-			Spell_Effect value4 = null;
-			if (Spell_Effect.mTemplateList.TryGetValue(key, out value4) && MyController != null)
+			Spell_Effect spellEffect = null;
+			if (Spell_Effect.mTemplateList.TryGetValue(key, out spellEffect) && MyController != null)
 			{
-				if (num != 0f)
+				if (delayMs != 0f)
 				{
-					MyController.WaitParseEffect(num / 1000f, value4, guid, x, y, z);
+					MyController.WaitParseEffect(delayMs / 1000f, spellEffect, guid, x, y, z);
 				}
 				else
 				{
-					MyController.ParseEffect(value4, guid, x, y, z);
+					MyController.ParseEffect(spellEffect, guid, x, y, z);
 				}
 				// Effect type 1, subtype 40 starts the spell's own recovery cooldown on the client
 				// right away.
-				if (value4.effectType == 1 && value4.effectSubType == 40)
+				if (spellEffect.effectType == 1 && spellEffect.effectSubType == 40)
 				{
-					CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, value.Id, value.recoveryTime, value.recoveryTime, value.Id);
+					CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, spellProto.Id, spellProto.recoveryTime, spellProto.recoveryTime, spellProto.Id);
 				}
 			}
 		}
-		SpellEffectMgr.Instance.AddSpellEffect(spellID, MyController.MyGuid, array2[0], value2.sfxGo, 1);
+		SpellEffectMgr.Instance.AddSpellEffect(spellID, MyController.MyGuid, animParts[0], spellCast.sfxGo, 1);
 	}
 
 	public void SendSpellOffectNew(Vector3 targetPos, uint duration, Vector3 dir, float speed, bool back)
@@ -344,13 +344,13 @@ public class SpellHandler
 
 	public void SendSpellCombo(uint spellId, int comboIndex, ulong guid)
 	{
-		SpellPrototype value = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out value))
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value2 = null;
-		if (Spell_Cast.mTemplateList.TryGetValue(value.castId, out value2))
+		Spell_Cast spellCast = null;
+		if (Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			m_GameSession.m_MovementHandler.SendPlayerTurn();
 			NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_COMBO);
@@ -358,35 +358,35 @@ public class SpellHandler
 			netPacket.Write(comboIndex);
 			netPacket.Write(guid);
 			m_GameSession.SendPacket(netPacket);
-			if ((value.spellType & 1) != 0)
+			if ((spellProto.spellType & 1) != 0)
 			{
-				string[] array = value2.animIdGo.Split('|');
+				string[] segments = spellCast.animIdGo.Split('|');
 				// The combo index picks the '|' segment of animIdGo. There is no bounds check
 				// here, unlike HandleSpellCombo, so an index past the segment count throws.
-				string[] array2 = array[comboIndex].Split('-');
-				if (array2.Length >= 2)
+				string[] animParts = segments[comboIndex].Split('-');
+				if (animParts.Length >= 2)
 				{
-					string[] array3 = array2[1].Split('&');
-					uint key = uint.Parse(array3[0]);
-					float num = 0f;
-					if (array3.Length > 1)
+					string[] effectParts = animParts[1].Split('&');
+					uint key = uint.Parse(effectParts[0]);
+					float delayMs = 0f;
+					if (effectParts.Length > 1)
 					{
-						num = float.Parse(array3[1]);
+						delayMs = float.Parse(effectParts[1]);
 					}
-					Spell_Effect value3 = null;
-					if (Spell_Effect.mTemplateList.TryGetValue(key, out value3) && MyController != null)
+					Spell_Effect spellEffect = null;
+					if (Spell_Effect.mTemplateList.TryGetValue(key, out spellEffect) && MyController != null)
 					{
-						if (num != 0f)
+						if (delayMs != 0f)
 						{
-							MyController.WaitParseEffect(num / 1000f, value3, guid, 0f, 0f, 0f);
+							MyController.WaitParseEffect(delayMs / 1000f, spellEffect, guid, 0f, 0f, 0f);
 						}
 						else
 						{
-							MyController.ParseEffect(value3, guid, 0f, 0f, 0f);
+							MyController.ParseEffect(spellEffect, guid, 0f, 0f, 0f);
 						}
 					}
 				}
-				SpellEffectMgr.Instance.AddSpellEffect(spellId, MyController.MyGuid, array2[0], value2.sfxGo, 7, comboIndex);
+				SpellEffectMgr.Instance.AddSpellEffect(spellId, MyController.MyGuid, animParts[0], spellCast.sfxGo, 7, comboIndex);
 			}
 		}
 	}
@@ -398,37 +398,37 @@ public class SpellHandler
 		// Always sends exactly 16 slots, matching SPELL_EQUIP_COUNT.
 		for (int i = 0; i < 16; i++)
 		{
-			SpellPrototype value = null;
+			SpellPrototype spellProto = null;
 			// Rewrites slots before sending. If a spell's passive partner is also equipped, the
 			// slot becomes the expert variant. If the partner is missing, it reverts to the proto
 			// variant.
-			if (SpellPrototype.mTemplateList.TryGetValue((uint)Hero.MyHero.m_EquipSpells[i], out value))
+			if (SpellPrototype.mTemplateList.TryGetValue((uint)Hero.MyHero.m_EquipSpells[i], out spellProto))
 			{
-				if (value.passiveSpellId != 0 && value.expertSpellId != 0)
+				if (spellProto.passiveSpellId != 0 && spellProto.expertSpellId != 0)
 				{
 					for (int j = 0; j < 16; j++)
 					{
-						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == value.passiveSpellId)
+						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == spellProto.passiveSpellId)
 						{
-							MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)value.expertSpellId;
+							MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)spellProto.expertSpellId;
 							break;
 						}
 					}
 				}
-				if (value.passiveSpellId != 0 && value.protoSpellId != 0)
+				if (spellProto.passiveSpellId != 0 && spellProto.protoSpellId != 0)
 				{
-					bool flag = false;
-					for (int num = 0; num < 16; num++)
+					bool partnerEquipped = false;
+					for (int j = 0; j < 16; j++)
 					{
-						if (MyController.GetLocatable<Hero>().m_EquipSpells[num] == value.passiveSpellId)
+						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == spellProto.passiveSpellId)
 						{
-							flag = true;
+							partnerEquipped = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!partnerEquipped)
 					{
-						MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)value.protoSpellId;
+						MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)spellProto.protoSpellId;
 					}
 				}
 			}
@@ -668,22 +668,22 @@ public class SpellHandler
 
 	public void HandleEggIncubateResp(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
+		uint petCount = 0u;
+		recvPacket.Read(out petCount);
 		lstHatchPet.Clear();
-		uint value2 = 0u;
+		uint protoId = 0u;
 		// The list is rebuilt from this reply. Zero pets counts as failure and shows the money
 		// prompt.
-		for (int i = 0; i < value; i++)
+		for (int i = 0; i < petCount; i++)
 		{
-			recvPacket.Read(out value2);
-			UIGameItemData uIGameItemData = Item.CreateGameItemData(value2, 1u);
+			recvPacket.Read(out protoId);
+			UIGameItemData uIGameItemData = Item.CreateGameItemData(protoId, 1u);
 			if (uIGameItemData != null)
 			{
 				lstHatchPet.Add(uIGameItemData);
 			}
 		}
-		if (value > 0)
+		if (petCount > 0)
 		{
 			MPEventManager.Instance.AddNewEvent(MPETypes.EGG_HALTH_SUC);
 			AudioController.Play("ui_31");
@@ -778,24 +778,24 @@ public class SpellHandler
 
 	public void HandleSpellWashResp(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
-		if (value == 0)
+		uint result = 0u;
+		recvPacket.Read(out result);
+		if (result == 0)
 		{
-			uint value2 = 0u;
-			recvPacket.Read(out value2);
-			string value3 = string.Empty;
-			recvPacket.Read(out value3);
+			uint petGuid = 0u;
+			recvPacket.Read(out petGuid);
+			string washedSpells = string.Empty;
+			recvPacket.Read(out washedSpells);
 			// The new result is stored per pet guid and replaces any earlier one, until a save is
 			// sent.
-			m_PetSpellWashMap[value2] = value3;
+			m_PetSpellWashMap[petGuid] = washedSpells;
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000261u), true);
 		}
 		else
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
 		}
-		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_SPELL_WASH, value);
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_SPELL_WASH, result);
 	}
 
 	public void HandleSpellWashSaveResp(NetPacket recvPacket)
@@ -929,14 +929,14 @@ public class SpellHandler
 	public void HandleSpellAuroState(NetPacket recvPacket)
 	{
 		ushort opCode = recvPacket.OpCode;
-		ulong value = 0uL;
-		recvPacket.Read(out value);
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
 		uint value2 = 0u;
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(guid);
 		PlayerController playerController = null;
-		if (AppGame.Instance.GetGameObject(value) != null && value == MyController.MyGuid)
+		if (AppGame.Instance.GetGameObject(guid) != null && guid == MyController.MyGuid)
 		{
-			playerController = AppGame.Instance.GetGameObject(value).GetComponent<PlayerController>();
+			playerController = AppGame.Instance.GetGameObject(guid).GetComponent<PlayerController>();
 		}
 		if (gameObject == null)
 		{
@@ -1017,9 +1017,9 @@ public class SpellHandler
 
 	public void HandleSpellAuraOffsetEnd(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		recvPacket.Read(out value);
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(guid);
 		if (!(gameObject == null))
 		{
 			UnitController unitController = gameObject as UnitController;
@@ -1102,13 +1102,13 @@ public class SpellHandler
 
 	public void HandlePlayerLoadInit(NetPacket recvPacket)
 	{
-		byte value = 0;
-		recvPacket.Read(out value);
-		uint value2 = 0u;
-		for (int i = 0; i < value; i++)
+		byte spellCount = 0;
+		recvPacket.Read(out spellCount);
+		uint spellId = 0u;
+		for (int i = 0; i < spellCount; i++)
 		{
-			recvPacket.Read(out value2);
-			Hero.MyHero.AddSpell(value2);
+			recvPacket.Read(out spellId);
+			Hero.MyHero.AddSpell(spellId);
 		}
 		Hero.MyHero.LoadSpellProto(0u);
 	}
@@ -1116,38 +1116,38 @@ public class SpellHandler
 	public void HandleSpellCastFailed(NetPacket recvPacket)
 	{
 		ulong value = 0uL;
-		uint value2 = 0u;
-		uint value3 = 0u;
+		uint spellId = 0u;
+		uint errorCode = 0u;
 		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
-		recvPacket.Read(out value3);
+		recvPacket.Read(out spellId);
+		recvPacket.Read(out errorCode);
 		// Error code 909 makes the client retry the same spell at once on its current target.
-		if (value3 == 909)
+		if (errorCode == 909)
 		{
-			m_GameSession.m_SpellHandler.SendSpellCast(value2, MyController.GetTargetNew(), 0f, 0f, 0f);
+			m_GameSession.m_SpellHandler.SendSpellCast(spellId, MyController.GetTargetNew(), 0f, 0f, 0f);
 		}
 	}
 
 	public void HandleSpellInterrupt(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
 		uint value3 = 0u;
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
 		recvPacket.Read(out value3);
-		SpellPrototype value4 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
 		// Casts without type bit 1 had their effect started by the server path, so the interrupt
 		// removes it.
-		if ((value4.spellType & 1) == 0)
+		if ((spellProto.spellType & 1) == 0)
 		{
-			SpellEffectMgr.Instance.RemoveSpellEffectByObjectSpellId(value, value2);
+			SpellEffectMgr.Instance.RemoveSpellEffectByObjectSpellId(casterGuid, spellId);
 		}
-		if (value == MyController.MyGuid)
+		if (casterGuid == MyController.MyGuid)
 		{
 			HintUILayer.Instance.GetCastbarForm().EndShowProgreesBar();
 			if (Hero.MyHero.Controller.m_AnimationComponent.GetCurState() == STATE_ID.ACTION_STATE_SPELL_CHANT)
@@ -1174,19 +1174,19 @@ public class SpellHandler
 
 	private void HandleSpellOffsetNew(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		recvPacket.Read(out value);
-		Vector3 value2 = default(Vector3);
-		recvPacket.Read(out value2);
-		uint value3 = 0u;
-		recvPacket.Read(out value3);
-		Vector3 value4 = default(Vector3);
-		recvPacket.Read(out value4);
-		float value5 = 0f;
-		recvPacket.Read(out value5);
-		bool value6 = false;
-		recvPacket.Read(out value6);
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
+		Vector3 targetPos = default(Vector3);
+		recvPacket.Read(out targetPos);
+		uint duration = 0u;
+		recvPacket.Read(out duration);
+		Vector3 dir = default(Vector3);
+		recvPacket.Read(out dir);
+		float speed = 0f;
+		recvPacket.Read(out speed);
+		bool back = false;
+		recvPacket.Read(out back);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(guid);
 		if (!(gameObject == null))
 		{
 			UnitController unitController = gameObject as UnitController;
@@ -1194,53 +1194,53 @@ public class SpellHandler
 			{
 				unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
 				List<Vector3> list = new List<Vector3>();
-				list.Add(value2);
-				unitController.MoveAuraOffset(list, value5, value6);
+				list.Add(targetPos);
+				unitController.MoveAuraOffset(list, speed, back);
 			}
 		}
 	}
 
 	private void HandleSpellGo(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
-		byte value3 = 0;
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
+		byte targetCount = 0;
 		SpellCastTarget spellCastTarget = new SpellCastTarget();
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
-		SpellPrototype value4 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value5 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value4.castId, out value5))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
 		spellCastTarget.Init(recvPacket);
-		recvPacket.Read(out value3);
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		recvPacket.Read(out targetCount);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(casterGuid);
 		if (gameObject != null)
 		{
-			if ((value4.spellType & 0x80) == 0)
+			if ((spellProto.spellType & 0x80) == 0)
 			{
 				PlayerController playerController = gameObject as PlayerController;
 				if (playerController != null)
 				{
-					if (!(playerController != null) || (value4.spellType & 0x10) <= 0)
+					if (!(playerController != null) || (spellProto.spellType & 0x10) <= 0)
 					{
-						bool flag = false;
-						SpellPrototype value6 = null;
+						bool keepCurrentCast = false;
+						SpellPrototype currentSpell = null;
 						// If the unit is already in a spell whose type has bit 0x10 set, that cast
 						// is kept and not overwritten by this one.
-						if (playerController.m_nSpellId != 0 && SpellPrototype.mTemplateList.TryGetValue(playerController.m_nSpellId, out value6) && (value6.spellType & 0x10) > 0)
+						if (playerController.m_nSpellId != 0 && SpellPrototype.mTemplateList.TryGetValue(playerController.m_nSpellId, out currentSpell) && (currentSpell.spellType & 0x10) > 0)
 						{
-							flag = true;
+							keepCurrentCast = true;
 						}
-						if (!flag)
+						if (!keepCurrentCast)
 						{
-							playerController.SetIsCastSpell(true, value2);
+							playerController.SetIsCastSpell(true, spellId);
 						}
 					}
 				}
@@ -1248,12 +1248,12 @@ public class SpellHandler
 			// The local hero's own client-animated casts (bit 1 set, bit 0x80 clear, neither
 			// attribute present) are skipped because SendSpellCast already started their effect.
 			// Every other cast gets its effect here.
-			if (!(value == MyController.MyGuid && (value4.spellType & 1) > 0 && (value4.spellType & 0x80) == 0 && !value4.hasAttribute(131072u) && !value4.hasAttribute(262144u)))
+			if (!(casterGuid == MyController.MyGuid && (spellProto.spellType & 1) > 0 && (spellProto.spellType & 0x80) == 0 && !spellProto.hasAttribute(131072u) && !spellProto.hasAttribute(262144u)))
 			{
-				string[] array = value5.animIdGo.Split('-');
-				SpellEffectMgr.Instance.AddSpellEffect(value2, value, array[0], value5.sfxGo, 1);
+				string[] animParts = spellCast.animIdGo.Split('-');
+				SpellEffectMgr.Instance.AddSpellEffect(spellId, casterGuid, animParts[0], spellCast.sfxGo, 1);
 			}
-			for (int k = 0; k < value3; k++)
+			for (int k = 0; k < targetCount; k++)
 			{
 				recvPacket.Read(out ulong _);
 			}
@@ -1262,10 +1262,10 @@ public class SpellHandler
 		{
 			// When the caster is unknown, the target guids are still read so the stream stays
 			// aligned for the second list that follows. Both lists must be consumed in order.
-			for (int i = 0; i < value3; i++)
+			for (int i = 0; i < targetCount; i++)
 			{
-				ulong num = 0uL;
-				recvPacket.Read(out num);
+				ulong targetGuid = 0uL;
+				recvPacket.Read(out targetGuid);
 			}
 		}
 		byte value7 = 0;
@@ -1274,7 +1274,7 @@ public class SpellHandler
 		{
 			recvPacket.Read(out ulong _);
 		}
-		if (Hero.MyHero.IsFollowLeader && value == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
+		if (Hero.MyHero.IsFollowLeader && casterGuid == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
 		{
 			Hero.MyHero.Controller.m_PlayerAIController.FollowLeaderAttack(gameObject.PositionReal, 3);
 		}
@@ -1282,62 +1282,62 @@ public class SpellHandler
 
 	private void HandleSpellGoMissile(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
-		uint value3 = 0u;
-		byte value4 = 0;
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
+		uint effectId = 0u;
+		byte targetCount = 0;
 		SpellCastTarget spellCastTarget = new SpellCastTarget();
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
-		recvPacket.Read(out value3);
-		SpellPrototype value5 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value5))
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
+		recvPacket.Read(out effectId);
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value6 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value5.castId, out value6))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
-		Spell_Effect value7 = null;
-		if (!Spell_Effect.mTemplateList.TryGetValue(value3, out value7))
+		Spell_Effect spellEffect = null;
+		if (!Spell_Effect.mTemplateList.TryGetValue(effectId, out spellEffect))
 		{
 			return;
 		}
 		spellCastTarget.Init(recvPacket);
-		recvPacket.Read(out value4);
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		recvPacket.Read(out targetCount);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(casterGuid);
 		if (gameObject != null)
 		{
-			if (value7.sfxMissile.Length > 0)
+			if (spellEffect.sfxMissile.Length > 0)
 			{
-				string[] array = value7.sfxMissile.Split('|');
+				string[] missileParts = spellEffect.sfxMissile.Split('|');
 				// This default attach bone is used when sfxMissile has no "|bone" part; if the
 				// bone is not found, the missile starts from the caster's root position.
-				string text = "Bip001 R Hand";
-				if (array.Length >= 2)
+				string boneName = "Bip001 R Hand";
+				if (missileParts.Length >= 2)
 				{
-					text = array[1];
+					boneName = missileParts[1];
 				}
 				// One missile per target. With sfxMissileType 1, each missile after the first is
 				// delayed 0.1 s times its index: the third target (i = 2) starts at 0.2 s.
-				for (int i = 0; i < value4; i++)
+				for (int i = 0; i < targetCount; i++)
 				{
-					ulong num = 0uL;
-					recvPacket.Read(out num);
-					Vector3 value8 = gameObject.transform.position;
-					GameObject gameObject2 = UnityHelper.FindContain(gameObject.gameObject, text);
-					if (gameObject2 != null)
+					ulong targetGuid = 0uL;
+					recvPacket.Read(out targetGuid);
+					Vector3 startPos = gameObject.transform.position;
+					GameObject boneObject = UnityHelper.FindContain(gameObject.gameObject, boneName);
+					if (boneObject != null)
 					{
-						value8 = gameObject2.transform.position;
+						startPos = boneObject.transform.position;
 					}
-					float num2 = 0f;
-					if (i >= 1 && value7.sfxMissileType == 1)
+					float delay = 0f;
+					if (i >= 1 && spellEffect.sfxMissileType == 1)
 					{
-						num2 = (float)i * 0.1f;
+						delay = (float)i * 0.1f;
 					}
-					SpellEffectMgr.Instance.AddMissileEffect(value, num, array[0], value7.sfxMissileHit, value7.sfxMissileSpeed, value8, (MissileEffect.MISSILE_TYPE)value7.sfxMissileType, num2);
+					SpellEffectMgr.Instance.AddMissileEffect(casterGuid, targetGuid, missileParts[0], spellEffect.sfxMissileHit, spellEffect.sfxMissileSpeed, startPos, (MissileEffect.MISSILE_TYPE)spellEffect.sfxMissileType, delay);
 				}
 			}
 		}
@@ -1345,50 +1345,50 @@ public class SpellHandler
 		{
 			// The missile target guids are drained even when the caster is missing, so the packet
 			// is read in full.
-			for (int j = 0; j < value4; j++)
+			for (int j = 0; j < targetCount; j++)
 			{
-				ulong num3 = 0uL;
-				recvPacket.Read(out num3);
+				ulong targetGuid = 0uL;
+				recvPacket.Read(out targetGuid);
 			}
 		}
 	}
 
 	public void HandleSpellChant(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
 		string value3 = string.Empty;
 		string value4 = string.Empty;
 		uint value5 = 0u;
-		int value6 = 0;
+		int chantTime = 0;
 		ulong value7 = 0uL;
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
 		recvPacket.Read(out value3);
 		recvPacket.Read(out value4);
 		recvPacket.Read(out value5);
-		recvPacket.Read(out value6);
+		recvPacket.Read(out chantTime);
 		recvPacket.Read(out value7);
-		SpellPrototype value8 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value8))
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value9 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value8.castId, out value9))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
-		SpellEffectMgr.Instance.AddSpellEffect(value2, value, value9.animIdChant, value9.sfxChant, 3);
-		UnitController unitController = AppGame.Instance.GetGameObject(value) as UnitController;
+		SpellEffectMgr.Instance.AddSpellEffect(spellId, casterGuid, spellCast.animIdChant, spellCast.sfxChant, 3);
+		UnitController unitController = AppGame.Instance.GetGameObject(casterGuid) as UnitController;
 		// Only a positive chant time ends the chant animation and shows the cast bar.
-		if (unitController != null && value6 > 0 && unitController.m_AnimationComponent != null)
+		if (unitController != null && chantTime > 0 && unitController.m_AnimationComponent != null)
 		{
-			unitController.m_AnimationComponent.ChantEnd(value6);
+			unitController.m_AnimationComponent.ChantEnd(chantTime);
 		}
-		if (value == MyController.MyGuid)
+		if (casterGuid == MyController.MyGuid)
 		{
-			HintUILayer.Instance.GetCastbarForm().BeginShowProgressBar(value7, value6, value8.chantHint);
+			HintUILayer.Instance.GetCastbarForm().BeginShowProgressBar(value7, chantTime, spellProto.chantHint);
 		}
 	}
 
@@ -1419,13 +1419,13 @@ public class SpellHandler
 
 	public void HandleSpellFinish(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		recvPacket.Read(out value);
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
 		bool value2 = false;
 		recvPacket.Read(out value2);
 		uint value3 = 0u;
 		recvPacket.Read(out value3);
-		UnitController unitController = AppGame.Instance.GetGameObjectComponent<UnitController>(value);
+		UnitController unitController = AppGame.Instance.GetGameObjectComponent<UnitController>(guid);
 		if (unitController != null)
 		{
 			unitController.EndSpell();
@@ -1434,38 +1434,38 @@ public class SpellHandler
 
 	private void HandleSpellCombo(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
-		int value3 = 0;
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
-		recvPacket.Read(out value3);
-		SpellPrototype value4 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
+		int comboIndex = 0;
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
+		recvPacket.Read(out comboIndex);
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value5 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value4.castId, out value5))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(casterGuid);
 		if (gameObject != null)
 		{
-			if (value != MyController.MyGuid)
+			if (casterGuid != MyController.MyGuid)
 			{
-				string[] array = value5.animIdGo.Split('|');
+				string[] segments = spellCast.animIdGo.Split('|');
 				// The index is bounds-checked against the segment count, so a combo step the table
 				// does not list is skipped.
-				if (value3 < array.Length)
+				if (comboIndex < segments.Length)
 				{
-					string[] array2 = array[value3].Split('-');
-					SpellEffectMgr.Instance.AddSpellEffect(value2, value, array2[0], value5.sfxGo, 7, value3);
+					string[] animParts = segments[comboIndex].Split('-');
+					SpellEffectMgr.Instance.AddSpellEffect(spellId, casterGuid, animParts[0], spellCast.sfxGo, 7, comboIndex);
 				}
 			}
 		}
-		if (Hero.MyHero.IsFollowLeader && value == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
+		if (Hero.MyHero.IsFollowLeader && casterGuid == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
 		{
 			Hero.MyHero.Controller.m_PlayerAIController.FollowLeaderAttack(gameObject.PositionReal, 1);
 		}
@@ -1474,20 +1474,20 @@ public class SpellHandler
 	public void HandleSpellCooldown(NetPacket recvPacket)
 	{
 		uint SpellId;
-		uint value;
-		recvPacket.Read(out value);
+		uint kind;
+		recvPacket.Read(out kind);
 		uint Category;
 		uint num;
 		uint CoolDownTime;
 		// Kind 2 carries only a duration and is stored under id 0.
-		if (value == 2)
+		if (kind == 2)
 		{
 			recvPacket.Read(out CoolDownTime);
 			CoolDownMgr.Instance.AddCoolDownEx(2u, 0u, 0u, CoolDownTime, CoolDownTime, 0u);
 			return;
 		}
 		uint num2;
-		if (value == 1)
+		if (kind == 1)
 		{
 			recvPacket.Read(out Category);
 			recvPacket.Read(out num);
@@ -1521,10 +1521,10 @@ public class SpellHandler
 				{
 					for (int i = 0; i < Hero.MyHero.m_EquipSpells.Count; i++)
 					{
-						uint num3 = (uint)Hero.MyHero.m_EquipSpells[i];
-						if (num3 != 0 && num3 != SpellId)
+						uint equippedId = (uint)Hero.MyHero.m_EquipSpells[i];
+						if (equippedId != 0 && equippedId != SpellId)
 						{
-							CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, num3, 1000u, 1000u, num3);
+							CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, equippedId, 1000u, 1000u, equippedId);
 						}
 					}
 				}
@@ -1554,53 +1554,53 @@ public class SpellHandler
 	private void HandleSpellDamageLog(NetPacket recvPacket)
 	{
 		CombatLog combatLog = new CombatLog();
-		uint value = 0u;
+		uint spellId = 0u;
 		recvPacket.Read(out combatLog.m_attacker);
 		recvPacket.Read(out combatLog.m_defender);
-		recvPacket.Read(out value);
+		recvPacket.Read(out spellId);
 		recvPacket.Read(out combatLog.m_attackResult);
 		recvPacket.Read(out combatLog.m_damage);
 		recvPacket.Read(out combatLog.m_finalHP);
 		recvPacket.Read(out combatLog.m_attackerMama);
-		bool flag = false;
-		// Map type 10, and the creature types below, force the extra flag passed to OnNetDamage
+		bool forceShow = false;
+		// Map type 10, and the creature types below, force the extra forceShow passed to OnNetDamage
 		// and to the outline logic.
 		if (Hero.MyHero.mapInfo.maptype == 10)
 		{
-			flag = true;
+			forceShow = true;
 		}
-		LocatableController gameObject = AppGame.Instance.GetGameObject(combatLog.m_defender);
-		LocatableController gameObject2 = AppGame.Instance.GetGameObject(combatLog.m_attacker);
+		LocatableController defenderObject = AppGame.Instance.GetGameObject(combatLog.m_defender);
+		LocatableController attackerObject = AppGame.Instance.GetGameObject(combatLog.m_attacker);
 		string hurtSfx = string.Empty;
-		SpellPrototype value2 = null;
-		if (SpellPrototype.mTemplateList.TryGetValue(value, out value2))
+		SpellPrototype spellProto = null;
+		if (SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
-			hurtSfx = value2.hurtSfx;
+			hurtSfx = spellProto.hurtSfx;
 		}
 		// Damage is shown only when both attacker and defender exist on this client.
-		if (!gameObject || !gameObject2)
+		if (!defenderObject || !attackerObject)
 		{
 			return;
 		}
-		CreatureController creatureController = gameObject as CreatureController;
+		CreatureController creatureController = defenderObject as CreatureController;
 		if (creatureController != null && (creatureController.m_Creature.m_CreatureProto.CreatureType == 5 || creatureController.m_Creature.m_CreatureProto.CreatureType == 11 || creatureController.m_Creature.m_CreatureProto.CreatureType == 12 || creatureController.m_Creature.m_CreatureProto.CreatureType == 13))
 		{
-			flag = true;
+			forceShow = true;
 		}
-		HealthComponent component = gameObject.GetComponent<HealthComponent>();
+		HealthComponent component = defenderObject.GetComponent<HealthComponent>();
 		// A HealthComponent is added on demand, so any unit that takes damage ends up with one.
 		if (component == null)
 		{
-			component = gameObject.gameObject.AddComponent<HealthComponent>();
+			component = defenderObject.gameObject.AddComponent<HealthComponent>();
 		}
 		bool showFyEffects = true;
 		// Negative damage is what these branches treat as a hit. Only then do dismount, cast-bar
 		// cancel and auto-target run.
 		if (combatLog.m_damage < 0)
 		{
-			if (combatLog.m_defender == MyController.MyGuid && (bool)gameObject.GetComponent<PlayerController>())
+			if (combatLog.m_defender == MyController.MyGuid && (bool)defenderObject.GetComponent<PlayerController>())
 			{
-				PlayerController playerController = gameObject2 as PlayerController;
+				PlayerController playerController = attackerObject as PlayerController;
 				if (playerController != null)
 				{
 					GameSession.Instance.m_SpellHandler.SendDisMount();
@@ -1614,7 +1614,7 @@ public class SpellHandler
 						}
 					}
 				}
-				if (gameObject.GetComponent<PlayerController>().m_AnimationComponent.GetCurAnim().Equals("spell_99999_go"))
+				if (defenderObject.GetComponent<PlayerController>().m_AnimationComponent.GetCurAnim().Equals("spell_99999_go"))
 				{
 					// In spell_99999_go, spell ids 24, 25, 26 and 30 hide the hit effects; any
 					// other spell is cancelled both on the server and locally.
@@ -1638,35 +1638,35 @@ public class SpellHandler
 		}
 		if (combatLog.m_defender == MyController.MyGuid && Hero.MyHero.mapInfo.maptype == 4 && combatLog.m_damage < 0)
 		{
-			PlayerController playerController2 = gameObject2 as PlayerController;
+			PlayerController attackerPlayer = attackerObject as PlayerController;
 			// In map type 4, hits against a player whose float field 34 is under 60 mark someone
 			// gray.
-			if ((bool)playerController2 && Hero.MyHero.GetF32Value(34u) < 60f)
+			if ((bool)attackerPlayer && Hero.MyHero.GetF32Value(34u) < 60f)
 			{
-				MyController.AddGrayPlayer(playerController2);
+				MyController.AddGrayPlayer(attackerPlayer);
 			}
 		}
 		if (combatLog.m_attacker == MyController.MyGuid && Hero.MyHero.mapInfo.maptype == 4 && combatLog.m_damage < 0)
 		{
-			PlayerController playerController3 = gameObject as PlayerController;
-			if ((bool)playerController3 && playerController3._locatable.GetF32Value(34u) < 60f)
+			PlayerController defenderPlayer = defenderObject as PlayerController;
+			if ((bool)defenderPlayer && defenderPlayer._locatable.GetF32Value(34u) < 60f)
 			{
 				MyController.AddGrayPlayer(MyController);
 			}
 		}
-		component.OnNetDamage(gameObject2, combatLog, hurtSfx, showFyEffects, flag);
-		if ((combatLog.m_defender == MyController.MyGuid || MyController.MyGuid == combatLog.m_attacker || flag) && creatureController != null)
+		component.OnNetDamage(attackerObject, combatLog, hurtSfx, showFyEffects, forceShow);
+		if ((combatLog.m_defender == MyController.MyGuid || MyController.MyGuid == combatLog.m_attacker || forceShow) && creatureController != null)
 		{
 			creatureController.OutlineRed();
 			if (!creatureController.IsDead())
 			{
 				creatureController.ShowCreatureUnitName();
 			}
-			CreaturePrototype value3 = null;
-			CreaturePrototype.mTemplateDir.TryGetValue(creatureController.m_Creature.m_templateId, out value3);
-			if (value3 != null && value3.eggId != 0)
+			CreaturePrototype creatureProto = null;
+			CreaturePrototype.mTemplateDir.TryGetValue(creatureController.m_Creature.m_templateId, out creatureProto);
+			if (creatureProto != null && creatureProto.eggId != 0)
 			{
-				MyController.m_CheckCatchObject = gameObject.gameObject;
+				MyController.m_CheckCatchObject = defenderObject.gameObject;
 			}
 		}
 		// In map type 3, the defender's field 5 is set to the final HP from the log and a change
@@ -1686,31 +1686,31 @@ public class SpellHandler
 	{
 		uint value = 0u;
 		recvPacket.Read(out value);
-		uint value2 = 0u;
-		recvPacket.Read(out value2);
+		uint wordCount = 0u;
+		recvPacket.Read(out wordCount);
 		m_spellword.Clear();
-		for (int i = 0; i < value2; i++)
+		for (int i = 0; i < wordCount; i++)
 		{
-			uint value3 = 0u;
-			recvPacket.Read(out value3);
-			m_spellword.Add(value3);
+			uint word = 0u;
+			recvPacket.Read(out word);
+			m_spellword.Add(word);
 		}
 	}
 
 	public void HandleSpellCatchMsg(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
-		if (value == 0)
+		uint result = 0u;
+		recvPacket.Read(out result);
+		if (result == 0)
 		{
-			uint value2 = 0u;
-			recvPacket.Read(out value2);
+			uint itemId = 0u;
+			recvPacket.Read(out itemId);
 			MPEventManager.Instance.AddNewEvent(MPETypes.SKILL_UPGRADE);
 			SpellCatchSucForm spellCatchSucForm = MainUILayer.Instance.PushForm("SpellCatchSucWnd") as SpellCatchSucForm;
-			spellCatchSucForm.ShowItem(value2);
+			spellCatchSucForm.ShowItem(itemId);
 			return;
 		}
-		switch (value)
+		switch (result)
 		{
 		case 1u:
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000249u), true);
@@ -1754,12 +1754,12 @@ public class SpellHandler
 
 	public void HandleTutorialActive(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
-		TutorialPrototype value2 = null;
-		if (TutorialPrototype.mTemplateList.TryGetValue(value, out value2) && !(Hero.MyHero.Controller == null))
+		uint tutorialId = 0u;
+		recvPacket.Read(out tutorialId);
+		TutorialPrototype tutorial = null;
+		if (TutorialPrototype.mTemplateList.TryGetValue(tutorialId, out tutorial) && !(Hero.MyHero.Controller == null))
 		{
-			Hero.MyHero.Controller.m_TutorialComponent.ActiveTutorial(value2);
+			Hero.MyHero.Controller.m_TutorialComponent.ActiveTutorial(tutorial);
 		}
 	}
 
@@ -1781,9 +1781,9 @@ public class SpellHandler
 
 	public void HandleMountMsgUpdate(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		recvPacket.Read(out value);
-		if (value != Hero.MyHero.Guid)
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
+		if (guid != Hero.MyHero.Guid)
 		{
 			return;
 		}
@@ -1798,33 +1798,33 @@ public class SpellHandler
 		recvPacket.Read(out mountStruct.m_nSpeed);
 		recvPacket.Read(out mountStruct.m_nAddhp);
 		recvPacket.Read(out mountStruct.m_nTalent);
-		string value2 = string.Empty;
-		recvPacket.Read(out value2);
+		string spells = string.Empty;
+		recvPacket.Read(out spells);
 		// Here the mount or pet kind comes from the spell string: an empty string marks a mount
 		// (1) and anything else a pet (0). The full query reply takes it from the ItemPet table
 		// instead.
-		mountStruct.isMount = (uint)(string.IsNullOrEmpty(value2) ? 1 : 0);
+		mountStruct.isMount = (uint)(string.IsNullOrEmpty(spells) ? 1 : 0);
 		if (mountStruct.isMount == 0)
 		{
-			string[] array = value2.Split('|');
-			if (array != null)
+			string[] spellParts = spells.Split('|');
+			if (spellParts != null)
 			{
-				// The array has one slot fewer than the split parts, so the text after the last
+				// The spellParts has one slot fewer than the split parts, so the text after the last
 				// '|' is never parsed; a list ending in '|' such as "11|22|" gives two spells. An
-				// empty string splits to one part and gives an empty array.
-				mountStruct.m_nPetSpells = new uint[array.Length - 1];
-				for (int i = 0; i < array.Length - 1; i++)
+				// empty string splits to one part and gives an empty spellParts.
+				mountStruct.m_nPetSpells = new uint[spellParts.Length - 1];
+				for (int i = 0; i < spellParts.Length - 1; i++)
 				{
-					if (!string.IsNullOrEmpty(array[i]))
+					if (!string.IsNullOrEmpty(spellParts[i]))
 					{
-						uint.TryParse(array[i], out mountStruct.m_nPetSpells[i]);
+						uint.TryParse(spellParts[i], out mountStruct.m_nPetSpells[i]);
 					}
 				}
 			}
 		}
-		else if (string.IsNullOrEmpty(value2))
+		else if (string.IsNullOrEmpty(spells))
 		{
-			uint.TryParse(value2, out mountStruct.m_nPetSpell);
+			uint.TryParse(spells, out mountStruct.m_nPetSpell);
 		}
 		recvPacket.Read(out mountStruct.m_nLock);
 		recvPacket.Read(out mountStruct.isMainSpell);
@@ -1870,27 +1870,27 @@ public class SpellHandler
 	public void HandleMountQueryResp(NetPacket recvPacket)
 	{
 		m_equipedMountId = 0u;
-		ulong value = 0uL;
-		recvPacket.Read(out value);
-		if (value != Hero.MyHero.Guid)
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
+		if (guid != Hero.MyHero.Guid)
 		{
 			return;
 		}
-		uint value2 = 0u;
-		recvPacket.Read(out value2);
+		uint mountCount = 0u;
+		recvPacket.Read(out mountCount);
 		Hero.MyHero.m_lstPetStruct.Clear();
 		Hero.MyHero.m_lstMountStruct.Clear();
-		for (int i = 0; i < value2; i++)
+		for (int i = 0; i < mountCount; i++)
 		{
 			MountStruct mountStruct = new MountStruct();
 			recvPacket.Read(out mountStruct.m_nGuid);
 			recvPacket.Read(out mountStruct.m_nMountId);
-			ItemPet value3 = null;
+			ItemPet itemPet = null;
 			// If the mount id is not in the ItemPet table, isMount keeps its default and the entry
 			// goes to whichever list that default selects.
-			if (ItemPet.mTemplateList.TryGetValue(mountStruct.m_nMountId, out value3))
+			if (ItemPet.mTemplateList.TryGetValue(mountStruct.m_nMountId, out itemPet))
 			{
-				mountStruct.isMount = value3.ismount;
+				mountStruct.isMount = itemPet.ismount;
 			}
 			recvPacket.Read(out mountStruct.m_bEquipped);
 			recvPacket.Read(out mountStruct.m_nTili);
@@ -1900,29 +1900,29 @@ public class SpellHandler
 			recvPacket.Read(out mountStruct.m_nSpeed);
 			recvPacket.Read(out mountStruct.m_nAddhp);
 			recvPacket.Read(out mountStruct.m_nTalent);
-			string value4 = string.Empty;
-			recvPacket.Read(out value4);
+			string spells = string.Empty;
+			recvPacket.Read(out spells);
 			if (mountStruct.isMount == 0)
 			{
-				string[] array = value4.Split('|');
-				if (array != null)
+				string[] spellParts = spells.Split('|');
+				if (spellParts != null)
 				{
-					// The array has one slot fewer than the split parts, so the text after the
+					// The spellParts has one slot fewer than the split parts, so the text after the
 					// last '|' is never parsed; a list ending in '|' such as "11|22|" gives two
 					// spells.
-					mountStruct.m_nPetSpells = new uint[array.Length - 1];
-					for (int j = 0; j < array.Length - 1; j++)
+					mountStruct.m_nPetSpells = new uint[spellParts.Length - 1];
+					for (int j = 0; j < spellParts.Length - 1; j++)
 					{
-						if (!string.IsNullOrEmpty(array[j]))
+						if (!string.IsNullOrEmpty(spellParts[j]))
 						{
-							uint.TryParse(array[j], out mountStruct.m_nPetSpells[j]);
+							uint.TryParse(spellParts[j], out mountStruct.m_nPetSpells[j]);
 						}
 					}
 				}
 			}
-			else if (!string.IsNullOrEmpty(value4))
+			else if (!string.IsNullOrEmpty(spells))
 			{
-				uint.TryParse(value4, out mountStruct.m_nPetSpell);
+				uint.TryParse(spells, out mountStruct.m_nPetSpell);
 			}
 			recvPacket.Read(out mountStruct.m_nLock);
 			recvPacket.Read(out mountStruct.isMainSpell);
@@ -2037,46 +2037,46 @@ public class SpellHandler
 
 	public void HandleSpellActive(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
-		int value2 = 0;
-		recvPacket.Read(out value2);
-		MyController.GetLocatable<Hero>().LoadSpellProto(value);
-		MyController.GetLocatable<Hero>().AddSpell(value);
-		if (value2 == 937)
+		uint spellId = 0u;
+		recvPacket.Read(out spellId);
+		int result = 0;
+		recvPacket.Read(out result);
+		MyController.GetLocatable<Hero>().LoadSpellProto(spellId);
+		MyController.GetLocatable<Hero>().AddSpell(spellId);
+		if (result == 937)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97100076u), true);
 			AudioController.Play("ui_36");
 		}
-		else if (value2 == 939)
+		else if (result == 939)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000128u), true);
 		}
-		else if (value2 == 938)
+		else if (result == 938)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000461u), true);
 		}
-		else if (value2 == 940)
+		else if (result == 940)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000338u), true);
 		}
-		else if (value2 == 942)
+		else if (result == 942)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000243u), true);
 		}
-		else if (value2 == 943)
+		else if (result == 943)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000244u), true);
 		}
-		else if (value2 == 944)
+		else if (result == 944)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000245u), true);
 		}
-		else if (value2 == 941)
+		else if (result == 941)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000246u), true);
 		}
-		else if (value2 == 947)
+		else if (result == 947)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000247u), true);
 		}
