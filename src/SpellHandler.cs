@@ -396,7 +396,7 @@ public class SpellHandler
 		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_EQUIP_SAVE);
 		netPacket.Write(type);
 		// Always sends exactly 16 slots, matching SPELL_EQUIP_COUNT.
-		for (int i = 0; i < 16; i++)
+		for (int i = 0; i < SPELL_EQUIP_COUNT; i++)
 		{
 			SpellPrototype spellProto = null;
 			// Rewrites slots before sending. If a spell's passive partner is also equipped, the
@@ -406,7 +406,7 @@ public class SpellHandler
 			{
 				if (spellProto.passiveSpellId != 0 && spellProto.expertSpellId != 0)
 				{
-					for (int j = 0; j < 16; j++)
+					for (int j = 0; j < SPELL_EQUIP_COUNT; j++)
 					{
 						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == spellProto.passiveSpellId)
 						{
@@ -418,7 +418,7 @@ public class SpellHandler
 				if (spellProto.passiveSpellId != 0 && spellProto.protoSpellId != 0)
 				{
 					bool partnerEquipped = false;
-					for (int j = 0; j < 16; j++)
+					for (int j = 0; j < SPELL_EQUIP_COUNT; j++)
 					{
 						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == spellProto.passiveSpellId)
 						{
@@ -433,7 +433,7 @@ public class SpellHandler
 				}
 			}
 		}
-		for (int k = 0; k < 16; k++)
+		for (int k = 0; k < SPELL_EQUIP_COUNT; k++)
 		{
 			netPacket.Write(MyController.GetLocatable<Hero>().m_EquipSpells[k]);
 		}
