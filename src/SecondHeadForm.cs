@@ -402,15 +402,15 @@ public class SecondHeadForm : Form
 		    _bossBloodInfo.lblBosslv.text = creature.Level.ToString();
 
 		    uint maxhp = creature.MaxHP;
-		    // Worked example with 8 segments: maxhp 8000 gives num 1000; hp 3500 gives nowhp 3,
+		    // Worked example with 8 segments: maxhp 8000 gives segmentHp 1000; hp 3500 gives nowhp 3,
 		    // label "x4", fill 0.5.
-		    uint num = maxhp / lv ;
-		    uint nowhp = num == 0 ? 0 : hp / num;
-		    // At full health hp / num equals lv, which is clamped to the last segment so the label
+		    uint segmentHp = maxhp / lv ;
+		    uint nowhp = segmentHp == 0 ? 0 : hp / segmentHp;
+		    // At full health hp / segmentHp equals lv, which is clamped to the last segment so the label
 		    // never exceeds "x" + lv.
 		    if (nowhp == lv) { nowhp = lv - 1; }
 		    _bossBloodInfo.bossBloodNum.text = "x" + (nowhp + 1).ToString();
-		    _bossBloodInfo.m_BossBlood.value = (float)(hp - nowhp * num) * 1.0f / ((float)num * 1.0f);
+		    _bossBloodInfo.m_BossBlood.value = (float)(hp - nowhp * segmentHp) * 1.0f / ((float)segmentHp * 1.0f);
 			// bloodColor is indexed up to nowhp+1, so it needs at least lv+1 entries, 9 for the
 			// 8-segment case.
 			_bossBloodInfo.m_BossBlood.foregroundWidget.color = _bossBloodInfo.bloodColor[nowhp+1];
@@ -451,11 +451,11 @@ public class SecondHeadForm : Form
 				{
 					lv = 8;
 				}
-                uint num = playerUnit.MaxHP / lv;
-                uint nowhp = num == 0?0:playerUnit.HP / num;
+                uint segmentHp = playerUnit.MaxHP / lv;
+                uint nowhp = segmentHp == 0?0:playerUnit.HP / segmentHp;
                 if (nowhp == lv) { nowhp = lv - 1; }
 				_bossBloodInfo.bossBloodNum.text ="x" + (nowhp + 1).ToString();
-				_bossBloodInfo.m_BossBlood.value = (float)(playerUnit.HP - nowhp * num) * 1.0f / ((float)num * 1.0f);
+				_bossBloodInfo.m_BossBlood.value = (float)(playerUnit.HP - nowhp * segmentHp) * 1.0f / ((float)segmentHp * 1.0f);
 				_bossBloodInfo.m_BossBlood.foregroundWidget.color = _bossBloodInfo.bloodColor[nowhp+1];
 				_bossBloodInfo.m_BossBlood.backgroundWidget.color = _bossBloodInfo.bloodColor[nowhp];
             }
