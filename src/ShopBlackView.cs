@@ -81,12 +81,12 @@ public class ShopBlackView : TableForm
 		// Remaining seconds = server restock interval minus time since the shop opened, truncated
 		// to whole seconds. Example: 7265 left shows 02:01:05. Depends on ShopView.mInstance being
 		// alive; it is read every frame.
-		int num = (int)Hero.MyHero.GameServerSession.m_ItemHandler.m_GoodsMysteryTime - (int)(Time.realtimeSinceStartup - ShopView.mInstance.m_openTimeShop);
-		if (num > 0)
+		int secondsLeft = (int)Hero.MyHero.GameServerSession.m_ItemHandler.m_GoodsMysteryTime - (int)(Time.realtimeSinceStartup - ShopView.mInstance.m_openTimeShop);
+		if (secondsLeft > 0)
 		{
-			int num2 = num / 3600;
-			int num3 = (num - num2 * 3600) / 60;
-			this.lblTime.text = string.Format("{0:D2}:{1:D2}:{2:D2}", num2, num3, num % 60);
+			int hours = secondsLeft / 3600;
+			int minutes = (secondsLeft - hours * 3600) / 60;
+			this.lblTime.text = string.Format("{0:D2}:{1:D2}:{2:D2}", hours, minutes, secondsLeft % 60);
 		}
 		else
 		{

@@ -412,45 +412,45 @@ public class ShopGemView : TableForm
 			return;
 		}
 		CurrencyType currency = (CurrencyType)this.goodsItem.currency;
-		int num = 0;
+		int ownMoney = 0;
 		if (currency == CurrencyType.eSilver)
 		{
-			num = Hero.MyHero.GetMoney(1U);
+			ownMoney = Hero.MyHero.GetMoney(1U);
 		}
 		else if (currency == CurrencyType.eBindGold)
 		{
-			num = Hero.MyHero.GetMoney(3U);
+			ownMoney = Hero.MyHero.GetMoney(3U);
 		}
 		else if (currency == CurrencyType.eGold)
 		{
-			num = Hero.MyHero.GetMoney(2U);
+			ownMoney = Hero.MyHero.GetMoney(2U);
 		}
 		else if (currency == CurrencyType.eGangContribute)
 		{
 			if (Hero.MyHero.m_gang == null)
 			{
-				num = 0;
+				ownMoney = 0;
 			}
 			else
 			{
-				num = Hero.MyHero.m_gang.GetGangContribute();
+				ownMoney = Hero.MyHero.m_gang.GetGangContribute();
 			}
 		}
 		else if (currency == CurrencyType.eMasterShiSheng)
 		{
-			num = (int)GameSession.Instance.m_masterHandler.m_selfInfo.shishengSore;
+			ownMoney = (int)GameSession.Instance.m_masterHandler.m_selfInfo.shishengSore;
 		}
 		else if (currency == CurrencyType.eArenaCurrency)
 		{
-			num = Hero.MyHero.GetMoney((uint)currency);
+			ownMoney = Hero.MyHero.GetMoney((uint)currency);
 		}
 		else if (currency == CurrencyType.eDemonScore)
 		{
-			num = Hero.MyHero.GetMoney((uint)currency);
+			ownMoney = Hero.MyHero.GetMoney((uint)currency);
 		}
 		// uint multiply; a very large quantity can wrap and pass the check.
-		uint num2 = this.ResultNum * this.goodsItem.sellprice;
-		if ((long)num < (long)((ulong)num2))
+		uint totalPrice = this.ResultNum * this.goodsItem.sellprice;
+		if ((long)ownMoney < (long)((ulong)totalPrice))
 		{
 			if (currency == CurrencyType.eSilver)
 			{
@@ -487,17 +487,17 @@ public class ShopGemView : TableForm
 		// normal table, else 0. Example: limit 5, bought 3 allows up to 2.
 		if (this.goodsItem.playerLimitNum > 0U)
 		{
-			uint num3 = 0U;
-			if (!GameSession.Instance.m_ItemHandler.m_ShopBindLimitDic.TryGetValue(this.goodsItem.id, out num3))
+			uint boughtNum = 0U;
+			if (!GameSession.Instance.m_ItemHandler.m_ShopBindLimitDic.TryGetValue(this.goodsItem.id, out boughtNum))
 			{
-				GameSession.Instance.m_ItemHandler.m_ShopNormalLimitDic.TryGetValue(this.goodsItem.id, out num3);
+				GameSession.Instance.m_ItemHandler.m_ShopNormalLimitDic.TryGetValue(this.goodsItem.id, out boughtNum);
 			}
-			int num4 = (int)(this.goodsItem.playerLimitNum - num3);
-			if (num4 <= 0)
+			int leftNum = (int)(this.goodsItem.playerLimitNum - boughtNum);
+			if (leftNum <= 0)
 			{
-				num4 = 0;
+				leftNum = 0;
 			}
-			if ((long)((ulong)this.resultNum) > (long)num4)
+			if ((long)((ulong)this.resultNum) > (long)leftNum)
 			{
 				HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98335171U), true);
 				return;
@@ -520,9 +520,9 @@ public class ShopGemView : TableForm
 				return;
 			}
 			// Total turns red when it exceeds the balance shown by ShowOwnMoney.
-			uint num = this.resultNum * this.curTypeSlot.goodsItem.sellprice;
-			this.lbl_allPrice.text = num.ToString();
-			if (num > this.ownNum)
+			uint totalPrice = this.resultNum * this.curTypeSlot.goodsItem.sellprice;
+			this.lbl_allPrice.text = totalPrice.ToString();
+			if (totalPrice > this.ownNum)
 			{
 				this.lbl_allPrice.color = Color.red;
 			}

@@ -338,52 +338,52 @@ public class ShopPvpView : TableForm
             return;
         }
 
-        // The balance is looked up per currency. Any currency not listed leaves num at 0, so any
+        // The balance is looked up per currency. Any currency not listed leaves ownMoney at 0, so any
         // price above 0 is refused.
         CurrencyType currencyt = (CurrencyType)goodsItem.currency;
-        int num = 0;
+        int ownMoney = 0;
         if (currencyt == CurrencyType.eSilver)
         {
-            num = Hero.MyHero.GetMoney(1);
+            ownMoney = Hero.MyHero.GetMoney(1);
         }
         else if (currencyt == CurrencyType.eBindGold)
         {
-            num = Hero.MyHero.GetMoney(3);
+            ownMoney = Hero.MyHero.GetMoney(3);
         }
         else if (currencyt == CurrencyType.eGold)
         {
-            num = Hero.MyHero.GetMoney(2);
+            ownMoney = Hero.MyHero.GetMoney(2);
         }
         else if (currencyt == CurrencyType.eGangContribute)
         {
             // A player without a gang counts as having no contribution.
             if (Hero.MyHero.m_gang == null)
             {
-                num = 0;
+                ownMoney = 0;
             }
             else
             {
-                num = Hero.MyHero.m_gang.GetGangContribute();
+                ownMoney = Hero.MyHero.m_gang.GetGangContribute();
             }
         }
         else if (currencyt == CurrencyType.eMasterShiSheng)
         {
-            num = (int)GameSession.Instance.m_masterHandler.m_selfInfo.shishengSore;
+            ownMoney = (int)GameSession.Instance.m_masterHandler.m_selfInfo.shishengSore;
         }
         else if (currencyt == CurrencyType.eArenaCurrency)
         {
-            num = Hero.MyHero.GetMoney((uint)currencyt);
+            ownMoney = Hero.MyHero.GetMoney((uint)currencyt);
         }
         else if (currencyt == CurrencyType.eDemonScore)
         {
-            num = Hero.MyHero.GetMoney((uint)currencyt);
+            ownMoney = Hero.MyHero.GetMoney((uint)currencyt);
         }
 
         // The unsigned product wraps on overflow. For example, 3 × 200 gives 600 and compares
         // normally.
         uint tprice = ResultNum * goodsItem.sellprice;
 
-        if (num < tprice)
+        if (ownMoney < tprice)
         {
             //弹提示款
             if (currencyt == CurrencyType.eSilver
@@ -469,11 +469,11 @@ public class ShopPvpView : TableForm
             return;
         }
 
-        int num = 0;
+        int inputNum = 0;
         // Text that does not parse gives 0, and RectifyNum then clamps it to 1. A negative number
         // wraps to a large uint when cast.
-        int.TryParse(input.value, out num);
-        ResultNum = (uint)num;
+        int.TryParse(input.value, out inputNum);
+        ResultNum = (uint)inputNum;
         RectifyNum();
     }
 
