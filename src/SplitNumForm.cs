@@ -172,25 +172,25 @@ public class SplitNumForm : TableForm
 		}
 		
 		
-		int num;
-		int.TryParse(input.value,out num);
+		int inputNum;
+		int.TryParse(input.value,out inputNum);
 		
 		if(rightData != null)
 		{
 			uint m = rightData.GetSellNum() > 1 ? rightData.GetSellNum() : 1;
 
-			if (num <= 1)
+			if (inputNum <= 1)
 			{
 				resultNum = 1;
 			}
-			else if (num >= m)
+			else if (inputNum >= m)
 			{
 				//數量超過上限
 				resultNum = m;
 			}
 			else
 			{
-				resultNum = (uint)num;
+				resultNum = (uint)inputNum;
 			}
 			
 			

@@ -33,7 +33,7 @@ public class TeamSlot : UIItemSlot
 
         if (data != null)
         {
-            uint num = 0;
+            uint memberCount = 0;
             uint fight = 0;
             // All icons are hidden first so that stale icons from earlier data do not remain.
             for (int i = 0; i < iconPlayer.Length; i++)
@@ -46,7 +46,7 @@ public class TeamSlot : UIItemSlot
             {
                 if (data._members[i]._guid != 0)
                 {
-                    num += 1;
+                    memberCount += 1;
                     fight += data._members[i]._fight;
 
                     iconPlayer[j].parent.gameObject.SetActive(true);
@@ -55,11 +55,11 @@ public class TeamSlot : UIItemSlot
                     j++;
                 }
             }
-            mTeamNum = num;
+            mTeamNum = memberCount;
             teamNum.text = string.Format(DataManager.GetStringLangById(510000874), nIndex + 1);
             teamFight.text = fight.ToString();
             // An empty team shows the no-member text instead of an attack state.
-            if (num == 0)
+            if (memberCount == 0)
             {
                 attackState.SetActive(false);
                 noOrderState.SetActive(true);

@@ -14,19 +14,19 @@ namespace SevenZip
         {
             for (uint i = 0; i < 0x100; i++)
             {
-                uint num2 = i;
+                uint crc = i;
                 for (int j = 0; j < 8; j++)
                 {
-                    if ((num2 & 1) != 0)
+                    if ((crc & 1) != 0)
                     {
-                        num2 = (num2 >> 1) ^ 0xedb88320;
+                        crc = (crc >> 1) ^ 0xedb88320;
                     }
                     else
                     {
-                        num2 = num2 >> 1;
+                        crc = crc >> 1;
                     }
                 }
-                Table[i] = num2;
+                Table[i] = crc;
             }
         }
 

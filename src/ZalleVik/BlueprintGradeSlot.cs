@@ -136,14 +136,14 @@ namespace ZalleVik
             EquipStrengthItemSlot[] slot = blueprintGrid.GetComponentsInChildren<EquipStrengthItemSlot>();
             if (slot.Length > 0)
             {
-                uint num = 0;
+                uint paperNum = 0;
                 for (int i = 0; i < slot.Length; i++)
                 {
                     slot[i].RefreshPaperIcon();
-                    num += slot[i].m_hasPaperNum;
+                    paperNum += slot[i].m_hasPaperNum;
                 }
                 // The icon shows when any slot reports at least one paper.
-                icon.SetActive(num != 0);
+                icon.SetActive(paperNum != 0);
             }
         }
 
