@@ -58,39 +58,39 @@ public class SplashForm : Form
         {
             using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             {
-                string package_name = jo.Call<string>("GetConfigString");
+                string configString = jo.Call<string>("GetConfigString");
                 // The config string is '|'-separated, and field 4 holds the package name that
                 // picks the channel splash. With fewer fields, m_TexSplashs stays as loaded.
-                string[] strs = package_name.Split('|');
+                string[] strs = configString.Split('|');
                 if (strs.Length > 4)
                 {
                     m_channelSelected = true;
-                    string tmp = strs[4];
-					if (tmp.Contains("rxxj.anzhi"))
+                    string packageName = strs[4];
+					if (packageName.Contains("rxxj.anzhi"))
                     {   
                         m_TexSplashs = new UITexture[2];
                         m_TexSplashs[0] = m_TexSplashsOut[0];
                         m_TexSplashs[1] = m_TexSplashsOut[3];
                     }
-					else if (tmp.Contains("rxxj.mzw"))
+					else if (packageName.Contains("rxxj.mzw"))
                     {
                         m_TexSplashs = new UITexture[2];
                         m_TexSplashs[0] = m_TexSplashsOut[1];
                         m_TexSplashs[1] = m_TexSplashsOut[3];
                     }
-					else if (tmp.Contains("rxxj.dl"))
+					else if (packageName.Contains("rxxj.dl"))
                     {
                         m_TexSplashs = new UITexture[2];
                         m_TexSplashs[0] = m_TexSplashsOut[2];
                         m_TexSplashs[1] = m_TexSplashsOut[3];
                     }
-					else if (tmp.Contains("rxxj.ewan"))
+					else if (packageName.Contains("rxxj.ewan"))
 					{
 						m_TexSplashs = new UITexture[2];
 						m_TexSplashs[0] = m_TexSplashsOut[4];
 						m_TexSplashs[1] = m_TexSplashsOut[3];
 					}
-					else if (tmp.Contains("rxxj.sogou"))
+					else if (packageName.Contains("rxxj.sogou"))
 					{
 						m_TexSplashs = new UITexture[2];
 						m_TexSplashs[0] = m_TexSplashsOut[5];
