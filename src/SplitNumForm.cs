@@ -136,8 +136,7 @@ public class SplitNumForm : TableForm
         if (item != null)
         {
 			uint itemId = item.GetItemId();
-			uint num = item.GetSellNum();
-            Show(itemId, num);
+            Show(itemId, item.GetSellNum());
 			
 			uint m = item.GetSellNum() > 1 ? item.GetSellNum() : 1;
 			ResetInput();

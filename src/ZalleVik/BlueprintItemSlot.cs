@@ -27,8 +27,7 @@ namespace ZalleVik
             {
                 DataManager.GetIconPath(pItem.GetIconId(), itemicon, true);
                 DataManager.GetItemQualitySprite(pItem.GetQuality(), itemquality);
-                uint num = Hero.MyHero.GetItemStorage().GetItemCount(pItem.m_pProto.itemId, false);
-                itemNum.text = num.ToString();
+                itemNum.text = Hero.MyHero.GetItemStorage().GetItemCount(pItem.m_pProto.itemId, false).ToString();
                 if (ItemBlueprint.mTemplateList.TryGetValue(pItem.GetItemId(), out blueprint))
                 {
                     lblName.text = blueprint.name;
