@@ -229,12 +229,12 @@ public class UIPetHatch : TableForm
             break;
         }
 
-        ItemEgg egg2 = null;
+        ItemEgg selectedEgg = null;
         // With no egg selected the count stays 0, so the need grid shows the material with a count
         // of zero.
-        if (m_selectEgg != null && ItemEgg.mTemplateList.TryGetValue(m_selectEgg.GetItemId(), out egg2))
+        if (m_selectEgg != null && ItemEgg.mTemplateList.TryGetValue(m_selectEgg.GetItemId(), out selectedEgg))
         {
-            m_MatNum += egg2.matcount;
+            m_MatNum += selectedEgg.matcount;
         }        
 
         m_lstEggMateNeed.Clear();

@@ -35,13 +35,13 @@ namespace ZalleVik
                     name.text = string.Format(DataManager.GetStringLangById(520000543), data.startLevel, data.endLevel);
                 }
                 List<UIItemData> items = new List<UIItemData>();
-                foreach (var base3 in ItemBlueprint.mTemplateList)
+                foreach (var blueprint in ItemBlueprint.mTemplateList)
                 {
                     // isdefault is a char, so it is compared with the character '1', not the
                     // number 1.
-                    if (base3.Value.isdefault == '1')
+                    if (blueprint.Value.isdefault == '1')
                     {
-                        ItemPrototype proto = DataManager.GetItemPrototype(base3.Key);
+                        ItemPrototype proto = DataManager.GetItemPrototype(blueprint.Key);
                         // Both band ends are inclusive; a level equal to startLevel or endLevel is
                         // included.
                         if (proto != null && proto.level <= data.endLevel && proto.level >= data.startLevel)
