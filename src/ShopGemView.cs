@@ -72,31 +72,31 @@ public class ShopGemView : TableForm
 	private void ReadyTopData()
 	{
 		this.topDataList.Clear();
-		Dictionary<uint, uint> dictionary = new Dictionary<uint, uint>();
-		List<uint> list = null;
+		Dictionary<uint, uint> nameIdByClass = new Dictionary<uint, uint>();
+		List<uint> goodsIds = null;
 		if (this.curShopType == ShopItem.ShopType.e_shop_normal)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistNormalMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistNormalMarket;
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_bind)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistBindMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistBindMarket;
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_silver)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistSilverMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistSilverMarket;
 		}
-		// list is null if curShopType is none, so this must run only after a shop tab is chosen.
-		for (int i = 0; i < list.Count; i++)
+		// goodsIds is null if curShopType is none, so this must run only after a shop tab is chosen.
+		for (int i = 0; i < goodsIds.Count; i++)
 		{
 			UIItemData uiitemData;
-			if (ShopItem.mTemplateList.TryGetValue(list[i], out uiitemData))
+			if (ShopItem.mTemplateList.TryGetValue(goodsIds[i], out uiitemData))
 			{
 				ShopItem shopItem = uiitemData as ShopItem;
-				dictionary[shopItem.cls] = shopItem.itemDesId;
+				nameIdByClass[shopItem.cls] = shopItem.itemDesId;
 			}
 		}
-		Dictionary<uint, uint>.Enumerator enumerator = dictionary.GetEnumerator();
+		Dictionary<uint, uint>.Enumerator enumerator = nameIdByClass.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			ShopTopData item = new ShopTopData
@@ -316,24 +316,24 @@ public class ShopGemView : TableForm
 	{
 		AudioController.Play("ui_45");
 		this.m_listGoods.Clear();
-		List<uint> list = null;
+		List<uint> goodsIds = null;
 		if (this.curShopType == ShopItem.ShopType.e_shop_normal)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistNormalMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistNormalMarket;
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_bind)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistBindMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistBindMarket;
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_silver)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistSilverMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistSilverMarket;
 		}
 		int i = 0;
-		while (i < list.Count)
+		while (i < goodsIds.Count)
 		{
 			UIItemData uiitemData;
-			if (ShopItem.mTemplateList.TryGetValue(list[i], out uiitemData) && (long)((ulong)(uiitemData as ShopItem).cls) == (long)this.m_itemType)
+			if (ShopItem.mTemplateList.TryGetValue(goodsIds[i], out uiitemData) && (long)((ulong)(uiitemData as ShopItem).cls) == (long)this.m_itemType)
 			{
 				this.m_listGoods.Add(uiitemData);
 			}
@@ -667,15 +667,15 @@ public class ShopGemView : TableForm
 	/// </summary>
 	public void ProcessFuncOp(string targetFunOp, uint itemid)
 	{
-		string[] array = targetFunOp.Split(new char[]
+		string[] parts = targetFunOp.Split(new char[]
 		{
 			'_'
 		});
-		this.funcTargetOp = array[0];
+		this.funcTargetOp = parts[0];
 		this.targetItemid = itemid;
-		if (array.Length >= 2)
+		if (parts.Length >= 2)
 		{
-			this.targetSubPage = int.Parse(array[1]);
+			this.targetSubPage = int.Parse(parts[1]);
 		}
 		if (this.funcTargetOp != null)
 		{
