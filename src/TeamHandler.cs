@@ -162,7 +162,7 @@ public class TeamHandler
 
         string namestr = null;
         namestr = string.Format(DataManager.GetStringLangById(400000612), inviterName);
-        m_GameSession.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer, inviterName, inviterId, namestr, 0, (int)0, null, 0, 0);
+        m_GameSession.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer, inviterName, inviterId, namestr, 0, 0, null, 0, 0);
 
         MessageBox msgBox = MessageManager.Instance.PopMsgBox(namestr, DataManager.GetStringLangById(400000613), new Response(ClickJoinAccept), DataManager.GetStringLangById(400000614), new Response(ClickJoinRefuse));
         TeamRequestItem tmpItem = new TeamRequestItem();
@@ -239,7 +239,7 @@ public class TeamHandler
         {
             namestr = string.Format(DataManager.GetStringLangById(400000612), inviterName);
         }
-        m_GameSession.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer, inviterName, inviterId, namestr, 0, (int)0, null, 0, 0);
+        m_GameSession.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer, inviterName, inviterId, namestr, 0, 0, null, 0, 0);
 
 
         MessageBox msgBox = MessageManager.Instance.PopMsgBox(namestr, DataManager.GetStringLangById(400000613), new Response(ClickAccept), DataManager.GetStringLangById(400000614), new Response(ClickRefuse));
@@ -500,7 +500,7 @@ public class TeamHandler
 		}
 		
 		MPEventManager.Instance.AddNewEvent(MPETypes.BLOOD_ROLL_RESULT);
-		m_GameSession.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer,string.Empty, Hero.MyHero.Guid, zhuangbeiStr,0,(int)0,null,0,0);
+		m_GameSession.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer,string.Empty, Hero.MyHero.Guid, zhuangbeiStr,0,0,null,0,0);
 	}
 
 	/// <summary>
@@ -754,7 +754,7 @@ public class TeamHandler
     {
         string quiteStr = null;
         quiteStr = string.Format(DataManager.GetStringLangById(520000235), Hero.MyHero.Name);
-        m_GameSession.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer, MyHero.Name, MyHero.Guid, quiteStr, 0, (int)0, null, 0, 0);
+        m_GameSession.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tServer, MyHero.Name, MyHero.Guid, quiteStr, 0, 0, null, 0, 0);
 
         NetPacket packet = NetPacket.CreateNetPacket((uint)OpCode.CMSG_TEAM_QUIT);
 
@@ -1125,7 +1125,7 @@ public class TeamHandler
         if (!string.IsNullOrEmpty(hintStr))
         {
             HintUILayer.Instance.PopMsgBox(hintStr, true);
-            GameSession.Instance.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tNotice, string.Empty, MyHero.Guid, hintStr, 0, (int)0, null, 0, 0);
+            GameSession.Instance.m_ChatSocialHandler.ShowChatMessage((byte)ChatDef.MessageType.tNotice, string.Empty, MyHero.Guid, hintStr, 0, 0, null, 0, 0);
         }
     }
 

@@ -959,7 +959,7 @@ public class TutorialComponent: MonoBehaviour
         m_TutorialTargetObject = null;
         if (tutorialPrototype.delay != 0)
         {
-            StartCoroutine(ActiveTutorial(tutorialPrototype.delay/(float)1000, tutorialPrototype));
+            StartCoroutine(ActiveTutorial(tutorialPrototype.delay/1000f, tutorialPrototype));
         }
         else
         {

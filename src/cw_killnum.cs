@@ -276,7 +276,7 @@ public class MyStudentView : TableForm
             // Fewer than 5 days since the apprentice was last online picks one warning text, and 5
             // or more picks the other.
             uint timediff = (uint)-UnityHelper.TimeDiffDay(da.lastOnlineTime);
-            uint tip = timediff < 5 ? (uint)98308053 : 98308054;
+            uint tip = timediff < 5 ? 98308053u : 98308054;
 
             MessageManager.Instance.PopMsgBox(DataManager.GetStringLangById(tip),
             DataManager.GetCommandName(CommandName.eOK), (box) =>
