@@ -378,21 +378,21 @@ public class ShopGemView : TableForm
 	{
 		if (this.curShopType == ShopItem.ShopType.e_shop_normal)
 		{
-			this.ownNum = (uint)Hero.MyHero.GetMoney(2U);
+			this.ownNum = (uint)Hero.MyHero.GetMoney((uint)CurrencyType.eGold);
 			DataManager.GetIconPathByMoneyType(this.sp_ownMoney, CurrencyType.eGold, true);
 			DataManager.GetIconPathByMoneyType(this.sp_costMoney, CurrencyType.eGold, true);
 			this.lbl_title.text = DataManager.GetStringLangById(510001548U);
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_bind)
 		{
-			this.ownNum = (uint)Hero.MyHero.GetMoney(3U);
+			this.ownNum = (uint)Hero.MyHero.GetMoney((uint)CurrencyType.eBindGold);
 			DataManager.GetIconPathByMoneyType(this.sp_ownMoney, CurrencyType.eBindGold, true);
 			DataManager.GetIconPathByMoneyType(this.sp_costMoney, CurrencyType.eBindGold, true);
 			this.lbl_title.text = DataManager.GetStringLangById(510001549U);
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_silver)
 		{
-			this.ownNum = (uint)Hero.MyHero.GetMoney(1U);
+			this.ownNum = (uint)Hero.MyHero.GetMoney((uint)CurrencyType.eSilver);
 			DataManager.GetIconPathByMoneyType(this.sp_ownMoney, CurrencyType.eSilver, true);
 			DataManager.GetIconPathByMoneyType(this.sp_costMoney, CurrencyType.eSilver, true);
 			this.lbl_title.text = DataManager.GetStringLangById(98319110U);
@@ -415,15 +415,15 @@ public class ShopGemView : TableForm
 		int ownMoney = 0;
 		if (currency == CurrencyType.eSilver)
 		{
-			ownMoney = Hero.MyHero.GetMoney(1U);
+			ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eSilver);
 		}
 		else if (currency == CurrencyType.eBindGold)
 		{
-			ownMoney = Hero.MyHero.GetMoney(3U);
+			ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eBindGold);
 		}
 		else if (currency == CurrencyType.eGold)
 		{
-			ownMoney = Hero.MyHero.GetMoney(2U);
+			ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eGold);
 		}
 		else if (currency == CurrencyType.eGangContribute)
 		{

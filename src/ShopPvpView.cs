@@ -344,15 +344,15 @@ public class ShopPvpView : TableForm
         int ownMoney = 0;
         if (currencyt == CurrencyType.eSilver)
         {
-            ownMoney = Hero.MyHero.GetMoney(1);
+            ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eSilver);
         }
         else if (currencyt == CurrencyType.eBindGold)
         {
-            ownMoney = Hero.MyHero.GetMoney(3);
+            ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eBindGold);
         }
         else if (currencyt == CurrencyType.eGold)
         {
-            ownMoney = Hero.MyHero.GetMoney(2);
+            ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eGold);
         }
         else if (currencyt == CurrencyType.eGangContribute)
         {
