@@ -36,7 +36,7 @@ using UnityEngine;
 			data = GetItemData<SocialItemData>();
             if (data != null)
 			{
-				Guid = ObjectDef.MAKE_GUID(2058u, data.m_socialGuid);
+				Guid = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, data.m_socialGuid);
                 data1 = null;
                 // The level background and class widgets are turned back on here because a system
                 // entry hides them and slots are reused.
