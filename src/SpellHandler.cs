@@ -677,10 +677,10 @@ public class SpellHandler
 		for (int i = 0; i < petCount; i++)
 		{
 			recvPacket.Read(out protoId);
-			UIGameItemData uIGameItemData = Item.CreateGameItemData(protoId, 1u);
-			if (uIGameItemData != null)
+			UIGameItemData hatchedPet = Item.CreateGameItemData(protoId, 1u);
+			if (hatchedPet != null)
 			{
-				lstHatchPet.Add(uIGameItemData);
+				lstHatchPet.Add(hatchedPet);
 			}
 		}
 		if (petCount > 0)
@@ -1008,10 +1008,10 @@ public class SpellHandler
 	{
 		MoveInfo moveInfo = new MoveInfo();
 		moveInfo.PacketToStruct(recvPacket);
-		PlayerController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<PlayerController>(moveInfo.playerGuid);
-		if (gameObjectComponent != null && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_STUN && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_SLEEP && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_IMMOBILIZE)
+		PlayerController playerController = AppGame.Instance.GetGameObjectComponent<PlayerController>(moveInfo.playerGuid);
+		if (playerController != null && playerController.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_STUN && playerController.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_SLEEP && playerController.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_IMMOBILIZE)
 		{
-			gameObjectComponent.m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+			playerController.m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
 		}
 	}
 
@@ -1034,8 +1034,8 @@ public class SpellHandler
 	{
 		MoveInfo moveInfo = new MoveInfo();
 		moveInfo.PacketToStruct(recvPacket);
-		UnitController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<UnitController>(moveInfo.playerGuid);
-		if (gameObjectComponent == null || !gameObjectComponent.IsCastingSpell())
+		UnitController unitController = AppGame.Instance.GetGameObjectComponent<UnitController>(moveInfo.playerGuid);
+		if (unitController == null || !unitController.IsCastingSpell())
 		{
 			return;
 		}
@@ -1049,19 +1049,19 @@ public class SpellHandler
 			recvPacket.Read(out value2);
 			if (value2 > 0f)
 			{
-				gameObjectComponent.m_PathMoveComponent.IsMoveToTargetFinished = true;
+				unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
 				if (moveInfo._movePath.Count > 0)
 				{
 					List<Vector3> list = new List<Vector3>();
 					Vector3 item = moveInfo._movePath[0];
 					list.Add(item);
-					gameObjectComponent.MoveAuraOffset(list, value2);
+					unitController.MoveAuraOffset(list, value2);
 				}
 			}
 		}
 		else if (recvPacket.OpCode == (ushort)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET_END)
 		{
-			gameObjectComponent.m_PathMoveComponent.IsMoveToTargetFinished = true;
+			unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
 		}
 	}
 
@@ -1673,11 +1673,11 @@ public class SpellHandler
 		// is broadcast, for hits the local hero deals.
 		if (Hero.MyHero.mapInfo.maptype == 3 && MyController.MyGuid == combatLog.m_attacker)
 		{
-			PlayerController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<PlayerController>(combatLog.m_defender);
-			if (gameObjectComponent != null)
+			PlayerController defenderController = AppGame.Instance.GetGameObjectComponent<PlayerController>(combatLog.m_defender);
+			if (defenderController != null)
 			{
-				gameObjectComponent.GetLocatable<Player>().SetI32Value(5u, combatLog.m_finalHP);
-				gameObjectComponent.GetLocatable<Player>().BoardCastAttrDataChanged(5u, false);
+				defenderController.GetLocatable<Player>().SetI32Value(5u, combatLog.m_finalHP);
+				defenderController.GetLocatable<Player>().BoardCastAttrDataChanged(5u, false);
 			}
 		}
 	}
