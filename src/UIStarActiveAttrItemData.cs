@@ -9,8 +9,8 @@ public class UIStarActiveAttrItemData : UIItemData
 	/// <summary>
 	/// Compares this row's attribute with the other row's attribute. The argument must not be null.
 	/// </summary>
-	public bool isXD(UIStarActiveAttrItemData uIStarActiveAttrItemData)
+	public bool isXD(UIStarActiveAttrItemData other)
 	{
-		return uIStarActiveAttrItemData.itemActiveAttr.isXD(this.itemActiveAttr);
+		return other.itemActiveAttr.isXD(this.itemActiveAttr);
 	}
 }
