@@ -1848,9 +1848,9 @@ public class SpellHandler
 		{
 			recvPacket.Read(out mountStruct.m_nAttValueMax[n]);
 		}
-		for (int num = 0; num < 5; num++)
+		for (int index = 0; index < 5; index++)
 		{
-			recvPacket.Read(out mountStruct.m_nAttWashValue[num]);
+			recvPacket.Read(out mountStruct.m_nAttWashValue[index]);
 		}
 		if (mountStruct.isMount == 0)
 		{
@@ -1942,13 +1942,13 @@ public class SpellHandler
 			{
 				recvPacket.Read(out mountStruct.m_nAttValueMin[n]);
 			}
-			for (int num = 0; num < 5; num++)
+			for (int index = 0; index < 5; index++)
 			{
-				recvPacket.Read(out mountStruct.m_nAttValueMax[num]);
+				recvPacket.Read(out mountStruct.m_nAttValueMax[index]);
 			}
-			for (int num2 = 0; num2 < 5; num2++)
+			for (int index = 0; index < 5; index++)
 			{
-				recvPacket.Read(out mountStruct.m_nAttWashValue[num2]);
+				recvPacket.Read(out mountStruct.m_nAttWashValue[index]);
 			}
 			// If several entries are equipped, the last one read wins.
 			if (mountStruct.m_bEquipped)
