@@ -458,9 +458,8 @@ public class SpellCell : DirtyNode
 		// isShow.
 		if (spellid != 0)
 		{
-			UInt32 tmpSpellID = (UInt32)spellid;
 			CoolDown cool;
-			CoolDownMgr.Instance.GetCoolDownSpell(tmpSpellID, out cool);
+			CoolDownMgr.Instance.GetCoolDownSpell(spellid, out cool);
 			
 			if (cool != null)
 			{
@@ -711,9 +710,8 @@ public class SpellCell : DirtyNode
 
 		if (spellid != 0)
 		{
-			UInt32 tmpSpellID = (UInt32)spellid;
 			CoolDown cool;
-			CoolDownMgr.Instance.GetCoolDownSpell(tmpSpellID, out cool);
+			CoolDownMgr.Instance.GetCoolDownSpell(spellid, out cool);
 			
 			if (cool != null)
 			{
@@ -735,16 +733,15 @@ public class SpellCell : DirtyNode
 	/// </summary>
 	void SpellRangeEffect(UInt32 spellid)
 	{
-		UInt32 tmpSpellID = (UInt32)spellid;
 		CoolDown cool;
-		CoolDownMgr.Instance.GetCoolDownSpell(tmpSpellID, out cool);
+		CoolDownMgr.Instance.GetCoolDownSpell(spellid, out cool);
 
 		if (cool != null)
 		{
 			return;
 		}
 
-		Hero.MyHero.Controller.ShowSpellRangeEffect((UInt32)spellid);
+		Hero.MyHero.Controller.ShowSpellRangeEffect(spellid);
 	}
 
 	
