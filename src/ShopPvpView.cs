@@ -450,7 +450,7 @@ public class ShopPvpView : TableForm
             else
             {
                 // Light grey (215/255 on each channel) is the colour for an affordable total.
-                lbl_allPrice.color = new Color((float)0xD7 / (float)0xFF, (float)0xD7 / (float)0xFF, (float)0xD7 / (float)0xFF);
+                lbl_allPrice.color = new Color((float)0xD7 / 0xFF, (float)0xD7 / 0xFF, (float)0xD7 / 0xFF);
             }
         }
     }

@@ -489,7 +489,7 @@ public class TutorialComponent: MonoBehaviour
     {
         ProcessTutorialProto(Hero.MyHero.m_tutorialPrototype);
 
-        CastbarForm form = HintUILayer.Instance.GetCastbarForm() as CastbarForm;
+        CastbarForm form = HintUILayer.Instance.GetCastbarForm();
         // A teleport hint cast bar that is still showing is closed so it does not hide the new
         // step.
         if (form.TargetOpenType == CastbarForm.OpenType.Teleport_Hint_Type)
@@ -985,7 +985,7 @@ public class TutorialComponent: MonoBehaviour
 
         CheckForm(false, tutorialPrototype.m_NeedLock);
 
-        CastbarForm form = HintUILayer.Instance.GetCastbarForm() as CastbarForm;
+        CastbarForm form = HintUILayer.Instance.GetCastbarForm();
         if (form.TargetOpenType == CastbarForm.OpenType.Teleport_Hint_Type)
         {
             form.EndShowProgreesBar(false);
