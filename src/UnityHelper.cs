@@ -1306,7 +1306,7 @@ public class UnityHelper
         for (int i = firstDay; i < (7 + ((int)now)); i++)
         {
             int index = i % 7;
-            if ((1 << (int)index & moduleConfig.week) != 0)
+            if ((1 << index & moduleConfig.week) != 0)
             {
                 addNum = i - (int)DateTimeCommon.DayOfWeek;
                 break;
@@ -1365,7 +1365,7 @@ public class UnityHelper
         for (int i = firstDay; i < (7 + ((int)now)); i++)
         {
             int index = i % 7;
-            if ((1 << (int)index & config.week) != 0)
+            if ((1 << index & config.week) != 0)
             {
                 addNum = i - (int)DateTimeCommon.DayOfWeek;
                 break;
@@ -1443,7 +1443,7 @@ public class UnityHelper
         for (int i = firstDay; i < (7 + ((int)now)); i++)
         {
             int index = i % 7;
-            if ((1 << (int)index & config.week) != 0)
+            if ((1 << index & config.week) != 0)
             {
                 addNum = i - (int)DateTimeCommon.DayOfWeek;
                 break;
