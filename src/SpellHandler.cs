@@ -1563,7 +1563,7 @@ public class SpellHandler
 		recvPacket.Read(out combatLog.m_finalHP);
 		recvPacket.Read(out combatLog.m_attackerMama);
 		bool forceShow = false;
-		// Map type 10, and the creature types below, force the extra forceShow passed to OnNetDamage
+		// Map type 10, and the creature types below, force the extra flag passed to OnNetDamage
 		// and to the outline logic.
 		if (Hero.MyHero.mapInfo.maptype == 10)
 		{
@@ -1809,9 +1809,9 @@ public class SpellHandler
 			string[] spellParts = spells.Split('|');
 			if (spellParts != null)
 			{
-				// The spellParts has one slot fewer than the split parts, so the text after the last
+				// The array has one slot fewer than the split parts, so the text after the last
 				// '|' is never parsed; a list ending in '|' such as "11|22|" gives two spells. An
-				// empty string splits to one part and gives an empty spellParts.
+				// empty string splits to one part and gives an empty array.
 				mountStruct.m_nPetSpells = new uint[spellParts.Length - 1];
 				for (int i = 0; i < spellParts.Length - 1; i++)
 				{
@@ -1907,7 +1907,7 @@ public class SpellHandler
 				string[] spellParts = spells.Split('|');
 				if (spellParts != null)
 				{
-					// The spellParts has one slot fewer than the split parts, so the text after the
+					// The array has one slot fewer than the split parts, so the text after the
 					// last '|' is never parsed; a list ending in '|' such as "11|22|" gives two
 					// spells.
 					mountStruct.m_nPetSpells = new uint[spellParts.Length - 1];
