@@ -24,9 +24,9 @@ public class DutyInfoView : Form
         lblName.text = info.name;
         lblDesc.text = DataManager.GetStringLangById(info.des);
         // Template stats are scaled so that 10000 fills a slider, as in RoleCreatorView.
-        attrHurt.value = Mathf.Clamp01((float)info.damage / 10000.0f);
-        attrDistance.value = Mathf.Clamp01((float)info.distance / 10000.0f);
-        attrLive.value = Mathf.Clamp01((float)info.survival / 10000.0f);
+        attrHurt.value = Mathf.Clamp01(info.damage / 10000.0f);
+        attrDistance.value = Mathf.Clamp01(info.distance / 10000.0f);
+        attrLive.value = Mathf.Clamp01(info.survival / 10000.0f);
     }
 
     void OnClickClose()
