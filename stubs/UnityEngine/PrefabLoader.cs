@@ -145,7 +145,7 @@ namespace UnityEngine
                 IList list = (IList)f.GetValue(holds);
                 if (list == null || list.Count != size)
                 {
-                    list = f.FieldType.IsArray ? (IList)Array.CreateInstance(et, size) : (IList)Activator.CreateInstance(f.FieldType);
+                    list = f.FieldType.IsArray ? Array.CreateInstance(et, size) : (IList)Activator.CreateInstance(f.FieldType);
                     for (int i = 0; i < size; i++)
                     {
                         object element = !typeof(Object).IsAssignableFrom(et) && et != typeof(string) ? Activator.CreateInstance(et) : null;
