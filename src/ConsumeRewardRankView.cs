@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using ZalleVik;
 
 public class ConsumeRewardRankView : TableForm
@@ -33,8 +32,7 @@ public class ConsumeRewardRankView : TableForm
         bool isConsume = acttype == ACTIVITY_SHOW_TYPE.ACTI_TYPE_ConsumeRewardRandAll;
         m_act = isConsume ? GameSession.Instance.m_Activity_consumeRewardRandAll : GameSession.Instance.m_Activity_rechargeRewardRandAll;
         int rankType = isConsume ? (int)RANKLIST_TYPE.RANKLIST_CONSUMERMOUNT : (int)RANKLIST_TYPE.RANKLIST_RECHARGEMOUNT;
-        List<UIItemData> ranks = ServerDataCache.Instance._rankListCache[rankType];
-        gridRank.DataProvider = ranks;
+        gridRank.DataProvider = ServerDataCache.Instance._rankListCache[rankType];
 
         int myRank = isConsume ? (int)ServerDataCache.Instance.myRankConsume : (int)ServerDataCache.Instance.myRankRecharge;
         lblMyRank.text = myRank > 0 ? myRank.ToString() : DataManager.GetStringLangById(400000193);

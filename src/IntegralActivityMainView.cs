@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using ZalleVik;
 
 public class IntegralActivityMainView : TableForm
@@ -87,8 +86,7 @@ public class IntegralActivityMainView : TableForm
     {
         // A ranked hero's row writes the rank into lblSelfInfo1 when it is drawn.
         lblSelfInfo1.text = DataManager.GetStringLangById(400000193);
-        List<UIItemData> ranks = ServerDataCache.Instance._rankListCache[RANK_TYPE];
-        rankGrid.DataProvider = ranks;
+        rankGrid.DataProvider = ServerDataCache.Instance._rankListCache[RANK_TYPE];
     }
 
     protected override void OnMPEventHandler(MPEventArgs args)

@@ -152,8 +152,7 @@ public class ResUpdateForm : Form
 
     private void ShowProgress(float cur, float total)
     {
-        float percent = total > 0.0f ? Mathf.Clamp01(cur / total) : 0.0f;
-        m_ProgressBar.value = percent;
+        m_ProgressBar.value = total > 0.0f ? Mathf.Clamp01(cur / total) : 0.0f;
         m_lblProgress.text = total > 0.0f ? string.Format("{0:0.0}KB/{1:0.0}KB", cur / 1024.0f, total / 1024.0f) : string.Empty;
     }
 
