@@ -98,8 +98,7 @@ namespace UnityEngine
         {
             if (mb.m_Started) return;
             mb.m_Started = true;
-            object r = Call(mb, "Start");
-            IEnumerator routine = r as IEnumerator;
+            IEnumerator routine = Call(mb, "Start") as IEnumerator;
             if (routine != null) EngineLoop.StartCoroutine(mb, routine, "Start");
         }
 

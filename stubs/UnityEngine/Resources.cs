@@ -94,8 +94,7 @@ namespace UnityEngine
 
         static string FindFile(string path, string extension)
         {
-            string root = RootPath;
-            string dir = Path.GetDirectoryName(Path.Combine(root, path));
+            string dir = Path.GetDirectoryName(Path.Combine(RootPath, path));
             string name = Path.GetFileName(path);
             if (!Directory.Exists(dir)) return null;
             if (extension != null)
