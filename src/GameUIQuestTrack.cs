@@ -39,7 +39,7 @@ public class GameUIQuestTrack : DirtyNode
         m_quests.Clear();
         for (int i = 0; i < Hero.MyHero.m_QuestLogs.Length; ++i)
         {
-            if (Hero.MyHero.m_QuestLogs[i] != null && Hero.MyHero.m_QuestLogs[i].GetSlot() != 224)
+            if (Hero.MyHero.m_QuestLogs[i] != null && Hero.MyHero.m_QuestLogs[i].GetSlot() != Hero.MAX_QUEST_LOG)
             {
                 m_quests.Add(Hero.MyHero.m_QuestLogs[i]);
             }

@@ -72,7 +72,7 @@ public partial class Hero
         {
             if (m_QuestLogs[i] != null && m_QuestLogs[i].GetQuestId() == questId)
             {
-                if (m_QuestLogs[i].GetSlot() != 224)
+                if (m_QuestLogs[i].GetSlot() != MAX_QUEST_LOG)
                 {
                     return m_QuestLogs[i];
                 }
