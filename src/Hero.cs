@@ -504,7 +504,7 @@ public partial class Hero : Player
 
     public void TrySendMount()
     {
-        if (Controller != null && GetI32Value(23u) == 0 && m_lstMountStruct.Count > 0)
+        if (Controller != null && GetI32Value(EUnitFields.UNIT_FIELD_MOUNTID) == 0 && m_lstMountStruct.Count > 0)
         {
             GameServerSession.m_SpellHandler.SendCastMount();
         }
