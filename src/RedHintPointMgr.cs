@@ -95,12 +95,12 @@ public class RedHintPointMgr
 
     public static bool HaveEggToPet()
     {
-        return HaveBagItem(30, 99);
+        return HaveBagItem((uint)ItemDef.ITEM_TYPE.PET, (uint)ItemDef.ITEM_SUBTYPE.PET_VALUE_COALESCE_PET);
     }
 
     public static bool HaveSoleToEgg()
     {
-        return HaveBagItem(30, 100);
+        return HaveBagItem((uint)ItemDef.ITEM_TYPE.PET, (uint)ItemDef.ITEM_SUBTYPE.PET_VALUE_COALESCE_EGG);
     }
 
     public static bool HaveEquipPet()
