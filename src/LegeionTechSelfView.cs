@@ -17,16 +17,16 @@ public class LegeionTechSelfView : TableForm
     // One equip entry opens for each learned guild skill, up to the six entries 10 to 15.
     public static uint GetEquipNum()
     {
-        uint num = 0;
+        uint learned = 0;
         for (int i = 0; i < Hero.MyHero.m_gangSpell.Count; ++i)
         {
             AttrRandPair attr = (AttrRandPair)Hero.MyHero.m_gangSpell[i];
             if (attr.id != 0)
             {
-                num++;
+                learned++;
             }
         }
-        return num > 6 ? 6 : num;
+        return learned > 6 ? 6 : learned;
     }
 
     protected override void OnReset()
