@@ -33,17 +33,17 @@ public class ResExchangeItemSlot : UIItemSlot
     // The most exchanges the bag's material and the held money both cover.
     public static int GetCombineNum(Exchange_rate rate)
     {
-        int num = int.MaxValue;
+        int combineNum = int.MaxValue;
         if (rate.srcitemcount > 0)
         {
             uint have = Hero.MyHero.GetItemStorage().GetItemCount(rate.srcitemid, false);
-            num = Mathf.Min(num, (int)(have / rate.srcitemcount));
+            combineNum = Mathf.Min(combineNum, (int)(have / rate.srcitemcount));
         }
         if (rate.srcmoneycount > 0)
         {
             int money = Hero.MyHero.GetMoney(rate.srcmoneytype);
-            num = Mathf.Min(num, money > 0 ? (int)((uint)money / rate.srcmoneycount) : 0);
+            combineNum = Mathf.Min(combineNum, money > 0 ? (int)((uint)money / rate.srcmoneycount) : 0);
         }
-        return num == int.MaxValue ? 0 : num;
+        return combineNum == int.MaxValue ? 0 : combineNum;
     }
 }
