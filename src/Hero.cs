@@ -318,7 +318,7 @@ public partial class Hero : Player
 
     public static uint GetMoneyField(uint moneyType)
     {
-        return moneyType <= 3 ? (uint)AttributeId.MONEY - 1 + moneyType : MONEY_FIELD_BASE + moneyType;
+        return moneyType <= (uint)CurrencyType.eBindGold ? (uint)AttributeId.MONEY - 1 + moneyType : MONEY_FIELD_BASE + moneyType;
     }
 
     public int GetMoney<T>(T moneyType) where T : struct, Enum
