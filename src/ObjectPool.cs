@@ -31,7 +31,7 @@ public class ObjectPool
         }
         if (go == null)
         {
-            go = Object.Instantiate(prefab) as GameObject;
+            go = Object.Instantiate(prefab);
             m_PrefabOf[go] = prefab;
         }
         go.transform.parent = null;

@@ -137,7 +137,7 @@ namespace ZalleVik
                 template = mSlots[0].gameObject;
             }
 
-            GameObject go = template != null ? Object.Instantiate(template) as GameObject : new GameObject();
+            GameObject go = template != null ? Object.Instantiate(template) : new GameObject();
             if (go == null)
             {
                 return null;
