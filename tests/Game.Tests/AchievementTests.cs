@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 53: the adventure book, achievements and titles (designations).
+// The adventure book, achievements and titles (designations).
 public class AchievementTests
 {
     // The hero's adventure value: the chapter reached, and a bit (2 << (chapter - 1)) per claimed chapter.

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ZalleVik;
 
-// Job 26: the area map from the main view, its lists and walking there.
+// The area map from the main view, its lists and walking there.
 public class AreaMapTests : IDisposable
 {
     public void Dispose()

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Job 27: the async (ranked) arena, opened from the main menu.
+// The async (ranked) arena, opened from the main menu.
 public class ArenaTests : IDisposable
 {
     public ArenaTests()

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// N7: scene bundles and asset bundles loaded by ResourceManager's coroutines.
+// Scene bundles and asset bundles loaded by ResourceManager's coroutines.
 public class AssetLoadingTests
 {
     class Counting : LoadFinishedProcessor

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 44: the trade window's gold shop (the auction house) and the player-trade replies.
+// The trade window's gold shop (the auction house) and the player-trade replies.
 public class AuctionTests : IDisposable
 {
     public AuctionTests() { Client.EnterWorld(); Items.Bag(); }

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-// N12: the client's scripts (scriptsclient.txt names them, the Graphml bundle holds them compiled), loaded
+// The client's scripts (scriptsclient.txt names them, the Graphml bundle holds them compiled), loaded
 // through Automat's own path when the server runs one on the scene (SMSG_RUN_SCRIPT) or on a creature
 // (SMSG_CREATURE_SCRIPT_START), and run by AutomatComponent through AutomatManager's commands.
 public class AutomationTests

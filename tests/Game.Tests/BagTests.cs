@@ -91,7 +91,7 @@ static class Items
     }
 }
 
-// Job 6: the bag, opened from the main view; its items arrive as item packets.
+// The bag, opened from the main view; its items arrive as item packets.
 public class BagTests
 {
     const uint Healing = 9620003, Wing = 9690001, Scroll = 9650101, StormBlade = 9610002, DragonFang = 9610003, Ruby = 9680001;

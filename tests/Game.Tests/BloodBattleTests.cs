@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Job 29: the blood battle's loot roll (BloodResultView) and the country war's applicant list.
+// The blood battle's loot roll (BloodResultView) and the country war's applicant list.
 public class BloodBattleTests : IDisposable
 {
     public BloodBattleTests() { Client.EnterWorld(); }

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job 7: the character panel, opened from the hero's head on the main view.
+// The character panel, opened from the hero's head on the main view.
 public class CharacterPanelTests
 {
     [Fact]

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using ZalleVik;
 
-// Job 16: the chat form, opened from the main view's mini chat; lines sent and lines the server sends.
+// The chat form, opened from the main view's mini chat; lines sent and lines the server sends.
 public class ChatTests
 {
     internal static NetPacket ChatLine(ChatDef.MessageType type, string from, ulong guid, string text)

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ZalleVik;
 
-// Job 57: a server cut scene, the boss banner that a camera animation's event pushes, and the wild boss's notice.
+// A server cut scene, the boss banner that a camera animation's event pushes, and the wild boss's notice.
 public class CinematicTests
 {
     // The server starts cut scene 1 (SMSG_PLAYER_CINEMATIC): the main view is hidden while it plays,

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 11: wings (from the main view) and the class change of the bloodline tab in the character panel.
+// Wings (from the main view) and the class change of the bloodline tab in the character panel.
 public class ClassChangeTests
 {
     [Fact]

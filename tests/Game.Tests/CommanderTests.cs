@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Job 39: the battle commander. On the league's main battlefield (map_info 9301), the battle's short report that
+// The battle commander. On the league's main battlefield (map_info 9301), the battle's short report that
 // names the hero its commander shows the main view's commander button, which opens GangCommanderView on the teams
 // the server lists.
 public class CommanderTests : IDisposable

@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job 31: the client's side of the cross-server war, the login handed over by the game server
+// The client's side of the cross-server war, the login handed over by the game server
 // and the battle result; the cross server itself is the game-server stand-in's port.
 public class CrossWarTests : IDisposable
 {

@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job 51: the daily activity view of the main menu, its calendar and notes.
+// The daily activity view of the main menu, its calendar and notes.
 public class DailyTests
 {
     // The hero's "kill order" value (unit field 21) at 2 keeps the daily menu shut.

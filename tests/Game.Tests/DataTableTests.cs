@@ -3,7 +3,7 @@ using System.Text;
 using CSVHelper;
 using Xunit;
 
-// N8: the '#'-separated tables, loaded by the loading screen on the way into the world.
+// The '#'-separated tables, loaded by the loading screen on the way into the world.
 public class DataTableTests
 {
     [Fact]

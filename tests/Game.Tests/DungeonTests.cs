@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 24: dungeons from the world map: browsing them and challenging alone or as a team.
+// Dungeons from the world map: browsing them and challenging alone or as a team.
 public class DungeonTests
 {
     static void OpenDungeons()

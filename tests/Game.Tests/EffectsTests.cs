@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// N11: effects played on units in the world, the follow camera and its shake, the map's music and sounds.
+// Effects played on units in the world, the follow camera and its shake, the map's music and sounds.
 public class EffectsTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 8: strengthening worn gear, from the main view's equipment button.
+// Strengthening worn gear, from the main view's equipment button.
 public class EquipEnhanceTests
 {
     const uint Stone = 9630001, StormBlade = 9610002, DragonFang = 9610003, Ruby = 9680001, Shard = 1380001;

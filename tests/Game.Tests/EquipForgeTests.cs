@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 9: forging gear from a blueprint (the forge tab of the equipment view) and breaking gear down.
+// Forging gear from a blueprint (the forge tab of the equipment view) and breaking gear down.
 public class EquipForgeTests
 {
     const uint Stone = 9630001, StormBlade = 9610002, InheritStone = 10231004;

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 40: the escort. The Escort Master's guide button opens the escort form (BiaoJu), whose cart
+// The escort. The Escort Master's guide button opens the escort form (BiaoJu), whose cart
 // comes from biaoju_proto and level from biaoju_level; the main view's escort button shows the run
 // in BiaoJuTips.
 public class EscortTests : IDisposable

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 48: the limited-time events of the main menu's activity button, as the server lists them.
+// The limited-time events of the main menu's activity button, as the server lists them.
 public class EventTests : IDisposable
 {
     public EventTests() { Client.EnterWorld(); }

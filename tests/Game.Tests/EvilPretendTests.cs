@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 25: the evil-pretend team challenge: finding its maps from the team form, its attempts.
+// The evil-pretend team challenge: finding its maps from the team form, its attempts.
 public class EvilPretendTests
 {
     // The hunt is the team hall's goal 37 (module 24): a team made for it there, once the server makes it, is led to its

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 45: the bag's item exchange, the exp exchange and the paragon points.
+// The bag's item exchange, the exp exchange and the paragon points.
 public class ExchangeTests : IDisposable
 {
     const uint StarShard = 1380001, AddPoint = 10400101;

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Job 30: the PK mode and flags from the main view, the fight area and kill messages.
+// The PK mode and flags from the main view, the fight area and kill messages.
 public class FieldPkTests : IDisposable
 {
     public FieldPkTests() { Client.EnterWorld(); }

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// N2: forms created from their prefabs, stacked on the main layer, cached when closed, and the
+// Forms created from their prefabs, stacked on the main layer, cached when closed, and the
 // message box.
 public class FormFrameworkTests
 {

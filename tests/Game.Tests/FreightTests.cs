@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job 41: the guild freight, opened by the guild steward's button in the guild's own base.
+// The guild freight, opened by the guild steward's button in the guild's own base.
 public class FreightTests
 {
     public FreightTests() { Client.EnterWorld(); }

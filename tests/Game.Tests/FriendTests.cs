@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 19: friends, groups, requests and gifts.
+// Friends, groups, requests and gifts.
 public class FriendTests
 {
     // One player as the social packets carry it.

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xunit;
 using ZalleVik;
 
-// Job 50: the gacha tab of the activity form: its wheel, draws and draw-count prizes.
+// The gacha tab of the activity form: its wheel, draws and draw-count prizes.
 public class GachaTests
 {
     static GachaHandler Gacha { get { return Hero.MyHero.GameServerSession.m_GachaHandler; } }

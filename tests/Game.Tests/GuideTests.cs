@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using ZalleVik;
 
-// Job 52: the "get stronger" guide of the main view, and the tutorials.
+// The "get stronger" guide of the main view, and the tutorials.
 public class GuideTests
 {
     // The guide lists the strength rows of help_show (not the function guide's), each with the hero's

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 34: donations at the guild's banquet hall (GangBuildDineForm, opened by the banquet host's button in the
+// Donations at the guild's banquet hall (GangBuildDineForm, opened by the banquet host's button in the
 // guild's map) and the guild's vault (the steward's button).
 public class GuildBankTests : IDisposable
 {

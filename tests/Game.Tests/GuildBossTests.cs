@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 36: the guild boss altar (GangBuildBossForm, opened by the guild steward's button): the difficulty
+// The guild boss altar (GangBuildBossForm, opened by the guild steward's button): the difficulty
 // the officers pick, its boss and its cost in guild gold.
 public class GuildBossTests : IDisposable
 {

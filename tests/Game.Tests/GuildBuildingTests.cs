@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 33: the guild buildings, opened from the guild panel: the main hall and the other buildings.
+// The guild buildings, opened from the guild panel: the main hall and the other buildings.
 public class GuildBuildingTests : IDisposable
 {
     public GuildBuildingTests() { Client.EnterWorld(); }

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 35: the guild shop (GangBuildShopForm, opened by the guild steward's button), paid in the
+// The guild shop (GangBuildShopForm, opened by the guild steward's button), paid in the
 // member's guild contribution, with per-member buy limits.
 public class GuildShopTests : IDisposable
 {
@@ -95,7 +95,7 @@ public class GuildShopTests : IDisposable
     }
 }
 
-// Job 35: the guild quest board (GangBuildQuestForm, opened by the guild steward's button).
+// The guild quest board (GangBuildQuestForm, opened by the guild steward's button).
 public class GuildQuestTests : IDisposable
 {
     public GuildQuestTests() { Client.EnterWorld(); PvpNet.JoinGuild(3, 3); }

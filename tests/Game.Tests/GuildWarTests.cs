@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job 37: guild war declarations from the guild panel and the territory (manor) fights.
+// Guild war declarations from the guild panel and the territory (manor) fights.
 public class GuildWarTests : IDisposable
 {
     readonly uint m_Now;

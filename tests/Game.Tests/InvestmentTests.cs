@@ -51,7 +51,7 @@ static class Jobs
     }
 }
 
-// Job 49: the investment fund tab of the activity form, its plans and their paybacks.
+// The investment fund tab of the activity form, its plans and their paybacks.
 public class InvestmentTests
 {
     // No own investments; plan 3 (deposit, vip limit, start offset); paybacks 31 (day 1) and 32 (day 3).

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ZalleVik;
 
-// Job 38: the guild league. Nothing in the code names its form: it opens by its prefab name from an
+// The guild league. Nothing in the code names its form: it opens by its prefab name from an
 // item guide, here the guide of a league herald used from the bag.
 public class LeagueTests : IDisposable
 {

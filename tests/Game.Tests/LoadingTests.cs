@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job 4: the loading form of a map change shows a loading_tips row while the map loads.
+// The loading form of a map change shows a loading_tips row while the map loads.
 public class LoadingTests
 {
     static void Enter(ulong instance)

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 20: the social form's mail tab.
+// The social form's mail tab.
 public class MailTests
 {
     const ushort Mail = (ushort)GAME_OPCODE.SMSG_MAIL;

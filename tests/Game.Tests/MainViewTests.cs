@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Job 5: the main view: its skill bar, the target's head, the auto-fight button and the units' plates.
+// The main view: its skill bar, the target's head, the auto-fight button and the units' plates.
 public class MainViewTests
 {
     // What the engine logs (Debug writes to the console) while the action runs.

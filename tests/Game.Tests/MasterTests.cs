@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 21: the master tab of the social form.
+// The master tab of the social form.
 public class MasterTests
 {
     static void OpenMaster()

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 12: the mount view's tabs that module_config opens: the star tab (row 37), which first asks for a
+// The mount view's tabs that module_config opens: the star tab (row 37), which first asks for a
 // mount, and the wing tab (row 196), which opens the wing form and asks the server for the hero's wing.
 public class MountTabTests
 {

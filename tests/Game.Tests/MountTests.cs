@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 12: the mount view, opened from the main view: the server's mount list, riding and training.
+// The mount view, opened from the main view: the server's mount list, riding and training.
 public class MountTests
 {
     // One mount record as HandleMountQueryResp and HandleMountMsgUpdate read it, after the owner.

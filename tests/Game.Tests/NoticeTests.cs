@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 17: server notices in the scrolling banner and in the chat's notice channel.
+// Server notices in the scrolling banner and in the chat's notice channel.
 public class NoticeTests
 {
     static NetPacket Notice(uint type, string text)

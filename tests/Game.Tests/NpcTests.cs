@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 15: talking to an NPC in the world: its dialog with its function buttons, the server's
+// Talking to an NPC in the world: its dialog with its function buttons, the server's
 // gossip chat and the NPC's speech bubble.
 public class NpcTests : IDisposable
 {

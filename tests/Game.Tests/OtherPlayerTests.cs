@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 23: the menu of another player, from a line of their chat, and their profile.
+// The menu of another player, from a line of their chat, and their profile.
 public class OtherPlayerTests
 {
     static readonly ulong Ann = ObjectDef.MAKE_GUID(2058, 511);

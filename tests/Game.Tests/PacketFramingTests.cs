@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using K4os.Compression.LZ4;
 using Xunit;
 
-// N3: the socket's framing (4-byte header, LZ4 flag, multi-packs), NetPacket reads and Verify.
+// The socket's framing (4-byte header, LZ4 flag, multi-packs), NetPacket reads and Verify.
 public class PacketFramingTests
 {
     static byte[] Frame(ushort opcode, byte[] body)

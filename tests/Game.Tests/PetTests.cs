@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 13: pets, opened from the character panel: the fighting list, a pet's page, sending it to
+// Pets, opened from the character panel: the fighting list, a pet's page, sending it to
 // fight, the level that opens pets, and capturing one.
 public class PetTests
 {

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 14: quests: the elder's talk that offers one, the quest log and the hand-in with its reward, as the
+// Quests: the elder's talk that offers one, the quest log and the hand-in with its reward, as the
 // server's quest packets drive them.
 public class QuestTests
 {

@@ -1,6 +1,6 @@
 using Xunit;
 
-// Job 56: the quiz entry of the main menu (NewQuestionForm); its answer and picture forms are not in src.
+// The quiz entry of the main menu (NewQuestionForm); its answer and picture forms are not in src.
 public class QuizTests
 {
     [Fact]

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 54: the ranking view, opened from the main menu, filled from the rank-list packet.
+// The ranking view, opened from the main menu, filled from the rank-list packet.
 public class RankingTests
 {
     static NetPacket RankList(int type, params object[] rows)

@@ -7,7 +7,7 @@ using System.Text;
 using Xunit;
 using ZalleVik;
 
-// N6: the resource check and download that the start runs before the login panel, against the
+// The resource check and download that the start runs before the login panel, against the
 // folder the server stand-in names (stubs/GameServer/res/).
 public class ResourceDownloadTests
 {

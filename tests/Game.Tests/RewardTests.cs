@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xunit;
 using ZalleVik;
 
-// Job 58: loot news and the reward-box answers.
+// Loot news and the reward-box answers.
 public class RewardTests
 {
     [Fact]

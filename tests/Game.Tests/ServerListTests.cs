@@ -1,6 +1,6 @@
 using Xunit;
 
-// N5: the server list, the recommended servers and the last server, as the global session fills
+// The server list, the recommended servers and the last server, as the global session fills
 // ServerDataCache.
 public class ServerListTests
 {

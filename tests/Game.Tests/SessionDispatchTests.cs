@@ -1,6 +1,6 @@
 using Xunit;
 
-// N4: GameSession dispatches each server packet to the handler registered for its opcode,
+// GameSession dispatches each server packet to the handler registered for its opcode,
 // holds them while the session is blocked and replays them in order.
 public class SessionDispatchTests
 {

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 55: the help (FAQ) pages the main view opens.
+// The help (FAQ) pages the main view opens.
 public class SettingsTests
 {
     [Fact]

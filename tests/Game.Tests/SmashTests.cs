@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Job 28: the free-for-all (smash) sign-up from the main view, its queue and its ranking.
+// The free-for-all (smash) sign-up from the main view, its queue and its ranking.
 public class SmashTests : IDisposable
 {
     public SmashTests()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ZalleVik;
 
-// Job 1: the splash and the update screen run on every boot; the update form asks the global server
+// The splash and the update screen run on every boot; the update form asks the global server
 // where the resources are and downloads the files that differ from the local list.
 public class SplashTests
 {

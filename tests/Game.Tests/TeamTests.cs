@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 22: teams, the team form and the team hall.
+// Teams, the team form and the team hall.
 public class TeamTests
 {
     internal static object[] Member(ulong guid, string name, byte level, bool online)

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ZalleVik;
 
-// N10: units spawned from the server's create packet, their values, moves and damage.
+// Units spawned from the server's create packet, their values, moves and damage.
 public class UnitRuntimeTests
 {
     public const uint Wolf = 1001;

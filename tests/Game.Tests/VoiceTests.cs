@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 18: the team voice channel that the team packets carry, and the "speaking" tip.
+// The team voice channel that the team packets carry, and the "speaking" tip.
 public class VoiceTests
 {
     static NetPacket Invite(ulong from, string name, string channel)
