@@ -150,7 +150,7 @@ public class AreaMapTests : IDisposable
     {
         Client.EnterWorld();
         // The server puts the hero where the map enters him, away from the boars' spawn that an earlier
-        // job may have walked him to.
+        // test may have walked him to.
         Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, 0f, 0f, -1f, 0f);
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1001");

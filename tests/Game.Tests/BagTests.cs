@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// What the item jobs share: the hero's items as the server sends them.
+// What the item tests share: the hero's items as the server sends them.
 static class Items
 {
     public const uint Sword = 9610001, Potion = 9620001, Elixir = 9620002;

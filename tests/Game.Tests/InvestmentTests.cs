@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 using ZalleVik;
 
-// Helpers of the tests of jobs 49-58.
+// Helpers of the activity tests.
 static class Jobs
 {
     // The activity list as the server sends it, one activity of this show type running from a minute ago for

@@ -101,7 +101,7 @@ public class MainViewTests
         Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)32, (byte)0, (byte)0, (byte)0, (byte)0x80, 0));
 
         // Auto-fight where the server's create packet put the hero (a revive brings it back there from
-        // earlier jobs), with no attack range played: a tap on a skill marks the spot, and the hero walks
+        // earlier tests), with no attack range played: a tap on a skill marks the spot, and the hero walks
         // to a wolf 6 m off and casts at it the first skill of its rotation, Flame Slash on slot 1.
         string[] at = Regex.Match(Client.ServerLog, "guid=" + Hero.MyHero.Guid + @" position=""\(([^)]*)\)""", RegexOptions.RightToLeft).Groups[1].Value.Split(',');
         Vector3 entry = new Vector3(float.Parse(at[0]), float.Parse(at[1]), float.Parse(at[2]));
@@ -152,7 +152,7 @@ public class MainViewTests
         Client.EnterWorld();
         ulong hero = Hero.MyHero.Guid;
         Client.Receive(Packets.Make((ushort)520, hero, (byte)1, 97001));
-        // A finish first ends any cast that an earlier job left.
+        // A finish first ends any cast that an earlier test left.
         Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 0u);
         string cell = "MainView/spellGroupObj/SpellForm/baseSpellCell/";
         int casts = Client.Count("CMSG_SPELL_CAST(");

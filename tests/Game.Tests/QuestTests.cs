@@ -131,7 +131,7 @@ public class QuestTests
     {
         Client.EnterWorld();
         QuestLog main = Hero.MyHero.m_QuestLogs[0];
-        // An accepted quest is walked to only while no other quest is the auto quest; an earlier job's
+        // An accepted quest is walked to only while no other quest is the auto quest; an earlier test's
         // walk to a quester may have left one.
         Hero.MyHero.AutoQuestPrototype = null;
         Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));

@@ -148,7 +148,7 @@ public class UnitRuntimeTests
         Remove(wolf);
     }
 
-    // Jobs 5 and N10: an NPC is no foe. The main view's target button, with only Elder Rowan next to the
+    // An NPC is no foe. The main view's target button, with only Elder Rowan next to the
     // hero, puts no head on him; a wolf the server spawns beyond him gets the head.
     [Fact]
     public void TheTargetButtonPassesNpcsByAndPicksTheCreature()

@@ -2,8 +2,8 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// The VIP tables as the jobs read them for the VIP level and top-up total the server sends (SMSG_VIP_INFO):
-// vip_service's extra escort runs (job 40) and vip_benefit's top-up for each level in the pay shop (job 46).
+// The VIP tables as the forms read them for the VIP level and top-up total the server sends (SMSG_VIP_INFO):
+// vip_service's extra escort runs and vip_benefit's top-up for each level in the pay shop.
 public class VipTests : IDisposable
 {
     public VipTests() { Client.EnterWorld(); }
