@@ -12,7 +12,7 @@ public class EventTests : IDisposable
     [Fact]
     public void WithNoEventRunningTheFormStaysShut()
     {
-        Jobs.Activities();
+        ActivityList.Activities();
         Client.Click("MainView/m_menu/OnClickActivity");
         Assert.False(Client.IsOpen("NewActivityForm"));
         Assert.Contains("tip: Not started yet.", Client.Message());
@@ -24,7 +24,7 @@ public class EventTests : IDisposable
     public void TheServersEventsBecomeTabsAndAnExchangeTakesTheCountPickedUntilTheSilverRunsShort()
     {
         Client.Money(CurrencyType.eSilver, 1000);
-        Jobs.Activities(Jobs.Activity(3, 10, "Swap Fair", 1), Jobs.Activity(4, 11, "Big Swap", 1));
+        ActivityList.Activities(ActivityList.Activity(3, 10, "Swap Fair", 1), ActivityList.Activity(4, 11, "Big Swap", 1));
         Client.Click("MainView/m_menu/OnClickActivity");
         Client.Wait("NewExchangeView");
         object[] none = { 0u, 0u, 0u, 0u, 0u, 0u };
@@ -51,7 +51,7 @@ public class EventTests : IDisposable
     [Fact]
     public void TheDailyTopUpTabShowsTheEventAndItsPrizes()
     {
-        Jobs.Activities(Jobs.Activity(3, 10, "Swap Fair", 1), Jobs.Activity(8, 5, "Daily Top-up", 1));
+        ActivityList.Activities(ActivityList.Activity(3, 10, "Swap Fair", 1), ActivityList.Activity(8, 5, "Daily Top-up", 1));
         Client.Click("MainView/m_menu/OnClickActivity");
         Client.Wait("NewActivityForm");
         Client.Click("NewActivityForm/OnClickOneExchange");
@@ -69,9 +69,9 @@ public class EventTests : IDisposable
     [Fact]
     public void TheLeftListSwitchesToTheConsumeRankWithItsRanksAndPrizes()
     {
-        object[] rank = Jobs.Activity(2, 15, "Big Spender", 1);
+        object[] rank = ActivityList.Activity(2, 15, "Big Spender", 1);
         rank[20] = "Rank 1-3";
-        Jobs.Activities(Jobs.Activity(1, 5, "Daily Top-up", 1), rank);
+        ActivityList.Activities(ActivityList.Activity(1, 5, "Daily Top-up", 1), rank);
         Client.Click("MainView/m_menu/OnClickActivity");
         Client.Wait("NewRechargeView");
         int asks = Client.Count("CMSG_GET_RANKINGLIST(", "bytes: " + Packets.Hex(13));

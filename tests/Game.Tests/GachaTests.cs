@@ -70,7 +70,7 @@ public class GachaTests
         bag.Write((uint)0);
         bag.Write(0);
         Client.Receive(bag);
-        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_GACHA);
+        ActivityList.OpenActivity(ACTIVITY_TYPE.ACTIVITY_GACHA);
         Client.Click("NewActivityForm/OnClickGacha");
         Client.Wait("GachaView");
         Assert.True(Client.Count("CMSG_GACHA_GET_ITEMS(") > 0, Client.Screen());
@@ -104,9 +104,9 @@ public class GachaTests
     public void AReopenedActivityFormOpensTheTabOfTheActivityListedNow()
     {
         Client.EnterWorld();
-        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
+        ActivityList.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
         Client.CloseAll();
-        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_GACHA);
+        ActivityList.OpenActivity(ACTIVITY_TYPE.ACTIVITY_GACHA);
         Assert.True(Client.IsOpen("GachaView"), Client.Screen());
         Client.CloseAll();
     }

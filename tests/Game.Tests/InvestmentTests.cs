@@ -4,7 +4,7 @@ using Xunit;
 using ZalleVik;
 
 // Helpers of the activity tests.
-static class Jobs
+static class ActivityList
 {
     // The activity list as the server sends it, one activity of this show type running from a minute ago for
     // a day; then the main menu's activity button.
@@ -86,7 +86,7 @@ public class InvestmentTests
     static void OpenPlan(uint deposit, uint vip = 0, int start = -60, params uint[] own)
     {
         Client.EnterWorld();
-        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
+        ActivityList.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
         Client.Click("NewActivityForm/OnClickInvestBack");
         Client.Wait("NewInvestBackView");
         Assert.True(Client.Count("CMSG_PLAYER_GET_INVEST_CONFIG(") > 0);

@@ -96,7 +96,7 @@ public class RankingTests
     public void TheElderShowsThePointRaceWithItsPrizesAndThePlayersPlace()
     {
         string me = Client.EnterWorld();
-        Jobs.Activities(Jobs.Activity(6, 12, "Point Race", 1));
+        ActivityList.Activities(ActivityList.Activity(6, 12, "Point Race", 1));
         NpcTests.SpawnElder();
         Client.Receive(QuestTests.Accept(1001, 0));
         Client.Click(NpcTests.Elder.ToString());

@@ -67,7 +67,7 @@ public class RechargeTests : IDisposable
     [Fact]
     public void TheOneTimeTopUpTabShowsWhatIsLeftAndClaimsItsPrize()
     {
-        Jobs.Activities(Jobs.Activity(5, 7, "First Top-up", 2));
+        ActivityList.Activities(ActivityList.Activity(5, 7, "First Top-up", 2));
         Client.Click("MainView/m_menu/OnClickActivity");
         Client.Wait("RechargeOneView");
         // item_box 9, the prize's box: 500 gold and 3 of item 942001.

@@ -29,7 +29,7 @@ public class RewardTests
     public void TheLevelRaceAndTheExpDetailShowWhatTheServerSent()
     {
         Client.EnterWorld();
-        Jobs.Activities(Jobs.Activity(2, 17, "Level Race", 1));
+        ActivityList.Activities(ActivityList.Activity(2, 17, "Level Race", 1));
         Client.Click("MainView/m_menu/OnClickUpgradeAward");
         Client.Wait("UpgradeAwardForm");
         Client.Shows("lblcontent: Level Race for all", "gridReward/1000/rankDes: Reach 10", "gridReward/1000/lblpro: 10/10");

@@ -45,7 +45,7 @@ public class SettingsTests
         Client.EnterWorld();
         try
         {
-            Jobs.Activities(Jobs.Activity(21, 9, "Lucky Wheel", 1), Jobs.Activity(22, 8, "Growth Fund", 1));
+            ActivityList.Activities(ActivityList.Activity(21, 9, "Lucky Wheel", 1), ActivityList.Activity(22, 8, "Growth Fund", 1));
             Client.Click("MainView/m_menu/OnClickActivity");
             Client.Wait("NewActivityForm");
             Client.Click("NewActivityForm/OnClickGacha");

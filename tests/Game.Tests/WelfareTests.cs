@@ -37,7 +37,7 @@ public class WelfareTests : IDisposable
     {
         // benefit: days 1 to 5 (two taken) and the chests for 5 (to claim) and 10 sign-ins.
         Packets.Receive(OpCode.SMSG_GET_BENEFIT_INFO, 0u, 4u, 0u, (ushort)7, 301u, (byte)0, 302u, (byte)0, 303u, (byte)1, 304u, (byte)2, 305u, (byte)2, 401u, (byte)1, 402u, (byte)2);
-        Jobs.Activities(Jobs.Activity(1, 20, "Harvest Gift", 2));
+        ActivityList.Activities(ActivityList.Activity(1, 20, "Harvest Gift", 2));
         Client.Click("MainView/m_menu/OnClickBenefit");
         Client.Wait("SignBenefit");
         Client.Shows("lblSignDay: Days signed in: 4", "gridSignReward/1000/m_lblNumber: 2", "gridSignReward/1001/m_lblNumber: 5000",
