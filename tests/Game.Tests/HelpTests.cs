@@ -2,7 +2,7 @@ using Xunit;
 using ZalleVik;
 
 // The help (FAQ) pages the main view opens.
-public class SettingsTests
+public class HelpTests
 {
     [Fact]
     public void TheTowerHelpListsTheTowerQuestions()
