@@ -22,12 +22,6 @@ public class ChatTests
         return p;
     }
 
-    // Kept for the tests of job 45 until they use Client.Level.
-    internal static void SetLevel(int level)
-    {
-        Client.Level(level);
-    }
-
     static ChatForm OpenChat(int level)
     {
         Client.EnterWorld();

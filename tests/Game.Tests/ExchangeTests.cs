@@ -9,7 +9,7 @@ public class ExchangeTests : IDisposable
 
     public ExchangeTests() { Client.EnterWorld(); }
 
-    public void Dispose() { Client.CloseAll(); ChatTests.SetLevel(1); }
+    public void Dispose() { Client.CloseAll(); Client.Level(1); }
 
     // The character panel's bloodline tab, turned to the tab its method opens.
     static void OpenBloodline(string tab)
@@ -82,7 +82,7 @@ public class ExchangeTests : IDisposable
     [Fact]
     public void ParagonPointsAreSpreadAndSavedAndTheServerIsAskedAgain()
     {
-        ChatTests.SetLevel(5);
+        Client.Level(5);
         int asks = Client.Count("CMSG_GET_PARAGON_INFO");
         OpenBloodline("OnClickMaxLevel");
         Client.Wait("MaxLevelForm");
@@ -153,7 +153,7 @@ public class ExchangeTests : IDisposable
     [Fact]
     public void BoughtParagonPointsAreUsedAtOnceAndThePointsAskedForAgain()
     {
-        ChatTests.SetLevel(5);
+        Client.Level(5);
         OpenBloodline("OnClickMaxLevel");
         Client.Wait("MaxLevelForm");
         Client.Click("SystemBloodLineView/OnClickBeliefExchange");
@@ -176,7 +176,7 @@ public class ExchangeTests : IDisposable
         Assert.False(Client.IsOpen("MaxLevelForm"));
         Assert.Equal(asks, Client.Count("CMSG_GET_PARAGON_INFO"));
 
-        ChatTests.SetLevel(5);
+        Client.Level(5);
         Client.Click("SystemBloodLineView/OnClickMaxLevel");
         Client.Wait("MaxLevelForm");
         int resets = Client.Count("CMSG_RESET_PARAGON");
