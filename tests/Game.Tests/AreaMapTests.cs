@@ -28,7 +28,7 @@ public class AreaMapTests : IDisposable
         Assert.Equal(1031u, Hero.MyHero.MyMoveToAction.NpcId);
         Assert.False(Client.IsOpen("WorldMap"));
         // A cast from the skill bar breaks the walk off: the map opened then lays no route's dots.
-        NetPacket equip = NetPacket.CreateNetPacket((ushort)520);
+        NetPacket equip = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP);
         equip.Write(Hero.MyHero.Guid);
         equip.Write((byte)1);
         equip.Write(97002);

@@ -95,7 +95,7 @@ public class FieldPkTests : IDisposable
             Packets.Receive(GAME_OPCODE.SMSG_PLAYER_MINE, Hero.MyHero.Guid, guid);
             Client.Sent("CMSG_SPELL_CAST(", casts);
             Assert.Contains("bytes: " + Packets.Hex(7u, (uint)guid, (uint)(guid >> 32)), Client.Last("CMSG_SPELL_CAST("));
-            Packets.Receive((GAME_OPCODE)709, Hero.MyHero.Guid, 7u, "", "", 0u, 1000, guid);
+            Packets.Receive(GAME_OPCODE.SMSG_SPELL_CHANT, Hero.MyHero.Guid, 7u, "", "", 0u, 1000, guid);
             Client.Shows("CastbarForm/_Progress/lblState: Gathering...");
             Assert.True(Client.RunUntil(() => !Client.Screen().Contains("Gathering..."), 5), Client.Screen());
             Packets.Receive((GAME_OPCODE)718, Hero.MyHero.Guid, true, 7u);

@@ -34,7 +34,7 @@ public class MainViewTests
     public void EachSkillCellCastsItsOwnSlotTheTargetButtonShowsTheTargetsHeadAndAutoFightStrikesWhereTheHeroEnters()
     {
         Client.EnterWorld();
-        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP, Hero.MyHero.Guid, (byte)2, 97002, 97001));
         string cell = "MainView/spellGroupObj/SpellForm/inheritSpellCell/";
         int casts = Client.Count("CMSG_SPELL_CAST(");
         Client.Click(cell + "OnClickPress");
@@ -151,7 +151,7 @@ public class MainViewTests
     {
         Client.EnterWorld();
         ulong hero = Hero.MyHero.Guid;
-        Client.Receive(Packets.Make((ushort)520, hero, (byte)1, 97001));
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP, hero, (byte)1, 97001));
         // A finish first ends any cast that an earlier test left.
         Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, hero, true, 0u);
         string cell = "MainView/spellGroupObj/SpellForm/baseSpellCell/";
@@ -171,7 +171,7 @@ public class MainViewTests
         int mark = Client.Mark();
         Client.Click("MainView/spellGroupObj/SpellForm/mountSpellCell/OnPressMount");
         Assert.DoesNotContain("You cannot mount while casting.", Client.Shown());
-        Assert.NotEmpty(Client.Since(mark, 738));
+        Assert.NotEmpty(Client.Since(mark, (int)GAME_OPCODE.CMSG_CAST_MOUNT));
         MountTests.Ride(0);
     }
 
@@ -195,7 +195,7 @@ public class MainViewTests
         Client.Frames(30);
         Assert.Equal(stopped, hero.PositionReal);
 
-        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP, Hero.MyHero.Guid, (byte)2, 97002, 97001));
         Client.Click("MainView/OnClickGuaJi");
         Client.Shows("MainView/lblGuaJi: Auto On");
         try
@@ -230,7 +230,7 @@ public class MainViewTests
     {
         Client.EnterWorld();
         Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, -5f, 0f, 0f, 0f, 100, 0);
-        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP, Hero.MyHero.Guid, (byte)2, 97002, 97001));
         Client.Click("MainView/OnClickGuaJi");
         try
         {
@@ -281,7 +281,7 @@ public class MainViewTests
     {
         Client.EnterWorld();
         Assert.False(Client.Form<MainView>("MainView")._npcChatMainInfo.npcChatGo.activeInHierarchy);
-        Action equipped = () => Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        Action equipped = () => Client.Receive(Packets.Make(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP, Hero.MyHero.Guid, (byte)2, 97002, 97001));
         try
         {
             Client.Level(1);

@@ -134,7 +134,7 @@ public class QuestTests
         // An accepted quest is walked to only while no other quest is the auto quest; an earlier test's
         // walk to a quester may have left one.
         Hero.MyHero.AutoQuestPrototype = null;
-        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP, Hero.MyHero.Guid, (byte)2, 97002, 97001));
         CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(8, 0, 0), 100);
         Client.Receive(Accept(1001, 0));
         Client.Sent(Packets.Hex(97001, (uint)wolf.MyGuid, (uint)(wolf.MyGuid >> 32)), 0);
