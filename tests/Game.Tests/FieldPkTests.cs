@@ -98,7 +98,7 @@ public class FieldPkTests : IDisposable
             Packets.Receive(GAME_OPCODE.SMSG_SPELL_CHANT, Hero.MyHero.Guid, 7u, "", "", 0u, 1000, guid);
             Client.Shows("CastbarForm/_Progress/lblState: Gathering...");
             Assert.True(Client.RunUntil(() => !Client.Screen().Contains("Gathering..."), 5), Client.Screen());
-            Packets.Receive((GAME_OPCODE)718, Hero.MyHero.Guid, true, 7u);
+            Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 7u);
             Packets.Receive(GAME_OPCODE.SMSG_PLAYER_MINE_FINISHED, Hero.MyHero.Guid, guid);
             Client.Click(guid.ToString());
             Assert.Equal(asks + 1, Client.Count("CMSG_PLAYER_MINE("));
