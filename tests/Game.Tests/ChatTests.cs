@@ -215,7 +215,7 @@ public class ChatTests
             Items.Bag(1, Items.Potion, ItemDef.BAG_SLOT_START, 3);
             Client.Click("ChatForm/OnClickTeam");
             ulong item = ObjectDef.MAKE_GUID(6, 4242);
-            ulong bob = ObjectDef.MAKE_GUID(2058, 77);
+            ulong bob = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, 77);
             Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", bob, "[url=" + item + "][A335EE][Jade Charm][-][/url] from [url=" + bob + "][Bob][/url] or ask [url=npc_1025][Elder][/url]"));
             Client.Frames(4);
             UILabel line = chat.mainChatMsgGrid.GetComponentsInChildren<ChatItemSlot>().Single(r => r.msg.text.Contains("Jade Charm")).msg;

@@ -4,7 +4,7 @@ using ZalleVik;
 // The menu of another player, from a line of their chat, and their profile.
 public class OtherPlayerTests
 {
-    static readonly ulong Ann = ObjectDef.MAKE_GUID(2058, 511);
+    static readonly ulong Ann = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, 511);
 
     // The friend tab with a whisper from Ann, a stranger, picked among the recent contacts; her line clicked.
     static PlayerMenuForm MenuFromWhisper()
@@ -104,7 +104,7 @@ public class OtherPlayerTests
         Items.Bag(801, 2002004, 20, 5);
         Client.Click("SendFlowerQuest/OnSendFlower");
         Client.Sent("CMSG_GIFT(", sent);
-        Assert.Contains(Packets.Hex(511, 2058) + "0000000002000000", Client.Last("CMSG_GIFT("));
+        Assert.Contains(Packets.Hex(511, ObjectDef.TYPE_PLAYER) + "0000000002000000", Client.Last("CMSG_GIFT("));
         Items.Bag();
         Client.Click("SendFlowerQuest/OnPressClose");
         Client.Click("SocialForm/OnClickClose");
