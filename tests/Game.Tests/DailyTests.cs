@@ -36,7 +36,7 @@ public class DailyTests
         Assert.Equal("You cannot open daily quests in your current state.", Client.Hint(true));
         KillOrder(0);
         Client.Level(20);
-        Client.SelfValue(120, 60);
+        Client.SelfValue((uint)Hero.SelfField.VITALITY, 60);
         Items.BagOf(1, 1, Items.Potion, ItemDef.BAG_SLOT_START, 1);
         Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)2, 1u, true, 3u, 2u, false, 1u, (ushort)0);
         int asked = Client.Count("CMSG_GET_DAILY_MAX_NUM(");

@@ -11,7 +11,7 @@ public class GuildBankTests : IDisposable
         Client.EnterWorld();
         PvpNet.JoinGuild(3, 3);
         Client.SelfValue(16, 5000);
-        Client.SelfValue(11, 0);
+        Client.SelfValue((uint)HUMAN_U32_UPDATE_FIELD.FIELD_U32_GANG_DINE_DONATE, 0);
         Client.Money(CurrencyType.eGold, 0);
         GuildShopTests.EnterGuildMap();
         NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 8199));
@@ -44,7 +44,7 @@ public class GuildBankTests : IDisposable
     public void ADonationPastTheHallsDailyCapOrBeyondTheHerosMoneyIsNotSent()
     {
         int gifts = Client.Count("CMSG_GANG_DONATE_MONEY");
-        Client.SelfValue(11, 1);
+        Client.SelfValue((uint)HUMAN_U32_UPDATE_FIELD.FIELD_U32_GANG_DINE_DONATE, 1);
         Client.Click("GangBuildDineForm/OnClickAdd");
         Assert.Contains("No more of the silver offering today.", Client.Screen());
 
