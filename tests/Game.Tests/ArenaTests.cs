@@ -96,7 +96,7 @@ public class ArenaTests : IDisposable
     [Fact]
     public void TheArenaMastersHallLeadsToTheArena()
     {
-        ulong master = ObjectDef.MAKE_GUID(0x4002, 1043);
+        ulong master = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1043);
         Client.CloseAll();
         try
         {

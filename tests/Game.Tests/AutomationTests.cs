@@ -6,7 +6,7 @@ using Xunit;
 // (SMSG_CREATURE_SCRIPT_START), and run by AutomatComponent through AutomatManager's commands.
 public class AutomationTests
 {
-    static readonly ulong Herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+    static readonly ulong Herald = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1042);
 
     // Script 101, run on the scene, has the elder say his line. Script 102, started on the elder and on
     // the herald in the same frame (both load it at once), waits half a second, has them speak, and once

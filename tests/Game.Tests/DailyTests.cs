@@ -120,7 +120,7 @@ public class DailyTests
             Client.Click("NpcView/gbBtnGuide/grideBtn/1001");
             Assert.Equal("Opens at level 30.", Client.Hint(true));
             Client.Level(30);
-            NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 1050));
+            NpcTests.Talk(ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1050));
             Client.Click("NpcView/gbBtnGuide/grideBtn/1001");
             string sent = Client.Since(mark, (int)OpCode.CMSG_ONE_CAN_CHALLENGE);
             Assert.Single(sent.Trim().Split('\n'));

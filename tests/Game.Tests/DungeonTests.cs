@@ -189,7 +189,7 @@ public class DungeonTests
     [Fact]
     public void TheHeraldsTowerButtonEntersTheFirstTowerMapFromLevelThirty()
     {
-        ulong herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+        ulong herald = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1042);
         NpcTests.InItsPlace(1042);
         try
         {
@@ -219,7 +219,7 @@ public class DungeonTests
     [Fact]
     public void TheHeraldsEscortRaidButtonTakesALedTeamIntoTheRaid()
     {
-        ulong herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+        ulong herald = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1042);
         NpcTests.InItsPlace(1042);
         try
         {

@@ -7,7 +7,7 @@ using ZalleVik;
 // in BiaoJuTips.
 public class EscortTests : IDisposable
 {
-    internal static readonly ulong Master = ObjectDef.MAKE_GUID(0x4002, 1041);
+    internal static readonly ulong Master = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1041);
 
     public EscortTests() { Client.EnterWorld(); }
 

@@ -14,7 +14,7 @@ public class GuildBankTests : IDisposable
         Client.SelfValue((uint)HUMAN_U32_UPDATE_FIELD.FIELD_U32_GANG_DINE_DONATE, 0);
         Client.Money(CurrencyType.eGold, 0);
         GuildShopTests.EnterGuildMap();
-        NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 8199));
+        NpcTests.Talk(ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 8199));
         Client.Shows("NpcView/m_curNpcName: Banquet Host>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Guild Banquet");
         Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
         Client.Wait("GangBuildDineForm");

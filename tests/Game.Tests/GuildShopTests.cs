@@ -6,7 +6,7 @@ using ZalleVik;
 // member's guild contribution, with per-member buy limits.
 public class GuildShopTests : IDisposable
 {
-    internal static readonly ulong Steward = ObjectDef.MAKE_GUID(0x4002, 8198);
+    internal static readonly ulong Steward = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 8198);
 
     // The hero enters his guild's map from the guild panel; the server places the guild's NPCs there.
     internal static void EnterGuildMap()

@@ -160,7 +160,7 @@ public class LeagueTests : IDisposable
             Client.Receive(Packets.Make(GAME_OPCODE.SMSG_VALUE_UPDATE, Hero.MyHero.Guid, (ushort)13, (byte)0, (byte)(1 << 4), 1u));
             Client.SelfValue((uint)PlayerInt.LEG_VALUE_INT32_DEMON_STONE, 0);
             Packets.Receive(GAME_OPCODE.SMSG_PLAYER_REVIVE, Hero.MyHero.Guid, 0f, 0f, 0f, 0f, 100, 0);
-            ulong blue = ObjectDef.MAKE_GUID(0x4002, 9301 << 10 | 1), red = ObjectDef.MAKE_GUID(0x4002, 9301 << 10 | 2);
+            ulong blue = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 9301 << 10 | 1), red = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 9301 << 10 | 2);
             NpcTests.Spawn(blue, true);
             Assert.True((Hero.MyHero.Controller.PositionReal - AppGame.Instance.GetGameObject(blue).PositionReal).magnitude > 4);
             Client.Click(blue.ToString());

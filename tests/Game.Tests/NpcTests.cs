@@ -6,7 +6,7 @@ using ZalleVik;
 // gossip chat and the NPC's speech bubble.
 public class NpcTests : IDisposable
 {
-    internal static readonly ulong Elder = ObjectDef.MAKE_GUID(0x4002, 1025);
+    internal static readonly ulong Elder = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1025);
 
     // The elder leaves the world again: other forms walk every creature in it.
     public void Dispose()
@@ -51,7 +51,7 @@ public class NpcTests : IDisposable
     internal static void InItsPlace(uint npc)
     {
         Client.EnterWorld();
-        ulong guid = ObjectDef.MAKE_GUID(0x4002, npc);
+        ulong guid = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, npc);
         if (AppGame.Instance.GetGameObject(guid) == null) Spawn(guid, true);
     }
 
@@ -109,7 +109,7 @@ public class NpcTests : IDisposable
     [Fact]
     public void AnNpcAwayFromTheHeroIsWalkedToAndTalkedToWithOneClick()
     {
-        ulong master = ObjectDef.MAKE_GUID(0x4002, 1041);
+        ulong master = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1041);
         Spawn(master, true);
         Assert.True((Hero.MyHero.Controller.PositionReal - AppGame.Instance.GetGameObject(master).PositionReal).magnitude > 4);
         try
@@ -132,7 +132,7 @@ public class NpcTests : IDisposable
     [Fact]
     public void AnNpcWithoutGuideButtonsShowsNoneOfThePreviousNpcsButtons()
     {
-        ulong master = ObjectDef.MAKE_GUID(0x4002, 1041), smith = ObjectDef.MAKE_GUID(0x4002, 1031);
+        ulong master = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1041), smith = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1031);
         try
         {
             Spawn(master);
@@ -185,7 +185,7 @@ public class NpcTests : IDisposable
     [Fact]
     public void TheHeraldStartsTheRiftTrialForAHeroWithoutATeamAndAsksToBuyItsEntries()
     {
-        ulong herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+        ulong herald = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1042);
         InItsPlace(1042);
         try
         {

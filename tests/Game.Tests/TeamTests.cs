@@ -241,7 +241,7 @@ public class TeamTests
             Assert.Equal("Tom's level is too high.", Client.Hint(true));
             Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE, Hero.MyHero.Guid, 0u, 30u, 1u, 60u, (byte)2,
                 Member(Hero.MyHero.Guid, Hero.MyHero.Name, 35, true), Member(77, "Tom", 39, true));
-            NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 1051));
+            NpcTests.Talk(ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1051));
             Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
             string sent = Client.Since(mark, (int)GAME_OPCODE.CMSG_LEAD_TEAM_GUAJI);
             Assert.Single(sent.Trim().Split('\n'));
