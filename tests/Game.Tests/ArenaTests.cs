@@ -144,7 +144,7 @@ public class ArenaTests : IDisposable
         Client.Click("AsyncArenaForm/OnClickRewardDetail");
         Client.Shows("rewardDetailGrid/1000/name: Score 100-199", "rewardDetailGrid/1002/name: Score 300+", "rewardDetailGrid/1002/rewardGrid/1000/m_lblName: Star Shard");
         Client.Click("AsyncArenaForm/OnClickCloseReward");
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
         p.Write((int)RANKLIST_TYPE.RANKLIST_ASYNC_ARENA);
         p.Write(0u);
         p.Write(0);

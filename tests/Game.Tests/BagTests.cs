@@ -232,7 +232,7 @@ public class BagTests
             Client.Click("NewInventoryView/goSellView/sell_rightGrid/1001/OnClickAddSell");
             Client.Type("SplitNumForm/input", "3");
             Client.Click("SplitNumForm/OnClickConfirm");
-            NetPacket create = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+            NetPacket create = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CREATE_OBJECT);
             Items.Write(create, ObjectDef.MAKE_GUID(6, 904), Items.Elixir, 23, 1, 0);
             Client.Receive(create);
             string screen = Client.Screen();
@@ -264,7 +264,7 @@ public class BagTests
             Client.Click("ShowItemForm/OnClickClose");
             Assert.False(Client.IsOpen("ShowItemForm"));
 
-            NetPacket create = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+            NetPacket create = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CREATE_OBJECT);
             Items.Write(create, ObjectDef.MAKE_GUID(6, 905), Items.Sword, 20, 1, 0);
             Client.Receive(create);
             Client.Shows("NewEquipView/lblItemName: Iron Sword");

@@ -15,7 +15,7 @@ public class CharacterPanelTests
             Assert.Contains("CharacterForm/lbl_hp: 100 / 100", screen);
 
             // SMSG_SELF_VALUE_UPDATE: 16 fields, the mask bits of 14 and 15, then their values.
-            NetPacket values = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
+            NetPacket values = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
             values.Write((ushort)16);
             values.Write((byte)0);
             values.Write((byte)0xC0);
@@ -26,7 +26,7 @@ public class CharacterPanelTests
             Assert.Contains("CharacterForm/lbl_exp: 30 / 100", Client.Screen());
 
             // SMSG_PLAYER_GET_EXP: a gain that reaches the next level pops the level-up box.
-            NetPacket exp = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_EXP);
+            NetPacket exp = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_PLAYER_GET_EXP);
             exp.Write(Hero.MyHero.Guid);
             exp.Write(80);
             exp.Write(0);

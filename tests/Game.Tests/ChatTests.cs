@@ -10,7 +10,7 @@ public class ChatTests
 {
     internal static NetPacket ChatLine(ChatDef.MessageType type, string from, ulong guid, string text)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CHAT_MESSAGE);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CHAT_MESSAGE);
         p.Write((byte)type);
         p.Write(from);
         p.Write(guid);

@@ -74,7 +74,7 @@ public class ClassChangeTests
 
     static void Level(uint level)
     {
-        NetPacket exp = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_EXP);
+        NetPacket exp = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_PLAYER_GET_EXP);
         exp.Write(Hero.MyHero.Guid);
         exp.Write(0);
         exp.Write(0);

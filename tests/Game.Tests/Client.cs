@@ -221,7 +221,7 @@ public static class Client
     // field count, a bit mask with that field's bit, then its value.
     public static void SelfValue(uint field, uint value)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_SELF_VALUE_UPDATE);
         p.Write((ushort)(field + 1));
         for (uint i = 0; i <= field / 8; i++)
         {

@@ -51,7 +51,7 @@ public class DataTableTests
     {
         Client.EnterWorld();
         Client.Level(10);
-        NetPacket pet = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
+        NetPacket pet = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
         Packets.Write(pet, Hero.MyHero.Guid, 1u, 601u, 9700101u, false, 0u, 0u, 0u, 0u, 0u, 0u, 1u, "97101|97201|97301|");
         for (int i = 0; i < 32; i++)
         {

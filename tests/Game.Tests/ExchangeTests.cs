@@ -144,7 +144,7 @@ public class ExchangeTests : IDisposable
     // A self value as SMSG_SELF_VALUE_UPDATE sets it: the mask up to the field, then the value.
     static void SelfValue(uint field, int value)
     {
-        NetPacket p = Packets.Make((ushort)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE, (ushort)(field + 1));
+        NetPacket p = Packets.Make(GAME_OPCODE.SMSG_SELF_VALUE_UPDATE, (ushort)(field + 1));
         for (uint b = 0; b <= field / 8; b++) p.Write((byte)(b == field / 8 ? 1 << (int)(field % 8) : 0));
         p.Write(value);
         Client.Receive(p);

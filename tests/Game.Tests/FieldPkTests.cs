@@ -76,7 +76,7 @@ public class FieldPkTests : IDisposable
     public void AMineIsGatheredUnderItsBarAndOnceGatheredCannotBeGatheredAgain()
     {
         ulong guid = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_MINE, 5001);
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CREATE_OBJECT);
         p.Write(guid);
         p.Write(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1));
         p.Write(0f);

@@ -27,7 +27,7 @@ public class GachaTests
     // The wheel's items and two draw-count prizes (after 10 and 20 draws), of 5 of the item given, if any.
     static void Items(int start = -60, uint price = 10, uint freeUsed = 0, uint times = 0, string taken = "", uint prize = 0)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_GET_ITEMS_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GACHA_GET_ITEMS_RESP);
         foreach (uint v in new uint[] { 1, 50, 100, 0, 2 })
         {
             p.Write(v);
@@ -52,7 +52,7 @@ public class GachaTests
     // and the draws made. A new packet each time: the session frees a packet once it is handled.
     static NetPacket Result(uint freeUsed, uint times, params int[] head)
     {
-        NetPacket r = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_RESULT);
+        NetPacket r = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GACHA_RESULT);
         foreach (int v in head)
         {
             r.Write(v);
@@ -65,7 +65,7 @@ public class GachaTests
     {
         Client.EnterWorld();
         // A bag of 30 empty slots.
-        NetPacket bag = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_ITEM_ARRANGE);
+        NetPacket bag = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_ITEM_ARRANGE);
         bag.Write((uint)30);
         bag.Write((uint)0);
         bag.Write(0);
@@ -153,7 +153,7 @@ public class GachaTests
         Assert.True(Gacha.isRed);
         Client.Click("NewActivityForm/GachaView/mTimePrizeGrid/1000/OnClickGetPrize");
         Assert.True(Client.Count("CMSG_GACHA_TIMES_PRIZE(", "bytes: " + Packets.Hex(1)) > 0);
-        NetPacket got = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_TIMES_PRIZE_RESP);
+        NetPacket got = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GACHA_TIMES_PRIZE_RESP);
         got.Write((uint)1);
         got.Write((uint)ERR_CODE.ERR_UI_OP_SUCCEED);
         Client.Receive(got);
@@ -162,7 +162,7 @@ public class GachaTests
         // A prize already taken ("1|") is not red again; a failed claim says why.
         Items(-60, 10, 1, 10, "1|");
         Assert.False(Gacha.isRed);
-        NetPacket failed = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GACHA_TIMES_PRIZE_RESP);
+        NetPacket failed = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GACHA_TIMES_PRIZE_RESP);
         failed.Write((uint)2);
         failed.Write((uint)ERR_CODE.ERR_VIP_NOT_ENOUGH);
         Client.Receive(failed);
@@ -190,7 +190,7 @@ public class GachaTests
     {
         Client.EnterWorld();
         List<UIItemData> log = Gacha.m_gachaRecordList;
-        NetPacket all = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_BOOS_GACHA_OPEN_RESP);
+        NetPacket all = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_BOOS_GACHA_OPEN_RESP);
         all.Write((uint)60);
         all.Write((byte)10);
         for (uint i = 0; i < 10; i++)
@@ -199,7 +199,7 @@ public class GachaTests
             all.Write(i);
         }
         Client.Receive(all);
-        NetPacket one = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_BOSS_GACHA_LOG);
+        NetPacket one = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_BOSS_GACHA_LOG);
         one.Write("new");
         one.Write((uint)99);
         Client.Receive(one);

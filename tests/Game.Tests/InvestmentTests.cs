@@ -10,7 +10,7 @@ static class ActivityList
     // a day; then the main menu's activity button.
     public static void OpenActivity(ACTIVITY_TYPE type)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP);
         p.Write((uint)1);
         foreach (uint v in new uint[] { 7, 0, (uint)type, 0 })
         {
@@ -58,7 +58,7 @@ public class InvestmentTests
     static void Config(uint deposit, uint vip, int start, params uint[] own)
     {
         uint now = Hero.MyHero.GameServerTime;
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_INVEST_CONFIG_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_PLAYER_GET_INVEST_CONFIG_RESP);
         p.Write(own.Length > 0 ? 1 : 0);
         if (own.Length > 0)
         {
@@ -105,7 +105,7 @@ public class InvestmentTests
         Client.Wait("MessageBox");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Equal(sent + 1, Client.Count("CMSG_PLAYER_INVEST(", "bytes: " + Packets.Hex(3)));
-        NetPacket ok = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_INVEST_RESP);
+        NetPacket ok = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_PLAYER_INVEST_RESP);
         ok.Write((uint)TradingDef.RESULT_SUCCESS);
         Client.Receive(ok);
         Assert.Contains("Investment made.", Client.Shown());

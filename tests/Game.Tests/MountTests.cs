@@ -24,7 +24,7 @@ public class MountTests
 
     internal static void GiveSteed(bool equipped)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
         p.Write(Hero.MyHero.Guid);
         p.Write(1u);
         WriteMount(p, 501, 9700001, equipped, 1);
@@ -78,7 +78,7 @@ public class MountTests
             Client.Hint(true);
             Client.Receive(Result(GAME_OPCODE.SMSG_MOUNT_EQUIP_RESP, 1));
             Assert.Equal("You mount up.", Client.Hint());
-            NetPacket update = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE);
+            NetPacket update = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE);
             update.Write(Hero.MyHero.Guid);
             WriteMount(update, 501, 9700001, true, 1);
             Client.Receive(update);
@@ -181,7 +181,7 @@ public class MountTests
     public void ALockedMountOffersHatchingAndTheTopTalentOnlyRiding()
     {
         Client.EnterWorld();
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
         p.Write(Hero.MyHero.Guid);
         p.Write(1u);
         WriteMount(p, 501, 9700001, false, 4);
@@ -211,7 +211,7 @@ public class MountTests
         OpenSteed(false);
         try
         {
-            NetPacket other = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE);
+            NetPacket other = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE);
             other.Write(Hero.MyHero.Guid + 1);
             WriteMount(other, 777, 9700002, true, 1);
             Client.Receive(other);
@@ -223,7 +223,7 @@ public class MountTests
             Client.Receive(Result(GAME_OPCODE.SMSG_MOUNT_ADD_TALENT_RESP, 3));
             Assert.Equal("The talent did not rise.", Client.Hint(true));
 
-            NetPacket gone = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_DEL_MOUNT_RESP);
+            NetPacket gone = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_MOUNT_DEL_MOUNT_RESP);
             gone.Write(501u);
             Client.Receive(gone);
             Assert.Empty(Hero.MyHero.m_lstMountStruct);

@@ -6,7 +6,7 @@ public class NoticeTests
 {
     static NetPacket Notice(uint type, string text)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_NOTICE_RT);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_NOTICE_RT);
         p.Write(type);
         p.Write(text);
         return p;

@@ -25,7 +25,7 @@ public class NpcTests : IDisposable
     internal static void Spawn(ulong npc, bool atItsPlace = false)
     {
         Client.EnterWorld();
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CREATE_OBJECT);
         p.Write(npc);
         UnityEngine.Vector3 place = Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1);
         float facing = 0f;
@@ -240,7 +240,7 @@ public class NpcTests : IDisposable
 
     static NetPacket Gossip(uint textId, uint questId)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GOSSIP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GOSSIP);
         p.Write((uint)1025);
         p.Write((int)textId);
         p.Write((int)questId);
@@ -312,7 +312,7 @@ public class NpcTests : IDisposable
     public void TheElderSaysALineOverHisHeadAndItFades()
     {
         SpawnElder();
-        NetPacket talk = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_NPC_TALK);
+        NetPacket talk = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_NPC_TALK);
         talk.Write(Elder);
         talk.Write((uint)0);
         talk.Write("Mind the wolves!");

@@ -10,7 +10,7 @@ public class PetTests
     // The server's mount and pet list (SMSG_MOUNT_QUERY_RESP) with the Ember Fox (item_pet 9700101).
     static void GiveFox(bool equipped)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_MOUNT_QUERY_RESP);
         p.Write(Hero.MyHero.Guid);
         p.Write(1u);
         p.Write(601u);
@@ -134,7 +134,7 @@ public class PetTests
     public void ACaptureShowsTheCaughtPetOrWhyItFailed()
     {
         Client.EnterWorld();
-        NetPacket caught = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SPELL_CAST_MSG);
+        NetPacket caught = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_SPELL_CAST_MSG);
         caught.Write(0u);
         caught.Write(9700101u);
         Client.Receive(caught);
@@ -144,7 +144,7 @@ public class PetTests
         Assert.False(Client.IsOpen("SpellCatchSucWnd"));
 
         Client.Hint(true);
-        NetPacket lost = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_SPELL_CAST_MSG);
+        NetPacket lost = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_SPELL_CAST_MSG);
         lost.Write(2u);
         Client.Receive(lost);
         Assert.Equal("The pet broke free.", Client.Hint());

@@ -6,7 +6,7 @@ public class RankingTests
 {
     static NetPacket RankList(int type, params object[] rows)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
         p.Write(type);
         p.Write((uint)0);
         p.Write(0);

@@ -9,7 +9,7 @@ public class RewardTests
     public void ALootNewsGoesToTheChatWithTheItemAndCount()
     {
         Client.EnterWorld();
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_LOOT_CLIENT_MSG);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_LOOT_CLIENT_MSG);
         p.Write((uint)0);
         p.Write("Alice");
         p.Write((ulong)77);
@@ -67,7 +67,7 @@ public class RewardTests
     public void AFailedBoxPickSaysWhy(uint ret, string why)
     {
         Client.EnterWorld();
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_INSTANCE_REWARD_SELECT_BOX_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_INSTANCE_REWARD_SELECT_BOX_RESP);
         p.Write(ret);
         p.Write((uint)0);
         p.Write((uint)3);

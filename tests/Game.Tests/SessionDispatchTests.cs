@@ -6,7 +6,7 @@ public class SessionDispatchTests
 {
     static NetPacket Hello(int timeZone)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_HELLO_CLIENT);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_HELLO_CLIENT);
         p.Write("10.0.0.1");
         p.Write((uint)4000);
         p.Write(Hero.MyHero.GameServerTime);
@@ -55,7 +55,7 @@ public class SessionDispatchTests
     {
         Client.EnterWorld();
         int zone = Hero.MyHero.GameServerTimeZone;
-        NetPacket cut = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_HELLO_CLIENT);
+        NetPacket cut = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_HELLO_CLIENT);
         cut.Write("10.0.0.1");
         cut.Content.Position = 0;
         Hero.MyHero.GameServerSession.QueuePacket(cut);
