@@ -45,7 +45,7 @@ public class CurrencyShopTests : IDisposable
     public void ALimitedGoodSellsOnlyWhatIsLeftOfTheLimit()
     {
         Client.Money(CurrencyType.eGold, 1000);
-        ShopGemView shop = OpenGoldShop(94301, 94301, 1);
+        OpenGoldShop(94301, 94301, 1);
         Client.Type("ShopGemView/input", "2");
         int buys = Client.Count("CMSG_BUY_ITEM");
         Client.Click("ShopGemView/OnClickBuy");

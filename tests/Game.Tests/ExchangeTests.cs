@@ -45,7 +45,7 @@ public class ExchangeTests : IDisposable
     [Fact]
     public void TheBagExchangesMaterialsAndSilverForAStarShard()
     {
-        ItemExchangeForm form = OpenExchange(5, 1000);
+        OpenExchange(5, 1000);
         Assert.Contains("lbl_allCanNum: You can exchange 2.", Client.Screen());
         Assert.Contains("lblSucRate: Success 100%", Client.Screen());
         Assert.Contains("gridGoldExNeed/1000/m_lblNumber: 1000/100", Client.Screen());

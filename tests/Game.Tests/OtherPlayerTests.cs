@@ -24,7 +24,7 @@ public class OtherPlayerTests
     [Fact]
     public void AChatLineOpensTheSendersMenuAndTheirProfile()
     {
-        PlayerMenuForm menu = MenuFromWhisper();
+        MenuFromWhisper();
         Client.Shows("PlayerMenuForm/lblName: Ann");
         int mark = Client.Mark();
         Client.Click("PlayerMenuForm/OnClickPlayerInfo");
