@@ -68,7 +68,7 @@ public class EvilPretendTests
         int mark = Client.Mark();
         MainUILayer.Instance.PushForm("EvilPretendForm");
         Assert.Contains("bytes: ", Client.Since(mark, (int)OpCode.CMSG_GET_SYS_USETIMES_LIMITTIMES));
-        Client.Receive(Packets.Make((ushort)OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
+        Client.Receive(Packets.Make(OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
         Client.Frames(2);
         Client.Shows("EvilPretendForm/challengeNum: Attempts left 2/3", "EvilPretendForm/openLevel: Opens at Lv 30",
             "EvilPretendForm/teamNum: Make a team first.", "rewardGrid/1000/m_lblNumber: 5000", "rewardGrid/1002/m_lblName: Forge Stone");

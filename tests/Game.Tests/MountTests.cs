@@ -39,7 +39,7 @@ public class MountTests
 
     static NetPacket Result(GAME_OPCODE opcode, uint result)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)opcode);
+        NetPacket p = NetPacket.CreateNetPacket(opcode);
         p.Write(result);
         return p;
     }

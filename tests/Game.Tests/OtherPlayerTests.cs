@@ -36,7 +36,7 @@ public class OtherPlayerTests
         for (int i = 0; i < 7; i++) f.Add(0u);
         for (int i = 0; i < 15; i++) f.Add(i == 0 ? 120 : 0);
         f.Add(4321);
-        NetPacket p = Packets.Make((GAME_OPCODE)Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
+        NetPacket p = Packets.Make(Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
         p.Write(2);
         Items.Write(p, 71, 9610001, 0, 1, 0);
         Items.Write(p, 72, 9610002, 1, 1, 0);
@@ -49,7 +49,7 @@ public class OtherPlayerTests
         // A second profile, of a player with no gear, shows none of Ann's.
         f[1] = 512u;
         f[3] = "Bob";
-        p = Packets.Make((GAME_OPCODE)Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
+        p = Packets.Make(Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
         p.Write(0);
         Client.Receive(p);
         Client.Shows("TargetPlayerForm/lbl_character_name: Bob");

@@ -34,7 +34,7 @@ public class QuestTests
 
     static NetPacket Status(NetPacketType opcode, uint questId, params object[] more)
     {
-        return Packets.Make((ushort)opcode, questId, more);
+        return Packets.Make(opcode, questId, more);
     }
 
     // The elder offers quest 1002: his accept talk plays and the accept goes out when it ends. The main
