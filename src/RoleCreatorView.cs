@@ -977,14 +977,14 @@ public class RoleCreatorView : AnimationForm
         // Each pass strips one allowed range: ASCII letters, digits, the CJK block, the Hangul
         // range and the Thai block. Anything left over means a disallowed character, so the name
         // is rejected.
-        string str = System.Text.RegularExpressions.Regex.Replace(AccountName.value, @"[a-z]", string.Empty);
-        string str1 = System.Text.RegularExpressions.Regex.Replace(str, @"[A-Z]", string.Empty);
-        string str2 = System.Text.RegularExpressions.Regex.Replace(str1, @"[0-9]", string.Empty);
-        string str3 = System.Text.RegularExpressions.Regex.Replace(str2, @"[一-龥]", string.Empty);
-        string str4 = System.Text.RegularExpressions.Regex.Replace(str3, @"[가-\uD7FF]", string.Empty);
-        string str5 = System.Text.RegularExpressions.Regex.Replace(str4, @"[\u0E00-\u0E7F]", string.Empty);
+        string withoutLower = System.Text.RegularExpressions.Regex.Replace(AccountName.value, @"[a-z]", string.Empty);
+        string withoutLetters = System.Text.RegularExpressions.Regex.Replace(withoutLower, @"[A-Z]", string.Empty);
+        string withoutDigits = System.Text.RegularExpressions.Regex.Replace(withoutLetters, @"[0-9]", string.Empty);
+        string withoutHanzi = System.Text.RegularExpressions.Regex.Replace(withoutDigits, @"[一-龥]", string.Empty);
+        string withoutHangul = System.Text.RegularExpressions.Regex.Replace(withoutHanzi, @"[가-\uD7FF]", string.Empty);
+        string leftover = System.Text.RegularExpressions.Regex.Replace(withoutHangul, @"[\u0E00-\u0E7F]", string.Empty);
 
-        if (str5 != string.Empty)
+        if (leftover != string.Empty)
         {
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000361), true);
             return;
