@@ -292,7 +292,7 @@ public class ArenaHandler{
 			string msg = DataManager.GetStringLangById(400000368);
 			// The sender's guid is rebuilt from the low target id and a fixed high part, so the
 			// chat line can refer to that player.
-			Hero.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage(3, name, ObjectDef.MAKE_GUID(2058u, targetId), msg, 0L , 0, null, 0, 0);
+			Hero.MyHero.GameServerSession.m_ChatSocialHandler.ShowChatMessage(3, name, ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, targetId), msg, 0L , 0, null, 0, 0);
 			MyHero.m_Arena.arenaType = ArenaType.eArenaCount;
 		}
 
@@ -348,7 +348,7 @@ public class ArenaHandler{
 		    pack.Read(out time);
 		    // The server sends milliseconds. Dividing by 1000 stores seconds, for example 2500
 		    // becomes 2.5.
-		    MyHero.m_Arena.countDown = (float)time/(float)1000;
+		    MyHero.m_Arena.countDown = (float)time/1000f;
 			MPEventManager.Instance.AddNewEvent(MPETypes.ARENA_TIME_UPDATE);
 		}
 	}
@@ -427,22 +427,22 @@ public class ArenaHandler{
 	private void HandelArenaKill(NetPacket pack)
 	{
 		ulong playerGuid = 0;
-		uint num = 0;
+		uint killCount = 0;
 		pack.Read(out playerGuid);
-		pack.Read(out num);
+		pack.Read(out killCount);
 		
 		GladiatorInfo myCell = MyHero.m_Arena.FindGladiator(playerGuid);
 		// A count of 1 shows nothing; only streaks of two or more are announced. The big kill form
 		// is pushed only when the killer is the local hero.
-		if(num > 1 && myCell != null)
+		if(killCount > 1 && myCell != null)
 		{
 			
-			string hint = string.Format(DataManager.GetStringLangById(400000204), myCell.name, num);
+			string hint = string.Format(DataManager.GetStringLangById(400000204), myCell.name, killCount);
 			HintUILayer.Instance.PopMsgBox(hint, true);
 			if(myCell.guid == Hero.MyHero.Guid)
 			{
 				KillHintForm kill=(KillHintForm)(ZalleVik.MainUILayer.Instance.PushForm("KillHintForm"));
-				kill.SetHint(num, 2);
+				kill.SetHint(killCount, 2);
 			}
 		}
 	}

@@ -1928,8 +1928,7 @@ public class DataManager
             }
             else
             {
-                string str = GetStringLangById(20000370);
-                return string.Format(str, mapId.ToString());
+                return string.Format(GetStringLangById(20000370), mapId.ToString());
             }
         }
 
@@ -2191,8 +2190,7 @@ public class DataManager
 
     public static string GetPlayerAvatarPath(PlayerClass class_id)
     {
-        string temp = ResourcePath.PlayerDir + GetPlayerAvatarName(class_id);
-        return temp;
+        return ResourcePath.PlayerDir + GetPlayerAvatarName(class_id);
     }
 
     public static string GetAssetPathById(uint modelId)
@@ -2449,16 +2447,14 @@ public class DataManager
             {//需要通关的前置副本
                 if (temp.mapdiff == 4)
                 {//简单
-                    string str = GetStringLangById(30000004);
-                    return string.Format(str, temp.needMapPoint.ToString());
+                    return string.Format(GetStringLangById(30000004), temp.needMapPoint.ToString());
                 }
                 else if (temp.mapdiff == 1)
                 {//英雄
                     MapLevel lvData;
                     if (MapLevel.mTemplateList.TryGetValue(temp.maplevel, out lvData))
                     {
-                        string str = GetStringLangById(30000005);
-                        return string.Format(str, lvData.minrequiredlevel.ToString());
+                        return string.Format(GetStringLangById(30000005), lvData.minrequiredlevel.ToString());
                     }
                 }
             }
@@ -2467,8 +2463,7 @@ public class DataManager
                 MapInfo info;
                 if (MapInfo.mTemplateList.TryGetValue(temp.needfnishinstanceid, out info))
                 {
-                    string str = GetStringLangById(30000006);
-                    return string.Format(str, info.name);
+                    return string.Format(GetStringLangById(30000006), info.name);
                 }
             }
         }
@@ -2688,7 +2683,7 @@ public class DataManager
         {
             case QUEST_CONDITION_TYPE.QUEST_CONDITION_TYPE_SLAY:
                 {
-                    str = GetStringLangById((uint)20000200);
+                    str = GetStringLangById(20000200u);
                     return string.Format(str, GetCreatureName(questProto.condition_id), questProto.condition_num);
                 }
             case QUEST_CONDITION_TYPE.QUEST_CONDITION_TYPE_LOOT:
@@ -3006,7 +3001,7 @@ public class DataManager
         // at 30000250 plus the enum value.
         if (comType < CommandName.eOK && comType >= CommandName.eBackTown)
         {
-            return GetStringLangById((uint)30000250 + (uint)comType);
+            return GetStringLangById(30000250u + (uint)comType);
         }
 
         switch (comType)
@@ -3249,7 +3244,7 @@ public class DataManager
         // switch below is only reached for the remaining values.
         if (bindType < ItemPrototype.ITEM_BIND_TYPE.IBT_NONEATALL && bindType >= ItemPrototype.ITEM_BIND_TYPE.IBT_NONE)
         {
-            return GetStringLangById((uint)30000350 + (uint)bindType);
+            return GetStringLangById(30000350u + (uint)bindType);
         }
 
         switch (bindType)

@@ -187,14 +187,14 @@ public class ExpExchangeForm :TableForm
         // A SHOP_UPDATE_LIMIT event runs every branch below.
         if (args.Type == MPETypes.ITEMSTORAGE_LOAD || args.Type == MPETypes.SHOP_UPDATE_LIMIT)
         {
-            Item itemOwn = Hero.MyHero.GetItemStorage().GetItemById((uint)ITEM_USE_ADDPOINT_ID);
+            Item itemOwn = Hero.MyHero.GetItemStorage().GetItemById(ITEM_USE_ADDPOINT_ID);
             if (itemOwn != null)
             {
-                uint num = itemOwn.GetOverlap();
-                if (num > 0)
+                uint stackCount = itemOwn.GetOverlap();
+                if (stackCount > 0)
                 {
                     // The whole stack is used in one request.
-                    Hero.MyHero.GameServerSession.m_ItemHandler.SendUseItem(itemOwn.GetSlot(),itemOwn.GetGuid(),null,num);
+                    Hero.MyHero.GameServerSession.m_ItemHandler.SendUseItem(itemOwn.GetSlot(),itemOwn.GetGuid(),null,stackCount);
                 }
             }
         }

@@ -194,9 +194,9 @@ public class FashionComponet : MonoBehaviour {
         // The bone is matched by a name that contains this text. If no such bone is found the
         // coroutine stops after clearing m_bIsLoadingHair and the IsLoadingHair bit set by
         // SetHair.
-        string str = "Bip001 Head";
+        string boneName = "Bip001 Head";
         m_hairId = hair;
-        GameObject parentObject = UnityHelper.FindContain(m_Root, str);
+        GameObject parentObject = UnityHelper.FindContain(m_Root, boneName);
         if (parentObject == null)
         {
             m_bIsLoadingHair = false;
@@ -392,7 +392,7 @@ public class FashionComponet : MonoBehaviour {
         
         LocatableController passenger = AppGame.Instance.GetGameObject(ObjectDef.MAKE_GUID((uint)EntityType.TypeId.TYPEID_PASSENGER, guid)) as LocatableController;
         PlayerController playerController = this.GetComponent<PlayerController>();
-        if (passenger != null && playerController != null && playerController.GetLocatable<Unit>().GetI32Value((uint)IDEnumUnit.UNIT_FIELD__LAST_BUS_ROLE_ID) == (int)1u)
+        if (passenger != null && playerController != null && playerController.GetLocatable<Unit>().GetI32Value((uint)IDEnumUnit.UNIT_FIELD__LAST_BUS_ROLE_ID) == 1)
         {
             passenger.transform.parent = m_Root.transform;
             passenger.transform.localPosition = Vector3.zero;

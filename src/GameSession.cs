@@ -424,8 +424,7 @@ public class GameSession : NetSession
             reward.Add(Item.CreateGameItemDataMoney((CurrencyType)id, num));
         else
         {
-            UIGameItemData temp = Item.CreateGameItemData(id, num);
-            reward.Add(temp);
+            reward.Add(Item.CreateGameItemData(id, num));
         }
         HintUILayer.Instance.PopMsgBox(reward);
     }
@@ -549,9 +548,9 @@ public class GameSession : NetSession
     {
         ServerDataCache.Instance.one_treasureCache.Clear();
         ServerDataCache.Instance.mul_treasureCache.Clear();
-        uint num = 0;
-        recvPacket.Read(out num);
-        for (int i = 0; i < num; i++)
+        uint treasureCount = 0;
+        recvPacket.Read(out treasureCount);
+        for (int i = 0; i < treasureCount; i++)
         {
             Treasure treasure = new Treasure();
             treasure.PacketTo(recvPacket);
@@ -655,7 +654,7 @@ public class GameSession : NetSession
     /// </summary>
     void HandleTreasureChangeResp(NetPacket recvPacket)
     {
-        uint result = (uint) 0;
+        uint result = 0;
         recvPacket.Read(out result);
         if (result == 1)
         {
@@ -1809,18 +1808,18 @@ public class GameSession : NetSession
     {
         int type;
         recvPacket.Read(out type);
-        int num;
-        recvPacket.Read(out num);
+        int amount;
+        recvPacket.Read(out amount);
         string chatinfo = null;
         string msg = DataManager.GetCurrencyTypeName((CurrencyType)type);
 
-        if (num < 0)
+        if (amount < 0)
         {
-            num = -num;
-            chatinfo = string.Format(DataManager.GetStringLangById(400000662), num, msg);
+            amount = -amount;
+            chatinfo = string.Format(DataManager.GetStringLangById(400000662), amount, msg);
         }
         else
-            chatinfo = string.Format(DataManager.GetStringLangById(400000663), num, msg);
+            chatinfo = string.Format(DataManager.GetStringLangById(400000663), amount, msg);
 
 
         m_ChatSocialHandler.ShowChatMessage((byte)CHAT_TYPE.CHAT_MSG_SUCC_NOTIFY, string.Empty, MyHero.Guid, chatinfo, 0, 0, null, 0);
@@ -2622,7 +2621,7 @@ public class GameSession : NetSession
     {
         uint titleId;
         recvPacket.Read(out titleId);
-        Hero.MyHero.ChangeTitleId((uint)titleId);
+        Hero.MyHero.ChangeTitleId(titleId);
         Hero.MyHero.LoadFromCharacterStatsPacket(recvPacket);
     }
 
@@ -2666,7 +2665,7 @@ public class GameSession : NetSession
             {
                 return;
             }
-            unit_player.ChangeTitleId((uint)titleId);
+            unit_player.ChangeTitleId(titleId);
         }
     }
 
@@ -4161,10 +4160,10 @@ public class GameSession : NetSession
     /// </summary>
     void HandleEpicInfoResp(NetPacket packet)
     {
-        uint num;
-        packet.Read(out num);
+        uint chapterCount;
+        packet.Read(out chapterCount);
         chapterState.Clear();
-        for (int i = 0; i < num; ++i)
+        for (int i = 0; i < chapterCount; ++i)
         {
             uint chapter;
             packet.Read(out chapter);
@@ -4187,9 +4186,9 @@ public class GameSession : NetSession
     void HandleInsRewardGetResp(NetPacket packet)
     {
         insRewardId.Clear();
-        uint num;
-        packet.Read(out num);
-        for (int i = 0; i < num; ++i)
+        uint rewardCount;
+        packet.Read(out rewardCount);
+        for (int i = 0; i < rewardCount; ++i)
         {
             uint id;
             packet.Read(out id);
@@ -4563,16 +4562,16 @@ public class GameSession : NetSession
     /// </summary>
     void HandleStartSlowMotion(NetPacket recvPacket)
     {
-        SlowMotion component = Camera.main.GetComponent<SlowMotion>();
-        if (component == null)
+        SlowMotion slowMotion = Camera.main.GetComponent<SlowMotion>();
+        if (slowMotion == null)
         {
-            component = Camera.main.gameObject.AddComponent<SlowMotion>();
+            slowMotion = Camera.main.gameObject.AddComponent<SlowMotion>();
         }
         uint time;
         uint percent;
         recvPacket.Read(out percent);
         recvPacket.Read(out time);
-        component.StartSlowMotion(percent, time, true);
+        slowMotion.StartSlowMotion(percent, time, true);
     }
 
     public void SendQuestTeamEnterGhost()
@@ -4899,7 +4898,7 @@ public class GameSession : NetSession
                 int sub = 0;
                 if (DataManager.Instance.GetAchievementIndex(conditionId, ref index, ref sub))
                 {
-                    Hero.MyHero.achievementFlag[index - 1] |= ((uint)1 << sub);
+                    Hero.MyHero.achievementFlag[index - 1] |= (1u << sub);
                 }
             }
 

@@ -318,7 +318,7 @@ public partial class Hero : Player
 
     public static uint GetMoneyField(uint moneyType)
     {
-        return moneyType <= 3 ? (uint)AttributeId.MONEY - 1 + moneyType : MONEY_FIELD_BASE + moneyType;
+        return moneyType <= (uint)CurrencyType.eBindGold ? (uint)AttributeId.MONEY - 1 + moneyType : MONEY_FIELD_BASE + moneyType;
     }
 
     public int GetMoney<T>(T moneyType) where T : struct, Enum
@@ -504,7 +504,7 @@ public partial class Hero : Player
 
     public void TrySendMount()
     {
-        if (Controller != null && GetI32Value(23u) == 0 && m_lstMountStruct.Count > 0)
+        if (Controller != null && GetI32Value(EUnitFields.UNIT_FIELD_MOUNTID) == 0 && m_lstMountStruct.Count > 0)
         {
             GameServerSession.m_SpellHandler.SendCastMount();
         }

@@ -396,15 +396,15 @@ public class Item : UIItemData
             // Wings take their attributes from the wing table at the current strengthen level, not
             // from the base, random and extra attributes.
             ItemWing itemWing = ItemWing.GetWing(GetItemId(), GetEquipStrengthenLevel());
-            for (int k = 0; itemWing != null && k < 7; k++)
+            for (int k = 0; itemWing != null && k < (int)ItemWing.ITEM_WING_ATT_COUNT; k++)
             {
                 uint id = itemWing.attid[k];
-                uint value1 = itemWing.attvalue[k];
-                if (value1 == 0)
+                uint attValue = itemWing.attvalue[k];
+                if (attValue == 0)
                 {
                     continue;
                 }
-                attrNum[id] = attrNum[id] + value1;
+                attrNum[id] = attrNum[id] + attValue;
             }
         }
         else
@@ -443,12 +443,12 @@ public class Item : UIItemData
         for (int k = 0; itemWing != null && k < (int)ItemWing.ITEM_WING_ATT_COUNT; k++)
         {
             uint id = itemWing.attid[k];
-            uint value1 = itemWing.attvalue[k];
-            if (value1 == 0)
+            uint attValue = itemWing.attvalue[k];
+            if (attValue == 0)
             {
                 continue;
             }
-            attrNum[id] = attrNum[id] + value1;
+            attrNum[id] = attrNum[id] + attValue;
         }
         return DataManager.GetFighting(attrNum);
     }
@@ -1191,15 +1191,15 @@ public class Item : UIItemData
         else
         {
             ItemWing itemWing = ItemWing.GetWing(GetItemId(), GetEquipStrengthenLevel());
-            for (int k = 0; itemWing != null && k < 7; k++)
+            for (int k = 0; itemWing != null && k < (int)ItemWing.ITEM_WING_ATT_COUNT; k++)
             {
                 uint id = itemWing.attid[k];
-                uint value1 = itemWing.attvalue[k];
-                if (value1 == 0)
+                uint attValue = itemWing.attvalue[k];
+                if (attValue == 0)
                 {
                     continue;
                 }
-                baseValue[id] = baseValue[id] + value1;
+                baseValue[id] = baseValue[id] + attValue;
             }
         }
     }

@@ -415,12 +415,12 @@ public class MiniMapTable : MonoBehaviour
 
         switch (ObjectDef.GET_TYPE(locatableController._locatable.Guid))
         {
-            case 16386:
+            case (uint)ObjectDef.OBJECT_TYPE.TYPE_NPC:
                 {
                     spriteName = "npc";
                 }
                 break;
-            case 4106:
+            case (uint)ObjectDef.OBJECT_TYPE.TYPE_CREATURE:
                 {
                     Creature creature = locatableController._locatable as Creature;
                     CreaturePrototype crp;
@@ -446,7 +446,7 @@ public class MiniMapTable : MonoBehaviour
                     }
                 }
                 break;
-            case 2058:
+            case ObjectDef.TYPE_PLAYER:
                 {
                     spriteName = GetPlayerIconName(locatableController._locatable.Guid);
                 }
@@ -524,7 +524,7 @@ public class MiniMapTable : MonoBehaviour
 
         while (enumerator.MoveNext())
         {
-            if (ObjectDef.IS_KIND_OF(ObjectDef.GET_TYPE(enumerator.Current.Key.MyGuid), 2058u))
+            if (ObjectDef.IS_KIND_OF(ObjectDef.GET_TYPE(enumerator.Current.Key.MyGuid), ObjectDef.TYPE_PLAYER))
             {
                 // Sprite names come from GuidLow, and here the cast keeps only the low 32 bits of
                 // the guid for the match.

@@ -72,31 +72,31 @@ public class ShopGemView : TableForm
 	private void ReadyTopData()
 	{
 		this.topDataList.Clear();
-		Dictionary<uint, uint> dictionary = new Dictionary<uint, uint>();
-		List<uint> list = null;
+		Dictionary<uint, uint> nameIdByClass = new Dictionary<uint, uint>();
+		List<uint> goodsIds = null;
 		if (this.curShopType == ShopItem.ShopType.e_shop_normal)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistNormalMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistNormalMarket;
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_bind)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistBindMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistBindMarket;
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_silver)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistSilverMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistSilverMarket;
 		}
-		// list is null if curShopType is none, so this must run only after a shop tab is chosen.
-		for (int i = 0; i < list.Count; i++)
+		// goodsIds is null if curShopType is none, so this must run only after a shop tab is chosen.
+		for (int i = 0; i < goodsIds.Count; i++)
 		{
 			UIItemData uiitemData;
-			if (ShopItem.mTemplateList.TryGetValue(list[i], out uiitemData))
+			if (ShopItem.mTemplateList.TryGetValue(goodsIds[i], out uiitemData))
 			{
 				ShopItem shopItem = uiitemData as ShopItem;
-				dictionary[shopItem.cls] = shopItem.itemDesId;
+				nameIdByClass[shopItem.cls] = shopItem.itemDesId;
 			}
 		}
-		Dictionary<uint, uint>.Enumerator enumerator = dictionary.GetEnumerator();
+		Dictionary<uint, uint>.Enumerator enumerator = nameIdByClass.GetEnumerator();
 		while (enumerator.MoveNext())
 		{
 			ShopTopData item = new ShopTopData
@@ -316,24 +316,24 @@ public class ShopGemView : TableForm
 	{
 		AudioController.Play("ui_45");
 		this.m_listGoods.Clear();
-		List<uint> list = null;
+		List<uint> goodsIds = null;
 		if (this.curShopType == ShopItem.ShopType.e_shop_normal)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistNormalMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistNormalMarket;
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_bind)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistBindMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistBindMarket;
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_silver)
 		{
-			list = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistSilverMarket;
+			goodsIds = Hero.MyHero.GameServerSession.m_ItemHandler.m_ShoplistSilverMarket;
 		}
 		int i = 0;
-		while (i < list.Count)
+		while (i < goodsIds.Count)
 		{
 			UIItemData uiitemData;
-			if (ShopItem.mTemplateList.TryGetValue(list[i], out uiitemData) && (long)((ulong)(uiitemData as ShopItem).cls) == (long)this.m_itemType)
+			if (ShopItem.mTemplateList.TryGetValue(goodsIds[i], out uiitemData) && (long)((ulong)(uiitemData as ShopItem).cls) == (long)this.m_itemType)
 			{
 				this.m_listGoods.Add(uiitemData);
 			}
@@ -378,21 +378,21 @@ public class ShopGemView : TableForm
 	{
 		if (this.curShopType == ShopItem.ShopType.e_shop_normal)
 		{
-			this.ownNum = (uint)Hero.MyHero.GetMoney(2U);
+			this.ownNum = (uint)Hero.MyHero.GetMoney((uint)CurrencyType.eGold);
 			DataManager.GetIconPathByMoneyType(this.sp_ownMoney, CurrencyType.eGold, true);
 			DataManager.GetIconPathByMoneyType(this.sp_costMoney, CurrencyType.eGold, true);
 			this.lbl_title.text = DataManager.GetStringLangById(510001548U);
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_bind)
 		{
-			this.ownNum = (uint)Hero.MyHero.GetMoney(3U);
+			this.ownNum = (uint)Hero.MyHero.GetMoney((uint)CurrencyType.eBindGold);
 			DataManager.GetIconPathByMoneyType(this.sp_ownMoney, CurrencyType.eBindGold, true);
 			DataManager.GetIconPathByMoneyType(this.sp_costMoney, CurrencyType.eBindGold, true);
 			this.lbl_title.text = DataManager.GetStringLangById(510001549U);
 		}
 		else if (this.curShopType == ShopItem.ShopType.e_shop_silver)
 		{
-			this.ownNum = (uint)Hero.MyHero.GetMoney(1U);
+			this.ownNum = (uint)Hero.MyHero.GetMoney((uint)CurrencyType.eSilver);
 			DataManager.GetIconPathByMoneyType(this.sp_ownMoney, CurrencyType.eSilver, true);
 			DataManager.GetIconPathByMoneyType(this.sp_costMoney, CurrencyType.eSilver, true);
 			this.lbl_title.text = DataManager.GetStringLangById(98319110U);
@@ -412,45 +412,45 @@ public class ShopGemView : TableForm
 			return;
 		}
 		CurrencyType currency = (CurrencyType)this.goodsItem.currency;
-		int num = 0;
+		int ownMoney = 0;
 		if (currency == CurrencyType.eSilver)
 		{
-			num = Hero.MyHero.GetMoney(1U);
+			ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eSilver);
 		}
 		else if (currency == CurrencyType.eBindGold)
 		{
-			num = Hero.MyHero.GetMoney(3U);
+			ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eBindGold);
 		}
 		else if (currency == CurrencyType.eGold)
 		{
-			num = Hero.MyHero.GetMoney(2U);
+			ownMoney = Hero.MyHero.GetMoney((uint)CurrencyType.eGold);
 		}
 		else if (currency == CurrencyType.eGangContribute)
 		{
 			if (Hero.MyHero.m_gang == null)
 			{
-				num = 0;
+				ownMoney = 0;
 			}
 			else
 			{
-				num = Hero.MyHero.m_gang.GetGangContribute();
+				ownMoney = Hero.MyHero.m_gang.GetGangContribute();
 			}
 		}
 		else if (currency == CurrencyType.eMasterShiSheng)
 		{
-			num = (int)GameSession.Instance.m_masterHandler.m_selfInfo.shishengSore;
+			ownMoney = (int)GameSession.Instance.m_masterHandler.m_selfInfo.shishengSore;
 		}
 		else if (currency == CurrencyType.eArenaCurrency)
 		{
-			num = Hero.MyHero.GetMoney((uint)currency);
+			ownMoney = Hero.MyHero.GetMoney((uint)currency);
 		}
 		else if (currency == CurrencyType.eDemonScore)
 		{
-			num = Hero.MyHero.GetMoney((uint)currency);
+			ownMoney = Hero.MyHero.GetMoney((uint)currency);
 		}
 		// uint multiply; a very large quantity can wrap and pass the check.
-		uint num2 = this.ResultNum * this.goodsItem.sellprice;
-		if ((long)num < (long)((ulong)num2))
+		uint totalPrice = this.ResultNum * this.goodsItem.sellprice;
+		if ((long)ownMoney < (long)((ulong)totalPrice))
 		{
 			if (currency == CurrencyType.eSilver)
 			{
@@ -487,17 +487,17 @@ public class ShopGemView : TableForm
 		// normal table, else 0. Example: limit 5, bought 3 allows up to 2.
 		if (this.goodsItem.playerLimitNum > 0U)
 		{
-			uint num3 = 0U;
-			if (!GameSession.Instance.m_ItemHandler.m_ShopBindLimitDic.TryGetValue(this.goodsItem.id, out num3))
+			uint boughtNum = 0U;
+			if (!GameSession.Instance.m_ItemHandler.m_ShopBindLimitDic.TryGetValue(this.goodsItem.id, out boughtNum))
 			{
-				GameSession.Instance.m_ItemHandler.m_ShopNormalLimitDic.TryGetValue(this.goodsItem.id, out num3);
+				GameSession.Instance.m_ItemHandler.m_ShopNormalLimitDic.TryGetValue(this.goodsItem.id, out boughtNum);
 			}
-			int num4 = (int)(this.goodsItem.playerLimitNum - num3);
-			if (num4 <= 0)
+			int leftNum = (int)(this.goodsItem.playerLimitNum - boughtNum);
+			if (leftNum <= 0)
 			{
-				num4 = 0;
+				leftNum = 0;
 			}
-			if ((long)((ulong)this.resultNum) > (long)num4)
+			if ((long)((ulong)this.resultNum) > (long)leftNum)
 			{
 				HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(98335171U), true);
 				return;
@@ -520,9 +520,9 @@ public class ShopGemView : TableForm
 				return;
 			}
 			// Total turns red when it exceeds the balance shown by ShowOwnMoney.
-			uint num = this.resultNum * this.curTypeSlot.goodsItem.sellprice;
-			this.lbl_allPrice.text = num.ToString();
-			if (num > this.ownNum)
+			uint totalPrice = this.resultNum * this.curTypeSlot.goodsItem.sellprice;
+			this.lbl_allPrice.text = totalPrice.ToString();
+			if (totalPrice > this.ownNum)
 			{
 				this.lbl_allPrice.color = Color.red;
 			}
@@ -667,15 +667,15 @@ public class ShopGemView : TableForm
 	/// </summary>
 	public void ProcessFuncOp(string targetFunOp, uint itemid)
 	{
-		string[] array = targetFunOp.Split(new char[]
+		string[] parts = targetFunOp.Split(new char[]
 		{
 			'_'
 		});
-		this.funcTargetOp = array[0];
+		this.funcTargetOp = parts[0];
 		this.targetItemid = itemid;
-		if (array.Length >= 2)
+		if (parts.Length >= 2)
 		{
-			this.targetSubPage = int.Parse(array[1]);
+			this.targetSubPage = int.Parse(parts[1]);
 		}
 		if (this.funcTargetOp != null)
 		{

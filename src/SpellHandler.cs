@@ -49,75 +49,75 @@ public class SpellHandler
 
 	public void InitHandler()
 	{
-		m_GameSession._handles[727] += HandleSpellFightOffStart;
-		m_GameSession._handles[725] += HandleSpellAuraOffset;
-		m_GameSession._handles[726] += HandleSpellAuraOffsetEnd;
-		m_GameSession._handles[728] += HandleSpellFightOffEnd;
-		m_GameSession._handles[729] += HandleSpellSuckStart;
-		m_GameSession._handles[730] += HandleSpellSuckEnd;
-		m_GameSession._handles[731] += HandleSpellAuroState;
-		m_GameSession._handles[732] += HandleSpellAuroState;
-		m_GameSession._handles[735] += HandleSpellAuroState;
-		m_GameSession._handles[736] += HandleSpellAuroState;
-		m_GameSession._handles[733] += HandleSpellAuroState;
-		m_GameSession._handles[734] += HandleSpellAuroState;
-		m_GameSession._handles[700] += HandlePlayerLoadInit;
-		m_GameSession._handles[717] += HandleSpellCastFailed;
-		m_GameSession._handles[713] += HandleSpellInterrupt;
-		m_GameSession._handles[707] += HandleSpellStart;
-		m_GameSession._handles[708] += HandleSpellCharge;
-		m_GameSession._handles[709] += HandleSpellChant;
-		m_GameSession._handles[714] += HandleSpellDelayed;
-		m_GameSession._handles[719] += HandleSpellChannelStart;
-		m_GameSession._handles[720] += HandleSpellChannelUpdate;
-		m_GameSession._handles[718] += HandleSpellFinish;
-		m_GameSession._handles[710] += HandleSpellGo;
-		m_GameSession._handles[711] += HandleSpellGoMissile;
-		m_GameSession._handles[702] += HandleSpellCombo;
-		m_GameSession._handles[715] += HandleSpellCooldown;
-		m_GameSession._handles[723] += HandleSpellEat;
-		m_GameSession._handles[724] += HandleSpellEat;
-		m_GameSession._handles[716] += HandleSpellRemoveCooldown;
-		m_GameSession._handles[508] += HandleSpellDamageLog;
-		m_GameSession._handles[722] += HandleSpellOffsetNew;
-		m_GameSession._handles[512] += HandleSpellActive;
-		m_GameSession._handles[510] += HandleSpellForget;
-		m_GameSession._handles[516] += HandleSpellForgetAll;
-		m_GameSession._handles[522] += HandleSpellEquip;
-		m_GameSession._handles[523] += HandleSpellQueryWord;
-		m_GameSession._handles[737] += HandleSpellCatchMsg;
-		m_GameSession._handles[529] += HandleMountQueryResp;
-		m_GameSession._handles[530] += HandleMountMsgUpdate;
-		m_GameSession._handles[531] += HandleMountDelMount;
-		m_GameSession._handles[533] += HandleMountEquipResp;
-		m_GameSession._handles[537] += HandleMountUnLoadResp;
-		m_GameSession._handles[543] += HandleMountDelResp;
-		m_GameSession._handles[539] += HandleMountObtainResp;
-		m_GameSession._handles[541] += HandleMountTiliLowResp;
-		m_GameSession._handles[576] += HandleTutorialActive;
-		m_GameSession._handles[577] += HandleTutorialEnd;
-		m_GameSession._handles[501] += HandleAuraAdd;
-		m_GameSession._handles[502] += HandleAuraUpdate;
-		m_GameSession._handles[503] += HandleAuraUpdate2;
-		m_GameSession._handles[504] += HandleAuraRemove;
-		m_GameSession._handles[505] += HandleAuraRemoveOneEffect;
-		m_GameSession._handles[518] += HandleSpellQueryResp;
-		m_GameSession._handles[520] += HandleSpellEquipQueryResp;
-		m_GameSession._handles[575] += HandleEggIncubateResp;
-		m_GameSession._handles[535] += HandleMountFeedResp;
-		m_GameSession._handles[565] += HandleMountAddTalentResp;
-		m_GameSession._handles[561] += HandleMountSpellActiveResp;
-		m_GameSession._handles[547] += HandleMountAddExpResp;
-		m_GameSession._handles[563] += HandleUpgradeSpellResp;
-		m_GameSession._handles[557] += HandleSpellWashResp;
-		m_GameSession._handles[559] += HandleSpellWashSaveResp;
-		m_GameSession._handles[545] += HandleMountAddQualityResp;
-		m_GameSession._handles[550] += HandleMountDelAttrResp;
-		m_GameSession._handles[555] += HandleMountWashConfirmResp;
-		m_GameSession._handles[553] += HandleMountWashResp;
-		m_GameSession._handles[548] += HandleMountActiveAttriResp;
-		m_GameSession._handles[567] += HandleMountInviteResp;
-		m_GameSession._handles[2291] += HandleCameraShake;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_FIGHT_OFF_START] += HandleSpellFightOffStart;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET] += HandleSpellAuraOffset;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET_END] += HandleSpellAuraOffsetEnd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_FIGHT_OFF_END] += HandleSpellFightOffEnd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_SUCK_START] += HandleSpellSuckStart;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_SUCK_END] += HandleSpellSuckEnd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_STUN_START] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_STUN_END] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_SLEEP_START] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_SLEEP_END] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_IMMOBILIZE_START] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_IMMOBILIZE_END] += HandleSpellAuroState;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_PLAYER_LOAD_INIT] += HandlePlayerLoadInit;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CAST_FAILED] += HandleSpellCastFailed;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_INTERRUPTE] += HandleSpellInterrupt;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_START] += HandleSpellStart;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CHARGE] += HandleSpellCharge;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CHANT] += HandleSpellChant;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_DELAYED] += HandleSpellDelayed;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CHANNEL_START] += HandleSpellChannelStart;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CHANNEL_UPDATE] += HandleSpellChannelUpdate;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_FINISH] += HandleSpellFinish;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_GO] += HandleSpellGo;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_GO_MISSILE] += HandleSpellGoMissile;
+		m_GameSession._handles[(int)GAME_OPCODE.CMSG_SPELL_COMBO] += HandleSpellCombo;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_COOLDOWN] += HandleSpellCooldown;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_EAT_START] += HandleSpellEat;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_EAT_END] += HandleSpellEat;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_REMOVE_COOLDOWN] += HandleSpellRemoveCooldown;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_LOG] += HandleSpellDamageLog;
+		m_GameSession._handles[(int)GAME_OPCODE.CMSG_SPELL_OFFSET_NEW] += HandleSpellOffsetNew;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_ACTIVE_RESP] += HandleSpellActive;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_FORGET] += HandleSpellForget;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_RESET_ALL_RESP] += HandleSpellForgetAll;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_EQUIP_SAVE_RESP] += HandleSpellEquip;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_QUERY_WORD_RESP] += HandleSpellQueryWord;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_CAST_MSG] += HandleSpellCatchMsg;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_QUERY_RESP] += HandleMountQueryResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_MSG_UPDATE] += HandleMountMsgUpdate;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_DEL_MOUNT_RESP] += HandleMountDelMount;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_EQUIP_RESP] += HandleMountEquipResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_UNLOAD_RESP] += HandleMountUnLoadResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_DEL_RESP] += HandleMountDelResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_OBTAIN_RESP] += HandleMountObtainResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_TILI_LOW_RESP] += HandleMountTiliLowResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_TUTORIAL_ACTIVE] += HandleTutorialActive;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_TUTORIAL_END] += HandleTutorialEnd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_ADD] += HandleAuraAdd;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_UPDATE] += HandleAuraUpdate;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_UPDATE2] += HandleAuraUpdate2;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_REMOVE] += HandleAuraRemove;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_AURA_REMOVE_ONE] += HandleAuraRemoveOneEffect;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_QUERY_RESP] += HandleSpellQueryResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP] += HandleSpellEquipQueryResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_EGG_INCUBATE_MUTI_RESP] += HandleEggIncubateResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ADD_TILI_RESP] += HandleMountFeedResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ADD_TALENT_RESP] += HandleMountAddTalentResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ACTIVE_SPELL_RESP] += HandleMountSpellActiveResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ADD_EXP_RESP] += HandleMountAddExpResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_UPGRADE_SPELL_RESP] += HandleUpgradeSpellResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_WASH_SPELL_RESP] += HandleSpellWashResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_SAVE_WASH_SPELL_RESP] += HandleSpellWashSaveResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ADD_QUALITY_RESP] += HandleMountAddQualityResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_DEL_ATTR_RESP] += HandleMountDelAttrResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_WASH_COMFIRM_RESP] += HandleMountWashConfirmResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_WASH_ATTR_RESP] += HandleMountWashResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_ACTIVE_ATTRI_RESP] += HandleMountActiveAttriResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_MOUNT_INVITE_RESP] += HandleMountInviteResp;
+		m_GameSession._handles[(int)GAME_OPCODE.SMSG_CAMERA_SHAKE] += HandleCameraShake;
 	}
 
 	public void SendDisMount(bool playSfx = true)
@@ -132,7 +132,7 @@ public class SpellHandler
 			}
 			Hero.MyHero.SetI32Value(23u, 0);
 			Hero.MyHero.Controller.ResetMount();
-			NetPacket packet = NetPacket.CreateNetPacket(739);
+			NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_DIS_MOUNT);
 			m_GameSession.SendPacket(packet);
 		}
 	}
@@ -143,7 +143,7 @@ public class SpellHandler
 		if (Hero.MyHero.GetI32Value(24u) == 0)
 		{
 			EffectManager.Instance.PlayEffect(MyController, "sfx_58084_ride", Hero.MyHero.Controller.gameObject, false, false, null);
-			NetPacket packet = NetPacket.CreateNetPacket(738);
+			NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_CAST_MOUNT);
 			m_GameSession.SendPacket(packet);
 		}
 	}
@@ -161,13 +161,13 @@ public class SpellHandler
 	public void SendSpellCast(uint spellID, ulong guid, float x, float y, float z, bool activeByPress, bool disMount)
 	{
 		SpellSync spellSync = null;
-		SpellPrototype value = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(spellID, out value))
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellID, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value2 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value.castId, out value2))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
@@ -180,7 +180,7 @@ public class SpellHandler
 		{
 			// Spells without type bit 0x400 stop pathing and running before the cast. Spells with
 			// the bit leave movement running.
-			if ((value.spellType & 0x400) == 0)
+			if ((spellProto.spellType & 0x400) == 0)
 			{
 				MyController.m_MovementComponent.StopFindWay();
 				MyController.m_MovementComponent.SetMoveDis(Vector3.zero);
@@ -190,7 +190,7 @@ public class SpellHandler
 		}
 		// Type bit 0x10 skips both the cooldown check and the local freeze, so such spells may be
 		// re-sent at once.
-		if ((value.spellType & 0x10) == 0)
+		if ((spellProto.spellType & 0x10) == 0)
 		{
 			CoolDown outValue;
 			CoolDownMgr.Instance.GetCoolDownSpell(spellID, out outValue);
@@ -213,10 +213,10 @@ public class SpellHandler
 			}
 			return;
 		}
-		HeroCreateInfo value3;
+		HeroCreateInfo createInfo;
 		// The class default spell and spells with attribute 32768 may still be cast while the
 		// locatable flags or the stun, sleep or immobilize states block other spells.
-		if (HeroCreateInfo.mTemplateList.TryGetValue((uint)Hero.MyHero.Class, out value3) && (ulong)spellID != value3.defSpellId && !value.hasAttribute(32768u))
+		if (HeroCreateInfo.mTemplateList.TryGetValue((uint)Hero.MyHero.Class, out createInfo) && (ulong)spellID != createInfo.defSpellId && !spellProto.hasAttribute(32768u))
 		{
 			if (MyController._locatable.HasOneOfFlag(11u, 65602u))
 			{
@@ -227,21 +227,21 @@ public class SpellHandler
 				return;
 			}
 		}
-		if (MyController._locatable.HasOneOfFlag(11u, 131072u) && (value.spellType & 0x40u) > 0)
+		if (MyController._locatable.HasOneOfFlag(11u, 131072u) && (spellProto.spellType & 0x40u) > 0)
 		{
 			return;
 		}
 		MyController.SetIsCastSpell(true, spellID);
-		if ((value.spellType & 0x10) == 0)
+		if ((spellProto.spellType & 0x10) == 0)
 		{
 			// The local freeze lasts the cast table's goTime in milliseconds: 500 ms gives a 0.5 s
 			// freeze, which stops the same spell being re-sent before the server answers.
-			spellSync.AddSpellFreeze((int)spellID, (float)value2.goTime / 1000f);
+			spellSync.AddSpellFreeze((int)spellID, (float)spellCast.goTime / 1000f);
 		}
 		// The facing update is sent before the cast packet so the server applies the cast with the
 		// current facing.
 		m_GameSession.m_MovementHandler.SendPlayerTurn();
-		NetPacket netPacket = NetPacket.CreateNetPacket(701);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_CAST);
 		netPacket.Write(spellID);
 		netPacket.Write(guid);
 		netPacket.Write(x);
@@ -256,49 +256,49 @@ public class SpellHandler
 		{
 			SendDisMount();
 		}
-		if ((value.spellType & 1) == 0)
+		if ((spellProto.spellType & 1) == 0)
 		{
 			return;
 		}
 		// animIdGo is read as "anim-effectId&delayMs|..."; only the first '|' segment is used for
 		// a normal cast. For example "atk01-3005&200" plays atk01 and parses effect 3005 after 0.2
 		// s.
-		string[] array = value2.animIdGo.Split('|');
-		string[] array2 = array[0].Split('-');
-		if (array2.Length >= 2)
+		string[] segments = spellCast.animIdGo.Split('|');
+		string[] animParts = segments[0].Split('-');
+		if (animParts.Length >= 2)
 		{
-			string[] array3 = array2[1].Split('&');
-			uint key = uint.Parse(array3[0]);
-			float num = 0f;
-			if (array3.Length > 1)
+			string[] effectParts = animParts[1].Split('&');
+			uint key = uint.Parse(effectParts[0]);
+			float delayMs = 0f;
+			if (effectParts.Length > 1)
 			{
-				num = float.Parse(array3[1]);
+				delayMs = float.Parse(effectParts[1]);
 			}
-			Spell_Effect value4 = null;
-			if (Spell_Effect.mTemplateList.TryGetValue(key, out value4) && MyController != null)
+			Spell_Effect spellEffect = null;
+			if (Spell_Effect.mTemplateList.TryGetValue(key, out spellEffect) && MyController != null)
 			{
-				if (num != 0f)
+				if (delayMs != 0f)
 				{
-					MyController.WaitParseEffect(num / 1000f, value4, guid, x, y, z);
+					MyController.WaitParseEffect(delayMs / 1000f, spellEffect, guid, x, y, z);
 				}
 				else
 				{
-					MyController.ParseEffect(value4, guid, x, y, z);
+					MyController.ParseEffect(spellEffect, guid, x, y, z);
 				}
 				// Effect type 1, subtype 40 starts the spell's own recovery cooldown on the client
 				// right away.
-				if (value4.effectType == 1 && value4.effectSubType == 40)
+				if (spellEffect.effectType == 1 && spellEffect.effectSubType == 40)
 				{
-					CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, value.Id, value.recoveryTime, value.recoveryTime, value.Id);
+					CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, spellProto.Id, spellProto.recoveryTime, spellProto.recoveryTime, spellProto.Id);
 				}
 			}
 		}
-		SpellEffectMgr.Instance.AddSpellEffect(spellID, MyController.MyGuid, array2[0], value2.sfxGo, 1);
+		SpellEffectMgr.Instance.AddSpellEffect(spellID, MyController.MyGuid, animParts[0], spellCast.sfxGo, 1);
 	}
 
 	public void SendSpellOffectNew(Vector3 targetPos, uint duration, Vector3 dir, float speed, bool back)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(722);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_OFFSET_NEW);
 		netPacket.Write(targetPos);
 		netPacket.Write(duration);
 		netPacket.Write(dir);
@@ -309,19 +309,19 @@ public class SpellHandler
 
 	public void SendDownDBMount()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(570);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_DOUBLE_DOWN);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendSpellCancel()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(704);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_CANCEL);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendSpellPlayerCancel(uint spellId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(705);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_PLAYER_CANCEL);
 		netPacket.Write(spellId);
 		m_GameSession.SendPacket(netPacket);
 	}
@@ -344,96 +344,96 @@ public class SpellHandler
 
 	public void SendSpellCombo(uint spellId, int comboIndex, ulong guid)
 	{
-		SpellPrototype value = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out value))
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value2 = null;
-		if (Spell_Cast.mTemplateList.TryGetValue(value.castId, out value2))
+		Spell_Cast spellCast = null;
+		if (Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			m_GameSession.m_MovementHandler.SendPlayerTurn();
-			NetPacket netPacket = NetPacket.CreateNetPacket(702);
+			NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_COMBO);
 			netPacket.Write(spellId);
 			netPacket.Write(comboIndex);
 			netPacket.Write(guid);
 			m_GameSession.SendPacket(netPacket);
-			if ((value.spellType & 1) != 0)
+			if ((spellProto.spellType & 1) != 0)
 			{
-				string[] array = value2.animIdGo.Split('|');
+				string[] segments = spellCast.animIdGo.Split('|');
 				// The combo index picks the '|' segment of animIdGo. There is no bounds check
 				// here, unlike HandleSpellCombo, so an index past the segment count throws.
-				string[] array2 = array[comboIndex].Split('-');
-				if (array2.Length >= 2)
+				string[] animParts = segments[comboIndex].Split('-');
+				if (animParts.Length >= 2)
 				{
-					string[] array3 = array2[1].Split('&');
-					uint key = uint.Parse(array3[0]);
-					float num = 0f;
-					if (array3.Length > 1)
+					string[] effectParts = animParts[1].Split('&');
+					uint key = uint.Parse(effectParts[0]);
+					float delayMs = 0f;
+					if (effectParts.Length > 1)
 					{
-						num = float.Parse(array3[1]);
+						delayMs = float.Parse(effectParts[1]);
 					}
-					Spell_Effect value3 = null;
-					if (Spell_Effect.mTemplateList.TryGetValue(key, out value3) && MyController != null)
+					Spell_Effect spellEffect = null;
+					if (Spell_Effect.mTemplateList.TryGetValue(key, out spellEffect) && MyController != null)
 					{
-						if (num != 0f)
+						if (delayMs != 0f)
 						{
-							MyController.WaitParseEffect(num / 1000f, value3, guid, 0f, 0f, 0f);
+							MyController.WaitParseEffect(delayMs / 1000f, spellEffect, guid, 0f, 0f, 0f);
 						}
 						else
 						{
-							MyController.ParseEffect(value3, guid, 0f, 0f, 0f);
+							MyController.ParseEffect(spellEffect, guid, 0f, 0f, 0f);
 						}
 					}
 				}
-				SpellEffectMgr.Instance.AddSpellEffect(spellId, MyController.MyGuid, array2[0], value2.sfxGo, 7, comboIndex);
+				SpellEffectMgr.Instance.AddSpellEffect(spellId, MyController.MyGuid, animParts[0], spellCast.sfxGo, 7, comboIndex);
 			}
 		}
 	}
 
 	public void SendSpellEquipSave(uint type = 0u)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(521);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_EQUIP_SAVE);
 		netPacket.Write(type);
 		// Always sends exactly 16 slots, matching SPELL_EQUIP_COUNT.
-		for (int i = 0; i < 16; i++)
+		for (int i = 0; i < SPELL_EQUIP_COUNT; i++)
 		{
-			SpellPrototype value = null;
+			SpellPrototype spellProto = null;
 			// Rewrites slots before sending. If a spell's passive partner is also equipped, the
 			// slot becomes the expert variant. If the partner is missing, it reverts to the proto
 			// variant.
-			if (SpellPrototype.mTemplateList.TryGetValue((uint)Hero.MyHero.m_EquipSpells[i], out value))
+			if (SpellPrototype.mTemplateList.TryGetValue((uint)Hero.MyHero.m_EquipSpells[i], out spellProto))
 			{
-				if (value.passiveSpellId != 0 && value.expertSpellId != 0)
+				if (spellProto.passiveSpellId != 0 && spellProto.expertSpellId != 0)
 				{
-					for (int j = 0; j < 16; j++)
+					for (int j = 0; j < SPELL_EQUIP_COUNT; j++)
 					{
-						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == value.passiveSpellId)
+						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == spellProto.passiveSpellId)
 						{
-							MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)value.expertSpellId;
+							MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)spellProto.expertSpellId;
 							break;
 						}
 					}
 				}
-				if (value.passiveSpellId != 0 && value.protoSpellId != 0)
+				if (spellProto.passiveSpellId != 0 && spellProto.protoSpellId != 0)
 				{
-					bool flag = false;
-					for (int num = 0; num < 16; num++)
+					bool partnerEquipped = false;
+					for (int j = 0; j < SPELL_EQUIP_COUNT; j++)
 					{
-						if (MyController.GetLocatable<Hero>().m_EquipSpells[num] == value.passiveSpellId)
+						if (MyController.GetLocatable<Hero>().m_EquipSpells[j] == spellProto.passiveSpellId)
 						{
-							flag = true;
+							partnerEquipped = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!partnerEquipped)
 					{
-						MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)value.protoSpellId;
+						MyController.GetLocatable<Hero>().m_EquipSpells[i] = (int)spellProto.protoSpellId;
 					}
 				}
 			}
 		}
-		for (int k = 0; k < 16; k++)
+		for (int k = 0; k < SPELL_EQUIP_COUNT; k++)
 		{
 			netPacket.Write(MyController.GetLocatable<Hero>().m_EquipSpells[k]);
 		}
@@ -442,47 +442,47 @@ public class SpellHandler
 
 	public void SendSpellLearnQuery()
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(517);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_QUERY);
 		netPacket.Write(SystemInfo.deviceUniqueIdentifier);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendSpellEquipQuery()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(519);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_EQUIP_QUERY);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendSpellChargeDown(uint spellID)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(703);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_CHARGE_DONE);
 		netPacket.Write(spellID);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendSpellActive(uint spellId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(511);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_ACTIVE);
 		netPacket.Write(spellId);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendGangSpellActive(uint spellId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(1108);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_GANG_SPELL_LEARN);
 		netPacket.Write(spellId);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountQuery()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(528);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_QUERY);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendMountEquip(uint mountId, uint nIndex = 0u)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(532);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_EQUIP);
 		netPacket.Write(mountId);
 		netPacket.Write(nIndex);
 		m_GameSession.SendPacket(netPacket);
@@ -490,7 +490,7 @@ public class SpellHandler
 
 	public void SendMountFeed(uint id, int num)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(534);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ADD_TILI);
 		netPacket.Write(id);
 		netPacket.Write(num);
 		m_GameSession.SendPacket(netPacket);
@@ -498,21 +498,21 @@ public class SpellHandler
 
 	public void SendMountDel(uint id)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(542);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_DEL);
 		netPacket.Write(id);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountAddQuality(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(544);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ADD_QUALITY);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountAddExp(uint mountguid, uint[] slotid, uint[] guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(546);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ADD_EXP);
 		// Room is reserved for the variable-length lists. Both lengths are written before either
 		// list.
 		netPacket.InitMemory(1024);
@@ -532,7 +532,7 @@ public class SpellHandler
 
 	public void SendMountAddTalent(uint id, uint autoBuy)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(564);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ADD_TALENT);
 		netPacket.Write(id);
 		netPacket.Write(autoBuy);
 		m_GameSession.SendPacket(netPacket);
@@ -541,7 +541,7 @@ public class SpellHandler
 	public void SendEggIncubate(uint eggId, uint materialId, uint index, uint slotid)
 	{
 		// The wire order is egg, slot, material, index, which differs from the parameter order.
-		NetPacket netPacket = NetPacket.CreateNetPacket(572);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_EGG_INCUBATE);
 		netPacket.Write(eggId);
 		netPacket.Write(slotid);
 		netPacket.Write(materialId);
@@ -551,7 +551,7 @@ public class SpellHandler
 
 	public void SendEggIncubateMuti(uint count, uint autoBuy, uint[] slotid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(574);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_EGG_INCUBATE_MUTI);
 		netPacket.InitMemory(1024);
 		netPacket.Write(count);
 		netPacket.Write(autoBuy);
@@ -565,7 +565,7 @@ public class SpellHandler
 
 	public void SendMountSpellUpgrade(uint guid, uint spellId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(562);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_UPGRADE_SPELL);
 		netPacket.Write(guid);
 		netPacket.Write(spellId);
 		m_GameSession.SendPacket(netPacket);
@@ -573,14 +573,14 @@ public class SpellHandler
 
 	public void SendMountSpellWash(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(556);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_WASH_SPELL);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountSaveSpellWash(uint guid, string spell)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(558);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_SAVE_WASH_SPELL);
 		netPacket.Write(guid);
 		netPacket.Write(spell);
 		m_GameSession.SendPacket(netPacket);
@@ -588,14 +588,14 @@ public class SpellHandler
 
 	public void SendMountWash(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(552);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_WASH_ATTR);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountDelAttr(uint guid, uint index)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(549);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_DEL_ATTR);
 		netPacket.Write(guid);
 		netPacket.Write(index);
 		m_GameSession.SendPacket(netPacket);
@@ -603,7 +603,7 @@ public class SpellHandler
 
 	public void SendMountLock(uint guid, bool block)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(551);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_LOCK);
 		netPacket.Write(guid);
 		netPacket.Write(block);
 		m_GameSession.SendPacket(netPacket);
@@ -611,41 +611,41 @@ public class SpellHandler
 
 	public void SendMountWashConfirm(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(554);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_WASH_COMFIRM);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountSpellActive(uint guid)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(560);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_ACTIVE_SPELL);
 		netPacket.Write(guid);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendMountUnload(uint mountId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(536);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_MOUNT_UNLOAD);
 		netPacket.Write(mountId);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendTutorialComplete(uint tutorialId)
 	{
-		NetPacket netPacket = NetPacket.CreateNetPacket(578);
+		NetPacket netPacket = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TUTORIAL_COMPLETE);
 		netPacket.Write(tutorialId);
 		m_GameSession.SendPacket(netPacket);
 	}
 
 	public void SendTutorialCompleteAll()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(579);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_TUTORIAL_COMPLETE_ALL);
 		m_GameSession.SendPacket(packet);
 	}
 
 	public void SendSpellResetAll()
 	{
-		NetPacket packet = NetPacket.CreateNetPacket(515);
+		NetPacket packet = NetPacket.CreateNetPacket(GAME_OPCODE.CMSG_SPELL_RESET_ALL);
 		m_GameSession.SendPacket(packet);
 	}
 
@@ -668,22 +668,22 @@ public class SpellHandler
 
 	public void HandleEggIncubateResp(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
+		uint petCount = 0u;
+		recvPacket.Read(out petCount);
 		lstHatchPet.Clear();
-		uint value2 = 0u;
+		uint protoId = 0u;
 		// The list is rebuilt from this reply. Zero pets counts as failure and shows the money
 		// prompt.
-		for (int i = 0; i < value; i++)
+		for (int i = 0; i < petCount; i++)
 		{
-			recvPacket.Read(out value2);
-			UIGameItemData uIGameItemData = Item.CreateGameItemData(value2, 1u);
-			if (uIGameItemData != null)
+			recvPacket.Read(out protoId);
+			UIGameItemData hatchedPet = Item.CreateGameItemData(protoId, 1u);
+			if (hatchedPet != null)
 			{
-				lstHatchPet.Add(uIGameItemData);
+				lstHatchPet.Add(hatchedPet);
 			}
 		}
-		if (value > 0)
+		if (petCount > 0)
 		{
 			MPEventManager.Instance.AddNewEvent(MPETypes.EGG_HALTH_SUC);
 			AudioController.Play("ui_31");
@@ -778,24 +778,24 @@ public class SpellHandler
 
 	public void HandleSpellWashResp(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
-		if (value == 0)
+		uint result = 0u;
+		recvPacket.Read(out result);
+		if (result == 0)
 		{
-			uint value2 = 0u;
-			recvPacket.Read(out value2);
-			string value3 = string.Empty;
-			recvPacket.Read(out value3);
+			uint petGuid = 0u;
+			recvPacket.Read(out petGuid);
+			string washedSpells = string.Empty;
+			recvPacket.Read(out washedSpells);
 			// The new result is stored per pet guid and replaces any earlier one, until a save is
 			// sent.
-			m_PetSpellWashMap[value2] = value3;
+			m_PetSpellWashMap[petGuid] = washedSpells;
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000261u), true);
 		}
 		else
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000260u), true);
 		}
-		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_SPELL_WASH, value);
+		MPEventManager.Instance.AddNewEvent(MPETypes.MOUNT_SPELL_WASH, result);
 	}
 
 	public void HandleSpellWashSaveResp(NetPacket recvPacket)
@@ -929,14 +929,14 @@ public class SpellHandler
 	public void HandleSpellAuroState(NetPacket recvPacket)
 	{
 		ushort opCode = recvPacket.OpCode;
-		ulong value = 0uL;
-		recvPacket.Read(out value);
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
 		uint value2 = 0u;
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(guid);
 		PlayerController playerController = null;
-		if (AppGame.Instance.GetGameObject(value) != null && value == MyController.MyGuid)
+		if (AppGame.Instance.GetGameObject(guid) != null && guid == MyController.MyGuid)
 		{
-			playerController = AppGame.Instance.GetGameObject(value).GetComponent<PlayerController>();
+			playerController = AppGame.Instance.GetGameObject(guid).GetComponent<PlayerController>();
 		}
 		if (gameObject == null)
 		{
@@ -1008,18 +1008,18 @@ public class SpellHandler
 	{
 		MoveInfo moveInfo = new MoveInfo();
 		moveInfo.PacketToStruct(recvPacket);
-		PlayerController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<PlayerController>(moveInfo.playerGuid);
-		if (gameObjectComponent != null && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_STUN && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_SLEEP && gameObjectComponent.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_IMMOBILIZE)
+		PlayerController playerController = AppGame.Instance.GetGameObjectComponent<PlayerController>(moveInfo.playerGuid);
+		if (playerController != null && playerController.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_STUN && playerController.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_SLEEP && playerController.m_AnimationComponent.GetCurState() != STATE_ID.ACTION_STATE_IMMOBILIZE)
 		{
-			gameObjectComponent.m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
+			playerController.m_AnimationComponent.EnterState(STATE_ID.ACTION_STATE_IDLE);
 		}
 	}
 
 	public void HandleSpellAuraOffsetEnd(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		recvPacket.Read(out value);
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(guid);
 		if (!(gameObject == null))
 		{
 			UnitController unitController = gameObject as UnitController;
@@ -1034,14 +1034,14 @@ public class SpellHandler
 	{
 		MoveInfo moveInfo = new MoveInfo();
 		moveInfo.PacketToStruct(recvPacket);
-		UnitController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<UnitController>(moveInfo.playerGuid);
-		if (gameObjectComponent == null || !gameObjectComponent.IsCastingSpell())
+		UnitController unitController = AppGame.Instance.GetGameObjectComponent<UnitController>(moveInfo.playerGuid);
+		if (unitController == null || !unitController.IsCastingSpell())
 		{
 			return;
 		}
-		// This handler is registered for 725, but the 726 branch below is reached only if the same
-		// method is also bound to 726.
-		if (recvPacket.OpCode == 725)
+		// This handler is registered for SMSG_SPELL_AURA_OFFSET, but the SMSG_SPELL_AURA_OFFSET_END
+		// branch below is reached only if the same method is also bound to SMSG_SPELL_AURA_OFFSET_END.
+		if (recvPacket.OpCode == (ushort)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET)
 		{
 			Vector3 value = default(Vector3);
 			recvPacket.Read(out value);
@@ -1049,19 +1049,19 @@ public class SpellHandler
 			recvPacket.Read(out value2);
 			if (value2 > 0f)
 			{
-				gameObjectComponent.m_PathMoveComponent.IsMoveToTargetFinished = true;
+				unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
 				if (moveInfo._movePath.Count > 0)
 				{
 					List<Vector3> list = new List<Vector3>();
 					Vector3 item = moveInfo._movePath[0];
 					list.Add(item);
-					gameObjectComponent.MoveAuraOffset(list, value2);
+					unitController.MoveAuraOffset(list, value2);
 				}
 			}
 		}
-		else if (recvPacket.OpCode == 726)
+		else if (recvPacket.OpCode == (ushort)GAME_OPCODE.SMSG_SPELL_AURA_OFFSET_END)
 		{
-			gameObjectComponent.m_PathMoveComponent.IsMoveToTargetFinished = true;
+			unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
 		}
 	}
 
@@ -1102,13 +1102,13 @@ public class SpellHandler
 
 	public void HandlePlayerLoadInit(NetPacket recvPacket)
 	{
-		byte value = 0;
-		recvPacket.Read(out value);
-		uint value2 = 0u;
-		for (int i = 0; i < value; i++)
+		byte spellCount = 0;
+		recvPacket.Read(out spellCount);
+		uint spellId = 0u;
+		for (int i = 0; i < spellCount; i++)
 		{
-			recvPacket.Read(out value2);
-			Hero.MyHero.AddSpell(value2);
+			recvPacket.Read(out spellId);
+			Hero.MyHero.AddSpell(spellId);
 		}
 		Hero.MyHero.LoadSpellProto(0u);
 	}
@@ -1116,38 +1116,38 @@ public class SpellHandler
 	public void HandleSpellCastFailed(NetPacket recvPacket)
 	{
 		ulong value = 0uL;
-		uint value2 = 0u;
-		uint value3 = 0u;
+		uint spellId = 0u;
+		uint errorCode = 0u;
 		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
-		recvPacket.Read(out value3);
+		recvPacket.Read(out spellId);
+		recvPacket.Read(out errorCode);
 		// Error code 909 makes the client retry the same spell at once on its current target.
-		if (value3 == 909)
+		if (errorCode == 909)
 		{
-			m_GameSession.m_SpellHandler.SendSpellCast(value2, MyController.GetTargetNew(), 0f, 0f, 0f);
+			m_GameSession.m_SpellHandler.SendSpellCast(spellId, MyController.GetTargetNew(), 0f, 0f, 0f);
 		}
 	}
 
 	public void HandleSpellInterrupt(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
 		uint value3 = 0u;
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
 		recvPacket.Read(out value3);
-		SpellPrototype value4 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
 		// Casts without type bit 1 had their effect started by the server path, so the interrupt
 		// removes it.
-		if ((value4.spellType & 1) == 0)
+		if ((spellProto.spellType & 1) == 0)
 		{
-			SpellEffectMgr.Instance.RemoveSpellEffectByObjectSpellId(value, value2);
+			SpellEffectMgr.Instance.RemoveSpellEffectByObjectSpellId(casterGuid, spellId);
 		}
-		if (value == MyController.MyGuid)
+		if (casterGuid == MyController.MyGuid)
 		{
 			HintUILayer.Instance.GetCastbarForm().EndShowProgreesBar();
 			if (Hero.MyHero.Controller.m_AnimationComponent.GetCurState() == STATE_ID.ACTION_STATE_SPELL_CHANT)
@@ -1174,19 +1174,19 @@ public class SpellHandler
 
 	private void HandleSpellOffsetNew(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		recvPacket.Read(out value);
-		Vector3 value2 = default(Vector3);
-		recvPacket.Read(out value2);
-		uint value3 = 0u;
-		recvPacket.Read(out value3);
-		Vector3 value4 = default(Vector3);
-		recvPacket.Read(out value4);
-		float value5 = 0f;
-		recvPacket.Read(out value5);
-		bool value6 = false;
-		recvPacket.Read(out value6);
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
+		Vector3 targetPos = default(Vector3);
+		recvPacket.Read(out targetPos);
+		uint duration = 0u;
+		recvPacket.Read(out duration);
+		Vector3 dir = default(Vector3);
+		recvPacket.Read(out dir);
+		float speed = 0f;
+		recvPacket.Read(out speed);
+		bool back = false;
+		recvPacket.Read(out back);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(guid);
 		if (!(gameObject == null))
 		{
 			UnitController unitController = gameObject as UnitController;
@@ -1194,53 +1194,53 @@ public class SpellHandler
 			{
 				unitController.m_PathMoveComponent.IsMoveToTargetFinished = true;
 				List<Vector3> list = new List<Vector3>();
-				list.Add(value2);
-				unitController.MoveAuraOffset(list, value5, value6);
+				list.Add(targetPos);
+				unitController.MoveAuraOffset(list, speed, back);
 			}
 		}
 	}
 
 	private void HandleSpellGo(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
-		byte value3 = 0;
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
+		byte targetCount = 0;
 		SpellCastTarget spellCastTarget = new SpellCastTarget();
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
-		SpellPrototype value4 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value5 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value4.castId, out value5))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
 		spellCastTarget.Init(recvPacket);
-		recvPacket.Read(out value3);
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		recvPacket.Read(out targetCount);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(casterGuid);
 		if (gameObject != null)
 		{
-			if ((value4.spellType & 0x80) == 0)
+			if ((spellProto.spellType & 0x80) == 0)
 			{
 				PlayerController playerController = gameObject as PlayerController;
 				if (playerController != null)
 				{
-					if (!(playerController != null) || (value4.spellType & 0x10) <= 0)
+					if (!(playerController != null) || (spellProto.spellType & 0x10) <= 0)
 					{
-						bool flag = false;
-						SpellPrototype value6 = null;
+						bool keepCurrentCast = false;
+						SpellPrototype currentSpell = null;
 						// If the unit is already in a spell whose type has bit 0x10 set, that cast
 						// is kept and not overwritten by this one.
-						if (playerController.m_nSpellId != 0 && SpellPrototype.mTemplateList.TryGetValue(playerController.m_nSpellId, out value6) && (value6.spellType & 0x10) > 0)
+						if (playerController.m_nSpellId != 0 && SpellPrototype.mTemplateList.TryGetValue(playerController.m_nSpellId, out currentSpell) && (currentSpell.spellType & 0x10) > 0)
 						{
-							flag = true;
+							keepCurrentCast = true;
 						}
-						if (!flag)
+						if (!keepCurrentCast)
 						{
-							playerController.SetIsCastSpell(true, value2);
+							playerController.SetIsCastSpell(true, spellId);
 						}
 					}
 				}
@@ -1248,12 +1248,12 @@ public class SpellHandler
 			// The local hero's own client-animated casts (bit 1 set, bit 0x80 clear, neither
 			// attribute present) are skipped because SendSpellCast already started their effect.
 			// Every other cast gets its effect here.
-			if (!(value == MyController.MyGuid && (value4.spellType & 1) > 0 && (value4.spellType & 0x80) == 0 && !value4.hasAttribute(131072u) && !value4.hasAttribute(262144u)))
+			if (!(casterGuid == MyController.MyGuid && (spellProto.spellType & 1) > 0 && (spellProto.spellType & 0x80) == 0 && !spellProto.hasAttribute(131072u) && !spellProto.hasAttribute(262144u)))
 			{
-				string[] array = value5.animIdGo.Split('-');
-				SpellEffectMgr.Instance.AddSpellEffect(value2, value, array[0], value5.sfxGo, 1);
+				string[] animParts = spellCast.animIdGo.Split('-');
+				SpellEffectMgr.Instance.AddSpellEffect(spellId, casterGuid, animParts[0], spellCast.sfxGo, 1);
 			}
-			for (int k = 0; k < value3; k++)
+			for (int k = 0; k < targetCount; k++)
 			{
 				recvPacket.Read(out ulong _);
 			}
@@ -1262,10 +1262,10 @@ public class SpellHandler
 		{
 			// When the caster is unknown, the target guids are still read so the stream stays
 			// aligned for the second list that follows. Both lists must be consumed in order.
-			for (int i = 0; i < value3; i++)
+			for (int i = 0; i < targetCount; i++)
 			{
-				ulong num = 0uL;
-				recvPacket.Read(out num);
+				ulong targetGuid = 0uL;
+				recvPacket.Read(out targetGuid);
 			}
 		}
 		byte value7 = 0;
@@ -1274,7 +1274,7 @@ public class SpellHandler
 		{
 			recvPacket.Read(out ulong _);
 		}
-		if (Hero.MyHero.IsFollowLeader && value == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
+		if (Hero.MyHero.IsFollowLeader && casterGuid == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
 		{
 			Hero.MyHero.Controller.m_PlayerAIController.FollowLeaderAttack(gameObject.PositionReal, 3);
 		}
@@ -1282,62 +1282,62 @@ public class SpellHandler
 
 	private void HandleSpellGoMissile(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
-		uint value3 = 0u;
-		byte value4 = 0;
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
+		uint effectId = 0u;
+		byte targetCount = 0;
 		SpellCastTarget spellCastTarget = new SpellCastTarget();
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
-		recvPacket.Read(out value3);
-		SpellPrototype value5 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value5))
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
+		recvPacket.Read(out effectId);
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value6 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value5.castId, out value6))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
-		Spell_Effect value7 = null;
-		if (!Spell_Effect.mTemplateList.TryGetValue(value3, out value7))
+		Spell_Effect spellEffect = null;
+		if (!Spell_Effect.mTemplateList.TryGetValue(effectId, out spellEffect))
 		{
 			return;
 		}
 		spellCastTarget.Init(recvPacket);
-		recvPacket.Read(out value4);
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		recvPacket.Read(out targetCount);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(casterGuid);
 		if (gameObject != null)
 		{
-			if (value7.sfxMissile.Length > 0)
+			if (spellEffect.sfxMissile.Length > 0)
 			{
-				string[] array = value7.sfxMissile.Split('|');
+				string[] missileParts = spellEffect.sfxMissile.Split('|');
 				// This default attach bone is used when sfxMissile has no "|bone" part; if the
 				// bone is not found, the missile starts from the caster's root position.
-				string text = "Bip001 R Hand";
-				if (array.Length >= 2)
+				string boneName = "Bip001 R Hand";
+				if (missileParts.Length >= 2)
 				{
-					text = array[1];
+					boneName = missileParts[1];
 				}
 				// One missile per target. With sfxMissileType 1, each missile after the first is
 				// delayed 0.1 s times its index: the third target (i = 2) starts at 0.2 s.
-				for (int i = 0; i < value4; i++)
+				for (int i = 0; i < targetCount; i++)
 				{
-					ulong num = 0uL;
-					recvPacket.Read(out num);
-					Vector3 value8 = gameObject.transform.position;
-					GameObject gameObject2 = UnityHelper.FindContain(gameObject.gameObject, text);
-					if (gameObject2 != null)
+					ulong targetGuid = 0uL;
+					recvPacket.Read(out targetGuid);
+					Vector3 startPos = gameObject.transform.position;
+					GameObject boneObject = UnityHelper.FindContain(gameObject.gameObject, boneName);
+					if (boneObject != null)
 					{
-						value8 = gameObject2.transform.position;
+						startPos = boneObject.transform.position;
 					}
-					float num2 = 0f;
-					if (i >= 1 && value7.sfxMissileType == 1)
+					float delay = 0f;
+					if (i >= 1 && spellEffect.sfxMissileType == 1)
 					{
-						num2 = (float)i * 0.1f;
+						delay = (float)i * 0.1f;
 					}
-					SpellEffectMgr.Instance.AddMissileEffect(value, num, array[0], value7.sfxMissileHit, value7.sfxMissileSpeed, value8, (MissileEffect.MISSILE_TYPE)value7.sfxMissileType, num2);
+					SpellEffectMgr.Instance.AddMissileEffect(casterGuid, targetGuid, missileParts[0], spellEffect.sfxMissileHit, spellEffect.sfxMissileSpeed, startPos, (MissileEffect.MISSILE_TYPE)spellEffect.sfxMissileType, delay);
 				}
 			}
 		}
@@ -1345,50 +1345,50 @@ public class SpellHandler
 		{
 			// The missile target guids are drained even when the caster is missing, so the packet
 			// is read in full.
-			for (int j = 0; j < value4; j++)
+			for (int j = 0; j < targetCount; j++)
 			{
-				ulong num3 = 0uL;
-				recvPacket.Read(out num3);
+				ulong targetGuid = 0uL;
+				recvPacket.Read(out targetGuid);
 			}
 		}
 	}
 
 	public void HandleSpellChant(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
 		string value3 = string.Empty;
 		string value4 = string.Empty;
 		uint value5 = 0u;
-		int value6 = 0;
+		int chantTime = 0;
 		ulong value7 = 0uL;
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
 		recvPacket.Read(out value3);
 		recvPacket.Read(out value4);
 		recvPacket.Read(out value5);
-		recvPacket.Read(out value6);
+		recvPacket.Read(out chantTime);
 		recvPacket.Read(out value7);
-		SpellPrototype value8 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value8))
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value9 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value8.castId, out value9))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
-		SpellEffectMgr.Instance.AddSpellEffect(value2, value, value9.animIdChant, value9.sfxChant, 3);
-		UnitController unitController = AppGame.Instance.GetGameObject(value) as UnitController;
+		SpellEffectMgr.Instance.AddSpellEffect(spellId, casterGuid, spellCast.animIdChant, spellCast.sfxChant, 3);
+		UnitController unitController = AppGame.Instance.GetGameObject(casterGuid) as UnitController;
 		// Only a positive chant time ends the chant animation and shows the cast bar.
-		if (unitController != null && value6 > 0 && unitController.m_AnimationComponent != null)
+		if (unitController != null && chantTime > 0 && unitController.m_AnimationComponent != null)
 		{
-			unitController.m_AnimationComponent.ChantEnd(value6);
+			unitController.m_AnimationComponent.ChantEnd(chantTime);
 		}
-		if (value == MyController.MyGuid)
+		if (casterGuid == MyController.MyGuid)
 		{
-			HintUILayer.Instance.GetCastbarForm().BeginShowProgressBar(value7, value6, value8.chantHint);
+			HintUILayer.Instance.GetCastbarForm().BeginShowProgressBar(value7, chantTime, spellProto.chantHint);
 		}
 	}
 
@@ -1419,13 +1419,13 @@ public class SpellHandler
 
 	public void HandleSpellFinish(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		recvPacket.Read(out value);
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
 		bool value2 = false;
 		recvPacket.Read(out value2);
 		uint value3 = 0u;
 		recvPacket.Read(out value3);
-		UnitController unitController = AppGame.Instance.GetGameObjectComponent<UnitController>(value);
+		UnitController unitController = AppGame.Instance.GetGameObjectComponent<UnitController>(guid);
 		if (unitController != null)
 		{
 			unitController.EndSpell();
@@ -1434,38 +1434,38 @@ public class SpellHandler
 
 	private void HandleSpellCombo(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		uint value2 = 0u;
-		int value3 = 0;
-		recvPacket.Read(out value);
-		recvPacket.Read(out value2);
-		recvPacket.Read(out value3);
-		SpellPrototype value4 = null;
-		if (!SpellPrototype.mTemplateList.TryGetValue(value2, out value4))
+		ulong casterGuid = 0uL;
+		uint spellId = 0u;
+		int comboIndex = 0;
+		recvPacket.Read(out casterGuid);
+		recvPacket.Read(out spellId);
+		recvPacket.Read(out comboIndex);
+		SpellPrototype spellProto = null;
+		if (!SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
 			return;
 		}
-		Spell_Cast value5 = null;
-		if (!Spell_Cast.mTemplateList.TryGetValue(value4.castId, out value5))
+		Spell_Cast spellCast = null;
+		if (!Spell_Cast.mTemplateList.TryGetValue(spellProto.castId, out spellCast))
 		{
 			return;
 		}
-		LocatableController gameObject = AppGame.Instance.GetGameObject(value);
+		LocatableController gameObject = AppGame.Instance.GetGameObject(casterGuid);
 		if (gameObject != null)
 		{
-			if (value != MyController.MyGuid)
+			if (casterGuid != MyController.MyGuid)
 			{
-				string[] array = value5.animIdGo.Split('|');
+				string[] segments = spellCast.animIdGo.Split('|');
 				// The index is bounds-checked against the segment count, so a combo step the table
 				// does not list is skipped.
-				if (value3 < array.Length)
+				if (comboIndex < segments.Length)
 				{
-					string[] array2 = array[value3].Split('-');
-					SpellEffectMgr.Instance.AddSpellEffect(value2, value, array2[0], value5.sfxGo, 7, value3);
+					string[] animParts = segments[comboIndex].Split('-');
+					SpellEffectMgr.Instance.AddSpellEffect(spellId, casterGuid, animParts[0], spellCast.sfxGo, 7, comboIndex);
 				}
 			}
 		}
-		if (Hero.MyHero.IsFollowLeader && value == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
+		if (Hero.MyHero.IsFollowLeader && casterGuid == Hero.MyHero.m_Team.m_leaderGuid && gameObject != null && (Hero.MyHero.mapInfo.maptype == 4 || Hero.MyHero.mapInfo.maptype == 1))
 		{
 			Hero.MyHero.Controller.m_PlayerAIController.FollowLeaderAttack(gameObject.PositionReal, 1);
 		}
@@ -1474,20 +1474,20 @@ public class SpellHandler
 	public void HandleSpellCooldown(NetPacket recvPacket)
 	{
 		uint SpellId;
-		uint value;
-		recvPacket.Read(out value);
+		uint kind;
+		recvPacket.Read(out kind);
 		uint Category;
 		uint num;
 		uint CoolDownTime;
 		// Kind 2 carries only a duration and is stored under id 0.
-		if (value == 2)
+		if (kind == 2)
 		{
 			recvPacket.Read(out CoolDownTime);
 			CoolDownMgr.Instance.AddCoolDownEx(2u, 0u, 0u, CoolDownTime, CoolDownTime, 0u);
 			return;
 		}
 		uint num2;
-		if (value == 1)
+		if (kind == 1)
 		{
 			recvPacket.Read(out Category);
 			recvPacket.Read(out num);
@@ -1521,10 +1521,10 @@ public class SpellHandler
 				{
 					for (int i = 0; i < Hero.MyHero.m_EquipSpells.Count; i++)
 					{
-						uint num3 = (uint)Hero.MyHero.m_EquipSpells[i];
-						if (num3 != 0 && num3 != SpellId)
+						uint equippedId = (uint)Hero.MyHero.m_EquipSpells[i];
+						if (equippedId != 0 && equippedId != SpellId)
 						{
-							CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, num3, 1000u, 1000u, num3);
+							CoolDownMgr.Instance.AddCoolDownEx(0u, 0u, equippedId, 1000u, 1000u, equippedId);
 						}
 					}
 				}
@@ -1554,53 +1554,53 @@ public class SpellHandler
 	private void HandleSpellDamageLog(NetPacket recvPacket)
 	{
 		CombatLog combatLog = new CombatLog();
-		uint value = 0u;
+		uint spellId = 0u;
 		recvPacket.Read(out combatLog.m_attacker);
 		recvPacket.Read(out combatLog.m_defender);
-		recvPacket.Read(out value);
+		recvPacket.Read(out spellId);
 		recvPacket.Read(out combatLog.m_attackResult);
 		recvPacket.Read(out combatLog.m_damage);
 		recvPacket.Read(out combatLog.m_finalHP);
 		recvPacket.Read(out combatLog.m_attackerMama);
-		bool flag = false;
+		bool forceShow = false;
 		// Map type 10, and the creature types below, force the extra flag passed to OnNetDamage
 		// and to the outline logic.
 		if (Hero.MyHero.mapInfo.maptype == 10)
 		{
-			flag = true;
+			forceShow = true;
 		}
-		LocatableController gameObject = AppGame.Instance.GetGameObject(combatLog.m_defender);
-		LocatableController gameObject2 = AppGame.Instance.GetGameObject(combatLog.m_attacker);
+		LocatableController defenderObject = AppGame.Instance.GetGameObject(combatLog.m_defender);
+		LocatableController attackerObject = AppGame.Instance.GetGameObject(combatLog.m_attacker);
 		string hurtSfx = string.Empty;
-		SpellPrototype value2 = null;
-		if (SpellPrototype.mTemplateList.TryGetValue(value, out value2))
+		SpellPrototype spellProto = null;
+		if (SpellPrototype.mTemplateList.TryGetValue(spellId, out spellProto))
 		{
-			hurtSfx = value2.hurtSfx;
+			hurtSfx = spellProto.hurtSfx;
 		}
 		// Damage is shown only when both attacker and defender exist on this client.
-		if (!gameObject || !gameObject2)
+		if (!defenderObject || !attackerObject)
 		{
 			return;
 		}
-		CreatureController creatureController = gameObject as CreatureController;
+		CreatureController creatureController = defenderObject as CreatureController;
 		if (creatureController != null && (creatureController.m_Creature.m_CreatureProto.CreatureType == 5 || creatureController.m_Creature.m_CreatureProto.CreatureType == 11 || creatureController.m_Creature.m_CreatureProto.CreatureType == 12 || creatureController.m_Creature.m_CreatureProto.CreatureType == 13))
 		{
-			flag = true;
+			forceShow = true;
 		}
-		HealthComponent component = gameObject.GetComponent<HealthComponent>();
+		HealthComponent component = defenderObject.GetComponent<HealthComponent>();
 		// A HealthComponent is added on demand, so any unit that takes damage ends up with one.
 		if (component == null)
 		{
-			component = gameObject.gameObject.AddComponent<HealthComponent>();
+			component = defenderObject.gameObject.AddComponent<HealthComponent>();
 		}
 		bool showFyEffects = true;
 		// Negative damage is what these branches treat as a hit. Only then do dismount, cast-bar
 		// cancel and auto-target run.
 		if (combatLog.m_damage < 0)
 		{
-			if (combatLog.m_defender == MyController.MyGuid && (bool)gameObject.GetComponent<PlayerController>())
+			if (combatLog.m_defender == MyController.MyGuid && (bool)defenderObject.GetComponent<PlayerController>())
 			{
-				PlayerController playerController = gameObject2 as PlayerController;
+				PlayerController playerController = attackerObject as PlayerController;
 				if (playerController != null)
 				{
 					GameSession.Instance.m_SpellHandler.SendDisMount();
@@ -1614,7 +1614,7 @@ public class SpellHandler
 						}
 					}
 				}
-				if (gameObject.GetComponent<PlayerController>().m_AnimationComponent.GetCurAnim().Equals("spell_99999_go"))
+				if (defenderObject.GetComponent<PlayerController>().m_AnimationComponent.GetCurAnim().Equals("spell_99999_go"))
 				{
 					// In spell_99999_go, spell ids 24, 25, 26 and 30 hide the hit effects; any
 					// other spell is cancelled both on the server and locally.
@@ -1638,46 +1638,46 @@ public class SpellHandler
 		}
 		if (combatLog.m_defender == MyController.MyGuid && Hero.MyHero.mapInfo.maptype == 4 && combatLog.m_damage < 0)
 		{
-			PlayerController playerController2 = gameObject2 as PlayerController;
+			PlayerController attackerPlayer = attackerObject as PlayerController;
 			// In map type 4, hits against a player whose float field 34 is under 60 mark someone
 			// gray.
-			if ((bool)playerController2 && Hero.MyHero.GetF32Value(34u) < 60f)
+			if ((bool)attackerPlayer && Hero.MyHero.GetF32Value(34u) < 60f)
 			{
-				MyController.AddGrayPlayer(playerController2);
+				MyController.AddGrayPlayer(attackerPlayer);
 			}
 		}
 		if (combatLog.m_attacker == MyController.MyGuid && Hero.MyHero.mapInfo.maptype == 4 && combatLog.m_damage < 0)
 		{
-			PlayerController playerController3 = gameObject as PlayerController;
-			if ((bool)playerController3 && playerController3._locatable.GetF32Value(34u) < 60f)
+			PlayerController defenderPlayer = defenderObject as PlayerController;
+			if ((bool)defenderPlayer && defenderPlayer._locatable.GetF32Value(34u) < 60f)
 			{
 				MyController.AddGrayPlayer(MyController);
 			}
 		}
-		component.OnNetDamage(gameObject2, combatLog, hurtSfx, showFyEffects, flag);
-		if ((combatLog.m_defender == MyController.MyGuid || MyController.MyGuid == combatLog.m_attacker || flag) && creatureController != null)
+		component.OnNetDamage(attackerObject, combatLog, hurtSfx, showFyEffects, forceShow);
+		if ((combatLog.m_defender == MyController.MyGuid || MyController.MyGuid == combatLog.m_attacker || forceShow) && creatureController != null)
 		{
 			creatureController.OutlineRed();
 			if (!creatureController.IsDead())
 			{
 				creatureController.ShowCreatureUnitName();
 			}
-			CreaturePrototype value3 = null;
-			CreaturePrototype.mTemplateDir.TryGetValue(creatureController.m_Creature.m_templateId, out value3);
-			if (value3 != null && value3.eggId != 0)
+			CreaturePrototype creatureProto = null;
+			CreaturePrototype.mTemplateDir.TryGetValue(creatureController.m_Creature.m_templateId, out creatureProto);
+			if (creatureProto != null && creatureProto.eggId != 0)
 			{
-				MyController.m_CheckCatchObject = gameObject.gameObject;
+				MyController.m_CheckCatchObject = defenderObject.gameObject;
 			}
 		}
 		// In map type 3, the defender's field 5 is set to the final HP from the log and a change
 		// is broadcast, for hits the local hero deals.
 		if (Hero.MyHero.mapInfo.maptype == 3 && MyController.MyGuid == combatLog.m_attacker)
 		{
-			PlayerController gameObjectComponent = AppGame.Instance.GetGameObjectComponent<PlayerController>(combatLog.m_defender);
-			if (gameObjectComponent != null)
+			PlayerController defenderController = AppGame.Instance.GetGameObjectComponent<PlayerController>(combatLog.m_defender);
+			if (defenderController != null)
 			{
-				gameObjectComponent.GetLocatable<Player>().SetI32Value(5u, combatLog.m_finalHP);
-				gameObjectComponent.GetLocatable<Player>().BoardCastAttrDataChanged(5u, false);
+				defenderController.GetLocatable<Player>().SetI32Value(5u, combatLog.m_finalHP);
+				defenderController.GetLocatable<Player>().BoardCastAttrDataChanged(5u, false);
 			}
 		}
 	}
@@ -1686,31 +1686,31 @@ public class SpellHandler
 	{
 		uint value = 0u;
 		recvPacket.Read(out value);
-		uint value2 = 0u;
-		recvPacket.Read(out value2);
+		uint wordCount = 0u;
+		recvPacket.Read(out wordCount);
 		m_spellword.Clear();
-		for (int i = 0; i < value2; i++)
+		for (int i = 0; i < wordCount; i++)
 		{
-			uint value3 = 0u;
-			recvPacket.Read(out value3);
-			m_spellword.Add(value3);
+			uint word = 0u;
+			recvPacket.Read(out word);
+			m_spellword.Add(word);
 		}
 	}
 
 	public void HandleSpellCatchMsg(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
-		if (value == 0)
+		uint result = 0u;
+		recvPacket.Read(out result);
+		if (result == 0)
 		{
-			uint value2 = 0u;
-			recvPacket.Read(out value2);
+			uint itemId = 0u;
+			recvPacket.Read(out itemId);
 			MPEventManager.Instance.AddNewEvent(MPETypes.SKILL_UPGRADE);
 			SpellCatchSucForm spellCatchSucForm = MainUILayer.Instance.PushForm("SpellCatchSucWnd") as SpellCatchSucForm;
-			spellCatchSucForm.ShowItem(value2);
+			spellCatchSucForm.ShowItem(itemId);
 			return;
 		}
-		switch (value)
+		switch (result)
 		{
 		case 1u:
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000249u), true);
@@ -1754,12 +1754,12 @@ public class SpellHandler
 
 	public void HandleTutorialActive(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
-		TutorialPrototype value2 = null;
-		if (TutorialPrototype.mTemplateList.TryGetValue(value, out value2) && !(Hero.MyHero.Controller == null))
+		uint tutorialId = 0u;
+		recvPacket.Read(out tutorialId);
+		TutorialPrototype tutorial = null;
+		if (TutorialPrototype.mTemplateList.TryGetValue(tutorialId, out tutorial) && !(Hero.MyHero.Controller == null))
 		{
-			Hero.MyHero.Controller.m_TutorialComponent.ActiveTutorial(value2);
+			Hero.MyHero.Controller.m_TutorialComponent.ActiveTutorial(tutorial);
 		}
 	}
 
@@ -1781,9 +1781,9 @@ public class SpellHandler
 
 	public void HandleMountMsgUpdate(NetPacket recvPacket)
 	{
-		ulong value = 0uL;
-		recvPacket.Read(out value);
-		if (value != Hero.MyHero.Guid)
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
+		if (guid != Hero.MyHero.Guid)
 		{
 			return;
 		}
@@ -1798,33 +1798,33 @@ public class SpellHandler
 		recvPacket.Read(out mountStruct.m_nSpeed);
 		recvPacket.Read(out mountStruct.m_nAddhp);
 		recvPacket.Read(out mountStruct.m_nTalent);
-		string value2 = string.Empty;
-		recvPacket.Read(out value2);
+		string spells = string.Empty;
+		recvPacket.Read(out spells);
 		// Here the mount or pet kind comes from the spell string: an empty string marks a mount
 		// (1) and anything else a pet (0). The full query reply takes it from the ItemPet table
 		// instead.
-		mountStruct.isMount = (uint)(string.IsNullOrEmpty(value2) ? 1 : 0);
+		mountStruct.isMount = (uint)(string.IsNullOrEmpty(spells) ? 1 : 0);
 		if (mountStruct.isMount == 0)
 		{
-			string[] array = value2.Split('|');
-			if (array != null)
+			string[] spellParts = spells.Split('|');
+			if (spellParts != null)
 			{
 				// The array has one slot fewer than the split parts, so the text after the last
 				// '|' is never parsed; a list ending in '|' such as "11|22|" gives two spells. An
 				// empty string splits to one part and gives an empty array.
-				mountStruct.m_nPetSpells = new uint[array.Length - 1];
-				for (int i = 0; i < array.Length - 1; i++)
+				mountStruct.m_nPetSpells = new uint[spellParts.Length - 1];
+				for (int i = 0; i < spellParts.Length - 1; i++)
 				{
-					if (!string.IsNullOrEmpty(array[i]))
+					if (!string.IsNullOrEmpty(spellParts[i]))
 					{
-						uint.TryParse(array[i], out mountStruct.m_nPetSpells[i]);
+						uint.TryParse(spellParts[i], out mountStruct.m_nPetSpells[i]);
 					}
 				}
 			}
 		}
-		else if (string.IsNullOrEmpty(value2))
+		else if (string.IsNullOrEmpty(spells))
 		{
-			uint.TryParse(value2, out mountStruct.m_nPetSpell);
+			uint.TryParse(spells, out mountStruct.m_nPetSpell);
 		}
 		recvPacket.Read(out mountStruct.m_nLock);
 		recvPacket.Read(out mountStruct.isMainSpell);
@@ -1848,9 +1848,9 @@ public class SpellHandler
 		{
 			recvPacket.Read(out mountStruct.m_nAttValueMax[n]);
 		}
-		for (int num = 0; num < 5; num++)
+		for (int index = 0; index < 5; index++)
 		{
-			recvPacket.Read(out mountStruct.m_nAttWashValue[num]);
+			recvPacket.Read(out mountStruct.m_nAttWashValue[index]);
 		}
 		if (mountStruct.isMount == 0)
 		{
@@ -1870,27 +1870,27 @@ public class SpellHandler
 	public void HandleMountQueryResp(NetPacket recvPacket)
 	{
 		m_equipedMountId = 0u;
-		ulong value = 0uL;
-		recvPacket.Read(out value);
-		if (value != Hero.MyHero.Guid)
+		ulong guid = 0uL;
+		recvPacket.Read(out guid);
+		if (guid != Hero.MyHero.Guid)
 		{
 			return;
 		}
-		uint value2 = 0u;
-		recvPacket.Read(out value2);
+		uint mountCount = 0u;
+		recvPacket.Read(out mountCount);
 		Hero.MyHero.m_lstPetStruct.Clear();
 		Hero.MyHero.m_lstMountStruct.Clear();
-		for (int i = 0; i < value2; i++)
+		for (int i = 0; i < mountCount; i++)
 		{
 			MountStruct mountStruct = new MountStruct();
 			recvPacket.Read(out mountStruct.m_nGuid);
 			recvPacket.Read(out mountStruct.m_nMountId);
-			ItemPet value3 = null;
+			ItemPet itemPet = null;
 			// If the mount id is not in the ItemPet table, isMount keeps its default and the entry
 			// goes to whichever list that default selects.
-			if (ItemPet.mTemplateList.TryGetValue(mountStruct.m_nMountId, out value3))
+			if (ItemPet.mTemplateList.TryGetValue(mountStruct.m_nMountId, out itemPet))
 			{
-				mountStruct.isMount = value3.ismount;
+				mountStruct.isMount = itemPet.ismount;
 			}
 			recvPacket.Read(out mountStruct.m_bEquipped);
 			recvPacket.Read(out mountStruct.m_nTili);
@@ -1900,29 +1900,29 @@ public class SpellHandler
 			recvPacket.Read(out mountStruct.m_nSpeed);
 			recvPacket.Read(out mountStruct.m_nAddhp);
 			recvPacket.Read(out mountStruct.m_nTalent);
-			string value4 = string.Empty;
-			recvPacket.Read(out value4);
+			string spells = string.Empty;
+			recvPacket.Read(out spells);
 			if (mountStruct.isMount == 0)
 			{
-				string[] array = value4.Split('|');
-				if (array != null)
+				string[] spellParts = spells.Split('|');
+				if (spellParts != null)
 				{
 					// The array has one slot fewer than the split parts, so the text after the
 					// last '|' is never parsed; a list ending in '|' such as "11|22|" gives two
 					// spells.
-					mountStruct.m_nPetSpells = new uint[array.Length - 1];
-					for (int j = 0; j < array.Length - 1; j++)
+					mountStruct.m_nPetSpells = new uint[spellParts.Length - 1];
+					for (int j = 0; j < spellParts.Length - 1; j++)
 					{
-						if (!string.IsNullOrEmpty(array[j]))
+						if (!string.IsNullOrEmpty(spellParts[j]))
 						{
-							uint.TryParse(array[j], out mountStruct.m_nPetSpells[j]);
+							uint.TryParse(spellParts[j], out mountStruct.m_nPetSpells[j]);
 						}
 					}
 				}
 			}
-			else if (!string.IsNullOrEmpty(value4))
+			else if (!string.IsNullOrEmpty(spells))
 			{
-				uint.TryParse(value4, out mountStruct.m_nPetSpell);
+				uint.TryParse(spells, out mountStruct.m_nPetSpell);
 			}
 			recvPacket.Read(out mountStruct.m_nLock);
 			recvPacket.Read(out mountStruct.isMainSpell);
@@ -1942,13 +1942,13 @@ public class SpellHandler
 			{
 				recvPacket.Read(out mountStruct.m_nAttValueMin[n]);
 			}
-			for (int num = 0; num < 5; num++)
+			for (int index = 0; index < 5; index++)
 			{
-				recvPacket.Read(out mountStruct.m_nAttValueMax[num]);
+				recvPacket.Read(out mountStruct.m_nAttValueMax[index]);
 			}
-			for (int num2 = 0; num2 < 5; num2++)
+			for (int index = 0; index < 5; index++)
 			{
-				recvPacket.Read(out mountStruct.m_nAttWashValue[num2]);
+				recvPacket.Read(out mountStruct.m_nAttWashValue[index]);
 			}
 			// If several entries are equipped, the last one read wins.
 			if (mountStruct.m_bEquipped)
@@ -2037,46 +2037,46 @@ public class SpellHandler
 
 	public void HandleSpellActive(NetPacket recvPacket)
 	{
-		uint value = 0u;
-		recvPacket.Read(out value);
-		int value2 = 0;
-		recvPacket.Read(out value2);
-		MyController.GetLocatable<Hero>().LoadSpellProto(value);
-		MyController.GetLocatable<Hero>().AddSpell(value);
-		if (value2 == 937)
+		uint spellId = 0u;
+		recvPacket.Read(out spellId);
+		int result = 0;
+		recvPacket.Read(out result);
+		MyController.GetLocatable<Hero>().LoadSpellProto(spellId);
+		MyController.GetLocatable<Hero>().AddSpell(spellId);
+		if (result == 937)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(97100076u), true);
 			AudioController.Play("ui_36");
 		}
-		else if (value2 == 939)
+		else if (result == 939)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000128u), true);
 		}
-		else if (value2 == 938)
+		else if (result == 938)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000461u), true);
 		}
-		else if (value2 == 940)
+		else if (result == 940)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000338u), true);
 		}
-		else if (value2 == 942)
+		else if (result == 942)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000243u), true);
 		}
-		else if (value2 == 943)
+		else if (result == 943)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000244u), true);
 		}
-		else if (value2 == 944)
+		else if (result == 944)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000245u), true);
 		}
-		else if (value2 == 941)
+		else if (result == 941)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000246u), true);
 		}
-		else if (value2 == 947)
+		else if (result == 947)
 		{
 			HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(520000247u), true);
 		}

@@ -35,13 +35,13 @@ namespace ZalleVik
                     name.text = string.Format(DataManager.GetStringLangById(520000543), data.startLevel, data.endLevel);
                 }
                 List<UIItemData> items = new List<UIItemData>();
-                foreach (var base3 in ItemBlueprint.mTemplateList)
+                foreach (var blueprint in ItemBlueprint.mTemplateList)
                 {
                     // isdefault is a char, so it is compared with the character '1', not the
                     // number 1.
-                    if (base3.Value.isdefault == '1')
+                    if (blueprint.Value.isdefault == '1')
                     {
-                        ItemPrototype proto = DataManager.GetItemPrototype(base3.Key);
+                        ItemPrototype proto = DataManager.GetItemPrototype(blueprint.Key);
                         // Both band ends are inclusive; a level equal to startLevel or endLevel is
                         // included.
                         if (proto != null && proto.level <= data.endLevel && proto.level >= data.startLevel)
@@ -136,14 +136,14 @@ namespace ZalleVik
             EquipStrengthItemSlot[] slot = blueprintGrid.GetComponentsInChildren<EquipStrengthItemSlot>();
             if (slot.Length > 0)
             {
-                uint num = 0;
+                uint paperNum = 0;
                 for (int i = 0; i < slot.Length; i++)
                 {
                     slot[i].RefreshPaperIcon();
-                    num += slot[i].m_hasPaperNum;
+                    paperNum += slot[i].m_hasPaperNum;
                 }
                 // The icon shows when any slot reports at least one paper.
-                icon.SetActive(num != 0);
+                icon.SetActive(paperNum != 0);
             }
         }
 

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ZalleVik;
 
-// Job 26: the area map from the main view, its lists and walking there.
+// The area map from the main view, its lists and walking there.
 public class AreaMapTests : IDisposable
 {
     public void Dispose()
@@ -28,7 +28,7 @@ public class AreaMapTests : IDisposable
         Assert.Equal(1031u, Hero.MyHero.MyMoveToAction.NpcId);
         Assert.False(Client.IsOpen("WorldMap"));
         // A cast from the skill bar breaks the walk off: the map opened then lays no route's dots.
-        NetPacket equip = NetPacket.CreateNetPacket((ushort)520);
+        NetPacket equip = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP);
         equip.Write(Hero.MyHero.Guid);
         equip.Write((byte)1);
         equip.Write(97002);
@@ -150,7 +150,7 @@ public class AreaMapTests : IDisposable
     {
         Client.EnterWorld();
         // The server puts the hero where the map enters him, away from the boars' spawn that an earlier
-        // job may have walked him to.
+        // test may have walked him to.
         Packets.Receive(GAME_OPCODE.SMSG_LOC_TELEPORT, Hero.MyHero.Guid, 0f, 0f, -1f, 0f);
         Client.Click("MainView/OnClickWorldMap");
         Client.Click("WorldMap/areaMapObj/rightGrid/1001");

@@ -1,12 +1,12 @@
 using System.IO;
 using Xunit;
 
-// N12: the client's scripts (scriptsclient.txt names them, the Graphml bundle holds them compiled), loaded
+// The client's scripts (scriptsclient.txt names them, the Graphml bundle holds them compiled), loaded
 // through Automat's own path when the server runs one on the scene (SMSG_RUN_SCRIPT) or on a creature
 // (SMSG_CREATURE_SCRIPT_START), and run by AutomatComponent through AutomatManager's commands.
 public class AutomationTests
 {
-    static readonly ulong Herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+    static readonly ulong Herald = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1042);
 
     // Script 101, run on the scene, has the elder say his line. Script 102, started on the elder and on
     // the herald in the same frame (both load it at once), waits half a second, has them speak, and once

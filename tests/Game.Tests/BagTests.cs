@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// What the item jobs share: the hero's items as the server sends them.
+// What the item tests share: the hero's items as the server sends them.
 static class Items
 {
     public const uint Sword = 9610001, Potion = 9620001, Elixir = 9620002;
@@ -91,7 +91,7 @@ static class Items
     }
 }
 
-// Job 6: the bag, opened from the main view; its items arrive as item packets.
+// The bag, opened from the main view; its items arrive as item packets.
 public class BagTests
 {
     const uint Healing = 9620003, Wing = 9690001, Scroll = 9650101, StormBlade = 9610002, DragonFang = 9610003, Ruby = 9680001;
@@ -232,7 +232,7 @@ public class BagTests
             Client.Click("NewInventoryView/goSellView/sell_rightGrid/1001/OnClickAddSell");
             Client.Type("SplitNumForm/input", "3");
             Client.Click("SplitNumForm/OnClickConfirm");
-            NetPacket create = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+            NetPacket create = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CREATE_OBJECT);
             Items.Write(create, ObjectDef.MAKE_GUID(6, 904), Items.Elixir, 23, 1, 0);
             Client.Receive(create);
             string screen = Client.Screen();
@@ -264,7 +264,7 @@ public class BagTests
             Client.Click("ShowItemForm/OnClickClose");
             Assert.False(Client.IsOpen("ShowItemForm"));
 
-            NetPacket create = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+            NetPacket create = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CREATE_OBJECT);
             Items.Write(create, ObjectDef.MAKE_GUID(6, 905), Items.Sword, 20, 1, 0);
             Client.Receive(create);
             Client.Shows("NewEquipView/lblItemName: Iron Sword");

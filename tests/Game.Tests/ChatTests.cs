@@ -5,12 +5,12 @@ using UnityEngine;
 using Xunit;
 using ZalleVik;
 
-// Job 16: the chat form, opened from the main view's mini chat; lines sent and lines the server sends.
+// The chat form, opened from the main view's mini chat; lines sent and lines the server sends.
 public class ChatTests
 {
     internal static NetPacket ChatLine(ChatDef.MessageType type, string from, ulong guid, string text)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CHAT_MESSAGE);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CHAT_MESSAGE);
         p.Write((byte)type);
         p.Write(from);
         p.Write(guid);
@@ -20,12 +20,6 @@ public class ChatTests
         p.Write((uint)1);
         p.Write((uint)25);
         return p;
-    }
-
-    // Kept for the tests of job 45 until they use Client.Level.
-    internal static void SetLevel(int level)
-    {
-        Client.Level(level);
     }
 
     static ChatForm OpenChat(int level)
@@ -221,7 +215,7 @@ public class ChatTests
             Items.Bag(1, Items.Potion, ItemDef.BAG_SLOT_START, 3);
             Client.Click("ChatForm/OnClickTeam");
             ulong item = ObjectDef.MAKE_GUID(6, 4242);
-            ulong bob = ObjectDef.MAKE_GUID(2058, 77);
+            ulong bob = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, 77);
             Client.Receive(ChatLine(ChatDef.MessageType.tTeam, "Bob", bob, "[url=" + item + "][A335EE][Jade Charm][-][/url] from [url=" + bob + "][Bob][/url] or ask [url=npc_1025][Elder][/url]"));
             Client.Frames(4);
             UILabel line = chat.mainChatMsgGrid.GetComponentsInChildren<ChatItemSlot>().Single(r => r.msg.text.Contains("Jade Charm")).msg;

@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 11: wings (from the main view) and the class change of the bloodline tab in the character panel.
+// Wings (from the main view) and the class change of the bloodline tab in the character panel.
 public class ClassChangeTests
 {
     [Fact]
@@ -74,7 +74,7 @@ public class ClassChangeTests
 
     static void Level(uint level)
     {
-        NetPacket exp = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_EXP);
+        NetPacket exp = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_PLAYER_GET_EXP);
         exp.Write(Hero.MyHero.Guid);
         exp.Write(0);
         exp.Write(0);

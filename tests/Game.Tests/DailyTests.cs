@@ -2,7 +2,7 @@ using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
-// Job 51: the daily activity view of the main menu, its calendar and notes.
+// The daily activity view of the main menu, its calendar and notes.
 public class DailyTests
 {
     // The hero's "kill order" value (unit field 21) at 2 keeps the daily menu shut.
@@ -36,7 +36,7 @@ public class DailyTests
         Assert.Equal("You cannot open daily quests in your current state.", Client.Hint(true));
         KillOrder(0);
         Client.Level(20);
-        Client.SelfValue(120, 60);
+        Client.SelfValue((uint)Hero.SelfField.VITALITY, 60);
         Items.BagOf(1, 1, Items.Potion, ItemDef.BAG_SLOT_START, 1);
         Packets.Receive(OpCode.GAMEGUIDE_REQ, (ushort)2, 1u, true, 3u, 2u, false, 1u, (ushort)0);
         int asked = Client.Count("CMSG_GET_DAILY_MAX_NUM(");
@@ -120,7 +120,7 @@ public class DailyTests
             Client.Click("NpcView/gbBtnGuide/grideBtn/1001");
             Assert.Equal("Opens at level 30.", Client.Hint(true));
             Client.Level(30);
-            NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 1050));
+            NpcTests.Talk(ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1050));
             Client.Click("NpcView/gbBtnGuide/grideBtn/1001");
             string sent = Client.Since(mark, (int)OpCode.CMSG_ONE_CAN_CHALLENGE);
             Assert.Single(sent.Trim().Split('\n'));

@@ -2,12 +2,12 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 40: the escort. The Escort Master's guide button opens the escort form (BiaoJu), whose cart
+// The escort. The Escort Master's guide button opens the escort form (BiaoJu), whose cart
 // comes from biaoju_proto and level from biaoju_level; the main view's escort button shows the run
 // in BiaoJuTips.
 public class EscortTests : IDisposable
 {
-    internal static readonly ulong Master = ObjectDef.MAKE_GUID(0x4002, 1041);
+    internal static readonly ulong Master = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1041);
 
     public EscortTests() { Client.EnterWorld(); }
 

@@ -2,14 +2,14 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 45: the bag's item exchange, the exp exchange and the paragon points.
+// The bag's item exchange, the exp exchange and the paragon points.
 public class ExchangeTests : IDisposable
 {
     const uint StarShard = 1380001, AddPoint = 10400101;
 
     public ExchangeTests() { Client.EnterWorld(); }
 
-    public void Dispose() { Client.CloseAll(); ChatTests.SetLevel(1); }
+    public void Dispose() { Client.CloseAll(); Client.Level(1); }
 
     // The character panel's bloodline tab, turned to the tab its method opens.
     static void OpenBloodline(string tab)
@@ -45,7 +45,7 @@ public class ExchangeTests : IDisposable
     [Fact]
     public void TheBagExchangesMaterialsAndSilverForAStarShard()
     {
-        ItemExchangeForm form = OpenExchange(5, 1000);
+        OpenExchange(5, 1000);
         Assert.Contains("lbl_allCanNum: You can exchange 2.", Client.Screen());
         Assert.Contains("lblSucRate: Success 100%", Client.Screen());
         Assert.Contains("gridGoldExNeed/1000/m_lblNumber: 1000/100", Client.Screen());
@@ -82,7 +82,7 @@ public class ExchangeTests : IDisposable
     [Fact]
     public void ParagonPointsAreSpreadAndSavedAndTheServerIsAskedAgain()
     {
-        ChatTests.SetLevel(5);
+        Client.Level(5);
         int asks = Client.Count("CMSG_GET_PARAGON_INFO");
         OpenBloodline("OnClickMaxLevel");
         Client.Wait("MaxLevelForm");
@@ -144,7 +144,7 @@ public class ExchangeTests : IDisposable
     // A self value as SMSG_SELF_VALUE_UPDATE sets it: the mask up to the field, then the value.
     static void SelfValue(uint field, int value)
     {
-        NetPacket p = Packets.Make((ushort)GAME_OPCODE.SMSG_SELF_VALUE_UPDATE, (ushort)(field + 1));
+        NetPacket p = Packets.Make(GAME_OPCODE.SMSG_SELF_VALUE_UPDATE, (ushort)(field + 1));
         for (uint b = 0; b <= field / 8; b++) p.Write((byte)(b == field / 8 ? 1 << (int)(field % 8) : 0));
         p.Write(value);
         Client.Receive(p);
@@ -153,7 +153,7 @@ public class ExchangeTests : IDisposable
     [Fact]
     public void BoughtParagonPointsAreUsedAtOnceAndThePointsAskedForAgain()
     {
-        ChatTests.SetLevel(5);
+        Client.Level(5);
         OpenBloodline("OnClickMaxLevel");
         Client.Wait("MaxLevelForm");
         Client.Click("SystemBloodLineView/OnClickBeliefExchange");
@@ -176,7 +176,7 @@ public class ExchangeTests : IDisposable
         Assert.False(Client.IsOpen("MaxLevelForm"));
         Assert.Equal(asks, Client.Count("CMSG_GET_PARAGON_INFO"));
 
-        ChatTests.SetLevel(5);
+        Client.Level(5);
         Client.Click("SystemBloodLineView/OnClickMaxLevel");
         Client.Wait("MaxLevelForm");
         int resets = Client.Count("CMSG_RESET_PARAGON");

@@ -1,7 +1,7 @@
 using System;
 using Xunit;
 
-// Job 30: the PK mode and flags from the main view, the fight area and kill messages.
+// The PK mode and flags from the main view, the fight area and kill messages.
 public class FieldPkTests : IDisposable
 {
     public FieldPkTests() { Client.EnterWorld(); }
@@ -76,7 +76,7 @@ public class FieldPkTests : IDisposable
     public void AMineIsGatheredUnderItsBarAndOnceGatheredCannotBeGatheredAgain()
     {
         ulong guid = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_MINE, 5001);
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CREATE_OBJECT);
         p.Write(guid);
         p.Write(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1));
         p.Write(0f);
@@ -95,10 +95,10 @@ public class FieldPkTests : IDisposable
             Packets.Receive(GAME_OPCODE.SMSG_PLAYER_MINE, Hero.MyHero.Guid, guid);
             Client.Sent("CMSG_SPELL_CAST(", casts);
             Assert.Contains("bytes: " + Packets.Hex(7u, (uint)guid, (uint)(guid >> 32)), Client.Last("CMSG_SPELL_CAST("));
-            Packets.Receive((GAME_OPCODE)709, Hero.MyHero.Guid, 7u, "", "", 0u, 1000, guid);
+            Packets.Receive(GAME_OPCODE.SMSG_SPELL_CHANT, Hero.MyHero.Guid, 7u, "", "", 0u, 1000, guid);
             Client.Shows("CastbarForm/_Progress/lblState: Gathering...");
             Assert.True(Client.RunUntil(() => !Client.Screen().Contains("Gathering..."), 5), Client.Screen());
-            Packets.Receive((GAME_OPCODE)718, Hero.MyHero.Guid, true, 7u);
+            Packets.Receive(GAME_OPCODE.SMSG_SPELL_FINISH, Hero.MyHero.Guid, true, 7u);
             Packets.Receive(GAME_OPCODE.SMSG_PLAYER_MINE_FINISHED, Hero.MyHero.Guid, guid);
             Client.Click(guid.ToString());
             Assert.Equal(asks + 1, Client.Count("CMSG_PLAYER_MINE("));

@@ -2,7 +2,7 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 34: donations at the guild's banquet hall (GangBuildDineForm, opened by the banquet host's button in the
+// Donations at the guild's banquet hall (GangBuildDineForm, opened by the banquet host's button in the
 // guild's map) and the guild's vault (the steward's button).
 public class GuildBankTests : IDisposable
 {
@@ -11,10 +11,10 @@ public class GuildBankTests : IDisposable
         Client.EnterWorld();
         PvpNet.JoinGuild(3, 3);
         Client.SelfValue(16, 5000);
-        Client.SelfValue(11, 0);
+        Client.SelfValue((uint)HUMAN_U32_UPDATE_FIELD.FIELD_U32_GANG_DINE_DONATE, 0);
         Client.Money(CurrencyType.eGold, 0);
         GuildShopTests.EnterGuildMap();
-        NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 8199));
+        NpcTests.Talk(ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 8199));
         Client.Shows("NpcView/m_curNpcName: Banquet Host>>", "NpcView/gbBtnGuide/grideBtn/1000/lbl_name: Guild Banquet");
         Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
         Client.Wait("GangBuildDineForm");
@@ -44,7 +44,7 @@ public class GuildBankTests : IDisposable
     public void ADonationPastTheHallsDailyCapOrBeyondTheHerosMoneyIsNotSent()
     {
         int gifts = Client.Count("CMSG_GANG_DONATE_MONEY");
-        Client.SelfValue(11, 1);
+        Client.SelfValue((uint)HUMAN_U32_UPDATE_FIELD.FIELD_U32_GANG_DINE_DONATE, 1);
         Client.Click("GangBuildDineForm/OnClickAdd");
         Assert.Contains("No more of the silver offering today.", Client.Screen());
 

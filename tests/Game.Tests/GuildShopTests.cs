@@ -2,11 +2,11 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 35: the guild shop (GangBuildShopForm, opened by the guild steward's button), paid in the
+// The guild shop (GangBuildShopForm, opened by the guild steward's button), paid in the
 // member's guild contribution, with per-member buy limits.
 public class GuildShopTests : IDisposable
 {
-    internal static readonly ulong Steward = ObjectDef.MAKE_GUID(0x4002, 8198);
+    internal static readonly ulong Steward = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 8198);
 
     // The hero enters his guild's map from the guild panel; the server places the guild's NPCs there.
     internal static void EnterGuildMap()
@@ -95,7 +95,7 @@ public class GuildShopTests : IDisposable
     }
 }
 
-// Job 35: the guild quest board (GangBuildQuestForm, opened by the guild steward's button).
+// The guild quest board (GangBuildQuestForm, opened by the guild steward's button).
 public class GuildQuestTests : IDisposable
 {
     public GuildQuestTests() { Client.EnterWorld(); PvpNet.JoinGuild(3, 3); }

@@ -3,14 +3,14 @@ using System.Text.RegularExpressions;
 using Xunit;
 using ZalleVik;
 
-// Helpers of the tests of jobs 49-58.
-static class Jobs
+// Helpers of the activity tests.
+static class ActivityList
 {
     // The activity list as the server sends it, one activity of this show type running from a minute ago for
     // a day; then the main menu's activity button.
     public static void OpenActivity(ACTIVITY_TYPE type)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_ACTIVITY_GET_LIST_RESP);
         p.Write((uint)1);
         foreach (uint v in new uint[] { 7, 0, (uint)type, 0 })
         {
@@ -51,14 +51,14 @@ static class Jobs
     }
 }
 
-// Job 49: the investment fund tab of the activity form, its plans and their paybacks.
+// The investment fund tab of the activity form, its plans and their paybacks.
 public class InvestmentTests
 {
     // No own investments; plan 3 (deposit, vip limit, start offset); paybacks 31 (day 1) and 32 (day 3).
     static void Config(uint deposit, uint vip, int start, params uint[] own)
     {
         uint now = Hero.MyHero.GameServerTime;
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_GET_INVEST_CONFIG_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_PLAYER_GET_INVEST_CONFIG_RESP);
         p.Write(own.Length > 0 ? 1 : 0);
         if (own.Length > 0)
         {
@@ -86,7 +86,7 @@ public class InvestmentTests
     static void OpenPlan(uint deposit, uint vip = 0, int start = -60, params uint[] own)
     {
         Client.EnterWorld();
-        Jobs.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
+        ActivityList.OpenActivity(ACTIVITY_TYPE.ACTIVITY_FUND);
         Client.Click("NewActivityForm/OnClickInvestBack");
         Client.Wait("NewInvestBackView");
         Assert.True(Client.Count("CMSG_PLAYER_GET_INVEST_CONFIG(") > 0);
@@ -105,7 +105,7 @@ public class InvestmentTests
         Client.Wait("MessageBox");
         Client.Click("MessageBox/ButtonPanel/btn_confirm");
         Assert.Equal(sent + 1, Client.Count("CMSG_PLAYER_INVEST(", "bytes: " + Packets.Hex(3)));
-        NetPacket ok = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_PLAYER_INVEST_RESP);
+        NetPacket ok = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_PLAYER_INVEST_RESP);
         ok.Write((uint)TradingDef.RESULT_SUCCESS);
         Client.Receive(ok);
         Assert.Contains("Investment made.", Client.Shown());

@@ -1,12 +1,12 @@
 using Xunit;
 using ZalleVik;
 
-// Job 17: server notices in the scrolling banner and in the chat's notice channel.
+// Server notices in the scrolling banner and in the chat's notice channel.
 public class NoticeTests
 {
     static NetPacket Notice(uint type, string text)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_NOTICE_RT);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_NOTICE_RT);
         p.Write(type);
         p.Write(text);
         return p;

@@ -2,11 +2,11 @@ using System;
 using Xunit;
 using ZalleVik;
 
-// Job 15: talking to an NPC in the world: its dialog with its function buttons, the server's
+// Talking to an NPC in the world: its dialog with its function buttons, the server's
 // gossip chat and the NPC's speech bubble.
 public class NpcTests : IDisposable
 {
-    internal static readonly ulong Elder = ObjectDef.MAKE_GUID(0x4002, 1025);
+    internal static readonly ulong Elder = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1025);
 
     // The elder leaves the world again: other forms walk every creature in it.
     public void Dispose()
@@ -25,7 +25,7 @@ public class NpcTests : IDisposable
     internal static void Spawn(ulong npc, bool atItsPlace = false)
     {
         Client.EnterWorld();
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_CREATE_OBJECT);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_CREATE_OBJECT);
         p.Write(npc);
         UnityEngine.Vector3 place = Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(1, 0, 1);
         float facing = 0f;
@@ -51,7 +51,7 @@ public class NpcTests : IDisposable
     internal static void InItsPlace(uint npc)
     {
         Client.EnterWorld();
-        ulong guid = ObjectDef.MAKE_GUID(0x4002, npc);
+        ulong guid = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, npc);
         if (AppGame.Instance.GetGameObject(guid) == null) Spawn(guid, true);
     }
 
@@ -109,7 +109,7 @@ public class NpcTests : IDisposable
     [Fact]
     public void AnNpcAwayFromTheHeroIsWalkedToAndTalkedToWithOneClick()
     {
-        ulong master = ObjectDef.MAKE_GUID(0x4002, 1041);
+        ulong master = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1041);
         Spawn(master, true);
         Assert.True((Hero.MyHero.Controller.PositionReal - AppGame.Instance.GetGameObject(master).PositionReal).magnitude > 4);
         try
@@ -132,7 +132,7 @@ public class NpcTests : IDisposable
     [Fact]
     public void AnNpcWithoutGuideButtonsShowsNoneOfThePreviousNpcsButtons()
     {
-        ulong master = ObjectDef.MAKE_GUID(0x4002, 1041), smith = ObjectDef.MAKE_GUID(0x4002, 1031);
+        ulong master = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1041), smith = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1031);
         try
         {
             Spawn(master);
@@ -185,7 +185,7 @@ public class NpcTests : IDisposable
     [Fact]
     public void TheHeraldStartsTheRiftTrialForAHeroWithoutATeamAndAsksToBuyItsEntries()
     {
-        ulong herald = ObjectDef.MAKE_GUID(0x4002, 1042);
+        ulong herald = ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1042);
         InItsPlace(1042);
         try
         {
@@ -240,7 +240,7 @@ public class NpcTests : IDisposable
 
     static NetPacket Gossip(uint textId, uint questId)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GOSSIP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GOSSIP);
         p.Write((uint)1025);
         p.Write((int)textId);
         p.Write((int)questId);
@@ -312,7 +312,7 @@ public class NpcTests : IDisposable
     public void TheElderSaysALineOverHisHeadAndItFades()
     {
         SpawnElder();
-        NetPacket talk = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_NPC_TALK);
+        NetPacket talk = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_NPC_TALK);
         talk.Write(Elder);
         talk.Write((uint)0);
         talk.Write("Mind the wolves!");

@@ -1,10 +1,10 @@
 using Xunit;
 using ZalleVik;
 
-// Job 23: the menu of another player, from a line of their chat, and their profile.
+// The menu of another player, from a line of their chat, and their profile.
 public class OtherPlayerTests
 {
-    static readonly ulong Ann = ObjectDef.MAKE_GUID(2058, 511);
+    static readonly ulong Ann = ObjectDef.MAKE_GUID(ObjectDef.TYPE_PLAYER, 511);
 
     // The friend tab with a whisper from Ann, a stranger, picked among the recent contacts; her line clicked.
     static PlayerMenuForm MenuFromWhisper()
@@ -24,7 +24,7 @@ public class OtherPlayerTests
     [Fact]
     public void AChatLineOpensTheSendersMenuAndTheirProfile()
     {
-        PlayerMenuForm menu = MenuFromWhisper();
+        MenuFromWhisper();
         Client.Shows("PlayerMenuForm/lblName: Ann");
         int mark = Client.Mark();
         Client.Click("PlayerMenuForm/OnClickPlayerInfo");
@@ -36,7 +36,7 @@ public class OtherPlayerTests
         for (int i = 0; i < 7; i++) f.Add(0u);
         for (int i = 0; i < 15; i++) f.Add(i == 0 ? 120 : 0);
         f.Add(4321);
-        NetPacket p = Packets.Make((GAME_OPCODE)Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
+        NetPacket p = Packets.Make(Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
         p.Write(2);
         Items.Write(p, 71, 9610001, 0, 1, 0);
         Items.Write(p, 72, 9610002, 1, 1, 0);
@@ -49,7 +49,7 @@ public class OtherPlayerTests
         // A second profile, of a player with no gear, shows none of Ann's.
         f[1] = 512u;
         f[3] = "Bob";
-        p = Packets.Make((GAME_OPCODE)Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
+        p = Packets.Make(Command.SC_CHARACTER_CHECK_OTHER_PLAYER_RESP, f.ToArray());
         p.Write(0);
         Client.Receive(p);
         Client.Shows("TargetPlayerForm/lbl_character_name: Bob");
@@ -104,7 +104,7 @@ public class OtherPlayerTests
         Items.Bag(801, 2002004, 20, 5);
         Client.Click("SendFlowerQuest/OnSendFlower");
         Client.Sent("CMSG_GIFT(", sent);
-        Assert.Contains(Packets.Hex(511, 2058) + "0000000002000000", Client.Last("CMSG_GIFT("));
+        Assert.Contains(Packets.Hex(511, ObjectDef.TYPE_PLAYER) + "0000000002000000", Client.Last("CMSG_GIFT("));
         Items.Bag();
         Client.Click("SendFlowerQuest/OnPressClose");
         Client.Click("SocialForm/OnClickClose");

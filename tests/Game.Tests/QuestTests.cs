@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 14: quests: the elder's talk that offers one, the quest log and the hand-in with its reward, as the
+// Quests: the elder's talk that offers one, the quest log and the hand-in with its reward, as the
 // server's quest packets drive them.
 public class QuestTests
 {
@@ -34,7 +34,7 @@ public class QuestTests
 
     static NetPacket Status(NetPacketType opcode, uint questId, params object[] more)
     {
-        return Packets.Make((ushort)opcode, questId, more);
+        return Packets.Make(opcode, questId, more);
     }
 
     // The elder offers quest 1002: his accept talk plays and the accept goes out when it ends. The main
@@ -131,10 +131,10 @@ public class QuestTests
     {
         Client.EnterWorld();
         QuestLog main = Hero.MyHero.m_QuestLogs[0];
-        // An accepted quest is walked to only while no other quest is the auto quest; an earlier job's
+        // An accepted quest is walked to only while no other quest is the auto quest; an earlier test's
         // walk to a quester may have left one.
         Hero.MyHero.AutoQuestPrototype = null;
-        Client.Receive(Packets.Make((ushort)520, Hero.MyHero.Guid, (byte)2, 97002, 97001));
+        Client.Receive(Packets.Make(GAME_OPCODE.SMSG_SPELL_EQUIP_QUERY_RESP, Hero.MyHero.Guid, (byte)2, 97002, 97001));
         CreatureController wolf = UnitRuntimeTests.SpawnCreature(Hero.MyHero.Controller.PositionReal + new UnityEngine.Vector3(8, 0, 0), 100);
         Client.Receive(Accept(1001, 0));
         Client.Sent(Packets.Hex(97001, (uint)wolf.MyGuid, (uint)(wolf.MyGuid >> 32)), 0);

@@ -1,12 +1,12 @@
 using Xunit;
 using ZalleVik;
 
-// Job 54: the ranking view, opened from the main menu, filled from the rank-list packet.
+// The ranking view, opened from the main menu, filled from the rank-list packet.
 public class RankingTests
 {
     static NetPacket RankList(int type, params object[] rows)
     {
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GET_RANKINGLIST_RESP);
         p.Write(type);
         p.Write((uint)0);
         p.Write(0);
@@ -96,7 +96,7 @@ public class RankingTests
     public void TheElderShowsThePointRaceWithItsPrizesAndThePlayersPlace()
     {
         string me = Client.EnterWorld();
-        Jobs.Activities(Jobs.Activity(6, 12, "Point Race", 1));
+        ActivityList.Activities(ActivityList.Activity(6, 12, "Point Race", 1));
         NpcTests.SpawnElder();
         Client.Receive(QuestTests.Accept(1001, 0));
         Client.Click(NpcTests.Elder.ToString());

@@ -2,14 +2,14 @@ using System.Collections.Generic;
 using Xunit;
 using ZalleVik;
 
-// Job 58: loot news and the reward-box answers.
+// Loot news and the reward-box answers.
 public class RewardTests
 {
     [Fact]
     public void ALootNewsGoesToTheChatWithTheItemAndCount()
     {
         Client.EnterWorld();
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_LOOT_CLIENT_MSG);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_LOOT_CLIENT_MSG);
         p.Write((uint)0);
         p.Write("Alice");
         p.Write((ulong)77);
@@ -29,7 +29,7 @@ public class RewardTests
     public void TheLevelRaceAndTheExpDetailShowWhatTheServerSent()
     {
         Client.EnterWorld();
-        Jobs.Activities(Jobs.Activity(2, 17, "Level Race", 1));
+        ActivityList.Activities(ActivityList.Activity(2, 17, "Level Race", 1));
         Client.Click("MainView/m_menu/OnClickUpgradeAward");
         Client.Wait("UpgradeAwardForm");
         Client.Shows("lblcontent: Level Race for all", "gridReward/1000/rankDes: Reach 10", "gridReward/1000/lblpro: 10/10");
@@ -67,7 +67,7 @@ public class RewardTests
     public void AFailedBoxPickSaysWhy(uint ret, string why)
     {
         Client.EnterWorld();
-        NetPacket p = NetPacket.CreateNetPacket((ushort)GAME_OPCODE.SMSG_INSTANCE_REWARD_SELECT_BOX_RESP);
+        NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_INSTANCE_REWARD_SELECT_BOX_RESP);
         p.Write(ret);
         p.Write((uint)0);
         p.Write((uint)3);

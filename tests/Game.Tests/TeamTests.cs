@@ -1,7 +1,7 @@
 using Xunit;
 using ZalleVik;
 
-// Job 22: teams, the team form and the team hall.
+// Teams, the team form and the team hall.
 public class TeamTests
 {
     internal static object[] Member(ulong guid, string name, byte level, bool online)
@@ -193,7 +193,7 @@ public class TeamTests
         {
             Client.Form<MainView>("MainView").m_toggleTeam.value = true;
             Client.Click("MainView/OnClickTeamTable");
-            Client.Receive(Packets.Make((ushort)OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
+            Client.Receive(Packets.Make(OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004");
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004/grid/1000");
             Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_GETLIST_RESP, false, (byte)1, 5u, 99ul, "Lee", 40u, 7000u, 3u, "Come along");
@@ -241,7 +241,7 @@ public class TeamTests
             Assert.Equal("Tom's level is too high.", Client.Hint(true));
             Packets.Receive(GAME_OPCODE.SMSG_TEAM_CREATE, Hero.MyHero.Guid, 0u, 30u, 1u, 60u, (byte)2,
                 Member(Hero.MyHero.Guid, Hero.MyHero.Name, 35, true), Member(77, "Tom", 39, true));
-            NpcTests.Talk(ObjectDef.MAKE_GUID(0x4002, 1051));
+            NpcTests.Talk(ObjectDef.MAKE_GUID((ulong)ObjectDef.OBJECT_TYPE.TYPE_NPC, 1051));
             Client.Click("NpcView/gbBtnGuide/grideBtn/1000");
             string sent = Client.Since(mark, (int)GAME_OPCODE.CMSG_LEAD_TEAM_GUAJI);
             Assert.Single(sent.Trim().Split('\n'));

@@ -1,8 +1,8 @@
 using Xunit;
 using ZalleVik;
 
-// Job 55: the help (FAQ) pages the main view opens.
-public class SettingsTests
+// The help (FAQ) pages the main view opens.
+public class HelpTests
 {
     [Fact]
     public void TheTowerHelpListsTheTowerQuestions()
@@ -45,7 +45,7 @@ public class SettingsTests
         Client.EnterWorld();
         try
         {
-            Jobs.Activities(Jobs.Activity(21, 9, "Lucky Wheel", 1), Jobs.Activity(22, 8, "Growth Fund", 1));
+            ActivityList.Activities(ActivityList.Activity(21, 9, "Lucky Wheel", 1), ActivityList.Activity(22, 8, "Growth Fund", 1));
             Client.Click("MainView/m_menu/OnClickActivity");
             Client.Wait("NewActivityForm");
             Client.Click("NewActivityForm/OnClickGacha");
