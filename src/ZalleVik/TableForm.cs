@@ -187,10 +187,7 @@ namespace ZalleVik
 			if(mTableSubFormElement.Count > 0)
 			{
                 // Stored for Update's switch, not applied straight away.
-                string keyname = mTableSubFormElement[autoTableSubFormIndex].prefrabName;
-                if (mTableSubFormElement[autoTableSubFormIndex].id != 0)
-                    keyname += mTableSubFormElement[autoTableSubFormIndex].id;
-                SetNextTable(keyname);
+                SetNextTable(ChildKey(mTableSubFormElement[autoTableSubFormIndex]));
 			}
 
             RepositionBtn();
@@ -252,10 +249,8 @@ namespace ZalleVik
 		//添加子界面，把item.form的parant设置为当前界面的Form 
 		private void AddChild(TableSubFormElement item, bool bNewPos = true)
 		{
-			// This checks the same key that is added below, with the id appended when it is nonzero.
-            string zuizhong = item.prefrabName;
-			if (item.id != 0)
-			    zuizhong+= item.id;
+			// This checks the same key that is added below.
+            string zuizhong = ChildKey(item);
 			if(!mChildren.ContainsKey(zuizhong))
 			{
 				item.form.Parent = this;
@@ -291,10 +286,13 @@ namespace ZalleVik
 
         public void SetNextTableId(int formid)
         {
-            string keyname = mTableSubFormElement[formid].prefrabName;
-            if (mTableSubFormElement[formid].id != 0)
-                keyname += mTableSubFormElement[formid].id;
-            SetNextTable(keyname, true);
+            SetNextTable(ChildKey(mTableSubFormElement[formid]), true);
+        }
+
+        // A child's key: its prefrabName, with the id appended when it is nonzero.
+        static string ChildKey(TableSubFormElement item)
+        {
+            return item.id != 0 ? item.prefrabName + item.id : item.prefrabName;
         }
 
 		//设置下一个子界面
@@ -328,9 +326,7 @@ namespace ZalleVik
 					string keyname = string.Empty;
 					foreach(TableSubFormElement item in mTableSubFormElement)
 					{
-                        keyname = item.prefrabName;
-						if (item.id != 0)
-						    keyname+=item.id;
+                        keyname = ChildKey(item);
 						
 						if(keyname == mNextTable)
 					    {
