@@ -224,14 +224,10 @@ public class DungeonView : Form
         m_lastSendInviteTime = now;
         HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(40000097), true);
 
-        if (slot != null)
-        {
-            m_SelectDungeonId = slot.m_SelectDungeonId;
-        }
+        m_SelectDungeonId = slot.m_SelectDungeonId;
         // 队伍副本邀请，添加发送聊天链接
         string str = "map" + Hero.MyHero.Guid;
         // The chat link id is "map" plus the hero guid, and the dungeon name is colored FFFF7F.
-        // slot is known to be non-null here.
         string txt = string.Format("[url={0}][{1}]【{2}】[-][/url]{3}",str,"FFFF7F",slot.m_MapLevel.maplevelname, DataManager.GetStringLangById(510000613));
         GameSession.Instance.m_ChatSocialHandler.SendChatMessage(ChatDef.MessageType.tServer, 0, txt);
     }
