@@ -5,7 +5,7 @@ public class FeedbackView :Form
 {
     public UIInput m_inputText;
 
-    private void OnMPEventHandler(MPEventArgs args)
+    protected override void OnMPEventHandler(MPEventArgs args)
     {
         if (args.Type == MPETypes.FEEDBACK_SUCC)
         {
@@ -31,7 +31,8 @@ public class FeedbackView :Form
             HintUILayer.Instance.PopMsgBox(DataManager.GetStringLangById(400000141), true);
             return;
         }
-        Form.SafeClose(FormType.FORM_TYPE_FEEDBACK); 
+        // The form closes on the server's reply (FEEDBACK_SUCC above).
+        Hero.MyHero.GameServerSession.SendBugFeedback((uint)AppGame.Instance.dllVersion, 0, m_inputText.value, string.Empty, (uint)Application.platform, SystemInfo.deviceUniqueIdentifier);
     }
     //取消
     void OnClickCancel()
