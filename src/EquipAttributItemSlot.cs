@@ -147,23 +147,32 @@ public class EquipAttributItemSlot : UIItemSlot
                 else
                 {
                     // Percentage branch: values are stored in hundredths, so an addValue of 250
-                    // shows as 2.5%. It writes to lblAddValue without a null check, so a slot with
-                    // only m_lblAddValue1 must not reach it.
+                    // shows as 2.5%.
                     if (data.curVal != 0 && data.addValue != 0)
                     {
-                        lblAddValue.text = string.Format("{0} *{1}%[-]", data.curVal, (float)data.addValue / 100f);
+                        if (lblAddValue != null)
+                            lblAddValue.text = string.Format("{0} *{1}%[-]", data.curVal, (float)data.addValue / 100f);
+                        if (m_lblAddValue1 != null)
+                            m_lblAddValue1.text = string.Format("[3A3A3AFF]{0}[-] [0C7A0AFF]*{1}%[-]", data.curVal, (float)data.addValue / 100f);
                     }
                     else if (data.curVal == 0 && data.addValue != 0)
                     {
-                        lblAddValue.text = string.Format("+{0}%[-]", (float)data.addValue / 100f);
+                        if (lblAddValue != null)
+                            lblAddValue.text = string.Format("+{0}%[-]", (float)data.addValue / 100f);
+                        if (m_lblAddValue1 != null)
+                            m_lblAddValue1.text = string.Format("[0C7A0AFF]+{0}%[-]", (float)data.addValue / 100f);
                     }
                     else if (data.curVal != 0 && data.addValue == 0)
                     {
-                        lblAddValue.text = string.Format("{0}%", (float)data.curVal / 100f);
+                        if (lblAddValue != null)
+                            lblAddValue.text = string.Format("{0}%", (float)data.curVal / 100f);
+                        if (m_lblAddValue1 != null)
+                            m_lblAddValue1.text = string.Format("[3A3A3AFF]{0}%", (float)data.curVal / 100f);
                     }
                     else
                     {
-                        lblAddValue.text = "??";
+                        if (lblAddValue != null)
+                            lblAddValue.text = "??";
                         if (m_lblAddValue1 != null)
                         {
                             m_lblAddValue1.text = "??";
@@ -175,11 +184,17 @@ public class EquipAttributItemSlot : UIItemSlot
             {
                 if (data.isadd)
                 {
-                    lblAddValue.text = string.Format("{0}", data.curVal);
+                    if (lblAddValue != null)
+                        lblAddValue.text = string.Format("{0}", data.curVal);
+                    if (m_lblAddValue1 != null)
+                        m_lblAddValue1.text = string.Format("[3A3A3AFF]{0}", data.curVal);
                 }
                 else
                 {
-                    lblAddValue.text = string.Format("{0}%", (float)data.curVal / 100f);
+                    if (lblAddValue != null)
+                        lblAddValue.text = string.Format("{0}%", (float)data.curVal / 100f);
+                    if (m_lblAddValue1 != null)
+                        m_lblAddValue1.text = string.Format("[3A3A3AFF]{0}%", (float)data.curVal / 100f);
                 }
  
                 ItemActiveAttr templete = null;
