@@ -302,9 +302,9 @@ public class UIPetHatch : TableForm
             case MPETypes.EGG_HALTH_SUC:
                 {
                     this.gbSfxNewMount.SetActive(true);
-                    // Shows the model at once; OnClose still cancels any pending invoke of
-                    // ShowNewMount.
-                    this.ShowNewMount();
+                    // The model is shown once the effect has played a second; OnClose cancels the
+                    // pending ShowNewMount.
+                    this.Invoke("ShowNewMount", 1f);
                    //新手引导
                     Hero.MyHero.Controller.m_TutorialComponent.CheckTriggerCondition(EventTriggerType.RISING);
                 }

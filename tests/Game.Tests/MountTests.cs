@@ -169,7 +169,12 @@ public class MountTests
             Client.Click("UIPetHatch/OnClickHatchEgg");
             Assert.EndsWith("01000000" + "00000000" + "14000000", Client.Last("CMSG_EGG_INCUBATE_MUTI("));
             Packets.Receive(GAME_OPCODE.SMSG_EGG_INCUBATE_MUTI_RESP, 1u, 9700002u);
-            Client.Shows("UIPetHatch/gbUIPetModel/lblMountName: Ash Mare");
+            // The hatch effect plays before the mount is shown.
+            UIPetHatch hatch = Client.Form<UIPetHatch>("UIPetHatch");
+            Assert.True(hatch.gbSfxNewMount.activeSelf);
+            Assert.DoesNotContain("lblMountName: Ash Mare", Client.Screen());
+            Assert.True(Client.RunUntil(() => Client.Screen().Contains("UIPetHatch/gbUIPetModel/lblMountName: Ash Mare"), 10));
+            Assert.False(hatch.gbSfxNewMount.activeSelf);
         }
         finally
         {
