@@ -43,11 +43,11 @@ public class TextScroll : ZalleVik.DirtyNode {
     /// </summary>
     /// <param name="str"></param>
     public void PushString(string str) {
+        // Appear is raised only when no label was active before the new one, which means the
+        // scroller was idle.
+        bool isExistActiveText = IsExistActiveText();
         GenerateElementHere(str);
 
-        // Appear is raised only when the new label is the one active label, which means the
-        // scroller was idle before.
-        bool isExistActiveText = IsExistActiveText();
         if (!isExistActiveText && Appear != null)
         { 
             Appear.Invoke();
