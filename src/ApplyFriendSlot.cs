@@ -7,12 +7,9 @@ public class ApplyFriendSlot : SocialItemSlot
     protected override void Awake()
     {
         base.Awake();
-        // Only the first child styles the buttons, so a grid of slots does this once instead of
-        // once per row.
-        if (transform.parent != null && transform.parent.GetChild(0) == transform)
-        {
-            DataManager.ChangeButton(buttons);
-        }
+        // Each row has its own buttons, cloned from the grid's unstyled template, so each row
+        // styles them.
+        DataManager.ChangeButton(buttons);
     }
 
     #region BtnCallBack

@@ -15,9 +15,8 @@ public class InviteItemSlot : UIItemSlot
     protected override void Awake()
     {
         base.Awake();
-        // Only the first child in the grid runs ChangeButton on its buttons.
-        if(transform.parent != null && transform.parent.GetChild(0) == transform)
-            DataManager.ChangeButton(buttons);
+        // Each row styles its own buttons, cloned from the grid's unstyled template.
+        DataManager.ChangeButton(buttons);
     }
     protected override void OnReset()
     {
