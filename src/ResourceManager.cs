@@ -307,6 +307,10 @@ public class ResourceManager : MonoBehaviour {
             if (isCommonAsset){
                 m_CommonBundle[prefabPath] = acr.assetBundle;
             }
+            else
+            {
+                m_ObjectBundle[prefabPath] = acr.assetBundle;
+            }
             StartCoroutine(LoadAssetMount(acr.assetBundle, prefabPath, fileName));
         }
     }
@@ -315,7 +319,7 @@ public class ResourceManager : MonoBehaviour {
     {
         AssetBundleRequest req = loadedBundle.LoadAssetAsync(fileName);
         yield return req;
-        m_CommonAsset.Add(fileName,req.asset);
+        m_CommonAsset[fileName] = req.asset;
        
     }
 
@@ -336,8 +340,8 @@ public class ResourceManager : MonoBehaviour {
             return;
         }
 
-        // A common bundle already loaded for this path makes this call a no-op.
-        if (m_CommonBundle.ContainsKey(prefabPath))
+        // A bundle already loaded for this path makes this call a no-op.
+        if (IsHasAssetbundle(prefabPath))
         {
             return;
         }

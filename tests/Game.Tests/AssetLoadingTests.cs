@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -46,5 +48,32 @@ public class AssetLoadingTests
         Client.Frames(3);
         resources.StartCoroutine(resources.LoadAsset("SFX/missing", "missing", later));
         Assert.True(Client.RunUntil(() => later.Failed == 1, 5), "the bundle's lock was not freed");
+    }
+
+    // A named mount load that is not common is kept with the scene's bundles until they are unloaded, and
+    // then loads again.
+    [Fact]
+    public void ANamedMountBundleIsKeptUntilUnloadedAndThenLoadsAgain()
+    {
+        Client.Boot();
+        ResourceManager resources = ResourceManager.Instance;
+        StringWriter log = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(log);
+        try
+        {
+            for (int i = 0; i < 2; i++)
+            {
+                resources.LoadMountBundle("Model/cart_placeholder", "cart_placeholder");
+                Assert.True(Client.RunUntil(() => resources.IsHasAssetbundle("Model/cart_placeholder"), 5), "the bundle was not kept");
+                Client.Frames(3);
+                resources.UnLoadObjectBundle("Model/cart_placeholder");
+            }
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("[Exception]", log.ToString());
     }
 }
