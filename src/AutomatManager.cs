@@ -243,9 +243,9 @@ public class AutomatManager
             return true;
         string gameobjectName = arg1.str;
         // Any nonzero number activates the object and 0 deactivates it. GameObject.Find returns
-        // only active objects.
+        // only active objects, so an inactive one is looked up among all loaded objects.
         bool active = arg2.number == 0 ? false : true;
-        GameObject gameObject = GameObject.Find(gameobjectName);
+        GameObject gameObject = GameObject.Find(gameobjectName) ?? System.Array.Find(Resources.FindObjectsOfTypeAll<GameObject>(), go => go.name == gameobjectName);
         if (gameObject != null)
         {
             gameObject.SetActive(active);
