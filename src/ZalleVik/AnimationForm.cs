@@ -100,6 +100,7 @@ namespace ZalleVik
 
         protected override void Awake() {
             base.Awake();
+            ReadBaseAnimation();
         }
         /// <summary>
         /// Panels named "Left" slide in from x = -750 after 0.3 s and their buttons from x = -150,

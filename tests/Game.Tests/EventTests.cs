@@ -18,6 +18,21 @@ public class EventTests : IDisposable
         Assert.Contains("tip: Not started yet.", Client.Message());
     }
 
+    // The left list of events slides in from the left as the form opens, and the form counts as moving
+    // until it has settled back where it stands.
+    [Fact]
+    public void TheLeftListSlidesInAsTheFormOpens()
+    {
+        ActivityList.Activities(ActivityList.Activity(3, 10, "Swap Fair", 1));
+        Client.Click("MainView/m_menu/OnClickActivity");
+        NewActivityForm form = Client.Form<NewActivityForm>("NewActivityForm");
+        UnityEngine.Transform left = form.transform.Find("Left");
+        Assert.Equal(-750f, left.localPosition.x);
+        Assert.True(form.IsRunAnim());
+        Assert.True(Client.RunUntil(() => !form.IsRunAnim(), 5), "the slide did not end");
+        Assert.Equal(UnityEngine.Vector3.zero, left.localPosition);
+    }
+
     // The server's two events give the form its exchange and multi-exchange tabs; an exchange takes the
     // count picked, within what the hero's silver pays for, and is refused once the silver runs short.
     [Fact]
