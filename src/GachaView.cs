@@ -539,14 +539,14 @@ public class GachaView : TableForm
             {
                 uint currentChange = 0;
                 // Each pass of this loop moves the pointer one slot and spends curSpeedTime
-                // seconds of accumulated time, then adds changeSpeedTime to the step length. A
-                // long frame can advance several slots at once. The remainder carries over to the
-                // next frame.
+                // seconds of accumulated time, then adds changeSpeedTime to the step length, which
+                // never falls below RUN_MIN_CHANGE_TIME. A long frame can advance several slots at
+                // once. The remainder carries over to the next frame.
                 while (addupTime > curSpeedTime)
                 {
                     addupTime -= curSpeedTime;
                     ++currentChange;
-                    curSpeedTime += changeSpeedTime;
+                    curSpeedTime = Math.Max(curSpeedTime + changeSpeedTime, RUN_MIN_CHANGE_TIME);
                 }
 
                 mIndex += currentChange;
@@ -571,7 +571,7 @@ public class GachaView : TableForm
                     }
                     break;
                 case E_GACHA_STATE.E_STATE_ROLLING_SPEEDUP:
-                    if (curSpeedTime < RUN_MIN_CHANGE_TIME)
+                    if (curSpeedTime <= RUN_MIN_CHANGE_TIME)
                     {
                         curSpeedTime = RUN_MIN_CHANGE_TIME;
                         changeSpeedTime = 0.0f;

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using UnityEngine;
 using Xunit;
 using ZalleVik;
 
@@ -123,6 +125,21 @@ public class GachaTests
         Assert.True(Client.RunUntil(() => view.mGachaResultObj.activeSelf, 30), Client.Screen());
         Assert.Equal(3u, view.mIndex);
         Assert.Contains("Luck +5", Client.Screen());
+        Client.CloseAll();
+    }
+
+    [Fact]
+    public void ASlowFrameWhileTheWheelSpeedsUpDoesNotHangIt()
+    {
+        OpenWheel();
+        Items();
+        Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
+        GachaView view = Client.Form<GachaView>("GachaView");
+        // A frame of a second and a half, as a busy device gives, while the step still shrinks.
+        Assert.True(Task.Run(() => EngineLoop.RunFrame(1.5f)).Wait(5000), "the frame did not end");
+        Client.Receive(Result(1, 1, 0, 5, 0, 1, 3, 0));
+        Assert.True(Client.RunUntil(() => view.mGachaResultObj.activeSelf, 30), Client.Screen());
+        Assert.Equal(3u, view.mIndex);
         Client.CloseAll();
     }
 
