@@ -452,7 +452,7 @@ public class GachaView : TableForm
                 }
             }
         }
-        if (centerOnChild != null)
+        if (centerOnChild != null && dataProvider.Count > 0)
         {
             if (dataProvider.Count <= 5)
             {

@@ -26,15 +26,15 @@ public class GachaTests
         }
     }
 
-    // The wheel's items and two draw-count prizes (after 10 and 20 draws), of 5 of the item given, if any.
-    static void Items(int start = -60, uint price = 10, uint freeUsed = 0, uint times = 0, string taken = "", uint prize = 0)
+    // The wheel's items and the draw-count prizes, two by default (after 10 and 20 draws), of 5 of the item given, if any.
+    static void Items(int start = -60, uint price = 10, uint freeUsed = 0, uint times = 0, string taken = "", uint prize = 0, uint prizes = 2)
     {
         NetPacket p = NetPacket.CreateNetPacket(GAME_OPCODE.SMSG_GACHA_GET_ITEMS_RESP);
-        foreach (uint v in new uint[] { 1, 50, 100, 0, 2 })
+        foreach (uint v in new uint[] { 1, 50, 100, 0, prizes })
         {
             p.Write(v);
         }
-        for (uint id = 1; id <= 2; id++)
+        for (uint id = 1; id <= prizes; id++)
         {
             p.Write(id);
             p.Write(id * 10);
@@ -199,6 +199,20 @@ public class GachaTests
         Assert.Equal(claims, Client.Count("CMSG_GACHA_TIMES_PRIZE("));
         Client.Click("ActivityRewardTips/OnClickClose");
         Assert.False(Client.IsOpen("ActivityRewardTips"));
+        Client.CloseAll();
+    }
+
+    [Fact]
+    public void AnEventWithNoDrawCountPrizesStillTurnsTheWheel()
+    {
+        OpenWheel();
+        // The prize list as a new session holds it, and an event that sends none.
+        Gacha.gachaTimesPrize.Clear();
+        Items(prizes: 0);
+        Client.Click("NewActivityForm/GachaView/OnClickGachaOne");
+        GachaView view = Client.Form<GachaView>("GachaView");
+        Client.Receive(Result(1, 1, 0, 5, 0, 1, 3, 0));
+        Assert.True(Client.RunUntil(() => view.mGachaResultObj.activeSelf, 30), Client.Screen());
         Client.CloseAll();
     }
 
