@@ -43,8 +43,8 @@ public class BenefitLvPanel : DirtyNode
         {
             if (iter.Value.type == 1)
             {
-                // need_class is a bit mask; any bit shared with the hero's class qualifies.
-                if ((iter.Value.need_class & ((uint)Hero.MyHero.Class)) != 0)
+                // need_class is a bit mask; 0 means every class, else any bit shared with the hero's class qualifies.
+                if (iter.Value.need_class == 0 || (iter.Value.need_class & ((uint)Hero.MyHero.Class)) != 0)
                 {
                     if (Hero.MyHero.m_benefits.TryGetValue(iter.Value.id, out benefitInfo))
                     {
