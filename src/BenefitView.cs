@@ -130,9 +130,9 @@ public class BenefitView : TableForm
                 {
                     if (!benefitInfo.hadGet && !benefitInfo.CanGet)
                     {
-                        // The reward is treated as due once the condition is below the hero's
-                        // online time, even before the server sets CanGet.
-                        if (info.condition < Hero.MyHero.OnlineTime)
+                        // The reward is treated as due once the hero's level reaches the
+                        // condition, even before the server sets CanGet.
+                        if (info.condition <= Hero.MyHero.Level)
                         {
                             iconTis[1].gameObject.SetActive(true);
                         }
