@@ -376,10 +376,8 @@ public class BiaojuHandler
         recvPack.Read(out success);
         int money;
         uint bmoney;
-        // The bound money is read before the money, which is the reverse of their order in the
-        // message format.
-        recvPack.Read(out bmoney);
         recvPack.Read(out money);
+        recvPack.Read(out bmoney);
         // Here 0 means the plunder succeeded, unlike the escort result, where 1 means success.
         if (success == 0)
         {

@@ -84,6 +84,9 @@ public class EscortTests : IDisposable
         Client.Click("MainView/OnClickYunBiaoInfo");
         Assert.False(Client.IsOpen("BiaoJuTips"));
         Assert.Equal("You are not escorting a cart.", Client.Hint(true));
+        // A raider's won raid (0) brings the silver, then the bound gold.
+        Packets.Receive(OpCode.SMSG_PLUNDER_RESULT, 0, 3000, 500u);
+        Assert.Contains("Cart robbed! You got 3000 silver and 500 bound gold.", Client.Message());
     }
 
     // At the top escort level (600 experience, biaoju_level) there is no next level: the bar is full.
