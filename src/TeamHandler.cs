@@ -1863,8 +1863,8 @@ public class TeamHandler
     }
 
    /// <summary>
-   /// The type field is read but not checked, so help-times responses on the same opcode also fill
-   /// the evil pretend counters.
+   /// Help-times responses come on the same opcode: only the disguise type fills the evil pretend
+   /// counters, and the event carries the counts of the type that came.
    /// </summary>
    private void HandleGetEvilPretendTimes(NetPacket packet)
    {
@@ -1872,15 +1872,22 @@ public class TeamHandler
 
        packet.Read(out evilType);
 
+       int useTimes, limitTimes;
 
-       packet.Read(out evilPretendUseTimes);
+       packet.Read(out useTimes);
 
-       packet.Read(out evilPretendlimitTimes);
+       packet.Read(out limitTimes);
+
+       if (evilType == (uint)SysLimitedModuleType.EVIL_DISGUISE)
+       {
+           evilPretendUseTimes = useTimes;
+           evilPretendlimitTimes = limitTimes;
+       }
 
        MPEventArgs data = new MPEventArgs();
        data.Type = MPETypes.EVIL_PRETEND_TIMES;
-       data.Params.Add(evilPretendUseTimes);
-       data.Params.Add(evilPretendlimitTimes);
+       data.Params.Add(useTimes);
+       data.Params.Add(limitTimes);
        MPEventManager.Instance.AddNewEvent(data);
        
        // The mine controller is looked up by the guid stored in tmpMineGuid. The event goes to it

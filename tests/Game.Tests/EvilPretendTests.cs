@@ -68,10 +68,14 @@ public class EvilPretendTests
         int mark = Client.Mark();
         MainUILayer.Instance.PushForm("EvilPretendForm");
         Assert.Contains("bytes: ", Client.Since(mark, (int)OpCode.CMSG_GET_SYS_USETIMES_LIMITTIMES));
-        Client.Receive(Packets.Make(OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
+        Client.Receive(Packets.Make(OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, (uint)SysLimitedModuleType.EVIL_DISGUISE, 1, 3));
         Client.Frames(2);
         Client.Shows("EvilPretendForm/challengeNum: Attempts left 2/3", "EvilPretendForm/openLevel: Opens at Lv 30",
             "EvilPretendForm/teamNum: Make a team first.", "rewardGrid/1000/m_lblNumber: 5000", "rewardGrid/1002/m_lblName: Forge Stone");
+        // The help times come on the same reply and leave the hunt's attempts as they are.
+        Client.Receive(Packets.Make(OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, (uint)SysLimitedModuleType.HELP_TIMES, 2, 8));
+        Client.Frames(2);
+        Client.Shows("EvilPretendForm/challengeNum: Attempts left 2/3");
         Client.Hint(true);
         Client.Click("EvilPretendForm/OnClickFind");
         Assert.Equal("The hunt is not open now.", Client.Hint(true));

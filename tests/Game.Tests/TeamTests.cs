@@ -193,7 +193,7 @@ public class TeamTests
         {
             Client.Form<MainView>("MainView").m_toggleTeam.value = true;
             Client.Click("MainView/OnClickTeamTable");
-            Client.Receive(Packets.Make(OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, 1u, 1, 3));
+            Client.Receive(Packets.Make(OpCode.SMSG_GET_SYS_USETIMES_LIMITTIMES, (uint)SysLimitedModuleType.EVIL_DISGUISE, 1, 3));
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004");
             Client.Click("TeamHallForm/leftScoll/leftGrid/1004/grid/1000");
             Packets.Receive((GAME_OPCODE)OpCode.SMSG_RAID_GETLIST_RESP, false, (byte)1, 5u, 99ul, "Lee", 40u, 7000u, 3u, "Come along");
