@@ -4903,7 +4903,8 @@ public class GameSession : NetSession
             }
 
             // 奖励
-            if (mainData.rewardattrid != 0)
+            // A daily achievement's rewardattrid is its item, as its seven-day row shows it; a permanent one's is an attribute.
+            if (mainData.limitDay != 0 && mainData.rewardattrid != 0)
             {
                 List<UIItemData> reward = new List<UIItemData>();
                 UIGameItemData tempItem = Item.CreateGameItemData((uint)mainData.rewardattrid, mainData.rewardattnum);
