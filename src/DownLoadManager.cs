@@ -801,7 +801,7 @@ public class DownLoadManager : MonoBehaviour {
             }
         }
         
-        if (_www == null && isNeedRec == true)
+        if (_www == null)
         {
             m_bNeedRetry = true;
             yield break;

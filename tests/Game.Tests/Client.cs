@@ -310,7 +310,7 @@ public static class Client
         Thread.Sleep(1);
     }
 
-    static int FreePort()
+    public static int FreePort()
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using Xunit;
 using ZalleVik;
 
@@ -82,6 +85,125 @@ public class ResourceDownloadTests
         }
         Assert.False(down.HasNeedDownLoadFile(DownLoadStep.DLS_Silence));
     }
+
+    // A resource server of the test's own on http, as DownLoadByHttp asks (HEAD for the size, then GET):
+    // it serves Files whole; a GET of Held waits until Release. Requests counts the requests of Held.
+    sealed class HttpRes : IDisposable
+    {
+        readonly HttpListener m_Listener = new HttpListener();
+        readonly ManualResetEventSlim m_Released = new ManualResetEventSlim(false);
+        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        public readonly string Url = "http://127.0.0.1:" + Client.FreePort() + "/";
+        public string Held;
+        public int Requests;
+
+        public HttpRes()
+        {
+            m_Listener.Prefixes.Add(Url);
+            m_Listener.Start();
+            new Thread(() =>
+            {
+                while (m_Listener.IsListening)
+                {
+                    try
+                    {
+                        HttpListenerContext c = m_Listener.GetContext();
+                        ThreadPool.QueueUserWorkItem(_ => { try { Serve(c); } catch (Exception) { } });
+                    }
+                    catch (Exception)
+                    {
+                    }
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        void Serve(HttpListenerContext c)
+        {
+            string name = c.Request.Url.AbsolutePath.TrimStart('/');
+            if (name == Held)
+            {
+                Interlocked.Increment(ref Requests);
+                if (c.Request.HttpMethod == "GET")
+                {
+                    m_Released.Wait();
+                }
+            }
+            byte[] data;
+            lock (Files)
+            {
+                Files.TryGetValue(name, out data);
+            }
+            c.Response.StatusCode = data == null ? 404 : 200;
+            if (data != null)
+            {
+                c.Response.ContentLength64 = data.Length;
+                if (c.Request.HttpMethod == "GET")
+                {
+                    c.Response.OutputStream.Write(data, 0, data.Length);
+                }
+            }
+            c.Response.Close();
+        }
+
+        public void Release()
+        {
+            m_Released.Set();
+        }
+
+        public void Dispose()
+        {
+            Release();
+            m_Listener.Close();
+        }
+    }
+
+    // From the start's finished download, a check against a server of the test's own (a newer
+    // version), then the start's addresses and versions back.
+    static void Check(Action<DownLoadManager, HttpRes> test)
+    {
+        Client.Boot();
+        DownLoadManager down = DownLoadManager.Instance;
+        Assert.True(Client.RunUntil(() => !down.IsStep(DownLoadStep.DLS_Silence), 10), "the start's silent download did not finish");
+        string url = DownLoadManager.SERVER_RES_URL, local = DownLoadManager.LOCAL_RES_URL;
+        int client = down.GetClientVersion(DownLoadStep.DLS_EnterDown), server = down.GetServerVersion(DownLoadStep.DLS_EnterDown);
+        using (HttpRes res = new HttpRes())
+        {
+            try
+            {
+                DownLoadManager.SERVER_RES_URL = res.Url;
+                down.SetClientVersion(DownLoadStep.DLS_EnterDown, 1);
+                down.SetServerVersion(DownLoadStep.DLS_EnterDown, 2);
+                test(down, res);
+            }
+            finally
+            {
+                res.Release();
+                Client.RunUntil(() => !down.IsStep(DownLoadStep.DLS_Silence), 10);
+                DownLoadManager.SERVER_RES_URL = url;
+                DownLoadManager.LOCAL_RES_URL = local;
+                down.SetClientVersion(DownLoadStep.DLS_EnterDown, client);
+                down.SetServerVersion(DownLoadStep.DLS_EnterDown, server);
+                down.m_bNeedRetry = false;
+                down.DoStep(DownLoadStep.DLS_Finished);
+            }
+        }
+    }
+
+    // A read that stalls on every try and whose failure is not handed on as an error (the local version
+    // list) asks for a retry, as the update screen shows it, where its callback got no download at all.
+    [Fact]
+    public void AReadStallingOnEveryTryAsksForARetry()
+    {
+        Check((down, res) =>
+        {
+            res.Held = "version.txt";
+            DownLoadManager.LOCAL_RES_URL = res.Url;
+            down.DoStep(DownLoadStep.DLS_EnterDown);
+            Assert.True(Client.RunUntil(() => down.m_bNeedRetry, 60), "no retry was asked for");
+            Assert.Equal(5, res.Requests);
+        });
+    }
+
     // The program started again over the same folders: the splash, the resource check, back to the
     // login panel.
     static void StartAgain()
