@@ -958,6 +958,7 @@ public class DownLoadManager : MonoBehaviour {
                         {
                             fStream.Close();
                             fStream.Dispose();
+                            File.Delete(localDir);
                             break;
                         }
                         Debug.Log("DownLoadByHttp:" + m_NeedDownLoadFiles[m_nStep][0].fileName);

@@ -189,6 +189,45 @@ public class ResourceDownloadTests
         }
     }
 
+    // The check (the local list's readme.txt and a file of the silent step, listed with its hash), then
+    // the silent download, as the update screen begins it on wifi.
+    static void DownloadSilently(DownLoadManager down, HttpRes res, string file, byte[] listed)
+    {
+        lock (res.Files)
+        {
+            res.Files["version.txt"] = Encoding.ASCII.GetBytes("readme.txt,16cdfc8dbc175c2aa293e19f8cf8d7f9,63\n" +
+                file + "," + Md5(listed) + "," + listed.Length + ",4,1\n");
+        }
+        down.DoStep(DownLoadStep.DLS_EnterDown);
+        Assert.True(Client.RunUntil(() => down.IsState(DownLoadState.DLS_S_Finished) && down.HasNeedDownLoadFile(DownLoadStep.DLS_Silence), 10), "the check left nothing to the silent download");
+        down.DoStep(DownLoadStep.DLS_Silence);
+        down.ResumeSilenceDown();
+    }
+
+    // A file whose bytes fail the listed hash goes: the next check downloads it afresh, where the bad
+    // copy at full length would fail again at every later try.
+    [Fact]
+    public void AFileFailingItsHashIsDownloadedAfreshOnTheNextCheck()
+    {
+        Check((down, res) =>
+        {
+            byte[] good = Encoding.ASCII.GetBytes("the right tips");
+            res.Files["tips.txt"] = Encoding.ASCII.GetBytes("the wrong tips");
+            res.Held = "tips.txt";
+            res.Release();
+            DownloadSilently(down, res, "tips.txt", good);
+            Assert.True(Client.RunUntil(() => res.Requests == 2 && !down.m_bSilenceRunning, 10), "the download did not end");
+            Assert.True(down.IsStep(DownLoadStep.DLS_Silence));
+            lock (res.Files)
+            {
+                res.Files["tips.txt"] = good;
+            }
+            DownloadSilently(down, res, "tips.txt", good);
+            Assert.True(Client.RunUntil(() => down.IsStep(DownLoadStep.DLS_Finished), 10), "the download did not finish");
+            Assert.Equal(good, File.ReadAllBytes(DownLoadManager.LOCAL_RES_PATH + "tips.txt"));
+        });
+    }
+
     // A read that stalls on every try and whose failure is not handed on as an error (the local version
     // list) asks for a retry, as the update screen shows it, where its callback got no download at all.
     [Fact]
