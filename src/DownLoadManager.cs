@@ -538,6 +538,12 @@ public class DownLoadManager : MonoBehaviour {
     {
         m_bStopSilenceDown = false;
 
+        // A download thread still running goes on with its file list, now that the stop is cleared.
+        if (thread != null && thread.IsAlive)
+        {
+            return;
+        }
+
     	if (m_nStep == DownLoadStep.DLS_Silence)
     	{
     		m_versionInfo[(int)m_nStep].funcBeginFinished();

@@ -204,6 +204,27 @@ public class ResourceDownloadTests
         down.ResumeSilenceDown();
     }
 
+    // The silent download, stopped while its request hangs and resumed (on wifi, at once), goes on in the
+    // one thread that has the file, and the file comes once the request is answered; a second thread
+    // would take the same list and the same local file.
+    [Fact]
+    public void ASilentDownloadResumedWhileItsRequestHangsKeepsOneThread()
+    {
+        Check((down, res) =>
+        {
+            byte[] hint = Encoding.ASCII.GetBytes("a slow hint");
+            res.Files["hint.txt"] = hint;
+            res.Held = "hint.txt";
+            DownloadSilently(down, res, "hint.txt", hint);
+            Assert.True(Client.RunUntil(() => res.Requests == 2, 10), "the download did not ask for the file");
+            down.StopSilenceDown();
+            Assert.False(Client.RunUntil(() => res.Requests > 2, 2), "a second download began beside the first");
+            res.Release();
+            Assert.True(Client.RunUntil(() => down.IsStep(DownLoadStep.DLS_Finished), 10), "the download did not finish");
+            Assert.Equal(hint, File.ReadAllBytes(DownLoadManager.LOCAL_RES_PATH + "hint.txt"));
+        });
+    }
+
     // A file whose bytes fail the listed hash goes: the next check downloads it afresh, where the bad
     // copy at full length would fail again at every later try.
     [Fact]
